@@ -1,0 +1,19 @@
+using Marlboro;
+using Marlboro.Game;
+
+using Gear = Marlboro.Craft.Gear;
+
+public class CharacterMode : GameMode
+{
+    public CharacterMode()
+        : base(GameType.CharacterMode)
+    {
+    }
+
+    public override void OnEnterMode()
+    {
+        base.OnEnterMode();
+        this.Initialization();
+        GameManager.player.Idle("Award_1st");
+    }
+}

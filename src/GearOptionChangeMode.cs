@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GearOptionChangeMode : GameMode
+{
+	public GearOptionChangeMode()
+		: base(GameType.GearOptionChangeMode)
+	{	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GearSellMode : GameMode
+{
+	public GearSellMode()
+		: base(GameType.GearSellMode)
+	{	
+	}
+}

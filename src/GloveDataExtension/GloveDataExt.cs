@@ -1,0 +1,17 @@
+using Evdebex.GameItem;
+
+namespace GloveDataExtension
+{
+    public static class GloveDataExt
+    {
+        public static bool IsDisableMaterial(this GearItemData gloveItemData, DisableMaterial type)
+        {
+            return type == (type & gloveItemData.disableMaterial);
+        }
+
+        public static bool IsDisableUpgrade(this GearItemData gloveItemData, DisableUpgrade type)
+        {
+            return type == (type & gloveItemData.disableUpgrade);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GloveLookChangeMode : GameMode
+{
+	public GloveLookChangeMode()
+		: base(GameType.GloveLookChangeMode)
+	{	
+	}
+}

@@ -1,0 +1,8 @@
+public class MegaPunchControl : MegaPunchHandler
+{
+    public MegaPunchControl(Character boxer)
+        : base(boxer)
+    {
+        
+    }
+}

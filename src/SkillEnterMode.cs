@@ -1,0 +1,16 @@
+/*
+ * A skill entry mode that only binds its game type to the base mode.
+ */
+using GameDataEditor;
+using Marlboro.GameItem;
+using Evdebex.Skill;
+using UnityEngine;
+using Assert = UnityEngine.Assertions.Assert;
+
+public class SkillEnterMode : GameMode
+{
+  public SkillEnterMode()
+    : base(GameType.SkillEnterMode)
+  {
+  }
+}
