@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine: UnityEngine.AnimationClip (a named clip with a length; holds no curves).
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        // A placeholder clip (missing art) lasts one second unless its view or asset file says otherwise.
+        [SerializeField]
+        private float m_Length = 1f;
+
+        [SerializeField]
+        private float m_FrameRate = 60f;
+
+        [SerializeField]
+        private WrapMode m_WrapMode = WrapMode.Default;
+
+        [SerializeField]
+        private bool m_Legacy = true;
+
+        public AnimationClip()
+        {
+        }
+
+        public float length
+        {
+            get { return m_Length; }
+        }
+
+        public float frameRate
+        {
+            get { return m_FrameRate; }
+            set { m_FrameRate = value; }
+        }
+
+        public WrapMode wrapMode
+        {
+            get { return m_WrapMode; }
+            set { m_WrapMode = value; }
+        }
+
+        public bool legacy
+        {
+            get { return m_Legacy; }
+            set { m_Legacy = value; }
+        }
+
+        // Poses the object at the given time: nothing is drawn, so there is nothing to pose.
+        public void SampleAnimation(GameObject go, float time)
+        {
+        }
+    }
+}

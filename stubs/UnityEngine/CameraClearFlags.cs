@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: UnityEngine.CameraClearFlags (Unity's values).
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        Color = 2,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: UnityEngine.Font (a font asset; no glyphs).
+namespace UnityEngine
+{
+    public sealed class Font : Object
+    {
+        public Font()
+        {
+        }
+
+        public Font(string name)
+        {
+            this.name = name;
+        }
+    }
+}

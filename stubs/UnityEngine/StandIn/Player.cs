@@ -1,0 +1,276 @@
+// Stand-in for the Unity engine: the player's frame loop, and the screen and the finger of the device it runs on.
+// Between frames it reads commands from standard input:
+//   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does)
+//   type <name> <text>          the text of an input field
+//   back                        the back key
+//   wait <seconds>              let the game run
+//   screen                      print what is on the screen
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.StandIn
+{
+    public static class Player
+    {
+        private static bool quitRequested;
+        private static int pendingRequests;
+
+        public static TextWriter Output = Console.Out;
+        public static TextWriter Log = Console.Error;
+
+        // Errors and exceptions the game logged: the player goes on after one, as Unity's does.
+        public static readonly List<string> Errors = new List<string>();
+
+        // The UI library's part of the device: a touch, typed text, and what the screen shows.
+        public static Func<GameObject, bool> TapHandler;
+        public static Func<GameObject, string, bool> TypeHandler;
+        public static Action<TextWriter> ScreenPrinter;
+
+        // Seconds of game time a frame takes.
+        public static float FrameStep
+        {
+            get { return Time.step; }
+            set { Time.step = value; }
+        }
+
+        public static string ResourcesPath
+        {
+            get { return ResourceIndex.Root; }
+            set { ResourceIndex.Root = value; }
+        }
+
+        public static string PersistentDataPath
+        {
+            get { return Application.persistentDataPath; }
+            set { Application.persistentDataPath = value; }
+        }
+
+        public static bool QuitRequested
+        {
+            get { return quitRequested; }
+        }
+
+        internal static void RequestQuit()
+        {
+            quitRequested = true;
+        }
+
+        // Web requests in flight (WWW, UnityWebRequest): the loop lets the game run until they are answered.
+        internal static void RequestStarted()
+        {
+            Interlocked.Increment(ref pendingRequests);
+        }
+
+        internal static void RequestEnded()
+        {
+            Interlocked.Decrement(ref pendingRequests);
+        }
+
+        public static int PendingRequests
+        {
+            get { return Volatile.Read(ref pendingRequests); }
+        }
+
+        public static void RegisterScene(string name, Action build)
+        {
+            Scenes.Register(name, build);
+        }
+
+        // The first scene, loaded at once, as the player does at start.
+        public static Scene LoadFirstScene(string name)
+        {
+            return Scenes.LoadNow(name, LoadSceneMode.Single);
+        }
+
+        public static void Frame()
+        {
+            Time.Advance();
+            World.RunStarts();
+            World.Broadcast("FixedUpdate");
+            Coroutines.Tick(Coroutines.Phase.Fixed);
+            World.Broadcast("Update");
+            Invokes.Tick();
+            Coroutines.Tick(Coroutines.Phase.Update);
+            World.Broadcast("LateUpdate");
+            Coroutines.Tick(Coroutines.Phase.EndOfFrame);
+            World.ProcessDestroy();
+            Scenes.ProcessPending();
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count && !quitRequested; i++)
+                Frame();
+        }
+
+        // Lets the game run for so many seconds of game time.
+        public static void RunFor(float seconds)
+        {
+            float end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end && !quitRequested)
+                Frame();
+        }
+
+        // Lets the game run at least a second of game time, and on while web requests or scene loads are pending
+        // (up to timeoutSeconds of real time).
+        public static void Settle(float timeoutSeconds = 30f)
+        {
+            RunFor(1f);
+            float deadline = Time.realtimeSinceStartup + timeoutSeconds;
+            while ((PendingRequests > 0 || Scenes.Busy) && Time.realtimeSinceStartup < deadline && !quitRequested)
+            {
+                Frame();
+                if (PendingRequests > 0)
+                    Thread.Sleep(1);
+            }
+            RunFor(0.5f);
+        }
+
+        // Runs the loop on the commands of a reader until quit or the end of input.
+        public static void Run(TextReader input)
+        {
+            Settle();
+            string line;
+            while (!quitRequested && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                Command(line);
+            }
+        }
+
+        public static void Command(string line)
+        {
+            string verb = line;
+            string rest = "";
+            int space = line.IndexOf(' ');
+            if (space > 0)
+            {
+                verb = line.Substring(0, space);
+                rest = line.Substring(space + 1).Trim();
+            }
+            switch (verb)
+            {
+                case "tap":
+                    Tap(rest);
+                    Settle();
+                    break;
+                case "type":
+                    int sp = rest.IndexOf(' ');
+                    string target = sp > 0 ? rest.Substring(0, sp) : rest;
+                    string text = sp > 0 ? rest.Substring(sp + 1) : "";
+                    TypeText(target, text);
+                    Settle();
+                    break;
+                case "back":
+                    Input.PressKey(KeyCode.Escape);
+                    Settle();
+                    break;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                        seconds = 1f;
+                    RunFor(seconds);
+                    Settle();
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "quit":
+                    quitRequested = true;
+                    break;
+                default:
+                    Output.WriteLine("unknown command: " + verb + " (tap, type, back, wait, screen, quit)");
+                    break;
+            }
+            Output.Flush();
+        }
+
+        // The object a command names: an active object by path or name; the one made last wins a tie of names.
+        public static GameObject FindTarget(string nameOrPath)
+        {
+            GameObject go = World.Find(nameOrPath);
+            if (go != null && nameOrPath.IndexOf('/') >= 0)
+                return go;
+            GameObject best = null;
+            foreach (GameObject o in World.LiveObjects())
+            {
+                if (!o.destroyed && o.activeInHierarchy && string.Equals(o.name, nameOrPath, StringComparison.OrdinalIgnoreCase))
+                    best = o;
+            }
+            return best ?? go;
+        }
+
+        public static bool Tap(string nameOrPath)
+        {
+            GameObject go = FindTarget(nameOrPath);
+            if (go == null)
+            {
+                Output.WriteLine("no such object on the screen: " + nameOrPath);
+                return false;
+            }
+            Output.WriteLine("tap " + World.PathOf(go));
+            if (TapHandler != null && TapHandler(go))
+                return true;
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        public static bool TypeText(string nameOrPath, string text)
+        {
+            GameObject go = FindTarget(nameOrPath);
+            if (go == null)
+            {
+                Output.WriteLine("no such object on the screen: " + nameOrPath);
+                return false;
+            }
+            if (TypeHandler != null && TypeHandler(go, text))
+                return true;
+            Output.WriteLine("nothing to type into: " + nameOrPath);
+            return false;
+        }
+
+        public static void PrintScreen()
+        {
+            if (ScreenPrinter != null)
+            {
+                ScreenPrinter(Output);
+                return;
+            }
+            foreach (GameObject go in World.LiveObjects())
+            {
+                if (go.transform.parent == null && go.activeInHierarchy)
+                    PrintTree(go, 0);
+            }
+        }
+
+        private static void PrintTree(GameObject go, int depth)
+        {
+            Output.WriteLine(new string(' ', depth * 2) + go.name);
+            foreach (Transform t in go.transform.ChildList())
+            {
+                if (t.gameObject.activeSelf)
+                    PrintTree(t.gameObject, depth + 1);
+            }
+        }
+
+        // A new start: every object, scene, coroutine and loaded resource is dropped (tests start from nothing).
+        public static void Reset()
+        {
+            World.Clear();
+            Scenes.Clear();
+            ResourceIndex.Clear();
+            Errors.Clear();
+            quitRequested = false;
+            Time.timeScale = 1f;
+        }
+    }
+}

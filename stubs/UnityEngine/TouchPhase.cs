@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: UnityEngine.TouchPhase (Unity's values).
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+}

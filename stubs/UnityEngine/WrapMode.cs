@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: UnityEngine.WrapMode (Unity's values).
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        Default = 0,
+        ClampForever = 8,
+        Clamp = 1
+    }
+}
