@@ -24,9 +24,6 @@ namespace UnityEngine
         private bool m_PlayAutomatically = true;
 
         [SerializeField]
-        private bool m_AnimatePhysics;
-
-        [SerializeField]
         private AnimationCullingType m_CullingType = AnimationCullingType.AlwaysAnimate;
 
         private List<AnimationState> states;
@@ -35,7 +32,6 @@ namespace UnityEngine
         private struct QueuedPlay
         {
             public AnimationState state;
-            public QueueMode mode;
             public PlayMode playMode;
         }
 
@@ -45,22 +41,10 @@ namespace UnityEngine
             set { m_Animation = value; }
         }
 
-        public bool playAutomatically
-        {
-            get { return m_PlayAutomatically; }
-            set { m_PlayAutomatically = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_WrapMode; }
             set { m_WrapMode = value; }
-        }
-
-        public bool animatePhysics
-        {
-            get { return m_AnimatePhysics; }
-            set { m_AnimatePhysics = value; }
         }
 
         public AnimationCullingType cullingType
@@ -85,11 +69,6 @@ namespace UnityEngine
         public AnimationState this[string name]
         {
             get { return Find(name); }
-        }
-
-        public int GetClipCount()
-        {
-            return States.Count;
         }
 
         public IEnumerator GetEnumerator()
@@ -161,7 +140,6 @@ namespace UnityEngine
             }
             QueuedPlay q = new QueuedPlay();
             q.state = state;
-            q.mode = queue;
             q.playMode = mode;
             this.queue.Add(q);
             return state;
@@ -185,12 +163,6 @@ namespace UnityEngine
         {
             AnimationState state = Find(name);
             return state != null && state.enabled;
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in States)
-                s.time = 0f;
         }
 
         public void Rewind(string name)

@@ -8,13 +8,7 @@ namespace UnityEngine
         private float m_Length = 1f;
 
         [SerializeField]
-        private float m_FrameRate = 60f;
-
-        [SerializeField]
         private WrapMode m_WrapMode = WrapMode.Default;
-
-        [SerializeField]
-        private bool m_Legacy = true;
 
         public AnimationClip()
         {
@@ -25,22 +19,10 @@ namespace UnityEngine
             get { return m_Length; }
         }
 
-        public float frameRate
-        {
-            get { return m_FrameRate; }
-            set { m_FrameRate = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_WrapMode; }
             set { m_WrapMode = value; }
-        }
-
-        public bool legacy
-        {
-            get { return m_Legacy; }
-            set { m_Legacy = value; }
         }
 
         // Poses the object at the given time: nothing is drawn, so there is nothing to pose.

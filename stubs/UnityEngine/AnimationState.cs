@@ -65,16 +65,6 @@ namespace UnityEngine
             set { _speed = value; }
         }
 
-        public float normalizedSpeed
-        {
-            get
-            {
-                float l = length;
-                return l > 0f ? _speed / l : 0f;
-            }
-            set { _speed = value * length; }
-        }
-
         public float weight
         {
             get { return _weight; }
@@ -84,12 +74,7 @@ namespace UnityEngine
         public bool enabled
         {
             get { return _enabled; }
-            set
-            {
-                _enabled = value;
-                if (value && _weight <= 0f)
-                    _weight = 1f;
-            }
+            set { _enabled = value; }
         }
 
         public WrapMode wrapMode

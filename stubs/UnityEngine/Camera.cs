@@ -66,15 +66,6 @@ namespace UnityEngine
             get { return Live().Count; }
         }
 
-        public static int GetAllCameras(Camera[] cameras)
-        {
-            List<Camera> live = Live();
-            int n = System.Math.Min(cameras.Length, live.Count);
-            for (int i = 0; i < n; i++)
-                cameras[i] = live[i];
-            return n;
-        }
-
         private static List<Camera> Live()
         {
             enabledCameras.RemoveAll(c => c == null);
@@ -175,16 +166,6 @@ namespace UnityEngine
                 Rect r = m_NormalizedViewPortRect;
                 return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
             }
-        }
-
-        public int pixelWidth
-        {
-            get { return (int)pixelRect.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return (int)pixelRect.height; }
         }
 
         public float aspect

@@ -6,10 +6,5 @@ namespace UnityEngine
         public Font()
         {
         }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Light (color and intensity kept; lights nothing).
+// Stand-in for the Unity engine: UnityEngine.Light (its color kept; lights nothing).
 namespace UnityEngine
 {
     public sealed class Light : Behaviour
@@ -6,19 +6,10 @@ namespace UnityEngine
         [SerializeField]
         private Color m_Color = new Color(1f, 1f, 1f, 1f);
 
-        [SerializeField]
-        private float m_Intensity = 1f;
-
         public Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public float intensity
-        {
-            get { return m_Intensity; }
-            set { m_Intensity = value; }
         }
     }
 }

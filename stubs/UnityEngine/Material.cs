@@ -13,11 +13,7 @@ namespace UnityEngine
 
         private Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private Dictionary<string, float> floats = new Dictionary<string, float>();
-        private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        private Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
-        private HashSet<string> keywords = new HashSet<string>();
 
         // A blank material, as the engine makes for missing art.
         private Material()
@@ -31,14 +27,17 @@ namespace UnityEngine
                 name = shader.name;
         }
 
+        // A copy of the source: its shader, queue and property values.
         public Material(Material source)
         {
             if (source == null)
                 return;
             name = source.name;
-            CopyPropertiesFromMaterial(source);
             m_Shader = source.m_Shader;
             m_CustomRenderQueue = source.m_CustomRenderQueue;
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            textures = new Dictionary<string, Texture>(source.textures);
         }
 
         public Shader shader
@@ -59,18 +58,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
         // -1 means the shader's queue, as in Unity.
         public int renderQueue
         {
@@ -83,27 +70,13 @@ namespace UnityEngine
             set { m_CustomRenderQueue = value; }
         }
 
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(keywords).ToArray(); }
-            set
-            {
-                keywords.Clear();
-                if (value != null)
-                {
-                    foreach (string k in value)
-                        keywords.Add(k);
-                }
-            }
-        }
-
         // A property the material was given, or one every shader here is taken to have (_Color, _MainTex).
         public bool HasProperty(string name)
         {
             if (name == null)
                 return false;
             return name == "_Color" || name == "_MainTex" || colors.ContainsKey(name) || floats.ContainsKey(name)
-                || vectors.ContainsKey(name) || textures.ContainsKey(name);
+                || textures.ContainsKey(name);
         }
 
         public bool HasProperty(int nameID)
@@ -121,6 +94,7 @@ namespace UnityEngine
             SetColor(Shader.PropertyName(nameID), value);
         }
 
+        // Unset: white for _Color (the usual shader default), else transparent black.
         public Color GetColor(string name)
         {
             Color c;
@@ -155,47 +129,6 @@ namespace UnityEngine
             return GetFloat(Shader.PropertyName(nameID));
         }
 
-        public void SetInt(string name, int value)
-        {
-            SetFloat(name, value);
-        }
-
-        public void SetInt(int nameID, int value)
-        {
-            SetFloat(nameID, value);
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        public int GetInt(int nameID)
-        {
-            return (int)GetFloat(nameID);
-        }
-
-        public void SetVector(string name, Vector4 value)
-        {
-            vectors[name] = value;
-        }
-
-        public void SetVector(int nameID, Vector4 value)
-        {
-            SetVector(Shader.PropertyName(nameID), value);
-        }
-
-        public Vector4 GetVector(string name)
-        {
-            Vector4 v;
-            return vectors.TryGetValue(name, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
-        }
-
-        public Vector4 GetVector(int nameID)
-        {
-            return GetVector(Shader.PropertyName(nameID));
-        }
-
         public void SetTexture(string name, Texture value)
         {
             textures[name] = value;
@@ -215,56 +148,6 @@ namespace UnityEngine
         public Texture GetTexture(int nameID)
         {
             return GetTexture(Shader.PropertyName(nameID));
-        }
-
-        public void SetTextureOffset(string name, Vector2 value)
-        {
-            textureOffsets[name] = value;
-        }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            Vector2 v;
-            return textureOffsets.TryGetValue(name, out v) ? v : new Vector2(0f, 0f);
-        }
-
-        public void SetTextureScale(string name, Vector2 value)
-        {
-            textureScales[name] = value;
-        }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector2 v;
-            return textureScales.TryGetValue(name, out v) ? v : new Vector2(1f, 1f);
-        }
-
-        public void EnableKeyword(string keyword)
-        {
-            keywords.Add(keyword);
-        }
-
-        public void DisableKeyword(string keyword)
-        {
-            keywords.Remove(keyword);
-        }
-
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return keywords.Contains(keyword);
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat == null)
-                return;
-            colors = new Dictionary<string, Color>(mat.colors);
-            floats = new Dictionary<string, float>(mat.floats);
-            vectors = new Dictionary<string, Vector4>(mat.vectors);
-            textures = new Dictionary<string, Texture>(mat.textures);
-            textureOffsets = new Dictionary<string, Vector2>(mat.textureOffsets);
-            textureScales = new Dictionary<string, Vector2>(mat.textureScales);
-            keywords = new HashSet<string>(mat.keywords);
         }
     }
 }

@@ -25,11 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPaused
-        {
-            get { return paused; }
-        }
-
         // Playback time in seconds, wrapping at the duration for a looping system.
         public float time
         {
@@ -51,54 +46,19 @@ namespace UnityEngine
 
         public void Play()
         {
-            Play(true);
-        }
-
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Targets(withChildren))
+            foreach (ParticleSystem ps in Targets(true))
                 ps.PlaySelf();
         }
 
         public void Stop()
         {
-            Stop(true);
-        }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Targets(withChildren))
+            foreach (ParticleSystem ps in Targets(true))
                 ps.StopSelf();
-        }
-
-        public void Pause()
-        {
-            Pause(true);
-        }
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Targets(withChildren))
-                ps.PauseSelf();
         }
 
         // Removes the live particles: there are none.
         public void Clear()
         {
-        }
-
-        public void Clear(bool withChildren)
-        {
-        }
-
-        public void Simulate(float t)
-        {
-            Simulate(t, true, true);
-        }
-
-        public void Simulate(float t, bool withChildren)
-        {
-            Simulate(t, withChildren, true);
         }
 
         // Moves the system on by t seconds and leaves it paused, as Unity does.
@@ -150,15 +110,6 @@ namespace UnityEngine
             paused = false;
             running = false;
             elapsed = 0f;
-        }
-
-        private void PauseSelf()
-        {
-            if (!playing)
-                return;
-            elapsed = CurrentTime();
-            running = false;
-            paused = true;
         }
 
         private void SimulateSelf(float t, bool restart)

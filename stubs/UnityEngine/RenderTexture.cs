@@ -9,14 +9,7 @@ namespace UnityEngine
         [SerializeField]
         private RenderTextureFormat m_Format = RenderTextureFormat.Default;
 
-        private bool created;
-
         private RenderTexture()
-        {
-        }
-
-        public RenderTexture(int width, int height, int depth)
-            : this(width, height, depth, RenderTextureFormat.Default)
         {
         }
 
@@ -27,32 +20,10 @@ namespace UnityEngine
             m_Format = format;
         }
 
-        public int depth
-        {
-            get { return m_Depth; }
-            set { m_Depth = value; }
-        }
-
-        public RenderTextureFormat format
-        {
-            get { return m_Format; }
-            set { m_Format = value; }
-        }
-
+        // Makes the texture on the graphics device: there is none, so it always succeeds.
         public bool Create()
         {
-            created = true;
             return true;
-        }
-
-        public void Release()
-        {
-            created = false;
-        }
-
-        public bool IsCreated()
-        {
-            return created;
         }
     }
 }

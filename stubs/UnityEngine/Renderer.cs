@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField]
         private Material[] m_Materials = new Material[0];
 
-        [SerializeField]
-        private int m_SortingOrder;
-
-        [SerializeField]
-        private string m_SortingLayerName = "Default";
-
         // Which slots already hold this renderer's own copy (Unity's "material instance").
         private bool[] instanced;
 
@@ -28,27 +22,6 @@ namespace UnityEngine
         public bool isVisible
         {
             get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
-        }
-
-        public int sortingOrder
-        {
-            get { return m_SortingOrder; }
-            set { m_SortingOrder = value; }
-        }
-
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value; }
-        }
-
-        public virtual Bounds bounds
-        {
-            get
-            {
-                Transform t = transform;
-                return new Bounds(t != null ? t.position : Vector3.zero, Vector3.zero);
-            }
         }
 
         public Material sharedMaterial

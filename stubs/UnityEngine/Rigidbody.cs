@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine: UnityEngine.Rigidbody (velocity and sleep state kept; no physics runs).
+// Stand-in for the Unity engine: UnityEngine.Rigidbody (velocity kept; no physics runs).
 namespace UnityEngine
 {
     public class Rigidbody : Component
     {
         private Vector3 _velocity;
-        private bool sleeping;
 
         public Vector3 velocity
         {
@@ -12,19 +11,13 @@ namespace UnityEngine
             set { _velocity = value; }
         }
 
-        public bool IsSleeping()
-        {
-            return sleeping;
-        }
-
+        // No physics runs, so there is no simulation to put to sleep or wake.
         public void Sleep()
         {
-            sleeping = true;
         }
 
         public void WakeUp()
         {
-            sleeping = false;
         }
     }
 }

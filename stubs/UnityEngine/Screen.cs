@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         private static int _width = 1280;
         private static int _height = 720;
-        private static bool _fullScreen = true;
         private static int _sleepTimeout = SleepTimeout.SystemSetting;
 
         public static int width
@@ -23,12 +22,6 @@ namespace UnityEngine
             get { return 160f; }
         }
 
-        public static bool fullScreen
-        {
-            get { return _fullScreen; }
-            set { _fullScreen = value; }
-        }
-
         public static int sleepTimeout
         {
             get { return _sleepTimeout; }
@@ -41,7 +34,6 @@ namespace UnityEngine
                 _width = width;
             if (height > 0)
                 _height = height;
-            _fullScreen = fullscreen;
         }
     }
 }

@@ -57,17 +57,6 @@ namespace UnityEngine
             globalColors[name ?? ""] = color;
         }
 
-        public static void SetGlobalColor(int nameID, Color color)
-        {
-            SetGlobalColor(PropertyName(nameID), color);
-        }
-
-        public static Color GetGlobalColor(string name)
-        {
-            Color c;
-            return globalColors.TryGetValue(name ?? "", out c) ? c : new Color(0f, 0f, 0f, 0f);
-        }
-
         // The queue the shader draws in: transparent shaders (by name) at 3000, the others at 2000.
         public int renderQueue
         {
@@ -78,11 +67,6 @@ namespace UnityEngine
                 string n = name ?? "";
                 return n.IndexOf("Transparent", System.StringComparison.OrdinalIgnoreCase) >= 0 ? 3000 : 2000;
             }
-        }
-
-        public bool isSupported
-        {
-            get { return true; }
         }
     }
 }

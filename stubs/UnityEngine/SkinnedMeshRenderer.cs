@@ -47,11 +47,5 @@ namespace UnityEngine
         {
             blendShapeWeights[index] = value;
         }
-
-        public float GetBlendShapeWeight(int index)
-        {
-            float w;
-            return blendShapeWeights.TryGetValue(index, out w) ? w : 0f;
-        }
     }
 }

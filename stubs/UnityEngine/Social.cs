@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Social (the platform's social user: never signed in).
+// Stand-in for the Unity engine: UnityEngine.Social (the platform's social user: never signed in, no name).
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
@@ -17,16 +17,6 @@ namespace UnityEngine
             public string userName
             {
                 get { return ""; }
-            }
-
-            public string id
-            {
-                get { return "0"; }
-            }
-
-            public bool authenticated
-            {
-                get { return false; }
             }
         }
     }

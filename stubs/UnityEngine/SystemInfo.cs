@@ -45,20 +45,9 @@ namespace UnityEngine
             get { return "PC"; }
         }
 
-        public static string deviceName
-        {
-            get { return Environment.MachineName; }
-        }
-
         public static string operatingSystem
         {
             get { return RuntimeInformation.OSDescription; }
-        }
-
-        // Megabytes of memory the process can use.
-        public static int systemMemorySize
-        {
-            get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
         }
 
         public static bool supportsVibration

@@ -1,15 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.TextMesh (3D text: the text kept, nothing drawn).
+// Stand-in for the Unity engine: UnityEngine.TextMesh (3D text; nothing is drawn).
 namespace UnityEngine
 {
     public sealed class TextMesh : Component
     {
-        [SerializeField]
-        private string m_Text = "";
-
-        public string text
-        {
-            get { return m_Text; }
-            set { m_Text = value; }
-        }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
         private static Texture2D white;
         private static uint[] crcTable;
 
-        [SerializeField]
-        private TextureFormat m_Format = TextureFormat.RGBA32;
-
         private byte[] image;           // the bytes LoadImage was given (PNG or JPG)
         private bool imageIsPng;
         private byte fill;              // 0: transparent black, 255: opaque white
@@ -23,14 +20,8 @@ namespace UnityEngine
         }
 
         public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             SetSize(width, height);
-            m_Format = textureFormat;
         }
 
         public static Texture2D whiteTexture
@@ -47,19 +38,9 @@ namespace UnityEngine
             }
         }
 
-        public TextureFormat format
-        {
-            get { return m_Format; }
-        }
-
-        public bool LoadImage(byte[] data)
-        {
-            return LoadImage(data, false);
-        }
-
         // Reads the size from a PNG or JPG header and keeps the bytes. Anything else fails and leaves
         // Unity's 8x8 "broken image" size, as Unity does.
-        public bool LoadImage(byte[] data, bool markNonReadable)
+        public bool LoadImage(byte[] data)
         {
             int w, h;
             if (data != null && TryPngSize(data, out w, out h))

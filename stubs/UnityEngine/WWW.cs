@@ -64,11 +64,6 @@ namespace UnityEngine
             get { return done ? 1f : 0f; }
         }
 
-        public float uploadProgress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
         // Null on success; the status line ("404 Not Found") or the failure otherwise.
         public string error
         {
@@ -78,11 +73,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return done ? _bytes : new byte[0]; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return done ? _bytes.Length : 0; }
         }
 
         public string text
@@ -135,40 +125,23 @@ namespace UnityEngine
             }
         }
 
+        // Form encoding: a space becomes '+', other reserved bytes %xx (UTF-8).
         public static string EscapeURL(string s)
-        {
-            return EscapeURL(s, Encoding.UTF8);
-        }
-
-        // Form encoding: a space becomes '+', other reserved bytes %xx.
-        public static string EscapeURL(string s, Encoding e)
         {
             if (s == null)
                 return null;
-            if (s.Length == 0)
-                return "";
-            return System.Web.HttpUtility.UrlEncode(s, e ?? Encoding.UTF8);
+            return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8);
         }
 
         public static string UnEscapeURL(string s)
         {
-            return UnEscapeURL(s, Encoding.UTF8);
-        }
-
-        public static string UnEscapeURL(string s, Encoding e)
-        {
             if (s == null)
                 return null;
-            return System.Web.HttpUtility.UrlDecode(s, e ?? Encoding.UTF8);
+            return System.Web.HttpUtility.UrlDecode(s, Encoding.UTF8);
         }
 
         // There is no cache here: the URL is fetched (or the file read) every time.
         public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
             return new WWW(url);
         }

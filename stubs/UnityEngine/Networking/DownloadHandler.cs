@@ -1,14 +1,11 @@
 // Stand-in for the Unity engine: UnityEngine.Networking.DownloadHandler (what a UnityWebRequest received).
-using System;
 using System.Text;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] received;
-
-        public bool isDone { get; internal set; }
 
         public byte[] data
         {
@@ -25,10 +22,6 @@ namespace UnityEngine.Networking
                 int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

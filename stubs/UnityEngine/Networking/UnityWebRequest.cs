@@ -12,15 +12,13 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
+        private const string kHttpVerbGET = "GET";
+        private const string kHttpVerbPOST = "POST";
+        private const string kHttpVerbPUT = "PUT";
 
         private static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
         private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         private CancellationTokenSource cancel;
         private UnityWebRequestAsyncOperation operation;
         private volatile bool done;
@@ -28,16 +26,6 @@ namespace UnityEngine.Networking
         private volatile bool aborted;
         private string _error;
         private long _responseCode;
-
-        public UnityWebRequest()
-        {
-            method = kHttpVerbGET;
-        }
-
-        public UnityWebRequest(string url)
-            : this(url, kHttpVerbGET)
-        {
-        }
 
         public UnityWebRequest(string url, string method)
         {
@@ -89,24 +77,9 @@ namespace UnityEngine.Networking
             get { return done ? _responseCode : 0; }
         }
 
-        public float downloadProgress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
-        public float uploadProgress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
         }
 
         // A form post: the string is sent as it is, typed application/x-www-form-urlencoded.
@@ -124,41 +97,9 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), up);
         }
 
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WWW.EscapeURL(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WWW.UnEscapeURL(s);
-        }
-
         public void SetRequestHeader(string name, string value)
         {
             requestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string v;
-            return requestHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            string v;
-            return done && responseHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return done ? new Dictionary<string, string>(responseHeaders, StringComparer.OrdinalIgnoreCase) : null;
         }
 
         // Starts the request (once); the returned operation is done when the answer is in.
@@ -175,18 +116,14 @@ namespace UnityEngine.Networking
             return operation;
         }
 
-        public void Abort()
+        // Aborts a request still in flight.
+        public void Dispose()
         {
             if (cancel != null && !done)
             {
                 aborted = true;
                 cancel.Cancel();
             }
-        }
-
-        public void Dispose()
-        {
-            Abort();
         }
 
         private async Task Run()
@@ -212,20 +149,11 @@ namespace UnityEngine.Networking
                     using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token).ConfigureAwait(false))
                     {
                         byte[] body = await response.Content.ReadAsByteArrayAsync(cancel.Token).ConfigureAwait(false);
-                        Dictionary<string, string> h = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                        foreach (KeyValuePair<string, IEnumerable<string>> kv in response.Headers)
-                            h[kv.Key] = string.Join(", ", kv.Value);
-                        foreach (KeyValuePair<string, IEnumerable<string>> kv in response.Content.Headers)
-                            h[kv.Key] = string.Join(", ", kv.Value);
-                        responseHeaders = h;
                         _responseCode = (int)response.StatusCode;
                         if (_responseCode >= 400)
                             _error = "HTTP/1.1 " + _responseCode + " " + response.ReasonPhrase;
                         if (downloadHandler != null)
-                        {
                             downloadHandler.received = body;
-                            downloadHandler.isDone = true;
-                        }
                     }
                 }
             }

@@ -1,8 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.SocialPlatforms.ILocalUser (the signed-in user of the platform).
+// Stand-in for the Unity engine: UnityEngine.SocialPlatforms.ILocalUser (the user signed in to the platform).
 namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser : IUserProfile
     {
-        bool authenticated { get; }
     }
 }

@@ -4,7 +4,5 @@ namespace UnityEngine.SocialPlatforms
     public interface IUserProfile
     {
         string userName { get; }
-
-        string id { get; }
     }
 }
