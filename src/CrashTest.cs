@@ -1,9 +1,6 @@
 using UnityEngine;
 using Ionic.Zlib;
 
-using Champion.Net;
-using Champion.Net.Route;
-
 /// <summary>
 /// Crash test.
 /// 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Firebase;
 using Firebase.Analytics;
 using Marlboro;
-using Marlboro.Auth;
 using Marlboro.Xml;
-using APP = ApplicationSettings;
 
 public class FirebaseAnalyticsTool : MarketingBase {
 

@@ -20,7 +20,6 @@ using m2u.EventListener;
 
 using Random = UnityEngine.Random;
 
-using MiniJSON;
 using System;
 
 public static partial class GameLogicFunc

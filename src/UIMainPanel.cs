@@ -3,7 +3,6 @@ using Marlboro;
 using Marlboro.Box;
 using Champion.UI;
 using Champion.Task;
-using Facebook.MiniJSON;
 using DefaultNamespace;
 using Marlboro.Xml;
 using Marlboro.DivisionLeague;

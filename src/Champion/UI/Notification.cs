@@ -4,7 +4,6 @@
  * UIManager by Notify for queuing.
  */
 using UnityEngine;
-using Fabric.Answers;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 
