@@ -30,7 +30,6 @@ using Marlboro.CharacterPrefabs;
 using Marlboro.CostumeSet;
 using Marlboro.GearSet;
 using Marlboro.Mission;
-using Marlboro.Facebook;
 using Marlboro.Grandcross;
 using Marlboro.Photomatch;
 using Marlboro.NovoPacket;

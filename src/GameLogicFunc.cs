@@ -16,8 +16,6 @@ using Evdebex.Common;
 using Evdebex.Result;
 using Evdebex.Buff;
 
-using m2u.EventListener;
-
 using Random = UnityEngine.Random;
 
 using System;

@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using I2.Loc;
 using Marlboro;
 using Marlboro.GameContents;
 using Marlboro.GameItem;
