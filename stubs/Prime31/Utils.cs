@@ -1,4 +1,5 @@
 // Stand-in for Prime31's plugins: Prime31.Utils (logObject writes an object, fields and all, to the player log).
+using System;
 using System.Text.Json;
 using UnityEngine;
 
@@ -10,7 +11,21 @@ namespace Prime31
 
         public static void logObject(object obj)
         {
-            Debug.Log(obj == null ? "null" : JsonSerializer.Serialize(obj, obj.GetType(), Options));
+            if (obj == null)
+            {
+                Debug.Log("null");
+                return;
+            }
+            string text;
+            try
+            {
+                text = JsonSerializer.Serialize(obj, obj.GetType(), Options);
+            }
+            catch (Exception e) when (e is JsonException || e is NotSupportedException || e is InvalidOperationException)
+            {
+                text = obj.ToString();
+            }
+            Debug.Log(text);
         }
     }
 }
