@@ -16,11 +16,8 @@ using Evdebex.Common;
 using Evdebex.Result;
 using Evdebex.Buff;
 
-using m2u.EventListener;
-
 using Random = UnityEngine.Random;
 
-using MiniJSON;
 using System;
 
 public static partial class GameLogicFunc
