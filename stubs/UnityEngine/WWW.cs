@@ -150,7 +150,7 @@ namespace UnityEngine
         {
             try
             {
-                Uri uri = new Uri(_url);
+                Uri uri = Network.Resolve(new Uri(_url));
                 if (uri.IsFile)
                     ReadFile(uri.LocalPath);
                 else

@@ -130,7 +130,7 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), url))
+                using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), Network.Resolve(new Uri(url))))
                 {
                     if (uploadHandler != null && uploadHandler.payload != null)
                     {

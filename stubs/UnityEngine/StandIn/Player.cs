@@ -76,6 +76,12 @@ namespace UnityEngine.StandIn
             get { return Volatile.Read(ref pendingRequests); }
         }
 
+        // Names the code's hosts are reached under on this machine: "name" or "name:port" -> "127.0.0.1:port".
+        public static IDictionary<string, string> Hosts
+        {
+            get { return Network.Hosts; }
+        }
+
         public static void RegisterScene(string name, Action build)
         {
             Scenes.Register(name, build);
