@@ -1,7 +1,6 @@
 using Champion.Advertisement;
 using Champion.Game;
 using Champion.SuperRich;
-using DOTweenPro.Core;
 using MaldivesCommon;
 using MaldivesUnity;
 using MaldivesUnity.Core;

@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.IO;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using UnityEngine.StandIn;
+using WellFired;
+using Xunit;
+
+namespace Program.Tests
+{
+    // H1 and H2: the project's own PlayMaker action and uSequencer event, run from the graph and the timeline of a view.
+    public class FsmAndSequenceTests
+    {
+        public class SignalReceiver : MonoBehaviour
+        {
+            public readonly List<string> signals = new List<string>();
+            public readonly List<float> times = new List<float>();
+
+            void OnSignal(string value)
+            {
+                signals.Add(value);
+                times.Add(Time.time);
+            }
+        }
+
+        private const string Spawner =
+            "<GameObject name='Spawner'>" +
+            "  <GameObject name='Point'><Transform localPosition='1,0,2'/></GameObject>" +
+            "  <PlayMakerFSM fsmName='Spawn'>" +
+            "    <Variables><GameObject name='spawned'/></Variables>" +
+            "    <State name='Idle' start='true'>" +
+            "      <Action type='Wait' time='0.5' finishEvent='FINISHED'/>" +
+            "      <Transition event='FINISHED' to='Spawn'/>" +
+            "    </State>" +
+            "    <State name='Spawn'>" +
+            "      <Action type='CreateEmptyObject' spawnPoint='Point' position='0,1,0' storeObject='var:spawned'/>" +
+            "      <Transition event='FINISHED' to='Done'/>" +
+            "    </State>" +
+            "    <State name='Done'/>" +
+            "  </PlayMakerFSM>" +
+            "</GameObject>";
+
+        private const string Signal =
+            "<GameObject name='Signal'>" +
+            "  <USSequencer duration='2'/>" +
+            "  <GameObject name='Receiver'><Component type='Program.Tests.FsmAndSequenceTests+SignalReceiver'/></GameObject>" +
+            "  <GameObject name='Timeline'>" +
+            "    <USTimelineContainer affectedObject='Receiver'/>" +
+            "    <GameObject name='Event'>" +
+            "      <USSendMessageStringEvent fireTime='1' receiver='Receiver' action='OnSignal' valueToSend='go'/>" +
+            "    </GameObject>" +
+            "  </GameObject>" +
+            "</GameObject>";
+
+        private static GameObject LoadView(string name, string xml)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "fsm-sequence-views");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, name + ".xml"), xml);
+            Player.ResourcesPath = folder;
+            return Resources.Load<GameObject>(name);
+        }
+
+        [Fact]
+        public void A_state_machine_from_a_view_runs_the_projects_CreateEmptyObject_after_its_wait()
+        {
+            Player.Reset();
+            string resources = Player.ResourcesPath;
+            try
+            {
+                Player.LoadFirstScene("test");
+                GameObject view = LoadView("Spawner", Spawner);
+                GameObject first = Object.Instantiate(view);
+                GameObject second = Object.Instantiate(view, new Vector3(10f, 0f, 0f), Quaternion.identity);
+                PlayMakerFSM fsm = second.GetComponent<PlayMakerFSM>();
+
+                Player.RunFor(0.3f);
+                Assert.Equal("Idle", fsm.ActiveStateName);
+                Assert.Null(fsm.FsmVariables.GetFsmGameObject("spawned").Value);
+
+                Player.RunFor(0.4f);
+                Assert.Equal("Done", fsm.ActiveStateName);
+                Assert.Equal("Spawn", fsm.Fsm.PreviousActiveState.Name);
+                GameObject spawned = fsm.FsmVariables.GetFsmGameObject("spawned").Value;
+                Assert.NotNull(spawned);
+                Assert.Equal(new Vector3(11f, 1f, 2f), spawned.transform.position);
+                GameObject other = first.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmGameObject("spawned").Value;
+                Assert.Equal(new Vector3(1f, 1f, 2f), other.transform.position);
+                Assert.Empty(Player.Errors);
+            }
+            finally
+            {
+                Player.ResourcesPath = resources;
+            }
+        }
+
+        [Fact]
+        public void A_sequence_from_a_view_fires_the_projects_send_message_event_at_its_time()
+        {
+            Player.Reset();
+            string resources = Player.ResourcesPath;
+            try
+            {
+                Player.LoadFirstScene("test");
+                GameObject go = Object.Instantiate(LoadView("Signal", Signal));
+                USSequencer sequence = go.GetComponent<USSequencer>();
+                SignalReceiver receiver = go.GetComponentInChildren<SignalReceiver>();
+                bool finished = false;
+                sequence.PlaybackFinished = s => finished = true;
+                float start = Time.time;
+                sequence.Play();
+
+                Player.RunFor(0.9f);
+                Assert.Empty(receiver.signals);
+                Player.RunFor(0.2f);
+                Assert.Equal(new[] { "go" }, receiver.signals);
+                Assert.InRange(receiver.times[0] - start, 0.99f, 1f + 1.5f * Player.FrameStep);
+
+                Player.RunFor(1f);
+                Assert.True(finished);
+                Assert.False(sequence.IsPlaying);
+                Assert.Single(receiver.signals);
+                Assert.Empty(Player.Errors);
+            }
+            finally
+            {
+                Player.ResourcesPath = resources;
+            }
+        }
+    }
+}
