@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Xml.Linq;
 
 namespace UnityEngine.StandIn
@@ -43,6 +44,11 @@ namespace UnityEngine.StandIn
                     if (Directory.Exists(candidate))
                         return candidate;
                 }
+            }
+            foreach (AssemblyMetadataAttribute a in typeof(ResourceIndex).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>())
+            {
+                if (a.Key == "ResourcesPath" && Directory.Exists(a.Value))
+                    return a.Value;
             }
             return Path.Combine(Directory.GetCurrentDirectory(), "Resources");
         }
