@@ -2,7 +2,8 @@ using UnityEngine;
 using Marlboro.GameAuth;
 using Marlboro.StringTable;
 using MaldivesUnity;
-using MaldivesUnity.Consts;
+using MaldivesUnity.LitJson;
+using static MaldivesUnity.Consts;
 using Champion;
 using Champion.Advertisement;
 
