@@ -16,6 +16,8 @@ namespace MaldivesUnity
 			MaldivesResourcesNetwork = 6,
 			MaldivesResourcesStorage = 7,
 			MaldivesResourcesServerError = 8,
+			NetworkError = 9,
+			InvalidResponse = 10,
 		}
 
 		public enum PelvedexEnvironment

@@ -4,7 +4,6 @@ using Champion.Util;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Networking;
 using MaldivesUnity.Util;
-using DanceGoGo;
 using Marlboro.Friend;
 using Marlboro.GameCustomData;
 using Marlboro.Xml;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Champion.Util;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Util;
-using DanceGoGo;
 using Marlboro.Friend;
 using Marlboro.GameCustomData;
 using Marlboro.Xml;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Util;
-using DanceGoGo;
 using Marlboro.Friend;
 namespace MaldivesUnity.Channel
 {

@@ -3,7 +3,6 @@ using Champion.Util;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Networking;
 using MaldivesUnity.Util;
-using DanceGoGo;
 using Marlboro.Friend;
 using UnityEngine;
 namespace MaldivesUnity.Channel
