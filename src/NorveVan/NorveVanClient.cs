@@ -5,7 +5,6 @@ using Marlboro;
 using Marlboro.GameAuth;
 using Marlboro.StringTable;
 using MaldivesUnity;
-using EncodingType = MaldivesUnity.EncodingType;
 
 namespace NorveVan
 {

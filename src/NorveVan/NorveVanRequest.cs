@@ -3,7 +3,6 @@ using System.Text;
 using Champion.Util;
 using MaldivesUnity;
 using UnityEngine;
-using EncodingType = MaldivesUnity.EncodingType;
 
 namespace NorveVan
 {

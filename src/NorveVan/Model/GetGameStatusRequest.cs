@@ -1,7 +1,6 @@
 using MaldivesUnity.LitJson;
 using UnityEngine;
 using MaldivesUnity;
-using EncodingType = MaldivesUnity.EncodingType;
 using Marlboro.StringTable;
 
 namespace NorveVan.Model

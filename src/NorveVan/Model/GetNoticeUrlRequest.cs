@@ -1,5 +1,4 @@
 using UnityEngine;
-using EncodingType = MaldivesUnity.EncodingType;
 
 namespace NorveVan.Model
 {
