@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Champion;
 using Marlboro.ExceptionCode;
 using Marlboro.Xml;
-using MaldivesUnity.Core.MaldivesWWW.ResponseData;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Util;
 using Marlboro.Shop;
