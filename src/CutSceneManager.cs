@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using BrinovelUnity;
-using BrinovelUnity.Util;
+using MaldivesUnity;
+using MaldivesUnity.Util;
 
 public class CutSceneManager : MonoSingleton<CutSceneManager>
 {
@@ -201,7 +201,7 @@ public class CutSceneManager : MonoSingleton<CutSceneManager>
     private string GetKey(eCutSceneMode mode, string value)
     {
         long member_idx = 0;
-        if (BrinovelCore.Instance != null)
+        if (MaldivesCore.Instance != null)
             member_idx = PCDataManager.instance.MEMBER_IDX;
 
         return string.Format("{0}/{1}/{2}", mode.ToString(), value, member_idx);

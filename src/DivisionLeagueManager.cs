@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using Marlboro.DivisionLeague;
 using Marlboro.Xml;
-using BrinovelUnity;
-using BrinovelUnity.Util;
+using MaldivesUnity;
+using MaldivesUnity.Util;
 
 public class DivisionLeagueManager : MonoSingleton<DivisionLeagueManager>
 {
-    public delegate void OnDivisionLeagueLoadResult(BrinovelResult result);
-    public delegate void OnResultDivisionLeague(BrinovelResult result);
+    public delegate void OnDivisionLeagueLoadResult(MaldivesResult result);
+    public delegate void OnResultDivisionLeague(MaldivesResult result);
 	public static readonly int InvalidRank = -1;
 
     private List<DivisionLeagueAwardData> _awardDataList;
@@ -101,7 +101,7 @@ public class DivisionLeagueManager : MonoSingleton<DivisionLeagueManager>
 	public void LoadLastWeekLeague(OnDivisionLeagueLoadResult loadResult = null)
 	{
 		LoadPrevReward((
-			delegate(BrinovelResult result, List<Marlboro.Rewards.RewardItem> rewardList, DivisionRanking prevRankList, List<DivisionLeagueAwardData> awardDataList, int prevWeekIdx) 
+			delegate(MaldivesResult result, List<Marlboro.Rewards.RewardItem> rewardList, DivisionRanking prevRankList, List<DivisionLeagueAwardData> awardDataList, int prevWeekIdx) 
 			{
 				if (result.isSuccess){
 				_awardDataList = awardDataList;
@@ -152,11 +152,11 @@ public class DivisionLeagueManager : MonoSingleton<DivisionLeagueManager>
 		string content = BaseTable<Marlboro.StringTable.LangId, Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_LeagueResetGuide_Desc");
         UIPopupUtil.ShowCommonPopup(title, content, true, delegate
         {
-            BrinovelUnityController.Instance.Restart();
+            MaldivesUnityController.Instance.Restart();
         });
     }
 
-    public static bool IsWeekChange(BrinovelUnity.LitJson.JsonData data)
+    public static bool IsWeekChange(MaldivesUnity.LitJson.JsonData data)
     {
         bool result = false;
         if (data != null && data.ContainsKey("CHANGE_WEEKIDX"))
@@ -189,7 +189,7 @@ public class DivisionLeagueManager : MonoSingleton<DivisionLeagueManager>
 	public void LoadRanking(OnResultDivisionLeague result = null)
 	{
 		DivisionLeagueService.LoadDivisionLeague(
-			delegate(BrinovelResult load_result, DivisionRanking divisionRanking)
+			delegate(MaldivesResult load_result, DivisionRanking divisionRanking)
 			{
 				if (load_result.isSuccess)
 				{
@@ -213,7 +213,7 @@ public class DivisionLeagueManager : MonoSingleton<DivisionLeagueManager>
 	//랭킹화면에서 전체 갱신요청
 	public void GetDivisionRankingProfileData(long targetMemberIdx, System.Action OnResult = null)
 	{
-		DivisionLeagueService.GetDivisionRankingProfileData(targetMemberIdx, delegate(BrinovelResult result, DivisionRankingProfileData profileData) 
+		DivisionLeagueService.GetDivisionRankingProfileData(targetMemberIdx, delegate(MaldivesResult result, DivisionRankingProfileData profileData) 
 		{ 
 			if(result.isSuccess)
 			{

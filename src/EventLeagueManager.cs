@@ -9,14 +9,14 @@
  */
 using Marlboro.EventLeague;
 using Marlboro.Gacha;
-using BrinovelUnity.Util;
+using MaldivesUnity.Util;
 using Marlboro.StringTable;
 using Marlboro.UserData;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using System;
 using System.Collections.Generic;
-using BrinovelUnity;
+using MaldivesUnity;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -237,7 +237,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 	}
 
 	// 난이도를 선택
-	public void SelectDifficulty(byte difficulty, Action<BrinovelResult> onResult)
+	public void SelectDifficulty(byte difficulty, Action<MaldivesResult> onResult)
 	{
 		// 이벤트 난이도 id 세팅
 		if (_selectedEventLeague != null && _selectedEventLeague.DifficultyInfo.ContainsKey(difficulty) == true)
@@ -280,7 +280,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 
 
 		// Always reports success, even when the difficulty was not found.
-		onResult(BrinovelResult.CreateSuccess());
+		onResult(MaldivesResult.CreateSuccess());
 	}
 
 	// 이벤트 리그 시작
@@ -292,7 +292,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 			instance.selectedEventLeagueIdx,
 			instance.selectedEventDifficultyIdx,
 			instance.selectedNpcId,
-			(BrinovelResult result, GachaTicketHoldingAmount remain) =>
+			(MaldivesResult result, GachaTicketHoldingAmount remain) =>
 			{
 				onResult(result, remain);
 			});
@@ -304,7 +304,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 		// Sends the next opponent in order along with the current one, or 0 when the current one
 		// is last.
 		EventLeagueService.GameResult(selectedEventLeagueIdx, selectedEventDifficultyIdx, _selectedNpcId, GetNextNpcId(),
-			(BrinovelResult result, List<PlayLog> playLogList, MatchResult matchResult, List<EventLeagueProgress> clear_progress) =>
+			(MaldivesResult result, List<PlayLog> playLogList, MatchResult matchResult, List<EventLeagueProgress> clear_progress) =>
 			{
 				if (result.isSuccess == true)
 				{
@@ -465,7 +465,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
     private void GotoSelectMatchMode()
     {
         RequestEventLeagueInfo(
-            (BrinovelResult result) =>
+            (MaldivesResult result) =>
             {
                 // Navigation happens whether the reload succeeded or failed.
                 GameManager.instance.Goto("SelectMatchMode");
@@ -473,13 +473,13 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
             );
     }
 
-    public void RequestEventLeagueInfo(Action<BrinovelResult> onCallback = null)
+    public void RequestEventLeagueInfo(Action<MaldivesResult> onCallback = null)
     {
         // Reduces the full league reply to just the result, for callers that only need to know
         // about success.
         GetEventLeague
             (
-                (BrinovelResult result, EventLeagueInfo event_info, List<EventLeagueDifficultyInfo> difficulty_info, List<EventLeagueNpc> npc_info, List<EventLeagueProgress> progress_info) =>
+                (MaldivesResult result, EventLeagueInfo event_info, List<EventLeagueDifficultyInfo> difficulty_info, List<EventLeagueNpc> npc_info, List<EventLeagueProgress> progress_info) =>
                 {
                     if (onCallback != null)
                     {
@@ -496,7 +496,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 	{
 		// 이벤트 리그 정보 요청
 		EventLeagueService.GetEventLeague(
-			(BrinovelResult result, EventLeagueInfo event_info, List<EventLeagueDifficultyInfo> difficulty_info, List<EventLeagueNpc> npc_info, List<EventLeagueProgress> progress_info) =>{
+			(MaldivesResult result, EventLeagueInfo event_info, List<EventLeagueDifficultyInfo> difficulty_info, List<EventLeagueNpc> npc_info, List<EventLeagueProgress> progress_info) =>{
 				// Every reload, successful or not, drops the chosen difficulty, so
 				// SelectDifficulty must run again.
 				if (result.isSuccess == true)

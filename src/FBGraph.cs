@@ -6,7 +6,7 @@
  * Only Facebook friends that the friend service does not yet know are sent on for lookup.
  */
 using Facebook.Unity;
-using BrinovelUnity;
+using MaldivesUnity;
 using Marlboro.Friend;
 using Marlboro.GameCustomData;
 using Marlboro.GameItem;
@@ -55,14 +55,14 @@ public static class FBGraph
     {
         // Does nothing when the social friend service is not available or the friend list is
         // empty.
-        if (BrinovelBase<BrinovelSocialFriend>.Available == false)
+        if (MaldivesBase<MaldivesSocialFriend>.Available == false)
             return;
 
-        List<FriendProfileData> friendList = BrinovelBase<BrinovelSocialFriend>.Instance.GetFriendList(eFriendType.Friend);
+        List<FriendProfileData> friendList = MaldivesBase<MaldivesSocialFriend>.Instance.GetFriendList(eFriendType.Friend);
         if (friendList == null || friendList.Count == 0)
             return;
 
-        BrinovelBase<BrinovelSocialFriend>.Instance.CheckFacebookMark(friendList);
+        MaldivesBase<MaldivesSocialFriend>.Instance.CheckFacebookMark(friendList);
     }
 
     public static void CheckFacebookFriend(string facebookId, Action<bool> onCallback = null)
@@ -183,7 +183,7 @@ public static class FBGraph
 				onCallback();
 			return;
 		}
-		BrinovelBase<BrinovelSocialFriend>.Instance.RequestFaceBookFriendList(findList, onCallback);
+		MaldivesBase<MaldivesSocialFriend>.Instance.RequestFaceBookFriendList(findList, onCallback);
 	}
 	
 	
@@ -204,9 +204,9 @@ public static class FBGraph
     /// <summary>
     /// True when the friend service already holds a friend with this type and id.
     /// </summary>
-    static bool GetFindFriend(BrinovelUnity.eFriendType type, string id)
+    static bool GetFindFriend(MaldivesUnity.eFriendType type, string id)
     {
-        FriendProfileData find = BrinovelBase<BrinovelSocialFriend>.Instance.Find(type, id);
+        FriendProfileData find = MaldivesBase<MaldivesSocialFriend>.Instance.Find(type, id);
         return find != null;
     }
 }

@@ -12,8 +12,8 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using Marlboro.StringTable;
 using Marlboro.GameCustomData;
-using BrinovelUnity.Util;
-using BrinovelUnity;
+using MaldivesUnity.Util;
+using MaldivesUnity;
 using Marlboro.Friend;
 using Marlboro.GameItem;
 using Marlboro.Bill;
@@ -110,12 +110,12 @@ public static class FBManager
 
     public static bool IsFacebookFriend(string facebookId)
     {
-        return BrinovelBase<BrinovelSocialFriend>.Instance.IsFacebookFriend(facebookId);
+        return MaldivesBase<MaldivesSocialFriend>.Instance.IsFacebookFriend(facebookId);
     }
 
-    public static bool IsFacebookMark(BrinovelUnity.eFriendType type, string facebookId)
+    public static bool IsFacebookMark(MaldivesUnity.eFriendType type, string facebookId)
     {
-        return BrinovelBase<BrinovelSocialFriend>.Instance.IsFacebookMark(type, facebookId);
+        return MaldivesBase<MaldivesSocialFriend>.Instance.IsFacebookMark(type, facebookId);
     }
 
     #region 제한 API 사용 제한
@@ -256,7 +256,7 @@ public static class FBManager
 
         // Billing info is looked up by product id; a product that is not a bill item and whose id
         // parses as an integer is treated as a cash shop item instead.
-        BillGoodsInfo billInfo = BrinovelUnity.BrinovelPurchase.Find(inAppItem.productID);
+        BillGoodsInfo billInfo = MaldivesUnity.MaldivesPurchase.Find(inAppItem.productID);
 
         int cashIndex = 0;
         if (inAppItem.isBill == false && int.TryParse(inAppItem.productID, out cashIndex))
@@ -270,7 +270,7 @@ public static class FBManager
         // group separators and an amount of 1500. If neither item is found, the price stays 0.
         if (billInfo != null && inAppItem.isBill == true)
         {
-            priceString = BrinovelUnity.BrinovelPurchase.GetPrice(billInfo);
+            priceString = MaldivesUnity.MaldivesPurchase.GetPrice(billInfo);
             int.TryParse(inAppItem.LogPriceKakao, out priceAmount);
         }
         else if (cashItem != null)

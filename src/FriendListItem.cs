@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.Networking;
 using Marlboro.Social;
-using IxbenixsUnity.LitJson;
-using IxbenixsUnity.Util;
+using MaldivesUnity.LitJson;
+using MaldivesUnity.Util;
 using Champion.SocialPlatforms;
 using Champion;
 
@@ -84,7 +84,7 @@ public class FriendListItem : MonoBehaviour
 
 	private void UpdateTime()
 	{
-		if (IxbenixsEvent.Instance.IsExpired(giftTime))
+		if (MaldivesEvent.Instance.IsExpired(giftTime))
 		{
 			SetDollarButton(true);
 		}
@@ -94,7 +94,7 @@ public class FriendListItem : MonoBehaviour
 			SetDollarButton(false, StringTableExtension.ToString(time, 2));
 		}
 
-		if (IxbenixsEvent.Instance.IsExpired(matchTime))
+		if (MaldivesEvent.Instance.IsExpired(matchTime))
 		{
 			SetMatchButton(true);
 		}

@@ -38,7 +38,7 @@ public class IntroMovie : MonoBehaviour
         }
         else if (_restart)
         {
-            BrinovelUnityController.Instance.Restart();
+            MaldivesUnityController.Instance.Restart();
         }
         else
         {

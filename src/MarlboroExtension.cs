@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using IxbenixsUnity;
+using MaldivesUnity;
 using P31RestKit;
 using System.Text;
-using IxbenixsUnity.Util;
+using MaldivesUnity.Util;
 using System;
 using Marlboro.Xml;
 using Marlboro.Stat;
@@ -198,7 +198,7 @@ public static class MarlboroExtension
 	public static long GetMoney(string priceType, int priceItemId = 0)
 	{
 		if(priceItemId != 0){
-			return IxbenixsInventory.GetItemCount(priceItemId);
+			return MaldivesInventory.GetItemCount(priceItemId);
 		}
 
 		if(priceType.Equals("C")){
@@ -237,7 +237,7 @@ public static class MarlboroExtension
     {
         if (item.isBill)
         {
-            var data = IxbenixsPurchase.Find(item.productID);
+            var data = MaldivesPurchase.Find(item.productID);
             return data != null ? data.GoodsAmount.ToString("n0") : string.Empty;
         }
 
@@ -532,7 +532,7 @@ public static class MarlboroExtension
 			 url = profile.ProfileImageUrl;
 
 			//Friend가 아니면서 비공개인 유저일 경우
-			if(!IxbenixsFriend.IsExist(profile.MemberIdx) && !profile.IsVisibleProfileImg)
+			if(!MaldivesFriend.IsExist(profile.MemberIdx) && !profile.IsVisibleProfileImg)
 			{
 				url = string.Empty;
 			}
@@ -564,7 +564,7 @@ public static class MarlboroExtension
 		}
 
 		if(string.IsNullOrEmpty(countryCode) || !CountryTable.Instance.Exists(countryCode)){
-			countryCode = IxbenixsNative.UnknownCountryCode;
+			countryCode = MaldivesNative.UnknownCountryCode;
 		}
 
 		sprite.spriteName = countryCode;
@@ -577,7 +577,7 @@ public static class MarlboroExtension
 		string key = null;
 
 		if(string.IsNullOrEmpty(countryCode)){
-			key = string.Format("Common_CountryCode_{0}", IxbenixsNative.UnknownCountryCode);
+			key = string.Format("Common_CountryCode_{0}", MaldivesNative.UnknownCountryCode);
 		}
 		else{
 			key = string.Format("Common_CountryCode_{0}", countryCode);
@@ -674,7 +674,7 @@ public static class MarlboroExtension
 
 	public static DateTime GetGachaDiscountExpireDate(this GachaPriceItem item)
 	{
-		var discount = IxbenixsGacha.Instance.GachaDiscountList;
+		var discount = MaldivesGacha.Instance.GachaDiscountList;
 
 		if(discount == null){
 			return DateTime.MinValue;

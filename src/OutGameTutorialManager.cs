@@ -12,7 +12,7 @@ using Marlboro.UserData;
 using Marlboro.UserData.PlayerInfoHandler;
 using Marlboro.UserData.PlayerTimeBox;
 using Marlboro.Xml;
-using IxbenixsUnity;
+using MaldivesUnity;
 using UnityEngine;
 
 public class OutGameTutorialManager : MonoSingleton<OutGameTutorialManager>
@@ -120,7 +120,7 @@ public class OutGameTutorialManager : MonoSingleton<OutGameTutorialManager>
         LogManager.instance.AddListener(this);
         MarketingToolManager.instance.AddListener(this);
 
-        IxbenixsUnity.IxbenixsNotification.Instance.AddListener(this);
+        MaldivesUnity.MaldivesNotification.Instance.AddListener(this);
     }
     #endregion
 
@@ -675,7 +675,7 @@ public class OutGameTutorialManager : MonoSingleton<OutGameTutorialManager>
                 }
                 break;
             case TriggerKindType.Custom01:
-                List<GameItem> temp = new List<GameItem>(IxbenixsInventory.GetItems(GameItemCategory.Gear));
+                List<GameItem> temp = new List<GameItem>(MaldivesInventory.GetItems(GameItemCategory.Gear));
 
                 GearItem item = null;
                 for (int i = 0; i < temp.Count; i++)

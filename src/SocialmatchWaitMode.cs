@@ -8,7 +8,7 @@
 using UnityEngine;
 using WellFired;
 
-using BrinovelUnity;
+using MaldivesUnity;
 
 using Marlboro.MatchRound;
 using Marlboro.Xml;
@@ -65,7 +65,7 @@ public class SocialmatchWaitMode : GameMode
         // A second tap while a start request is pending does nothing.
         if (isRequestGameStart) return;
         isRequestGameStart = true;
-        SocialMatchService.RequestGameStart((BrinovelResult onStartGameResult) =>
+        SocialMatchService.RequestGameStart((MaldivesResult onStartGameResult) =>
         {                        
             if (onStartGameResult.isSuccess)
             {

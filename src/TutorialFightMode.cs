@@ -8,7 +8,7 @@
  * Both game-result overrides do nothing, so no result is requested for this match.
  */
 using Champion.Sound;
-using BrinovelUnity;
+using MaldivesUnity;
 using Marlboro.Constants;
 using Marlboro.MatchRound;
 using Marlboro.Xml;

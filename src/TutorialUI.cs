@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using WellFired;
-using IxbenixsUnity;
+using MaldivesUnity;
 using Marlboro.GameItem;
 
 // 튜토리얼 UI 전용 매니져
@@ -1468,7 +1468,7 @@ public class TutorialUI : MonoBehaviour
             int itemIndex = 0;
 
             // 글러브 전체 리스트에서 id값으로 index를 찾는다.
-            List<GameItem> gearItemList = IxbenixsInventory.GetItems(GameItemCategory.GEAR);
+            List<GameItem> gearItemList = MaldivesInventory.GetItems(GameItemCategory.GEAR);
             List<GearItem> sortList = new List<GearItem>();
 
             for (int i = 0; i < gearItemList.Count; i++)

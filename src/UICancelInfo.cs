@@ -12,7 +12,7 @@ public class UICancelInfo : MonoBehaviour
 
     private void Awake()
     {
-        bool isDomestic = IxbenixsNative.IsDomestic();
+        bool isDomestic = MaldivesNative.IsDomestic();
 
         for (int i = 0; i < hideObjects.Count; i++)
             hideObjects[i].SetActive(isDomestic);

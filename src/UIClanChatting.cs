@@ -13,7 +13,7 @@ using Evdebex.Clan;
 using Evdebex.Xml;
 using Evdebex.StringTable;
 using Evdebex.StringTable.Converter;
-using BrinovelUnity.Util;
+using MaldivesUnity.Util;
 using Assets.Scripts.Brinovel_PH2.ClanService;
 
 public class UIClanChatting : MonoBehaviour

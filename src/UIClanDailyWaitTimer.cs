@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Evdebex.Xml;
 using Evdebex.GameCustomData;
-using BrinovelUnity.Util;
+using MaldivesUnity.Util;
 using Evdebex.StringTable;
 
 public class UIClanDailyWaitTimer : MonoBehaviour

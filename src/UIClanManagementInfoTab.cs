@@ -254,7 +254,7 @@ public class UIClanManagementInfoTab : UITabActivity
 		ClanManager.instance.ChangeClanOption(_autoJoinToggle.value, true, true, clanInfo.JoinCondition, 
 		delegate
 		(
-			IxbenixsUnity.IxbenixsResult result,
+			MaldivesUnity.MaldivesResult result,
 			ClanInfo packet_clanInfo
 		)
 		{
@@ -276,7 +276,7 @@ public class UIClanManagementInfoTab : UITabActivity
 			// 자동 가입 상태, 가입 조건 변경
 			ClanManager.instance.ChangeClanOption(_autoJoinToggle.value, true, true, int.Parse(strCondition), delegate
 			(
-				IxbenixsUnity.IxbenixsResult result,
+				MaldivesUnity.MaldivesResult result,
 				ClanInfo ackClanInfo
 			)
 			{
@@ -363,7 +363,7 @@ public class UIClanManagementInfoTab : UITabActivity
 					ClanManager.instance.LeaveClanMember(ClanManager.instance.clanInfo.ClanIdx,
 					delegate
                     (
-                        IxbenixsUnity.IxbenixsResult result
+                        MaldivesUnity.MaldivesResult result
                     )
                     {
 						GameManager.instance.Goto("ClanMainMode");

@@ -69,7 +69,7 @@ public class UIClanManagementMasterItem : MonoBehaviour
 		_socialTexture.DownloadTextureEncrypt(this, memberInfo.ThumbnailUrl, 
 		delegate
 		(
-			IxbenixsUnity.IxbenixsResult result
+			MaldivesUnity.MaldivesResult result
 			, Texture2D texture
 		)
 		{

@@ -61,7 +61,7 @@ public class UIClanManagementPanel : UIPanelActivity
 		// 클랜 가입신청 리스트 가져오기
 		ClanManager.instance.GetClanJoinRecvList(delegate
 		(
-			IxbenixsUnity.IxbenixsResult result,
+			MaldivesUnity.MaldivesResult result,
 			List<ClanJoinHistoryInfo> joinList
 		)
 		{

@@ -51,7 +51,7 @@ public class UIClanManagementWaitItem : MonoBehaviour
 		_socialTexture.DownloadTextureEncrypt(this, memberInfo.ProfileImgUrl,
 		delegate
 		(
-			IxbenixsUnity.IxbenixsResult result
+			MaldivesUnity.MaldivesResult result
 			, Texture2D texture
 		)
 		{

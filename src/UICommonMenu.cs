@@ -8,7 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
-using IxbenixsUnity.Consts;
+using MaldivesUnity.Consts;
 using UnityEngine;
 using Marlboro.ExtraIncome;
 using UnityEngine.UI;
@@ -416,7 +416,7 @@ public class UICommonMenu : MonoBehaviour
 			{
 				// The remaining time is measured against the shared UTC now; any negative value
 				// counts as expired.
-				var remainTime = crmInfo.expired_date - IxbenixsUnity.Util.CommonUtil.UTCNow;
+				var remainTime = crmInfo.expired_date - MaldivesUnity.Util.CommonUtil.UTCNow;
 				if( crmInfo.buy || remainTime < System.TimeSpan.Zero )
 				{
 					removeCnt++;

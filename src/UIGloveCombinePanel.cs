@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using IxbenixsUnity;
+using MaldivesUnity;
 using Marlboro.Xml;
 using Marlboro.StringTable;
 using Marlboro.Constants;
@@ -228,7 +228,7 @@ public class UIGloveCombinePanel : UITabActivity
 			_stuffGloves = new List<GearItem>();
 		}
 
-		List<GameItem> inventoryGloves = IxbenixsInventory.GetItems(GameItemCategory.GEAR);
+		List<GameItem> inventoryGloves = MaldivesInventory.GetItems(GameItemCategory.GEAR);
 		for(int i = 0; i < inventoryGloves.Count; i++)
 		{
 			if(null == inventoryGloves[i]) {

@@ -7,7 +7,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using IxbenixsUnity;
+using MaldivesUnity;
 using Marlboro.Xml;
 using Marlboro.GameItem;
 using Marlboro.StringTable;
@@ -110,7 +110,7 @@ public class UIGloveDetailPopup : UIPopupActivity
 			return;
 		}
 
-		bool canEquiped = isPlayer ? IxbenixsInventory.IsOwnItem(gearData.itemID) : true;
+		bool canEquiped = isPlayer ? MaldivesInventory.IsOwnItem(gearData.itemID) : true;
 
 		//グローブ情報をセット
 		SetGloveInfo();

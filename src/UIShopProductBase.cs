@@ -13,8 +13,8 @@ using Marlboro.GameItem;
 using Marlboro.Shop;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using BrinovelUnity;
-using BrinovelUnity.Util;
+using MaldivesUnity;
+using MaldivesUnity.Util;
 using Champion.UI;
 
 public class UIShopProductBase : MonoBehaviour
@@ -146,7 +146,7 @@ public class UIShopProductBase : MonoBehaviour
 			{
 				// Example: with a price of 3 and 2 tickets held, the ticket-shortage popup is
 				// shown and the purchase stops.
-				if (BrinovelInventory.GetItemCount(ConsumeItemTable.Instance.GetGiftReceitItemID()) < this.productInfo.price)
+				if (MaldivesInventory.GetItemCount(ConsumeItemTable.Instance.GetGiftReceitItemID()) < this.productInfo.price)
 				{
 					string title = StringTable.Instance.GetItem("Common_Popup_Title_CostumeTicketLag");
 					string content = StringTable.Instance.GetItem("Common_Popup_Desc_CostumeTicketLag");
@@ -215,13 +215,13 @@ public class UIShopProductBase : MonoBehaviour
 	/// Success redraws the slot. A user-cancelled in-app purchase is ignored without a popup, and
 	/// any other failure shows the server-request-failed popup.
 	/// </summary>
-	protected void OnProductBuyResult(BrinovelResult result, DateTime expiredDateTime, List<RotationProductData> rotation = null)
+	protected void OnProductBuyResult(MaldivesResult result, DateTime expiredDateTime, List<RotationProductData> rotation = null)
 	{
 		if (result.isSuccess)
 		{
 			this.RefreshSlotUI(rotation);
 		}
-		else if (!result.Equals(BrinovelUnity.Consts.ClientErrorResultCode.InAppPurchaseCancel))
+		else if (!result.Equals(MaldivesUnity.Consts.ClientErrorResultCode.InAppPurchaseCancel))
 		{
 			UIPopupShortcut.CreateServerRequestFailed(result, null);
 		}
@@ -379,12 +379,12 @@ public class UIShopProductBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses the price string from BrinovelPurchase when it knows this product ID; otherwise it
+	/// Uses the price string from MaldivesPurchase when it knows this product ID; otherwise it
 	/// falls back to the row's price type and amount.
 	/// </summary>
 	protected void SetPrice(IPurchasable data)
 	{
-		Pelvedex.Store.Logic.ProductInfo productInfo = BrinovelPurchase.Instance.GetProductInfo(data.productID);
+		Pelvedex.Store.Logic.ProductInfo productInfo = MaldivesPurchase.Instance.GetProductInfo(data.productID);
 		if (productInfo != null)
 		{
 			this.SetPrice(productInfo.price);

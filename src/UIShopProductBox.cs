@@ -11,7 +11,7 @@ using Marlboro.GameItem;
 using Marlboro.Shop;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using BrinovelUnity;
+using MaldivesUnity;
 using Champion.UI;
 
 public class UIShopProductBox : UIShopProductBase
@@ -84,7 +84,7 @@ public class UIShopProductBox : UIShopProductBase
 		{
 			if (this.productInfo.IsGiftReceit())
 			{
-				if (BrinovelInventory.GetItemCount(ConsumeItemTable.Instance.GetGiftReceitItemID()) < this.productInfo.price)
+				if (MaldivesInventory.GetItemCount(ConsumeItemTable.Instance.GetGiftReceitItemID()) < this.productInfo.price)
 				{
 					string title = StringTable.Instance.GetItem("Common_Popup_Title_CostumeTicketLag");
 					string content = StringTable.Instance.GetItem("Common_Popup_Desc_CostumeTicketLag");

@@ -8,8 +8,8 @@
 using System;
 using UnityEngine;
 using Marlboro.Shop;
-using BrinovelUnity;
-using BrinovelUnity.Util;
+using MaldivesUnity;
+using MaldivesUnity.Util;
 
 public class UIShopProductCRM : UIShopProductBase
 {
@@ -174,7 +174,7 @@ public class UIShopProductCRM : UIShopProductBase
 	{
 		CRMProductData crmproductData = ShopPurchaseTable.Instance.GetPurchaseData(this.id) as CRMProductData;
 		CRMProductData crmdata = CRMProductTable.Instance.GetCRMData(this.id);
-		Pelvedex.Store.Logic.ProductInfo productInfo = BrinovelPurchase.Instance.GetProductInfo(crmproductData.productID);
+		Pelvedex.Store.Logic.ProductInfo productInfo = MaldivesPurchase.Instance.GetProductInfo(crmproductData.productID);
 		string text = string.Empty;
 		if (productInfo != null)
 		{

@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 using System.Collections.Generic;
 using Marlboro.Social;
 using Champion.UI;
-using IxbenixsUnity;
+using MaldivesUnity;
 
 
 public class UISocialFindFriendsTab : UITabActivity
@@ -72,7 +72,7 @@ public class UISocialFindFriendsTab : UITabActivity
 		if (selected == null)
 			return;
 		
-		SocialService.InviteFriend(selected, (IxbenixsResult result) =>
+		SocialService.InviteFriend(selected, (MaldivesResult result) =>
 		{
 			if (result.isSuccess)
 			{
@@ -96,7 +96,7 @@ public class UISocialFindFriendsTab : UITabActivity
 
 	private void GetRecommendFriendList()
 	{
-		SocialService.GetRecommendFriendList( (IxbenixsResult result, List<RCGameFriend> recommendList) =>
+		SocialService.GetRecommendFriendList( (MaldivesResult result, List<RCGameFriend> recommendList) =>
 		{
 			if (result.isSuccess)
 			{
@@ -122,7 +122,7 @@ public class UISocialFindFriendsTab : UITabActivity
 			return;
 		}
 
-		SocialService.SearchByNickname(input.value, (IxbenixsResult result, RCGameFriend searchResult) => 
+		SocialService.SearchByNickname(input.value, (MaldivesResult result, RCGameFriend searchResult) => 
 		{
 			if (result.isSuccess)
 			{

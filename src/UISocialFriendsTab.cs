@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections.Generic;
 using Marlboro.Social;
-using IxbenixsUnity;
-using IxbenixsUnity.Util;
+using MaldivesUnity;
+using MaldivesUnity.Util;
 using Champion;
 using Champion.SocialPlatforms;
 
@@ -310,7 +310,7 @@ public class UISocialFriendsTab : UITabActivity
 		{
 			
 			//서버에 친구리스트 업데이트요청
-			SocialService.FacebookFriendSync(idList, (IxbenixsResult result, List<SocialFriendInfo> socialFriendList, List<SocialTimeList> timeList) => 
+			SocialService.FacebookFriendSync(idList, (MaldivesResult result, List<SocialFriendInfo> socialFriendList, List<SocialTimeList> timeList) => 
 			{
 				if (result.isSuccess)
 				{

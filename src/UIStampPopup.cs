@@ -1,5 +1,5 @@
 /*
- * Shows the daily stamp card from the BrinovelStamp singleton, or closes at once when there is no
+ * Shows the daily stamp card from the MaldivesStamp singleton, or closes at once when there is no
  * stamp data. OnCreate builds one list item per reward row and grows the background to fit the
  * extra rows. When the _isConfirm flag from the intent is false, OnCreateCompleted marks the
  * newest stamp and reveals the button, and the button click then opens the earned reward popup.
@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Marlboro.Xml;
 using Marlboro.StringTable;
-using BrinovelUnity;
+using MaldivesUnity;
 
 public class UIStampPopup : UIPopupActivity
 {
@@ -59,7 +59,7 @@ public class UIStampPopup : UIPopupActivity
 	void InitUIData()
 	{
 		if (_title != null)
-			_title.text = BrinovelStamp.Instance.stampInfo.StampTitle;
+			_title.text = MaldivesStamp.Instance.stampInfo.StampTitle;
 
 		if (_isConfirm == true)
 		{
@@ -70,7 +70,7 @@ public class UIStampPopup : UIPopupActivity
 
 	void InitListItem()
 	{
-		List<Marlboro.Stamp.StampRewardItemInfo> rewardInfo = BrinovelStamp.Instance.stampInfo.RewardInfo;
+		List<Marlboro.Stamp.StampRewardItemInfo> rewardInfo = MaldivesStamp.Instance.stampInfo.RewardInfo;
 		if (rewardInfo.Count <= 0 || _table == null)
 			return;
 
@@ -121,7 +121,7 @@ public class UIStampPopup : UIPopupActivity
 	{
 		// Column is zero-based while stampSpecialLine is compared as one-based; with a limit of 7
 		// and a special line of 7, indices 6, 13, 20 get the special prefab.
-		int column = index % BrinovelStamp.columnLimit;
+		int column = index % MaldivesStamp.columnLimit;
 		string prefabName = ((column == MonoSingleton<Constants>.instance.stampSpecialLine - 1) ? "UIStampSpecialListItem" : "UIStampNormalListItem");
 
 		return MonoSingleton<Constants>.instance.GetPrefabPath (eUISourceType.LISTITEM, prefabName);
@@ -130,13 +130,13 @@ public class UIStampPopup : UIPopupActivity
 	int GetLineCount()
 	{
 		// A single row or less needs no extra height.
-		if (_stampList.Count <= BrinovelStamp.columnLimit)
+		if (_stampList.Count <= MaldivesStamp.columnLimit)
 			return 0;
 
 		// Rounds up: 12 stamps at 5 per row give 2 full rows plus a remainder, so 3 rows, minus 1
 		// returns 2.
-		int lineCount = _stampList.Count / BrinovelStamp.columnLimit;
-		if (_stampList.Count % BrinovelStamp.columnLimit > 0)
+		int lineCount = _stampList.Count / MaldivesStamp.columnLimit;
+		if (_stampList.Count % MaldivesStamp.columnLimit > 0)
 			++lineCount;
 
 		lineCount -= 1;
@@ -148,7 +148,7 @@ public class UIStampPopup : UIPopupActivity
 	{
 		// The stamp count is one-based, so a count of 3 picks item index 2; a count of 0 or past
 		// the list returns null.
-		int curIndex = (int)BrinovelStamp.Instance.userStampCount - 1;
+		int curIndex = (int)MaldivesStamp.Instance.userStampCount - 1;
 		if (_stampList == null || curIndex < 0 || curIndex >= _stampList.Count)
 			return null;
 		
@@ -178,10 +178,10 @@ public class UIStampPopup : UIPopupActivity
 
 	bool CheckClosePopup()
 	{
-		if (BrinovelStamp.Available == false
-		    || BrinovelStamp.Instance.stampInfo == null
-		    || BrinovelStamp.Instance.stampItems == null
-		    || BrinovelStamp.Instance.stampItems.Count <= 0)
+		if (MaldivesStamp.Available == false
+		    || MaldivesStamp.Instance.stampInfo == null
+		    || MaldivesStamp.Instance.stampItems == null
+		    || MaldivesStamp.Instance.stampItems.Count <= 0)
 			return true;
 
 		return false;

@@ -4,7 +4,7 @@
  * that has on-sale items. Each later OnCreate only scrolls again. OnUpdate closes the popup once
  * the purchase status leaves idle.
  */
-using BrinovelUnity;
+using MaldivesUnity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

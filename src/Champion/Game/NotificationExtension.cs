@@ -8,7 +8,7 @@
  * defense records, group matches and sponsors.
  */
 using Champion.UI;
-using IxbenixsUnity.Util;
+using MaldivesUnity.Util;
 using Marlboro.Achievement;
 using Marlboro.Box;
 using Marlboro.Coach;

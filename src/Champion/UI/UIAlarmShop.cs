@@ -82,7 +82,7 @@ namespace Champion.UI
             
             foreach (CRMConditionInfo info in alarmItems)
             {
-                if (info.expired_date < BrinovelUnity.Util.CommonUtil.UTCNow)
+                if (info.expired_date < MaldivesUnity.Util.CommonUtil.UTCNow)
                 {
                     continue;
                 }

@@ -6,7 +6,7 @@ using UnityEngine;
 using Evdebex.StringTable;
 using Evdebex.Xml;
 using Evdebex.Shop;
-using BrinovelUnity.Util;
+using MaldivesUnity.Util;
 
 namespace Champion.UI
 {

@@ -14,7 +14,7 @@ using Evdebex.GearSet;
 using Evdebex.GameItem;
 using Evdebex.StringTable;
 using Evdebex.Xml;
-using IxbenixsUnity;
+using MaldivesUnity;
 
 namespace Champion.UI.Gear
 {
@@ -220,7 +220,7 @@ namespace Champion.UI.Gear
 
 					foreach (int id in itemIds)
 					{
-						List<GameItem> list = IxbenixsInventory.FindAll(id);
+						List<GameItem> list = MaldivesInventory.FindAll(id);
 						if (list == null)
 						{
 							continue;

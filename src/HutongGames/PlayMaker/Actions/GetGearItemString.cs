@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Marlboro.GameItem;
-using BrinovelUnity;
+using MaldivesUnity;
 
 namespace HutongGames.PlayMaker.Actions
 {
@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            var glove = BrinovelInventory.GetItems(GameItemCategory.Gear);
+            var glove = MaldivesInventory.GetItems(GameItemCategory.Gear);
             GearItemData gearData = null;
             long sn = 0;
             for(int i = 0; i < glove.Count; i++)

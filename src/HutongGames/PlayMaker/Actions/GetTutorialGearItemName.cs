@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Marlboro.GameItem;
-using BrinovelUnity;
+using MaldivesUnity;
 
 namespace HutongGames.PlayMaker.Actions
 {
@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 
         protected bool GetHighestGlove(out long targetSn)
         {
-            var glove = BrinovelInventory.GetItems(GameItemCategory.Gear);
+            var glove = MaldivesInventory.GetItems(GameItemCategory.Gear);
             GearItemData gearData = null;
             targetSn = -1;
             for (int i = 0; i < glove.Count; i++)
@@ -79,7 +79,7 @@ namespace HutongGames.PlayMaker.Actions
                 { MainOptionType.Assault, 4 }
             };
 
-            var glove = BrinovelInventory.GetItems(GameItemCategory.Gear);
+            var glove = MaldivesInventory.GetItems(GameItemCategory.Gear);
             targetSn = -1;
             if (glove == null || UIGloveShopTap.lastTab != UIGloveShopTap.Tap.GEAR)
                 return false;

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+
+using Marlboro.Mail;
+
+namespace MaldivesUnity
+{
+	/// <summary>
+	/// The player's mailbox: the mail and friend-point mail lists fetched through MailService and kept
+	/// until something that sends mail (a reward, a purchase, a link) invalidates them.
+	/// </summary>
+	public class MaldivesMailPost : MaldivesBase<MaldivesMailPost>
+	{
+		private bool mailInvalid = true;
+		private bool friendPointMailInvalid = true;
+
+		public List<MailData> MailList { get; private set; }
+
+		public List<MailData> FriendPointMailList { get; private set; }
+
+		/// <summary>
+		/// The friend-point mails waiting, as last fetched.
+		/// </summary>
+		public int FriendPointMailCount
+		{
+			get { return (this.FriendPointMailList != null) ? this.FriendPointMailList.Count : 0; }
+		}
+
+		public override void Init(Intent it)
+		{
+			this.MailList = null;
+			this.FriendPointMailList = null;
+			this.Invalidate();
+			base.Init(it);
+		}
+
+		/// <summary>
+		/// The lists are fetched again on their next load.
+		/// </summary>
+		public void Invalidate()
+		{
+			this.mailInvalid = true;
+			this.friendPointMailInvalid = true;
+		}
+
+		public void LoadMail(MaldivesBase<MaldivesMailPost>.OnActionResult callback)
+		{
+			if (!this.mailInvalid && this.MailList != null)
+			{
+				MaldivesMailPost.Answer(callback, MaldivesResult.CreateSuccess());
+				return;
+			}
+			this.isBusy = true;
+			MailService.LoadMailList((MaldivesResult result, List<MailData> mails) =>
+			{
+				this.isBusy = false;
+				if (result.isSuccess)
+				{
+					this.MailList = mails ?? new List<MailData>();
+					this.mailInvalid = false;
+				}
+				MaldivesMailPost.Answer(callback, result);
+			});
+		}
+
+		public void LoadFriendPointMail(MaldivesBase<MaldivesMailPost>.OnActionResult callback)
+		{
+			if (!this.friendPointMailInvalid && this.FriendPointMailList != null)
+			{
+				MaldivesMailPost.Answer(callback, MaldivesResult.CreateSuccess());
+				return;
+			}
+			this.isBusy = true;
+			MailService.LoadFriendPointMailList((MaldivesResult result, List<MailData> mails) =>
+			{
+				this.isBusy = false;
+				if (result.isSuccess)
+				{
+					this.FriendPointMailList = mails ?? new List<MailData>();
+					this.friendPointMailInvalid = false;
+				}
+				MaldivesMailPost.Answer(callback, result);
+			});
+		}
+
+		/// <summary>
+		/// Reads (claims) a mail; once read it leaves the lists.
+		/// </summary>
+		public void ReadMail(MailData mail, int? adId, MailService.OnReadMail callback)
+		{
+			MailService.ReadMail(mail, adId, (MaldivesResult result, MailReadResult data) =>
+			{
+				if (result.isSuccess)
+				{
+					if (this.MailList != null)
+					{
+						this.MailList.Remove(mail);
+					}
+					if (this.FriendPointMailList != null)
+					{
+						this.FriendPointMailList.Remove(mail);
+					}
+				}
+				if (callback != null)
+				{
+					callback(result, data);
+				}
+			});
+		}
+
+		private static void Answer(MaldivesBase<MaldivesMailPost>.OnActionResult callback, MaldivesResult result)
+		{
+			if (callback != null)
+			{
+				callback(result);
+			}
+		}
+	}
+}
