@@ -1,0 +1,4 @@
+namespace Pelvedex.Store.Logic
+{
+	public delegate void ReqeustProductsInfoFailed(string error);
+}
