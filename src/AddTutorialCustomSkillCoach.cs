@@ -3,7 +3,7 @@
  * wakes.
  */
 using Evdebex.Skill;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public class AddTutorialCustomSkillCoach : MonoBehaviour

@@ -2,7 +2,7 @@ using Champion.UI;
 using Evdebex;
 using Evdebex.AI;
 using Evdebex.MatchRound;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public sealed class AiDownRecoverySystem : DownRecoverySystem

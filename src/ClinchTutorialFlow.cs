@@ -3,8 +3,8 @@
  * current count and a fixed target of 5.
  */
 using System.Collections.Generic;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 
 public class ClinchTutorialFlow : TutorialBase
 {

@@ -1,4 +1,5 @@
 using Marlboro;
+using Marlboro.StringTable;
 using System;
 using System.Collections.Generic;
 using System.Text;

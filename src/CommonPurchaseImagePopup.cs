@@ -1,5 +1,6 @@
 using System;
 using Marlboro;
+using Marlboro.StringTable;
 using UnityEngine;
 
 public class CommonPurchaseImagePopup : UIPopupActivity

@@ -6,7 +6,7 @@
  */
 using System.Collections.Generic;
 using Evdebex.Skill;
-using Evdebex.Xml;
+using Marlboro.Xml;
 
 public class EquippedSkillFlow : TutorialBase
 {

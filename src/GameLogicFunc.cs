@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Evdebex;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.GameItem;
 using Evdebex.MatchRound;
 using Evdebex.Constants;

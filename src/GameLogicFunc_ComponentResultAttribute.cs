@@ -4,7 +4,7 @@ using Evdebex.Common;
 using Evdebex.Constants;
 using Evdebex.GameItem;
 using Evdebex.Skill;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public static partial class GameLogicFunc

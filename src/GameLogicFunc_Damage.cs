@@ -5,7 +5,7 @@ using Evdebex;
 using Evdebex.Constants;
 using Evdebex.GameItem;
 using Evdebex.Skill;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public static partial class GameLogicFunc

@@ -7,7 +7,7 @@ using Evdebex.MatchRound;
 using Evdebex.Skill;
 using Evdebex.Slot;
 using Evdebex.Stat;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 using Drasato.Serialize;
 

@@ -9,8 +9,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 
 public class IntroTutorialManager : MonoSingleton<IntroTutorialManager>
 {

@@ -7,6 +7,7 @@ using MaldivesUnity;
 using MaldivesUnity.Core;
 using MaldivesUnity.LitJson;
 using Marlboro;
+using Marlboro.StringTable;
 using Marlboro.Advertisement;
 using Marlboro.Clan;
 using Marlboro.Common;

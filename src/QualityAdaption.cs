@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Evdebex.Xml;
-using Evdebex.StringTable;
+using Marlboro.Xml;
+using Marlboro.StringTable;
 using UnityEngine;
 using DG.Tweening;
 

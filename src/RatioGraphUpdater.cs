@@ -1,5 +1,5 @@
-using Evdebex.Xml;
-using Evdebex.StringTable;
+using Marlboro.Xml;
+using Marlboro.StringTable;
 using UnityEngine;
 
 public class RatioGraphUpdater : MonoBehaviour {

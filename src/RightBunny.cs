@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 using Evdebex.Clan;
-using Evdebex.Xml;
+using Marlboro.Xml;
 
 public class RightBunny : MonoBehaviour
 {

@@ -3,8 +3,8 @@ using Evdebex;
 using Evdebex.Common;
 using Evdebex.GameItem;
 using Evdebex.Skill;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 using UnityEngine;
 
 public class SkillExtension

@@ -5,7 +5,7 @@ using Champion.Skill;
 using Evdebex.Coach;
 using Evdebex.Resource;
 using Evdebex.Skill;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public sealed class SkillManager : MonoSingleton<SkillManager>

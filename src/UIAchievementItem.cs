@@ -1,5 +1,6 @@
 using UnityEngine;
 using Marlboro;
+using Marlboro.StringTable;
 
 public class UIAchievementItem : MonoBehaviour {
 

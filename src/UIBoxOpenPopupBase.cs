@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Champion.UI;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.Box;
 using Evdebex.Rewards;
 using Evdebex.GameItem;
@@ -95,7 +95,7 @@ public abstract class UIBoxOpenPopupBase : UIPopupActivity
         string boxName = string.Empty;
         if (_boxData != null)
         {
-            boxName = BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem(_boxData.BoxName);
+            boxName = BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem(_boxData.BoxName);
             _boxTexture.Set(_boxData);
             AudioController.Play(_boxData.BGM);
         }

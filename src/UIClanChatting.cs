@@ -10,9 +10,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Evdebex.Clan;
-using Evdebex.Xml;
-using Evdebex.StringTable;
-using Evdebex.StringTable.Converter;
+using Marlboro.Xml;
+using Marlboro.StringTable;
 using BrinovelUnity.Util;
 using Assets.Scripts.Brinovel_PH2.ClanService;
 

@@ -5,10 +5,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.GameCustomData;
 using BrinovelUnity.Util;
-using Evdebex.StringTable;
+using Marlboro.StringTable;
 
 public class UIClanDailyWaitTimer : MonoBehaviour
 {

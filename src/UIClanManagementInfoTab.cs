@@ -3,12 +3,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Evdebex.GameCustomData;
 using Evdebex.ImageDownload;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.Clan;
 using Champion.IO;
 using Champion.UI;
-using StringTable = Evdebex.StringTable;
-using LangId = Evdebex.StringTable.LangId;
+using StringTable = Marlboro.StringTable;
+using LangId = Marlboro.StringTable.LangId;
 
 public class UIClanManagementInfoTab : UITabActivity
 {

@@ -1,5 +1,5 @@
 using Champion.UI;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.ImageDownload;
 using Evdebex.GameCustomData;
 using UnityEngine;
@@ -87,8 +87,8 @@ public class UIClanManagementMasterItem : MonoBehaviour
 
 	public void OnChangeMaster()
 	{
-        var title = BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Title");
-        var contents = BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Desc");
+        var title = BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Title");
+        var contents = BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Desc");
         UIPopupUtil.ShowCommonPopup(title
 			, contents
 			, true
@@ -100,14 +100,14 @@ public class UIClanManagementMasterItem : MonoBehaviour
 				});
             }
 			, null
-			, BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Button_Appointment")
+			, BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_ClanMasterAppoinmentGuide_Button_Appointment")
 			);
     }
 
 	public void OnDeleteMember()
 	{
-		var title = BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem("Popup_WarningClanMemberBan_Title");
-		var contents = string.Format(BaseTable<Evdebex.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Evdebex.StringTable.StringContainer, Evdebex.StringTable.StringTable>.Instance.GetItem("Popup_WarningClanMemberBan_Desc")
+		var title = BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_WarningClanMemberBan_Title");
+		var contents = string.Format(BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_WarningClanMemberBan_Desc")
             , memberInfo.DONATION_POINT);
         UIPopupUtil.ShowCommonPopup(title
             , contents

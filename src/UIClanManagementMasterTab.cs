@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Champion.UI;
 using Evdebex.GameCustomData;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.Clan;
 
 public class UIClanManagementMasterTab : UITabActivity

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using Evdebex.Clan;
-using Evdebex.Xml;
+using Marlboro.Xml;
 
 public class UIClanManagementPanel : UIPanelActivity
 {

@@ -1,6 +1,6 @@
 using Evdebex.ImageDownload;
 using Evdebex.GameCustomData;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using UnityEngine;
 
 public class UIClanManagementWaitItem : MonoBehaviour

@@ -7,8 +7,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Champion.UI;
 using Evdebex.Box;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 using Evdebex.Clan;
 using Evdebex.Rewards;
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Evdebex.Clan;
 using Evdebex.Rewards;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.Box;
 
 public class UIClanRewardScrollPopup : UIPopupActivity

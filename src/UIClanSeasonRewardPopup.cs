@@ -6,9 +6,9 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex.Clan;
-using Evdebex.StringTable;
+using Marlboro.StringTable;
 
 public class UIClanSeasonRewardPopup : UIPopupActivity
 {

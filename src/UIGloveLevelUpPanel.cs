@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 
 using Marlboro;
+using StringTable = Marlboro.StringTable;
 using Marlboro.Xml;
 using Marlboro.Constants;
 using Marlboro.Shop;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Champion.UI;
 using Marlboro;
+using Marlboro.StringTable;
 using Marlboro.Common;
 using Marlboro.GameItem;
 using Marlboro.Vip;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
 using Marlboro;
+using Marlboro.StringTable;
 using Marlboro.Xml;
 
 public class UILabelHelper : MonoBehaviour, CustomInspectorHelper

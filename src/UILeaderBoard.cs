@@ -2,7 +2,7 @@ using System;
 using Champion.UI;
 using UnityEngine;
 using Evdebex.DivisionLeague;
-using Evdebex.StringTable;
+using Marlboro.StringTable;
 using Evdebex.UserData;
 using System.Collections.Generic;
 using Evdebex;
@@ -82,7 +82,7 @@ public class UILeaderBoard : UIPanelActivity
 		get
 		{
 			double val = 0;
-			Evdebex.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHING_LOGOUT_PERIOD, out val);
+			Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHING_LOGOUT_PERIOD, out val);
 			return val;
 		}
 	}
@@ -92,7 +92,7 @@ public class UILeaderBoard : UIPanelActivity
 		get
 		{
 			double val = 0;
-			Evdebex.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHE_RESOURCE_CONSUME, out val);
+			Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHE_RESOURCE_CONSUME, out val);
 			return (short)val;
 		}
 	}
@@ -177,7 +177,7 @@ public class UILeaderBoard : UIPanelActivity
 				disableObj[i].gameObject.SetActive(false);
 			}
 			noneObject.SetActive(true);
-			string str = Evdebex.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("FeedbackToast_NotEnoughResources");
+			string str = Marlboro.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("FeedbackToast_NotEnoughResources");
 			Toast toast = Toast.Create(str);
 			toast.Show();
 		}
@@ -195,7 +195,7 @@ public class UILeaderBoard : UIPanelActivity
 		else
 		{
 			CancelInvoke("UpdateTime");
-			string restartReadyText = Evdebex.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Common_LeagueRestartReadyGuide");
+			string restartReadyText = Marlboro.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Common_LeagueRestartReadyGuide");
             divisionExpireTime.DoRefresh(restartReadyText);
 		}
 	}
@@ -209,9 +209,9 @@ public class UILeaderBoard : UIPanelActivity
 			return false;
 		}
 
-		rankerMatchMaxUp = curRanking.MyRank - (int)Evdebex.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_HIGH);
+		rankerMatchMaxUp = curRanking.MyRank - (int)Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_HIGH);
 		rankerMatchMaxUp = rankerMatchMaxUp > 0 ? rankerMatchMaxUp : 1;
-		rankerMatchMaxDown = curRanking.MyRank + (int)Evdebex.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_LOW);
+		rankerMatchMaxDown = curRanking.MyRank + (int)Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_LOW);
 		rankerMatchMaxDown = rankerMatchMaxDown > curRanking.Count ? curRanking.Count :
 		 rankerMatchMaxDown; // PVP_MATCHING_RANGE_LOW 보다. 현재 랭커의 수가 적으면? 현재 랭커의 수가 최대임
 
@@ -231,7 +231,7 @@ public class UILeaderBoard : UIPanelActivity
 			}
 		}
 
-		var rewardItems = Evdebex.Xml.BaseTable<int, Evdebex.DivisionLeague.DivisionLeagueGrade, Evdebex.DivisionLeague.DivisionLeagueContainer, Evdebex.DivisionLeague.DivisionLeagueTable>.Instance.GetRewardItem((int)Constants.CurWeekIdx, curRanking.MyData.DIVISION, curRanking.MyRank);
+		var rewardItems = Marlboro.Xml.BaseTable<int, Evdebex.DivisionLeague.DivisionLeagueGrade, Evdebex.DivisionLeague.DivisionLeagueContainer, Evdebex.DivisionLeague.DivisionLeagueTable>.Instance.GetRewardItem((int)Constants.CurWeekIdx, curRanking.MyData.DIVISION, curRanking.MyRank);
 		if(rewardItems == null || rewardItems.Count == 0)
 		{
 			return;
@@ -277,7 +277,7 @@ public class UILeaderBoard : UIPanelActivity
 		}
 		else
 		{
-			string str = Evdebex.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem(Constants.ToastId.Popup_ChampionLeagueRank_TotalRank_RankingNoneGuide.ToString());
+			string str = Marlboro.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem(Constants.ToastId.Popup_ChampionLeagueRank_TotalRank_RankingNoneGuide.ToString());
 			Toast toast = Toast.Create(str);
 			toast.Show();
 		}

@@ -138,9 +138,9 @@ public abstract class UIScoringBase<T> : UIScoringBase
 		else
 		{
 			result = ConvertValueToString();
-			if (Evdebex.StringTable.StringTable.Instance.IsExist(this.stringId))
+			if (Marlboro.StringTable.StringTable.Instance.IsExist(this.stringId))
 			{
-				result = Evdebex.StringTable.StringTable.Instance.Format(this.stringId, result);
+				result = Marlboro.StringTable.StringTable.Instance.Format(this.stringId, result);
 			}
 		}
 		return result;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Marlboro;
+using Marlboro.StringTable;
 using Marlboro.Xml;
 
 public class UISimpleLabelHelper : MonoBehaviour

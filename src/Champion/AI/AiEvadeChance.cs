@@ -6,7 +6,7 @@ using Evdebex;
 using Evdebex.AI;
 using Evdebex.UserData;
 using Evdebex.Shop;
-using Evdebex.Xml;
+using Marlboro.Xml;
 
 namespace Champion.AI {
     /// <summary>

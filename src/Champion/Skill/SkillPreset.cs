@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Evdebex.Xml;
+using Marlboro.Xml;
 using Evdebex;
 using Evdebex.Common;
 using Evdebex.Skill;

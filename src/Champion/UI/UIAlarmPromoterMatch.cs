@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Evdebex.StringTable;
+using Marlboro.StringTable;
 using Evdebex.PromoterMatch;
-using Evdebex.Xml;
+using Marlboro.Xml;
 
 namespace Champion.UI
 {

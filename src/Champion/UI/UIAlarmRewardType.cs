@@ -1,8 +1,8 @@
 using Evdebex.SuperRich;
 using UnityEngine;
 using System.Collections.Generic;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 using Evdebex.Shop;
 
 namespace Champion.UI

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Evdebex.Shop;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 
 namespace Champion.UI
 {

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Champion.SceneManagement;
 using UnityEngine;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 using Evdebex.Shop;
 using BrinovelUnity.Util;
 

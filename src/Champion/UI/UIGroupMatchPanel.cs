@@ -161,7 +161,7 @@ namespace Champion.UI
 
     	void UpdateRechargePrice()
     	{
-    		rechargeProduct = Evdebex.Xml.BaseTable<int, Evdebex.Shop.ShopData, Evdebex.Shop.ShopContainer, Evdebex.Shop.ShopTable>.Instance.Get(Constants.GroupMatch.RechargeProductId);
+    		rechargeProduct = Marlboro.Xml.BaseTable<int, Evdebex.Shop.ShopData, Evdebex.Shop.ShopContainer, Evdebex.Shop.ShopTable>.Instance.Get(Constants.GroupMatch.RechargeProductId);
     		if(labelRechargePrice != null)
     		{
     			int rechargePrice = rechargeProduct != null ? rechargeProduct.priceAmount : 0;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using Evdebex.Xml;
-using Evdebex.StringTable;
+using Marlboro.Xml;
+using Marlboro.StringTable;
 using Evdebex.SkillTraining;
 
 namespace Champion.UI.Advertisement

@@ -10,8 +10,8 @@ namespace Champion.UI.Gear
 
 	using Evdebex;
 	using Evdebex.GameItem;
-	using Evdebex.StringTable;
-	using Evdebex.Xml;
+	using Marlboro.StringTable;
+	using Marlboro.Xml;
 
 	public class UIGearOption : MonoBehaviour
 	{

@@ -12,8 +12,8 @@ using UnityEngine;
 using Evdebex;
 using Evdebex.GearSet;
 using Evdebex.GameItem;
-using Evdebex.StringTable;
-using Evdebex.Xml;
+using Marlboro.StringTable;
+using Marlboro.Xml;
 using IxbenixsUnity;
 
 namespace Champion.UI.Gear
