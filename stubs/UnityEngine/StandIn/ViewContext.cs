@@ -161,7 +161,7 @@ namespace UnityEngine.StandIn
             return false;
         }
 
-        private static FieldInfo FieldOf(Type type, string name)
+        internal static FieldInfo FieldOf(Type type, string name)
         {
             FieldInfo exact = null;
             FieldInfo loose = null;

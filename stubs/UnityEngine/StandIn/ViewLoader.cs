@@ -123,7 +123,7 @@ namespace UnityEngine.StandIn
                 bool isComp = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Transform);
                 if (!isGo && !isComp)
                     continue;
-                if (element.Attribute(f.Name) != null || element.Element(f.Name) != null)
+                if (NamedIn(element, c.GetType(), f))
                     continue;
                 object current = f.GetValue(c);
                 if (current != null && !(current is Object && ((Object)current).destroyed))
@@ -132,6 +132,22 @@ namespace UnityEngine.StandIn
                 child.transform.SetParent(c.transform, false);
                 f.SetValue(c, isGo ? (object)child : World.AddComponent(child, t));
             }
+        }
+
+        // Whether the element sets the field, by its name or by the looser name a view may give it ("atlas" for mAtlas).
+        private static bool NamedIn(XElement element, Type type, FieldInfo f)
+        {
+            foreach (XAttribute a in element.Attributes())
+            {
+                if (ViewContext.FieldOf(type, a.Name.LocalName) == f)
+                    return true;
+            }
+            foreach (XElement e in element.Elements())
+            {
+                if (ViewContext.FieldOf(type, e.Name.LocalName) == f)
+                    return true;
+            }
+            return false;
         }
 
         internal static ScriptableObject LoadAsset(XElement e, string assetName, string source)

@@ -1,0 +1,49 @@
+// Stand-in for NGUI: TweenScale (tweens the object's local scale from one to another; a table above it can be laid
+// out again as it changes).
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+    public bool updateTable = false;
+
+    [System.NonSerialized] private UITable mTable;
+
+    public Vector3 value
+    {
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+        if (updateTable)
+        {
+            if (mTable == null)
+            {
+                mTable = NGUITools.FindInParents<UITable>(gameObject);
+                if (mTable == null)
+                {
+                    updateTable = false;
+                    return;
+                }
+            }
+            mTable.repositionNow = true;
+        }
+    }
+
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+    {
+        TweenScale comp = Begin<TweenScale>(go, duration);
+        comp.from = comp.value;
+        comp.to = scale;
+        if (duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+}
