@@ -160,16 +160,18 @@ public class EventDelegate
         mMethod = null;
         if (mTarget == null || string.IsNullOrEmpty(mMethodName))
             return;
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (Type type = mTarget.GetType(); type != null && mMethod == null; type = type.BaseType)
+        mMethod = FindMethod(mTarget.GetType(), mMethodName);
+        if (mMethod == null)
         {
-            foreach (MethodInfo m in type.GetMethods(flags))
+            // A view names the target by its object: the behaviour of that object that has the method is meant.
+            foreach (MonoBehaviour mb in mTarget.GetComponents<MonoBehaviour>())
             {
-                if (m.Name == mMethodName && !m.IsGenericMethodDefinition)
+                MethodInfo m = mb != null ? FindMethod(mb.GetType(), mMethodName) : null;
+                if (m != null)
                 {
+                    mTarget = mb;
                     mMethod = m;
-                    if (m.GetParameters().Length == 0)
-                        break;
+                    break;
                 }
             }
         }
@@ -183,6 +185,25 @@ public class EventDelegate
             mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mMethod);
             mMethod = null;
         }
+    }
+
+    private static MethodInfo FindMethod(Type type, string name)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        MethodInfo found = null;
+        for (Type t = type; t != null && found == null; t = t.BaseType)
+        {
+            foreach (MethodInfo m in t.GetMethods(flags))
+            {
+                if (m.Name == name && !m.IsGenericMethodDefinition)
+                {
+                    found = m;
+                    if (m.GetParameters().Length == 0)
+                        break;
+                }
+            }
+        }
+        return found;
     }
 
     // Calls the delegate; a method that takes parameters gets their defaults (no parameters are set in a view).

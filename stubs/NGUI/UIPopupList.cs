@@ -11,17 +11,17 @@ public class UIPopupList : UIWidgetContainer
     public List<object> itemData = new List<object>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    [SerializeField] protected string mSelectedItem;
+    [SerializeField] protected string mValue;
 
     public string value
     {
-        get { return mSelectedItem; }
+        get { return mValue; }
         set
         {
-            if (mSelectedItem == value)
+            if (mValue == value)
                 return;
-            mSelectedItem = value;
-            if (mSelectedItem == null)
+            mValue = value;
+            if (mValue == null)
                 return;
             TriggerCallbacks();
         }
@@ -32,7 +32,7 @@ public class UIPopupList : UIWidgetContainer
     {
         get
         {
-            int index = items.IndexOf(mSelectedItem);
+            int index = items.IndexOf(mValue);
             return index > -1 && index < itemData.Count ? itemData[index] : null;
         }
     }
