@@ -23,12 +23,6 @@ public class UIButtonColor : UIWidgetContainer
     [System.NonSerialized] protected UIWidget mWidget;
     [System.NonSerialized] protected State mState = State.Normal;
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
-
     public Color defaultColor
     {
         get

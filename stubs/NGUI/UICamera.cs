@@ -58,7 +58,6 @@ public class UICamera : MonoBehaviour
     public static int currentTouchID = -100;
     public static UICamera current = null;
     public static Camera currentCamera = null;
-    public static Vector2 lastTouchPosition = Vector2.zero;
 
     public LayerMask eventReceiverMask = -1;
 
@@ -319,7 +318,6 @@ public class UICamera : MonoBehaviour
         touch.pressStarted = true;
         touch.pressTime = RealTime.time;
         currentTouch = touch;
-        lastTouchPosition = touch.pos;
         hoveredObject = go;
         try
         {

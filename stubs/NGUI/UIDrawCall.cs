@@ -19,9 +19,6 @@ public class UIDrawCall : MonoBehaviour
     [System.NonSerialized] public Material baseMaterial;
     [System.NonSerialized] public Texture mainTexture;
     [System.NonSerialized] public Shader shader;
-    [System.NonSerialized] public int depthStart = int.MaxValue;
-    [System.NonSerialized] public int depthEnd = int.MinValue;
-    [System.NonSerialized] public int widgetCount = 0;
 
     [System.NonSerialized] private int mRenderQueue = 3000;
     [System.NonSerialized] private Material mDynamicMat;
@@ -109,9 +106,6 @@ public class UIDrawCall : MonoBehaviour
             dc.mDynamicMat.name = "[NGUI] " + mat.name;
             dc.mDynamicMat.renderQueue = dc.mRenderQueue;
         }
-        dc.depthStart = int.MaxValue;
-        dc.depthEnd = int.MinValue;
-        dc.widgetCount = 0;
         return dc;
     }
 

@@ -158,27 +158,6 @@ public class UILabel : UIWidget
         }
     }
 
-    // The text as printed: wrapped to the label's width, cut to what fits when the label clamps.
-    public string processedText
-    {
-        get
-        {
-            if (mShouldBeProcessed)
-                ProcessText();
-            return mProcessedText;
-        }
-    }
-
-    public Vector2 printedSize
-    {
-        get
-        {
-            if (mShouldBeProcessed)
-                ProcessText();
-            return mCalculatedSize;
-        }
-    }
-
     public override Vector2 localSize
     {
         get

@@ -71,11 +71,6 @@ public class UIPanel : UIRect
         }
     }
 
-    public bool hasClipping
-    {
-        get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; }
-    }
-
     public Vector4 baseClipRegion
     {
         get { return mBaseClipRegion; }
@@ -492,9 +487,6 @@ public class UIPanel : UIRect
                 key = k;
             }
             w.drawCall = dc;
-            dc.widgetCount++;
-            dc.depthStart = Mathf.Min(dc.depthStart, w.depth);
-            dc.depthEnd = Mathf.Max(dc.depthEnd, w.depth);
         }
     }
 }

@@ -32,15 +32,12 @@ public class UIScrollView : MonoBehaviour
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
 
-    [System.NonSerialized] public OnDragNotification onDragStarted;
     [System.NonSerialized] public OnDragNotification onDragFinished;
-    [System.NonSerialized] public OnDragNotification onStoppedMoving;
 
     [System.NonSerialized] protected Transform mTrans;
     [System.NonSerialized] protected UIPanel mPanel;
     [System.NonSerialized] protected Vector3 mMomentum = Vector3.zero;
     [System.NonSerialized] protected bool mPressed = false;
-    [System.NonSerialized] protected bool mDragStarted = false;
 
     public UIPanel panel
     {
@@ -55,11 +52,6 @@ public class UIScrollView : MonoBehaviour
     public bool isPressed
     {
         get { return mPressed; }
-    }
-
-    public bool isDragging
-    {
-        get { return mPressed && mDragStarted; }
     }
 
     public Vector3 currentMomentum
@@ -182,11 +174,6 @@ public class UIScrollView : MonoBehaviour
         SpringPanel sp = GetComponent<SpringPanel>();
         if (sp != null)
             sp.enabled = false;
-    }
-
-    public void UpdateScrollbars()
-    {
-        UpdateScrollbars(true);
     }
 
     // The scroll bars show where the clipped area is over the content.
@@ -316,15 +303,6 @@ public class UIScrollView : MonoBehaviour
         UpdateScrollbars(false);
     }
 
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        if (mTrans == null)
-            mTrans = transform;
-        Vector3 a = mTrans.InverseTransformPoint(absolute);
-        Vector3 b = mTrans.InverseTransformPoint(Vector3.zero);
-        MoveRelative(a - b);
-    }
-
     // A press on the content (from UIDragScrollView): the release keeps the content within the clipped area.
     public void Press(bool pressed)
     {
@@ -335,7 +313,6 @@ public class UIScrollView : MonoBehaviour
             mMomentum = Vector3.zero;
             DisableSpring();
             mPressed = true;
-            mDragStarted = false;
         }
         else if (mPressed)
         {
@@ -343,9 +320,6 @@ public class UIScrollView : MonoBehaviour
             UIPanel p = panel;
             if (restrictWithinPanel && p != null && p.clipping != UIDrawCall.Clipping.None)
                 RestrictWithinBounds(dragEffect == DragEffect.None, canMoveHorizontally, canMoveVertically);
-            if (mDragStarted && onDragFinished != null)
-                onDragFinished();
-            mDragStarted = false;
         }
     }
 }

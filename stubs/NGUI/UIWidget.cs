@@ -323,11 +323,6 @@ public class UIWidget : UIRect
         get { return geometry != null && geometry.hasVertices; }
     }
 
-    internal bool changed
-    {
-        get { return mChanged; }
-    }
-
     // The panel the widget belongs to: the nearest one above it, while the widget is enabled and active.
     public UIPanel CreatePanel()
     {
