@@ -5,12 +5,11 @@ using Evdebex;
 
 using Decimal = System.Decimal;
 
-using Evdebex.AI;
-using Evdebex.AI.CommandDelay;
-using Evdebex.Common;
-using Evdebex.Extension;
-using Evdebex.UserData;
-using Evdebex.InGame;
+using Marlboro.AI;
+using Marlboro.AI.CommandDelay;
+using Marlboro.Common;
+using Marlboro.UserData;
+using Marlboro.InGame;
 
 
 /// <summary>
@@ -22,11 +21,11 @@ public class AiCommandDelay {
     public AiCommandDelay() {
     }
 
-    public void Set(MatchRound.MatchType matchType, int delayId) {
+    public void Set(Marlboro.MatchRound.MatchType matchType, int delayId) {
         this.delayTimes = AiTable.GetDelayTimeData(matchType, delayId);
     }
 
-    public float GetDelayTime(BoxerState state, BoxerCommandType command, float defaultValue = 0f) {
+    public float GetDelayTime(Marlboro.InGame.BoxerState state, BoxerCommandType command, float defaultValue = 0f) {
         var delayType = AiTable.GetDelayType(state, command);
         return this.GetDelayTime(delayType, defaultValue);
     }

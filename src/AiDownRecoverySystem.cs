@@ -1,7 +1,7 @@
 using Champion.UI;
 using Evdebex;
-using Evdebex.AI;
-using Evdebex.MatchRound;
+using Marlboro.AI;
+using Marlboro.MatchRound;
 using Marlboro.Xml;
 using UnityEngine;
 

@@ -3,8 +3,8 @@
  * and turn a pattern entry into a concrete fighting command.
  */
 using Champion.Game;
-using Evdebex.AI;
-using Evdebex.AI.Pattern;
+using Marlboro.AI;
+using Marlboro.AI.Pattern;
 
 public static class AiExtension {
 

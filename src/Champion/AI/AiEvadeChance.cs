@@ -3,8 +3,8 @@
  */
 using System.Linq;
 using Evdebex;
-using Evdebex.AI;
-using Evdebex.UserData;
+using Marlboro.AI;
+using Marlboro.UserData;
 using Evdebex.Shop;
 using Marlboro.Xml;
 

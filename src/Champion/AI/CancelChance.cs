@@ -1,5 +1,5 @@
 using Evdebex;
-using Evdebex.AI;
+using Marlboro.AI;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -77,7 +77,7 @@ namespace Champion.AI
             dirty = true;
         }
 
-        public void Set(UserData.GamePlayData newData)
+        public void Set(Marlboro.UserData.GamePlayData newData)
         {
             playData = newData;
             dirty = true;
@@ -144,7 +144,7 @@ namespace Champion.AI
         Dictionary<AttackType, float> chances = new Dictionary<AttackType, float>();
         bool dirty;
         AiData data;
-        UserData.GamePlayData playData;
+        Marlboro.UserData.GamePlayData playData;
     }
 
 

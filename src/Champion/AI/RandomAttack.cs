@@ -21,7 +21,7 @@ namespace Champion.AI
             weight.Add(AttackType.Uppercut, uppercut);
         }
 
-        public AttackType Random(Evdebex.InGame.BoxerState targetState, Character opponent)
+        public AttackType Random(Marlboro.InGame.BoxerState targetState, Character opponent)
         {
             AttackType rv = AttackType.Invalid;
             FilteredRandomWeight<AttackType> selected = null;
@@ -30,7 +30,7 @@ namespace Champion.AI
             {
                 switch (targetState)
                 {
-                    case Evdebex.InGame.BoxerState.Evade:
+                    case Marlboro.InGame.BoxerState.Evade:
                         {
                             var attack = opponent.curAttack;
                             if (attack != null && weightTable != null)
@@ -108,7 +108,7 @@ namespace Champion.AI
             SetWeight(skillWeight, data.jab, data.hook, data.uppercut);
         }
 
-        public void Set(UserData.GamePlayData newData)
+        public void Set(Marlboro.UserData.GamePlayData newData)
         {
             if (newData == null)
             {

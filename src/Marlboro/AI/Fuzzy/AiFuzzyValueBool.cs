@@ -1,0 +1,8 @@
+namespace Marlboro.AI.Fuzzy
+{
+	public enum AiFuzzyValueBool
+	{
+		False,
+		True,
+	}
+}

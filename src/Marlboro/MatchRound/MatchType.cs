@@ -1,0 +1,77 @@
+namespace Marlboro.MatchRound
+{
+	// The kinds of match, as the game manager keeps the current one and sends it (as a number) with the
+	// requests that ask for it. The code names one mode in several ways (the arcade fight mode sets
+	// MT_ARCADE where the result screen and the achievements test ARCADE, the league search sets League
+	// where the achievements count CHALLENGER, ...); those names are one member each.
+	public enum MatchType
+	{
+		NONE = 0,
+		None = NONE,
+		UNDEFIEND = NONE,
+
+		ARCADE = 1,
+		MT_ARCADE = ARCADE,
+
+		LEAGUE = 2,
+		League = LEAGUE,
+		CHALLENGER = LEAGUE,
+		PVP = LEAGUE,
+		PVP_LEAGUE = LEAGUE,
+
+		REVENGE = 3,
+		AVENGE = REVENGE,
+		PVP_RVG = REVENGE,
+
+		RANKER = 4,
+		RankerBoard = RANKER,
+		RANK = RANKER,
+		PVP_RANK = RANKER,
+
+		SOCIAL = 5,
+		SocialMatch = SOCIAL,
+		PVP_SNS = SOCIAL,
+
+		CLAN_MATCH = 6,
+		MT_CLAN_MATCH = CLAN_MATCH,
+		PVP_CLAN_WAR = CLAN_MATCH,
+
+		GROUP = 7,
+		MT_GROUP_MATCH = GROUP,
+
+		EVENT_LEAGUE = 8,
+		EVENTLEAGUE = EVENT_LEAGUE,
+
+		PromoterMatch = 9,
+
+		REPLAY = 10,
+		Replay = REPLAY,
+		REPLAYING = REPLAY,
+
+		PHOTO = 11,
+		Photo = PHOTO,
+		PhotoMatch = PHOTO,
+
+		TUTORIAL = 12,
+		Tutorial = TUTORIAL,
+
+		InGameTutorialSelect = 13,
+		Mission = 14,
+		CHALLENGE = 15,
+		MatchHack = 16,
+		DAILY = 17,
+		DEFENSE = 18,
+		EXHIBITION = 19,
+		CRUSADE = 20,
+		HEIST = 21,
+		COOP = 22,
+		SPECIAL = 23,
+		PlayGround = 24,
+		AutoMatch = 25,
+		Offline = 26,
+		PVE_NEWBIE = 27,
+		PVE_CHAMPION = 28,
+		PVE_REGULAR = 29,
+		PVE_TRAINING = 30,
+	}
+}
