@@ -1,0 +1,7 @@
+namespace Marlboro.MatchRound
+{
+	// A match against a ranker.
+	public class RankerMatchAnalytics : PvpMatchAnalytics
+	{
+	}
+}

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace Marlboro.Replay
+{
+	// Plays a replay's events on the boxers (the replay manager calls it with each event at its time):
+	// the boxer of the event repeats its command (an attack, a custom attack, an evade, a block, a
+	// clinch, a skill, a mega punch) and takes its recorded HP, DP and rage. The results of hits and the
+	// round, down and break-time events are the sync system's. An event reached both by its time and
+	// by the sync system is played once.
+	public class ReplayCommand : MonoBehaviour
+	{
+		private readonly HashSet<ReplayEvent> played = new HashSet<ReplayEvent>();
+
+		public void Initialize()
+		{
+			played.Clear();
+		}
+
+		public void OnReset()
+		{
+			played.Clear();
+		}
+
+		public void OnCallFunction(ReplayEvent eventData)
+		{
+			if (eventData == null || !ReplayManager.available || played.Contains(eventData))
+			{
+				return;
+			}
+			Character boxer = MonoSingleton<ReplayManager>.instance.GetCharacter(eventData.ActionPlayer);
+			if (boxer == null)
+			{
+				return;
+			}
+			string[] args = Split(eventData.ActionParam);
+
+			switch (eventData.ActionType)
+			{
+				case ACTION_TYPE.BEGIN_ATTACK:
+					// "<command>,<hp>,<dp>,<rage>"
+					ApplyStats(boxer, args, 1);
+					Command(boxer, Arg(args, 0), string.Empty);
+					break;
+				case ACTION_TYPE.CUSTOM_ATTACK:
+					boxer.Command(CommandID.CustomAttack, eventData.ActionParam);
+					break;
+				case ACTION_TYPE.EVADE_GUARD:
+					Command(boxer, Arg(args, 0), string.Empty);
+					break;
+				case ACTION_TYPE.BLOCK:
+					boxer.Command(CommandID.Block);
+					break;
+				case ACTION_TYPE.IN_OUT_CLINCH_STATE:
+					if (Arg(args, 0) == "try")
+					{
+						boxer.Command(CommandID.Clinch);
+					}
+					break;
+				case ACTION_TYPE.SKILL_EXECUTE:
+				{
+					// "<skill id>,<side>"
+					int skillId;
+					SideType side;
+					if (int.TryParse(Arg(args, 0), NumberStyles.Integer, CultureInfo.InvariantCulture, out skillId)
+						&& Enum.TryParse(Arg(args, 1), out side))
+					{
+						boxer.ExecuteSkillAttack(skillId, side);
+					}
+					break;
+				}
+				case ACTION_TYPE.MEGAPUNCH_START:
+					boxer.Command(CommandID.MegaPunch, Arg(args, 0));
+					break;
+				case ACTION_TYPE.STAT_UPDATE:
+				case ACTION_TYPE.WAKE_UP:
+					// "<hp>,<dp>,<rage>[,...]"
+					ApplyStats(boxer, args, 0);
+					break;
+				default:
+					return;
+			}
+			played.Add(eventData);
+		}
+
+		private static void Command(Character boxer, string commandName, string param)
+		{
+			CommandID command;
+			if (!string.IsNullOrEmpty(commandName) && Enum.TryParse(commandName, out command))
+			{
+				boxer.Command(command, param);
+			}
+		}
+
+		// The recorded HP and DP from args[first] and args[first + 1].
+		private static void ApplyStats(Character boxer, string[] args, int first)
+		{
+			float hp;
+			float dp;
+			if (TryFloat(Arg(args, first), out hp))
+			{
+				boxer.curHP = hp;
+			}
+			if (TryFloat(Arg(args, first + 1), out dp))
+			{
+				boxer.curDP = dp;
+			}
+		}
+
+		private static bool TryFloat(string text, out float value)
+		{
+			return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)
+				|| float.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value);
+		}
+
+		private static string[] Split(string param)
+		{
+			return string.IsNullOrEmpty(param) ? new string[0] : param.Split(',');
+		}
+
+		private static string Arg(string[] args, int index)
+		{
+			return args != null && index >= 0 && index < args.Length ? args[index].Trim() : string.Empty;
+		}
+	}
+}
