@@ -12,8 +12,6 @@ using Evdebex.UI;
 using MaldivesUnity;
 using UnityFSM;
 
-using Gear = Marlboro.Craft.Gear;
-using GameItem = Marlboro.Game.GameItem;
 using Marlboro.Tutorial;
 
 public class ArcadeExhibitionMode : GameMode

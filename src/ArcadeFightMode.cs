@@ -17,8 +17,6 @@ using Marlboro.Mission;
 using Marlboro.Npc;
 using Champion.SceneManagement;
 
-using Gear = Marlboro.Craft.Gear;
-using GameItem = Marlboro.Game.GameItem;
 
 using System.Collections.Generic;
 

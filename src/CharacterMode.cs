@@ -1,7 +1,6 @@
 using Marlboro;
 using Marlboro.Game;
 
-using Gear = Marlboro.Craft.Gear;
 
 public class CharacterMode : GameMode
 {

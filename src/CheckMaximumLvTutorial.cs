@@ -17,7 +17,7 @@ public class CheckMaximumLvTutorial : MonoSingleton<CheckMaximumLvTutorial>
             {
                 return false;
             }
-            else if( MonoSingleton<TutorialManager>.instance.IsTutorialClear(Evdebex.Tutorial.TutorialID.Tutorial_Grade_Step1) == true )
+            else if( MonoSingleton<TutorialManager>.instance.IsTutorialClear(Marlboro.Tutorial.TutorialID.Tutorial_Grade_Step1) == true )
             {
                 return false;
             }

@@ -1,6 +1,5 @@
 using Marlboro;
 
-using Gear = Marlboro.Craft.Gear;
 
 public class ClanDonationEffectMode : GameMode
 {

@@ -1,6 +1,5 @@
 using Marlboro;
 using Marlboro.Game;
-using Gear = Marlboro.Craft.Gear;
 
 public class ClanDonationMode : GameMode
 {

@@ -6,7 +6,6 @@ using Marlboro.NPC;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.Xml;
-using Gear = Marlboro.Craft.Gear;
 using Champion.SceneManagement;
 
 public class ClanFightMode : FightMode

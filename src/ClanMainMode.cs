@@ -5,7 +5,6 @@ using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.UserData;
 using Marlboro.Xt;
-using Gear = Marlboro.Craft.Gear;
 using Champion.SceneManagement;
 
 public class ClanMainMode : GameMode

@@ -2,7 +2,6 @@ using Marlboro;
 using Marlboro.NPC;
 using Marlboro.Rewards;
 using Evdebex.UI;
-using Gear = Marlboro.Craft.Gear;
 
 public class ClanManagementMode : GameMode
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Evdebex;
 using Marlboro.Xml;
 using Evdebex.GameItem;
-using Evdebex.MatchRound;
+using Marlboro.MatchRound;
 using Evdebex.Constants;
 using Evdebex.Skill;
 using Evdebex.Skill.Effect;

@@ -3,7 +3,7 @@ using Evdebex.Common;
 using Evdebex.Constants;
 using Evdebex.Equip;
 using Evdebex.GameItem;
-using Evdebex.MatchRound;
+using Marlboro.MatchRound;
 using Evdebex.Skill;
 using Evdebex.Slot;
 using Evdebex.Stat;

@@ -7,11 +7,6 @@ using Marlboro.LogEvent;
 using Marlboro.Xml;
 using Marlboro.Stat;
 using Marlboro.MatchRound;
-using EventType = Marlboro.LogEvent.EventType;
-using CurrencyResource = Marlboro.TransactionCurrency.CurrencyResource;
-using AttackInfo = Marlboro.AttackInfo;
-using DateTimeEx = Marlboro.DateTimeEx;
-using GameSubSystem = Marlboro.Game.GameSubSystem;
 
 public class GroggyStateNormal : GroggyStateBase {
     ev_float delay;

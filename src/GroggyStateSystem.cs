@@ -12,14 +12,8 @@ using Marlboro.Replay;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using MarlboroRED.Net;
-using NCSPacket = Marlboro.Network.Packet;
-using Currency = Marlboro.Constants.Currency;
-using EventType = Marlboro.LogEvent.EventType;
 using Marlboro.Stat;
 using Marlboro.TransactionCurrency;
-using AttackInfo = Marlboro.AttackInfo;
-using DateTimeEx = Marlboro.DateTimeEx;
-using GameSubSystem = Marlboro.Game.GameSubSystem;
 
 public class GroggyStateSystem : CharacterComponent, RoundEventHandler, MatchEventHandler {
     public Action<Character, GroggyState> OnStateChange;

@@ -5,10 +5,8 @@ using Marlboro.Security;
 using Marlboro.Constants;
 using Marlboro.Xml;
 using Evdebex.Skill;
-using Marlboro.VoiceSystem;
 using Marlboro.SoundSystem;
 
-using V=Marlboro.VoiceSystem.Voice;
 
 public class GroggyStateWarning : GroggyStateBase {
     float? _GroggyTime;

@@ -18,7 +18,6 @@ using Marlboro.Xml;
 using System;
 using System.Collections.Generic;
 
-using Debug = Marlboro.Debug;
 
 using MaldivesUnity;
 

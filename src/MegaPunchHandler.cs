@@ -327,12 +327,12 @@ public abstract class MegaPunchHandler
             counter.gameResultAttribute.megaPunchShotCount++;
             if (counter.isDown)
             {
-                target.gameResultAttribute.megaPunchScore = Evdebex.MatchRound.MegaPunchScore.Down;
+                target.gameResultAttribute.megaPunchScore = Marlboro.MatchRound.MegaPunchScore.Down;
                 target.gameResultAttribute.megaPunchDownCount++;
             }
             else
             {
-                target.gameResultAttribute.megaPunchScore = Evdebex.MatchRound.MegaPunchScore.Success;
+                target.gameResultAttribute.megaPunchScore = Marlboro.MatchRound.MegaPunchScore.Success;
             }
 
             return;

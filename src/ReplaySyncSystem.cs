@@ -1,7 +1,7 @@
 using Global.Data;
 using Evdebex.Global;
 using Evdebex.Packet;
-using Evdebex.Replay;
+using Marlboro.Replay;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -24,7 +24,6 @@ using AsyncOperation = UnityEngine.AsyncOperation;
 using Camera = UnityEngine.Camera;
 
 using WellFired;
-using Stage = Marlboro.StageSystem.Stage;
 using Champion.Util;
 
 public class TutorialFightMode : FightMode

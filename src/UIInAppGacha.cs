@@ -14,7 +14,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Debug = Marlboro.Debug;
 
 using MaldivesUnity;
 using MaldivesUnity.Util;

@@ -13,7 +13,6 @@ using Marlboro;
 using Marlboro.GameItem;
 using Marlboro.Shop;
 using UnityEngine;
-using Debug = Marlboro.Debug;
 
 public class UIInAppPanel : UIPanelActivity {
     [SerializeField] private UIPanel scrollPanel;

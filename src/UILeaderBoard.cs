@@ -1,13 +1,13 @@
 using System;
 using Champion.UI;
 using UnityEngine;
-using Evdebex.DivisionLeague;
+using Marlboro.DivisionLeague;
 using Marlboro.StringTable;
-using Evdebex.UserData;
+using Marlboro.UserData;
 using System.Collections.Generic;
 using Evdebex;
 using Evdebex.Engine.MatchFlow;
-using Evdebex.MatchRound;
+using Marlboro.MatchRound;
 using MaldivesUnity;
 using MaldivesUnity.Util;
 
@@ -231,7 +231,7 @@ public class UILeaderBoard : UIPanelActivity
 			}
 		}
 
-		var rewardItems = Marlboro.Xml.BaseTable<int, Evdebex.DivisionLeague.DivisionLeagueGrade, Evdebex.DivisionLeague.DivisionLeagueContainer, Evdebex.DivisionLeague.DivisionLeagueTable>.Instance.GetRewardItem((int)Constants.CurWeekIdx, curRanking.MyData.DIVISION, curRanking.MyRank);
+		var rewardItems = Marlboro.Xml.BaseTable<int, Marlboro.DivisionLeague.DivisionLeagueGrade, Marlboro.DivisionLeague.DivisionLeagueContainer, Marlboro.DivisionLeague.DivisionLeagueTable>.Instance.GetRewardItem((int)Constants.CurWeekIdx, curRanking.MyData.DIVISION, curRanking.MyRank);
 		if(rewardItems == null || rewardItems.Count == 0)
 		{
 			return;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Marlboro.StringTable;
-using Evdebex.PromoterMatch;
+using Marlboro.PromoterMatch;
 using Marlboro.Xml;
 
 namespace Champion.UI
@@ -22,7 +22,7 @@ namespace Champion.UI
 
         private MatchState matchState { get { return MonoSingleton<PromoterMatchManager>.instance.State; } }
 
-        private Evdebex.PromoterMatch.PromoterMatchInfo matchInfo { get { return MonoSingleton<PromoterMatchManager>.instance.matchInfo; } }
+        private Marlboro.PromoterMatch.PromoterMatchInfo matchInfo { get { return MonoSingleton<PromoterMatchManager>.instance.matchInfo; } }
 
         protected override void Awake()
         {

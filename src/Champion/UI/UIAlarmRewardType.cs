@@ -1,4 +1,4 @@
-using Evdebex.SuperRich;
+using Marlboro.SuperRich;
 using UnityEngine;
 using System.Collections.Generic;
 using Marlboro.StringTable;

@@ -47,7 +47,7 @@ namespace Champion.UI
 
 				if (isExist)
 				{
-					LogManager.instance.UserAction(Marlboro.LogBase.ActionName.ADMOB_FUNCTION_SHOW, "LeagueSearch");
+					LogManager.instance.UserAction(LogBase.ActionName.ADMOB_FUNCTION_SHOW, "LeagueSearch");
 					MonoSingleton<AdManager>.instance.curAdName = "LeagueSearch";
 				}
 

@@ -87,7 +87,7 @@ namespace Champion.UI
 
 			if (crminfo != null && crminfo.buy)
 			{
-				LogManager.instance.UserAction(Marlboro.LogBase.ActionName.DEADLINE_POPUP_BUY, productId.ToString());
+				LogManager.instance.UserAction(LogBase.ActionName.DEADLINE_POPUP_BUY, productId.ToString());
 				purchased = true;
 			}
 		}

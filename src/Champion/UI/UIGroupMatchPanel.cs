@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Champion.UI
 {
-	using Evdebex.MatchBot;
+	using Marlboro.MatchBot;
 
     public class UIGroupMatchPanel : UIPanelActivity, IResponse
     {

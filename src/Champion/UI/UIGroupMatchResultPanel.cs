@@ -3,7 +3,7 @@ using WellFired;
 
 namespace Champion.UI
 {
-	using Evdebex.MatchBot;
+	using Marlboro.MatchBot;
 
 	public class UIGroupMatchResultPanel : UIPanelActivity
 	{
@@ -34,8 +34,8 @@ namespace Champion.UI
 
     		var context = MonoSingleton<GameManager>.instance.GetContext();
     		var profile = context.GetValue<MatchUserProfile>("PROFILE");
-    		var prevRanking = context.GetValue<Evdebex.DivisionLeague.DivisionRankingProfileData>("PREV_RANKING");
-    		var ranking = context.GetValue<Evdebex.DivisionLeague.DivisionRankingProfileData>("CUR_RANKING");
+    		var prevRanking = context.GetValue<Marlboro.DivisionLeague.DivisionRankingProfileData>("PREV_RANKING");
+    		var ranking = context.GetValue<Marlboro.DivisionLeague.DivisionRankingProfileData>("CUR_RANKING");
 
     		if(opponentInfo != null)
     		{

@@ -1,7 +1,0 @@
-namespace Marlboro.MatchRound
-{
-	// A match against a ranker.
-	public class RankerMatchAnalytics : PvpMatchAnalytics
-	{
-	}
-}

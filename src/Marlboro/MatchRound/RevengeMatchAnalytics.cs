@@ -1,8 +1,0 @@
-namespace Marlboro.MatchRound
-{
-	// A revenge match: also the match log entry it answers.
-	public class RevengeMatchAnalytics : PvpMatchAnalytics
-	{
-		public long MatchSN;
-	}
-}
