@@ -87,6 +87,12 @@ namespace UnityEngine.StandIn
             Scenes.Register(name, build);
         }
 
+        // A scene's objects from a scene file (<Scene> holding root objects in the view format): for a builder.
+        public static List<GameObject> LoadSceneObjects(string file)
+        {
+            return ViewLoader.LoadScene(System.Xml.Linq.XElement.Load(file), file);
+        }
+
         // The first scene, loaded at once, as the player does at start.
         public static Scene LoadFirstScene(string name)
         {

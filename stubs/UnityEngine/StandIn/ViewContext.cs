@@ -14,10 +14,18 @@ namespace UnityEngine.StandIn
     {
         private readonly GameObject root;
         private readonly string source;
+        private readonly List<GameObject> sceneRoots;
 
         internal ViewContext(GameObject root, string source)
         {
             this.root = root;
+            this.source = source;
+        }
+
+        // A scene file's context: a path starts with the name of one of its root objects.
+        internal ViewContext(List<GameObject> sceneRoots, string source)
+        {
+            this.sceneRoots = sceneRoots;
             this.source = source;
         }
 
@@ -28,6 +36,16 @@ namespace UnityEngine.StandIn
 
         public GameObject FindObject(string path)
         {
+            if (sceneRoots != null && !string.IsNullOrEmpty(path))
+            {
+                int slash = path.IndexOf('/');
+                string first = slash < 0 ? path : path.Substring(0, slash);
+                GameObject top = sceneRoots.Find(g => g.name == first);
+                if (top == null || slash < 0)
+                    return top;
+                Transform found = top.transform.Find(path.Substring(slash + 1));
+                return found != null ? found.gameObject : null;
+            }
             if (root == null)
                 return null;
             if (string.IsNullOrEmpty(path) || path == ".")

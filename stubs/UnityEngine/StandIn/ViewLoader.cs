@@ -53,6 +53,42 @@ namespace UnityEngine.StandIn
             }
         }
 
+        // A scene file: <Scene> holding its root objects, in the view format. The objects enter the active scene
+        // together, then wake up, as a loaded scene's do.
+        internal static List<GameObject> LoadScene(XElement sceneElement, string source)
+        {
+            List<GameObject> roots = new List<GameObject>();
+            bool was = World.BuildingAsset;
+            World.BuildingAsset = true;
+            try
+            {
+                List<Pending> pending = new List<Pending>();
+                foreach (XElement e in sceneElement.Elements("GameObject"))
+                    roots.Add(Build(e, null, "GameObject", pending));
+                ViewContext ctx = new ViewContext(roots, source);
+                foreach (Pending p in pending)
+                {
+                    Serializer.FillDefaults(p.component);
+                    ctx.Apply(p.component, p.element);
+                    IViewReader reader = p.component as IViewReader;
+                    if (reader != null)
+                        reader.ReadView(p.element, ctx);
+                    ISerializationCallbackReceiver receiver = p.component as ISerializationCallbackReceiver;
+                    if (receiver != null)
+                        receiver.OnAfterDeserialize();
+                }
+                foreach (Pending p in pending)
+                    FillUnsetReferences(p.component, p.element);
+            }
+            finally
+            {
+                World.BuildingAsset = was;
+            }
+            foreach (GameObject go in roots)
+                Cloner.Enter(go, null, false, null, null, null);
+            return roots;
+        }
+
         private static GameObject Build(XElement e, Transform parent, string defaultName, List<Pending> pending)
         {
             XAttribute n = e.Attribute("name");
@@ -161,7 +197,7 @@ namespace UnityEngine.StandIn
             }
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             Serializer.FillDefaults(so);
-            new ViewContext(null, source).Apply(so, e, "name");
+            new ViewContext((GameObject)null, source).Apply(so, e, "name");
             so.name = assetName;
             World.AwakeAsset(so);
             return so;
