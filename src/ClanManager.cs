@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Maldives_PH2;
 using Evdebex;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Evdebex.GameCustomData;
 using Evdebex.GameItem;
 using Evdebex.LeagueAward;

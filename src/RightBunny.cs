@@ -3,7 +3,7 @@
  * shows element n-1, and level 0 shows the first element like level 1.
  */
 using UnityEngine;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Marlboro.Xml;
 
 public class RightBunny : MonoBehaviour

@@ -9,11 +9,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Marlboro.Xml;
 using Marlboro.StringTable;
 using MaldivesUnity.Util;
-using Assets.Scripts.Brinovel_PH2.ClanService;
 
 public class UIClanChatting : MonoBehaviour
 {

@@ -10,7 +10,6 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Maldives_PH2.ClanService;
 using Marlboro.Backend;
 using Marlboro.Box;
 using Marlboro.CashChargeData;

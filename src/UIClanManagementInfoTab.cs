@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Evdebex.GameCustomData;
 using Evdebex.ImageDownload;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Champion.IO;
 using Champion.UI;
 using StringTable = Marlboro.StringTable;

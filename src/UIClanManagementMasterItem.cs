@@ -11,7 +11,7 @@ public class UIClanManagementMasterItem : MonoBehaviour
 	private EventDelegate onClick;
 
 	[HideInInspector]
-	public Evdebex.Clan.ClanMemberInfo memberInfo
+	public Marlboro.Clan.ClanMemberInfo memberInfo
 	{
 		get;
 		private set;
@@ -41,7 +41,7 @@ public class UIClanManagementMasterItem : MonoBehaviour
 
 	private UIClanManagementMasterTab _parent;
 
-	public void Init(Evdebex.Clan.ClanMemberInfo info, UIClanManagementMasterTab parent)
+	public void Init(Marlboro.Clan.ClanMemberInfo info, UIClanManagementMasterTab parent)
 	{
 		gameObject.SetActive(true);
         memberInfo = info;

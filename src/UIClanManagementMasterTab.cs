@@ -3,7 +3,7 @@ using UnityEngine;
 using Champion.UI;
 using Evdebex.GameCustomData;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 
 public class UIClanManagementMasterTab : UITabActivity
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Marlboro.Xml;
 
 public class UIClanManagementPanel : UIPanelActivity

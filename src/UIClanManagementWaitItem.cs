@@ -10,7 +10,7 @@ public class UIClanManagementWaitItem : MonoBehaviour
 	private EventDelegate onClick;
 
 	[HideInInspector]
-	public Evdebex.Clan.ClanJoinHistoryInfo memberInfo
+	public Marlboro.Clan.ClanJoinHistoryInfo memberInfo
 	{
 		get;
 		private set;
@@ -34,7 +34,7 @@ public class UIClanManagementWaitItem : MonoBehaviour
 
 	private UIClanManagementWaitTab _parent;
 
-	public void Init(Evdebex.Clan.ClanJoinHistoryInfo info, UIClanManagementWaitTab parent)
+	public void Init(Marlboro.Clan.ClanJoinHistoryInfo info, UIClanManagementWaitTab parent)
 	{
 		gameObject.SetActive(true);
 		memberInfo = info;

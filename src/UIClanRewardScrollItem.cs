@@ -9,7 +9,7 @@ using Champion.UI;
 using Evdebex.Box;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Evdebex.Rewards;
 
 public class UIClanRewardScrollItem : MonoBehaviour

@@ -5,7 +5,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Evdebex.Rewards;
 using Marlboro.Xml;
 using Evdebex.Box;

@@ -7,7 +7,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Marlboro.StringTable;
 
 public class UIClanSeasonRewardPopup : UIPopupActivity
