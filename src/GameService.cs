@@ -44,9 +44,10 @@ public static class GameService
 	private const string LastLoginUserNameKey = "GameService/LastLoginUserName";
 
 	/// <summary>
-	/// The game data answer's keys whose readers (the managers' Init) take typed objects, with the type
-	/// each reads, by its name ("List&lt;X&gt;" a list of X). The other keys go into the Intent as
-	/// JsonData, for the readers that map them themselves.
+	/// The game data answer's keys whose readers (the managers' Init) take typed objects and whose types
+	/// are not yet in the build, with the type each reads, by its name ("List&lt;X&gt;" a list of X): each
+	/// moves to ReadTyped when its type lands. The other keys go into the Intent as JsonData, for the
+	/// readers that map them themselves.
 	/// </summary>
 	private static readonly Dictionary<string, string> GameDataTypes = new Dictionary<string, string>
 	{
@@ -69,12 +70,10 @@ public static class GameService
 		{ "PURCHASEINFO_LIST", "List<PurchaseCountInfo>" },
 		{ "IS_LOGIN_RESTORE", "Boolean" },
 		{ "ACHIEVEMENTS", "List<AchievementStatus>" },
-		{ "DIVISION_RANKING", "DivisionRanking" },
 		{ "BLINDMATCH_ON", "Boolean" },
 		{ "TUTORIAL_LIST", "List<TutorialProgress>" },
 		{ "INDICATOR_LIST", "List<IndicatorList>" },
 		{ "CURRENT_INDICATOR_STATE", "IndicatorProgress" },
-		{ "CLAN_LEVEL_TABLE", "List<ClanLevelExpInfo>" },
 		{ "SUBSCRIPTION_INFO", "List<SubscriptionInfo>" },
 		{ "LOSING_STREAK", "Int32" },
 		{ "LAST_LOGIN_TERM", "Int32" },
@@ -545,8 +544,13 @@ public static class GameService
 			{
 				continue;
 			}
+			object typed;
 			string typeName;
-			if (GameService.GameDataTypes.TryGetValue(key, out typeName))
+			if (GameService.ReadTyped(key, ack[key], out typed))
+			{
+				it[key] = typed;
+			}
+			else if (GameService.GameDataTypes.TryGetValue(key, out typeName))
 			{
 				it[key] = JsonMapper.ToObject(ack[key] == null ? "null" : ack[key].ToJson(), GameService.ResolveType(typeName));
 			}
@@ -556,6 +560,25 @@ public static class GameService
 			}
 		}
 		return it;
+	}
+
+	/// <summary>
+	/// The game data values read straight into the types their readers cast to.
+	/// </summary>
+	private static bool ReadTyped(string key, JsonData value, out object typed)
+	{
+		switch (key)
+		{
+		case "DIVISION_RANKING":
+			typed = (value != null) ? DivisionRanking.Parse(value) : null;
+			return true;
+		case "CLAN_LEVEL_TABLE":
+			typed = (value != null) ? JsonMapper.ToObject<List<Marlboro.Clan.ClanLevelExpInfo>>(value.ToJson()) : null;
+			return true;
+		default:
+			typed = null;
+			return false;
+		}
 	}
 
 	/// <summary>
