@@ -1,7 +1,5 @@
 using System;
 
-using UnityEngine;
-
 using Marlboro.GameAuth;
 using MaldivesUnity;
 
@@ -13,8 +11,6 @@ namespace Champion.SocialPlatforms
 	/// </summary>
 	public static class Facebook
 	{
-		private const string LoginHistoryKey = "Facebook/LoginHistory";
-
 		/// <summary>
 		/// A share that hasn't answered in this time is given up.
 		/// </summary>
@@ -25,13 +21,7 @@ namespace Champion.SocialPlatforms
 		/// </summary>
 		public static bool HasLoginHistory()
 		{
-			return PlayerPrefs.GetInt(Facebook.LoginHistoryKey, 0) != 0;
-		}
-
-		internal static void SetLoginHistory()
-		{
-			PlayerPrefs.SetInt(Facebook.LoginHistoryKey, 1);
-			PlayerPrefs.Save();
+			return FacebookPlatform.HasLoginHistory;
 		}
 
 		/// <summary>

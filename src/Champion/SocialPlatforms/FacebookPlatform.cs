@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Facebook.Unity;
+using UnityEngine;
 using MaldivesUnity.Util;
 using Marlboro.Friend;
 
@@ -14,9 +15,25 @@ namespace Champion.SocialPlatforms
 	/// </summary>
 	public class FacebookPlatform : ISocialPlatform
 	{
+		private const string LoginHistoryKey = "Facebook/LoginHistory";
+
 		private Action<bool, string> pendingSignIn;
 		private bool signedOut;
 		private IUserProfile[] loadedFriends = new IUserProfile[0];
+
+		/// <summary>
+		/// The player has signed in to Facebook from this device before.
+		/// </summary>
+		public static bool HasLoginHistory
+		{
+			get { return PlayerPrefs.GetInt(FacebookPlatform.LoginHistoryKey, 0) != 0; }
+		}
+
+		private static void SetLoginHistory()
+		{
+			PlayerPrefs.SetInt(FacebookPlatform.LoginHistoryKey, 1);
+			PlayerPrefs.Save();
+		}
 
 		public bool authenticated
 		{
@@ -37,7 +54,7 @@ namespace Champion.SocialPlatforms
 			this.signedOut = false;
 			if (FB.IsLoggedIn)
 			{
-				Facebook.SetLoginHistory();
+				FacebookPlatform.SetLoginHistory();
 				if (callback != null)
 				{
 					callback(true, null);
@@ -61,7 +78,7 @@ namespace Champion.SocialPlatforms
 			this.pendingSignIn = null;
 			if (FB.IsLoggedIn)
 			{
-				Facebook.SetLoginHistory();
+				FacebookPlatform.SetLoginHistory();
 				callback(true, null);
 			}
 			else
