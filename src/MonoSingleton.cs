@@ -90,6 +90,11 @@ public abstract class MonoSingleton<T> : MonoSingleton where T : MonoSingleton<T
         }
     }
 
+    public static T Instance
+    {
+        get { return instance; }
+    }
+
     public static bool available
     {
         get { return (null != _instance); }
