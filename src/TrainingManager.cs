@@ -1,0 +1,217 @@
+/*
+ * The player's coaches. A coach works one training at a time: it is idle (None), trains until its end
+ * time (Playing), then holds the finished training (Complet) until it is taken. The skill coach
+ * (training type 0) trains the skills, step by step (currentTrainingID) up to its level's last step;
+ * the other coaches train the stats, one per training type. The game data brings the coaches the
+ * player holds (COACH_LIST) and their states (COACH_STATUS_LIST); LoadCoachList asks the server for
+ * them again ("Coach/RequestCoachList") after a coach was won or a training changed.
+ */
+using System;
+using System.Collections.Generic;
+using MaldivesUnity;
+using MaldivesUnity.LitJson;
+using Marlboro.Coach;
+using Marlboro.SkillTrainingCoach;
+using Evdebex.SkillTraining;
+
+public class TrainingManager : MonoSingleton<TrainingManager>
+{
+	/// <summary>
+	/// What the coach's dialogue says, by the state of its training.
+	/// </summary>
+	public enum CoachScriptState
+	{
+		None = 0,
+		Greeting,
+		Idle,
+		Training,
+		Complete,
+		LevelUp,
+	}
+
+	public const int SkillTrainingType = 0;
+
+	private const string CoachListKey = "COACH_LIST";
+	private const string CoachStatusListKey = "COACH_STATUS_LIST";
+
+	private List<Coach> coachList = new List<Coach>();
+	private List<CoachStatus> statusList = new List<CoachStatus>();
+
+	/// <summary>
+	/// The coaches won and not looked at yet.
+	/// </summary>
+	private HashSet<int> newCoaches = new HashSet<int>();
+
+	private bool loading = false;
+
+	/// <summary>
+	/// Raised after the coaches were loaded again.
+	/// </summary>
+	public event Action CoachListLoaded;
+
+	public List<Coach> CoachList
+	{
+		get { return coachList; }
+	}
+
+	public override bool destroyOnLoad
+	{
+		get { return false; }
+	}
+
+	public override void Init(Intent it)
+	{
+		coachList = new List<Coach>();
+		statusList = new List<CoachStatus>();
+		newCoaches.Clear();
+
+		if (it == null)
+		{
+			return;
+		}
+
+		Apply(it[CoachListKey] as JsonData, it[CoachStatusListKey] as JsonData);
+	}
+
+	public override void OnReset()
+	{
+		coachList = new List<Coach>();
+		statusList = new List<CoachStatus>();
+		newCoaches.Clear();
+		loading = false;
+	}
+
+	/// <summary>
+	/// Asks the server for the coaches and their states again.
+	/// </summary>
+	public void LoadCoachList()
+	{
+		if (loading)
+		{
+			return;
+		}
+
+		loading = true;
+		MaldivesUnityController.Instance.SendPacket("Coach/RequestCoachList", null, (MaldivesResult result, JsonData req, JsonData ack) =>
+		{
+			loading = false;
+			if (result.isSuccess == false)
+			{
+				return;
+			}
+
+			Apply(ack.ContainsKey(CoachListKey) ? ack[CoachListKey] : null, ack.ContainsKey(CoachStatusListKey) ? ack[CoachStatusListKey] : null);
+
+			if (CoachListLoaded != null)
+			{
+				CoachListLoaded();
+			}
+		});
+	}
+
+	/// <summary>
+	/// A coach was won (a reward of type H); it is new until IsNewCoach has been cleared.
+	/// </summary>
+	public void SetNewCoach(int coachId)
+	{
+		newCoaches.Add(coachId);
+	}
+
+	public bool IsNewCoach(int coachId)
+	{
+		return newCoaches.Contains(coachId);
+	}
+
+	public void ClearNewCoach(int coachId)
+	{
+		newCoaches.Remove(coachId);
+	}
+
+	public Coach GetCoach(int coachId)
+	{
+		return coachList.Find(coach => coach.ID == coachId);
+	}
+
+	/// <summary>
+	/// The skill coach's state; null before the player has one.
+	/// </summary>
+	public CoachStatus GetCoachStatus()
+	{
+		return GetCoachStatus(SkillTrainingType);
+	}
+
+	public CoachStatus GetCoachStatus(int trainingType)
+	{
+		return statusList.Find(status => status.TrainingType == trainingType);
+	}
+
+	/// <summary>
+	/// The coaches training now.
+	/// </summary>
+	public List<CoachStatus> GetWorkingList()
+	{
+		return statusList.FindAll(status => status.TaskState == eTaskType.Playing);
+	}
+
+	/// <summary>
+	/// The training the skill coach works on (or starts next); null without a skill coach.
+	/// </summary>
+	public SkillTrainingItemData GetTrainingItem()
+	{
+		CoachStatus status = GetCoachStatus();
+		if (status == null)
+		{
+			return null;
+		}
+
+		SkillTrainingItemData item = null;
+		SkillTrainingTable.Items.TryGetValue(status.currentTrainingID, out item);
+		return item;
+	}
+
+	/// <summary>
+	/// The dialogue state of the coach of the training type.
+	/// </summary>
+	public CoachScriptState GetScriptState(int trainingType)
+	{
+		CoachStatus status = GetCoachStatus(trainingType);
+		if (status == null)
+		{
+			return CoachScriptState.None;
+		}
+
+		switch (status.TaskState)
+		{
+			case eTaskType.Playing:
+				return MaldivesUnity.Util.CommonUtil.UTCNow < status.useEndTime ? CoachScriptState.Training : CoachScriptState.Complete;
+
+			case eTaskType.Complet:
+				return CoachScriptState.Complete;
+		}
+
+		if (trainingType == SkillTrainingType)
+		{
+			SkillTrainingCoachItemData data = null;
+			SkillTrainingCoachTable.Items.TryGetValue(status.CurrentLevel, out data);
+			if (data != null && status.currentTrainingID >= data.MaxTrainingID)
+			{
+				return CoachScriptState.LevelUp;
+			}
+		}
+
+		return status.currentTrainingID == 0 ? CoachScriptState.Greeting : CoachScriptState.Idle;
+	}
+
+	private void Apply(JsonData coaches, JsonData statuses)
+	{
+		if (coaches != null && coaches.IsArray)
+		{
+			coachList = coaches.ParseArray<Coach>();
+		}
+
+		if (statuses != null && statuses.IsArray)
+		{
+			statusList = statuses.ParseArray<CoachStatus>();
+		}
+	}
+}
