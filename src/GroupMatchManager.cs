@@ -350,7 +350,7 @@ public class GroupMatchManager : MonoSingleton<GroupMatchManager>
 	/// </summary>
 	public void GameResult(GroupMatchService.OnGameResult callback)
 	{
-		GroupMatchService.GameResult((MaldivesResult result, Marlboro.MatchRound.MatchResult matchResult, GroupMatchInfo newMatch, int starPointNew, int starPointDelta, bool changeWeek) =>
+		GroupMatchService.GameResult((result, matchResult, newMatch, starPointNew, starPointDelta, changeWeek) =>
 		{
 			if (result.isSuccess && newMatch != null)
 			{
