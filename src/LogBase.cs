@@ -92,6 +92,17 @@ public class LogBase
         DEADLINE_POPUP_OPEN,
         DEADLINE_POPUP_BUY,
 
+        GEAR_SPONSOR_MENU_CLICK,
+        GEAR_SPONSOR_MENU_EMPTY_CLICK,
+        GLOVE_OPTION_BEFORE,
+        GLOVE_OPTION_VALUE,
+        shop_dc_popup_open,
+        shop_dc_popup_open_auto,
+        shop_dc_popup_close,
+        shop_dc_popup_close_auto,
+        shop_dc_popup_purchase,
+        shop_dc_popup_purchase_auto,
+
         [System.Obsolete("OBB 에러가 발생하는 유저만 권한 요청을 하도록 개선.퍼널에서 제외합니다.")] PERMISSION_CHECK,
         [System.Obsolete("OBB 에러가 발생하는 유저만 권한 요청을 하도록 개선.퍼널에서 제외합니다.")] OBB_CHECK,
 
