@@ -2,7 +2,6 @@
  * A match selection mode. Entry refreshes the current UI panel, clears any searched opponent data
  * and may queue a stamp popup.
  */
-using DataValue;
 using MaldivesUnity;
 
 public class SelectMatchMode : GameMode

@@ -1,8 +1,6 @@
 /*
  * A skill training mode whose only behavior is reporting itself to the base mode as practicing.
  */
-using DataValue;
-using GameDataEditor;
 using Evdebex.Skill;
 using UnityEngine;
 using Assert = UnityEngine.Assertions.Assert;
