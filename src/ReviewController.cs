@@ -1,7 +1,6 @@
 using Marlboro;
 using Marlboro.Xml;
 using MaldivesUnity.Util;
-using TimeBox;
 
 public class ReviewController
 {
