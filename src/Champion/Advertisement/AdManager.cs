@@ -16,6 +16,7 @@ using Marlboro;
 using Marlboro.Advertisement;
 using Marlboro.Xml;
 using MaldivesUnity.LitJson;
+using MaldivesUnity.Util;
 using Champion.Util;
 
 namespace Champion.Advertisement
@@ -123,8 +124,9 @@ namespace Champion.Advertisement
 				return false;
 			}
 
+			// Some views are left and the cool-down since the last view is over.
 			AdUnit unit = Get(adId);
-			return unit != null && unit.IsAvailable;
+			return unit != null && unit.RemainCount > 0 && CommonUtil.UTCNow >= unit.NextTime;
 		}
 
 		/// <summary>

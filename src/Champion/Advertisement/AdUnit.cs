@@ -1,6 +1,5 @@
 using System;
 using MaldivesUnity.LitJson;
-using MaldivesUnity.Util;
 
 namespace Champion.Advertisement
 {
@@ -26,13 +25,5 @@ namespace Champion.Advertisement
 
 		[JsonAttrib("NEXT_TIME")]
 		public DateTime NextTime;
-
-		/// <summary>
-		/// Watchable now: some views are left and the cool-down since the last view is over.
-		/// </summary>
-		public bool IsAvailable
-		{
-			get { return RemainCount > 0 && CommonUtil.UTCNow >= NextTime; }
-		}
 	}
 }
