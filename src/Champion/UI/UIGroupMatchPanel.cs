@@ -185,7 +185,7 @@ namespace Champion.UI
     			if(toggleAd.value)
     			{
     				LogManager.instance.UserAction(LogBase.ActionName.ADMOB_FUNCTION_SHOW, "GroupMatchRecharge");
-    				MonoSingleton<Advertisement.AdManager>.instance.curAdName = "GroupMatchRecharge";
+    				MonoSingleton<Champion.Advertisement.AdManager>.instance.curAdName = "GroupMatchRecharge";
     			}
     		}
     		#endregion
