@@ -95,15 +95,7 @@ public class PlayLogManager : MonoSingleton<PlayLogManager>
 	/// </summary>
 	public long GetValue(PlayLogType type, short subType)
 	{
-		for (int i = 0; i < logList.Count; ++i)
-		{
-			PlayLog log = logList[i];
-			if (log.Type == type && log.SubType == subType)
-			{
-				return log.Value;
-			}
-		}
-		return 0;
+		return logList.GetValue(type, subType);
 	}
 
 	/// <summary>
@@ -111,15 +103,6 @@ public class PlayLogManager : MonoSingleton<PlayLogManager>
 	/// </summary>
 	public long GetValue(PlayLogType type)
 	{
-		long sum = 0;
-		for (int i = 0; i < logList.Count; ++i)
-		{
-			PlayLog log = logList[i];
-			if (log.Type == type)
-			{
-				sum += log.Value;
-			}
-		}
-		return sum;
+		return logList.GetValue(type);
 	}
 }
