@@ -95,7 +95,15 @@ public class PlayLogManager : MonoSingleton<PlayLogManager>
 	/// </summary>
 	public long GetValue(PlayLogType type, short subType)
 	{
-		return logList.GetValue(type, subType);
+		for (int i = 0; i < logList.Count; ++i)
+		{
+			PlayLog log = logList[i];
+			if (log != null && log.Type == type && log.SubType == subType)
+			{
+				return log.Value;
+			}
+		}
+		return 0;
 	}
 
 	/// <summary>

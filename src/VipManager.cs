@@ -2,8 +2,8 @@
  * The player's VIPs (sponsors): which VIPs the player holds, which of their grades are unlocked and
  * which VIP is equipped (VIP_INFO_LIST, from the game data), and the VIP of the opponent of the fight
  * (SetEnemyVipInfo, from the opponent's data). A VIP raises one ability in fights by the sum of the
- * options of its unlocked grades; the raise comes into play in a round with the trigger rate
- * (VIP_BASE_RATE, plus the sponsor staff's bonus while that staff is active).
+ * options of its unlocked grades; the raise comes into play with the trigger rate (VIP_BASE_RATE, plus
+ * the sponsor staff's bonus while that staff is active); VIPOptionSystem applies it in the fight.
  */
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,11 @@ using Marlboro.Xml;
 public class VipManager : MonoSingleton<VipManager>
 {
 	private const string VipInfoListKey = "VIP_INFO_LIST";
+
+	/// <summary>
+	/// The effect shown on a boxer whose VIP ability comes into play, by the ability.
+	/// </summary>
+	private const string EffectNameFormat = "Effects/VIP/VIP_{0}";
 
 	private List<VipInfo> vipList = new List<VipInfo>();
 
@@ -122,7 +127,10 @@ public class VipManager : MonoSingleton<VipManager>
 	}
 
 	/// <summary>
-	/// The VIP option the player (or the opponent) takes into the fight; null without a VIP.
+	/// The VIP option the player (or the opponent) takes into the fight: the ability the equipped VIP
+	/// raises, the chance it comes into play (the trigger rate), the factor it gives (1 + the raise of
+	/// the unlocked grades / 100) and how long it lasts (the longest of the unlocked grades'); null
+	/// without a VIP.
 	/// </summary>
 	public VipOption GetVipOption(bool isPlayer)
 	{
@@ -132,17 +140,29 @@ public class VipManager : MonoSingleton<VipManager>
 			return null;
 		}
 
-		float value = GetTotalChance(vipInfo);
-		if (value <= 0f)
+		float raise = GetTotalChance(vipInfo);
+		if (raise <= 0f)
 		{
 			return null;
 		}
 
-		return new VipOption(vipInfo.Vip_ID, vipInfo.data.abilityType, value, GetTriggerRate(isPlayer));
+		float duration = 0f;
+		foreach (VipGradeType grade in GetGrades())
+		{
+			VipOptionData optionData = vipInfo.IsUnlock(grade) ? vipInfo.data.GetOptionData(grade) : null;
+			if (optionData != null && optionData.duration > duration)
+			{
+				duration = optionData.duration;
+			}
+		}
+
+		VipOption option = new VipOption();
+		option.Set(vipInfo.data.abilityType, GetTriggerRate(isPlayer), 1f + raise / 100f, duration);
+		return option;
 	}
 
 	/// <summary>
-	/// Adds the effect of the boxer's VIP option to what the fight preloads.
+	/// Adds the effect of the boxer's VIP ability to what the fight preloads.
 	/// </summary>
 	public void Compile(GameObject owner, PreloadData data)
 	{
@@ -152,13 +172,13 @@ public class VipManager : MonoSingleton<VipManager>
 		}
 
 		bool isPlayer = GameManager.player != null && GameManager.player.gameObject == owner;
-		VipOption option = GetVipOption(isPlayer);
-		if (option == null)
+		VipInfo vipInfo = isPlayer ? GetCurrentEquip() : enemyVipInfo;
+		if (vipInfo == null || vipInfo.data == null || GetTotalChance(vipInfo) <= 0f)
 		{
 			return;
 		}
 
-		data.AddEffect(VIPOptionSystem.GetEffectName(option.abilityType));
+		data.AddEffect(string.Format(EffectNameFormat, vipInfo.data.abilityType));
 	}
 
 	/// <summary>

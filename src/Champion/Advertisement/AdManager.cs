@@ -95,7 +95,7 @@ namespace Champion.Advertisement
 
 		/// <summary>
 		/// Takes in the ad units of an answer (AD_INFO_LIST). A unit whose use count went up was just
-		/// used; if it belongs to a group other than Normal, its video is owed and the group is armed.
+		/// used; if it belongs to a group, its video is owed and the group is armed.
 		/// </summary>
 		public void Refresh(JsonData ack)
 		{
@@ -202,7 +202,7 @@ namespace Champion.Advertisement
 				if (armUsed && previous != null && unit.UseCount > previous.UseCount)
 				{
 					AdUnitData data = BaseTable<int, AdUnitData, AdContainer, AdTable>.Instance.Get(unit.ID);
-					if (data != null && data.Group != Group.Normal)
+					if (data != null && data.Group != Group.None)
 					{
 						armedGroups.Add(data.Group);
 					}

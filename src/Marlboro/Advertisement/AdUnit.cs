@@ -1,7 +1,7 @@
 using System;
 using MaldivesUnity.LitJson;
 
-namespace Champion.Advertisement
+namespace Marlboro.Advertisement
 {
 	/// <summary>
 	/// The server's state of one ad unit for the player (an item of AD_INFO_LIST): how many times it may
