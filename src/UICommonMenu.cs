@@ -8,7 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
-using static MaldivesUnity.Consts;
+using MaldivesUnity.Consts;
 using UnityEngine;
 using Marlboro.ExtraIncome;
 using UnityEngine.UI;

@@ -12,11 +12,13 @@ using Marlboro.MatchRound;
 using Marlboro.StoneDefense;
 using Marlboro.CashShop;
 using Marlboro.DropBox;
+using ChampionLib;
 
 using MaldivesUnity;
 using MarlboroRED;
 using Marlboro.ChangePc;
 using Prisato.GamePad;
+using static MonsterCardPackage.DataDefine;
 using Marlboro.Drop;
 using Marlboro.Rewards;
 
