@@ -13,7 +13,6 @@ using Evdebex.Clan;
 using Marlboro.Xml;
 using Marlboro.StringTable;
 using MaldivesUnity.Util;
-using Assets.Scripts.Brinovel_PH2.ClanService;
 
 public class UIClanChatting : MonoBehaviour
 {

@@ -10,21 +10,12 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Maldives_PH2.ClanService;
-using Marlboro.Backend;
 using Marlboro.Box;
-using Marlboro.CashChargeData;
 using Marlboro.Clan;
-using Marlboro.Coupon;
-using Marlboro.Exam.DeveloperExamMode;
-using Marlboro.Exam.PolicyCheck;
 using Marlboro.GameCustomData;
-using Marlboro.Patch;
 using Marlboro.Rewards;
 using Marlboro.Scheduler;
-using Marlboro.Storage;
 using Marlboro.StringTable;
-using Marlboro.Util;
 using Marlboro.Xml;
 using MaldivesUnity.Util;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Champion.UI;
 using Marlboro.Xml;
-using Evdebex.ImageDownload;
 using Evdebex.GameCustomData;
 using UnityEngine;
 

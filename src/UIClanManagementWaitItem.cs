@@ -1,4 +1,3 @@
-using Evdebex.ImageDownload;
 using Evdebex.GameCustomData;
 using Marlboro.Xml;
 using UnityEngine;

@@ -12,9 +12,7 @@ using Marlboro.StringTable;
 using Marlboro.Clan;
 using Marlboro.Rewards;
 using Marlboro.Xml;
-using Assets.Scripts.Maldives_PH2.ClanService;
 using Marlboro.GameCustomData;
-using Marlboro.Billing;
 using Marlboro.Gacha;
 using Marlboro.Constants;
 

@@ -3,7 +3,6 @@ using Marlboro;
 using Marlboro.Clan;
 using Marlboro.Xml;
 using MaldivesUnity;
-using ClanMain;
 using System.Collections.Generic;
 using Champion.UI;
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using Marlboro.Inventory;
 using Champion.UI;
 using Marlboro.Box;
 using Marlboro.Clan;

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using MaldivesUnity.Consts;
 using UnityEngine;
 using Marlboro.ExtraIncome;
 using UnityEngine.UI;

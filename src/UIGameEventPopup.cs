@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using MaldivesUnity;
 using MaldivesUnity.Util;
 using Marlboro.Event;
-using Marlboro.Attend;
 using Marlboro.Xml;
 using Marlboro.StringTable;
 using Marlboro.GameAuth;

@@ -1,7 +1,6 @@
 using Champion;
 using Champion.SceneManagement;
 using Champion.UI;
-using Marlboro.ThemeBattle;
 using System.Collections.Generic;
 using UnityEngine;
 using WellFired;

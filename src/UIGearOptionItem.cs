@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using Champion.UI;
 using Marlboro;
-using Marlboro.ConditionAction;
 using Marlboro.GameItem;
 using Evdebex.Skill;
 using Marlboro.Stat;

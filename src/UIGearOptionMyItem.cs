@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using Marlboro;
-using Marlboro.ConditionAction;
 using Marlboro.GameItem;
 using Marlboro.Stat;
 using Marlboro.StringTable;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Champion.UI;
 using Marlboro;
 using Marlboro.Common;
-using Marlboro.ConditionAction;
 using Marlboro.GameItem;
 using Marlboro.StringTable;
 using Marlboro.Xml;

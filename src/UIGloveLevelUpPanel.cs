@@ -19,18 +19,12 @@ using StringTable = Marlboro.StringTable;
 using Marlboro.Xml;
 using Marlboro.Constants;
 using Marlboro.Shop;
-using Marlboro.GameData;
-using Marlboro.Inventory;
-using Marlboro.Server;
 using Marlboro.Common;
 using Marlboro.GameItem;
 
-using MarlboroRED;
 using MaldivesUnity;
-using MaldivesUnity.Extension;
 using Maldives;
 
-using MarlboroRED.Utils;
 
 public class UIGloveLevelUpPanel : UITabActivity
 {

@@ -13,10 +13,8 @@ using MaldivesUnity = global::MaldivesUnity;
 using Marlboro;
 using Marlboro.Common;
 using Marlboro.GameItem;
-using Marlboro.MyInfo;
 using Marlboro.StringTable;
 using Evdebex.UI;
-using Evdebex.UI.CommonAction;
 
 public class UIGloveListItem : MonoBehaviour
 {

@@ -9,7 +9,6 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using Marlboro.DivisionLeague;
-using Marlboro.Item;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 

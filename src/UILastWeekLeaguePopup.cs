@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using Champion.UI;
 using Marlboro;
 using Marlboro.DivisionLeague;
-using Marlboro.Item;
 using Marlboro.Rewards;
 using Marlboro.StringTable;
 using Marlboro.Xml;

@@ -6,7 +6,6 @@ using Marlboro.StringTable;
 using Evdebex.UserData;
 using System.Collections.Generic;
 using Evdebex;
-using Evdebex.Engine.MatchFlow;
 using Evdebex.MatchRound;
 using MaldivesUnity;
 using MaldivesUnity.Util;

@@ -8,12 +8,10 @@
  */
 using Marlboro;
 using Marlboro.DivisionLeague;
-using Marlboro.Drop;
 using Marlboro.Rewards;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using MaldivesUnity;
-using Mono.Data.SqliteClient;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using DG.Tweening;
-using MaldivesRuntime;
 using Champion;
 using Champion.Advertisement;
 using MaldivesUnity;

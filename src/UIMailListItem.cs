@@ -7,7 +7,6 @@ using MaldivesUnity.Util;
 using Marlboro;
 using Marlboro.Mail;
 using Marlboro.Rewards;
-using Marlboro.Redistributables;
 using Marlboro.StringTable;
 using DG.Tweening;
 using Marlboro.Xml;

@@ -2,14 +2,10 @@ using UnityEngine;
 using Marlboro;
 using Marlboro.Box;
 using Champion.UI;
-using Champion.Task;
-using DefaultNamespace;
 using Marlboro.Xml;
 using Marlboro.DivisionLeague;
 using Marlboro.StringTable;
-using Marlboro.Task;
 using Marlboro.UserData;
-using Marlboro.VipGrade;
 using System;
 
 

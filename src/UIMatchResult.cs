@@ -8,7 +8,6 @@ using Marlboro;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using Marlboro.Rewards;
-using Marlboro.Rewards.Shared;
 using Marlboro.StringTable;
 using Marlboro.Achievement;
 using Marlboro.Level;
@@ -16,7 +15,6 @@ using Marlboro.Box;
 using System.Collections.Generic;
 using System.Collections;
 using MaldivesUnity;
-using UnityEngine.Assertions.Comparers;
 
 public class UIMatchResult : UIPanelActivity, IBackable
 {

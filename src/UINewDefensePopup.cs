@@ -9,17 +9,10 @@ using Marlboro;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using Marlboro.MatchRound;
-using Marlboro.StoneDefense;
-using Marlboro.CashShop;
-using Marlboro.DropBox;
 using ChampionLib;
 
 using MaldivesUnity;
-using MarlboroRED;
-using Marlboro.ChangePc;
-using Prisato.GamePad;
 using static MonsterCardPackage.DataDefine;
-using Marlboro.Drop;
 using Marlboro.Rewards;
 
 public class UINewDefensePopup : UIPopupActivity 

@@ -4,7 +4,6 @@ using Marlboro.StringTable;
 using Marlboro.Constants;
 using UnityEngine;
 using Marlboro.GameItem;
-using Champion.Common;
 
 public class UIOpponentGloveView : MonoBehaviour
 {

@@ -12,7 +12,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Marlboro.BackOffice;
 
 public class UIPhotoMatchSharePopup : UIPopupActivity, IResponse
 {

@@ -7,11 +7,6 @@
 using Champion.UI;
 using MaldivesUnity;
 using Marlboro;
-using Marlboro.AtlasWorld;
-using Marlboro.Colosseum;
-using Marlboro.Drop;
-using Marlboro.Entity;
-using Marlboro.EquipGear;
 using Marlboro.GameCustomData;
 using Marlboro.StringTable;
 using Marlboro.Xml;

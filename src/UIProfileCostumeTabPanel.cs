@@ -13,7 +13,6 @@ using Marlboro.Constants;
 using Marlboro.CostumeSet;
 using Marlboro.GameItem;
 using Marlboro.Network;
-using Marlboro.Network.Protocol.ToClient.Notify;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

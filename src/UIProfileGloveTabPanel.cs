@@ -10,8 +10,6 @@ using Marlboro;
 using Marlboro.Common;
 using Marlboro.GameItem;
 using Marlboro.Network;
-using Marlboro.Network.Protocol;
-using Marlboro.Network.Protocol.ToClient.Notify;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

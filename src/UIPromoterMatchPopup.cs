@@ -16,7 +16,6 @@ using UnityEngine;
 using Champion.Advertisement;
 using Champion.UI;
 using DG.Tweening;
-using Prisato.GamePad;
 using NorveVan;
 using Marlboro.StringTable;
 

@@ -6,13 +6,11 @@
  */
 using System;
 using Marlboro;
-using Marlboro.GameBalance;
 using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using Marlboro.StringTable;
 
 using MaldivesUnity;
-using MarlboroRED;
 using UnityEngine;
 
 public class UIReviewPopup : UIPopupActivity

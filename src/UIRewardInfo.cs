@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Champion.Shop;
 using Champion.UI;
 using Marlboro.GameItem;
 using Marlboro.StringTable;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MaldivesUnity;
 using Marlboro.Mail;
-using Play31.UI;
-using BelsaVio.ActivityAnimator;
 
 public class UIRewardPointPanel : UITabActivity {
 

@@ -1,4 +1,3 @@
-using Marlboro.Contents;
 using Marlboro.Gacha;
 using Marlboro.GameCustomData;
 using Marlboro.GameItem;

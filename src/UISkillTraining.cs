@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Marlboro.Score;
-using Marlboro.ScoreManage;
 using Marlboro.Game;
 
 public class UISkillTraining : UIPanelActivity {

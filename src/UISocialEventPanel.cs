@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using Marlboro;
 using Marlboro.Friend;
-using Marlboro.GameUI;
 using Marlboro.Rewards;
 using Marlboro.StringTable;
 using Marlboro.Xml;

@@ -15,7 +15,6 @@ using MaldivesUnity.Util;
 using Marlboro;
 using Marlboro.Xml;
 using Marlboro.StringTable;
-using Marlboro.GameUI;
 using Champion.UI;
 using Marlboro.Social;
 

@@ -12,7 +12,6 @@ using MaldivesUnity;
 using Marlboro;
 using Marlboro.Xml;
 using Marlboro.StringTable;
-using Marlboro.GameUI;
 using Champion.Game;
 using Champion.UI;
 using Marlboro.Social;

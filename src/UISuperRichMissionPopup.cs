@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Marlboro;
-using Marlboro.GameContents;
 using Marlboro.GameItem;
 using Marlboro.Npc;
 using Marlboro.Rewards;

@@ -14,13 +14,11 @@ using UnityEngine;
 
 using MaldivesUnity;
 using MaldivesUnity.Core;
-using MaldivesUnity.ConfigData;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.UI;
 
 using Marlboro.Xml;
 using Marlboro.GameCustomData;
-using Marlboro.GameData;
 using Marlboro.Tutorial;
 using Marlboro.StringTable;
 using Marlboro.SuperRich;

@@ -4,13 +4,11 @@
  */
 using MaldivesUnity;
 using MaldivesUnity.Core;
-using MaldivesUnity.ConfigData;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.UI;
 
 using Marlboro.Xml;
 using Marlboro.GameCustomData;
-using Marlboro.GameData;
 using Marlboro.StringTable;
 using Marlboro.SuperRich;
 using UnityEngine;

@@ -13,12 +13,9 @@ using Marlboro.Constants;
 using Marlboro.Shop;
 using Marlboro.StringTable;
 using Marlboro.Npc;
-using Marlboro.NpcRelation;
 using Marlboro.NpcMission;
 using Marlboro.Xml;
-using Marlboro.Roulette;
 using Marlboro.Vip;
-using Marlboro.BattleRoyal;
 using Marlboro.UnexpectedMission;
 
 /// <summary>

@@ -15,8 +15,6 @@ using Marlboro;
 using Marlboro.UserData;
 
 using Champion.Game;
-using Champion.Game.Util;
-using Champion.Resource;
 using Champion.UI;
 
 public class UIWinningReward : MonoBehaviour

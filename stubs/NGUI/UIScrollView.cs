@@ -1,7 +1,8 @@
 // Stand-in for NGUI: UIScrollView (a clipped panel whose content scrolls: moving it moves the panel's transform and
 // shifts its clip offset back, so the clipped area stays put while the content goes by; the content's bounds,
 // whether it can and should move, reset to its start, keeping the content within the area (at once or by a
-// spring), drag amounts and the scroll bars that show them; a press and release from UIDragScrollView).
+// spring), drag amounts and the scroll bars that show them; a press and release from UIDragScrollView; a drag moves
+// the content with the touch, a scroll-wheel notch by scrollWheelFactor of the clipped area).
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -28,6 +29,7 @@ public class UIScrollView : MonoBehaviour
     public bool restrictWithinPanel = true;
     public float momentumAmount = 35f;
     public Vector2 customMovement = new Vector2(1f, 0f);
+    public float scrollWheelFactor = 0.25f;
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
@@ -321,5 +323,38 @@ public class UIScrollView : MonoBehaviour
             if (restrictWithinPanel && p != null && p.clipping != UIDrawCall.Clipping.None)
                 RestrictWithinBounds(dragEffect == DragEffect.None, canMoveHorizontally, canMoveVertically);
         }
+    }
+
+    // A drag of the pressed content (from UIDragScrollView): the content follows the touch's move along the axes it
+    // can move on.
+    public void Drag()
+    {
+        if (!enabled || !mPressed || !NGUITools.GetActive(gameObject) || UICamera.currentTouch == null)
+            return;
+        Vector2 d = UICamera.currentTouch.delta;
+        Vector3 offset = Vector3.zero;
+        if (movement == Movement.Custom)
+            offset = new Vector3(d.x * customMovement.x, d.y * customMovement.y, 0f);
+        else
+            offset = new Vector3(canMoveHorizontally ? d.x : 0f, canMoveVertically ? d.y : 0f, 0f);
+        if (offset.sqrMagnitude < 0.0001f)
+            return;
+        DisableSpring();
+        MoveRelative(offset);
+    }
+
+    // A scroll-wheel turn over the content: each notch moves it by scrollWheelFactor of the clipped area (up shows
+    // what is above), kept within the area.
+    public void Scroll(float delta)
+    {
+        UIPanel p = panel;
+        if (!enabled || !NGUITools.GetActive(gameObject) || scrollWheelFactor == 0f || p == null)
+            return;
+        DisableSpring();
+        float step = delta * scrollWheelFactor;
+        Vector3 offset = new Vector3(canMoveHorizontally ? step * p.width : 0f, canMoveVertically ? -step * p.height : 0f, 0f);
+        MoveRelative(offset);
+        if (restrictWithinPanel && p.clipping != UIDrawCall.Clipping.None)
+            RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
     }
 }

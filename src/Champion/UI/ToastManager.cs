@@ -6,16 +6,8 @@
  */
 using UnityEngine;
 
-using FrenzyCommon;
-using Champion.ServerDefine.XmlEnum;
 using Champion.Game;
-using Champion.Game.Util;
-using Champion.Network.Message;
-using Champion.Network.Protocol;
-using Champion.Network.Protocol.model;
-using Champion.Resource;
 using DG.Tweening;
-using mtr;
 
 namespace Champion.UI
 {

@@ -6,7 +6,6 @@ using Marlboro.Shop;
 using Marlboro.Xml;
 using MaldivesUnity;
 using MaldivesUnity.Util;
-using Champion.Game.NotificationExtension;
 
 namespace Champion.UI
 {

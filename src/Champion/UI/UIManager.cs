@@ -11,24 +11,15 @@ using System;
 using System.Collections.Generic;
 
 using Champion.Game;
-using Champion.Resource;
-using Champion.Network.Message;
 using Marlboro.StringTable;
 using Champion.SceneManagement;
 using Marlboro.Reward;
-using mtr.Reward;
-using mtr.Card;
-using mtr;
 using Marlboro;
 using MaldivesUnity;
 
 namespace Champion.UI
 {
 	using Marlboro.StringTable;
-	using Champion.Game.Manager;
-	using Champion.Game.Util;
-	using FrenzyCommon;
-	using SuperBoltKit.PlayMakerSetup;
 
 	public class UIManager : MonoBehaviour, IBackupable, IBackable, IGameSceneHandler
 	{

@@ -6,10 +6,6 @@ using UnityEngine;
 using Marlboro.Xml;
 
 using DataSkillItem = Evdebex.Skill.SkillItemData;
-using Marlboro.OutGame;
-using GameStatus;
-using GameMessage;
-using Marlboro.RoomSearch;
 
 namespace Champion.UI.Boxer
 {

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Evdebex;
-using Evdebex.GearSet;
 using Evdebex.GameItem;
 using Marlboro.StringTable;
 using Marlboro.Xml;

@@ -1,0 +1,10 @@
+namespace MaldivesUnity
+{
+	/// <summary>
+	/// When a SerialTaskManager task may start (ImmediateTrigger: at once).
+	/// </summary>
+	public abstract class SerailTaskTrigger
+	{
+		public abstract bool IsTriggered();
+	}
+}
