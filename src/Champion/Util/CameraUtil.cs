@@ -22,7 +22,7 @@ namespace Champion.Util
             return mainCameras;
         }
 
-        public static void DeactiveMainCameras(Camera mainCamera)
+        public static void DeactiveMainCameras(this Camera mainCamera)
         {
             if (mainCamera == null)
             {
