@@ -1,0 +1,151 @@
+using Champion.UI.Gear;
+using Marlboro.GameItem;
+using Marlboro.StringTable;
+using Marlboro.UserData;
+using MaldivesUnity;
+using UnityEngine;
+
+namespace Champion.UI
+{
+	/// <summary>
+	/// The gear management screen (GearManagementMode): the player's gear in a list (the
+	/// UIGearManagePanel child, entered with this panel as its root and IS_MANAGEMENT), the
+	/// detail view of the gear tapped on the right, the inventory count with its expansion, and
+	/// the sort order the list follows.
+	/// </summary>
+	public class UIGearManagementPanel : UIPanelActivity
+	{
+		[SerializeField]
+		private UIGearManagePanel _scrollGearPanel;
+
+		[SerializeField]
+		private GameObject detailViewPrefab;
+
+		[SerializeField]
+		private Transform detailViewSpawn;
+
+		[SerializeField]
+		private UILabel _inventoryCount;
+
+		[SerializeField]
+		private GameObject _notGearNotice;
+
+		[SerializeField]
+		private UINotificationIcon[] newIcons = new UINotificationIcon[0];
+
+		/// <summary>
+		/// The order the gear list is sorted in.
+		/// </summary>
+		public eSortOrder currentSortOrder = eSortOrder.GLOVE_ALL;
+
+		private UIGearDetailView rightView;
+
+		/// <summary>
+		/// The detail view of the gear chosen in the list, made on first use (null without a spawn
+		/// point).
+		/// </summary>
+		public UIGearDetailView RightView
+		{
+			get
+			{
+				if (rightView == null && detailViewSpawn != null)
+				{
+					rightView = GameObjectUtils.AttatchObject<UIGearDetailView>(detailViewSpawn, detailViewPrefab);
+				}
+				return rightView;
+			}
+		}
+
+		public override void OnEnter()
+		{
+			base.OnEnter();
+
+			if (RightView != null)
+			{
+				RightView.Close();
+			}
+
+			Intent intent = new Intent();
+			intent["ROOT_PANEL"] = this;
+			intent["IS_MANAGEMENT"] = true;
+			intent["GEAR_SHOP_TYPE"] = eGearManagementType.ALL;
+			if (_scrollGearPanel != null)
+			{
+				_scrollGearPanel.OnEnterPanel(intent);
+			}
+			RefreshInventoryCount();
+			RefreshNewIcon();
+		}
+
+		public override void Refresh()
+		{
+			base.Refresh();
+			RefreshInventoryCount();
+			RefreshNewIcon();
+		}
+
+		/// <summary>
+		/// The list tells how many gears it shows: none shows the empty notice.
+		/// </summary>
+		public void SetGearListCount(int count)
+		{
+			if (_notGearNotice != null)
+			{
+				_notGearNotice.SetActive(count == 0);
+			}
+			RefreshInventoryCount();
+		}
+
+		/// <summary>
+		/// Buys the next inventory expansion (or tells that there is none).
+		/// </summary>
+		public void PurchaseInventory()
+		{
+			InventoryCostItem nextItem = InventoryCostTable.Instance.GetNextItem(MonoSingleton<PCDataManager>.instance.InventoryMaxCount);
+			if (nextItem == null)
+			{
+				UIPopupUtil.ShowCommonPopup(StringTable.Instance.GetItem("Popup_GlovesInvenExpend_UnlockLimited_Title"),
+					StringTable.Instance.GetItem("Popup_GlovesInvenExpend_UnlockLimited_Desc"));
+				return;
+			}
+
+			string title = StringTable.Instance.GetItem("Popup_GlovesInvenExpend_PurchaseGuide_Title");
+			string desc = StringTable.Instance.Format("Popup_GlovesInvenExpend_PurchaseGuide_Desc", nextItem.DeltaCount);
+			UIPopupShortcut.ShowInventoryPurchasePopup(title, desc, nextItem.Price, () =>
+			{
+				Refresh();
+				if (_scrollGearPanel != null)
+				{
+					Intent intent = new Intent();
+					intent["ROOT_PANEL"] = this;
+					intent["IS_MANAGEMENT"] = true;
+					intent["GEAR_SHOP_TYPE"] = eGearManagementType.ALL;
+					_scrollGearPanel.OnEnterPanel(intent);
+				}
+			});
+		}
+
+		/// <summary>
+		/// Brings the new-gear marks of the screen up to date.
+		/// </summary>
+		public void RefreshNewIcon()
+		{
+			foreach (UINotificationIcon icon in newIcons)
+			{
+				if (icon != null)
+				{
+					icon.Refresh();
+				}
+			}
+		}
+
+		private void RefreshInventoryCount()
+		{
+			if (_inventoryCount == null)
+			{
+				return;
+			}
+			_inventoryCount.text = StringTable.Instance.Format("Scene_EquipManage_Equip_Rate", MaldivesInventory.GetItemCount(GameItemCategory.GEAR), MonoSingleton<PCDataManager>.instance.InventoryMaxCount);
+		}
+	}
+}
