@@ -10,7 +10,6 @@ using Marlboro.StringTable;
 using Marlboro.Xml;
 using System;
 using Marlboro.Country;
-using SharedModule.Runtime.Log;
 
 [System.Obsolete("#16993 제거 예정")]
 public class CreateCharacter : MonoBehaviour
