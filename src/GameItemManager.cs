@@ -23,7 +23,6 @@ using Marlboro.UserData;
 using Marlboro.Common;
 using Marlboro.Clan;
 using Marlboro.Mail;
-using Marlboro.TutorialStep;
 using Marlboro.Bill;
 using Marlboro.Timeline;
 using Marlboro.CharacterPrefabs;
@@ -667,7 +666,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
             var it = new Intent();
             it["ISEQUIP"] = IsEquipItem(deleteItems.sn);
             it["ITEM"] = GameItemTable.Instance.GetItemData(deleteItems.id);
-            PopupTask task = new PopupTask(new Marlboro.TutorialStep.ImmediateTrigger(),
+            PopupTask task = new PopupTask(new ImmediateTrigger(),
                                            SerialTaskPriority.Default, new PopupInfo("UIBeltLayOffPopup", it));
 
             MonoSingleton<SerialTaskManager>.instance.AddSerialTask(task);

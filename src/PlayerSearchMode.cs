@@ -9,7 +9,7 @@
  */
 using Champion;
 using Champion.Characters;
-using Champion.Data;
+using Champion.SceneManagement;
 using Champion.Environment;
 using Champion.Game;
 using Champion.Model;

@@ -92,7 +92,7 @@ public class RevengeWaitMode : GameMode
                     string desc = Marlboro.Xml.BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>,
                     Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_GoldShielderGuide_Desc");
 
-                    UIPopupUtil.ShowImagePopup(title, desc, Champion.UI.ImageType.Texture, "Textures/Reward_Icon/TCH_InappGUI_itm_Goldshield");
+                    UIPopupUtil.ShowImagePopup(title, desc, ImageType.Texture, "Textures/Reward_Icon/TCH_InappGUI_itm_Goldshield");
                 }
                 else if (result.errorCode == 90004)
                 {
@@ -101,7 +101,7 @@ public class RevengeWaitMode : GameMode
                     string desc = Marlboro.Xml.BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>,
                     Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_SuperShielderGuide_Desc");
 
-                    UIPopupUtil.ShowImagePopup(title, desc, Champion.UI.ImageType.Texture, "Textures/Reward_Icon/TCH_InappGUI_itm_Battleshield");
+                    UIPopupUtil.ShowImagePopup(title, desc, ImageType.Texture, "Textures/Reward_Icon/TCH_InappGUI_itm_Battleshield");
                 }
                 else
                 {

@@ -223,7 +223,7 @@ public class UILeaderBoard : UIPanelActivity
 	{
 		if(rewardItem == null)
 		{
-			rewardItem = GameObjectUtils.AttatchObject<Champion.UI.UICommonRewardIcon>(spawnTarget, spawnPrefab);
+			rewardItem = GameObjectUtils.AttatchObject<UICommonRewardIcon>(spawnTarget, spawnPrefab);
 			if(rewardItem == null)
 			{
 				return;

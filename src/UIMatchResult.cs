@@ -16,7 +16,7 @@ using System.Collections.Generic;
 using System.Collections;
 using MaldivesUnity;
 
-public class UIMatchResult : UIPanelActivity, IBackable
+public class UIMatchResult : UIPanelActivity, Champion.IBackable
 {
 	[SerializeField]
 	public UISprite gradeSprite;

@@ -8,7 +8,6 @@
  * mode and are zeroed again once handed over.
  */
 using Champion.Skill;
-using Champion.UI.Skill;
 using Marlboro;
 using Evdebex.Skill;
 using Marlboro.StringTable;

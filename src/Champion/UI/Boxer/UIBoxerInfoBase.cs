@@ -1,0 +1,35 @@
+using Marlboro.Replay;
+using UnityEngine;
+
+namespace Champion.UI.Boxer
+{
+	/// <summary>
+	/// The base of a boxer's preview on the match screens (the player's and the opponent's): the
+	/// boxer's data (filled by the subclass) and its name and flag; InitPreview shows them, the
+	/// subclass then its own parts.
+	/// </summary>
+	public class UIBoxerInfoBase : MonoBehaviour
+	{
+		[SerializeField]
+		private UILabel nameLabel;
+
+		[SerializeField]
+		private UISprite flag;
+
+		protected stOpponentData _opponentData = new stOpponentData();
+
+		public stOpponentData opponentData
+		{
+			get { return _opponentData; }
+		}
+
+		protected virtual void InitPreview()
+		{
+			if (nameLabel != null)
+			{
+				nameLabel.text = _opponentData.name ?? string.Empty;
+			}
+			MarlboroExtension.SetFlagImage(flag, _opponentData.country);
+		}
+	}
+}
