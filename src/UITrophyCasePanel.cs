@@ -13,7 +13,7 @@ public class UITrophyCasePanel : UIPanelActivity
         RefreshList();
 
         AchievementData _achievementData = null;
-        Intent it = Champion.GameManager.instance.GetContext();
+        Intent it = GameManager.instance.GetContext();
         if (it != null)
         {
             if (it.Contains("AchievementId"))

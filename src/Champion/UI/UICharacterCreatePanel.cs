@@ -18,7 +18,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WellFired;
-using ResourceManager = Champion.ResourceManager;
 
 namespace Champion.UI
 {
