@@ -32,6 +32,7 @@ namespace Champion.UI
 				}
 			}
 
+			ReleaseHeld();
 			if (UIManager.available)
 			{
 				UIManager.instance.Add(this);
