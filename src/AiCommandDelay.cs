@@ -7,7 +7,7 @@ using Decimal = System.Decimal;
 
 using Evdebex.AI;
 using Evdebex.AI.CommandDelay;
-using Evdebex.Common;
+using Marlboro.Common;
 using Evdebex.Extension;
 using Evdebex.UserData;
 using Evdebex.InGame;

@@ -4,6 +4,7 @@ using Evdebex.AI;
 using Evdebex.MatchRound;
 using Marlboro.Xml;
 using UnityEngine;
+using Marlboro.Security;
 
 public sealed class AiDownRecoverySystem : DownRecoverySystem
 {

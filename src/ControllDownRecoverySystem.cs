@@ -5,6 +5,7 @@ using UnityStandardAssets.ImageEffects;
 using System;
 using System.Collections;
 using UnityEngine;
+using Marlboro.Security;
 
 public sealed class ControllDownRecoverySystem : DownRecoverySystem
 {

@@ -4,15 +4,15 @@ using System.Linq;
 
 using Evdebex;
 using Marlboro.Xml;
-using Evdebex.GameItem;
+using Marlboro.GameItem;
 using Evdebex.MatchRound;
-using Evdebex.Constants;
+using Marlboro.Constants;
 using Evdebex.Skill;
 using Evdebex.Skill.Effect;
 using Evdebex.Equip;
-using Evdebex.Stat;
+using Marlboro.Stat;
 using Evdebex.Slot;
-using Evdebex.Common;
+using Marlboro.Common;
 using Evdebex.Result;
 using Evdebex.Buff;
 

@@ -1,8 +1,8 @@
 using System;
 using Evdebex;
-using Evdebex.Common;
-using Evdebex.Constants;
-using Evdebex.GameItem;
+using Marlboro.Common;
+using Marlboro.Constants;
+using Marlboro.GameItem;
 using Evdebex.Skill;
 using Marlboro.Xml;
 using UnityEngine;

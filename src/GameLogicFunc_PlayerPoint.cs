@@ -1,12 +1,12 @@
 using Evdebex;
-using Evdebex.Common;
-using Evdebex.Constants;
+using Marlboro.Common;
+using Marlboro.Constants;
 using Evdebex.Equip;
-using Evdebex.GameItem;
+using Marlboro.GameItem;
 using Evdebex.MatchRound;
 using Evdebex.Skill;
 using Evdebex.Slot;
-using Evdebex.Stat;
+using Marlboro.Stat;
 using Marlboro.Xml;
 using UnityEngine;
 using Drasato.Serialize;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Evdebex;
-using Evdebex.Common;
-using Evdebex.GameItem;
+using Marlboro.Common;
+using Marlboro.GameItem;
 using Evdebex.Skill;
 using Marlboro.StringTable;
 using Marlboro.Xml;

@@ -1,6 +1,6 @@
 using System;
-using Evdebex.Common;
-using Evdebex.Security;
+using Marlboro.Common;
+using Marlboro.Security;
 using Evdebex.Skill;
 using UnityEngine;
 

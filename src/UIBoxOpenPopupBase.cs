@@ -4,9 +4,9 @@ using UnityEngine;
 using DG.Tweening;
 using Champion.UI;
 using Marlboro.Xml;
-using Evdebex.Box;
-using Evdebex.Rewards;
-using Evdebex.GameItem;
+using Marlboro.Box;
+using Marlboro.Rewards;
+using Marlboro.GameItem;
 
 public abstract class UIBoxOpenPopupBase : UIPopupActivity
 {
@@ -230,23 +230,23 @@ public abstract class UIBoxOpenPopupBase : UIPopupActivity
         _rewardTotal.AddRange(_rewardI);
     }
 
-    private int CompareOhter(Evdebex.Rewards.GameItemReward a, Evdebex.Rewards.GameItemReward b)
+    private int CompareOhter(Marlboro.Rewards.GameItemReward a, Marlboro.Rewards.GameItemReward b)
     {
-        return BaseTable<int, List<Evdebex.Rewards.RewardItem>, Evdebex.Rewards.RewardContainer, Evdebex.Rewards.RewardTable>.Instance.GetSortNum(a.TYPE).CompareTo(BaseTable<int, List<Evdebex.Rewards.RewardItem>, Evdebex.Rewards.RewardContainer, Evdebex.Rewards.RewardTable>.Instance.GetSortNum(b.TYPE));
+        return BaseTable<int, List<Marlboro.Rewards.RewardItem>, Marlboro.Rewards.RewardContainer, Marlboro.Rewards.RewardTable>.Instance.GetSortNum(a.TYPE).CompareTo(BaseTable<int, List<Marlboro.Rewards.RewardItem>, Marlboro.Rewards.RewardContainer, Marlboro.Rewards.RewardTable>.Instance.GetSortNum(b.TYPE));
     }
     
     protected virtual int CompareI(GameItemReward a, GameItemReward b)
     {
-        return BaseTable<int, GameItemInfo, ItemContainer, ItemTable>.Items[a.ID].DrectionSort.CompareTo(BaseTable<int, Evdebex.GameItem.GameItemInfo, Evdebex.GameItem.ItemContainer, Evdebex.GameItem.ItemTable>.Items[b.ID].DrectionSort);
+        return BaseTable<int, GameItemInfo, ItemContainer, ItemTable>.Items[a.ID].DrectionSort.CompareTo(BaseTable<int, Marlboro.GameItem.GameItemInfo, Marlboro.GameItem.ItemContainer, Marlboro.GameItem.ItemTable>.Items[b.ID].DrectionSort);
     }
 
     protected abstract bool IsNew(GameItemReward rewardData);
     
     protected virtual void DoPlayReward(int currentIndex)
     {
-        Evdebex.Rewards.GameItemReward rewardData = _rewardTotal[currentIndex];
+        Marlboro.Rewards.GameItemReward rewardData = _rewardTotal[currentIndex];
         string sfx = "UI_BoxItem_good";
-        Evdebex.GameItem.GameItemInfo itemInfo;
+        Marlboro.GameItem.GameItemInfo itemInfo;
 
         if (BaseTable<int, GameItemInfo, ItemContainer, ItemTable>.Items.TryGetValue(rewardData.ID, out itemInfo))
         {

@@ -6,7 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Marlboro.Xml;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using MaldivesUnity.Util;
 using Marlboro.StringTable;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Evdebex.ImageDownload;
 using Marlboro.Xml;
 using Evdebex.Clan;

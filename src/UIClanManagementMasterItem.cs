@@ -1,7 +1,7 @@
 using Champion.UI;
 using Marlboro.Xml;
 using Evdebex.ImageDownload;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using UnityEngine;
 
 public class UIClanManagementMasterItem : MonoBehaviour

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Champion.UI;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using Evdebex.Clan;
 

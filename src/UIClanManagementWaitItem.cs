@@ -1,5 +1,5 @@
 using Evdebex.ImageDownload;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using UnityEngine;
 

@@ -6,11 +6,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Champion.UI;
-using Evdebex.Box;
+using Marlboro.Box;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using Evdebex.Clan;
-using Evdebex.Rewards;
+using Marlboro.Rewards;
 
 public class UIClanRewardScrollItem : MonoBehaviour
 {

@@ -6,9 +6,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Evdebex.Clan;
-using Evdebex.Rewards;
+using Marlboro.Rewards;
 using Marlboro.Xml;
-using Evdebex.Box;
+using Marlboro.Box;
 
 public class UIClanRewardScrollPopup : UIPopupActivity
 {

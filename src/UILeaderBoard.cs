@@ -82,7 +82,7 @@ public class UILeaderBoard : UIPanelActivity
 		get
 		{
 			double val = 0;
-			Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHING_LOGOUT_PERIOD, out val);
+			Marlboro.Xml.BaseTable<Marlboro.Constants.ConstantsType, double, Marlboro.Constants.ConstantContainer, Marlboro.Constants.ConstantTable>.Items.TryGetValue(Marlboro.Constants.ConstantsType.PVP_MATCHING_LOGOUT_PERIOD, out val);
 			return val;
 		}
 	}
@@ -92,7 +92,7 @@ public class UILeaderBoard : UIPanelActivity
 		get
 		{
 			double val = 0;
-			Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Items.TryGetValue(Evdebex.Constants.ConstantsType.PVP_MATCHE_RESOURCE_CONSUME, out val);
+			Marlboro.Xml.BaseTable<Marlboro.Constants.ConstantsType, double, Marlboro.Constants.ConstantContainer, Marlboro.Constants.ConstantTable>.Items.TryGetValue(Marlboro.Constants.ConstantsType.PVP_MATCHE_RESOURCE_CONSUME, out val);
 			return (short)val;
 		}
 	}
@@ -209,9 +209,9 @@ public class UILeaderBoard : UIPanelActivity
 			return false;
 		}
 
-		rankerMatchMaxUp = curRanking.MyRank - (int)Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_HIGH);
+		rankerMatchMaxUp = curRanking.MyRank - (int)Marlboro.Xml.BaseTable<Marlboro.Constants.ConstantsType, double, Marlboro.Constants.ConstantContainer, Marlboro.Constants.ConstantTable>.Instance.Get(Marlboro.Constants.ConstantsType.PVP_MATCHING_RANGE_HIGH);
 		rankerMatchMaxUp = rankerMatchMaxUp > 0 ? rankerMatchMaxUp : 1;
-		rankerMatchMaxDown = curRanking.MyRank + (int)Marlboro.Xml.BaseTable<Evdebex.Constants.ConstantsType, double, Evdebex.Constants.ConstantContainer, Evdebex.Constants.ConstantTable>.Instance.Get(Evdebex.Constants.ConstantsType.PVP_MATCHING_RANGE_LOW);
+		rankerMatchMaxDown = curRanking.MyRank + (int)Marlboro.Xml.BaseTable<Marlboro.Constants.ConstantsType, double, Marlboro.Constants.ConstantContainer, Marlboro.Constants.ConstantTable>.Instance.Get(Marlboro.Constants.ConstantsType.PVP_MATCHING_RANGE_LOW);
 		rankerMatchMaxDown = rankerMatchMaxDown > curRanking.Count ? curRanking.Count :
 		 rankerMatchMaxDown; // PVP_MATCHING_RANGE_LOW 보다. 현재 랭커의 수가 적으면? 현재 랭커의 수가 최대임
 

@@ -1,4 +1,4 @@
-using Evdebex.GameItem;
+using Marlboro.GameItem;
 
 namespace GloveDataExtension
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Evdebex;
 using Evdebex.AI;
 using Evdebex.UserData;
-using Evdebex.Shop;
+using Marlboro.Shop;
 using Marlboro.Xml;
 
 namespace Champion.AI {

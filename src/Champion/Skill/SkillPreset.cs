@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Marlboro.Xml;
 using Evdebex;
-using Evdebex.Common;
+using Marlboro.Common;
 using Evdebex.Skill;
 
 namespace Champion.Skill

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using Evdebex.Shop;
+using Marlboro.Shop;
 
 namespace Champion.UI
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Evdebex.Shop;
+using Marlboro.Shop;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 

@@ -5,7 +5,7 @@ using Champion.SceneManagement;
 using UnityEngine;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using Evdebex.Shop;
+using Marlboro.Shop;
 using MaldivesUnity.Util;
 
 namespace Champion.UI
@@ -18,7 +18,7 @@ namespace Champion.UI
         [SerializeField]
         private UISprite charIcon;
 
-        private Evdebex.Shop.StaffProductItem item = null;
+        private Marlboro.Shop.StaffProductItem item = null;
 
         private DateTime expireTime;
 

@@ -44,7 +44,7 @@ namespace Champion.UI
     	[SerializeField]
     	private UIRemainTime matchCountResetTime;
 
-    	private Evdebex.Shop.ShopData rechargeProduct;
+    	private Marlboro.Shop.ShopData rechargeProduct;
 
     	public override void OnEnter()
     	{
@@ -161,7 +161,7 @@ namespace Champion.UI
 
     	void UpdateRechargePrice()
     	{
-    		rechargeProduct = Marlboro.Xml.BaseTable<int, Evdebex.Shop.ShopData, Evdebex.Shop.ShopContainer, Evdebex.Shop.ShopTable>.Instance.Get(Constants.GroupMatch.RechargeProductId);
+    		rechargeProduct = Marlboro.Xml.BaseTable<int, Marlboro.Shop.ShopData, Marlboro.Shop.ShopContainer, Marlboro.Shop.ShopTable>.Instance.Get(Constants.GroupMatch.RechargeProductId);
     		if(labelRechargePrice != null)
     		{
     			int rechargePrice = rechargeProduct != null ? rechargeProduct.priceAmount : 0;

@@ -123,6 +123,12 @@ namespace Marlboro.Xml
 			return Convert.ChangeType(key, target);
 		}
 
+		// The value of a key the table has (a key it lacks throws, as Items[key] does).
+		public V this[K key]
+		{
+			get { return items[key]; }
+		}
+
 		public V Get(K key)
 		{
 			V value;

@@ -9,7 +9,7 @@ namespace Champion.UI.Gear
 	using UnityEngine;
 
 	using Evdebex;
-	using Evdebex.GameItem;
+	using Marlboro.GameItem;
 	using Marlboro.StringTable;
 	using Marlboro.Xml;
 

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Evdebex;
-using Evdebex.GameItem;
+using Marlboro.GameItem;
 
 using Champion.UI.Gear;
 

@@ -12,7 +12,7 @@ namespace Champion.UI.Gear
 	using UnityEngine;
 
 	using Evdebex;
-	using Evdebex.GameItem;
+	using Marlboro.GameItem;
 
 	public class UIGearOptionContainer : MonoBehaviour
 	{

@@ -8,7 +8,7 @@ namespace Champion.UI.Gear
 	using System.Collections.Generic;
 	using UnityEngine;
 
-	using Evdebex.GameItem;
+	using Marlboro.GameItem;
 
 	public class UIGearOptionGroupContainer : MonoBehaviour
 	{

@@ -10,8 +10,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Evdebex;
-using Evdebex.GearSet;
-using Evdebex.GameItem;
+using Marlboro.GearSet;
+using Marlboro.GameItem;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using MaldivesUnity;
