@@ -11,6 +11,8 @@ using Marlboro.Xml;
 
 public static class GearOptionTable
 {
+	public static Marlboro.GameItem.GearOptionTable Instance { get { return Marlboro.GameItem.GearOptionTable.Instance; } }
+
 	static Dictionary<int,GearOption> options = null;
 
 	#region 옵션 타입별 함수

@@ -240,7 +240,7 @@ public static class GearOptionExtension
             }
             catch
             {
-                Dictionary<int, GearOption> optionDict = BaseTable<int, GearOption, GearOptionContainer, GearOptionTable>.Instance.GetOptionGroup(gearItemData.OptionGroupIDs[index]);
+                Dictionary<int, GearOption> optionDict = BaseTable<int, GearOption, GearOptionContainer, Marlboro.GameItem.GearOptionTable>.Instance.GetOptionGroup(gearItemData.OptionGroupIDs[index]);
                 foreach (GearOption gearOptionValue in optionDict.Values)
                 {
                     options[index].Set(gearOptionValue);
@@ -269,7 +269,7 @@ public static class GearOptionExtension
             }
             catch
             {
-                Dictionary<int, GearOption> optionDict = BaseTable<int, GearOption, GearOptionContainer, GearOptionTable>.Instance.GetOptionGroup(gearItemData.OptionGroupIDs[index]);
+                Dictionary<int, GearOption> optionDict = BaseTable<int, GearOption, GearOptionContainer, Marlboro.GameItem.GearOptionTable>.Instance.GetOptionGroup(gearItemData.OptionGroupIDs[index]);
                 foreach (GearOption gearOptionValue in optionDict.Values)
                 {
                     options[index].Set(gearOptionValue);

@@ -311,7 +311,7 @@ namespace Champion.Game
             }
         }
 
-        public static void ResetNewCostume(CostumeItemData costume)
+        public static void ResetNewCostume(this CostumeItemData costume)
         {
             string keyName = GetCostumeKey(costume);
             Reset(keyName);
@@ -374,7 +374,7 @@ namespace Champion.Game
             Set(keyName);
         }
 
-        public static void ResetNewItem(GameItem newItem)
+        public static void ResetNewItem(this GameItem newItem)
         {
             string keyName = GetKeyName(newItem);
             Reset(keyName);

@@ -75,7 +75,7 @@ namespace Champion.UI.Gear
 		{
 			if (labelName != null)
 			{
-				string optionName = GearOptionTable.GetOptionName(option.Type, option.Param);
+				string optionName = global::GearOptionTable.GetOptionName(option.Type, option.Param);
 				labelName.DoRefresh(optionName);
 			}
 		}
@@ -115,7 +115,7 @@ namespace Champion.UI.Gear
 		{
 			if (spriteRarity != null)
 			{
-				spriteRarity.spriteName = GearOptionTable.GetRarityIconName(option.Rarity);
+				spriteRarity.spriteName = global::GearOptionTable.GetRarityIconName(option.Rarity);
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace Champion.UI.Gear
 			
 			if (labelValue != null)
 			{
-				string optionValue = GearOptionTable.GetOptionValueString(option.Type, option.Param, value);
+				string optionValue = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, value);
 				labelValue.DoRefresh(optionValue);
 			}
 		}

@@ -88,7 +88,7 @@ namespace Champion.UI.Gear
 			// groups with no options are skipped.
 			foreach (GearOptionGroupType type in EnumUtil<GearOptionGroupType>.Instance.EnumValues)
 			{
-				GearOption[] array = GearOptionTable.FindOptions(gearItem, type);
+				GearOption[] array = global::GearOptionTable.FindOptions(gearItem, type);
 				if ((array == null) || (array.Length == 0))
 				{
 					continue;
@@ -108,14 +108,14 @@ namespace Champion.UI.Gear
 			List<GearOption> options = null;
 			// Returns null when there is no default option; otherwise the default option comes
 			// first, and the fixed option is added only when the default is not AWAKEN.
-			GearOption defaultOption = GearOptionTable.FindOption(gearData, GearOptionGroupType.DEFAULT);
+			GearOption defaultOption = global::GearOptionTable.FindOption(gearData, GearOptionGroupType.DEFAULT);
 			if (defaultOption != null)
 			{
 				options = new List<GearOption>();
 				options.Add(defaultOption);
 				if (defaultOption.Type != GearOptionType.AWAKEN)
 				{ // just single option type
-					GearOption randomOption = GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED);
+					GearOption randomOption = global::GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED);
 					if (randomOption != null)
 					{
 						options.Add(randomOption);

@@ -38,21 +38,21 @@ namespace Champion.UI.Gear
 		{
 			if (labelName != null)
 			{
-				string name = GearOptionTable.GetOptionName(option.Type, option.Param);
+				string name = global::GearOptionTable.GetOptionName(option.Type, option.Param);
 				labelName.DoRefresh(name);
 			}
 
 			if (labelValue != null)
 			{
-				string value_min = GearOptionTable.GetOptionValueString(option.Type, option.Param, valueMin);
-				string value_max = GearOptionTable.GetOptionValueString(option.Type, option.Param, valueMax);
+				string value_min = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, valueMin);
+				string value_max = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, valueMax);
 
 				labelValue.DoRefresh(value_min, value_max);
 			}
 
 			if (labelDetail != null)
 			{
-				string desc = GearOptionTable.GetOptionDetailDesc(option.Type, option.Param);
+				string desc = global::GearOptionTable.GetOptionDetailDesc(option.Type, option.Param);
 				labelDetail.DoRefresh(desc);
 			}
 		}

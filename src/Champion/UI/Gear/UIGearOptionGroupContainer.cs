@@ -33,7 +33,7 @@ namespace Champion.UI.Gear
 
 		private GearOptionGroupType GetGroupType(GearItemData gearData)
 		{
-			if (GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED) != null)
+			if (global::GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED) != null)
 			{
 				return GearOptionGroupType.FIXED;
 			}

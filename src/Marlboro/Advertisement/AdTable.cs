@@ -1,0 +1,11 @@
+namespace Marlboro.Advertisement
+{
+	// The ad placements by id, or by name.
+	public class AdTable : Marlboro.Xml.BaseTable<int, AdUnitData, AdContainer, AdTable>
+	{
+		public AdUnitData Get(string name)
+		{
+			return FindOne(a => a.Name == name);
+		}
+	}
+}

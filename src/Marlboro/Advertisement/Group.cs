@@ -1,0 +1,8 @@
+namespace Marlboro.Advertisement
+{
+	// The groups of ad placements that reset together.
+	public enum Group
+	{
+		Fight,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Marlboro.Experience
+{
+	// What experience is earned for.
+	public enum eExperience
+	{
+		GEAR,
+	}
+}

@@ -1,0 +1,41 @@
+namespace Marlboro.GameItem
+{
+	// The slots and parts of a boxer's look.
+	public enum CostumeType
+	{
+		ACCESSORY,
+		HAT,
+		HAIR,
+		FACE,
+		Face,
+		Hair,
+		TOP,
+		BOTTOM,
+		SHOES,
+		BELT,
+		FaceBase,
+		Glove,
+		Clothes,
+		Pants,
+		Shoes,
+		Expression,
+		HAIRSTYLE,
+		FaceTexture,
+		Dependency,
+		FaceSection,
+		Belt,
+		Head,
+		Car,
+		Unknown,
+		Tattoo,
+		Weapon_Skin,
+		Pickaxe_Skin,
+		Hat,
+		Effect_Coin,
+		Effect_Destroy,
+		Effect_Lucky,
+		Boxer,
+		GLOVE,
+		BoxerParts,
+	}
+}

@@ -1,0 +1,15 @@
+namespace Marlboro.GameItem
+{
+	// The kinds of gear.
+	public enum GearItemType
+	{
+		Armor,
+		Weapon,
+		WEAPON,
+		GLOVE,
+		ARMOR,
+		Gear,
+		Glove,
+		Armour,
+	}
+}

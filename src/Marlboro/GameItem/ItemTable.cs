@@ -1,0 +1,7 @@
+namespace Marlboro.GameItem
+{
+	// How items show when a box opens, by item id.
+	public class ItemTable : Marlboro.Xml.BaseTable<int, GameItemInfo, ItemContainer, ItemTable>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Marlboro.Shop
+{
+	// The kinds of CRM (targeted) offers.
+	public enum CRMCategory
+	{
+		CRM_PACKAGE,
+		Event,
+	}
+}

@@ -1,0 +1,26 @@
+using System.Xml.Serialization;
+
+namespace Marlboro.Shop
+{
+	// A CRM offer: <Data ID="1" ProductID="..." Type="CRM_PACKAGE" Group="0" Order="1" Name=".." ProductName=".."
+	// Desc=".." SubDesc=".." Notice=".." Image=".." Price="0" CountDown="-1" AddSaleCount="1" Alarm="false"/>.
+	public class CRMProductData
+	{
+		[XmlKey]
+		[XmlAttribute("ID")] public int id;
+		[XmlAttribute("ProductID")] public int productID;
+		[XmlAttribute("Type")] public CRMCategory CRMType;
+		[XmlAttribute("Group")] public int CRMGroup;
+		[XmlAttribute("Order")] public int orderNo;
+		[XmlAttribute("Name")] public string Name;
+		[XmlAttribute("ProductName")] public string ProductName;
+		[XmlAttribute("Desc")] public string CRMDesc;
+		[XmlAttribute("SubDesc")] public string CRMSubDesc;
+		[XmlAttribute("Notice")] public string Notice;
+		[XmlAttribute("Image")] public string Image;
+		[XmlAttribute("Price")] public int priceAmount;
+		[XmlAttribute("CountDown")] public int CRMCountDown = -1;
+		[XmlAttribute("AddSaleCount")] public int AddSaleCount;
+		[XmlAttribute("Alarm")] public bool Alarm;
+	}
+}

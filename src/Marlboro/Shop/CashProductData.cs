@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+using Marlboro.GameItem;
+
+namespace Marlboro.Shop
+{
+	// A currency product: how much it gives and how it shows.
+	public class CashProductData : ShopBaseData
+	{
+		[XmlAttribute("ItemCount")] public int ItemCount;
+		[XmlAttribute("Icon")] public string icon;
+		[XmlAttribute("SubDesc")] public string subDesc;
+		[XmlAttribute("Notice")] public string notice;
+		[XmlAttribute("Bg")] public Rarity bg;
+	}
+}

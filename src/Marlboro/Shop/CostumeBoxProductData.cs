@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace Marlboro.Shop
+{
+	// A costume box sold in the shop.
+	public class CostumeBoxProductData : BoxProductData
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace Marlboro.Shop
+{
+	// Something with a price: its product id, currency ("C" cash, "G" gold, or an item) and amount.
+	public interface IPurchasable
+	{
+		string productID { get; }
+
+		string priceType { get; }
+
+		int priceAmount { get; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace Marlboro.Stat
+{
+	// The phases of an evade.
+	public enum EvadeState
+	{
+		Invalid,
+		Begin,
+		Evading,
+		End,
+	}
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace Marlboro.Vip
+{
+	// A sponsor (VIP): <Data ID="1" Name=".." ItemDesc=".." Icon=".."><Option Grade Unlock Value/>...</Data>.
+	public class VipData
+	{
+		[XmlKey]
+		[XmlAttribute("ID")] public int Id;
+		[XmlAttribute("Name")] public string Name;
+		[XmlAttribute("ItemDesc")] public string ItemDesc;
+		[XmlAttribute("Icon")] public string Icon;
+
+		[XmlElement("Option", typeof(VipOptionData))]
+		public List<VipOptionData> options = new List<VipOptionData>();
+
+		public string GetIconName()
+		{
+			return Icon;
+		}
+
+		public VipOptionData GetOptionData(VipGradeType grade)
+		{
+			return options.Find(o => o.grade == grade);
+		}
+	}
+}

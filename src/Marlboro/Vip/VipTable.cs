@@ -1,0 +1,7 @@
+namespace Marlboro.Vip
+{
+	// The sponsors by id.
+	public class VipTable : Marlboro.Xml.BaseTable<int, VipData, VipContainer, VipTable>
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// The currencies.
+public enum eMoneyType
+{
+	Gold,
+	Star,
+	BlackGold,
+	Spirit,
+	Cash,
+}
