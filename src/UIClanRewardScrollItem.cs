@@ -9,7 +9,7 @@ using Champion.UI;
 using Marlboro.Box;
 using Marlboro.StringTable;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 using Marlboro.Rewards;
 
 public class UIClanRewardScrollItem : MonoBehaviour
