@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using Marlboro.Clan;
 using Champion.UI;

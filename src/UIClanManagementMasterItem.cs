@@ -1,6 +1,6 @@
 using Champion.UI;
 using Marlboro.Xml;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using UnityEngine;
 
 public class UIClanManagementMasterItem : MonoBehaviour
