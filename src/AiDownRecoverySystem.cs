@@ -4,6 +4,7 @@ using Marlboro.AI;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using UnityEngine;
+using Marlboro.Security;
 
 public sealed class AiDownRecoverySystem : DownRecoverySystem
 {

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Evdebex.GameCustomData;
-using Evdebex.ImageDownload;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
-using Evdebex.Clan;
-using Champion.IO;
+using Marlboro.Clan;
 using Champion.UI;
 using StringTable = Marlboro.StringTable;
 using LangId = Marlboro.StringTable.LangId;

@@ -1,7 +1,6 @@
 using Champion.UI;
 using Marlboro.Xml;
-using Evdebex.ImageDownload;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using UnityEngine;
 
 public class UIClanManagementMasterItem : MonoBehaviour
@@ -11,7 +10,7 @@ public class UIClanManagementMasterItem : MonoBehaviour
 	private EventDelegate onClick;
 
 	[HideInInspector]
-	public Evdebex.Clan.ClanMemberInfo memberInfo
+	public Marlboro.Clan.ClanMemberInfo memberInfo
 	{
 		get;
 		private set;
@@ -41,7 +40,7 @@ public class UIClanManagementMasterItem : MonoBehaviour
 
 	private UIClanManagementMasterTab _parent;
 
-	public void Init(Evdebex.Clan.ClanMemberInfo info, UIClanManagementMasterTab parent)
+	public void Init(Marlboro.Clan.ClanMemberInfo info, UIClanManagementMasterTab parent)
 	{
 		gameObject.SetActive(true);
         memberInfo = info;

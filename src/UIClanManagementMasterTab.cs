@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Champion.UI;
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
-using Evdebex.Clan;
+using Marlboro.Clan;
 
 public class UIClanManagementMasterTab : UITabActivity
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Evdebex;
 using Marlboro.AI;
 using Marlboro.UserData;
-using Evdebex.Shop;
+using Marlboro.Shop;
 using Marlboro.Xml;
 
 namespace Champion.AI {
