@@ -366,8 +366,8 @@ public abstract class FightMode : GameMode
 
             if (TutorialManager.Use)
             {
-                if (TutorialManager.Current == null && MonoSingleton<TutorialManager>.instance.IsTutorialClear(TutorialID.ActivationSkill2) == false)
-                    MonoSingleton<TutorialManager>.instance.Show(TutorialID.ActivationSkill2);
+                if (TutorialManager.Current == null && MonoSingleton<TutorialManager>.instance.IsTutorialClear(Marlboro.Tutorial.TutorialID.ActivationSkill2) == false)
+                    MonoSingleton<TutorialManager>.instance.Show(Marlboro.Tutorial.TutorialID.ActivationSkill2);
             }
         }
     }

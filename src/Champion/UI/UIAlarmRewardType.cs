@@ -54,8 +54,8 @@ namespace Champion.UI
 
         private void OnTutorialEnd(int tutorialId)
         {
-            if (tutorialId == (int)Tutorial.OutGameTutorialID.SCoin ||
-                tutorialId == (int)Tutorial.OutGameTutorialID.Wheel)
+            if (tutorialId == (int)Marlboro.Tutorial.OutGameTutorialID.SCoin ||
+                tutorialId == (int)Marlboro.Tutorial.OutGameTutorialID.Wheel)
             {
                 RefreshButtonStatus();
             }
@@ -70,13 +70,13 @@ namespace Champion.UI
                 switch (tooltipData.Value)
                 {
                     case "SCoin":
-                    if (MonoSingleton<OutGameTutorialManager>.instance.IsOutGameCompleteTutorial((int)Tutorial.OutGameTutorialID.SCoin) == false)
+                    if (MonoSingleton<OutGameTutorialManager>.instance.IsOutGameCompleteTutorial((int)Marlboro.Tutorial.OutGameTutorialID.SCoin) == false)
                     {
                         button.enabled = false;
                     }
                     break;
                     case "Wheel":
-                    if (MonoSingleton<OutGameTutorialManager>.instance.IsOutGameCompleteTutorial((int)Tutorial.OutGameTutorialID.Wheel) == false)
+                    if (MonoSingleton<OutGameTutorialManager>.instance.IsOutGameCompleteTutorial((int)Marlboro.Tutorial.OutGameTutorialID.Wheel) == false)
                     {
                         button.enabled = false;
                     }
