@@ -6,7 +6,7 @@ namespace Marlboro.TutorialStep
 	public class PurchaseCountInfo
 	{
 		[JsonAttrib(Name = "PRODUCT_ID")]
-		public int ProductID;
+		public string ProductID;
 
 		[JsonAttrib(Name = "PRODUCT_NO")]
 		public int ProductNo;
