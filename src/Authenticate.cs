@@ -520,7 +520,7 @@ public class Authenticate : MonoBehaviour, Champion.IResponse, Champion.IBackabl
 		{
 			OnLoginSuccess(result);
 		}
-		else if(result.Equals(ExceptionCode.ExceptionCodes.INVALID_TOKEN))
+		else if(result.Equals(Marlboro.ExceptionCode.ExceptionCodes.INVALID_TOKEN))
 		{
 			Login();
 		}
@@ -621,15 +621,15 @@ public class Authenticate : MonoBehaviour, Champion.IResponse, Champion.IBackabl
 			}
 		}
 
-		if(result.Equals(ExceptionCode.ExceptionCodes.USER_STATE_WIDTHDRAW))
+		if(result.Equals(Marlboro.ExceptionCode.ExceptionCodes.USER_STATE_WIDTHDRAW))
 		{
 			OnLoginErrorWithdraw(result);
 		}
-		else if(result.Equals(ExceptionCode.ExceptionCodes.USER_STATE_BLOCK))
+		else if(result.Equals(Marlboro.ExceptionCode.ExceptionCodes.USER_STATE_BLOCK))
 		{
 			OnLoginErrorBlock(result);
 		}
-		else if(result.Equals(ExceptionCode.ExceptionCodes.USER_STATE_HIBERNATION))
+		else if(result.Equals(Marlboro.ExceptionCode.ExceptionCodes.USER_STATE_HIBERNATION))
 		{
 			OnLoginErrorHibernation();
 		}
