@@ -241,7 +241,7 @@ namespace Marlboro.AI
 		}
 
 		// The wait a command takes in the state; None when the table maps none.
-		public static DelayType GetDelayType(BoxerState state, BoxerCommandType command)
+		public static DelayType GetDelayType(Marlboro.InGame.BoxerState state, BoxerCommandType command)
 		{
 			foreach (DelayTypeMap map in Instance.delayMaps)
 			{

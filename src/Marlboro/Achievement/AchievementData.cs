@@ -24,6 +24,7 @@ namespace Marlboro.Achievement
 		[XmlAttribute("Unlock")] public int UnlockID;
 		[XmlAttribute("RewardPackageID")] public int reward_package_id;
 		[XmlAttribute("Alarm")] public bool Alarm;
+		[XmlAttribute("Shortcut")] public string Shortcut;
 		[XmlAttribute("TitleStringID")] public string TitleStringID;
 		[XmlAttribute("DescStringID")] public string DescStringID;
 

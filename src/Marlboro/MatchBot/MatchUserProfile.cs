@@ -23,7 +23,7 @@ namespace Marlboro.MatchBot
 		public string IntroMsg;
 		public string Country;
 		public long SCORE;
-		public long AcquirableLeaderScore;
+		public int AcquirableLeaderScore;
 		public long LootableGolds;
 
 		public StatData StatData;
