@@ -23,6 +23,7 @@ using Marlboro.UserData;
 using Marlboro.Common;
 using Marlboro.Clan;
 using Marlboro.Mail;
+using Marlboro.TutorialStep;
 using Marlboro.Bill;
 using Marlboro.Timeline;
 using Marlboro.CharacterPrefabs;

@@ -29,7 +29,7 @@ public class ReplayService : MonoSingleton<ReplayService>
     #endregion
 
     #region Replay
-    public void RequestReplay(long match_id, MatchRound.eModeType mode_type, OnRequestReplay result)
+    public void RequestReplay(long match_id, eModeType mode_type, OnRequestReplay result)
     {
         JsonData sendObj = new JsonData();
         sendObj["MATCH_ID"] = match_id;
@@ -49,7 +49,7 @@ public class ReplayService : MonoSingleton<ReplayService>
         }));
     }
 
-    public void ReportCrackUser(long enemy_member_idx, long match_id, MatchRound.eModeType mode_type, OnReportCrackUser result)
+    public void ReportCrackUser(long enemy_member_idx, long match_id, eModeType mode_type, OnReportCrackUser result)
     {
         JsonData sendObj = new JsonData();
         sendObj["ENEMY_MEMBER_IDX"] = enemy_member_idx;
