@@ -11,6 +11,7 @@ namespace Marlboro.Achievement
 
 		private List<int> collectList;
 
+		[XmlIgnore]
 		public List<int> CollectList
 		{
 			get

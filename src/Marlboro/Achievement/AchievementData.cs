@@ -28,6 +28,7 @@ namespace Marlboro.Achievement
 		[XmlAttribute("TitleStringID")] public string TitleStringID;
 		[XmlAttribute("DescStringID")] public string DescStringID;
 
+		[XmlIgnore]
 		public List<RewardItem> Rewards
 		{
 			get { return reward_package_id > 0 ? RewardTable.Instance.GetPackageItem(reward_package_id) : new List<RewardItem>(); }

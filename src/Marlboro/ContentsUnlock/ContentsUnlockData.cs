@@ -19,6 +19,7 @@ namespace Marlboro.ContentsUnlock
 
 		private List<int> achvIdList;
 
+		[XmlIgnore]
 		public List<int> AchvIdList
 		{
 			get

@@ -14,6 +14,7 @@ namespace Marlboro.DailyMission
 		[XmlAttribute("Day")] public int Day = -1;
 		[XmlAttribute("Missions")] public string missions;
 
+		[XmlIgnore]
 		public List<int> MissionIds
 		{
 			get

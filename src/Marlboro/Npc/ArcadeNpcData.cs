@@ -58,6 +58,7 @@ namespace Marlboro.Npc
 			return index < fields.Length && int.TryParse(fields[index].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : fallback;
 		}
 
+		[XmlIgnore]
 		public StatData stat
 		{
 			get
@@ -79,6 +80,7 @@ namespace Marlboro.Npc
 			}
 		}
 
+		[XmlIgnore]
 		public List<BaseSkillItem> skills
 		{
 			get
@@ -102,6 +104,7 @@ namespace Marlboro.Npc
 		}
 
 		// The NPC's skills in its slots, in the order listed.
+		[XmlIgnore]
 		public List<SkillSlotItem> skillSlots
 		{
 			get
@@ -132,6 +135,7 @@ namespace Marlboro.Npc
 			return gear;
 		}
 
+		[XmlIgnore]
 		public GearItem outfitGear
 		{
 			get
@@ -144,6 +148,7 @@ namespace Marlboro.Npc
 			}
 		}
 
+		[XmlIgnore]
 		public List<GearItem> equippedGears
 		{
 			get
@@ -161,6 +166,7 @@ namespace Marlboro.Npc
 			}
 		}
 
+		[XmlIgnore]
 		public VipInfo vip
 		{
 			get

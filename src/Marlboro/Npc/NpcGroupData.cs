@@ -16,6 +16,7 @@ namespace Marlboro.Npc
 
 		private List<int> npcIdxList;
 
+		[XmlIgnore]
 		public List<int> NpcIdxList
 		{
 			get
@@ -36,6 +37,7 @@ namespace Marlboro.Npc
 			}
 		}
 
+		[XmlIgnore]
 		public int npcCount
 		{
 			get { return NpcIdxList.Count; }

@@ -12,6 +12,7 @@ namespace Marlboro.Npc
 		[XmlAttribute("Grade")] public int grade;
 		[XmlAttribute("Npcs")] public string npcs;
 
+		[XmlIgnore]
 		public List<int> NpcIds
 		{
 			get

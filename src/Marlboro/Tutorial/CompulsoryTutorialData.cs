@@ -16,6 +16,7 @@ namespace Marlboro.Tutorial
 
 		private List<int> triggerList;
 
+		[XmlIgnore]
 		public List<int> TriggerList
 		{
 			get

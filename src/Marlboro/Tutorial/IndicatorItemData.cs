@@ -11,6 +11,7 @@ namespace Marlboro.Tutorial
 
 		private List<string> offSceneList;
 
+		[XmlIgnore]
 		public List<string> IndicatorOffSceneList
 		{
 			get { return offSceneList ?? (offSceneList = TutorialIdList.Parse<string>(offScenes)); }

@@ -21,26 +21,31 @@ namespace Marlboro.Tutorial
 		private List<int> endTriggerList;
 		private List<int> indicatorItemList;
 
+		[XmlIgnore]
 		public List<CheckTimingType> BeginCheckTimingList
 		{
 			get { return beginCheckTimingList ?? (beginCheckTimingList = TutorialIdList.Parse<CheckTimingType>(beginCheckTiming)); }
 		}
 
+		[XmlIgnore]
 		public List<CheckTimingType> EndCheckTimingList
 		{
 			get { return endCheckTimingList ?? (endCheckTimingList = TutorialIdList.Parse<CheckTimingType>(endCheckTiming)); }
 		}
 
+		[XmlIgnore]
 		public List<int> BeginTriggerList
 		{
 			get { return beginTriggerList ?? (beginTriggerList = TutorialIdList.Parse<int>(beginTriggers)); }
 		}
 
+		[XmlIgnore]
 		public List<int> EndTriggerList
 		{
 			get { return endTriggerList ?? (endTriggerList = TutorialIdList.Parse<int>(endTriggers)); }
 		}
 
+		[XmlIgnore]
 		public List<int> IndicatorItemList
 		{
 			get { return indicatorItemList ?? (indicatorItemList = TutorialIdList.Parse<int>(items)); }

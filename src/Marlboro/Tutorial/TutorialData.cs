@@ -17,6 +17,7 @@ namespace Marlboro.Tutorial
 		[XmlAttribute("Skip")] public bool Skip;
 		[XmlAttribute("AdvanceRewardPackageID")] public int advanceRewardPackageId;
 
+		[XmlIgnore]
 		public List<RewardItem> AdvanceRewards
 		{
 			get { return advanceRewardPackageId > 0 ? RewardTable.Instance.GetPackageItem(advanceRewardPackageId) : new List<RewardItem>(); }
