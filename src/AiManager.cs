@@ -190,6 +190,19 @@ public class AiManager : MonoSingleton<AiManager>
 		}
 	}
 
+	// A system reset (back to the start): every agent goes back to the pool and the tuning taken from the last
+	// login is dropped.
+	public override void OnReset()
+	{
+		foreach (Character boxer in new List<Character>(agents.Keys))
+			this.RemoveAgent(boxer);
+
+		blockings.Clear();
+		blockOmeter.Clear();
+		continuousDefeatCount = 0;
+		loginTermDay = 0;
+	}
+
 #region CRUD
 
 	/// <summary>

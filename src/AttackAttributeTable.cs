@@ -156,7 +156,7 @@ public class AttackAttributeTable : MonoBehaviour, ISerializationCallbackReceive
 
 	public static AttackAttribute GetAttack(string skillName, SideType side)
 	{
-		if (string.IsNullOrEmpty(skillName) || side == SideType.None)
+		if (string.IsNullOrEmpty(skillName) || side == SideType.Invalid)
 			return null;
 
 		string name = string.Format("{0}_{1}", skillName, side == SideType.Left ? "L" : "R");

@@ -28,7 +28,7 @@ public class EffectElement : MonoBehaviour , IPreload
         {
             var sideByAnim = GameManager.ParseDirectionFromTypeName(target.curAnimName);
 
-            if (sideByAnim != SideType.LEFT)
+            if (sideByAnim != SideType.Invalid)
                 ret = sideByAnim;
         }
 

@@ -49,7 +49,7 @@ public class GuideEvadeFlow : TutorialBase
             return;
         }
 
-        if (GameManager.enemy.curAttack.side != Side.Invalid)
+        if (GameManager.enemy.curAttack.side != SideType.Invalid)
         {
             // Written only when the side changes. An invalid side keeps the last value until
             // OnResetSide sets it back to Invalid.

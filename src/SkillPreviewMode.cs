@@ -98,7 +98,7 @@ public class SkillPreviewMode : GameMode
   {
     foreach (SideType side in EnumUtil<SideType>.Instance.EnumValues)
     {
-      if (side != SideType.None)
+      if (side != SideType.Invalid)
       {
         AttackAttribute attack = this.GetAttack(side);
         if (attack != null)

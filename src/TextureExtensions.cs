@@ -548,7 +548,7 @@ public static class TextureExtensions
     /// <summary>
     /// 이력서 승급 비율 이미지 가져오기
     /// </summary>
-    public static string GetAdvanceRatioImage(eAdvanceRatio ratio)
+    public static string GetAdvanceRatioImage(this eAdvanceRatio ratio)
     {
         // Uses the enum member's name, e.g. a member named Up gives "arrow_Up".
         return string.Format("arrow_{0}", ratio.ToString());

@@ -218,7 +218,7 @@ namespace Champion.Game.Mode
                         case MegaPunchProductionType.RandomAction:
                             foreach (SideType side in sides)
                             {
-                                if (side == SideType.None) continue;
+                                if (side == SideType.Invalid) continue;
 
                                 string name = string.Format("{0}_{1}", info.productionName,
                                     GameManager.GetSideName(side));
