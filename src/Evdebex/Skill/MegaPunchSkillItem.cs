@@ -1,4 +1,3 @@
-using Evdebex.TableData;
 namespace Evdebex.Skill
 {
     public class MegaPunchSkillItem : BaseSkillItem

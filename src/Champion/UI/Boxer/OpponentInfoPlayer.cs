@@ -165,14 +165,14 @@ namespace Champion.UI.Boxer
                 return;
             }
 
-            bool hasAdvantage = BaseTable<int, DataSkillItem, SkillContainer, SkillTable>.Instance.IsAdvantageType(myStance.Skill_ID, enemyStance.Skill_ID);
+            bool hasAdvantage = BaseTable<int, SkillItemData, SkillContainer, SkillTable>.Instance.IsAdvantageType(myStance.Skill_ID, enemyStance.Skill_ID);
             if (hasAdvantage == true)
             {
                 opponentSkill.ShowStanceAdvantage(true);
             }
             else
             {
-                bool hasAdvantage2 = BaseTable<int, DataSkillItem, SkillContainer, SkillTable>.Instance.IsAdvantageType(enemyStance.Skill_ID, myStance.Skill_ID);
+                bool hasAdvantage2 = BaseTable<int, SkillItemData, SkillContainer, SkillTable>.Instance.IsAdvantageType(enemyStance.Skill_ID, myStance.Skill_ID);
                 if (hasAdvantage2 == true)
                 {
                     opponentSkill.ShowStanceAdvantage(false);

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace Evdebex.Skill
+{
+	// A skill slot a preset can have and what opening it costs: <Slot SlotIdx=".." PriceType=".." Price=".."/>.
+	// The slots are in the order they are opened.
+	public class SkillSlotItemData
+	{
+		[XmlAttribute("SlotIdx")] public int SlotIdx;
+		[XmlAttribute("PriceType")] public string PriceType;
+		[XmlAttribute("Price")] public int Price;
+	}
+}
