@@ -20,7 +20,7 @@ namespace Champion.AI
         public virtual void OnRoundStart() { }
         public virtual void OnRoundEnd() { }
         public virtual void OnRoundResumeAfterDown() { }
-        public virtual void OnStartGame(Evdebex.MatchRound.MatchType matchType) { }
+        public virtual void OnStartGame(Marlboro.MatchRound.MatchType matchType) { }
         // 매치 끝나면 AI 한테 내려주는 이벤트
         public virtual void OnEndGame() { }
         #endregion

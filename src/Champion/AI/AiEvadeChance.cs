@@ -142,7 +142,7 @@ namespace Champion.AI {
 
                 // The clinch chance comes straight from the play data, with no handler, bonus or
                 // cap, and it is written even when zero.
-                this.chances[Game.AttackAttributeTable.instance.clinchAttribute.ID] = this.playData.GetClinchEvadeChance();
+                this.chances[AttackAttributeTable.instance.clinchAttribute.ID] = this.playData.GetClinchEvadeChance();
             }
 
             this.dirty = false;
