@@ -168,7 +168,7 @@ public static class MarlboroExtension
 		return GetPriceIconName(shopItem.priceType);
 	}
 
-    public static string GetPriceIconName(string priceType) {
+    public static string GetPriceIconName(this string priceType) {
 		if (priceType.Equals("C")) {
 			return GetPriceIconName(eMoneyType.Star);
 		}
@@ -195,7 +195,7 @@ public static class MarlboroExtension
     /// <summary>
     /// 내 재화 가져오기.
     /// </summary>
-	public static long GetMoney(string priceType, int priceItemId = 0)
+	public static long GetMoney(this string priceType, int priceItemId = 0)
 	{
 		if(priceItemId != 0){
 			return MaldivesInventory.GetItemCount(priceItemId);

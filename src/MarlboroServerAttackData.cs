@@ -43,5 +43,9 @@ public enum AttackType
     Invalid,
     Jab,
     Hook,
-    Uppercut
+    Uppercut,
+    MAX,
+    None = Invalid,
+    unknown = Invalid,
+    Haymaker = Uppercut
 }

@@ -46,6 +46,9 @@ public enum CommandID
 	Clinch		= 11,
 	MegaPunch	= 12,
 	CustomAttack = 13,
+	None = Invalid,
+	InvalidCommand = Invalid,
+	AttackJabL = Jab_L,
 }
 public enum DistanceUnit
 {

@@ -408,7 +408,7 @@ public static class StringTableExtension
         }
     }
 
-    public static string GetReplyString(string reply, string colorKey = null)
+    public static string GetReplyString(this string reply, string colorKey = null)
     {
         if (String.IsNullOrEmpty(reply) || reply.Equals("[ERROR]"))
         {

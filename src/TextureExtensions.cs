@@ -493,7 +493,7 @@ public static class TextureExtensions
     /// </summary>
     /// <param name="itemId"></param>
     /// <returns></returns>
-    public static Texture GetResourceIcon(int itemId)
+    public static Texture GetResourceIcon(this int itemId)
     {
         // The id goes through GameItemTable to find its icon path. If the table returns null, the
         // path is empty and the result is null.
@@ -507,7 +507,7 @@ public static class TextureExtensions
     /// </summary>
     /// <param name="itemData"></param>
     /// <returns></returns>
-    public static Texture GetResourceIcon(Marlboro.GameItem.GameItemData itemData)
+    public static Texture GetResourceIcon(this Marlboro.GameItem.GameItemData itemData)
     {
         string path = itemData != null ? itemData.iconName : string.Empty;
 

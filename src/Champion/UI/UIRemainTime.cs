@@ -85,7 +85,7 @@ namespace Champion.UI
             var text = string.Empty;
             if (expireTime.HasValue)
             {
-                var remain = expireTime.Value.GetRemainTime();
+                var remain = CommonUtil.GetRemainTime(expireTime.Value);
                 text = remain.ToString(digit);
             }
             labelTime.DoRefresh(text);
@@ -105,8 +105,8 @@ namespace Champion.UI
                 if (Updated != null)
                     Updated();
 
-                var remain = expireTime.Value.GetRemainTime();
-                var waitTime = remain.CalculateUpdateSecond(digit);
+                var remain = CommonUtil.GetRemainTime(expireTime.Value);
+                var waitTime = CommonUtil.CalculateUpdateSecond(remain, digit);
                 if (waitTime > 0.0f)
                     yield return new WaitForSecondsRealtime(waitTime); // 단순 표출 시간만 업데이트 하기 때문에 timescale 무시하고 처리
             }
