@@ -1,7 +1,8 @@
 namespace Evdebex.Skill
 {
-	// A buff helps its boxer (BUFF) or hinders it (Debuff); CLIENT buffs are the ones the fight puts on by itself
-	// (a clinch, a groggy warning), not from a skill of the table.
+	// Who a buff is for: BUFF helps the boxer whose skill it is and goes on it; Debuff hinders the boxer it is on
+	// (a groggy warning, a skill's cost to its own boxer); CLIENT hinders the opponent: a skill's debuff goes on the
+	// other boxer (its "client"), and a clinch with the ClinchDebuff passive takes those off again.
 	public enum BuffType
 	{
 		BUFF = 0,
