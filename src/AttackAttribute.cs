@@ -5,7 +5,8 @@ using Champion.Game;
 // An attack of the attack table (AttackAttributeTable, the "Attacks" asset): a punch (Jab_L, Hook_R...) or a
 // skill's attack (<Skill_Param>_L/_R). Its animation and the times within it (when the blow lands, how long the
 // hand stays out), its base damage, the hit and down animations it gives the target, how an evading boxer moves
-// away from it, where on the hitter it lands, and the cut-scenes and effects of its results.
+// away from it (the angle from its facing, in degrees, and the speed), where on the hitter it lands, and the
+// cut-scenes and effects of its results.
 [Serializable]
 public class AttackAttribute : IAttackAttribute
 {
@@ -22,7 +23,7 @@ public class AttackAttribute : IAttackAttribute
 	[SerializeField] private string _HitAnimName;
 	[SerializeField] private string _DownAnimName;
 	[SerializeField] private Vector3 _HitPosition;
-	[SerializeField] private Vector3 _EvadeMoveDir;
+	[SerializeField] private float _EvadeMoveDir;
 	[SerializeField] private float _EvadeMoveSpeed;
 
 	// The cut-scenes of a hit, a critical hit, a counter and a knock-down (names as SequenceManager knows them,
@@ -48,7 +49,7 @@ public class AttackAttribute : IAttackAttribute
 	public string hitAnimName { get { return _HitAnimName; } }
 	public string downAnimName { get { return _DownAnimName; } }
 	public Vector3 hitPosition { get { return _HitPosition; } }
-	public Vector3 evadeMoveDir { get { return _EvadeMoveDir; } }
+	public float evadeMoveDir { get { return _EvadeMoveDir; } }
 	public float evadeMoveSpeed { get { return _EvadeMoveSpeed; } }
 
 	// The cut-scene of a result of this attack: the first of its variants (side, PC/NPC of the hitter) the

@@ -591,7 +591,7 @@ public class SequenceManager : MonoSingleton<SequenceManager>, IPreload
         return sequence.name;
     }
 
-    public string Play(string sequenceName, Character hitter, Character target, USSequencer.PlaybackDelegate onFinished)
+    public string Play(string sequenceName, Character hitter, Character target, USSequencer.PlaybackDelegate onFinished = null)
     {
         USSequencer sequence = FindSequence(sequenceName, hitter, hitter.curSide);
         if (sequence == null)

@@ -11,8 +11,10 @@ namespace Evdebex.Skill
 		[XmlAttribute("Level")] public int Level;
 		[XmlAttribute("AbilityType")] public SkillAbilityType AbilityType;
 		[XmlAttribute("AbilityValue")] public float AbilityValue;
-		// The string ids of the ability's name and of its description (a format taking StringFactorNum values).
+		// The string ids of the ability's name and of its description (a format taking StringFactorNum values), and
+		// its icon's sprite.
 		[XmlAttribute("Ability_Title")] public string Ability_Title;
+		[XmlAttribute("Ability_ImgName")] public string Ability_ImgName;
 		[XmlAttribute("DescStringID")] public string DescStringID;
 		[XmlAttribute("StringFactorNum")] public int StringFactorNum;
 		// The price of raising the ability to this level ("G" gold, "C" cash) and the training time it takes.

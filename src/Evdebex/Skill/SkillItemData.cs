@@ -27,8 +27,10 @@ namespace Evdebex.Skill
 		[XmlAttribute("PurchasePriceValue")] public int PurchasePriceValue;
 		// The highest total level (the three groups' levels added).
 		[XmlAttribute("MaxLevel")] public int MaxLevel;
-		// The slot kind the skill is equipped in (skills of one kind take each other's place).
+		// The slot kind the skill is equipped in: a restricted skill goes only into the slot of a skill of its kind,
+		// which it replaces.
 		[XmlAttribute("equipID")] public int equipID;
+		[XmlAttribute("equipRestricted")] public bool equipRestricted;
 		[XmlAttribute("AbilityId_01")] public string abilityIds01;
 		[XmlAttribute("AbilityId_02")] public string abilityIds02;
 		[XmlAttribute("AbilityId_03")] public string abilityIds03;
