@@ -1,15 +1,3 @@
-public enum MegaPunchProductionType
-{
-    Sequence,
-    Action,
-    RandomAction,
-    Damage,
-    Message,
-    RestoreBackground,
-    Effect,
-    DestroyEffect,
-}
-
 [System.Serializable]
 public class MegaPunchProductionInfo
 {

@@ -226,9 +226,9 @@ public class PoolExtension : MonoSingleton<PoolExtension>
 		}
 	}
 
-	// Warms a pool up for a mode: every prefab loaded into it is spawned once off the ring and given back, so
-	// the first real spawn finds an instance waiting.
-	public void PreRendering(GameMode mode, string poolName)
+	// Warms a pool up while a mode loads: every prefab loaded into it is spawned off the ring, shown for a frame
+	// (the mode runs the wait) and given back, so the first real spawn finds an instance ready.
+	public void PreRendering(MonoBehaviour mode, string poolName)
 	{
 		Dictionary<string, Transform> table;
 		if (!prefabs.TryGetValue(poolName, out table))
@@ -249,9 +249,19 @@ public class PoolExtension : MonoSingleton<PoolExtension>
 				warmed.Add(spawned);
 			}
 		}
+		MonoBehaviour host = mode != null && mode.isActiveAndEnabled ? mode : this;
+		host.StartCoroutine(DespawnNextFrame(pool, warmed));
+	}
+
+	private static System.Collections.IEnumerator DespawnNextFrame(SpawnPool pool, List<Transform> warmed)
+	{
+		yield return null;
 		foreach (Transform spawned in warmed)
 		{
-			pool.Despawn(spawned);
+			if (spawned != null && pool != null && pool.IsSpawned(spawned))
+			{
+				pool.Despawn(spawned);
+			}
 		}
 	}
 
