@@ -12,7 +12,7 @@ public class USIngameScreenShotEvent : USEventBase
         if (Application.isPlaying == false) return;
 
         if ((MonoSingleton<GameManager>.instance.IsBossMatch &&
-             MonoSingleton<GameManager>.instance.matchType == MatchType.DC_NORMAL) ||
+             MonoSingleton<GameManager>.instance.matchType == Marlboro.MatchRound.MatchType.DC_NORMAL) ||
             MonoSingleton<GameManager>.instance.isPhotoMatch) {
             MonoSingleton<ScreenShotManager>.instance.Shot(true);
         }
