@@ -28,6 +28,7 @@ namespace Evdebex.Skill
 
 		private List<int> subAbilityIdList;
 
+		[XmlIgnore]
 		public List<int> SubAbilityIdList
 		{
 			get

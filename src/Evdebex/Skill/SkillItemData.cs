@@ -66,9 +66,9 @@ namespace Evdebex.Skill
 		public int AbilityId_03_cnt() { return GetAbilityIds(3).Count; }
 
 		// The group's (first) ability, one row per level from 0.
-		public List<SkillAbilityItemData> Ability_01 { get { return GetAbilityData(1); } }
-		public List<SkillAbilityItemData> Ability_02 { get { return GetAbilityData(2); } }
-		public List<SkillAbilityItemData> Ability_03 { get { return GetAbilityData(3); } }
+		[XmlIgnore] public List<SkillAbilityItemData> Ability_01 { get { return GetAbilityData(1); } }
+		[XmlIgnore] public List<SkillAbilityItemData> Ability_02 { get { return GetAbilityData(2); } }
+		[XmlIgnore] public List<SkillAbilityItemData> Ability_03 { get { return GetAbilityData(3); } }
 
 		public List<SkillAbilityItemData> GetAbilityData(int group)
 		{
@@ -76,6 +76,7 @@ namespace Evdebex.Skill
 		}
 
 		// The first ability id of each group the skill has.
+		[XmlIgnore]
 		public IEnumerable<int> Abilities
 		{
 			get
