@@ -1,0 +1,62 @@
+// Stands in for the game's server: the error codes it answers with (RESULT_CODE). The client compares them with
+// its ExceptionCodes list; 37 is the one number the client's code names (a guest id the server doesn't know).
+namespace GameServer
+{
+	public static class ErrorCode
+	{
+		/// <summary>
+		/// The device's guest id is unknown (CLEINT_ERROR_GUID_NOT_EXIST: the client logs out).
+		/// </summary>
+		public const int GuidNotExist = 37;
+
+		/// <summary>
+		/// The game token of a login names no member (INVALID_TOKEN: the client forgets it).
+		/// </summary>
+		public const int InvalidToken = 1001;
+
+		/// <summary>
+		/// No session with that key for that member, or it ran out (no request within the session time).
+		/// </summary>
+		public const int InvalidSession = 1002;
+
+		/// <summary>
+		/// A request field is missing or names nothing known (PARAMETER_MISMATCH).
+		/// </summary>
+		public const int ParameterMismatch = 1003;
+
+		/// <summary>
+		/// The account is being withdrawn (USER_STATE_WIDTHDRAW): the client offers to cancel the withdrawal.
+		/// </summary>
+		public const int UserStateWithdraw = 1004;
+
+		/// <summary>
+		/// The request's path is not one this stand-in serves.
+		/// </summary>
+		public const int NotServed = 1099;
+
+		public const int NotEnoughGold = 2001;
+
+		public const int NotEnoughCash = 2002;
+
+		public const int NotEnoughAp = 2003;
+
+		public const int NameInUse = 2004;
+
+		public const int CharacterExists = 2005;
+
+		/// <summary>
+		/// No shop product with that id (CONFIG_NOT_FOUND_SHOP).
+		/// </summary>
+		public const int ProductNotFound = 2006;
+
+		/// <summary>
+		/// A fight result for a fight that was not started (or another opponent).
+		/// </summary>
+		public const int NoFightStarted = 2007;
+
+		/// <summary>
+		/// The request needs a character and the member has none yet.
+		/// </summary>
+		public const int NoCharacter = 2008;
+	}
+}

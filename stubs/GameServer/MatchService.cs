@@ -1,0 +1,418 @@
+// Stands in for the game's server: fights, their start and result, computed from the state.
+//   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
+//     LOG_LIST, USER_DATA: a search costs the seed's search price; the opponent is the one asked for, else the
+//     candidate (seed opponents and other members with a character) nearest the member's league score, not the
+//     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
+//     AcquirableLeaderScore (more against a better opponent).
+//   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none): the
+//     opponent must be the one picked; the fight costs the seed's AP.
+//   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX, MATCH_RESULT (experience, gold,
+//     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST,
+//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold and adds the score, a loss takes score
+//     off; both give experience (the seed's, times the opponent's level).
+//   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
+//   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
+//     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
+//   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class MatchService
+	{
+		private const int MaxPlayLog = 20;
+
+		public static void Register(Routes routes)
+		{
+			routes.Post("ChallengerMatch/requestMatchPlayer", MatchService.MatchPlayer, changes: true);
+			routes.Post("ChallengerMatch/requestGameStart", MatchService.GameStart, changes: true);
+			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
+			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
+			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
+			routes.Post("Profile/RequestProfile", MatchService.Profile);
+		}
+
+		private static JsonObject Settings(Call call)
+		{
+			return Json.Section(call.State.Doc, "match");
+		}
+
+		//--------------------------------------------------------------
+		// Opponents
+		//--------------------------------------------------------------
+		/// <summary>
+		/// Everyone the member may fight, as the client's MatchUserProfile: the seed's opponents and the other
+		/// members with a character.
+		/// </summary>
+		private static List<JsonObject> Candidates(Call call, Member me)
+		{
+			List<JsonObject> candidates = new List<JsonObject>();
+			foreach (JsonObject opponent in Json.Objects(Json.Array(call.State.Doc, "opponents")))
+			{
+				candidates.Add(Json.CopyObject(opponent));
+			}
+			foreach (Member member in call.State.Members)
+			{
+				if (member != me && member.HasCharacter && !Json.Has(member.Record, "WITHDRAW_TIME"))
+				{
+					candidates.Add(MatchService.ProfileOf(member));
+				}
+			}
+			return candidates;
+		}
+
+		/// <summary>
+		/// A member as an opponent (MatchUserProfile): its profile, stats, skills, worn costumes and gear.
+		/// </summary>
+		public static JsonObject ProfileOf(Member member)
+		{
+			JsonObject data = member.Data;
+			JsonObject user = member.User;
+			JsonObject profile = Json.NewObject();
+			profile["MemberIdx"] = member.Idx;
+			profile["UserName"] = member.UserName;
+			profile["UserLevel"] = member.Level;
+			profile["Country"] = Json.String(user, "COUNTRY", string.Empty);
+			profile["ProfileImgUrl"] = Json.String(user, "PROFILE_IMG_URL", string.Empty);
+			profile["IntroMsg"] = Json.String(user, "USER_INTRO_MSG", string.Empty);
+			profile["Gold"] = member.Gold;
+			profile["SCORE"] = member.LeagueScore;
+			profile["StatData"] = Json.CopyObject(Json.Object(data, "PLAYER_STAT"));
+			profile["Skills"] = Json.Copy(Json.List(data, "PURCHASED_SKILLS"));
+			profile["SkillSlots"] = Json.Copy(Json.List(data, "SKILL_SLOTS"));
+			profile["Costumes"] = Json.Copy(Json.List(data, "EQUIPPED_COSTUMES"));
+			profile["GearItems"] = MatchService.EquippedGear(member);
+			profile["BreakTimeHpRecoveryCount"] = Json.Int(user, "BREAK_TIME_HP_RECOVERY_COUNT");
+			profile["BreakTimeRageCount"] = Json.Int(user, "BREAK_TIME_RAGE_COUNT");
+			profile["SuperrichSlot"] = Json.Copy(Json.Object(data, "SUPERRICH_SLOT"));
+			profile["ClanSkillList"] = new JsonArray();
+			profile["ClanSkillSlot"] = new JsonArray();
+			return profile;
+		}
+
+		/// <summary>
+		/// The gear in the member's gear slots (EQUIPPED_GEAR_SLOT's GloveSn in GEAR_LIST).
+		/// </summary>
+		private static JsonArray EquippedGear(Member member)
+		{
+			JsonArray gear = new JsonArray();
+			JsonArray list = Json.Array(member.Data, "GEAR_LIST");
+			foreach (JsonObject slot in Json.Objects(Json.Array(member.Data, "EQUIPPED_GEAR_SLOT")))
+			{
+				JsonObject item = Json.Find(list, "sn", Json.Long(slot, "GloveSn"));
+				if (item != null)
+				{
+					gear.Add(Json.CopyObject(item));
+				}
+			}
+			return gear;
+		}
+
+		private static JsonObject Pick(Call call, Member me, long wanted, List<JsonObject> candidates)
+		{
+			if (candidates.Count == 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no opponent to fight");
+			}
+			if (wanted != 0)
+			{
+				JsonObject asked = candidates.Find((JsonObject c) => Json.Long(c, "MemberIdx") == wanted);
+				if (asked != null)
+				{
+					return asked;
+				}
+			}
+			long last = Json.Long(Json.Object(me.Record, "MATCH"), "ENEMY_MEMBER_IDX");
+			long score = me.LeagueScore;
+			JsonObject best = null;
+			foreach (JsonObject candidate in candidates)
+			{
+				if (Json.Long(candidate, "MemberIdx") == last && candidates.Count > 1)
+				{
+					continue;
+				}
+				if (best == null || Math.Abs(Json.Long(candidate, "SCORE") - score) < Math.Abs(Json.Long(best, "SCORE") - score))
+				{
+					best = candidate;
+				}
+			}
+			return best;
+		}
+
+		//--------------------------------------------------------------
+		// League fight
+		//--------------------------------------------------------------
+		private static JsonObject MatchPlayer(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject settings = MatchService.Settings(call);
+			bool withCash = Json.Bool(call.Body, "PRICE_IS_CASH");
+			List<JsonObject> candidates = MatchService.Candidates(call, me);
+			JsonObject enemy = MatchService.Pick(call, me, Json.Long(call.Body, "SEARCH_MEMBER_IDX"), candidates);
+
+			me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+
+			long enemyGold = Json.Long(enemy, "Gold");
+			long lootable = Math.Min((long)(enemyGold * Json.Double(settings, "lootRate", 0.1)), Json.Long(settings, "maxLoot", long.MaxValue));
+			long scoreGap = Json.Long(enemy, "SCORE") - me.LeagueScore;
+			long acquirable = Math.Clamp(Json.Long(settings, "winScore", 20) + scoreGap / 10, Json.Long(settings, "minWinScore", 5), Json.Long(settings, "maxWinScore", 40));
+			enemy["LootableGolds"] = lootable;
+			enemy["AcquirableLeaderScore"] = acquirable;
+			enemy.Remove("Gold");
+
+			JsonObject match = Json.NewObject();
+			match["STATE"] = "picked";
+			match["ENEMY_MEMBER_IDX"] = Json.Long(enemy, "MemberIdx");
+			match["ENEMY_NAME"] = Json.String(enemy, "UserName", string.Empty);
+			match["ENEMY_LEVEL"] = Json.Int(enemy, "UserLevel", 1);
+			match["LOOTABLE_GOLDS"] = lootable;
+			match["ACQUIRABLE_SCORE"] = acquirable;
+			me.Record["MATCH"] = match;
+
+			JsonArray others = new JsonArray();
+			foreach (JsonObject candidate in candidates)
+			{
+				if (Json.Long(candidate, "MemberIdx") != Json.Long(enemy, "MemberIdx"))
+				{
+					JsonObject info = Json.NewObject();
+					info["MemberIdx"] = Json.Long(candidate, "MemberIdx");
+					others.Add(info);
+				}
+			}
+
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["PICKED_NPC_DATA"] = enemy;
+			answer["SEARCH_MATCHINFOLIST"] = others;
+			answer["LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
+			return answer;
+		}
+
+		private static JsonObject GameStart(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			long enemyIdx = Json.Long(call.Body, "ENEMY_MEMBER_IDX");
+			if (match == null || Json.String(match, "STATE") != "picked" || Json.Long(match, "ENEMY_MEMBER_IDX") != enemyIdx)
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "the opponent " + enemyIdx + " was not picked");
+			}
+			MatchService.PayAp(me, Json.Long(MatchService.Settings(call), "apCost"));
+			match["STATE"] = "fighting";
+			match["START_TIME"] = GameState.Now;
+
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
+			answer["GAME_PLAY_DATA"] = null;
+			return answer;
+		}
+
+		private static void PayAp(Member me, long cost)
+		{
+			long ap = Json.Long(me.User, "AP");
+			if (ap < cost)
+			{
+				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP: " + ap + " < " + cost);
+			}
+			me.User["AP"] = ap - cost;
+		}
+
+		/// <summary>
+		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for
+		/// it (match.winnerPlayer: eWinnerType.Player's value).
+		/// </summary>
+		private static bool PlayerWon(Call call, JsonObject analytics)
+		{
+			JsonNode winner = Json.Get(analytics, "Winner");
+			if (winner == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS.Winner");
+			}
+			string name = Json.String(analytics, "Winner", string.Empty);
+			long number;
+			if (long.TryParse(name, out number))
+			{
+				return number == Json.Long(MatchService.Settings(call), "winnerPlayer", 0);
+			}
+			return string.Equals(name, "Player", StringComparison.OrdinalIgnoreCase);
+		}
+
+		private static JsonObject GameResult(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject settings = MatchService.Settings(call);
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			JsonObject analytics = Json.Object(call.Body, "MATCH_ANALYTICS");
+			if (match == null || Json.String(match, "STATE") != "fighting")
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no fight started");
+			}
+			if (analytics == null || (Json.Has(analytics, "EnemyMemberIdx") && Json.Long(analytics, "EnemyMemberIdx") != Json.Long(match, "ENEMY_MEMBER_IDX")))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the result is not of the fight started");
+			}
+			bool won = MatchService.PlayerWon(call, analytics);
+			int week = LobbyService.WeekIdx(call.State);
+
+			long gold = won ? Json.Long(match, "LOOTABLE_GOLDS") : 0;
+			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
+			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
+
+			me.Gold += gold;
+			me.LeagueScore += trophies;
+			JsonObject levelUp = me.AddExp(exp, call.State);
+			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
+			me.Data["LOSING_STREAK"] = won ? 0 : Json.Int(me.Data, "LOSING_STREAK") + 1;
+			me.User["LAST_DIVISION_WEEK_IDX"] = week;
+			MatchService.AddPlayLog(me, match, won, gold, trophies);
+			me.Record.Remove("MATCH");
+
+			JsonObject result = MatchService.MatchResult(won, exp, gold, levelUp);
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["CHANGE_WEEKIDX"] = false;
+			answer["MATCH_RESULT"] = result;
+			answer["LOOTED_GOLDS"] = gold;
+			answer["ADD_TROPHY_COUNT"] = trophies;
+			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
+			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
+			answer["PLAY_LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
+			answer["RANKING_DATA"] = League.Ranking(call.State, League.Division(me));
+			return answer;
+		}
+
+		/// <summary>
+		/// The client's MatchResult: what the fight gave, with LEVELUP_RESULT; no level-up or winning-bonus
+		/// rewards beyond that.
+		/// </summary>
+		private static JsonObject MatchResult(bool won, long exp, long gold, JsonObject levelUp)
+		{
+			JsonObject result = Json.NewObject();
+			result["IS_WIN"] = won;
+			result["ACQUIRE_EXP"] = exp;
+			result["ACQUIRE_GOLD"] = gold;
+			result["LEVELUP_RESULT"] = levelUp;
+			result["levelupReward"] = new JsonArray();
+			result["winningBonusReward"] = new JsonArray();
+			return result;
+		}
+
+		private static void AddPlayLog(Member me, JsonObject match, bool won, long gold, long trophies)
+		{
+			JsonArray log = Json.List(me.Data, "PLAY_LOG_LIST");
+			JsonObject entry = Json.NewObject();
+			entry["MATCH_SN"] = me.NextSerial();
+			entry["ENEMY_MEMBER_IDX"] = Json.Long(match, "ENEMY_MEMBER_IDX");
+			entry["ENEMY_NAME"] = Json.String(match, "ENEMY_NAME", string.Empty);
+			entry["IS_WIN"] = won;
+			entry["LOOTED_GOLDS"] = gold;
+			entry["ADD_TROPHY_COUNT"] = trophies;
+			entry["PLAY_TIME"] = GameState.Now;
+			log.Insert(0, entry);
+			while (log.Count > MatchService.MaxPlayLog)
+			{
+				log.RemoveAt(log.Count - 1);
+			}
+		}
+
+		//--------------------------------------------------------------
+		// Arcade (story) fight
+		//--------------------------------------------------------------
+		private static JsonObject ArcadeNpc(Call call, long npcId)
+		{
+			JsonObject npc = Json.Find(Json.Array(Json.Section(call.State.Doc, "arcade"), "npcs"), "NpcID", npcId);
+			if (npc == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no arcade opponent " + npcId);
+			}
+			return npc;
+		}
+
+		private static JsonObject ArcadeStart(Call call)
+		{
+			Member me = call.Boxer;
+			long npcId = Json.Long(call.Body, "NPC_ID");
+			JsonObject npc = MatchService.ArcadeNpc(call, npcId);
+			int missionLevel = Json.Int(call.Body, "MISSION_LEVEL");
+			MatchService.PayAp(me, Json.Long(npc, "apCost"));
+
+			JsonObject match = Json.NewObject();
+			match["STATE"] = "arcade";
+			match["NPC_ID"] = npcId;
+			match["MISSION_LEVEL"] = missionLevel;
+			match["ENEMY_MEMBER_IDX"] = npcId;
+			match["ENEMY_NAME"] = Json.String(npc, "name", string.Empty);
+			match["ENEMY_LEVEL"] = Json.Int(npc, "level", 1);
+			me.Record["MATCH"] = match;
+			return CharacterService.UserAnswer(me);
+		}
+
+		private static JsonObject ArcadeResult(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			JsonObject analytics = Json.Object(call.Body, "MATCH_ANALYTICS");
+			if (match == null || Json.String(match, "STATE") != "arcade" || analytics == null || Json.Long(analytics, "NpcID") != Json.Long(match, "NPC_ID"))
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no arcade fight with that opponent started");
+			}
+			JsonObject npc = MatchService.ArcadeNpc(call, Json.Long(match, "NPC_ID"));
+			bool won = MatchService.PlayerWon(call, analytics);
+			long gold = won ? Json.Long(npc, "gold") : 0;
+			long exp = won ? Json.Long(npc, "exp") : Json.Long(npc, "exp") / 3;
+			me.Gold += gold;
+			JsonObject levelUp = me.AddExp(exp, call.State);
+			MatchService.AddPlayLog(me, match, won, gold, 0);
+			me.Record.Remove("MATCH");
+
+			JsonObject answer = Json.NewObject();
+			answer["MATCH_RESULT"] = MatchService.MatchResult(won, exp, gold, levelUp);
+			if (won)
+			{
+				JsonArray progress = Json.List(me.Data, "ARCADE_PROGRESS");
+				long npcId = Json.Long(match, "NPC_ID");
+				int level = Math.Max(Json.Int(match, "MISSION_LEVEL"), Json.Int(analytics, "PlayedMissionLevel"));
+				JsonObject clear = Json.Find(progress, "NpcID", npcId);
+				if (clear == null)
+				{
+					clear = Json.NewObject();
+					clear["NpcID"] = npcId;
+					clear["mission_clear_level"] = 0;
+					// The client reads the list from the largest key down.
+					progress.Insert(0, clear);
+				}
+				clear["mission_clear_level"] = Math.Max(Json.Int(clear, "mission_clear_level"), level);
+				answer["CLEAR_NPC"] = Json.CopyObject(clear);
+			}
+			answer["PLAY_LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["USER_DATA"] = CharacterService.UserAnswer(me)["USER_DATA"].DeepClone();
+			return answer;
+		}
+
+		private static JsonObject Profile(Call call)
+		{
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			Member member = call.State.FindMember(target);
+			JsonObject profile = null;
+			if (member != null && member.HasCharacter)
+			{
+				profile = MatchService.ProfileOf(member);
+			}
+			else
+			{
+				JsonObject opponent = Json.Find(Json.Array(call.State.Doc, "opponents"), "MemberIdx", target);
+				profile = opponent == null ? null : Json.CopyObject(opponent);
+			}
+			if (profile == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no member " + target);
+			}
+			profile.Remove("Gold");
+			JsonObject answer = Json.NewObject();
+			answer["PICKED_NPC_DATA"] = profile;
+			return answer;
+		}
+	}
+}

@@ -1,0 +1,218 @@
+// Stands in for the game's server: the shop. Its products are the seed's (shop.products: productId, the list it
+// is shown in, price type and price, the rewards it gives, at most maxBuy per member or per rotation).
+//   Shop/RequestShopProductList -> ROTATIONPRODUCT_LIST {id, expired_datetime, PurchaseExpiredDateTime,
+//     rotation_list[{rotationProductId, rotationProductBuyCount}]} (the rotation's products change every
+//     rotationHours), and OTHERPRODUCT_LIST, BOXPRODUCT_LIST, COSTUMEBOXPRODUCT_LIST, GOLDPRODUCT_LIST,
+//     CASHPRODUCT_LIST, SUBSCRIPTIONPRODUCT_LIST [{productId, buyCount}]
+//   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
+//     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
+//     product is the store's, never sold here), the rewards given.
+//   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class ShopService
+	{
+		private const string Rotation = "ROTATION";
+
+		private static readonly string[] Lists =
+		{
+			"OTHERPRODUCT_LIST", "BOXPRODUCT_LIST", "COSTUMEBOXPRODUCT_LIST", "GOLDPRODUCT_LIST", "CASHPRODUCT_LIST", "SUBSCRIPTIONPRODUCT_LIST",
+		};
+
+		public static void Register(Routes routes)
+		{
+			routes.Post("Shop/RequestShopProductList", ShopService.ProductList);
+			routes.Post("Shop/RequestPurchaseShopProduct", ShopService.Purchase, changes: true);
+			routes.Post("Gameitem/ExchangeGoldByCash", ShopService.ExchangeGold, changes: true);
+		}
+
+		private static JsonObject Shop(Call call)
+		{
+			return Json.Section(call.State.Doc, "shop");
+		}
+
+		private static IEnumerable<JsonObject> Products(Call call)
+		{
+			return Json.Objects(Json.Array(ShopService.Shop(call), "products"));
+		}
+
+		private static JsonObject Product(Call call, long productId)
+		{
+			foreach (JsonObject product in ShopService.Products(call))
+			{
+				if (Json.Long(product, "productId") == productId)
+				{
+					return product;
+				}
+			}
+			return null;
+		}
+
+		//--------------------------------------------------------------
+		// Rotation
+		//--------------------------------------------------------------
+		private static long RotationTicks(Call call)
+		{
+			return TimeSpan.FromHours(Math.Max(1, Json.Double(ShopService.Shop(call), "rotationHours", 24))).Ticks;
+		}
+
+		/// <summary>
+		/// The number of the rotation now (rotations since year 1, each rotationHours long).
+		/// </summary>
+		private static long RotationIdx(Call call)
+		{
+			return GameState.Now / ShopService.RotationTicks(call);
+		}
+
+		/// <summary>
+		/// The rotation's products: rotationSize of the seed's rotation products, starting at a place that moves
+		/// on by one each rotation.
+		/// </summary>
+		private static List<JsonObject> RotationProducts(Call call)
+		{
+			List<JsonObject> all = new List<JsonObject>();
+			foreach (JsonObject product in ShopService.Products(call))
+			{
+				if (Json.String(product, "list") == ShopService.Rotation)
+				{
+					all.Add(product);
+				}
+			}
+			List<JsonObject> shown = new List<JsonObject>();
+			int size = Math.Min(all.Count, Json.Int(ShopService.Shop(call), "rotationSize", 3));
+			long start = all.Count == 0 ? 0 : ShopService.RotationIdx(call) % all.Count;
+			for (int i = 0; i < size; i++)
+			{
+				shown.Add(all[(int)((start + i) % all.Count)]);
+			}
+			return shown;
+		}
+
+		private static JsonObject RotationInfo(Call call, Member member)
+		{
+			long idx = ShopService.RotationIdx(call);
+			long expires = (idx + 1) * ShopService.RotationTicks(call);
+			JsonArray list = new JsonArray();
+			foreach (JsonObject product in ShopService.RotationProducts(call))
+			{
+				long productId = Json.Long(product, "productId");
+				JsonObject item = Json.NewObject();
+				item["rotationProductId"] = productId;
+				item["rotationProductBuyCount"] = ShopService.BuyCount(call, member, product);
+				list.Add(item);
+			}
+			JsonObject info = Json.NewObject();
+			info["id"] = idx;
+			info["expired_datetime"] = expires;
+			info["PurchaseExpiredDateTime"] = expires;
+			info["rotation_list"] = list;
+			return info;
+		}
+
+		/// <summary>
+		/// How many of a product the member bought: in this rotation for a rotation product, else ever.
+		/// </summary>
+		private static long BuyCount(Call call, Member member, JsonObject product)
+		{
+			return Json.Long(Json.Object(member.Record, "SHOP_BUYS"), ShopService.BuyKey(call, product));
+		}
+
+		private static string BuyKey(Call call, JsonObject product)
+		{
+			string id = Json.Long(product, "productId").ToString();
+			return Json.String(product, "list") == ShopService.Rotation ? ShopService.RotationIdx(call) + ":" + id : id;
+		}
+
+		//--------------------------------------------------------------
+		// Requests
+		//--------------------------------------------------------------
+		private static JsonObject ProductList(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject answer = Json.NewObject();
+			answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);
+			foreach (string list in ShopService.Lists)
+			{
+				JsonArray products = new JsonArray();
+				foreach (JsonObject product in ShopService.Products(call))
+				{
+					if (Json.String(product, "list") == list)
+					{
+						JsonObject item = Json.NewObject();
+						item["productId"] = Json.Long(product, "productId");
+						item["buyCount"] = ShopService.BuyCount(call, member, product);
+						products.Add(item);
+					}
+				}
+				answer[list] = products;
+			}
+			return answer;
+		}
+
+		private static JsonObject Purchase(Call call)
+		{
+			Member member = call.Boxer;
+			long productId = Json.Long(call.Body, "PRODUCT_ID");
+			int count = Math.Max(1, Json.Int(call.Body, "PRODUCT_COUNT", 1));
+			JsonObject product = ShopService.Product(call, productId);
+			if (product == null)
+			{
+				throw new ServerError(ErrorCode.ProductNotFound, "no product " + productId);
+			}
+			bool isRotation = Json.String(product, "list") == ShopService.Rotation;
+			if (isRotation && !ShopService.RotationProducts(call).Contains(product))
+			{
+				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " is not in this rotation");
+			}
+			if (Json.Bool(product, "inApp"))
+			{
+				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " is sold by the store");
+			}
+			long bought = ShopService.BuyCount(call, member, product);
+			long maxBuy = Json.Long(product, "maxBuy");
+			if (maxBuy > 0 && bought + count > maxBuy)
+			{
+				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " sold out (" + bought + " of " + maxBuy + ")");
+			}
+
+			member.Pay(Json.String(product, "priceType", Member.PriceGold), Json.Long(product, "price") * count);
+			JsonArray given = new JsonArray();
+			for (int i = 0; i < count; i++)
+			{
+				foreach (JsonNode item in Rewards.Give(call.State, member, Json.Array(product, "rewards")))
+				{
+					given.Add(Json.Copy(item));
+				}
+			}
+			Json.Section(member.Record, "SHOP_BUYS")[ShopService.BuyKey(call, product)] = bought + count;
+
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
+			answer["PURCHASE_ITEM_INFO"] = given;
+			if (isRotation)
+			{
+				answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);
+			}
+			return answer;
+		}
+
+		private static JsonObject ExchangeGold(Call call)
+		{
+			Member member = call.Boxer;
+			long gold = Json.Long(call.Body, "EXCHANGE_GOLD");
+			long goldPerCash = Math.Max(1, Json.Long(ShopService.Shop(call), "goldPerCash", 100));
+			if (gold <= 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no EXCHANGE_GOLD");
+			}
+			long cash = (gold + goldPerCash - 1) / goldPerCash;
+			member.Pay(Member.PriceCash, cash);
+			member.Gold += gold;
+			return CharacterService.UserAnswer(member);
+		}
+	}
+}
