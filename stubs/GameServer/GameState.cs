@@ -145,9 +145,19 @@ namespace GameServer
 			record["MEMBER_IDX"] = idx;
 			record["GAME_TOKEN"] = GameState.NewKey("token");
 			record["PLATFORM_LIST"] = new JsonArray();
-			record["NEXT_SN"] = 1;
 			record["CREATED"] = GameState.Now;
-			record["DATA"] = Json.CopyObject(Json.Object(this.Doc, "newMember"));
+			JsonObject data = Json.CopyObject(Json.Object(this.Doc, "newMember"));
+			record["DATA"] = data;
+			// Serial numbers go on after the template's items.
+			long sn = 0;
+			foreach (KeyValuePair<string, JsonNode> section in data)
+			{
+				foreach (JsonObject item in Json.Objects(section.Value as JsonArray))
+				{
+					sn = Math.Max(sn, Json.Long(item, "sn"));
+				}
+			}
+			record["NEXT_SN"] = sn + 1;
 			Json.List(this.Doc, "members").Add(record);
 
 			Member created = new Member(record);

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -13,9 +14,10 @@ namespace GameServer
 	{
 		private static readonly JsonNodeOptions NodeOptions = new JsonNodeOptions { PropertyNameCaseInsensitive = true };
 
-		private static readonly JsonSerializerOptions WriteOptions = new JsonSerializerOptions { WriteIndented = false };
+		// Text as it is (names in any script), escaping only what JSON needs.
+		private static readonly JsonSerializerOptions WriteOptions = new JsonSerializerOptions { WriteIndented = false, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-		private static readonly JsonSerializerOptions FileOptions = new JsonSerializerOptions { WriteIndented = true };
+		private static readonly JsonSerializerOptions FileOptions = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		/// <summary>
 		/// A JSON object from text; an empty or blank text is an empty object.

@@ -103,9 +103,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The league's week: weeks since the seed's seasonStart (a Monday, UTC), the first being 1.
+		/// Weeks since the seed's seasonStart (a Monday, UTC), the first being 0.
 		/// </summary>
-		public static int WeekIdx(GameState state)
+		public static int Week(GameState state)
 		{
 			DateTime start;
 			string text = Json.String(Json.Section(state.Doc, "league"), "seasonStart", "2024-01-01");
@@ -113,36 +113,55 @@ namespace GameServer
 			{
 				start = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			}
-			return (int)((DateTime.UtcNow - start).TotalDays / 7) + 1;
+			return Math.Max(0, (int)((DateTime.UtcNow - start).TotalDays / 7));
 		}
 
 		/// <summary>
-		/// Last week's league. The member's standing is kept at the turn of a week (LAST_DIVISION_WEEK_IDX in
-		/// USER_DATA tells the last week it played); its reward, the seed's weekly reward of its division, is
-		/// handed over once.
+		/// A week's number in the league's cycle of seasonWeeks weeks (1 to seasonWeeks), as the client's
+		/// league table counts them.
+		/// </summary>
+		public static int WeekIdx(GameState state, int week)
+		{
+			int weeks = Math.Max(1, Json.Int(Json.Section(state.Doc, "league"), "seasonWeeks", 4));
+			return (week % weeks) + 1;
+		}
+
+		/// <summary>
+		/// Records that the member fought in the league this week (LEAGUE_WEEK, and LAST_DIVISION_WEEK_IDX in
+		/// USER_DATA).
+		/// </summary>
+		public static void MarkLeagueWeek(GameState state, Member member)
+		{
+			int week = LobbyService.Week(state);
+			member.Record["LEAGUE_WEEK"] = week;
+			member.User["LAST_DIVISION_WEEK_IDX"] = LobbyService.WeekIdx(state, week);
+		}
+
+		/// <summary>
+		/// Last week's league. When the member fought in a week that has ended and wasn't rewarded for it yet,
+		/// its standing then (PREV_RANKING) and the seed's weekly reward (given now, once).
 		/// </summary>
 		private static JsonObject PrevReward(Call call)
 		{
 			Member member = call.Boxer;
-			int week = LobbyService.WeekIdx(call.State);
-			int lastWeek = Json.Int(member.User, "LAST_DIVISION_WEEK_IDX");
+			int week = LobbyService.Week(call.State);
+			int leagueWeek = Json.Int(member.Record, "LEAGUE_WEEK", -1);
 			JsonArray prevRanking = new JsonArray();
 			JsonNode prevReward = null;
-			if (lastWeek > 0 && lastWeek < week && Json.Int(member.Record, "REWARDED_WEEK_IDX") < lastWeek)
+			if (leagueWeek >= 0 && leagueWeek < week && Json.Int(member.Record, "REWARDED_WEEK", -1) < leagueWeek)
 			{
 				JsonObject entry = League.Entry(member);
 				entry["RANK"] = 1;
 				prevRanking.Add(entry);
 				JsonArray rewards = Json.Array(Json.Section(call.State.Doc, "league"), "weeklyReward");
 				prevReward = Rewards.Give(call.State, member, rewards);
-				member.Record["REWARDED_WEEK_IDX"] = lastWeek;
-				member.User["LAST_DIVISION_WEEK_IDX"] = week;
+				member.Record["REWARDED_WEEK"] = leagueWeek;
 			}
 			JsonObject answer = CharacterService.UserAnswer(member);
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
 			answer["PREV_RANKING"] = prevRanking;
 			answer["PREV_REWARD"] = prevReward;
-			answer["PREV_WEEK_IDX"] = week - 1;
+			answer["PREV_WEEK_IDX"] = LobbyService.WeekIdx(call.State, Math.Max(0, week - 1));
 			return answer;
 		}
 

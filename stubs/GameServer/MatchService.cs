@@ -6,10 +6,11 @@
 //     AcquirableLeaderScore (more against a better opponent).
 //   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none): the
 //     opponent must be the one picked; the fight costs the seed's AP.
-//   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX, MATCH_RESULT (experience, gold,
+//   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX (true, and nothing else, when the
+//     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
 //     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST,
-//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold and adds the score, a loss takes score
-//     off; both give experience (the seed's, times the opponent's level).
+//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold (from the opponent, if it is a member)
+//     and adds the score, a loss takes score off; both give experience (the seed's, times the opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
@@ -202,6 +203,7 @@ namespace GameServer
 			MatchService.PayAp(me, Json.Long(MatchService.Settings(call), "apCost"));
 			match["STATE"] = "fighting";
 			match["START_TIME"] = GameState.Now;
+			match["WEEK"] = LobbyService.Week(call.State);
 
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
@@ -254,7 +256,14 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ParameterMismatch, "the result is not of the fight started");
 			}
 			bool won = MatchService.PlayerWon(call, analytics);
-			int week = LobbyService.WeekIdx(call.State);
+			if (Json.Int(match, "WEEK") != LobbyService.Week(call.State))
+			{
+				// The league's week turned during the fight: the fight doesn't count (the client reads nothing else).
+				me.Record.Remove("MATCH");
+				JsonObject turned = Json.NewObject();
+				turned["CHANGE_WEEKIDX"] = true;
+				return turned;
+			}
 
 			long gold = won ? Json.Long(match, "LOOTABLE_GOLDS") : 0;
 			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
@@ -262,10 +271,16 @@ namespace GameServer
 
 			me.Gold += gold;
 			me.LeagueScore += trophies;
+			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
+			if (enemyMember != null)
+			{
+				// Another member's gold is taken from it (the seed's opponents keep theirs).
+				enemyMember.Gold -= gold;
+			}
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
 			me.Data["LOSING_STREAK"] = won ? 0 : Json.Int(me.Data, "LOSING_STREAK") + 1;
-			me.User["LAST_DIVISION_WEEK_IDX"] = week;
+			LobbyService.MarkLeagueWeek(call.State, me);
 			MatchService.AddPlayLog(me, match, won, gold, trophies);
 			me.Record.Remove("MATCH");
 
