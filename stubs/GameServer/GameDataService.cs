@@ -1,8 +1,8 @@
 // Stands in for the game's server: the member's game data, which the client's GameService.LoadGameData turns into
 // the Intent its managers start from.
 //   Game/requestGameData -> SERVER_TIME and every key below: the member's own sections as its state holds them
-//     (a section it lacks goes out empty), the level table and resources of the seed, the league ranking of the
-//     member's division, LAST_LOGIN_TERM from its logins.
+//     (a section it lacks goes out empty; the optional ones only when it has them), the level table and
+//     resources of the seed, the league ranking of the member's division, LAST_LOGIN_TERM from its logins.
 //   UserData/DownloadUserData, CheatLog/DownloadGameData -> USER_DATA, WEALTH_DATA (and PLAYER_STAT as TRAINING_DATA)
 //   CheatLog/WriteMemoryCheat MSG_LIST -> kept in the member's record
 using System;
@@ -47,6 +47,15 @@ namespace GameServer
 			{ "USER_UNEXPECTEDPOPUP_STATUS", "[]" },
 		};
 
+		/// <summary>
+		/// The member's sections that go out only when its state has them (their readers do without).
+		/// </summary>
+		private static readonly string[] OptionalSections =
+		{
+			"CURRENT_INDICATOR_STATE", "PLAY_LOG_LIST", "COACH_LIST", "COACH_STATUS_LIST", "FRIEND_LIST", "SOCIAL_FRIEND_LIST",
+			"INVITE_REWARD_LIST", "VIP_INFO_LIST", "AD_INFO_LIST", "PROMOTERMATCH_INFO", "GROUPMATCHINFO",
+		};
+
 		public static void Register(Routes routes)
 		{
 			routes.Post("Game/requestGameData", GameDataService.GameData);
@@ -69,11 +78,14 @@ namespace GameServer
 			JsonObject user = (JsonObject)answer["USER_DATA"];
 			user["MEMBER_IDX"] = member.Idx;
 
-			// Present only when the member's state has one.
-			JsonNode indicator = Json.Get(data, "CURRENT_INDICATOR_STATE");
-			if (indicator != null)
+			// Present only when the member's state has them.
+			foreach (string key in GameDataService.OptionalSections)
 			{
-				answer["CURRENT_INDICATOR_STATE"] = Json.Copy(indicator);
+				JsonNode value = Json.Get(data, key);
+				if (value != null)
+				{
+					answer[key] = Json.Copy(value);
+				}
 			}
 			JsonNode clanLevels = Json.Get(call.State.Doc, "clanLevels");
 			if (clanLevels != null)

@@ -8,13 +8,15 @@
 //     opponent must be the one picked; the fight costs the seed's AP.
 //   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX (true, and nothing else, when the
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
-//     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST,
+//     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
+//     counters, PlayLogs),
 //     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold (from the opponent, if it is a member)
 //     and adds the score, a loss takes score off; both give experience (the seed's, times the opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
 //   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA
+//   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the fights against the member that its record keeps)
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -23,8 +25,6 @@ namespace GameServer
 {
 	public static class MatchService
 	{
-		private const int MaxPlayLog = 20;
-
 		public static void Register(Routes routes)
 		{
 			routes.Post("ChallengerMatch/requestMatchPlayer", MatchService.MatchPlayer, changes: true);
@@ -33,6 +33,7 @@ namespace GameServer
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
 			routes.Post("Profile/RequestProfile", MatchService.Profile);
+			routes.Post("RevengeMatch/requestMatchLog", MatchService.MatchLog);
 		}
 
 		private static JsonObject Settings(Call call)
@@ -186,7 +187,7 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["PICKED_NPC_DATA"] = enemy;
 			answer["SEARCH_MATCHINFOLIST"] = others;
-			answer["LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
 			return answer;
 		}
@@ -281,10 +282,13 @@ namespace GameServer
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
 			me.Data["LOSING_STREAK"] = won ? 0 : Json.Int(me.Data, "LOSING_STREAK") + 1;
 			LobbyService.MarkLeagueWeek(call.State, me);
-			MatchService.AddPlayLog(me, match, won, gold, trophies);
+			int streak = Json.Int(me.User, "WINNING_STREAK_COUNT");
+			PlayLogs.Add(me, won ? PlayLogs.ChallengerWinMatchTypeCount : PlayLogs.ChallengerLoseMatchTypeCount, 0, 1);
+			PlayLogs.Add(me, PlayLogs.GoldAcquireCount, 0, gold);
+			PlayLogs.Raise(me, PlayLogs.ChallengerMatchWinStreakCount, 0, streak);
 			me.Record.Remove("MATCH");
 
-			JsonObject result = MatchService.MatchResult(won, exp, gold, levelUp);
+			JsonObject result = MatchService.MatchResult(exp, gold, levelUp);
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEKIDX"] = false;
 			answer["MATCH_RESULT"] = result;
@@ -292,44 +296,25 @@ namespace GameServer
 			answer["ADD_TROPHY_COUNT"] = trophies;
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
-			answer["PLAY_LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			answer["RANKING_DATA"] = League.Ranking(call.State, League.Division(me));
 			return answer;
 		}
 
 		/// <summary>
-		/// The client's MatchResult: what the fight gave, with LEVELUP_RESULT; no level-up or winning-bonus
-		/// rewards beyond that.
+		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT; no level-up or
+		/// winning-bonus rewards beyond that.
 		/// </summary>
-		private static JsonObject MatchResult(bool won, long exp, long gold, JsonObject levelUp)
+		private static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
 		{
 			JsonObject result = Json.NewObject();
-			result["IS_WIN"] = won;
 			result["ACQUIRE_EXP"] = exp;
 			result["ACQUIRE_GOLD"] = gold;
 			result["LEVELUP_RESULT"] = levelUp;
-			result["levelupReward"] = new JsonArray();
-			result["winningBonusReward"] = new JsonArray();
+			result["LEVELUP_REWARD"] = new JsonArray();
+			result["WINNING_BONUS_REWARD"] = null;
 			return result;
-		}
-
-		private static void AddPlayLog(Member me, JsonObject match, bool won, long gold, long trophies)
-		{
-			JsonArray log = Json.List(me.Data, "PLAY_LOG_LIST");
-			JsonObject entry = Json.NewObject();
-			entry["MATCH_SN"] = me.NextSerial();
-			entry["ENEMY_MEMBER_IDX"] = Json.Long(match, "ENEMY_MEMBER_IDX");
-			entry["ENEMY_NAME"] = Json.String(match, "ENEMY_NAME", string.Empty);
-			entry["IS_WIN"] = won;
-			entry["LOOTED_GOLDS"] = gold;
-			entry["ADD_TROPHY_COUNT"] = trophies;
-			entry["PLAY_TIME"] = GameState.Now;
-			log.Insert(0, entry);
-			while (log.Count > MatchService.MaxPlayLog)
-			{
-				log.RemoveAt(log.Count - 1);
-			}
 		}
 
 		//--------------------------------------------------------------
@@ -379,11 +364,12 @@ namespace GameServer
 			long exp = won ? Json.Long(npc, "exp") : Json.Long(npc, "exp") / 3;
 			me.Gold += gold;
 			JsonObject levelUp = me.AddExp(exp, call.State);
-			MatchService.AddPlayLog(me, match, won, gold, 0);
+			PlayLogs.Add(me, won ? PlayLogs.ArcadeWinCount : PlayLogs.ArcadeLoseCount, Json.Long(match, "NPC_ID"), 1);
+			PlayLogs.Add(me, PlayLogs.GoldAcquireCount, 0, gold);
 			me.Record.Remove("MATCH");
 
 			JsonObject answer = Json.NewObject();
-			answer["MATCH_RESULT"] = MatchService.MatchResult(won, exp, gold, levelUp);
+			answer["MATCH_RESULT"] = MatchService.MatchResult(exp, gold, levelUp);
 			if (won)
 			{
 				JsonArray progress = Json.List(me.Data, "ARCADE_PROGRESS");
@@ -401,7 +387,7 @@ namespace GameServer
 				clear["mission_clear_level"] = Math.Max(Json.Int(clear, "mission_clear_level"), level);
 				answer["CLEAR_NPC"] = Json.CopyObject(clear);
 			}
-			answer["PLAY_LOG_LIST"] = Json.Copy(Json.List(me.Data, "PLAY_LOG_LIST"));
+			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["USER_DATA"] = CharacterService.UserAnswer(me)["USER_DATA"].DeepClone();
 			return answer;
 		}
@@ -427,6 +413,13 @@ namespace GameServer
 			profile.Remove("Gold");
 			JsonObject answer = Json.NewObject();
 			answer["PICKED_NPC_DATA"] = profile;
+			return answer;
+		}
+
+		private static JsonObject MatchLog(Call call)
+		{
+			JsonObject answer = Json.NewObject();
+			answer["MATCH_LOG_DATA"] = Json.Copy(Json.List(call.Member.Record, "MATCH_LOG"));
 			return answer;
 		}
 	}

@@ -1,9 +1,9 @@
 // Stands in for the game's server: the shop. Its products are the seed's (shop.products: productId, the list it
 // is shown in, price type and price, the rewards it gives, at most maxBuy per member or per rotation).
-//   Shop/RequestShopProductList -> ROTATIONPRODUCT_LIST {id, expired_datetime, PurchaseExpiredDateTime,
-//     rotation_list[{rotationProductId, rotationProductBuyCount}]} (the rotation's products change every
-//     rotationHours), and OTHERPRODUCT_LIST, BOXPRODUCT_LIST, COSTUMEBOXPRODUCT_LIST, GOLDPRODUCT_LIST,
-//     CASHPRODUCT_LIST, SUBSCRIPTIONPRODUCT_LIST [{productId, buyCount}]
+//   Shop/RequestShopProductList -> ROTATIONPRODUCT_LIST {ROTATION_LIST[{rotationProductId,
+//     rotationProductBuyCount}], PurchaseExpiredDateTime} (the rotation's products change every rotationHours),
+//     and OTHERPRODUCT_LIST, BOXPRODUCT_LIST, COSTUMEBOXPRODUCT_LIST, GOLDPRODUCT_LIST, CASHPRODUCT_LIST,
+//     SUBSCRIPTIONPRODUCT_LIST [{productId}]
 //   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
 //     product is the store's, never sold here), the rewards given.
@@ -106,10 +106,8 @@ namespace GameServer
 				list.Add(item);
 			}
 			JsonObject info = Json.NewObject();
-			info["id"] = idx;
-			info["expired_datetime"] = expires;
+			info["ROTATION_LIST"] = list;
 			info["PurchaseExpiredDateTime"] = expires;
-			info["rotation_list"] = list;
 			return info;
 		}
 
@@ -144,7 +142,6 @@ namespace GameServer
 					{
 						JsonObject item = Json.NewObject();
 						item["productId"] = Json.Long(product, "productId");
-						item["buyCount"] = ShopService.BuyCount(call, member, product);
 						products.Add(item);
 					}
 				}
