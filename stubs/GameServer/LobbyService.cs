@@ -11,7 +11,7 @@
 //     event league), EVENT_LEAGUE_PROGRESS (the member's)
 //   EventLeague/RequestEventLeagueProgress -> EVENT_LEAGUE_PROGRESS
 //   Mail/DownloadMailList, Mail/DownloadFriendPointMailList -> MAIL_ARRAY; Mail/GetUnreadMailCount,
-//     Mail/GetUnreadFriendPointMailCount -> UNREAD_COUNT; Mail/DeleteMail MAIL_IDX
+//     Mail/GetUnreadFriendPointMailCount SUB_TYPE? -> UNREAD_COUNT; Mail/DeleteMail MAIL_IDX (the record's mails)
 //   SystemMessage/RequestSystemMessageList -> SYSTEM_MSG_LIST; SystemMessage/RequestGameMessageList -> GAME_MSG_LIST
 //   Achievement/RequestAchievementList -> ACHIEVEMENT_LIST
 using System;
@@ -22,8 +22,6 @@ namespace GameServer
 {
 	public static class LobbyService
 	{
-		private const string FriendPointMail = "FRIEND_POINT";
-
 		public static void Register(Routes routes)
 		{
 			routes.Post("SuperRich/RequestSuperRichInfo", LobbyService.SuperRichInfo);
@@ -205,18 +203,22 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The member's mails (MAIL in its record: [{MAIL_IDX, SUB_TYPE, READ, ...}]), the friend-point ones or
-		/// the others.
+		/// The member's mails (MAIL in its record, each a MailData {MailIdx, MailSubType, FromMemberIdx,
+		/// SenderName, MailContent, MailReward, ExpireDate...} with the server's own FRIEND_POINT and READ marks),
+		/// the friend-point ones or the others, of one MailSubType when the request names one (SUB_TYPE).
 		/// </summary>
-		private static JsonArray Mails(Member member, bool friendPoint)
+		private static JsonArray Mails(Call call, bool friendPoint)
 		{
 			JsonArray mails = new JsonArray();
-			foreach (JsonObject mail in Json.Objects(Json.Array(member.Record, "MAIL")))
+			bool bySubType = Json.Has(call.Body, "SUB_TYPE");
+			long subType = Json.Long(call.Body, "SUB_TYPE");
+			foreach (JsonObject mail in Json.Objects(Json.Array(call.Member.Record, "MAIL")))
 			{
-				if ((Json.String(mail, "SUB_TYPE", string.Empty) == LobbyService.FriendPointMail) == friendPoint)
+				if (Json.Bool(mail, "FRIEND_POINT") != friendPoint || (bySubType && Json.Long(mail, "MailSubType") != subType))
 				{
-					mails.Add(Json.CopyObject(mail));
+					continue;
 				}
+				mails.Add(Json.CopyObject(mail));
 			}
 			return mails;
 		}
@@ -224,14 +226,14 @@ namespace GameServer
 		private static JsonObject MailList(Call call, bool friendPoint)
 		{
 			JsonObject answer = Json.NewObject();
-			answer["MAIL_ARRAY"] = LobbyService.Mails(call.Member, friendPoint);
+			answer["MAIL_ARRAY"] = LobbyService.Mails(call, friendPoint);
 			return answer;
 		}
 
 		private static JsonObject UnreadCount(Call call, bool friendPoint)
 		{
 			int count = 0;
-			foreach (JsonObject mail in Json.Objects(LobbyService.Mails(call.Member, friendPoint)))
+			foreach (JsonObject mail in Json.Objects(LobbyService.Mails(call, friendPoint)))
 			{
 				if (!Json.Bool(mail, "READ"))
 				{
@@ -247,7 +249,7 @@ namespace GameServer
 		{
 			long mailIdx = Json.Long(call.Body, "MAIL_IDX");
 			JsonArray mails = Json.List(call.Member.Record, "MAIL");
-			JsonObject mail = Json.Find(mails, "MAIL_IDX", mailIdx);
+			JsonObject mail = Json.Find(mails, "MailIdx", mailIdx);
 			if (mail == null)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no mail " + mailIdx);

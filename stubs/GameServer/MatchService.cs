@@ -10,13 +10,14 @@
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
 //     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
 //     counters, PlayLogs),
-//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold (from the opponent, if it is a member)
-//     and adds the score, a loss takes score off; both give experience (the seed's, times the opponent's level).
+//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold and adds the score, a loss takes score
+//     off (an opponent that is a member has it the other way round); both give experience (the seed's, times the
+//     opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
 //   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA
-//   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the fights against the member that its record keeps)
+//   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the member's last league fights, attacks and defences)
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -25,6 +26,8 @@ namespace GameServer
 {
 	public static class MatchService
 	{
+		private const int MaxMatchLog = 20;
+
 		public static void Register(Routes routes)
 		{
 			routes.Post("ChallengerMatch/requestMatchPlayer", MatchService.MatchPlayer, changes: true);
@@ -273,10 +276,16 @@ namespace GameServer
 			me.Gold += gold;
 			me.LeagueScore += trophies;
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
+			long matchSn = me.NextSerial();
+			int roundTime = Json.Int(analytics, "PlayedRoundTime");
+			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, roundTime);
 			if (enemyMember != null)
 			{
-				// Another member's gold is taken from it (the seed's opponents keep theirs).
+				// Another member loses what the attacker won, gold and score, and gains the score the attacker
+				// lost (the seed's opponents keep theirs); the fight goes into its match log, to be revenged.
 				enemyMember.Gold -= gold;
+				enemyMember.LeagueScore -= trophies;
+				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, roundTime);
 			}
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
@@ -414,6 +423,34 @@ namespace GameServer
 			JsonObject answer = Json.NewObject();
 			answer["PICKED_NPC_DATA"] = profile;
 			return answer;
+		}
+
+		/// <summary>
+		/// A fight in a member's match log (the client's MatchLogItem), the other side named by its member
+		/// record or, for a seed opponent, by nothing more than its number.
+		/// </summary>
+		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, int roundTime)
+		{
+			JsonObject item = Json.NewObject();
+			item["MATCH_SN"] = matchSn;
+			item["TARGET_MEMBER_IDX"] = otherIdx;
+			item["MATCH_DATE"] = GameState.Now;
+			item["IS_ATTACKER"] = attacker;
+			item["WIN"] = win;
+			item["LEADER_SCORE"] = score;
+			item["PLAYED_ROUND_TIME"] = roundTime;
+			item["IS_REPORTED"] = false;
+			item["IS_REVENGED"] = false;
+			item["MEMBER_NAME"] = other != null ? other.UserName : string.Empty;
+			item["COUNTRY"] = other != null ? Json.String(other.User, "COUNTRY", string.Empty) : string.Empty;
+			item["PROFILE_IMG_URL"] = other != null ? Json.String(other.User, "PROFILE_IMG_URL", string.Empty) : string.Empty;
+			item["REPLAY_URL"] = string.Empty;
+			JsonArray log = Json.List(owner.Record, "MATCH_LOG");
+			log.Insert(0, item);
+			while (log.Count > MatchService.MaxMatchLog)
+			{
+				log.RemoveAt(log.Count - 1);
+			}
 		}
 
 		private static JsonObject MatchLog(Call call)
