@@ -104,9 +104,17 @@ namespace GameServer
 			}
 			if (route != null && route.IsGet)
 			{
-				JsonObject info = route.Answer(call);
-				this.Send(context, 200, "application/json; charset=utf-8", Json.Write(info));
-				Console.WriteLine("GET  " + path + request.Url.Query + " -> " + Json.String(info, "Code", "ok"));
+				try
+				{
+					JsonObject info = route.Answer(call);
+					this.Send(context, 200, "application/json; charset=utf-8", Json.Write(info));
+					Console.WriteLine("GET  " + path + request.Url.Query + " -> " + Json.String(info, "Code", "ok"));
+				}
+				catch (Exception e)
+				{
+					this.Send(context, 500, "text/plain; charset=utf-8", e.Message);
+					Console.WriteLine("GET  " + path + " -> 500 " + e.Message);
+				}
 				return;
 			}
 
