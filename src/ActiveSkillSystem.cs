@@ -6,7 +6,6 @@
  * VIP power-up option is active, it takes every skill instead. It then picks one candidate
  * uniformly. A stored chance reflects the ability levels at the time of Add.
  */
-using Marlboro.Experiment;
 using Evdebex.Skill;
 using Marlboro.Xml;
 using System.Collections.Generic;

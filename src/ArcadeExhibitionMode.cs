@@ -1,8 +1,6 @@
 using Champion.UserData;
 using Marlboro;
-using Marlboro.Audio.Command;
 using Marlboro.Game;
-using Marlboro.NPC;
 using Marlboro.MatchRound;
 using Marlboro.Npc;
 using Marlboro.UserData;
@@ -10,7 +8,6 @@ using Marlboro.Xml;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using MaldivesUnity;
-using UnityFSM;
 
 using Gear = Marlboro.Craft.Gear;
 using GameItem = Marlboro.Game.GameItem;

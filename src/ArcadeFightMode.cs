@@ -1,19 +1,14 @@
 using Champion.UserData;
 using Marlboro;
-using Marlboro.Audio;
 using Marlboro.DivisionLeague;
 using Marlboro.Game;
-using Marlboro.Extern.Messaging;
 using Marlboro.MatchRound;
-using Marlboro.NPC;
 using Marlboro.Rewards;
 using Marlboro.UserData;
 using MaldivesUnity;
-using Marlboro.XT;
 using Champion;
 using Marlboro.Xml;
 using Marlboro.Tutorial;
-using Marlboro.Mission;
 using Marlboro.Npc;
 using Champion.SceneManagement;
 

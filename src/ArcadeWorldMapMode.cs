@@ -1,10 +1,7 @@
 using Champion.SceneManagement;
 using Champion.UserData;
 using Marlboro;
-using Marlboro.Audio;
-using Marlboro.Audio.Command;
 using Marlboro.Game;
-using Marlboro.NPC;
 using Evdebex.UI;
 using Champion.Network;
 using MaldivesUnity.LitJson;
@@ -12,7 +9,6 @@ using MaldivesUnity;
 using Marlboro.UserData;
 using Marlboro.Npc;
 using Marlboro.Tutorial;
-using Marlboro.Xt;
 using Marlboro.MatchRound;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Evdebex.Skill;
-using Marlboro.GameData;
 
 public class BaseBuff : BuffObject
 {

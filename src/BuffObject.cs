@@ -1,6 +1,5 @@
 using UnityEngine;
 using Evdebex.Skill;
-using Marlboro.GameData;
 
 public class BuffObject
 {

@@ -12,9 +12,7 @@ using Marlboro.Replay;
 using Evdebex.Skill;
 using Marlboro.Stat;
 using Champion.Skill;
-using Champion.Skill.Buff;
 using Champion.Game;
-using Champion.EquipOption;
 using Champion.CharacterComponent;
 	
 public class Character : MonoBehaviour ,Champion.IPreload, Champion.IPreloadable, RoundEventHandler, MatchEventHandler, UnityEngine.EventSystems.IEventSystemHandler

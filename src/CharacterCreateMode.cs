@@ -6,7 +6,6 @@
  * the subscriptions made on entry, or handlers pile up when the mode is entered again.
  */
 using Champion.SceneManagement;
-using Champion.UI.Intro;
 using Champion.UI;
 using Marlboro.Constants;
 using Marlboro.Xml;

@@ -2,7 +2,6 @@ using Champion.UserData;
 using Marlboro;
 using Marlboro.Game;
 using Marlboro.MatchRound;
-using Marlboro.NPC;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.Xml;

@@ -1,10 +1,8 @@
-using Champion.Extern.Messaging;
 using Marlboro;
 using Marlboro.Npc;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.UserData;
-using Marlboro.Xt;
 using Gear = Marlboro.Craft.Gear;
 using Champion.SceneManagement;
 

@@ -1,5 +1,4 @@
 using Marlboro;
-using Marlboro.NPC;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Gear = Marlboro.Craft.Gear;

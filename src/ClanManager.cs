@@ -5,7 +5,6 @@ using Evdebex;
 using Marlboro.Clan;
 using Marlboro.GameCustomData;
 using Marlboro.GameItem;
-using Evdebex.LeagueAward;
 using Evdebex.MatchRound;
 using Marlboro.Rewards;
 using Evdebex.Skill;

@@ -3,7 +3,6 @@ using Marlboro;
 using Marlboro.MatchRound;
 using Evdebex.Skill;
 using Marlboro.StringTable;
-using Marlboro.SystemConfig;
 using Marlboro.Xml;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DanceGoGo;
 using MaldivesUnity;
 using Marlboro.Resource;
 public class CommonResource : MaldivesBase<CommonResource>

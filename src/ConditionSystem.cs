@@ -4,7 +4,6 @@ using UnityEngine;
 using Marlboro.Xml;
 using System.Timers;
 using Marlboro.Npc;
-using Thrift.Collections;
 using Marlboro.MatchRound;
 
 public class ConditionSystem : GameComponent

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using Marlboro.MatchRound;
 using UnityEngine;
-using Champion.Common.Constant;
 using Marlboro.Constants;
 using Marlboro.Xml;
-using Marlboro.ScenarioController;
 using MaldivesUnity;
 using Marlboro.GameCustomData;
 using MaldivesUnity.Util;
-using Marlboro.SubGameController.StudioMatch;
 using Marlboro.Security;
-using Marlboro.Actors.Base.FSM;
 
 [System.Serializable]
 public struct LoadingPercentageData

@@ -1,6 +1,5 @@
 using Champion.UI;
 using Evdebex;
-using Evdebex.Sequence;
 using UnityStandardAssets.ImageEffects;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ionic.Zlib;
 
 /// <summary>
 /// Crash test.

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Champion;
-using Champion.Interface;
 
 public class EffectElement : MonoBehaviour , IPreload
 {

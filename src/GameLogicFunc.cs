@@ -8,13 +8,8 @@ using Marlboro.GameItem;
 using Evdebex.MatchRound;
 using Marlboro.Constants;
 using Evdebex.Skill;
-using Evdebex.Skill.Effect;
-using Evdebex.Equip;
 using Marlboro.Stat;
-using Evdebex.Slot;
 using Marlboro.Common;
-using Evdebex.Result;
-using Evdebex.Buff;
 
 using Random = UnityEngine.Random;
 

@@ -1,15 +1,12 @@
 using Evdebex;
 using Marlboro.Common;
 using Marlboro.Constants;
-using Evdebex.Equip;
 using Marlboro.GameItem;
 using Evdebex.MatchRound;
 using Evdebex.Skill;
-using Evdebex.Slot;
 using Marlboro.Stat;
 using Marlboro.Xml;
 using UnityEngine;
-using Drasato.Serialize;
 
 public static partial class GameLogicFunc
 {

@@ -9,13 +9,9 @@ using Facebook.Unity;
 using Maldives;
 using Champion;
 using Champion.Game;
-using Champion.Parameter;
 using Champion.Util;
-using Champion.Message;
-using Champion.System;
 using Champion.SceneManagement;
 using Champion.UI;
-using Champion.Webview;
 
 using Marlboro;
 using Marlboro.Coach;
@@ -26,10 +22,8 @@ using Marlboro.Replay;
 using Marlboro.Rewards;
 using Evdebex.Skill;
 using MaldivesUnity;
-using MaldivesUnity.Log;
 using MaldivesUnity.Util;
 using NorveVan;
-using NorveVan.Message;
 using NorveVan.Model;
 using UnityStandardAssets.ImageEffects;
 
@@ -38,7 +32,6 @@ using JsonObject = System.Collections.Generic.Dictionary<string, object>;
 using DG.Tweening;
 
 using Champion.Advertisement;
-using Maldives.Advertisement;
 
 using Assets.Scripts.Maldives_PH2;
 

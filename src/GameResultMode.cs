@@ -5,7 +5,6 @@
  * are all reset.
  */
 using Champion.SceneManagement;
-using Champion.Timer;
 using DG.Tweening;
 using Marlboro.MatchRound;
 using Marlboro.Xml;

@@ -14,7 +14,6 @@ using Marlboro;
 using Marlboro.GameItem;
 using Marlboro.StringTable;
 using Evdebex.UI;
-using Evdebex.UI.CommonAction;
 
 using MaldivesUnity = global::MaldivesUnity;
 

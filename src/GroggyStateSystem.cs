@@ -5,13 +5,11 @@ using UnityEngine;
 
 using Marlboro;
 using Marlboro.Constants;
-using Marlboro.SoundSystem;
 using Evdebex.Skill;
 using Marlboro.Network;
 using Marlboro.Replay;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
-using MarlboroRED.Net;
 using NCSPacket = Marlboro.Network.Packet;
 using Currency = Marlboro.Constants.Currency;
 using EventType = Marlboro.LogEvent.EventType;

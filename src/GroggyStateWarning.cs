@@ -6,7 +6,6 @@ using Marlboro.Constants;
 using Marlboro.Xml;
 using Evdebex.Skill;
 using Marlboro.VoiceSystem;
-using Marlboro.SoundSystem;
 
 using V=Marlboro.VoiceSystem.Voice;
 

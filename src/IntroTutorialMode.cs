@@ -8,7 +8,6 @@
  */
 using Champion.SceneManagement;
 using Champion.UI;
-using Champion.UI.Intro;
 using Marlboro.Constants;
 using Marlboro.Xml;
 using UnityEngine.SceneManagement;

@@ -3,7 +3,6 @@
  * mode reruns Initialization, which refreshes the current UI panel. It re-shows the player object
  * only while the user profile panel is open and both the game manager and the player exist.
  */
-using Champion.Characters;
 using Champion.SceneManagement;
 using Champion.UI;
 using Marlboro;

@@ -1,7 +1,5 @@
 using Champion.Advertisement;
 using Champion.Game;
-using Champion.SuperRich;
-using MaldivesCommon;
 using MaldivesUnity;
 using MaldivesUnity.Core;
 using MaldivesUnity.LitJson;

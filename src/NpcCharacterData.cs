@@ -8,7 +8,6 @@ using Marlboro.StringTable;
 using Marlboro.Xml;
 using WellFired;
 using Marlboro.NpcMission;
-using Marlboro.GameContents;
 using Marlboro.Vip;
 
 using Marlboro.AI;

@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Champion.SceneManagement;
-using GameDataEditor;
 using Marlboro.GameItem;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;

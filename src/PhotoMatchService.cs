@@ -7,7 +7,6 @@ using MaldivesUnity.LitJson;
 using Marlboro.MatchRound;
 using Marlboro.SystemMessage;
 using Marlboro.MatchBot;
-using Champion.Utils.WebRequest;
 using Marlboro.UserData;
 using Evdebex.Skill;
 using Marlboro.Clan;

@@ -8,11 +8,8 @@
  * to the search state. A static profile cache lets a returning screen rebuild the last opponent.
  */
 using Champion;
-using Champion.Characters;
 using Champion.SceneManagement;
-using Champion.Environment;
 using Champion.Game;
-using Champion.Model;
 using Champion.Skill;
 using Champion.UI;
 using Marlboro;
@@ -20,7 +17,6 @@ using Marlboro.Clan;
 using Marlboro.ExceptionCode;
 using Marlboro.MatchBot;
 using Marlboro.Xml;
-using Marlboro.Xml.Definitions.Character.Action;
 using MaldivesUnity;
 using System;
 using System.Collections;

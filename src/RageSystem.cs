@@ -1,13 +1,10 @@
 using UnityEngine;
-using Marlboro.LocalizingSystem;
 using Marlboro.Xml;
-using Marlboro.Xml.Data;
 using Marlboro.MatchRound;
 using Marlboro.Constants;
 using Marlboro.GameItem;
 using Evdebex.Skill;
 using Marlboro.Security;
-using Marlboro.UX;
 
 public class RageSystem : CharacterComponent, RoundEventHandler, MatchEventHandler
 {

@@ -7,7 +7,6 @@
 using Marlboro;
 using Marlboro.Xml;
 using MaldivesUnity;
-using Marlboro.Ranking;
 using Champion.Game;
 using Champion.UI;
 using Champion.Data;

@@ -11,7 +11,6 @@ using MaldivesUnity.LitJson;
 using Marlboro.Clan;
 using Evdebex.Skill;
 using Marlboro.MatchBot;
-using Marlboro.GlobalLeaderBoard;
 using Marlboro.MatchRound;
 using Marlboro.DivisionLeague;
 

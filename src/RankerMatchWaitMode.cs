@@ -9,14 +9,11 @@
 using UnityEngine;
 
 using Champion.Data;
-using Champion.Utils;
 using Champion.UI;
 using Champion.SceneManagement;
 using MaldivesUnity;
 using Marlboro.Xml;
 using Marlboro.DivisionLeague;
-using Marlboro.Xml.Definitions.Character.Action;
-using Marlboro.Ranking;
 
 class RankerMatchWaitMode : GameMode
 {

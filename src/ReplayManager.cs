@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using Marlboro.Util;
 using Marlboro.Replay;
 using Marlboro.MatchRound;
 using Marlboro.Clan;

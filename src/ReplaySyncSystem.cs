@@ -1,6 +1,3 @@
-using Global.Data;
-using Evdebex.Global;
-using Evdebex.Packet;
 using Evdebex.Replay;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Marlboro;
 using Marlboro.MatchRound;
-using Marlboro.Uniform;
 using Marlboro.Xml;
 using UnityEngine;
 

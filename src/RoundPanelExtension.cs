@@ -1,4 +1,3 @@
-using MaldivesData;
 using UnityEngine;
 
 public static class RoundPanelExtension

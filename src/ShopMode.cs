@@ -4,7 +4,6 @@
  * and passes its id and name to the tutorial state machine. Leaving resets the player to the
  * default idle, despawns effects and stops sequences.
  */
-using GameDataEditor;
 using Marlboro.GameItem;
 using MaldivesUnity;
 using UnityEngine;

@@ -8,7 +8,6 @@ using MaldivesUnity.Util;
 using Marlboro.Shop;
 using UnityEngine;
 using System.Linq;
-using Champion.Game.NotificationExtension;
 using Marlboro.Rewards;
 using MaldivesUnity;
 using MaldivesUnity.Core.MaldivesWWW;

@@ -2,7 +2,6 @@
  * A skill coach mode that only binds its game type to the base mode.
  */
 using DG.Tweening;
-using GameDataEditor;
 using Evdebex.Skill;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Champion.SceneManagement;
-using GameDataEditor;
 using Marlboro.MatchRound;
 using Evdebex.Skill;
 using UnityEngine;

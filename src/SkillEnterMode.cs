@@ -1,7 +1,6 @@
 /*
  * A skill entry mode that only binds its game type to the base mode.
  */
-using GameDataEditor;
 using Marlboro.GameItem;
 using Evdebex.Skill;
 using UnityEngine;

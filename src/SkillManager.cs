@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Champion.Game;
 using Champion.Skill;
-using Evdebex.Coach;
-using Evdebex.Resource;
 using Evdebex.Skill;
 using Marlboro.Xml;
 using UnityEngine;

@@ -13,7 +13,6 @@ using Marlboro.UserData;
 using MaldivesUnity;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Core.MaldivesWWW;
-using Marlboro.Purchase;
 
 public class SkillService
 {

@@ -3,7 +3,6 @@
  * after the base setup, and entry runs it. Leaving resets the idle, despawns effects and clears
  * sequences before the base cleanup.
  */
-using GameDataEditor;
 using Evdebex.Skill;
 using UnityEngine;
 using Assert = UnityEngine.Assertions.Assert;

@@ -1,7 +1,6 @@
 /*
  * A skill tree mode that only binds its game type to the base mode.
  */
-using GameDataEditor;
 using Evdebex.Skill;
 using UnityEngine;
 

@@ -18,8 +18,6 @@ using MaldivesUnity.Util;
 using Marlboro.MatchRound;
 using Marlboro.MatchBot;
 using Marlboro.Friend;
-using Marlboro.Purchase;
-using DevCommand;
 public class SocialMatchService
 {
     public delegate void OnSearchResult(MaldivesResult result);

@@ -13,8 +13,6 @@ using MaldivesUnity;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using Marlboro.Constants;
-using Marlboro.Communicator.Protocol;
-using Marlboro.SocialMatch;
 
 public class SocialmatchWaitMode : GameMode
 {    

@@ -1,11 +1,9 @@
 using Marlboro.Constants;
 using Evdebex.Skill;
 using Marlboro.Xml;
-using Marlboro.Xml.Data;
 using Marlboro.Security;
 using UnityEngine;
 using Marlboro.GameItem;
-using Marlboro.Xml.v2.Command;
 
 public class StaminaData
 {

@@ -5,9 +5,7 @@
 using Champion.SceneManagement;
 using Champion.UI;
 using Marlboro.Constants;
-using Marlboro.Object.Funiture;
 using Marlboro.SuperRich;
-using Marlboro.SuperRich.Furniture;
 using Marlboro.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;

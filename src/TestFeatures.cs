@@ -8,15 +8,10 @@ using System.Text;
 using UnityEngine;
 
 using Marlboro.Constants;
-using Marlboro.Protocols;
 using Marlboro.Xml;
-using Evdebex.UI._3DUI;
 using Marlboro.GameItem;
-using Marlboro.Character;
 using MaldivesUnity;
 
-using Marlboro.Encrypt;
-using Marlboro.Group;
 
 /// <summary>
 /// TestFeatures

@@ -7,7 +7,6 @@
  * additively, the boxers are restyled, and the outro plays before the move to CharacterCreate.
  * Both game-result overrides do nothing, so no result is requested for this match.
  */
-using Champion.Sound;
 using MaldivesUnity;
 using Marlboro.Constants;
 using Marlboro.MatchRound;
@@ -15,7 +14,6 @@ using Marlboro.Xml;
 using System.Collections;
 using Champion.UI;
 using Champion.SceneManagement;
-using Marlboro.Communicator.Protocol;
 using UnityEngine.SceneManagement;
 
 using Object = UnityEngine.Object;

@@ -6,9 +6,6 @@ using Marlboro.Tutorial;
 using Marlboro.Rewards;
 using MaldivesUnity;
 using Marlboro.Xml;
-using Marlboro.Sound;
-using Marlboro.Log.LogData;
-using Marlboro.Log;
 using Marlboro.GameCustomData;
 
 [System.Obsolete("IntroTutorialManager, OutGameTutorialManager 로 나눠서 사용합니다.")]

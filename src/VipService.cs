@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MaldivesUnity.LitJson;
 using MaldivesUnity;
-using Marlboro.Profile;
 using Marlboro.Vip;
 
 public class VipService
