@@ -83,7 +83,7 @@ public abstract class FightMode : GameMode
 
     public FightMode(GameType fightType) : base(fightType) { }
 
-    public sealed override bool isShowEnemy { get { return true; } }
+    public override bool isShowEnemy { get { return true; } }
     public sealed override bool isCheckTutorial { get { return false; } }
     public override bool showToastOnEnterMode { get { return false; } }
 

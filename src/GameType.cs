@@ -9,6 +9,7 @@ using System;
 public enum GameType
 {
     Invalid = 0,
+    None = Invalid,
     Menu = 1,
     Shop = 2,
     Training = 3,
@@ -132,6 +133,9 @@ public enum GameType
     MegaPunchPreview = 1051,
     GroupMatchSelect = 1052,
     GroupMatchFight = 1053,
+    PlayerProfileMode = 1054,
+    OpponentProfileMode = 1055,
+    ProfileMode_Mine = 1056,
 }
 
 /// <summary>

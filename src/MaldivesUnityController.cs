@@ -264,7 +264,7 @@ public class MaldivesUnityController : MonoBehaviour
         return this.hideWaitResponseUISet.Contains (url.GetHashCode ());
     }
     //--------------------------------------------------------------
-    public void SendPacket(string url, JsonData packet, MaldivesWWW.ResultListener listener) {
+    public void SendPacket(string url, JsonData packet, MaldivesWWW.ResultListener listener = null) {
         // Reading Instance creates the controller when it is missing.
         if (Instance == null) {
             return;

@@ -8,6 +8,14 @@ namespace Champion.Util
 {
     public abstract class Settings : ScriptableObject
     {
+        /// <summary>
+        /// The game's settings asset (Configuration), as the NorveVan requests read it.
+        /// </summary>
+        public static Configuration Instance
+        {
+            get { return Configuration.Instance; }
+        }
+
         protected virtual void Init()
         {
         }
