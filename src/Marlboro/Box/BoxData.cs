@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace Marlboro.Box
 {
-	// A box: <Data ID="1" Name=".." Tier=".." Image=".." BGM=".." OpenSequence=".." InventoryCheck="1" InfoB=".."><RateGroup KindID AmountID Image/>...</Data>.
+	// A box: <Data ID="1" Name=".." Tier=".." Image=".." BGM=".." OpenSequence=".." InventoryCheck="1" InfoB=".." OpenTime="3600"> (OpenTime: seconds a time box takes to open)<RateGroup KindID AmountID Image/>...</Data>.
 	public class BoxData
 	{
 		[XmlKey]
@@ -15,6 +15,7 @@ namespace Marlboro.Box
 		[XmlAttribute("OpenSequence")] public string OpenSequenceName;
 		[XmlAttribute("InventoryCheck")] public int InventoyCheckValue;
 		[XmlAttribute("InfoB")] public string Info_B_Value;
+		[XmlAttribute("OpenTime")] public int OpenTime;
 
 		[XmlElement("RateGroup", typeof(BoxRateGroupData))]
 		public List<BoxRateGroupData> rateGroups = new List<BoxRateGroupData>();

@@ -24,6 +24,7 @@ namespace Marlboro.GameItem
 		[XmlAttribute("DisableEquip")] public bool disableEquip;
 		[XmlAttribute("HappyPoint")] public int HappyPointValue;
 		[XmlAttribute("MaxLevel")] public int maxLevel;
+		[XmlAttribute("VIPCollectID")] public int VIPCollectID;
 
 		[XmlAttribute("OptionGroups")]
 		public string _OptionGroups

@@ -26,6 +26,7 @@ namespace Marlboro.GameItem
 		[XmlAttribute("Prefab")] public string PrefabName;
 		[XmlAttribute("Image")] public string ImageName;
 		[XmlAttribute("Name")] public string NameString;
+		[XmlAttribute("NameID")] public string nameID;
 		[XmlAttribute("Desc")] public string DescString;
 		[XmlAttribute("Amount")] public string AmountString;
 		[XmlAttribute("Bonus")] public string BonusString;

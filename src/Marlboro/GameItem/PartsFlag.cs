@@ -1,8 +1,11 @@
+using System;
+
 namespace Marlboro.GameItem
 {
-	// Where a body part is placed or what it replaces.
+	// The places a body part takes, as bits: a part whose Replace bits cover another's Place bits removes it.
+	[Flags]
 	public enum PartsFlag
 	{
-		None,
+		None = 0,
 	}
 }

@@ -18,6 +18,7 @@ namespace Marlboro.Shop
 		[XmlAttribute("SubDesc")] public string CRMSubDesc;
 		[XmlAttribute("Notice")] public string Notice;
 		[XmlAttribute("Image")] public string Image;
+		[XmlAttribute("RollupImage")] public string Rollupimage;
 		[XmlAttribute("Price")] public int priceAmount;
 		[XmlAttribute("CountDown")] public int CRMCountDown = -1;
 		[XmlAttribute("AddSaleCount")] public int AddSaleCount;

@@ -10,6 +10,12 @@ namespace Marlboro.Vip
 		public VipGradeType type;
 		public int curCount;
 		public int maxCount;
+		public bool IsEquip;
+
+		public int Vip_ID
+		{
+			get { return vipID; }
+		}
 
 		public VipData data
 		{

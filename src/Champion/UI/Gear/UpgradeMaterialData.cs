@@ -5,7 +5,7 @@ namespace Champion.UI.Gear
 	// A material a gear's grade-up takes: <Material ID="5001" Count="3"/>.
 	public class UpgradeMaterialData
 	{
-		[XmlAttribute("ID")] public int materialID;
-		[XmlAttribute("Count")] public int count;
+		[XmlAttribute("ID")] public int MaterialId;
+		[XmlAttribute("Count")] public int Count;
 	}
 }
