@@ -1,4 +1,3 @@
-using Evdebex.ImageDownload;
 using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using UnityEngine;

@@ -13,7 +13,6 @@ using Marlboro.Clan;
 using Marlboro.Rewards;
 using Marlboro.Xml;
 using Marlboro.GameCustomData;
-using Marlboro.Billing;
 using Marlboro.Gacha;
 using Marlboro.Constants;
 

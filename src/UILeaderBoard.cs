@@ -6,7 +6,6 @@ using Marlboro.StringTable;
 using Evdebex.UserData;
 using System.Collections.Generic;
 using Evdebex;
-using Evdebex.Engine.MatchFlow;
 using Evdebex.MatchRound;
 using MaldivesUnity;
 using MaldivesUnity.Util;
@@ -224,7 +223,7 @@ public class UILeaderBoard : UIPanelActivity
 	{
 		if(rewardItem == null)
 		{
-			rewardItem = GameObjectUtils.AttatchObject<Champion.UI.UICommonRewardIcon>(spawnTarget, spawnPrefab);
+			rewardItem = GameObjectUtils.AttatchObject<UICommonRewardIcon>(spawnTarget, spawnPrefab);
 			if(rewardItem == null)
 			{
 				return;
