@@ -135,7 +135,6 @@ public enum GameType
     GroupMatchFight = 1053,
     PlayerProfileMode = 1054,
     OpponentProfileMode = 1055,
-    ProfileMode_Mine = 1056,
 }
 
 /// <summary>
