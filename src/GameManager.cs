@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Facebook.Unity;
-using Maldives;
 using Champion;
 using Champion.Game;
 using Champion.Util;
