@@ -5,7 +5,6 @@ using Marlboro.Security;
 using Marlboro.Constants;
 using Marlboro.Xml;
 using Evdebex.Skill;
-using Marlboro.SoundSystem;
 
 
 public class GroggyStateWarning : GroggyStateBase {

@@ -1,20 +1,17 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MaldivesUnity;
-using P31RestKit;
 using System.Text;
 using MaldivesUnity.Util;
 using System;
 using Marlboro.Xml;
 using Marlboro.Stat;
-using Marlboro.Stage;
 using Marlboro.GameItem;
 using Marlboro.Rewards;
 using Marlboro.UserData;
 using Marlboro.Common;
 using Marlboro.Coach;
 using Marlboro.Box;
-using Marlboro.Voucher;
 using Marlboro.Country;
 using Marlboro.Constants;
 using Marlboro.Gacha;
@@ -168,7 +165,7 @@ public static class MarlboroExtension
 		return GetPriceIconName(shopItem.priceType);
 	}
 
-    public static string GetPriceIconName(string priceType) {
+    public static string GetPriceIconName(this string priceType) {
 		if (priceType.Equals("C")) {
 			return GetPriceIconName(eMoneyType.Star);
 		}
@@ -195,7 +192,7 @@ public static class MarlboroExtension
     /// <summary>
     /// 내 재화 가져오기.
     /// </summary>
-	public static long GetMoney(string priceType, int priceItemId = 0)
+	public static long GetMoney(this string priceType, int priceItemId = 0)
 	{
 		if(priceItemId != 0){
 			return MaldivesInventory.GetItemCount(priceItemId);

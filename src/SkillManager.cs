@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Champion.Game;
 using Champion.Skill;
-using Marlboro.Coach;
-using Marlboro.Resource;
 using Evdebex.Skill;
 using Marlboro.Xml;
 using UnityEngine;
