@@ -1,5 +1,7 @@
 using System;
 
+using MaldivesUnity.LitJson;
+
 namespace MaldivesUnity
 {
 	public abstract class MaldivesBase<T>
@@ -37,6 +39,25 @@ namespace MaldivesUnity
 		public virtual void Init(Intent it)
 		{
 			this.isLoaded = true;
+		}
+
+		/// <summary>
+		/// A value of the game data: the object its reader takes, typed already or mapped from the JSON
+		/// the Intent holds; null where the data lacks the key.
+		/// </summary>
+		protected static V FromIntent<V>(Intent it, string key) where V : class
+		{
+			if (it == null || !it.Contains(key) || it[key] == null)
+			{
+				return null;
+			}
+			object value = it[key];
+			if (value is V)
+			{
+				return (V)value;
+			}
+			JsonData json = value as JsonData;
+			return (json != null) ? JsonMapper.ToObject<V>(json.ToJson()) : null;
 		}
 
 		public delegate void OnActionResult(MaldivesResult result);
