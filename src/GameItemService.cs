@@ -180,7 +180,7 @@ public class GameItemService
     /// Passes the caller's raw listener straight to SendPacket. No local state is updated, so the
     /// listener must apply the ack itself.
     /// </summary>
-    public static void RequestItemColorUpdate(long item_sn, short costume_color, MaldivesUnity.Core.MaldivesWWW.ResultListener listener)
+    public static void RequestItemColorUpdate(long item_sn, short costume_color, MaldivesWWW.ResultListener listener)
     {
         var request = new JsonData();
         request["ITEM_SN"] = item_sn;

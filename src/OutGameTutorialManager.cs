@@ -10,7 +10,7 @@ using Marlboro.SubscribeHandler;
 using Marlboro.Tutorial;
 using Marlboro.UserData;
 using Marlboro.UserData.PlayerInfoHandler;
-using Marlboro.UserData.PlayerTimeBox;
+using static Marlboro.UserData.PlayerTimeBox;
 using Marlboro.Xml;
 using MaldivesUnity;
 using UnityEngine;
