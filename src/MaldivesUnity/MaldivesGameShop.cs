@@ -24,6 +24,8 @@ namespace MaldivesUnity
 
 		public override void Init(Intent it)
 		{
+			MaldivesGacha.Instance.Init(it);
+
 			this.products.Clear();
 			this.isLoaded = false;
 			this.isBusy = true;
