@@ -24,7 +24,6 @@ using MaldivesUnity;
 using MaldivesUnity.Core.MaldivesWWW;
 using MaldivesUnity.LitJson;
 using UnityEngine;
-using Message = MaldivesUnity.Message;
 using TextTable = Marlboro.Xml.BaseTable<Marlboro.StringTable.LangId, System.Collections.Generic.Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>;
 
 public class UISuperRichMissionPopup : UIPopupActivity, Champion.IResponse

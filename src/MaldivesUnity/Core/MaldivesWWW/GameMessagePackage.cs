@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace MaldivesUnity.Core.MaldivesWWW
+{
+	/// <summary>
+	/// The game messages (GAME_MSG_LIST of "SystemMessage/RequestGameMessageList"): the news of the game
+	/// the server holds for the player, newest first, and when it last changed them.
+	/// </summary>
+	public class GameMessagePackage
+	{
+		public List<string> MessageList = new List<string>();
+		public DateTime UpdateTime;
+	}
+}
