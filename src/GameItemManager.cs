@@ -6,7 +6,6 @@ using UnityEngine;
 using MaldivesUnity;
 using MaldivesUnity.LitJson;
 using MaldivesUnity.Core.MaldivesWWW;
-using MaldivesUnity.Model;
 using Marlboro.GameItem;
 using Marlboro.Gacha;
 using Marlboro.Rewards;

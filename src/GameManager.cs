@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Facebook.Unity;
-using Maldives;
 using Champion;
 using Champion.Game;
 using Champion.Parameter;
@@ -26,7 +25,6 @@ using Marlboro.Replay;
 using Marlboro.Rewards;
 using Evdebex.Skill;
 using MaldivesUnity;
-using MaldivesUnity.Log;
 using MaldivesUnity.Util;
 using NorveVan;
 using NorveVan.Message;
@@ -38,7 +36,6 @@ using JsonObject = System.Collections.Generic.Dictionary<string, object>;
 using DG.Tweening;
 
 using Champion.Advertisement;
-using Maldives.Advertisement;
 
 using Assets.Scripts.Maldives_PH2;
 

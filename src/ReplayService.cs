@@ -8,7 +8,6 @@ using Marlboro.Replay;
 using Evdebex.Skill;
 using Marlboro.UserData;
 using MaldivesUnity;
-using MaldivesUnity.Api;
 using MaldivesUnity.Core;
 using MaldivesUnity.LitJson;
 using System.Collections.Generic;

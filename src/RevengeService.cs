@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using MaldivesUnity;
-using MaldivesUnity.Api;
-using MaldivesUnity.Web;
 using MaldivesUnity.Core;
-using MaldivesUnity.Events;
 using MaldivesUnity.LitJson;
 
 using Marlboro;

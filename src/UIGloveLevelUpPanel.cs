@@ -23,7 +23,6 @@ using Marlboro.Common;
 using Marlboro.GameItem;
 
 using MaldivesUnity;
-using Maldives;
 
 
 public class UIGloveLevelUpPanel : UITabActivity

@@ -400,7 +400,7 @@ public class UISuperRichPanel : UITabPanelActivity
 				{
 					if (request_result != null)
 					{
-						MaldivesUnity.UI.UIPopupShortcut.CreateServerRequestFailed(request_result);
+						UIPopupShortcut.CreateServerRequestFailed(request_result);
 					}
 				}
 			});
