@@ -1,4 +1,4 @@
-using Evdebex.GameCustomData;
+using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using UnityEngine;
 

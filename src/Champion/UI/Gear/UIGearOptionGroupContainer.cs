@@ -8,7 +8,7 @@ namespace Champion.UI.Gear
 	using System.Collections.Generic;
 	using UnityEngine;
 
-	using Evdebex.GameItem;
+	using Marlboro.GameItem;
 
 	public class UIGearOptionGroupContainer : MonoBehaviour
 	{
@@ -33,7 +33,7 @@ namespace Champion.UI.Gear
 
 		private GearOptionGroupType GetGroupType(GearItemData gearData)
 		{
-			if (GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED) != null)
+			if (global::GearOptionTable.FindOption(gearData, GearOptionGroupType.FIXED) != null)
 			{
 				return GearOptionGroupType.FIXED;
 			}
