@@ -23,6 +23,9 @@ using UnityEngine.SceneManagement;
 
 using Marlboro.Common;
 using Marlboro.GameAuth;
+using Marlboro.GameItem;
+using Marlboro.Shop;
+using Marlboro.Stat;
 using MaldivesUnity;
 using MaldivesUnity.Channel;
 using MaldivesUnity.LitJson;
@@ -53,32 +56,19 @@ public static class GameService
 	{
 		{ "USER_DATA", "ProfileData" },
 		{ "WEALTH_DATA", "PlayerWealth" },
-		{ "PLAYER_STAT", "StatData" },
 		{ "PURCHASED_SKILLS", "List<SkillItem>" },
 		{ "SKILL_SLOTS", "List<SkillSlotItem>" },
-		{ "FACE_INFO_LIST", "List<FaceInfoStatus>" },
-		{ "CRM_LIST", "List<CRMConditionInfo>" },
 		{ "PLAYER_LEAGUE_DATA", "DivisionRankingItem" },
 		{ "RESOURCE_LIST", "List<ResourceItem>" },
 		{ "LEVEL_TABLE", "List<LevelData>" },
-		{ "USER_INVENTORY", "List<InventoryItem>" },
-		{ "GEAR_LIST", "List<GearItem>" },
 		{ "PURCHASED_GEARS", "List<ExperienceData>" },
-		{ "EQUIPPED_COSTUMES", "List<InventoryItem>" },
 		{ "EQUIPPED_GEAR_SLOT", "List<GearSlotItem>" },
-		{ "SUBSCRIPTION_STATUS", "Int32" },
 		{ "PURCHASEINFO_LIST", "List<PurchaseCountInfo>" },
-		{ "IS_LOGIN_RESTORE", "Boolean" },
 		{ "ACHIEVEMENTS", "List<AchievementStatus>" },
-		{ "BLINDMATCH_ON", "Boolean" },
 		{ "TUTORIAL_LIST", "List<TutorialProgress>" },
 		{ "INDICATOR_LIST", "List<IndicatorList>" },
 		{ "CURRENT_INDICATOR_STATE", "IndicatorProgress" },
-		{ "SUBSCRIPTION_INFO", "List<SubscriptionInfo>" },
-		{ "LOSING_STREAK", "Int32" },
-		{ "LAST_LOGIN_TERM", "Int32" },
 		{ "ARCADE_PROGRESS", "List<ArcadeClearProgress>" },
-		{ "DISABLE_GEAR_MODIFY", "Boolean" },
 		{ "UNEXPECTEDPOPUP_DATA_LIST", "List<UnexpectedPopupData>" },
 		{ "SHOW_UNEXPECTEDPOPUP_STATUS", "List<ShowUnexpectedPopupStatus>" },
 		{ "USER_UNEXPECTEDPOPUP_STATUS", "List<UnexpectedPopupStatus>" },
@@ -573,12 +563,46 @@ public static class GameService
 			typed = (value != null) ? DivisionRanking.Parse(value) : null;
 			return true;
 		case "CLAN_LEVEL_TABLE":
-			typed = (value != null) ? JsonMapper.ToObject<List<Marlboro.Clan.ClanLevelExpInfo>>(value.ToJson()) : null;
+			typed = GameService.Map<List<Marlboro.Clan.ClanLevelExpInfo>>(value);
+			return true;
+		case "PLAYER_STAT":
+			typed = GameService.Map<StatData>(value);
+			return true;
+		case "FACE_INFO_LIST":
+			typed = GameService.Map<List<FaceInfoStatus>>(value);
+			return true;
+		case "CRM_LIST":
+			typed = GameService.Map<List<CRMConditionInfo>>(value);
+			return true;
+		case "USER_INVENTORY":
+		case "EQUIPPED_COSTUMES":
+			typed = GameService.Map<List<InventoryItem>>(value);
+			return true;
+		case "GEAR_LIST":
+			typed = GameService.Map<List<GearItem>>(value);
+			return true;
+		case "SUBSCRIPTION_INFO":
+			typed = GameService.Map<List<SubscriptionInfo>>(value);
+			return true;
+		case "SUBSCRIPTION_STATUS":
+		case "LOSING_STREAK":
+		case "LAST_LOGIN_TERM":
+			typed = (value != null) ? (int)value : 0;
+			return true;
+		case "IS_LOGIN_RESTORE":
+		case "BLINDMATCH_ON":
+		case "DISABLE_GEAR_MODIFY":
+			typed = value != null && (bool)value;
 			return true;
 		default:
 			typed = null;
 			return false;
 		}
+	}
+
+	private static T Map<T>(JsonData value) where T : class
+	{
+		return (value != null) ? JsonMapper.ToObject<T>(value.ToJson()) : null;
 	}
 
 	/// <summary>
