@@ -3,7 +3,6 @@ using Marlboro.Rewards;
 using Marlboro.GameItem;
 using System;
 using System.Collections.Generic;
-using Marlboro.Rewards.Handler;
 
 public class RewardService
 {

@@ -1,8 +1,6 @@
 using MaldivesUnity.LitJson;
 using MaldivesUnity;
-using Marlboro.IapStoreTerms;
 using Marlboro.UserData;
-using Marlboro.Core;
 
 public class UserDataService
 {

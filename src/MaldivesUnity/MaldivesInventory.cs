@@ -1,11 +1,7 @@
-using Champion.Command;
-using Champion.Constants;
 using Champion.Game;
-using Champion.Session;
 using MaldivesUnity.Util;
 using Marlboro.Experience;
 using Marlboro.GameItem;
-using MarlboroData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,13 +1,8 @@
-using Champion.Action;
-using Champion.Constants;
 using Champion.Game;
-using Champion.Platform;
 using Champion.Util;
 using Marlboro.Level;
-using MarlboroData;
 using System.Collections.Generic;
 using System;
-using Champion.Command;
 
 namespace MaldivesUnity
 {
