@@ -2,8 +2,8 @@
  * The glove gacha's state: its offers and contents by gacha, the player's gacha tickets and the
  * discounts running for the player.
  * Game data (Intent), read when the game shop starts (MaldivesGameShop.Init):
- *   GACHA_SHOP_LIST [GachaPriceItem], GACHA_ITEM_LIST [GachaItemSaleInfo], GACHA_TICKET_LIST
- *   [GachaTicketHoldingAmount], GACHA_DISCOUNT_LIST [GachaDiscountData].
+ *   GACHA_SHOP_LIST [GachaPriceItem], GACHA_ITEM_LIST {gacha idx: [GachaItemSaleInfo]}, GACHA_TICKET_LIST
+ *   [GachaTicketHoldingAmount: TicketID, TicketHoldingAmount], GACHA_DISCOUNT_LIST [GachaDiscountData].
  * Purchases go through GachaService ("Gacha/RequestPurchaseGacha").
  * The dictionaries are kept and updated in place: GameItemManager holds them.
  */
@@ -26,7 +26,7 @@ namespace MaldivesUnity
 		public Dictionary<int, List<GachaItemSaleInfo>> GachaShopDetailInfo { get; private set; }
 
 		/// <summary>
-		/// The player's gacha tickets, by the ticket's item id (an offer's PriceItemId).
+		/// The player's gacha tickets, by the ticket's id (an offer's PriceItemId).
 		/// </summary>
 		public Dictionary<int, GachaTicketHoldingAmount> GachaTickets { get; private set; }
 
@@ -46,7 +46,7 @@ namespace MaldivesUnity
 		public override void Init(Intent it)
 		{
 			MaldivesGacha.Replace(this.GachaShops, GachaService.GroupPrices(MaldivesGacha.FromIntent<List<GachaPriceItem>>(it, "GACHA_SHOP_LIST")));
-			MaldivesGacha.Replace(this.GachaShopDetailInfo, GachaService.GroupItems(MaldivesGacha.FromIntent<List<GachaItemSaleInfo>>(it, "GACHA_ITEM_LIST")));
+			MaldivesGacha.Replace(this.GachaShopDetailInfo, MaldivesGacha.FromIntent<Dictionary<int, List<GachaItemSaleInfo>>>(it, "GACHA_ITEM_LIST") ?? new Dictionary<int, List<GachaItemSaleInfo>>());
 
 			this.GachaTickets.Clear();
 			List<GachaTicketHoldingAmount> tickets = MaldivesGacha.FromIntent<List<GachaTicketHoldingAmount>>(it, "GACHA_TICKET_LIST");
@@ -72,7 +72,7 @@ namespace MaldivesUnity
 			{
 				return;
 			}
-			this.GachaTickets[ticket.TicketItemId] = ticket;
+			this.GachaTickets[ticket.TicketID] = ticket;
 		}
 
 		/// <summary>

@@ -37,6 +37,18 @@ namespace MaldivesUnity.LitJson
 			return JsonMapper.ToObject<T>(data[key]);
 		}
 
+		/// <summary>
+		/// The value of a key as T; T's default where the object lacks the key or holds null there.
+		/// </summary>
+		public static T GetObject<T>(this JsonData data, string key)
+		{
+			if (!data.ContainsKey(key) || data[key] == null)
+			{
+				return default(T);
+			}
+			return JsonMapper.ToObject<T>(data[key]);
+		}
+
 		public static T ToObject<T>(this JsonData data, string key)
 		{
 			return data.GetValue<T>(key);

@@ -1,7 +1,8 @@
 /*
  * The glove gacha's requests.
  *   "Gacha/RequestGachaInfo"      GACHA_IDX_LIST [int] (the gachas asked for; empty: every one)
- *                                 -> GACHA_SHOP_LIST [GachaPriceItem], GACHA_ITEM_LIST [GachaItemSaleInfo]
+ *                                 -> GACHA_SHOP_LIST [GachaPriceItem], GACHA_ITEM_LIST {gacha idx: [GachaItemSaleInfo]}
+ *                                    (what each gacha may give)
  *   "Gacha/RequestPurchaseGacha"  GACHA_IDX, SALE_IDX (the offer bought: its SalesCount)
  *                                 -> REWARD_LIST [GameItemReward] (the gloves drawn, applied here),
  *                                    BONUS_ITEM (GachaItemSaleInfo, the bonus drawn; absent without one),
@@ -49,7 +50,7 @@ namespace Marlboro.Gacha
 				if (result.isSuccess)
 				{
 					shopInfo = GachaService.GroupPrices(GachaService.ReadList<GachaPriceItem>(ack, "GACHA_SHOP_LIST"));
-					gachaTable = GachaService.GroupItems(GachaService.ReadList<GachaItemSaleInfo>(ack, "GACHA_ITEM_LIST"));
+					gachaTable = GachaService.Read<Dictionary<int, List<GachaItemSaleInfo>>>(ack, "GACHA_ITEM_LIST") ?? new Dictionary<int, List<GachaItemSaleInfo>>();
 				}
 				if (callback != null)
 				{
@@ -103,14 +104,6 @@ namespace Marlboro.Gacha
 				list.Sort((a, b) => a.SalesCount.CompareTo(b.SalesCount));
 			}
 			return shops;
-		}
-
-		/// <summary>
-		/// The contents by gacha.
-		/// </summary>
-		public static Dictionary<int, List<GachaItemSaleInfo>> GroupItems(List<GachaItemSaleInfo> items)
-		{
-			return GachaService.Group(items, item => item.GachaIdx);
 		}
 
 		private static Dictionary<int, List<T>> Group<T>(List<T> items, Func<T, int> key) where T : class
