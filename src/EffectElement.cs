@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Champion;
-using Champion.Interface;
 
 public class EffectElement : MonoBehaviour , IPreload
 {
@@ -28,7 +27,7 @@ public class EffectElement : MonoBehaviour , IPreload
         {
             var sideByAnim = GameManager.ParseDirectionFromTypeName(target.curAnimName);
 
-            if (sideByAnim != SideType.LEFT)
+            if (sideByAnim != SideType.Invalid)
                 ret = sideByAnim;
         }
 

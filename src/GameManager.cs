@@ -8,13 +8,9 @@ using UnityEngine.SceneManagement;
 using Facebook.Unity;
 using Champion;
 using Champion.Game;
-using Champion.Parameter;
 using Champion.Util;
-using Champion.Message;
-using Champion.System;
 using Champion.SceneManagement;
 using Champion.UI;
-using Champion.Webview;
 
 using Marlboro;
 using Marlboro.Coach;
@@ -27,7 +23,6 @@ using Evdebex.Skill;
 using MaldivesUnity;
 using MaldivesUnity.Util;
 using NorveVan;
-using NorveVan.Message;
 using NorveVan.Model;
 using UnityStandardAssets.ImageEffects;
 

@@ -1,3 +1,4 @@
+using Champion.Constants;
 using Champion.Game;
 using MaldivesUnity.Util;
 using Marlboro.Experience;

@@ -1,3 +1,4 @@
+using Champion.Constants;
 using Champion.Game;
 using Champion.Util;
 using Marlboro.Level;

@@ -1,59 +1,40 @@
-using Marlboro.StringTable;
 using UnityEngine;
 
 namespace Evdebex.Skill
 {
-	/// <summary>
-	/// One ability line of the skill ability tooltip: the ability's name and its value at the
-	/// player's level, in the tooltip's colour.
-	/// </summary>
+	// A row of the skill tooltip: an ability's name and its description at a level, its numbers in the tooltip's
+	// color.
 	public class UISkillOption : MonoBehaviour
 	{
-		[SerializeField]
-		private UILabel nameLabel;
+		[SerializeField] private UILabel _title;
+		[SerializeField] private UILabel _desc;
 
-		[SerializeField]
-		private UILabel valueLabel;
-
-		private string colorCode = string.Empty;
+		private string colorCode;
 
 		public void SetActive(bool active)
 		{
 			gameObject.SetActive(active);
 		}
 
-		/// <summary>
-		/// The NGUI colour the lines are written in ("ffcc00" or "[ffcc00]"; empty: their own).
-		/// </summary>
 		public void SetColorCode(string code)
 		{
-			colorCode = code != null ? code.Trim('[', ']') : string.Empty;
+			colorCode = code;
 		}
 
 		public void SetOption(SkillItemData skill, SkillAbilityItemData ability)
 		{
-			if (ability == null)
+			if (skill == null || ability == null)
 			{
-				SetActive(false);
 				return;
 			}
-			if (nameLabel != null)
+			if (_title != null)
 			{
-				nameLabel.text = Colored(StringTable.Instance.GetSkillAbilityName(ability));
+				_title.text = Marlboro.StringTable.StringTable.Instance.GetItem(ability.Ability_Title);
 			}
-			if (valueLabel != null)
+			if (_desc != null)
 			{
-				valueLabel.text = Colored(ability.GetAbilityValue().ToString());
+				_desc.text = SkillExtension.GetSkillAbilityDesc(skill.Skill_ID, ability, colorCode);
 			}
-		}
-
-		private string Colored(string text)
-		{
-			if (string.IsNullOrEmpty(colorCode) || string.IsNullOrEmpty(text))
-			{
-				return text;
-			}
-			return string.Format("[{0}]{1}[-]", colorCode, text);
 		}
 	}
 }
