@@ -106,9 +106,9 @@ namespace NorveVan
             string param = "game_name=YOUR_GAME_ID&user_nickname=$NICKNAME$&user_app_id=$USN$&device_info=$DEVICEINFO$&game_ver=$GAMEVERSION$&os_ver=$OSVER$&platform=$MARKET$";
 
             System.Text.StringBuilder url = new System.Text.StringBuilder();
-            var config = Champion.Util.Configuration.Instance.norveVanConfig;
+            var config = Champion.Util.Settings.Instance.norveVanConfig;
 
-            switch (Champion.Util.Configuration.Instance.PelvedexEnvironment)
+            switch (Champion.Util.Settings.Instance.PelvedexEnvironment)
             {
                 case Consts.PelvedexEnvironment.Test:
                     url.Append(testcs);
@@ -145,7 +145,7 @@ namespace NorveVan
 
         public void OpenWithdraw()
         {
-            var config = Champion.Util.Configuration.Instance.norveVanConfig;
+            var config = Champion.Util.Settings.Instance.norveVanConfig;
             var terms = config.GetTerms(StringTable.Language);
 
             if (string.IsNullOrEmpty(terms.cancel))

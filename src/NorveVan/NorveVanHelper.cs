@@ -262,9 +262,9 @@ namespace NorveVan
         {
             string url = null;
 
-            var config = Champion.Util.Configuration.Instance.norveVanConfig;
+            var config = Champion.Util.Settings.Instance.norveVanConfig;
 
-            switch (Champion.Util.Configuration.Instance.PelvedexEnvironment)
+            switch (Champion.Util.Settings.Instance.PelvedexEnvironment)
             {
                 case Consts.PelvedexEnvironment.Live:
                     url = "http://event.contoso.example/gamereview";
@@ -302,7 +302,7 @@ namespace NorveVan
                 parameter = parameter.Replace("ssn=$SSN$&", string.Empty);
             }
 
-            var config = Champion.Util.Configuration.Instance.norveVanConfig;
+            var config = Champion.Util.Settings.Instance.norveVanConfig;
 
             var ssn = config.Ssn;
             var platformStr = ((int)platform).ToString();

@@ -42,7 +42,7 @@ namespace NorveVan
         {
             StringBuilder url = new StringBuilder();
 
-            switch (Champion.Util.Configuration.Instance.PelvedexEnvironment)
+            switch (Champion.Util.Settings.Instance.PelvedexEnvironment)
             {
                 case Consts.PelvedexEnvironment.Live:
                     url.Append(LiveUrl);
@@ -55,7 +55,7 @@ namespace NorveVan
             }
 
             url.Append('?');
-            url.Append(Champion.Util.Configuration.Instance.norveVanConfig.Substituir(Parameter));
+            url.Append(Champion.Util.Settings.Instance.norveVanConfig.Substituir(Parameter));
 
             // 공백제거
             string tmpUrl = url.ToString();

@@ -25,12 +25,12 @@ namespace NorveVan.Model
         }
         protected override float timeOutSecond
         {
-            get { return Champion.Util.Configuration.Instance.timeoutSeconds; }
+            get { return Champion.Util.Settings.Instance.timeoutSeconds; }
         }
 
         protected override int retryCountMax
         {
-            get { return Champion.Util.Configuration.Instance.retryCount; }
+            get { return Champion.Util.Settings.Instance.retryCount; }
         }
 
         internal override NorveVanResult ParseResult(string json)
