@@ -48,7 +48,7 @@ public static class GameService
 
 	/// <summary>
 	/// The game data answer's keys whose readers (the managers' Init) take typed objects and whose types
-	/// are not yet in the build, with the type each reads, by its name ("List&lt;X&gt;" a list of X): each
+	/// are not yet in main, with the type each reads, by its name ("List&lt;X&gt;" a list of X): each
 	/// moves to ReadTyped when its type lands. The other keys go into the Intent as JsonData, for the
 	/// readers that map them themselves.
 	/// </summary>
@@ -56,12 +56,9 @@ public static class GameService
 	{
 		{ "USER_DATA", "ProfileData" },
 		{ "WEALTH_DATA", "PlayerWealth" },
-		{ "PURCHASED_SKILLS", "List<SkillItem>" },
-		{ "SKILL_SLOTS", "List<SkillSlotItem>" },
 		{ "PLAYER_LEAGUE_DATA", "DivisionRankingItem" },
 		{ "RESOURCE_LIST", "List<ResourceItem>" },
 		{ "LEVEL_TABLE", "List<LevelData>" },
-		{ "PURCHASED_GEARS", "List<ExperienceData>" },
 		{ "EQUIPPED_GEAR_SLOT", "List<GearSlotItem>" },
 		{ "PURCHASEINFO_LIST", "List<PurchaseCountInfo>" },
 		{ "ACHIEVEMENTS", "List<AchievementStatus>" },
@@ -573,6 +570,15 @@ public static class GameService
 			return true;
 		case "CRM_LIST":
 			typed = GameService.Map<List<CRMConditionInfo>>(value);
+			return true;
+		case "PURCHASED_SKILLS":
+			typed = GameService.Map<List<Evdebex.Skill.SkillItem>>(value);
+			return true;
+		case "SKILL_SLOTS":
+			typed = GameService.Map<List<Evdebex.Skill.SkillSlotItem>>(value);
+			return true;
+		case "PURCHASED_GEARS":
+			typed = GameService.Map<List<Marlboro.Experience.ExperienceData>>(value);
 			return true;
 		case "USER_INVENTORY":
 		case "EQUIPPED_COSTUMES":
