@@ -264,6 +264,23 @@ namespace Marlboro.Common
 			return Mathf.RoundToInt(Custom("COSTUME_SET_UPGRADE_PRICE") * rarity * (level + 1));
 		}
 
+		// A match's grade: a loss is D; a win by knock-down by round MatchResult_Grade_SS is SS, by
+		// MatchResult_Grade_S is S, by MatchResult_Grade_A is A; any other win is B.
+		public static Marlboro.MatchRound.MatchResultGrade GetMatchResultGrade(int roundCount, bool isWin, bool isKoDown)
+		{
+			if (!isWin)
+			{
+				return Marlboro.MatchRound.MatchResultGrade.D_RANK;
+			}
+			if (isKoDown)
+			{
+				if (roundCount <= (int)Constant(ConstantsType.MatchResult_Grade_SS)) return Marlboro.MatchRound.MatchResultGrade.SS;
+				if (roundCount <= (int)Constant(ConstantsType.MatchResult_Grade_S)) return Marlboro.MatchRound.MatchResultGrade.S;
+				if (roundCount <= (int)Constant(ConstantsType.MatchResult_Grade_A)) return Marlboro.MatchRound.MatchResultGrade.A;
+			}
+			return Marlboro.MatchRound.MatchResultGrade.B;
+		}
+
 		// Bots (opponents the server makes up) have member numbers below BOT_MEMBER_IDX_MAX.
 		public static bool IsBotData(long memberIdx)
 		{

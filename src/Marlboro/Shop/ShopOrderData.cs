@@ -1,13 +1,11 @@
-using System;
+using System.Xml.Serialization;
 
 namespace Marlboro.Shop
 {
-	// An order of an in-app product: which product and when.
-	[Serializable]
+	// Where a shop category stands in the in-app panel: <Order Category="ROT" Order="1"/>.
 	public class ShopOrderData
 	{
-		public string productId;
-		public string orderId;
-		public DateTime orderTime;
+		[XmlAttribute("Category")] public ShopCategory category;
+		[XmlAttribute("Order")] public int order;
 	}
 }

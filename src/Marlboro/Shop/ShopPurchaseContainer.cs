@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace Marlboro.Shop
 {
-	// <ShopPurchaseTable><Products><Product .../><Cash .../><Box .../><CostumeBox .../><Rotation .../></Products></ShopPurchaseTable>
+	// <ShopPurchaseTable><Products><Product .../><Cash .../><Box .../><CostumeBox .../><Rotation .../></Products><Orders><Order Category Order/>...</Orders></ShopPurchaseTable>
 	[XmlRoot("ShopPurchaseTable")]
 	public class ShopPurchaseContainer
 	{
@@ -15,5 +15,8 @@ namespace Marlboro.Shop
 		[XmlArrayItem("CostumeBox", typeof(CostumeBoxProductData))]
 		[XmlArrayItem("Rotation", typeof(RotationProductData))]
 		public List<ShopBaseData> items = new List<ShopBaseData>();
+
+		[XmlArray("Orders"), XmlArrayItem("Order", typeof(ShopOrderData))]
+		public List<ShopOrderData> orders = new List<ShopOrderData>();
 	}
 }

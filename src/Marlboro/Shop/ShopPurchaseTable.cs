@@ -5,6 +5,17 @@ namespace Marlboro.Shop
 	// Every product of the shop by product id.
 	public class ShopPurchaseTable : Marlboro.Xml.BaseTable<int, ShopBaseData, ShopPurchaseContainer, ShopPurchaseTable>
 	{
+		// The shop's categories in the order the in-app panel lists them.
+		public List<ShopOrderData> orderList
+		{
+			get
+			{
+				List<ShopOrderData> list = Container != null ? new List<ShopOrderData>(Container.orders) : new List<ShopOrderData>();
+				list.Sort((a, b) => a.order.CompareTo(b.order));
+				return list;
+			}
+		}
+
 		public ShopBaseData GetPurchaseData(int productId)
 		{
 			return Get(productId);

@@ -15,6 +15,12 @@ namespace Marlboro.Vip
 		[XmlElement("Option", typeof(VipOptionData))]
 		public List<VipOptionData> options = new List<VipOptionData>();
 
+		[XmlIgnore]
+		public int Vip_ID
+		{
+			get { return Id; }
+		}
+
 		public string GetIconName()
 		{
 			return Icon;
