@@ -1,7 +1,7 @@
 namespace Marlboro.Advertisement
 {
 	// The ad placements by id, or by name.
-	public class AdTable : Marlboro.Xml.BaseTable<int, AdUnitData, AdContainer, AdTable>
+	public class AdTable : global::BaseTable<int, AdUnitData, AdContainer, AdTable>
 	{
 		public AdUnitData Get(string name)
 		{

@@ -1,7 +1,7 @@
 namespace Marlboro.Advertisement
 {
 	// The search costs by the leader score they start at.
-	public class MatchCostTable : Marlboro.Xml.BaseTable<int, MatchCostData, MatchCostContainer, MatchCostTable>
+	public class MatchCostTable : global::BaseTable<int, MatchCostData, MatchCostContainer, MatchCostTable>
 	{
 		// The row of the highest score not above the given one (the lowest row below every score).
 		public MatchCostData GetClosestValue(int score)

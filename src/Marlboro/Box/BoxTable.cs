@@ -1,7 +1,7 @@
 namespace Marlboro.Box
 {
 	// The boxes by id.
-	public class BoxTable : Marlboro.Xml.BaseTable<int, BoxData, BoxContainer, BoxTable>
+	public class BoxTable : global::BaseTable<int, BoxData, BoxContainer, BoxTable>
 	{
 		public BoxData GetBoxData(int boxId)
 		{

@@ -1,7 +1,7 @@
 namespace Marlboro.Constants
 {
 	// The tuning constants by type; a constant the table lacks reads 0 through Get.
-	public class ConstantTable : Marlboro.Xml.BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>
+	public class ConstantTable : global::BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>
 	{
 		protected override void OnLoad(ConstantContainer loaded)
 		{

@@ -1,7 +1,7 @@
 namespace Marlboro.Country
 {
 	// The countries by code.
-	public class CountryTable : Marlboro.Xml.BaseTable<string, CountryData, CountryContainer, CountryTable>
+	public class CountryTable : global::BaseTable<string, CountryData, CountryContainer, CountryTable>
 	{
 	}
 }

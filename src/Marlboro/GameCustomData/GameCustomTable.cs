@@ -8,7 +8,7 @@ namespace Marlboro.GameCustomData
 	// The game's named settings (GameCustomData rows), read by name. A setting the table lacks reads as 0,
 	// false, an empty span or null. Schedules are rows SCHEDULE_<eScheduleType> = "<start, UTC>,<period seconds>":
 	// the period that holds a moment is numbered from 1 at the start.
-	public class GameCustomTable : Marlboro.Xml.BaseTable<int, GameCustomData, GameCustomContainer, GameCustomTable>
+	public class GameCustomTable : global::BaseTable<int, GameCustomData, GameCustomContainer, GameCustomTable>
 	{
 		private readonly Dictionary<string, GameCustomData> byName = new Dictionary<string, GameCustomData>();
 

@@ -2,7 +2,7 @@ namespace Marlboro.GameItem
 {
 	// The consumables by item id. Which consumables are the dismantle coin and the gift receipt is set in the
 	// game custom table (OCOIN_ITEM_ID, GIFT_RECEIPT_ITEM_ID).
-	public class ConsumeItemTable : Marlboro.Xml.BaseTable<int, ConsumeItemData, ConsumeItemContainer, ConsumeItemTable>
+	public class ConsumeItemTable : global::BaseTable<int, ConsumeItemData, ConsumeItemContainer, ConsumeItemTable>
 	{
 		private static int GetCustomId(string name)
 		{

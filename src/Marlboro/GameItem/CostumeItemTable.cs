@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.GameItem
 {
 	// The costumes by item id, the faces' dependencies and the costume options.
-	public class CostumeItemTable : Marlboro.Xml.BaseTable<int, CostumeItemData, CostumeItemContainer, CostumeItemTable>
+	public class CostumeItemTable : global::BaseTable<int, CostumeItemData, CostumeItemContainer, CostumeItemTable>
 	{
 		private readonly Dictionary<int, FaceDependencyData> faces = new Dictionary<int, FaceDependencyData>();
 		private readonly Dictionary<int, List<CostumeOptionElemData>> options = new Dictionary<int, List<CostumeOptionElemData>>();

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Marlboro.GameItem
 {
-	// All the items, whatever their table: gears, costumes, consumables, in-app and shop items.
+	// All the items, whatever their table: gears, costumes, consumables, gear materials; and the in-app and shop items.
 	public class GameItemTable
 	{
 		// How an item is put on or taken off (the server's equip request).
@@ -59,6 +59,11 @@ namespace Marlboro.GameItem
 			if (ConsumeItemTable.Items.TryGetValue(itemId, out consume))
 			{
 				return consume;
+			}
+			Champion.UI.Gear.GearMaterialData material;
+			if (Champion.UI.Gear.GearMaterialTable.Items.TryGetValue(itemId, out material))
+			{
+				return material;
 			}
 			return null;
 		}

@@ -1,7 +1,7 @@
 namespace Marlboro.GameItem
 {
 	// The gears by item id.
-	public class GearItemTable : Marlboro.Xml.BaseTable<int, GearItemData, GearItemContainer, GearItemTable>
+	public class GearItemTable : global::BaseTable<int, GearItemData, GearItemContainer, GearItemTable>
 	{
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.GameItem
 {
 	// The gear options by id, by group, and the strings of each option type.
-	public class GearOptionTable : Marlboro.Xml.BaseTable<int, GearOption, GearOptionContainer, GearOptionTable>
+	public class GearOptionTable : global::BaseTable<int, GearOption, GearOptionContainer, GearOptionTable>
 	{
 		private readonly Dictionary<int, Dictionary<int, GearOption>> groups = new Dictionary<int, Dictionary<int, GearOption>>();
 		private readonly Dictionary<GearOptionType, GearOptionTypeData> types = new Dictionary<GearOptionType, GearOptionTypeData>();

@@ -1,7 +1,7 @@
 namespace Marlboro.GameItem
 {
 	// The glove level-up steps by "<rarity>_<level>".
-	public class GearUpgradeTable : Marlboro.Xml.BaseTable<string, GearUpgradeItemData, GearUpgradeContainer, GearUpgradeTable>
+	public class GearUpgradeTable : global::BaseTable<string, GearUpgradeItemData, GearUpgradeContainer, GearUpgradeTable>
 	{
 		public static string MakeKey(int rarity, int level)
 		{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.GameItem
 {
 	// The in-app products by (market product id, product number).
-	public class InAppItemTable : Marlboro.Xml.BaseTable<KeyValuePair<string, int>, InAppItemData, InAppItemContainer, InAppItemTable>
+	public class InAppItemTable : global::BaseTable<KeyValuePair<string, int>, InAppItemData, InAppItemContainer, InAppItemTable>
 	{
 		protected override void OnLoad(InAppItemContainer loaded)
 		{

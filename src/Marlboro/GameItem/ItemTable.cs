@@ -1,7 +1,7 @@
 namespace Marlboro.GameItem
 {
 	// How items show when a box opens, by item id.
-	public class ItemTable : Marlboro.Xml.BaseTable<int, GameItemInfo, ItemContainer, ItemTable>
+	public class ItemTable : global::BaseTable<int, GameItemInfo, ItemContainer, ItemTable>
 	{
 	}
 }

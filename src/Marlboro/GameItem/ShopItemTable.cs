@@ -1,7 +1,7 @@
 namespace Marlboro.GameItem
 {
 	// The game-money products by product id.
-	public class ShopItemTable : Marlboro.Xml.BaseTable<int, ShopItemData, ShopItemContainer, ShopItemTable>
+	public class ShopItemTable : global::BaseTable<int, ShopItemData, ShopItemContainer, ShopItemTable>
 	{
 	}
 }

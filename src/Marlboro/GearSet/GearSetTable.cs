@@ -5,7 +5,7 @@ using Marlboro.GameItem;
 namespace Marlboro.GearSet
 {
 	// The gear sets by id.
-	public class GearSetTable : Marlboro.Xml.BaseTable<int, GearSetData, GearSetContainer, GearSetTable>
+	public class GearSetTable : global::BaseTable<int, GearSetData, GearSetContainer, GearSetTable>
 	{
 		// The set an item is a piece of; null for an item of no set.
 		public GearSetData Find(int itemId)

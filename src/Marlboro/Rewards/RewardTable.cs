@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.Rewards
 {
 	// The reward packages (package id -> its rewards, in table order) and how each kind of reward shows.
-	public class RewardTable : Marlboro.Xml.BaseTable<int, List<RewardItem>, RewardContainer, RewardTable>
+	public class RewardTable : global::BaseTable<int, List<RewardItem>, RewardContainer, RewardTable>
 	{
 		private readonly Dictionary<string, RewardTypeData> types = new Dictionary<string, RewardTypeData>();
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.Shop
 {
 	// The choices of the CRM packs by id.
-	public class CRMOptionTable : Marlboro.Xml.BaseTable<int, SelectCRMOptionData, CRMOptionContainer, CRMOptionTable>
+	public class CRMOptionTable : global::BaseTable<int, SelectCRMOptionData, CRMOptionContainer, CRMOptionTable>
 	{
 		public List<SelectCRMOptionData> GetSelectCRMData(int group)
 		{

@@ -1,7 +1,7 @@
 namespace Marlboro.Shop
 {
 	// The CRM offers by id.
-	public class CRMProductTable : Marlboro.Xml.BaseTable<int, CRMProductData, CRMProductContainer, CRMProductTable>
+	public class CRMProductTable : global::BaseTable<int, CRMProductData, CRMProductContainer, CRMProductTable>
 	{
 		public CRMProductData GetCRMData(int crmId)
 		{

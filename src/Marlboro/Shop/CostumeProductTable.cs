@@ -1,7 +1,7 @@
 namespace Marlboro.Shop
 {
 	// The products the costumes are sold as, by costume item id.
-	public class CostumeProductTable : Marlboro.Xml.BaseTable<int, CostumeProductData, CostumeProductContainer, CostumeProductTable>
+	public class CostumeProductTable : global::BaseTable<int, CostumeProductData, CostumeProductContainer, CostumeProductTable>
 	{
 	}
 }

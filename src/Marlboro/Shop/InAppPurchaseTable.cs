@@ -1,7 +1,7 @@
 namespace Marlboro.Shop
 {
 	// The market ids of the products sold for money, by product id, or by a market product id.
-	public class InAppPurchaseTable : Marlboro.Xml.BaseTable<int, InAppPurchaseData, InAppPurchaseContainer, InAppPurchaseTable>
+	public class InAppPurchaseTable : global::BaseTable<int, InAppPurchaseData, InAppPurchaseContainer, InAppPurchaseTable>
 	{
 		public InAppPurchaseData Get(string marketProductId)
 		{

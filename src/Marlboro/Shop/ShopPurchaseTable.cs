@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.Shop
 {
 	// Every product of the shop by product id.
-	public class ShopPurchaseTable : Marlboro.Xml.BaseTable<int, ShopBaseData, ShopPurchaseContainer, ShopPurchaseTable>
+	public class ShopPurchaseTable : global::BaseTable<int, ShopBaseData, ShopPurchaseContainer, ShopPurchaseTable>
 	{
 		// The shop's categories in the order the in-app panel lists them.
 		public List<ShopOrderData> orderList

@@ -1,7 +1,7 @@
 namespace Marlboro.Shop
 {
 	// The products' prices by product id.
-	public class ShopTable : Marlboro.Xml.BaseTable<int, ShopData, ShopContainer, ShopTable>
+	public class ShopTable : global::BaseTable<int, ShopData, ShopContainer, ShopTable>
 	{
 	}
 }

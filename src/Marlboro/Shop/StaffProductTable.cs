@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Marlboro.Shop
 {
 	// The hireable staff by id.
-	public class StaffProductTable : Marlboro.Xml.BaseTable<int, StaffProductData, StaffProductContainer, StaffProductTable>
+	public class StaffProductTable : global::BaseTable<int, StaffProductData, StaffProductContainer, StaffProductTable>
 	{
 		public StaffProductItem GetStaffData(int staffId)
 		{

@@ -5,7 +5,7 @@ using System.Text;
 namespace Marlboro.StringTable
 {
 	// The banned words, each keyed by itself; Replace masks them in a text.
-	public class BannedWordTable : Marlboro.Xml.BaseTable<string, string, BannedWordContainer, BannedWordTable>
+	public class BannedWordTable : global::BaseTable<string, string, BannedWordContainer, BannedWordTable>
 	{
 		protected override void OnLoad(BannedWordContainer loaded)
 		{

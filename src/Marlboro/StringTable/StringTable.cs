@@ -7,7 +7,7 @@ namespace Marlboro.StringTable
 {
 	// The texts of the current language, by string id: the language's table (StringTable_<LangId>.xml) over the
 	// system strings (strings/<LangId>.xml, set before the tables load). An id with no text reads as itself.
-	public class StringTable : Marlboro.Xml.BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>
+	public class StringTable : global::BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>
 	{
 		private static LangId language = LangId.English;
 		private static readonly Dictionary<LangId, Dictionary<string, string>> systemStrings = new Dictionary<LangId, Dictionary<string, string>>();

@@ -1,7 +1,7 @@
 namespace Marlboro.Vip
 {
 	// The sponsors by id.
-	public class VipTable : Marlboro.Xml.BaseTable<int, VipData, VipContainer, VipTable>
+	public class VipTable : global::BaseTable<int, VipData, VipContainer, VipTable>
 	{
 	}
 }

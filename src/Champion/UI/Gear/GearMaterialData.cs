@@ -1,16 +1,14 @@
 using System.Xml.Serialization;
+using Marlboro.GameItem;
 
 namespace Champion.UI.Gear
 {
-	// A grade-up material: <Data ID="5001" ItemID="3101" Order="1" Show="true" NameID=".." Rarity="1"/> (ItemID: the consumable it is).
-	public class GearMaterialData
+	// A grade-up material, an item of its own: <Data ID="5001" Category="MATERIAL" NameID=".." Icon=".." Order="1"
+	// Show="true" Rarity="1"/>.
+	public class GearMaterialData : GameItemData
 	{
-		[XmlKey]
-		[XmlAttribute("ID")] public int id;
-		[XmlAttribute("ItemID")] public int itemID;
 		[XmlAttribute("Order")] public int Order;
 		[XmlAttribute("Show")] public bool Show = true;
-		[XmlAttribute("NameID")] public string nameID;
 		[XmlAttribute("Rarity")] public int rarity;
 	}
 }

@@ -1,7 +1,7 @@
 namespace Champion.UI.Gear
 {
 	// The grade-up materials by id.
-	public class GearMaterialTable : Marlboro.Xml.BaseTable<int, GearMaterialData, GearMaterialContainer, GearMaterialTable>
+	public class GearMaterialTable : global::BaseTable<int, GearMaterialData, GearMaterialContainer, GearMaterialTable>
 	{
 	}
 }
