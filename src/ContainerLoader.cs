@@ -44,6 +44,9 @@ public class ContainerLoader : MonoSingleton<ContainerLoader>
 			yield return null;
 		}
 
+		// The gear options' effects bind to the options just loaded.
+		GearOptionTable.Load();
+
 		loaded = true;
 
 		if (callback != null)
