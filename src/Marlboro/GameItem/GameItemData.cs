@@ -2,7 +2,8 @@ using System.Xml.Serialization;
 
 namespace Marlboro.GameItem
 {
-	// What every item row has: its id (ID), kind, name string id and icon (a path under Resources).
+	// What every item row has: its id (ID), kind, name string id, icon (a path under Resources) and the product
+	// that sells it.
 	public class GameItemData
 	{
 		[XmlKey]
@@ -15,6 +16,9 @@ namespace Marlboro.GameItem
 		[XmlAttribute("DescID")] public string descID;
 
 		[XmlAttribute("Icon")] public string iconName;
+
+		// The shop product that sells the item (0: none).
+		[XmlAttribute("ProductID")] public int productID;
 
 		[XmlIgnore]
 		public int id

@@ -83,15 +83,24 @@ namespace Marlboro.GameItem
 			return ShopItemTable.Instance.Get(productId);
 		}
 
-		// The in-app product of a market product id; null when the table has none.
-		public InAppItemData FindItemByProductId(string productId)
+		// The item a shop product sells; null when no item table has one.
+		public GameItemData FindItemByProductId(int productId)
 		{
-			foreach (InAppItemData data in InAppItemTable.Items.Values)
+			if (productId == 0)
 			{
-				if (data.productID == productId)
-				{
-					return data;
-				}
+				return null;
+			}
+			foreach (GearItemData data in GearItemTable.Items.Values)
+			{
+				if (data.productID == productId) return data;
+			}
+			foreach (CostumeItemData data in CostumeItemTable.Items.Values)
+			{
+				if (data.productID == productId) return data;
+			}
+			foreach (ConsumeItemData data in ConsumeItemTable.Items.Values)
+			{
+				if (data.productID == productId) return data;
 			}
 			return null;
 		}

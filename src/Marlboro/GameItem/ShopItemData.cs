@@ -14,9 +14,9 @@ namespace Marlboro.GameItem
 		[XmlAttribute("Price")] public int priceAmount;
 
 		[XmlIgnore]
-		public string productID
+		public int productID
 		{
-			get { return id.ToString(); }
+			get { return id; }
 		}
 	}
 }

@@ -2,13 +2,11 @@ using System.Xml.Serialization;
 
 namespace Marlboro.Shop
 {
-	// A CRM offer: <Data ID="1" ProductID="..." Type="CRM_PACKAGE" Group="0" Order="1" Name=".." ProductName=".."
-	// Desc=".." SubDesc=".." Notice=".." Image=".." Price="0" CountDown="-1" AddSaleCount="1" Alarm="false"/>.
-	public class CRMProductData
+	// A CRM (targeted) offer, a shop product of its own: <Data ProductID="1" Category="CRMProduct" PriceType=".." Price=".."
+	// Items=".." Type="CRM_PACKAGE" Group="0" Order="1" Name=".." ProductName=".." Desc=".." SubDesc=".." Notice=".."
+	// Image=".." RollupImage=".." CountDown="-1" AddSaleCount="1" Alarm="false"/>.
+	public class CRMProductData : ShopBaseData
 	{
-		[XmlKey]
-		[XmlAttribute("ID")] public int id;
-		[XmlAttribute("ProductID")] public int productID;
 		[XmlAttribute("Type")] public CRMCategory CRMType;
 		[XmlAttribute("Group")] public int CRMGroup;
 		[XmlAttribute("Order")] public int orderNo;
@@ -19,7 +17,6 @@ namespace Marlboro.Shop
 		[XmlAttribute("Notice")] public string Notice;
 		[XmlAttribute("Image")] public string Image;
 		[XmlAttribute("RollupImage")] public string Rollupimage;
-		[XmlAttribute("Price")] public int priceAmount;
 		[XmlAttribute("CountDown")] public int CRMCountDown = -1;
 		[XmlAttribute("AddSaleCount")] public int AddSaleCount;
 		[XmlAttribute("Alarm")] public bool Alarm;

@@ -1,6 +1,6 @@
 namespace Marlboro.Shop
 {
-	// The CRM offers by id.
+	// The CRM offers by product id.
 	public class CRMProductTable : global::BaseTable<int, CRMProductData, CRMProductContainer, CRMProductTable>
 	{
 		public CRMProductData GetCRMData(int crmId)

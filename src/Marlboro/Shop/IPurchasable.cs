@@ -3,7 +3,7 @@ namespace Marlboro.Shop
 	// Something with a price: its product id, currency ("C" cash, "G" gold, or an item) and amount.
 	public interface IPurchasable
 	{
-		string productID { get; }
+		int productID { get; }
 
 		string priceType { get; }
 

@@ -18,9 +18,9 @@ namespace Marlboro.Shop
 		[XmlAttribute("Items")] public string items;
 
 		[XmlIgnore]
-		public string productID
+		public int productID
 		{
-			get { return id.ToString(); }
+			get { return id; }
 		}
 
 		string IPurchasable.priceType

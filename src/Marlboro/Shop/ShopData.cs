@@ -12,9 +12,9 @@ namespace Marlboro.Shop
 		[XmlAttribute("Price")] public int priceAmount;
 		[XmlAttribute("PriceItemID")] public int priceItemId;
 
-		string IPurchasable.productID
+		int IPurchasable.productID
 		{
-			get { return id.ToString(); }
+			get { return id; }
 		}
 
 		string IPurchasable.priceType

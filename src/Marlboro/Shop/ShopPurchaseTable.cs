@@ -16,9 +16,11 @@ namespace Marlboro.Shop
 			}
 		}
 
+		// A product of the shop or a CRM offer (CRMProductTable) by its product id.
 		public ShopBaseData GetPurchaseData(int productId)
 		{
-			return Get(productId);
+			ShopBaseData data = Get(productId);
+			return data ?? CRMProductTable.Instance.Get(productId);
 		}
 
 		public List<ShopBaseData> GetCategory(ShopCategory category)
