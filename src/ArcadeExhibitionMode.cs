@@ -9,8 +9,6 @@ using Marlboro.Rewards;
 using Evdebex.UI;
 using MaldivesUnity;
 
-using Gear = Marlboro.Craft.Gear;
-using GameItem = Marlboro.Game.GameItem;
 using Marlboro.Tutorial;
 
 public class ArcadeExhibitionMode : GameMode

@@ -12,8 +12,6 @@ using Marlboro.Tutorial;
 using Marlboro.Npc;
 using Champion.SceneManagement;
 
-using Gear = Marlboro.Craft.Gear;
-using GameItem = Marlboro.Game.GameItem;
 
 using System.Collections.Generic;
 

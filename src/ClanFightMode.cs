@@ -5,7 +5,6 @@ using Marlboro.MatchRound;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.Xml;
-using Gear = Marlboro.Craft.Gear;
 using Champion.SceneManagement;
 
 public class ClanFightMode : FightMode

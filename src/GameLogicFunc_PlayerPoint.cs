@@ -2,7 +2,7 @@ using Evdebex;
 using Marlboro.Common;
 using Marlboro.Constants;
 using Marlboro.GameItem;
-using Evdebex.MatchRound;
+using Marlboro.MatchRound;
 using Evdebex.Skill;
 using Marlboro.Stat;
 using Marlboro.Xml;

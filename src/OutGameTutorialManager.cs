@@ -6,7 +6,7 @@ using Marlboro.GameItem;
 using Marlboro.SkillTrainingCoach;
 using Marlboro.Tutorial;
 using Marlboro.UserData;
-using Marlboro.UserData.PlayerTimeBox;
+using static Marlboro.UserData.PlayerTimeBox;
 using Marlboro.Xml;
 using MaldivesUnity;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Evdebex.Replay;
+using Marlboro.Replay;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
