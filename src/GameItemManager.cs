@@ -25,7 +25,6 @@ using Marlboro.Bill;
 using Marlboro.CostumeSet;
 using Marlboro.GearSet;
 using Marlboro.Security;
-using Champion.Constants;
 using Champion.Game;
 using StreamReader = System.IO.StreamReader;
 using Random = UnityEngine.Random;
