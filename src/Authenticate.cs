@@ -599,7 +599,7 @@ public class Authenticate : MonoBehaviour, Champion.IResponse, Champion.IBackabl
 		if(wait)
 		{
 			Champion.UI.UIManager.instance.InitWaitResponse();
-			UIWaitResponse.instance.Add(this, isPopup: false);
+			UIWaitResponse.instance.Add(this, hideUI: false);
 		}
 		else
 		{

@@ -432,7 +432,7 @@ public class Character : MonoBehaviour ,Champion.IPreload, Champion.IPreloadable
 
 	private List<Champion.IPreload> preloads = new List<Champion.IPreload>();
 
-	public void Preload( PreloadData data )
+	public void Preload( PreloadData data = null )
 	{
 		if ( preloads == null ) {
 			preloads = new List<Champion.IPreload>();

@@ -647,7 +647,7 @@ public static class MarlboroExtension
 		return StringTable.Instance.Format(stringID, timeStrings[0], timeStrings[1]);
 	}
 
-	public static GainInitiative CalcGainInitiative(Character boxer, Character firstAttack, Character firstHit)
+	public static GainInitiative CalcGainInitiative(this Character boxer, Character firstAttack, Character firstHit)
 	{
 		if(boxer == firstAttack){
 			if(boxer == firstHit){

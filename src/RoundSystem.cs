@@ -388,7 +388,7 @@ public class RoundSystem : GameTimeComponent, MatchEventHandler
         MonoSingleton<SequenceManager>.instance.Stop();         //시퀀스 정지.
 
         if (UISystemMessage.instance != null)
-            UISystemMessage.instance.Write(string.Empty);
+            UISystemMessage.instance.Write(string.Empty, 0.0f);
 
         if (Champion.UI.UIManager.available)
             Champion.UI.UIManager.instance.Notify("OnKo");

@@ -431,7 +431,7 @@ public static class UIPopupUtil
 		ShowPopup("CommonRewardPopup", it, showBackground);
 	}
 
-	public static void ShowCommonPopup(string title, string message, CommonPopupType type, UIPopupActivity.OnClickAction OnOK, UIPopupActivity.OnClickAction OnCancel, string textYes = null, string textNo = null)
+	public static void ShowCommonPopup(string title, string message, CommonPopupType type, UIPopupActivity.OnClickAction OnOK, UIPopupActivity.OnClickAction OnCancel = null, string textYes = null, string textNo = null)
 	{
 		Intent it = new Intent();
 		it.AddIntentData<string>("TITLE", title);

@@ -92,6 +92,17 @@ namespace UnityEngine
             World.ScheduleDestroy(obj, t);
         }
 
+        // Unity's older name of Destroy.
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void DestroyObject(Object obj, float t)
+        {
+            Destroy(obj, t);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             DestroyImmediate(obj, false);

@@ -24,6 +24,14 @@ namespace UnityEngine
             SetSize(width, height);
         }
 
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            SetSize(width, height);
+            format = textureFormat;
+        }
+
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+
         public static Texture2D whiteTexture
         {
             get

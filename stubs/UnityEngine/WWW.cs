@@ -133,6 +133,13 @@ namespace UnityEngine
             return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8);
         }
 
+        public static string EscapeURL(string s, Encoding e)
+        {
+            if (s == null)
+                return null;
+            return System.Web.HttpUtility.UrlEncode(s, e);
+        }
+
         public static string UnEscapeURL(string s)
         {
             if (s == null)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using MaldivesUnity;
 using Marlboro.GameItem;
 using Marlboro.Notification;
+using Marlboro.UserData;
 
 namespace Marlboro.Friend
 {
@@ -13,19 +14,16 @@ namespace Marlboro.Friend
 	/// friend point, whether the friend rests (no login for long) or refuses messages, the glove the friend
 	/// wears, and the friend's notification settings.
 	/// </summary>
-	public class FriendProfileData
+	public class FriendProfileData : ProfileBase
 	{
-		public long MemberIdx;
 		public eFriendType FriendType;
 		/// <summary>
 		/// The friend's id on the sign-in platform (the channel's uid).
 		/// </summary>
 		public string FriendUID;
 		public string FacebookId;
-		public string UserName;
 		public string Country;
 		public string IntroMessage;
-		public string ProfileImageUrl;
 		public DateTime LastLoginTime;
 		public DateTime LastSocialMatchDate;
 		public DateTime NextGiftTime;

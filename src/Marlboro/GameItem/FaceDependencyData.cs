@@ -11,5 +11,25 @@ namespace Marlboro.GameItem
 		[XmlAttribute("Mustache")] public int defaultMustacheID;
 		[XmlAttribute("Acc")] public int defaultAccID;
 		[XmlAttribute("ShapeAnim")] public string shapeAnimName;
+
+		// The item the face brings for a dependent costume part (moustache, accessory, hair); null for a part
+		// that doesn't depend on the face.
+		public int? this[CostumeType type]
+		{
+			get
+			{
+				switch (type)
+				{
+				case CostumeType.FaceSection:
+					return defaultMustacheID;
+				case CostumeType.Dependency:
+					return defaultAccID;
+				case CostumeType.Head:
+					return defaultHairID;
+				default:
+					return null;
+				}
+			}
+		}
 	}
 }

@@ -2,7 +2,7 @@ using MaldivesUnity.LitJson;
 
 namespace Marlboro.Level
 {
-	// A player level (LEVEL_TABLE): the experience it takes to pass it.
+	// A player level (LEVEL_TABLE): the experience it takes to pass it and the stamina (AP) it charges up to.
 	public class LevelData
 	{
 		[JsonAttrib(Name = "LEVEL")]
@@ -10,5 +10,8 @@ namespace Marlboro.Level
 
 		[JsonAttrib(Name = "REQUIRE_EXP")]
 		public long requireExp;
+
+		[JsonAttrib(Name = "MAX_AP")]
+		public long maxAp;
 	}
 }

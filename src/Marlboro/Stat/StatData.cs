@@ -40,6 +40,16 @@ namespace Marlboro.Stat
 			get { return new List<StatType>(Levels.Keys); }
 		}
 
+		// The stat's entry; a stat the boxer hasn't trained reads as level 0.
+		public StatItem this[StatType type]
+		{
+			get
+			{
+				StatItem kept = (STAT_LIST != null) ? STAT_LIST.Find(s => s.STAT_ID == type) : null;
+				return kept ?? new StatItem(type, GetStatLevel(type));
+			}
+		}
+
 		public int GetStatLevel(StatType type)
 		{
 			int level;

@@ -12,6 +12,12 @@ namespace Marlboro.StringTable
 		private static LangId language = LangId.English;
 		private static readonly Dictionary<LangId, Dictionary<string, string>> systemStrings = new Dictionary<LangId, Dictionary<string, string>>();
 
+		// The table (UITerms names it in lower case).
+		public static StringTable instance
+		{
+			get { return Instance; }
+		}
+
 		// The current language. Changing it reloads a loaded table in the new language.
 		public static LangId Language
 		{

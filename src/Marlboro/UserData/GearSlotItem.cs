@@ -2,13 +2,17 @@ using MaldivesUnity.LitJson;
 
 namespace Marlboro.UserData
 {
-	// A gear slot of the player (EQUIPPED_GEAR_SLOT): its number and the serial of the glove in it.
+	// A gear slot of the player (EQUIPPED_GEAR_SLOT): its number, the serial of the glove in it, and whether it is
+	// the main slot (whose glove is the boxer's equipped glove).
 	public class GearSlotItem
 	{
 		[JsonAttrib(Name = "SLOT_IDX")]
-		public int SlotIdx;
+		public byte SlotIdx;
 
 		[JsonAttrib(Name = "GLOVE_SN")]
 		public long GloveSn;
+
+		[JsonAttrib(Name = "MAIN_SLOT")]
+		public bool MainSlot;
 	}
 }
