@@ -3,6 +3,7 @@
 // at this machine (host/hosts), and runs the frame loop on the screen and finger commands of standard input.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine.StandIn;
 
 public static class Start
@@ -16,6 +17,11 @@ public static class Start
                 string candidate = Path.Combine(d.FullName, "host", "Scenes");
                 if (Directory.Exists(candidate))
                     return Path.Combine(d.FullName, "host");
+            }
+            foreach (AssemblyMetadataAttribute a in typeof(Start).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>())
+            {
+                if (a.Key == "HostPath" && Directory.Exists(Path.Combine(a.Value, "Scenes")))
+                    return Path.GetFullPath(a.Value);
             }
             return Path.Combine(Directory.GetCurrentDirectory(), "host");
         }
