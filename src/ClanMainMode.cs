@@ -3,7 +3,6 @@ using Marlboro.Npc;
 using Marlboro.Rewards;
 using Evdebex.UI;
 using Marlboro.UserData;
-using Gear = Marlboro.Craft.Gear;
 using Champion.SceneManagement;
 
 public class ClanMainMode : GameMode

@@ -1,7 +1,6 @@
 using Marlboro;
 using Marlboro.Rewards;
 using Evdebex.UI;
-using Gear = Marlboro.Craft.Gear;
 
 public class ClanManagementMode : GameMode
 {

@@ -20,6 +20,7 @@ using Marlboro.UserData;
 using Marlboro.Common;
 using Marlboro.Clan;
 using Marlboro.Mail;
+using Marlboro.TutorialStep;
 using Marlboro.Bill;
 using Marlboro.CostumeSet;
 using Marlboro.GearSet;

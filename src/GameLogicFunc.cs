@@ -5,7 +5,7 @@ using System.Linq;
 using Evdebex;
 using Marlboro.Xml;
 using Marlboro.GameItem;
-using Evdebex.MatchRound;
+using Marlboro.MatchRound;
 using Marlboro.Constants;
 using Evdebex.Skill;
 using Marlboro.Stat;

@@ -5,9 +5,7 @@ using Marlboro.Security;
 using Marlboro.Constants;
 using Marlboro.Xml;
 using Evdebex.Skill;
-using Marlboro.VoiceSystem;
 
-using V=Marlboro.VoiceSystem.Voice;
 
 public class GroggyStateWarning : GroggyStateBase {
     float? _GroggyTime;
