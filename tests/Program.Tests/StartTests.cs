@@ -37,6 +37,9 @@ namespace Program.Tests
                 Assert.True(RunUntil(() => Active("TouchToStart")), Screen());
                 Player.Tap("TouchToStart");
                 Assert.True(RunUntil(() => Active("MainPanel")), Screen());
+                // The top menu's common menu shows the player (the Menu button opens it).
+                Player.Tap("Menu");
+                Assert.True(RunUntil(() => Active("UserName")), Screen());
                 string lobby = Screen();
                 Assert.Contains("\"Ironfist\"", lobby);
                 Assert.Contains("\"Lv.3\"", lobby);
@@ -49,6 +52,8 @@ namespace Program.Tests
                 Assert.True(RunUntil(() => Active("TouchToStart")), Screen());
                 Player.Tap("TouchToStart");
                 Assert.True(RunUntil(() => Active("MainPanel")), Screen());
+                Player.Tap("Menu");
+                Assert.True(RunUntil(() => Active("UserName")), Screen());
                 Assert.Contains("\"Ironfist\"", Screen());
             }
             finally
