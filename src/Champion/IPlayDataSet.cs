@@ -6,7 +6,7 @@ namespace Champion
 	/// </summary>
 	public interface IPlayDataSet
 	{
-		void Set(UserData.GamePlayData data);
+		void Set(Marlboro.UserData.GamePlayData data);
 
 		void Reset();
 	}
