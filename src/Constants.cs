@@ -1583,4 +1583,12 @@ public class Constants : MonoSingleton<Constants>
         }
     }
     #endregion
+
+    /// <summary>
+    /// The toasts shown by id: an id's name is the string table key of its text.
+    /// </summary>
+    public enum ToastId
+    {
+        Popup_ChampionLeagueRank_TotalRank_RankingNoneGuide,
+    }
 }

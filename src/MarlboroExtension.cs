@@ -329,7 +329,7 @@ public static class MarlboroExtension
 		return GetRewardText(item._rewardID, item._rewardType, item._amount, color, !isAttendType);
 	}
 
-    public static string GetRewardText(int id, string type, int value, string colorID, bool commonString){
+    public static string GetRewardText(this int id, string type, int value, string colorID = null, bool commonString = true){
 		
 		string text = string.Empty;
 
@@ -505,7 +505,7 @@ public static class MarlboroExtension
 		return string.Format("TCH_CommonGUI_ico_GlovesStar_{0}", gearData.rarity);
 	}
 
-	public static void SetStatSliderValue(UISlider slider, float value)
+	public static void SetStatSliderValue(this UISlider slider, float value)
 	{
 		if(slider == null){
 			return;
@@ -521,7 +521,7 @@ public static class MarlboroExtension
 	/// <summary>
 	/// 썸네일 이미지 셋팅
 	/// </summary>
-	public static bool SetThumbnailImage(MonoBehaviour go, UITexture thumbnail, ProfileBase profile)
+	public static bool SetThumbnailImage(this MonoBehaviour go, UITexture thumbnail, ProfileBase profile)
 	{
 		var url = string.Empty;
 
@@ -538,7 +538,7 @@ public static class MarlboroExtension
 		return SetThumbnailImage(go, thumbnail, url);
 	}
 
-	public static bool SetThumbnailImage(MonoBehaviour go, UITexture thumbnail, string url)
+	public static bool SetThumbnailImage(this MonoBehaviour go, UITexture thumbnail, string url)
 	{
 		if(thumbnail == null){
 			return false;
@@ -554,7 +554,7 @@ public static class MarlboroExtension
 		return true;
 	}
 
-	public static void SetFlagImage(UISprite sprite, string countryCode)
+	public static void SetFlagImage(this UISprite sprite, string countryCode)
 	{
 		if(sprite == null){
 			return;
@@ -583,7 +583,7 @@ public static class MarlboroExtension
 		return StringTable.Instance.GetItem(key);
 	}
 
-	public static void SetMatchResultGrade(UISprite sprite, MatchResultGrade grade){
+	public static void SetMatchResultGrade(this UISprite sprite, MatchResultGrade grade){
 
 		if(sprite == null){
 			return;

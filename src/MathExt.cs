@@ -12,6 +12,12 @@ public static class MathExt
 		return Math.Round(value, MidpointRounding.AwayFromZero);
 	}
 
+	// A decimal to the nearest whole number (halves away from zero).
+	public static decimal Round(this decimal value)
+	{
+		return Math.Round(value, 0, MidpointRounding.AwayFromZero);
+	}
+
 	// To a number of decimals (halves away from zero).
 	public static double RoundTo(this double value, int digits)
 	{

@@ -221,6 +221,15 @@ public class RevengeMatchManager : MonoSingleton<RevengeMatchManager>
 		return offenseLog.Exists(log => log.TARGET_MEMBER_IDX == memberIdx && log.MODE_TYPE == modeType && log.MATCH_DATE.Date == today);
 	}
 
+	/// <summary>
+	/// The player attacked the member today (UTC day), in any mode.
+	/// </summary>
+	public bool isTodayAttacked(long memberIdx)
+	{
+		DateTime today = CommonUtil.UTCNow.Date;
+		return offenseLog.Exists(log => log.TARGET_MEMBER_IDX == memberIdx && log.MATCH_DATE.Date == today);
+	}
+
 	private void SetLog(IList<MatchLogItem> logList)
 	{
 		defenseLog = new List<MatchLogItem>();

@@ -7,7 +7,7 @@ using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;
 
-public class SkillExtension
+public static class SkillExtension
 {
     #region Static Fields
 
@@ -201,7 +201,7 @@ public class SkillExtension
         return false;
     }
 
-    public static bool IsStanceSkill(int skill_Id)
+    public static bool IsStanceSkill(this int skill_Id)
     {
         SkillItemData skillItemData = BaseTable<int, SkillItemData, SkillContainer, SkillTable>.Instance.Get(skill_Id);
         return skillItemData != null && skillItemData.Skill_Type == SkillType.Stance;

@@ -300,6 +300,20 @@ public static class StringTableExtension
         return sb.ToString();
     }
 
+    /// <summary>
+    /// How much of a time span a text shows: Short, its largest unit alone (e.g. "3 days").
+    /// </summary>
+    public enum EDateTimeOption
+    {
+        Short,
+    }
+
+    public static string ToString(this TimeSpan t, EDateTimeOption option)
+    {
+        // Short shows one number, the largest unit the span reaches.
+        return t.ToString(1);
+    }
+
     [Obsolete("TimeSpan.ToString(2) 를 사용하세요")]
     /// <summary>
     /// 스태미나 회복 등에서 쓰는 남은 시간 표현식 2개까지만 표시됨 

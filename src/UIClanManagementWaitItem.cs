@@ -1,3 +1,4 @@
+using Champion.UI;
 using Marlboro.GameCustomData;
 using Marlboro.Xml;
 using UnityEngine;

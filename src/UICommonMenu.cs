@@ -12,6 +12,7 @@ using UnityEngine;
 using Marlboro.ExtraIncome;
 using UnityEngine.UI;
 using NorveVanHelper = NorveVan.NorveVanHelper;
+using static MaldivesUnity.Consts;
 
 using Shop = Marlboro.Shop;
 using CRMProductTable = Marlboro.Shop.CRMProductTable;

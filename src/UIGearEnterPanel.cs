@@ -113,7 +113,7 @@ public class UIGearEnterPanel : UIPanelActivity
   public void OnClickSponsor()
   {
     bool flag = NotificationExtension.Exist("Notification/Sponsor");
-    LogBase instance = LogManager.instance;
+    LogManager instance = LogManager.instance;
     // The logged action separates clicks made while a sponsor notification exists from clicks made
     // when there is none.
     LogBase.ActionName actionName = !flag ? LogBase.ActionName.GEAR_SPONSOR_MENU_EMPTY_CLICK : LogBase.ActionName.GEAR_SPONSOR_MENU_CLICK;

@@ -219,7 +219,7 @@ public class UIGearExchangePanel : UIPanelActivity
 		{
 			return false;
 		}
-		if ((gearItemData.disableMaterial & GearItemDisableMaterial.Combine) == GearItemDisableMaterial.Combine)
+		if ((gearItemData.disableMaterial & (int)GearItemDisableMaterial.Combine) == (int)GearItemDisableMaterial.Combine)
 		{
 			return false;
 		}

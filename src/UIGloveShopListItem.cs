@@ -1,5 +1,6 @@
 using System;
 using Champion.UI;
+using Marlboro.Common;
 using Marlboro.GameItem;
 using Marlboro.StringTable;
 using UnityEngine;
@@ -113,6 +114,17 @@ public class UIGloveShopListItem : MonoBehaviour
 		if (selectMark != null)
 		{
 			selectMark.SetActive(select);
+		}
+	}
+
+	/// <summary>
+	/// Lets a drag on the glove scroll the recycling list it is in.
+	/// </summary>
+	public void SetDragScrollView()
+	{
+		if (GetComponent<UIRecyclingDragScrollView>() == null)
+		{
+			gameObject.AddComponent<UIRecyclingDragScrollView>();
 		}
 	}
 

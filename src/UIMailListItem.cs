@@ -10,7 +10,6 @@ using Marlboro.Rewards;
 using Marlboro.StringTable;
 using DG.Tweening;
 using Marlboro.Xml;
-using Resolver = Champion.UI.Advertisement.UIAdButton.Resolver;
 using Champion.Advertisement;
 using Champion.UI;
 

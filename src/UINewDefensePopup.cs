@@ -9,10 +9,8 @@ using Marlboro;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using Marlboro.MatchRound;
-using ChampionLib;
 
 using MaldivesUnity;
-using static MonsterCardPackage.DataDefine;
 using Marlboro.Rewards;
 
 public class UINewDefensePopup : UIPopupActivity 

@@ -1,6 +1,7 @@
 using Champion.UI;
 using Marlboro;
 using Evdebex.Skill;
+using Evdebex.UI.Tooltip;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

@@ -13,7 +13,7 @@ public static class UIPanelExtension
         }
     }
 
-    public static void FadeIn(this UIPanel panel, System.Action onFadeEnd)
+    public static void FadeIn(this UIPanel panel, System.Action onFadeEnd = null)
     {
         if (panel.gameObject.activeInHierarchy)
         {

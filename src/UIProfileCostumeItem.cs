@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Marlboro;
 using Marlboro.Common;
 using Marlboro.GameItem;
-using Marlboro.Network;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

@@ -12,7 +12,6 @@ using Marlboro;
 using Marlboro.Constants;
 using Marlboro.CostumeSet;
 using Marlboro.GameItem;
-using Marlboro.Network;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using Marlboro;
 using Marlboro.Common;
 using Marlboro.GameItem;
-using Marlboro.Network;
 using Marlboro.StringTable;
 using Marlboro.Xml;
 using UnityEngine;

@@ -88,7 +88,7 @@ public class UIShopProductBox : UIShopProductBase
 				{
 					string title = StringTable.Instance.GetItem("Common_Popup_Title_CostumeTicketLag");
 					string content = StringTable.Instance.GetItem("Common_Popup_Desc_CostumeTicketLag");
-					UIPopupUtil.ShowCommonPopup(title, content, null, null);
+					UIPopupUtil.ShowCommonPopup(title, content);
 					return;
 				}
 			}

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Marlboro.Game;
 
 public class UISkillTraining : UIPanelActivity {
     public GameObject[] roundButtons

@@ -10,6 +10,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Champion.UI;
 using DG.Tweening;
 using Marlboro;
 using Marlboro.GameItem;

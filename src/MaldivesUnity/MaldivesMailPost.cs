@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Marlboro.Advertisement;
 using Marlboro.Mail;
 
 namespace MaldivesUnity
@@ -10,6 +11,9 @@ namespace MaldivesUnity
 	/// </summary>
 	public class MaldivesMailPost : MaldivesBase<MaldivesMailPost>
 	{
+		// The ad a mail may be read through (AdTable's name).
+		private const string MailAdName = "Mail";
+
 		private bool mailInvalid = true;
 		private bool friendPointMailInvalid = true;
 
@@ -105,6 +109,23 @@ namespace MaldivesUnity
 					callback(result, data);
 				}
 			});
+		}
+
+		/// <summary>
+		/// Reads (claims) a mail; ad: it is the reward of the mail ad just watched, whose ad unit goes along.
+		/// </summary>
+		public void ReadMail(MailData mail, bool ad, MailService.OnReadMail callback)
+		{
+			int? adId = null;
+			if (ad)
+			{
+				AdUnitData adUnit = AdTable.Instance.Get(MailAdName);
+				if (adUnit != null)
+				{
+					adId = adUnit.ID;
+				}
+			}
+			ReadMail(mail, adId, callback);
 		}
 
 		private static void Answer(MaldivesBase<MaldivesMailPost>.OnActionResult callback, MaldivesResult result)

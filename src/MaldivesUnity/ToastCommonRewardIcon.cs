@@ -11,7 +11,7 @@ namespace MaldivesUnity
 	{
 		public List<RewardItem> rewards { get; private set; }
 
-		public static ToastCommonRewardIcon Create(List<RewardItem> rewards)
+		public static ToastCommonRewardIcon Create(IEnumerable<RewardItem> rewards)
 		{
 			ToastCommonRewardIcon toast = new ToastCommonRewardIcon();
 			toast.rewards = rewards != null ? new List<RewardItem>(rewards) : new List<RewardItem>();

@@ -185,7 +185,7 @@ namespace Champion.Game
         /// Deletes a leaf that exists and takes one from its parent. Clearing an absent flag does
         /// nothing, so counts cannot go below the real number of children.
         /// </summary>
-        public static void Reset(string keyName)
+        public static void Reset(this string keyName)
         {
             if (string.IsNullOrEmpty(keyName) || !Exist(keyName))
             {
@@ -227,7 +227,7 @@ namespace Champion.Game
         /// The notice is shown on every call, even when the skill is already flagged; only the flag
         /// itself is deduplicated by Set.
         /// </summary>
-        public static void SetUnlockNewSkill(int id)
+        public static void SetUnlockNewSkill(this int id)
         {
             Notification notification = Notification.Create("UnlockSkill");
             NotificationData notificationData = NotificationTable.Get("UnlockSkill");
@@ -258,13 +258,13 @@ namespace Champion.Game
         /// <summary>
         /// Reports whether the skill's badge flag is currently stored.
         /// </summary>
-        public static bool IsNewSkill(int id)
+        public static bool IsNewSkill(this int id)
         {
             string keyName = GetSkillKey(id);
             return Exist(keyName);
         }
 
-        public static void ResetNewSkill(int id)
+        public static void ResetNewSkill(this int id)
         {
             string keyName = GetSkillKey(id);
             Reset(keyName);

@@ -6,24 +6,28 @@ using UnityEngine;
 namespace Champion.UI
 {
 	/// <summary>
-	/// A boxer's equipment on a match preview: the armor and the sub-gloves, one gear icon each
+	/// A boxer's equipment on a match preview: the armors and the sub-gloves, one gear icon each
 	/// (the slots beyond what the boxer has stay empty).
 	/// </summary>
 	public class OpponentPreviewEquip : MonoBehaviour
 	{
 		[SerializeField]
-		private UIGearListItem armor;
+		private UIGearListItem[] armors = new UIGearListItem[0];
 
 		[SerializeField]
 		private UIGearListItem[] subGloves = new UIGearListItem[0];
 
 		public void Init(stOpponentData data)
 		{
-			Show(armor, data != null ? data.armor : null);
-			List<GearItem> gloves = data != null ? data.subGloves : null;
-			for (int i = 0; i < subGloves.Length; ++i)
+			ShowAll(armors, data != null ? data.armor : null);
+			ShowAll(subGloves, data != null ? data.subGloves : null);
+		}
+
+		private void ShowAll(UIGearListItem[] slots, List<GearItem> gears)
+		{
+			for (int i = 0; i < slots.Length; ++i)
 			{
-				Show(subGloves[i], gloves != null && i < gloves.Count ? gloves[i] : null);
+				Show(slots[i], gears != null && i < gears.Count ? gears[i] : null);
 			}
 		}
 

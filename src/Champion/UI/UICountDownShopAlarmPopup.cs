@@ -6,6 +6,7 @@ using Marlboro.Shop;
 using Marlboro.Xml;
 using MaldivesUnity;
 using MaldivesUnity.Util;
+using static Champion.Game.NotificationExtension;
 
 namespace Champion.UI
 {

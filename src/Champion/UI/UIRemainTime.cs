@@ -51,7 +51,7 @@ namespace Champion.UI
         {
             // A time that has already expired clears the state instead of starting a countdown, so
             // Finished is not raised in that case.
-            if (time.IsExpired())
+            if (CommonUtil.IsExpired(time))
             {
                 Reset();
                 return;
@@ -110,7 +110,7 @@ namespace Champion.UI
                 if (waitTime > 0.0f)
                     yield return new WaitForSecondsRealtime(waitTime); // 단순 표출 시간만 업데이트 하기 때문에 timescale 무시하고 처리
             }
-            while (expireTime.Value.IsExpired() == false);
+            while (CommonUtil.IsExpired(expireTime.Value) == false);
             
             // Raised once per completed countdown. It is not raised when Reset or disabling stops
             // the coroutine first.

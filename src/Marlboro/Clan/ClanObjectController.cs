@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Marlboro.Clan
 {
 	/// <summary>
-	/// The clan lobby's scene objects: the bunny on the right holds the box of the clan's donation level.
+	/// The clan lobby's scene objects: the bunny on the right holds the box of the clan's donation level;
+	/// the characters play their reactions (a donation, a reward) from their state machines.
 	/// </summary>
 	public static class ClanObjectController
 	{
@@ -27,6 +28,18 @@ namespace Marlboro.Clan
 						bunny._box[i].SetActive(i == shown);
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// Sends the event to the state machine of every character of the scene; a machine that has no such
+		/// event ignores it.
+		/// </summary>
+		public static void AllCharacterSendEvent(string eventName)
+		{
+			foreach (PlayMakerFSM fsm in Object.FindObjectsOfType<PlayMakerFSM>())
+			{
+				fsm.SendEvent(eventName);
 			}
 		}
 	}

@@ -1,11 +1,11 @@
 namespace Marlboro.Clan
 {
 	/// <summary>
-	/// The clan's place in the current season's clan ranking.
+	/// The clan's place in the current season's clan ranking: its points and rank (CLAN_RANK_INFO).
 	/// </summary>
 	public class ClanRankInfo
 	{
-		public int Rank;
-		public long Score;
+		public long ClanPoint;
+		public int ClanRank;
 	}
 }

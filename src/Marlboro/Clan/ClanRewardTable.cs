@@ -41,7 +41,7 @@ namespace Marlboro.Clan
 		/// <summary>
 		/// The donation level the points reach: the highest level whose total they reach, 0 below the first.
 		/// </summary>
-		public int GetDonationLevel(int donationPoint)
+		public int GetDonationLevel(long donationPoint)
 		{
 			int level = 0;
 			foreach (ClanDonationRewardData data in this.donationRewards)

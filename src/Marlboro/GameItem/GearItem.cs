@@ -10,7 +10,7 @@ namespace Marlboro.GameItem
 	public class GearItem : GameItem, IComparable<GearItem>
 	{
 		public int level = 1;
-		public long Exp;
+		public int Exp;
 		public bool NotMaterial;
 		public int ChangedId;
 		public int LimitBreak;

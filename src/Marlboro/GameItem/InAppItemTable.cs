@@ -22,6 +22,20 @@ namespace Marlboro.GameItem
 			return Get(new KeyValuePair<string, int>(productID, productNo));
 		}
 
+		// A product by its market product id alone: the one of lowest product number.
+		public InAppItemData GetItemData(string productID)
+		{
+			InAppItemData found = null;
+			foreach (InAppItemData data in Items.Values)
+			{
+				if (data.productID == productID && (found == null || data.productNo < found.productNo))
+				{
+					found = data;
+				}
+			}
+			return found;
+		}
+
 		// The active products of a shop tab, in their order.
 		public List<InAppItemData> GetItems(short tab)
 		{

@@ -8,7 +8,7 @@ namespace Marlboro.GameItem
 	{
 		[XmlKey]
 		[XmlAttribute("ProductID")] public int id;
-		[XmlAttribute("ProductType")] public int productType;
+		[XmlAttribute("ProductType")] public string productType;
 		[XmlAttribute("Count")] public int itemCount;
 		[XmlAttribute("PriceType")] public string priceType;
 		[XmlAttribute("Price")] public int priceAmount;

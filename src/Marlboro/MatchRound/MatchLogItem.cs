@@ -5,7 +5,7 @@ using MaldivesUnity.LitJson;
 namespace Marlboro.MatchRound
 {
 	// One match of the player's match log (MATCH_LOG_DATA): the match, the other player, who attacked,
-	// the result, the trophies at stake, the time played, the replay, and the shield and revenge state
+	// the result, the trophies at stake and the gold looted, the time played, the replay, and the shield and revenge state
 	// of the attacker.
 	public class MatchLogItem
 	{
@@ -16,6 +16,7 @@ namespace Marlboro.MatchRound
 		public bool IS_ATTACKER;
 		public bool WIN;
 		public int LEADER_SCORE;
+		public int LOOTED_GOLD;
 		public int PLAYED_ROUND_TIME;
 		public bool IS_REPORTED;
 		public bool IS_REVENGED;

@@ -14,24 +14,25 @@ namespace Marlboro.Npc
 		[XmlAttribute("Npcs")] public string npcs;
 		[XmlAttribute("Training")] public bool training;
 
-		private List<int> npcIdxList;
+		private int[] npcIdxList;
 
 		[XmlIgnore]
-		public List<int> NpcIdxList
+		public int[] NpcIdxList
 		{
 			get
 			{
 				if (npcIdxList == null)
 				{
-					npcIdxList = new List<int>();
+					List<int> ids = new List<int>();
 					foreach (string part in XmlUtil.Split(npcs))
 					{
 						int id;
 						if (int.TryParse(part, out id))
 						{
-							npcIdxList.Add(id);
+							ids.Add(id);
 						}
 					}
+					npcIdxList = ids.ToArray();
 				}
 				return npcIdxList;
 			}
@@ -40,13 +41,13 @@ namespace Marlboro.Npc
 		[XmlIgnore]
 		public int npcCount
 		{
-			get { return NpcIdxList.Count; }
+			get { return NpcIdxList.Length; }
 		}
 
 		// The NPC's stage in the group (1 the first); false, and stage 0, when it isn't in the group.
 		public bool GetStageNumber(int npcId, out int stage)
 		{
-			int index = NpcIdxList.IndexOf(npcId);
+			int index = System.Array.IndexOf(NpcIdxList, npcId);
 			stage = index + 1;
 			return index >= 0;
 		}

@@ -31,7 +31,7 @@ namespace Marlboro.Replay
 
 		public List<GearItem> subGloves;
 
-		public GearItem armor;
+		public List<GearItem> armor;
 
 		public List<BaseSkillItem> skills;
 
@@ -41,7 +41,7 @@ namespace Marlboro.Replay
 
 		public ClanSkillSlotItem clanSkillSlot;
 
-		public VipData vipInfo;
+		public VipInfo vipInfo;
 
 		public Texture picture;
 

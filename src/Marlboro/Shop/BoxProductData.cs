@@ -1,9 +1,8 @@
 using System.Xml.Serialization;
-using Marlboro.GameItem;
 
 namespace Marlboro.Shop
 {
-	// A box sold in the shop: which box, how it shows, and its odds page.
+	// A box sold in the shop: which box, how it shows (Bg: the background sprite), and its odds page.
 	public class BoxProductData : ShopBaseData
 	{
 		[XmlAttribute("BoxID")] public int boxID;
@@ -11,7 +10,7 @@ namespace Marlboro.Shop
 		[XmlAttribute("Icon")] public string icon;
 		[XmlAttribute("SubDesc")] public string subDesc;
 		[XmlAttribute("Notice")] public string notice;
-		[XmlAttribute("Bg")] public Rarity bg;
+		[XmlAttribute("Bg")] public string bg;
 		[XmlAttribute("Odds")] public string BoxOdds;
 	}
 }

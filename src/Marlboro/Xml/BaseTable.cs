@@ -13,7 +13,7 @@ namespace Marlboro.Xml
 		where T : BaseTable<K, V, C, T>, new()
 		where C : class
 	{
-		private static T instance;
+		private static T table;
 		private static readonly Dictionary<K, V> items = new Dictionary<K, V>();
 
 		private C container;
@@ -23,12 +23,18 @@ namespace Marlboro.Xml
 		{
 			get
 			{
-				if (instance == null)
+				if (table == null)
 				{
-					instance = new T();
+					table = new T();
 				}
-				return instance;
+				return table;
 			}
+		}
+
+		// The same instance under its other name.
+		public static T instance
+		{
+			get { return Instance; }
 		}
 
 		public static Dictionary<K, V> Items
@@ -85,6 +91,15 @@ namespace Marlboro.Xml
 			items.Clear();
 			OnLoad(null);
 			isLoaded = true;
+		}
+
+		// Drops what was loaded: the table is empty and not loaded until it is loaded again (so a load after
+		// a change of language reads the new one).
+		public void Release()
+		{
+			container = null;
+			items.Clear();
+			isLoaded = false;
 		}
 
 		// Fills Items from the container. The default: every row of the [XmlList] list, keyed by its [XmlKey] member.

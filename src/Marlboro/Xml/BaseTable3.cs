@@ -8,5 +8,12 @@ namespace Marlboro.Xml
 		{
 			get { return (T)TableRegistry.GetTable(typeof(T)); }
 		}
+
+		// The short form BaseTable<K, C, T>.Items[key]: the table itself, whose indexer serves the value of a
+		// key as its Items do (a key it lacks throws).
+		public static T Items
+		{
+			get { return Instance; }
+		}
 	}
 }

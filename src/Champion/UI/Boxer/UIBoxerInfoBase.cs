@@ -5,8 +5,8 @@ namespace Champion.UI.Boxer
 {
 	/// <summary>
 	/// The base of a boxer's preview on the match screens (the player's and the opponent's): the
-	/// boxer's data (filled by the subclass) and its name and flag; InitPreview shows them, the
-	/// subclass then its own parts.
+	/// boxer's data (filled by the subclass), its name, flag and sponsor; InitPreview shows them,
+	/// the subclass then its own parts.
 	/// </summary>
 	public class UIBoxerInfoBase : MonoBehaviour
 	{
@@ -15,6 +15,9 @@ namespace Champion.UI.Boxer
 
 		[SerializeField]
 		private UISprite flag;
+
+		[SerializeField]
+		protected UIBoxerInfoSponsor sponsor;
 
 		protected stOpponentData _opponentData = new stOpponentData();
 
@@ -30,6 +33,10 @@ namespace Champion.UI.Boxer
 				nameLabel.text = _opponentData.name ?? string.Empty;
 			}
 			MarlboroExtension.SetFlagImage(flag, _opponentData.country);
+			if (sponsor != null)
+			{
+				sponsor.Set(_opponentData.vipInfo, _opponentData.type == OpponentType.Player);
+			}
 		}
 	}
 }

@@ -16,11 +16,11 @@ namespace Champion.UI.Boxer
 		[SerializeField]
 		private UILabel levelLabel;
 
-		public void Set(VipData vip, bool mine)
+		public void Set(VipInfo vip, bool mine)
 		{
 			if (sponsor != null)
 			{
-				sponsor.Set(vip, VipGradeType.VIP_GRADE_NONE);
+				sponsor.Set(vip != null ? vip.data : null, vip != null ? vip.type : VipGradeType.VIP_GRADE_NONE);
 			}
 			if (levelLabel != null)
 			{

@@ -53,6 +53,13 @@ namespace Champion.UI.Gear
 			return items.ToArray();
 		}
 
+		// The items that make one piece (none for NONE or a piece the set lacks).
+		public int[] GetTargetItems(TargetCategory category)
+		{
+			int id = GetTargetItem(category);
+			return id != 0 ? new int[] { id } : new int[0];
+		}
+
 		// Which piece an item is; NONE when it is no piece of the set.
 		public TargetCategory GetTargetCategory(int itemId)
 		{

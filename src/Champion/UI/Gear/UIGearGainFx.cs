@@ -1,3 +1,4 @@
+using Marlboro.Constants;
 using Marlboro.GameItem;
 using UnityEngine;
 

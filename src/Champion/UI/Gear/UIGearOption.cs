@@ -99,7 +99,7 @@ namespace Champion.UI.Gear
 		{
 			if (iconOption != null)
 			{
-				string iconName = GearOptionTable.GetIconName(option);
+				string iconName = global::GearOptionTable.GetIconName(option);
 				// The icon object is hidden whenever the table returns a null or empty icon name,
 				// and a texture is set only for a real name.
 				bool valid = string.IsNullOrEmpty(iconName) == false;
