@@ -1,58 +1,53 @@
 using System;
 using Marlboro.Common;
 
-/// <summary>
-/// The check before an action that spends what the player has: when it is enough the action runs; when
-/// it is short the player is told, and for gold offered to pay in cash instead.
-/// </summary>
+// Checks that the player can pay (or store) before an action runs, and shows the matching shortage popup when not.
 public static class ResourceShortage
 {
-	/// <summary>
-	/// Cash: enough runs onEnough; short opens the shortage popup that leads to the cash shop.
-	/// </summary>
+	// Hard currency (cash): runs onEnough when the cash covers price; otherwise the cash shortage popup shows.
 	public static void CheckHardCurrency(long price, Action onEnough)
 	{
-		if (UIPopupShortcut.CheckMoney(price, true) && onEnough != null)
+		if (UIPopupShortcut.CheckMoney(price, true))
 		{
-			onEnough();
+			if (onEnough != null)
+			{
+				onEnough();
+			}
 		}
 	}
 
-	/// <summary>
-	/// Gold: enough runs payWithGold. Short, the player is asked whether to pay in cash instead (the
-	/// price at the exchange rate); on yes payWithCash runs when the cash covers it, else the cash
-	/// shortage popup opens.
-	/// </summary>
-	public static void CheckSoftCurrency(long price, Action payWithGold, Action payWithCash)
+	// Soft currency (gold): runs onGold when the gold covers price. Otherwise the player is offered to pay with
+	// cash instead; on yes, onCash runs if the cash covers the gold's exchange cost (else the cash shortage popup).
+	public static void CheckSoftCurrency(long price, Action onGold, Action onCash)
 	{
 		if (UIPopupShortcut.CheckMoney(price, false, false, true))
 		{
-			if (payWithGold != null)
+			if (onGold != null)
 			{
-				payWithGold();
+				onGold();
 			}
 			return;
 		}
 
-		long cashPrice = CommonLogicFunc.GetCurrencyExchangeDiaCost(price);
-		UIPopupShortcut.ShowNotEnoughResource(false, () =>
+		UIPopupShortcut.ShowNotEnoughResource(false, delegate()
 		{
-			if (UIPopupShortcut.CheckMoney(cashPrice, true) && payWithCash != null)
+			if (UIPopupShortcut.CheckMoney(CommonLogicFunc.GetCurrencyExchangeDiaCost(price), true) && onCash != null)
 			{
-				payWithCash();
+				onCash();
 			}
 		});
 	}
 
-	/// <summary>
-	/// The glove inventory: room for the gloves about to arrive runs onEnough; full, the inventory
-	/// popup opens.
-	/// </summary>
-	public static void CheckInventory(int added, Action onEnough)
+	// Gear inventory: runs onRoom when count more gears fit; otherwise the inventory expansion popup shows.
+	// A count of 0 stores no gear and always passes.
+	public static void CheckInventory(int count, Action onRoom)
 	{
-		if (UIPopupShortcut.CheckGearInventory(added) && onEnough != null)
+		if (count <= 0 || UIPopupShortcut.CheckGearInventory(count))
 		{
-			onEnough();
+			if (onRoom != null)
+			{
+				onRoom();
+			}
 		}
 	}
 }

@@ -15,9 +15,39 @@ using UnityEngine;
 
 public static class UIPopupUtil
 {
-	public static void ShowPopup(string popupName, Intent it = null, bool showBackground = true)
+	// Popups asked for with isQueue while another popup shows: each is shown, in order, once no popup
+	// shows any more.
+	private static readonly Queue<PopupInfo> queuedPopups = new Queue<PopupInfo>();
+
+	public static void ShowPopup(string popupName, Intent it = null, bool showBackground = true, bool isQueue = false)
 	{
-		MonoSingleton<UIPopupManager>.instance.ShowPopup(new PopupInfo(popupName, it, showBackground));
+		PopupInfo popupInfo = new PopupInfo(popupName, it, showBackground);
+		UIPopupManager manager = MonoSingleton<UIPopupManager>.instance;
+		if (isQueue && (manager.hasPopup || queuedPopups.Count > 0))
+		{
+			if (queuedPopups.Count == 0)
+			{
+				manager.onClose += ShowQueuedPopup;
+			}
+			queuedPopups.Enqueue(popupInfo);
+			return;
+		}
+		manager.ShowPopup(popupInfo);
+	}
+
+	private static void ShowQueuedPopup()
+	{
+		UIPopupManager manager = MonoSingleton<UIPopupManager>.instance;
+		if (manager.hasPopup || queuedPopups.Count == 0)
+		{
+			return;
+		}
+		PopupInfo next = queuedPopups.Dequeue();
+		if (queuedPopups.Count == 0)
+		{
+			manager.onClose -= ShowQueuedPopup;
+		}
+		manager.ShowPopup(next);
 	}
 
 	public static void ShowWebviewPopup(string url)

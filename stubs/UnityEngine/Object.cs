@@ -92,12 +92,6 @@ namespace UnityEngine
             World.ScheduleDestroy(obj, t);
         }
 
-        // The old name of Destroy (obsolete in Unity, still called).
-        public static void DestroyObject(Object obj, float t = 0f)
-        {
-            Destroy(obj, t);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             DestroyImmediate(obj, false);

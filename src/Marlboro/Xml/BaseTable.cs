@@ -13,7 +13,7 @@ namespace Marlboro.Xml
 		where T : BaseTable<K, V, C, T>, new()
 		where C : class
 	{
-		private static T table;
+		private static T instance;
 		private static readonly Dictionary<K, V> items = new Dictionary<K, V>();
 
 		private C container;
@@ -23,18 +23,12 @@ namespace Marlboro.Xml
 		{
 			get
 			{
-				if (table == null)
+				if (instance == null)
 				{
-					table = new T();
+					instance = new T();
 				}
-				return table;
+				return instance;
 			}
-		}
-
-		// The same instance under its other name.
-		public static T instance
-		{
-			get { return Instance; }
 		}
 
 		public static Dictionary<K, V> Items

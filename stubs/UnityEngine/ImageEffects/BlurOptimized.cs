@@ -1,5 +1,5 @@
-// Stand-in for Unity's standard assets: UnityStandardAssets.ImageEffects.BlurOptimized (a camera's fast
-// blur post effect: its settings and shader kept, nothing is drawn, so nothing is blurred).
+// Stand-in for Unity's standard assets: UnityStandardAssets.ImageEffects.BlurOptimized (a camera blur effect:
+// its settings kept, nothing is blurred).
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
@@ -12,17 +12,10 @@ namespace UnityStandardAssets.ImageEffects
             SgxGauss = 1,
         }
 
-        // How many times the source is halved before blurring (0 to 2).
         public int downsample = 1;
-
-        // Spread of each blur pass.
         public float blurSize = 3.0f;
-
-        // Number of blur passes.
         public int blurIterations = 2;
-
         public BlurType blurType = BlurType.StandardGauss;
-
-        public Shader blurShader = null;
+        public Shader blurShader;
     }
 }
