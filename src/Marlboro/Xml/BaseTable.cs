@@ -87,6 +87,15 @@ namespace Marlboro.Xml
 			isLoaded = true;
 		}
 
+		// Drops what was loaded: the table is empty and not loaded until it is loaded again (so a load after
+		// a change of language reads the new one).
+		public void Release()
+		{
+			container = null;
+			items.Clear();
+			isLoaded = false;
+		}
+
 		// Fills Items from the container. The default: every row of the [XmlList] list, keyed by its [XmlKey] member.
 		protected virtual void OnLoad(C loaded)
 		{
