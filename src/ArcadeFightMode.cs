@@ -1,7 +1,5 @@
-using Champion.UserData;
 using Marlboro;
 using Marlboro.DivisionLeague;
-using Marlboro.Game;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;
 using Marlboro.UserData;

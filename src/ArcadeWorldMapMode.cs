@@ -1,7 +1,5 @@
 using Champion.SceneManagement;
-using Champion.UserData;
 using Marlboro;
-using Marlboro.Game;
 using Evdebex.UI;
 using Champion.Network;
 using MaldivesUnity.LitJson;

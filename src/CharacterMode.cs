@@ -1,5 +1,4 @@
 using Marlboro;
-using Marlboro.Game;
 
 
 public class CharacterMode : GameMode

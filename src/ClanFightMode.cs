@@ -1,6 +1,4 @@
-using Champion.UserData;
 using Marlboro;
-using Marlboro.Game;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;
 using Evdebex.UI;

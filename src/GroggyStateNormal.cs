@@ -3,7 +3,6 @@ using UnityEngine;
 using Marlboro;
 using Marlboro.Security;
 using Marlboro.Constants;
-using Marlboro.LogEvent;
 using Marlboro.Xml;
 using Marlboro.Stat;
 using Marlboro.MatchRound;

@@ -1,6 +1,5 @@
 using Champion.Network;
 using Marlboro;
-using Marlboro.Game;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;
 

@@ -1,7 +1,6 @@
 using Champion.Network;
 using Champion.SceneManagement;
 using Marlboro;
-using Marlboro.Game;
 using Marlboro.MatchBot;
 using MaldivesUnity;
 using MaldivesUnity.LitJson;

@@ -7,7 +7,6 @@
  * play logs, looted gold, result screen, shop reset and achievement checks). The free-slot flag is
  * captured at start and only read later, inside that callback.
  */
-using Champion.Data;
 using Champion.Game;
 using Marlboro;
 using Marlboro.Achievement;

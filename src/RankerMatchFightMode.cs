@@ -9,7 +9,6 @@ using Marlboro.Xml;
 using MaldivesUnity;
 using Champion.Game;
 using Champion.UI;
-using Champion.Data;
 
 public class RankerMatchFightMode : PvPFightMode
 {

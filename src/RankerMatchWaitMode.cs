@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 
-using Champion.Data;
 using Champion.UI;
 using Champion.SceneManagement;
 using MaldivesUnity;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Object (identity, null-aware comparison, Destroy, Instantiate, Find).
+// Stand-in for the Unity engine: UnityEngine.Object (identity, null-aware comparison, Destroy and its old alias DestroyObject, Instantiate, Find).
 using System;
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -90,6 +90,17 @@ namespace UnityEngine
             if (ReferenceEquals(obj, null) || obj.destroyed)
                 return;
             World.ScheduleDestroy(obj, t);
+        }
+
+        // Unity's obsolete alias of Destroy.
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void DestroyObject(Object obj, float t)
+        {
+            Destroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)
