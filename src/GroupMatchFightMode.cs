@@ -1,4 +1,5 @@
 using Champion.Network;
+using MaldivesUnity;
 using Marlboro;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;

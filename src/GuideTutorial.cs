@@ -51,7 +51,7 @@ public class GuideTutorial : MonoBehaviour
     {
         // Outside mission matches nothing is set up, so _applyTutorials stays null at first and
         // Show returns on isEmpty.
-        if (MonoSingleton<GameManager>.instance.matchType != GameManager.MatchType.Mission)
+        if (MonoSingleton<GameManager>.instance.matchType != Marlboro.MatchRound.MatchType.Mission)
         {
             return;
         }

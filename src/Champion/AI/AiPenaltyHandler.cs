@@ -1,4 +1,4 @@
-using Evdebex;
+using Marlboro.AI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

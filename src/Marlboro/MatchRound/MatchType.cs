@@ -12,6 +12,7 @@ namespace Marlboro.MatchRound
 
 		ARCADE = 1,
 		MT_ARCADE = ARCADE,
+		DC_NORMAL = ARCADE,
 
 		LEAGUE = 2,
 		League = LEAGUE,

@@ -125,7 +125,7 @@ namespace Marlboro.Npc
 			{
 				return group;
 			}
-			return training != null && training.NpcIdxList.Contains(npcId) ? training : null;
+			return training != null && System.Array.IndexOf(training.NpcIdxList, npcId) >= 0 ? training : null;
 		}
 
 		public int GetGroupCount(int difficulty)
