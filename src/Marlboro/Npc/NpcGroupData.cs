@@ -4,8 +4,9 @@ using System.Xml.Serialization;
 namespace Marlboro.Npc
 {
 	// A group of arcade opponents: <Group ID="1" Difficulty="1" NameID="Arcade_Group_1" Npcs="101,102,103"
-	// Training="false"/>: fought in the order listed, groups of a difficulty in id order. The training
-	// group holds the tutorial's opponents and is no part of the ladder.
+	// Training="false" Stadium="Stage_01"/>: fought in the order listed, groups of a difficulty in id order, in the
+	// group's stadium (the background of its fights). The training group holds the tutorial's opponents and is no
+	// part of the ladder.
 	public class NpcGroupData
 	{
 		[XmlAttribute("ID")] public int GroupID;
@@ -13,6 +14,7 @@ namespace Marlboro.Npc
 		[XmlAttribute("NameID")] public string GroupNameID;
 		[XmlAttribute("Npcs")] public string npcs;
 		[XmlAttribute("Training")] public bool training;
+		[XmlAttribute("Stadium")] public string StadiumName;
 
 		private int[] npcIdxList;
 
