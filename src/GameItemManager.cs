@@ -689,7 +689,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
             if (int.TryParse(data.productID, out productId)) {
                 if (!IsOnSale(productId)) continue;
 
-                if (data.salesType != PackageSalesType.Normal) return true;
+                if (data.salesType != SalesType.Normal) return true;
             }
         }
 

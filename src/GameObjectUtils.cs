@@ -87,7 +87,7 @@ public static class GameObjectUtils
         return instance;
     }
 
-    public static T AttatchObject<T>(Transform parent, GameObject prefab) where T : Component
+    public static T AttatchObject<T>(this Transform parent, GameObject prefab) where T : Component
     {
         return AttatchObject(parent, prefab).GetComponent<T>();
     }

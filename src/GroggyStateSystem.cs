@@ -6,12 +6,10 @@ using UnityEngine;
 using Marlboro;
 using Marlboro.Constants;
 using Evdebex.Skill;
-using Marlboro.Network;
 using Marlboro.Replay;
 using Marlboro.MatchRound;
 using Marlboro.Xml;
 using Marlboro.Stat;
-using Marlboro.TransactionCurrency;
 
 public class GroggyStateSystem : CharacterComponent, RoundEventHandler, MatchEventHandler {
     public Action<Character, GroggyState> OnStateChange;

@@ -310,7 +310,7 @@ public static class MarlboroExtension
 		return GetRewardText(item.ID, item.TYPE, item.VALUE, null, commonstring);
 	}
 
-	public static string GetBackSpriteName(int _rarity){
+	public static string GetBackSpriteName(this int _rarity){
 		// 인앱 상점에 사용하는 Sprite 는 TCH_InappGUI_frm_GloveSlot_0 처럼
 		// (<GUI 허가 타입 >)_(<장비>)_(<별등급>) 형태이므로 이 포멧으로 별에 따른 SpriteName 반환.
 		return string.Format("TCH_InappGUI_frm_GloveSlot_{0}", _rarity);

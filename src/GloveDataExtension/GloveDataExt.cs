@@ -6,12 +6,12 @@ namespace GloveDataExtension
     {
         public static bool IsDisableMaterial(this GearItemData gloveItemData, DisableMaterial type)
         {
-            return type == (type & gloveItemData.disableMaterial);
+            return type == (type & (DisableMaterial)gloveItemData.disableMaterial);
         }
 
         public static bool IsDisableUpgrade(this GearItemData gloveItemData, DisableUpgrade type)
         {
-            return type == (type & gloveItemData.disableUpgrade);
+            return type == (type & (DisableUpgrade)gloveItemData.disableUpgrade);
         }
     }
 }

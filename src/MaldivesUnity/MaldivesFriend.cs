@@ -5,7 +5,7 @@
  * Requests:
  *   "Friend/RequestSendPoint"    TARGET_MEMBER_IDX, IS_REST_USER, WITH_MAIL
  *                                -> LAST_GAME_FRIEND_GIFT_AP_TIME, NEXT_GIFT_TIME, REST_FRIEND_REWARD (GameItemReward, applied)
- *   "Friend/RequestFriendGacha"  -> REWARD_LIST [RewardItem] (the friend-point roulette's prize)
+ *   "Friend/RequestFriendGacha"  -> REWARD_LIST [GameItemReward] (the friend-point roulette's prize, as granted)
  * Both answers carry the player's changed wealth (PCDataManager.RefreshProfile).
  */
 using System;
@@ -23,7 +23,7 @@ namespace MaldivesUnity
 	public class MaldivesFriend : MaldivesBase<MaldivesFriend>
 	{
 		public delegate void OnSendPoint(MaldivesResult result, DateTime lastGameFriendGiftApTime, GameItemReward restFriendReward);
-		public delegate void OnFriendGacha(MaldivesResult result, List<RewardItem> rewardList);
+		public delegate void OnFriendGacha(MaldivesResult result, List<GameItemReward> rewardList);
 
 		private List<FriendProfileData> friends = new List<FriendProfileData>();
 		private List<FriendInviteData> inviteRewards = new List<FriendInviteData>();
@@ -213,10 +213,10 @@ namespace MaldivesUnity
 		{
 			MaldivesUnityController.Instance.SendPacket("Friend/RequestFriendGacha", new JsonData(), new MaldivesWWW.ResultListener((MaldivesResult result, JsonData req, JsonData ack) =>
 			{
-				List<RewardItem> rewards = null;
+				List<GameItemReward> rewards = null;
 				if (result.isSuccess)
 				{
-					rewards = (ack.ContainsKey("REWARD_LIST") && ack["REWARD_LIST"] != null) ? JsonMapper.ToObject<List<RewardItem>>(ack["REWARD_LIST"].ToJson()) : new List<RewardItem>();
+					rewards = (ack.ContainsKey("REWARD_LIST") && ack["REWARD_LIST"] != null) ? JsonMapper.ToObject<List<GameItemReward>>(ack["REWARD_LIST"].ToJson()) : new List<GameItemReward>();
 					PCDataManager.instance.RefreshProfile(ack);
 					GameItemManager.instance.needRefreshGloves = true;
 				}

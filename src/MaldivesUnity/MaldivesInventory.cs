@@ -1,4 +1,3 @@
-using Champion.Constants;
 using Champion.Game;
 using MaldivesUnity.Util;
 using Marlboro.Experience;

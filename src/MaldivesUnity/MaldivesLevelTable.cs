@@ -1,4 +1,3 @@
-using Champion.Constants;
 using Champion.Game;
 using Champion.Util;
 using Marlboro.Level;

@@ -1,4 +1,5 @@
 using System;
+using MaldivesUnity.LitJson;
 
 namespace MaldivesUnity
 {
@@ -42,6 +43,17 @@ namespace MaldivesUnity
 		public int errorCode { get; private set; }
 
 		public string detailMessage { get; private set; }
+
+		/// <summary>
+		/// What a platform call hands back beside the outcome (the store's purchase: the product id, the
+		/// store's error code), set by the caller that built the result.
+		/// </summary>
+		public JsonData data { get; private set; }
+
+		public void SetData(JsonData data)
+		{
+			this.data = data;
+		}
 
 		public static MaldivesResult CreateSuccess()
 		{

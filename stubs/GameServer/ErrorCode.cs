@@ -1,5 +1,6 @@
 // Stands in for the game's server: the error codes it answers with (RESULT_CODE). The client compares them with
-// its ExceptionCodes list; 37 is the one number the client's code names (a guest id the server doesn't know).
+// its ExceptionCodes list (src/Marlboro/ExceptionCode/ExceptionCodes.cs), which gives the same numbers to the
+// ones it names: 37, 1001, 1004 and 2006; the others it shows as a plain error.
 namespace GameServer
 {
 	public static class ErrorCode

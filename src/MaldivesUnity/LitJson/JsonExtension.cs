@@ -49,6 +49,14 @@ namespace MaldivesUnity.LitJson
 			return JsonMapper.ToObject<T>(data[key]);
 		}
 
+		/// <summary>
+		/// Puts a value under a key of an object (a list or a typed object as its JSON).
+		/// </summary>
+		public static void AddObject<T>(this JsonData data, string key, T value)
+		{
+			data[key] = JsonData.From(value);
+		}
+
 		public static T ToObject<T>(this JsonData data, string key)
 		{
 			return data.GetValue<T>(key);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using MaldivesUnity;
 using Marlboro.GameItem;
 using Marlboro.Notification;
+using Marlboro.UserData;
 
 namespace Marlboro.Friend
 {
@@ -11,21 +12,18 @@ namespace Marlboro.Friend
 	/// A friend of the player as the friend list sends it: the friend's member and platform ids, name,
 	/// country, greeting and picture, the last login and friend match, when the player may send the next
 	/// friend point, whether the friend rests (no login for long) or refuses messages, the glove the friend
-	/// wears, and the friend's notification settings.
+	/// wears, and the friend's notification settings. Its id, name and picture are the ProfileBase's.
 	/// </summary>
-	public class FriendProfileData
+	public class FriendProfileData : ProfileBase
 	{
-		public long MemberIdx;
 		public eFriendType FriendType;
 		/// <summary>
 		/// The friend's id on the sign-in platform (the channel's uid).
 		/// </summary>
 		public string FriendUID;
 		public string FacebookId;
-		public string UserName;
 		public string Country;
 		public string IntroMessage;
-		public string ProfileImageUrl;
 		public DateTime LastLoginTime;
 		public DateTime LastSocialMatchDate;
 		public DateTime NextGiftTime;

@@ -14,7 +14,7 @@ namespace Marlboro.GameItem
 		[XmlArray("FaceDependencies"), XmlArrayItem("Data", typeof(FaceDependencyData))]
 		public List<FaceDependencyData> faceDependencies = new List<FaceDependencyData>();
 
-		[XmlArray("CostumeOptions"), XmlArrayItem("Data", typeof(CostumeOptionElemData))]
-		public List<CostumeOptionElemData> options = new List<CostumeOptionElemData>();
+		[XmlArray("CostumeOptions"), XmlArrayItem("Data", typeof(CostumeOptionElem))]
+		public List<CostumeOptionElem> options = new List<CostumeOptionElem>();
 	}
 }

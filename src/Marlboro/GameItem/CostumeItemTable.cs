@@ -6,7 +6,7 @@ namespace Marlboro.GameItem
 	public class CostumeItemTable : global::BaseTable<int, CostumeItemData, CostumeItemContainer, CostumeItemTable>
 	{
 		private readonly Dictionary<int, FaceDependencyData> faces = new Dictionary<int, FaceDependencyData>();
-		private readonly Dictionary<int, List<CostumeOptionElemData>> options = new Dictionary<int, List<CostumeOptionElemData>>();
+		private readonly Dictionary<int, List<CostumeOptionElem>> options = new Dictionary<int, List<CostumeOptionElem>>();
 
 		protected override void OnLoad(CostumeItemContainer loaded)
 		{
@@ -21,12 +21,12 @@ namespace Marlboro.GameItem
 			{
 				faces[face.faceItemID] = face;
 			}
-			foreach (CostumeOptionElemData elem in loaded.options)
+			foreach (CostumeOptionElem elem in loaded.options)
 			{
-				List<CostumeOptionElemData> list;
+				List<CostumeOptionElem> list;
 				if (!options.TryGetValue(elem.optionID, out list))
 				{
-					list = new List<CostumeOptionElemData>();
+					list = new List<CostumeOptionElem>();
 					options[elem.optionID] = list;
 				}
 				list.Add(elem);
@@ -51,10 +51,10 @@ namespace Marlboro.GameItem
 			};
 		}
 
-		public List<CostumeOptionElemData> GetCostumeOptionElemList(int optionID)
+		public List<CostumeOptionElem> GetCostumeOptionElemList(int optionID)
 		{
-			List<CostumeOptionElemData> list;
-			return options.TryGetValue(optionID, out list) ? list : new List<CostumeOptionElemData>();
+			List<CostumeOptionElem> list;
+			return options.TryGetValue(optionID, out list) ? list : new List<CostumeOptionElem>();
 		}
 
 		public List<CostumeItemData> findAllSetItem(int setType)

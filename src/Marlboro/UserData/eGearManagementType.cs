@@ -1,14 +1,15 @@
 namespace Marlboro.UserData
 {
-	// The gear lines the gear management lists (a gear's main option read as one of them).
+	// The gear lines the gear management lists (a gear's main option read as one of them: the numbers are
+	// MainOptionType's).
 	public enum eGearManagementType
 	{
-		ALL,
-		MEGA_PUNCH,
-		POWER_JAB,
-		POWER_HOOK,
-		POWER_UPPERCUT,
-		HP,
-		DEF,
+		ALL = 0,
+		MEGA_PUNCH = 1,
+		POWER_JAB = 2,
+		POWER_HOOK = 3,
+		POWER_UPPERCUT = 4,
+		HP = 5,
+		DEF = 6,
 	}
 }

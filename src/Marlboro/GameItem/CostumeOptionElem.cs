@@ -4,7 +4,7 @@ using Marlboro.Security;
 namespace Marlboro.GameItem
 {
 	// One bonus of a costume option: <Data OptionID="1" Option="SPEED" Value="5"/> (Value: percent).
-	public class CostumeOptionElemData
+	public class CostumeOptionElem
 	{
 		[XmlAttribute("OptionID")] public int optionID;
 		[XmlAttribute("Option")] public CostumeItemOption TypeID;
