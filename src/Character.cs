@@ -1870,7 +1870,7 @@ public class Character : MonoBehaviour ,Champion.IPreload, Champion.IPreloadable
 	
 	#region shakeing
 	
-	public void Shake( Vector3 range, float duration, bool realtime )
+	public void Shake( Vector3 range, float duration, bool realtime = false )
 	{
 		if ( duration <= 0.0f ) {
 			return;

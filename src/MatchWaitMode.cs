@@ -5,7 +5,6 @@
  * stops the main music, plays the referee cue and switches to the fight mode the subclass names.
  * BuildOpponentData loads the searched opponent's skills and equipment onto the enemy character.
  */
-using Champion.Data;
 using Champion.SceneManagement;
 using Champion.Skill;
 using MaldivesUnity;

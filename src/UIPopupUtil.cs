@@ -15,8 +15,14 @@ using UnityEngine;
 
 public static class UIPopupUtil
 {
-	public static void ShowPopup(string popupName, Intent it = null, bool showBackground = true)
+	public static void ShowPopup(string popupName, Intent it = null, bool showBackground = true, bool isQueue = false)
 	{
+		if (isQueue)
+		{
+			// Queued: shown in turn, once the popups queued before it have closed.
+			MonoSingleton<SerialTaskManager>.instance.AddSerialTask(new PopupTask(new ImmediateTrigger(), SerialTaskPriority.Default, new PopupInfo(popupName, it, showBackground)));
+			return;
+		}
 		MonoSingleton<UIPopupManager>.instance.ShowPopup(new PopupInfo(popupName, it, showBackground));
 	}
 
@@ -325,10 +331,10 @@ public static class UIPopupUtil
 		ShowPopup("ReviewPopup", it, true);
 	}
 
-	public static void ShowCommonPopup(Intent it, bool showBackground = true)
+	public static void ShowCommonPopup(Intent it, bool showBackground = true, bool immediate = true)
 	{
 		string popupName = MonoSingleton<GameModeManager>.instance.curGameMode == null ? "SystemCommonPopup" : "CommonPopup";
-		MonoSingleton<UIPopupManager>.instance.ShowPopup(new PopupInfo(popupName, it, showBackground));
+		ShowPopup(popupName, it, showBackground, !immediate);
 	}
 
 	public static void ShowCommonPopup(string title, string message)
@@ -336,7 +342,13 @@ public static class UIPopupUtil
 		ShowCommonPopup(title, message, CommonPopupType.OK, null, null, null, null);
 	}
 
-	public static void ShowCommonPopup(string title, string message, bool isOK, UIPopupActivity.OnClickAction OnAction)
+	// An OK popup, or an OK/Cancel one when there is a cancel action.
+	public static void ShowCommonPopup(string title, string message, UIPopupActivity.OnClickAction OnOK, UIPopupActivity.OnClickAction OnCancel)
+	{
+		ShowCommonPopup(title, message, OnCancel != null ? CommonPopupType.OK_CANCEL : CommonPopupType.OK, OnOK, OnCancel, null, null);
+	}
+
+	public static void ShowCommonPopup(string title, string message, bool isOK, UIPopupActivity.OnClickAction OnAction = null)
 	{
 		if (isOK)
 		{

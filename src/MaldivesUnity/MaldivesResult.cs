@@ -1,4 +1,5 @@
 using System;
+using MaldivesUnity.LitJson;
 
 namespace MaldivesUnity
 {
@@ -42,6 +43,16 @@ namespace MaldivesUnity
 		public int errorCode { get; private set; }
 
 		public string detailMessage { get; private set; }
+
+		/// <summary>
+		/// What came with the outcome, when something did (a store's error code, the purchased product's id).
+		/// </summary>
+		public JsonData data { get; private set; }
+
+		public void SetData(JsonData data)
+		{
+			this.data = data;
+		}
 
 		public static MaldivesResult CreateSuccess()
 		{

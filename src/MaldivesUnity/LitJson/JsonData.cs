@@ -267,6 +267,12 @@ namespace MaldivesUnity.LitJson
 			return this.map.ContainsKey(key);
 		}
 
+		// Sets key to the value as JSON (a list or an object is mapped to its JSON form).
+		public void AddObject<T>(string key, T value)
+		{
+			this[key] = JsonData.From(value);
+		}
+
 		public int Add(object value)
 		{
 			this.EnsureArray();
