@@ -227,7 +227,7 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
         return sceneManager.Back(context);
     }
 
-    public bool ForceBack(Intent context)
+    public bool ForceBack(Intent context = null)
     {
         return sceneManager.Back(context);
     }
@@ -1959,17 +1959,17 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
         MonoSingleton<UIPanelManager>.instance.ShowRoundEffect(prefabName, UIPanelManager.RoundPanelName);
     }
 
-    public void PrepareGameResult(GameType prevGameType, int trophyDelta, MatchResult matchResult, bool isFirstClear, bool isWeekChanged, int cur_trophy = 1, long gold = 1, long max_gold = 1, List<GameItemReward> rewards = null, int deltaRank = 0, int boxQuality = 1)
+    public void PrepareGameResult(GameType prevGameType, int trophyDelta = 0, MatchResult matchResult = null, bool isFirstClear = false, bool changeWeek = false, int leaderScore = 1, long gold = 1, long max_gold = 1, List<GameItemReward> rewards = null, int deltaRank = 0, int boxQuality = 1)
     {
         Intent newIt = new Intent();
         newIt.AddIntentData("changedLeaderScore", trophyDelta);
-        newIt.AddIntentData("trophy", cur_trophy);
+        newIt.AddIntentData("trophy", leaderScore);
         newIt.AddIntentData("rewards", rewards);
         newIt.AddIntentData("boxQuality", boxQuality);
 
         newIt.AddIntentData("SetMatchResultData", matchResult);
         newIt.AddIntentData("_prevGameMode", prevGameType);
-        newIt.AddIntentData("isWeekChanged", isWeekChanged);
+        newIt.AddIntentData("isWeekChanged", changeWeek);
         newIt.AddIntentData("isFirstClear", isFirstClear);
         newIt.AddIntentData("plunGold", gold);
         newIt.AddIntentData("max_plunGold", max_gold);

@@ -36,12 +36,6 @@ namespace Marlboro.StringTable
 			}
 		}
 
-		// The table under the lower-case name some screens read (StringTable.instance).
-		public static StringTable instance
-		{
-			get { return Instance; }
-		}
-
 		public override string TableName
 		{
 			get { return "StringTable_" + language; }
