@@ -25,7 +25,6 @@ using Marlboro.Bill;
 using Marlboro.CostumeSet;
 using Marlboro.GearSet;
 using Marlboro.Security;
-using Champion.Constants;
 using Champion.Game;
 using StreamReader = System.IO.StreamReader;
 using Random = UnityEngine.Random;
@@ -689,7 +688,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
             if (int.TryParse(data.productID, out productId)) {
                 if (!IsOnSale(productId)) continue;
 
-                if (data.salesType != SalesType.Normal) return true;
+                if (data.salesType != PackageSalesType.Normal) return true;
             }
         }
 

@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using MaldivesUnity;
-using Marlboro.GamePoint;
 using Evdebex.Skill;
 using LitJson;
 using System;

@@ -5,7 +5,7 @@
  * Requests:
  *   "Friend/RequestSendPoint"    TARGET_MEMBER_IDX, IS_REST_USER, WITH_MAIL
  *                                -> LAST_GAME_FRIEND_GIFT_AP_TIME, NEXT_GIFT_TIME, REST_FRIEND_REWARD (GameItemReward, applied)
- *   "Friend/RequestFriendGacha"  -> REWARD_LIST [GameItemReward] (the friend-point roulette's prize, as granted)
+ *   "Friend/RequestFriendGacha"  -> REWARD_LIST [RewardItem] (the friend-point roulette's prize)
  * Both answers carry the player's changed wealth (PCDataManager.RefreshProfile).
  */
 using System;

@@ -12,7 +12,7 @@ namespace Marlboro.Friend
 	/// A friend of the player as the friend list sends it: the friend's member and platform ids, name,
 	/// country, greeting and picture, the last login and friend match, when the player may send the next
 	/// friend point, whether the friend rests (no login for long) or refuses messages, the glove the friend
-	/// wears, and the friend's notification settings. Its id, name and picture are the ProfileBase's.
+	/// wears, and the friend's notification settings.
 	/// </summary>
 	public class FriendProfileData : ProfileBase
 	{

@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using Champion.Advertisement;
 using Marlboro.Shop;
-using MaldivesUnity;
+using Marlboro.TutorialStep;
 
 namespace Marlboro.GameItem
 {
@@ -16,7 +16,7 @@ namespace Marlboro.GameItem
 		[XmlAttribute("GoodsType")] public eIAPGoodsType GoodsType;
 		[XmlAttribute("GoodsAmount")] public int GoodsAmount;
 		[XmlAttribute("Bill")] public bool isBill;
-		[XmlAttribute("SalesType")] public SalesType salesType;
+		[XmlAttribute("SalesType")] public PackageSalesType salesType;
 		[XmlAttribute("SaleLimitCount")] public int SaleLimitCount;
 		[XmlAttribute("PeriodType")] public PeriodResetType PeriodType;
 		[XmlAttribute("Order")] public int order;

@@ -12,6 +12,12 @@ namespace Marlboro.StringTable
 		private static LangId language = LangId.English;
 		private static readonly Dictionary<LangId, Dictionary<string, string>> systemStrings = new Dictionary<LangId, Dictionary<string, string>>();
 
+		// The table (UITerms names it in lower case).
+		public static StringTable instance
+		{
+			get { return Instance; }
+		}
+
 		// The current language. Changing it reloads a loaded table in the new language.
 		public static LangId Language
 		{
@@ -28,12 +34,6 @@ namespace Marlboro.StringTable
 					TableFiles.Load(Instance, TableFiles.IsLocalBuild);
 				}
 			}
-		}
-
-		// The table under the lower-case name some screens read (StringTable.instance).
-		public static StringTable instance
-		{
-			get { return Instance; }
 		}
 
 		public override string TableName

@@ -1,8 +1,8 @@
 namespace Marlboro.UserData
 {
-	// What every profile of another player shows: who it is, its name and its picture, and whether the player
-	// lets others who are not friends see that picture (MarlboroExtension.SetThumbnailImage).
-	public class ProfileBase
+	// What every profile of another player shows: who it is, the picture and whether its owner lets others see
+	// the picture (MarlboroExtension.SetThumbnailImage hides it from non-friends when not).
+	public abstract class ProfileBase
 	{
 		public long MemberIdx;
 		public string UserName;
