@@ -326,7 +326,7 @@ public class CreateCharacter : MonoBehaviour
 		intent.AddIntentData("ON_OK", new UIPopupActivity.OnClickAction(MaldivesUnityController.Instance.Restart));
 		intent.AddIntentData("ON_OK_NAME", StringTable.Instance.GetItem("Popup_NetworkOut_Button_Cancel"));
 		intent.AddIntentData("OK_COLORID", "Common_Popup_Button_Yes_Color");
-		UIPopupUtil.ShowCommonPopup(intent, immediate: true);
+		UIPopupUtil.ShowCommonPopup(intent);
 	}
 
 	public void LoadLevel()

@@ -91,7 +91,7 @@ public class FilteredRandomTest : MonoBehaviour
     void RandomRange()
     {
         int accum = 0;
-        int max = 10;
+        byte max = 10;
         int num = _NumRandomRange;
 
         result = "Random Range\n\n";

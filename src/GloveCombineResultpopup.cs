@@ -15,7 +15,6 @@ using Marlboro.GameItem;
 using Marlboro.StringTable;
 using Evdebex.UI;
 
-using MaldivesUnity = global::MaldivesUnity;
 
 public class GloveCombineResultpopup : GloveActionResult
 {

@@ -75,7 +75,7 @@ public class GuideEvadeFlow : TutorialBase
 
         if (start && UISystemMessage.instance != null)
         {
-            UISystemMessage.instance.Write(string.Empty);
+            UISystemMessage.instance.Write(string.Empty, 0.0f);
         }
     }
 

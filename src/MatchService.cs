@@ -493,7 +493,7 @@ public class MatchService
                     DivisionLeagueManager.Instance.LoadRanking(null);
                     string title = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( "Popup_SearchCostSynchronization_Title" );
                     string desc = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( "Popup_SearchCostSynchronization_Desc" );
-                    UIPopupUtil.ShowCommonPopup( title, desc, true );
+                    UIPopupUtil.ShowCommonPopup( title, desc, true, null );
                 }
 
                 if ( result != null )

@@ -469,7 +469,7 @@ public class ShopService
             {
                 if (newOnly)
                 {
-                    if (CRM.Exist(x.crm_id))
+                    if (Champion.Game.NotificationExtension.CRM.Exist(x.crm_id))
                     {
                         continue;
                     }

@@ -104,8 +104,8 @@ public class SocialMatchService
     {
         JsonData req = new JsonData();
 
-        Champion.Character player = GameManager.player;
-        Champion.Character enemy = GameManager.enemy;
+        Character player = GameManager.player;
+        Character enemy = GameManager.enemy;
 
         // HP values and round time are cast to int, which drops any fractional part.
         SocialMatchAnalytics analytics = new SocialMatchAnalytics

@@ -93,7 +93,7 @@ public class SuperArmorSkill
         {
             var range = MonoSingleton<Constants>.instance._SuperArmorShakeRange;
             var animDuration = MonoSingleton<Constants>.instance._SuperArmorShakeDuration;
-            target.Shake(range, animDuration);
+            target.Shake(range, animDuration, false);
         }
 
         SoundManager.OnSuperArmorHit();

@@ -102,6 +102,18 @@ public class TestFeatures : MonoSingleton<TestFeatures>
         _DELETE_COMPLETED = 2,
     }
 
+    // A reset of the singletons stops a running gacha test and clears its counts.
+    public override void OnReset()
+    {
+        StopCoroutine("OnGachaProbabilityTestCoroutine");
+        isGachaProbabilityTest = false;
+        GachaItemIdList = null;
+        for (int i = 0; i < RarityCounts.Length; ++i)
+        {
+            RarityCounts[i] = 0;
+        }
+    }
+
     /// <summary>
     /// 테스트 이름 : 가챠 확률 테스트(±5% 확인)
     /// </summary>

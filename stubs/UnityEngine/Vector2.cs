@@ -108,6 +108,11 @@ namespace UnityEngine
             return a.x * a.x + a.y * a.y;
         }
 
+        public float SqrMagnitude()
+        {
+            return x * x + y * y;
+        }
+
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);

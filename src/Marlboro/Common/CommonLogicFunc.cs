@@ -281,6 +281,24 @@ namespace Marlboro.Common
 			return Marlboro.MatchRound.MatchResultGrade.B;
 		}
 
+		// The stat each stat-raising skill ability (LeftHandAttackPower to WeavingStrength: its value is a number of
+		// stat levels) raises: the left hand's power is the jab's; weaving is the defence against hooks.
+		private static readonly Dictionary<Evdebex.Skill.SkillAbilityType, StatType> SkillVariationStats = new Dictionary<Evdebex.Skill.SkillAbilityType, StatType>
+		{
+			{ Evdebex.Skill.SkillAbilityType.LeftHandAttackPower, StatType.POWER_JAB },
+			{ Evdebex.Skill.SkillAbilityType.WeavingStrength, StatType.RESIST_HOOK },
+		};
+
+		public static StatType GetStatTypeFromSkillVariation(Evdebex.Skill.SkillAbilityType abilityType)
+		{
+			StatType type;
+			if (!SkillVariationStats.TryGetValue(abilityType, out type))
+			{
+				throw new ArgumentOutOfRangeException("abilityType", abilityType, "not a stat-raising skill ability");
+			}
+			return type;
+		}
+
 		// Bots (opponents the server makes up) have member numbers below BOT_MEMBER_IDX_MAX.
 		public static bool IsBotData(long memberIdx)
 		{

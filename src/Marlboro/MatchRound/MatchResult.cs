@@ -48,5 +48,9 @@ namespace Marlboro.MatchRound
 		public int WINNING_BONUS_GROUP;
 
 		public RewardItem MISSION_CLEAR_REWARD;
+
+		// Not the server's: the round time the fight had left, kept with the result by the client
+		// (MatchService.RequestGameResult).
+		public long PlayedRoundTime;
 	}
 }

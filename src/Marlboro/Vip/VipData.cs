@@ -3,7 +3,8 @@ using System.Xml.Serialization;
 
 namespace Marlboro.Vip
 {
-	// A sponsor (VIP): <Data ID="1" Name=".." ItemDesc=".." Icon=".."><Option Grade Unlock Value/>...</Data>.
+	// A sponsor (VIP): <Data ID="1" Name=".." ItemDesc=".." Icon=".." Ability="powerUp"><Option Grade Unlock Value/>...</Data>;
+	// Ability is what its option does in a fight (VIPOptionSystem).
 	public class VipData
 	{
 		[XmlKey]
@@ -11,6 +12,7 @@ namespace Marlboro.Vip
 		[XmlAttribute("Name")] public string Name;
 		[XmlAttribute("ItemDesc")] public string ItemDesc;
 		[XmlAttribute("Icon")] public string Icon;
+		[XmlAttribute("Ability")] public VIPOptionSystem.abilityType abilityType;
 
 		[XmlElement("Option", typeof(VipOptionData))]
 		public List<VipOptionData> options = new List<VipOptionData>();
