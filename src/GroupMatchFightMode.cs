@@ -1,6 +1,6 @@
 using Champion.Network;
+using MaldivesUnity;
 using Marlboro;
-using Marlboro.Game;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;
 
