@@ -92,6 +92,13 @@ namespace Marlboro.Common
 			return stat != null && stat.STAT_LEVEL >= GetMaxStatLevel(stat.STAT_ID) && playerLevel > 0;
 		}
 
+		// The stat a stat-raising skill ability (LeftHandAttackPower to WeavingStrength) raises: those abilities follow
+		// the stats' order, the first one raising the first stat.
+		public static StatType GetStatTypeFromSkillVariation(Evdebex.Skill.SkillAbilityType ability)
+		{
+			return (StatType)(ability - Evdebex.Skill.SkillAbilityType.LeftHandAttackPower);
+		}
+
 		// A stat's value at a level: health grows from ORIGNAL_HEALTH by HEALTH_INCREASE_RATE a level, speeds by
 		// SPEED_INCREASE_RATE a level, the others one point a level; times the scale.
 		public static float GetStatLevelToValue(StatType type, int level, float scale = 1f)
@@ -279,6 +286,24 @@ namespace Marlboro.Common
 				if (roundCount <= (int)Constant(ConstantsType.MatchResult_Grade_A)) return Marlboro.MatchRound.MatchResultGrade.A;
 			}
 			return Marlboro.MatchRound.MatchResultGrade.B;
+		}
+
+		// The stat each stat-raising skill ability (LeftHandAttackPower to WeavingStrength: its value is a number of
+		// stat levels) raises: the left hand's power is the jab's; weaving is the defence against hooks.
+		private static readonly Dictionary<Evdebex.Skill.SkillAbilityType, StatType> SkillVariationStats = new Dictionary<Evdebex.Skill.SkillAbilityType, StatType>
+		{
+			{ Evdebex.Skill.SkillAbilityType.LeftHandAttackPower, StatType.POWER_JAB },
+			{ Evdebex.Skill.SkillAbilityType.WeavingStrength, StatType.RESIST_HOOK },
+		};
+
+		public static StatType GetStatTypeFromSkillVariation(Evdebex.Skill.SkillAbilityType abilityType)
+		{
+			StatType type;
+			if (!SkillVariationStats.TryGetValue(abilityType, out type))
+			{
+				throw new ArgumentOutOfRangeException("abilityType", abilityType, "not a stat-raising skill ability");
+			}
+			return type;
 		}
 
 		// Bots (opponents the server makes up) have member numbers below BOT_MEMBER_IDX_MAX.
