@@ -45,7 +45,8 @@ namespace MaldivesUnity
 		public string detailMessage { get; private set; }
 
 		/// <summary>
-		/// What came with the outcome, when something did (a store's error code, the purchased product's id).
+		/// What a platform call hands back beside the outcome (the store's purchase: the product id, the
+		/// store's error code), set by the caller that built the result.
 		/// </summary>
 		public JsonData data { get; private set; }
 

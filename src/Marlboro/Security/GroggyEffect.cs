@@ -2,20 +2,25 @@ using UnityEngine;
 
 namespace Marlboro.Security
 {
-	// The dizzy effect over a groggy boxer's head (the "GroggyEffect" pool's PH2_Ef_Groggy1): once given its boxer it
-	// follows his head bone ("Bip001 Head"; the boxer's own position when the bone isn't there) every frame.
+	// The groggy stars: keeps the effect over the head of the boxer it was given (his head-top bone, else the boxer).
 	public class GroggyEffect : MonoBehaviour
 	{
-		public string headBoneName = "Bip001 Head";
-		public Vector3 offset = Vector3.zero;
+		[SerializeField]
+		private string _nodeName = "Bip001 HeadNub";
 
-		private Character target;
-		private Transform head;
+		private Transform _node;
 
-		public void UpdateTarget(Character boxer)
+		public void UpdateTarget(Character target)
 		{
-			target = boxer;
-			head = (boxer != null) ? boxer.FindTransform(headBoneName) : null;
+			_node = null;
+			if (target != null)
+			{
+				_node = target.FindTransform(_nodeName);
+				if (_node == null)
+				{
+					_node = target.transform;
+				}
+			}
 			Follow();
 		}
 
@@ -26,12 +31,10 @@ namespace Marlboro.Security
 
 		private void Follow()
 		{
-			if (target == null)
+			if (_node != null)
 			{
-				return;
+				transform.position = _node.position;
 			}
-			Transform anchor = (head != null) ? head : target.transform;
-			transform.position = anchor.position + offset;
 		}
 	}
 }
