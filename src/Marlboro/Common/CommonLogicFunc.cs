@@ -92,13 +92,6 @@ namespace Marlboro.Common
 			return stat != null && stat.STAT_LEVEL >= GetMaxStatLevel(stat.STAT_ID) && playerLevel > 0;
 		}
 
-		// The stat a stat-raising skill ability (LeftHandAttackPower to WeavingStrength) raises: those abilities follow
-		// the stats' order, the first one raising the first stat.
-		public static StatType GetStatTypeFromSkillVariation(Evdebex.Skill.SkillAbilityType ability)
-		{
-			return (StatType)(ability - Evdebex.Skill.SkillAbilityType.LeftHandAttackPower);
-		}
-
 		// A stat's value at a level: health grows from ORIGNAL_HEALTH by HEALTH_INCREASE_RATE a level, speeds by
 		// SPEED_INCREASE_RATE a level, the others one point a level; times the scale.
 		public static float GetStatLevelToValue(StatType type, int level, float scale = 1f)
