@@ -8,6 +8,7 @@
  * key as installed. The pack format of a download is not known here and none is invented.
  */
 using System;
+using System.Collections;
 
 using UnityEngine;
 
@@ -121,7 +122,9 @@ namespace MaldivesUnity
 		}
 
 		/// <summary>
-		/// What the device must fetch for the resources of a key: nothing, as the build carries them.
+		/// What the device must fetch for the resources of a key: nothing, as the build carries them. The
+		/// answer comes on a later frame, as a check against the resource server does: the caller goes on
+		/// first (Authenticate asks for the notices, which hides the sign-in panel, right after starting it).
 		/// </summary>
 		public static void Check(string resourcesUrl, string resourcesKey, OnCheckResult callback)
 		{
@@ -129,6 +132,12 @@ namespace MaldivesUnity
 			checkData.resourcesData = new ResourcesData { resourceKey = resourcesKey, resourceUrl = resourcesUrl };
 			checkData.needOriginDownload = false;
 			checkData.needDownload = false;
+			MaldivesUnityController.Instance.StartCoroutine(MaldivesResources.AnswerCheck(checkData, callback));
+		}
+
+		private static IEnumerator AnswerCheck(ResourcesCheckData checkData, OnCheckResult callback)
+		{
+			yield return null;
 			if (callback != null)
 			{
 				callback(MaldivesResult.CreateSuccess(), checkData);
