@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Cached facts about an enum type: its values in declaration order, their names, and parsing by
+/// Cached facts about an enum type: its values (each once, in value order), their names, and parsing by
 /// name. One instance per enum type (Instance).
 /// </summary>
 public class EnumUtil<T> where T : struct, Enum
@@ -31,24 +31,37 @@ public class EnumUtil<T> where T : struct, Enum
 
 	private EnumUtil()
 	{
-		values = (T[])Enum.GetValues(typeof(T));
+		// One entry a value: a value named twice (an alias) keeps its first declared name.
+		List<T> distinct = new List<T>();
+		foreach (System.Reflection.FieldInfo field in typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+		{
+			T value = (T)field.GetValue(null);
+			if (!names.ContainsKey(value))
+			{
+				names[value] = field.Name;
+				distinct.Add(value);
+			}
+			byName[field.Name] = value;
+		}
+		values = distinct.ToArray();
 		Array.Sort(values, (a, b) => Convert.ToInt64(a).CompareTo(Convert.ToInt64(b)));
 
-		int invalids = 0;
-		foreach (T value in values)
+		int markers = 0;
+		for (int i = 0; i < values.Length; ++i)
 		{
-			string name = Enum.GetName(typeof(T), value);
-			names[value] = name;
-			if (IsInvalidName(name))
+			string name = names[values[i]];
+			if (IsInvalidName(name) || (i == values.Length - 1 && IsEndName(name)))
 			{
-				++invalids;
+				++markers;
 			}
 		}
-		foreach (string name in Enum.GetNames(typeof(T)))
-		{
-			byName[name] = (T)Enum.Parse(typeof(T), name);
-		}
-		validCount = values.Length - invalids;
+		validCount = values.Length - markers;
+	}
+
+	// The end marker an enum may close with (MAX = the number of the values before it).
+	private static bool IsEndName(string name)
+	{
+		return string.Equals(name, "MAX", StringComparison.Ordinal);
 	}
 
 	// The marker value an enum keeps for "none" (Invalid = 0 or -1).
@@ -75,7 +88,7 @@ public class EnumUtil<T> where T : struct, Enum
 
 	/// <summary>
 	/// For an enum that contains an Invalid marker: the number of its other values (the marker
-	/// comes first, so they are EnumValues[1..]).
+	/// comes first, so they are EnumValues[1..]), an end marker MAX not counted.
 	/// </summary>
 	public int EnumCountContainsInvalidValue
 	{
