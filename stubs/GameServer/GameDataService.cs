@@ -93,7 +93,7 @@ namespace GameServer
 				answer["CLAN_LEVEL_TABLE"] = Json.Copy(clanLevels);
 			}
 
-			answer["LEVEL_TABLE"] = Json.Copy(call.State.Levels);
+			answer["LEVEL_TABLE"] = GameDataService.LevelTable(call);
 			answer["RESOURCE_LIST"] = GameDataService.ResourceList(call);
 			answer["PLAYER_LEAGUE_DATA"] = GameDataService.LeagueData(member);
 			answer["DIVISION_RANKING"] = member.HasCharacter ? League.Ranking(call.State, League.Division(member)) : new JsonArray();
@@ -102,7 +102,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The seed's resources ({key: value}, "{base}" this server) as [{ItemKey, ItemValue}].
+		/// The seed's level table ({level, requireExp, maxAp}) as LevelData reads it: [{LEVEL, REQUIRE_EXP, MAX_AP}].
+		/// </summary>
+		private static JsonArray LevelTable(Call call)
+		{
+			JsonArray table = new JsonArray();
+			foreach (JsonObject level in Json.Objects(call.State.Levels))
+			{
+				JsonObject row = Json.NewObject();
+				row["LEVEL"] = Json.Int(level, "level");
+				row["REQUIRE_EXP"] = Json.Long(level, "requireExp");
+				row["MAX_AP"] = Json.Long(level, "maxAp");
+				table.Add(row);
+			}
+			return table;
+		}
+
+		/// <summary>
+		/// The seed's resources ({key: value}, "{base}" this server) as [{ITEM_KEY, ITEM_VALUE}] (ResourceItem).
 		/// </summary>
 		private static JsonArray ResourceList(Call call)
 		{
@@ -110,8 +127,8 @@ namespace GameServer
 			foreach (KeyValuePair<string, JsonNode> pair in Json.Section(call.State.Doc, "resources"))
 			{
 				JsonObject item = Json.NewObject();
-				item["ItemKey"] = pair.Key;
-				item["ItemValue"] = GameState.WithBase(pair.Value == null ? string.Empty : pair.Value.ToString(), call.BaseUrl);
+				item["ITEM_KEY"] = pair.Key;
+				item["ITEM_VALUE"] = GameState.WithBase(pair.Value == null ? string.Empty : pair.Value.ToString(), call.BaseUrl);
 				list.Add(item);
 			}
 			return list;
@@ -128,12 +145,12 @@ namespace GameServer
 			JsonObject mainSlot = null;
 			foreach (JsonObject slot in Json.Objects(Json.Array(member.Data, "EQUIPPED_GEAR_SLOT")))
 			{
-				if (Json.Bool(slot, "MainSlot"))
+				if (Json.Bool(slot, "MAIN_SLOT"))
 				{
 					mainSlot = slot;
 				}
 			}
-			league["GloveSn"] = mainSlot != null ? Json.Long(mainSlot, "GloveSn") : 0;
+			league["GloveSn"] = mainSlot != null ? Json.Long(mainSlot, "GLOVE_SN") : 0;
 			return league;
 		}
 

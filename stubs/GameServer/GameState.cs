@@ -246,7 +246,7 @@ namespace GameServer
 		// Tables
 		//--------------------------------------------------------------
 		/// <summary>
-		/// The level table (LEVEL_TABLE): [{level, requireExp}], requireExp being the experience from the level
+		/// The level table (LEVEL_TABLE): [{level, requireExp, maxAp}], requireExp being the experience from the level
 		/// before to this one.
 		/// </summary>
 		public JsonArray Levels

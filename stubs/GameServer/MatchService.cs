@@ -98,7 +98,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The gear in the member's gear slots (EQUIPPED_GEAR_SLOT's GloveSn in GEAR_LIST).
+		/// The gear in the member's gear slots (EQUIPPED_GEAR_SLOT's GLOVE_SN in GEAR_LIST).
 		/// </summary>
 		private static JsonArray EquippedGear(Member member)
 		{
@@ -106,7 +106,7 @@ namespace GameServer
 			JsonArray list = Json.Array(member.Data, "GEAR_LIST");
 			foreach (JsonObject slot in Json.Objects(Json.Array(member.Data, "EQUIPPED_GEAR_SLOT")))
 			{
-				JsonObject item = Json.Find(list, "sn", Json.Long(slot, "GloveSn"));
+				JsonObject item = Json.Find(list, "sn", Json.Long(slot, "GLOVE_SN"));
 				if (item != null)
 				{
 					gear.Add(Json.CopyObject(item));

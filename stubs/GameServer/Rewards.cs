@@ -1,6 +1,6 @@
 // Stands in for the game's server: giving a member rewards, each {TYPE, ID, VALUE} as the client's RewardItem reads
 // it. TYPE is the client's reward letter: G gold, C cash, A stamina (AP), Z friend points, K spirit gold,
-// X stat points (WEALTH_DATA SKILL_POINT), B S-coins (WEALTH_DATA SCOIN), I a game item (ID, VALUE of them, into
+// X stat points (WEALTH_DATA SKILL_POINT), B S-coins (WEALTH_DATA S_COIN), I a game item (ID, VALUE of them, into
 // the inventory; the answer's item also carries InventorySN and PurchaseTime, as the client's GameItemReward).
 using System;
 using System.Text.Json.Nodes;
@@ -52,7 +52,7 @@ namespace GameServer
 				break;
 			case "B":
 				JsonObject coins = Json.Section(member.Data, "WEALTH_DATA");
-				coins["SCOIN"] = Json.Long(coins, "SCOIN") + value;
+				coins["S_COIN"] = Json.Long(coins, "S_COIN") + value;
 				break;
 			case "I":
 				JsonObject stack = Rewards.AddItem(member, id, value);
