@@ -13,7 +13,10 @@
 //   Mail/DownloadMailList, Mail/DownloadFriendPointMailList -> MAIL_ARRAY; Mail/GetUnreadMailCount,
 //     Mail/GetUnreadFriendPointMailCount SUB_TYPE? -> UNREAD_COUNT; Mail/DeleteMail MAIL_IDX (the record's mails)
 //   SystemMessage/RequestSystemMessageList -> SYSTEM_MSG_LIST; SystemMessage/RequestGameMessageList -> GAME_MSG_LIST
+//     (each {MESSAGE_LIST, UPDATE_TIME})
 //   Achievement/RequestAchievementList -> ACHIEVEMENT_LIST
+//   TimeBox/RequestTimeBoxInfo -> TIMEBOX_INFO (the member's reward box slots: {slot_list, winningbox_point,
+//     vehicle_use_cnt}, empty for a member that never won a box)
 using System;
 using System.Globalization;
 using System.Text.Json.Nodes;
@@ -37,6 +40,7 @@ namespace GameServer
 			routes.Post("Mail/GetUnreadMailCount", (Call call) => LobbyService.UnreadCount(call, false));
 			routes.Post("Mail/GetUnreadFriendPointMailCount", (Call call) => LobbyService.UnreadCount(call, true));
 			routes.Post("Mail/DeleteMail", LobbyService.DeleteMail, changes: true);
+			routes.Post("TimeBox/RequestTimeBoxInfo", LobbyService.TimeBoxInfo);
 			routes.Post("SystemMessage/RequestSystemMessageList", (Call call) => LobbyService.Messages(call, "SYSTEM_MSG_LIST"));
 			routes.Post("SystemMessage/RequestGameMessageList", (Call call) => LobbyService.Messages(call, "GAME_MSG_LIST"));
 			routes.Post("Achievement/RequestAchievementList", LobbyService.AchievementList);
@@ -261,7 +265,21 @@ namespace GameServer
 		private static JsonObject Messages(Call call, string key)
 		{
 			JsonObject answer = Json.NewObject();
-			answer[key] = Json.Copy(Json.List(Json.Section(call.State.Doc, "messages"), key));
+			answer[key] = Json.Copy(Json.Section(Json.Section(call.State.Doc, "messages"), key));
+			return answer;
+		}
+
+		private static JsonObject TimeBoxInfo(Call call)
+		{
+			JsonObject boxes = Json.Section(call.Member.Data, "TIMEBOX_INFO");
+			if (!boxes.ContainsKey("slot_list"))
+			{
+				boxes["slot_list"] = new JsonArray();
+				boxes["winningbox_point"] = 0;
+				boxes["vehicle_use_cnt"] = 0;
+			}
+			JsonObject answer = Json.NewObject();
+			answer["TIMEBOX_INFO"] = Json.Copy(boxes);
 			return answer;
 		}
 

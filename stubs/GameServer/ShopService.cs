@@ -8,6 +8,10 @@
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
 //     product is the store's, never sold here), the rewards given.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
+//   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
+//     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount}]) of the group.
+//   Staff/RequestStaffInfo -> STAFF_INFO_LIST (the member's staff: [{id, expired_datetime, unlock, bonus}]),
+//     COMMISSION_POINT.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -28,6 +32,32 @@ namespace GameServer
 			routes.Post("Shop/RequestShopProductList", ShopService.ProductList);
 			routes.Post("Shop/RequestPurchaseShopProduct", ShopService.Purchase, changes: true);
 			routes.Post("Gameitem/ExchangeGoldByCash", ShopService.ExchangeGold, changes: true);
+			routes.Post("Gameitem/DownloadGameshopProduct", ShopService.GameshopProducts);
+			routes.Post("Staff/RequestStaffInfo", ShopService.StaffInfo);
+		}
+
+		private static JsonObject GameshopProducts(Call call)
+		{
+			long group = Json.Long(call.Body, "PRODUCT_GROUP");
+			JsonArray products = new JsonArray();
+			foreach (JsonObject product in Json.Objects(Json.Array(ShopService.Shop(call), "gameshop")))
+			{
+				if (group == 0 || Json.Long(product, "ProductGroup") == group)
+				{
+					products.Add(Json.CopyObject(product));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["SHOP_PRODUCT"] = products;
+			return answer;
+		}
+
+		private static JsonObject StaffInfo(Call call)
+		{
+			JsonObject answer = Json.NewObject();
+			answer["STAFF_INFO_LIST"] = Json.Copy(Json.List(call.Member.Data, "STAFF_INFO_LIST"));
+			answer["COMMISSION_POINT"] = Json.Long(call.Member.Data, "COMMISSION_POINT");
+			return answer;
 		}
 
 		private static JsonObject Shop(Call call)

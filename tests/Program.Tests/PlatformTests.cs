@@ -60,7 +60,7 @@ namespace Program.Tests
                 Assert.Equal(351, (int)sent["MISSION_ID"]);
                 Assert.Equal(100, (int)sent["MISSION_VALUE"]);
                 Assert.True(sent.ContainsKey("SESSION_KEY"));
-                Assert.Equal(0L, (long)sent["MEMBER_IDX"]);
+                Assert.Equal(GameService.memberIdx, (long)sent["MEMBER_IDX"]);
 
                 Assert.NotNull(result);
                 Assert.True(result.isSuccess);

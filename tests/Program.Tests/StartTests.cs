@@ -39,7 +39,7 @@ namespace Program.Tests
                 Assert.True(RunUntil(() => Active("MainPanel")), Screen());
                 // The top menu's common menu shows the player (the Menu button opens it).
                 Player.Tap("Menu");
-                Assert.True(RunUntil(() => Active("UserName")), Screen());
+                Assert.True(RunUntil(() => Screen().Contains("\"Lv.")), Screen());
                 string lobby = Screen();
                 Assert.Contains("\"Ironfist\"", lobby);
                 Assert.Contains("\"Lv.3\"", lobby);
@@ -53,7 +53,7 @@ namespace Program.Tests
                 Player.Tap("TouchToStart");
                 Assert.True(RunUntil(() => Active("MainPanel")), Screen());
                 Player.Tap("Menu");
-                Assert.True(RunUntil(() => Active("UserName")), Screen());
+                Assert.True(RunUntil(() => Screen().Contains("\"Lv.")), Screen());
                 Assert.Contains("\"Ironfist\"", Screen());
             }
             finally

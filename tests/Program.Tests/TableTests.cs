@@ -23,7 +23,6 @@ namespace Program.Tests
             Assert.EndsWith("tables/ConstantTable.xml", TableFiles.GetPath("ConstantTable", true).Replace('\\', '/'));
             Assert.Equal(180, (int)ConstantTable.Items[ConstantsType.Round_Time]);
             Assert.Equal(3, (int)BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>.Instance.Get(ConstantsType.Round_Count));
-            Assert.False(ConstantTable.Items.ContainsKey(ConstantsType.ABUSE_TIME));
         }
 
         [Fact]

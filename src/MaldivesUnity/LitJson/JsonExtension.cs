@@ -57,9 +57,12 @@ namespace MaldivesUnity.LitJson
 			data[key] = JsonData.From(value);
 		}
 
+		/// <summary>
+		/// As GetObject: the callers test the answer's optional blocks (WEALTH_DATA, ...) for null.
+		/// </summary>
 		public static T ToObject<T>(this JsonData data, string key)
 		{
-			return data.GetValue<T>(key);
+			return data.GetObject<T>(key);
 		}
 
 		/// <summary>

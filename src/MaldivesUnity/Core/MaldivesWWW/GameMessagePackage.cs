@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using MaldivesUnity.LitJson;
 
 namespace MaldivesUnity.Core.MaldivesWWW
 {
@@ -9,7 +10,9 @@ namespace MaldivesUnity.Core.MaldivesWWW
 	/// </summary>
 	public class GameMessagePackage
 	{
+		[JsonAttrib(Name = "MESSAGE_LIST")]
 		public List<string> MessageList = new List<string>();
+		[JsonAttrib(Name = "UPDATE_TIME")]
 		public DateTime UpdateTime;
 	}
 }
