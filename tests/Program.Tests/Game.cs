@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Champion.Util;
+using GameServer;
+using MaldivesUnity.Util;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // A game as a player runs it (host/): a fresh game server stand-in from its seed on a free port of this machine,
+    // a device of its own, the start from the Authenticate scene. Lobby() signs in as the seed's member "Ironfist"
+    // (its guest id on the device) and touches the loading screen: the tests of the jobs begin at the lobby.
+    public sealed class Game : IDisposable
+    {
+        public readonly Server Server;
+        public readonly GameState State;
+        public readonly int Port;
+        public readonly string Device;
+
+        public Game()
+        {
+            Player.Reset();
+            Device = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+            Player.PersistentDataPath = Device;
+            Port = FreePort();
+            State = GameState.Load(Path.Combine(global::Start.Folder, "..", "stubs", "GameServer", "seed.json"), null);
+            Server = new Server(State, Port);
+            Server.Start();
+            new Thread(Server.Run) { IsBackground = true }.Start();
+        }
+
+        public static Game Lobby()
+        {
+            Game game = new Game();
+            // The device played before as the seed member's guest: it keeps that guest's id.
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Active("Guest")), Screen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
+        }
+
+        // The host's start, with the device's host table and the game server's address on this game's port.
+        public void Start()
+        {
+            global::Start.Prepare();
+            foreach (string host in new List<string>(Player.Hosts.Keys))
+            {
+                Player.Hosts[host] = "127.0.0.1:" + Port;
+            }
+            Settings<Configuration>.Instance.serverPort = Port;
+            Player.LoadFirstScene("Authenticate");
+            Player.Settle();
+        }
+
+        // The loading screen's touch, then the lobby.
+        public void TouchToStart()
+        {
+            Assert.True(RunUntil(() => Active("TouchToStart")), Screen());
+            Tap("TouchToStart");
+            Assert.True(RunUntil(() => Active("MainPanel")), Screen());
+        }
+
+        public void Tap(string nameOrPath)
+        {
+            Assert.True(Player.Tap(nameOrPath), nameOrPath + " is not on the screen:\n" + Screen());
+            Player.Settle();
+        }
+
+        // Lets the game run until the condition holds (at most a minute of game time).
+        public bool RunUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 60 && !condition(); i++)
+            {
+                Player.Settle();
+            }
+            return condition();
+        }
+
+        // Runs until the text is on the screen; the screen is the failure's message.
+        public string WaitFor(string text)
+        {
+            Assert.True(RunUntil(() => Screen().Contains(text)), "\"" + text + "\" not on the screen:\n" + Screen());
+            return Screen();
+        }
+
+        public static bool Active(string name)
+        {
+            GameObject go = Player.FindTarget(name);
+            return go != null && go.activeInHierarchy;
+        }
+
+        public static string Screen()
+        {
+            TextWriter output = Player.Output;
+            StringWriter screen = new StringWriter();
+            Player.Output = screen;
+            try
+            {
+                Player.PrintScreen();
+            }
+            finally
+            {
+                Player.Output = output;
+            }
+            return screen.ToString();
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
