@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Marlboro.Constants;
 using Marlboro.GameItem;
 using Marlboro.Xml;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -16,11 +17,14 @@ namespace Program.Tests
         {
             Player.Reset();
 
-            Assert.True(TableFiles.IsLocalBuild);
-            TableFiles.Load(BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>.Instance, TableFiles.IsLocalBuild);
+            ContainerLoader loader = new GameObject("ContainerLoader").AddComponent<ContainerLoader>();
+            Assert.True(ContainerLoader.isLocalBuild);
+            bool called = false;
+            loader.Load(BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>.Instance, () => called = true);
 
-            Assert.True(ConstantTable.Instance.IsLoaded);
-            Assert.EndsWith("tables/ConstantTable.xml", TableFiles.GetPath("ConstantTable", true).Replace('\\', '/'));
+            Assert.True(called);
+            Assert.True(loader.IsLoaded(ConstantTable.Instance));
+            Assert.EndsWith("tables/ConstantTable.xml", ContainerLoader.GetTablePathName("ConstantTable", true).Replace('\\', '/'));
             Assert.Equal(180, (int)ConstantTable.Items[ConstantsType.Round_Time]);
             Assert.Equal(3, (int)BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>.Instance.Get(ConstantsType.Round_Count));
         }
