@@ -9,7 +9,8 @@ namespace MaldivesUnity
 	/// <summary>
 	/// The platform core: after each successful server request (MaldivesUnityController) it calls the
 	/// [MaldivesService(eMaldivesService.OnRefresh)] methods of every active, enabled component, so the
-	/// views on screen show the player's changed data.
+	/// views on screen show the player's changed data. Its Init, at the start, sets the player's language
+	/// (the system strings and the tables' language).
 	/// </summary>
 	public class MaldivesCore : MaldivesBase<MaldivesCore>
 	{
@@ -20,6 +21,7 @@ namespace MaldivesUnity
 
 		public void Init()
 		{
+			Champion.Util.Configuration.SetLanguage(MaldivesLocale.userLanguage);
 			this.refreshMethods.Clear();
 			this.isLoaded = true;
 		}
