@@ -60,6 +60,15 @@ namespace Program.Tests
             Player.Settle();
         }
 
+        // The game started again on the same device: a new process, which holds no session in memory.
+        public void Restart()
+        {
+            Player.Reset();
+            GameService.OnReset();
+            Player.PersistentDataPath = Device;
+            Start();
+        }
+
         // The loading screen's touch, then the lobby.
         public void TouchToStart()
         {

@@ -1,4 +1,3 @@
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Program.Tests
@@ -20,9 +19,7 @@ namespace Program.Tests
                 Assert.Contains("5000", lobby.Replace(",", ""));
 
                 // A second start signs in with the game token of the first: the loading screen, then the same lobby.
-                Player.Reset();
-                Player.PersistentDataPath = game.Device;
-                game.Start();
+                game.Restart();
                 game.TouchToStart();
                 game.Tap("Menu");
                 Assert.Contains("\"Ironfist\"", game.WaitFor("\"Lv."));
