@@ -384,11 +384,11 @@ namespace GameServer
 				JsonArray progress = Json.List(me.Data, "ARCADE_PROGRESS");
 				long npcId = Json.Long(match, "NPC_ID");
 				int level = Math.Max(Json.Int(match, "MISSION_LEVEL"), Json.Int(analytics, "PlayedMissionLevel"));
-				JsonObject clear = Json.Find(progress, "NpcID", npcId);
+				JsonObject clear = Json.Find(progress, "NPC_ID", npcId);
 				if (clear == null)
 				{
 					clear = Json.NewObject();
-					clear["NpcID"] = npcId;
+					clear["NPC_ID"] = npcId;
 					clear["mission_clear_level"] = 0;
 					// The client reads the list from the largest key down.
 					progress.Insert(0, clear);

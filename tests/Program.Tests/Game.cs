@@ -26,6 +26,8 @@ namespace Program.Tests
         public Game()
         {
             Player.Reset();
+            // A new game process: no session of an earlier game in memory.
+            GameService.OnReset();
             Device = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
             Player.PersistentDataPath = Device;
             Port = FreePort();

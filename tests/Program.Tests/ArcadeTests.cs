@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // J9-J15: the story (arcade) world map and its fights, the training bouts, the skill practice ring, the event
+    // league and the photo match, as a player goes through them from the lobby.
+    public class ArcadeTests
+    {
+        // J9: the lobby's story button opens the world map: the group the player is at, its NPCs as the member's
+        // progress has them (the first cleared, the next open, the boss locked); a locked NPC can't be fought.
+        [Fact]
+        public void The_story_map_shows_the_group_with_cleared_open_and_locked_npcs()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                string map = game.WaitFor("Downtown Gym");
+                Assert.Contains("Npc_1 [button] \"Sparring Partner\" \"Cleared\"", map);
+                Assert.Contains("Npc_2 [button] \"Gym Veteran\"\n", map);
+                Assert.Contains("Npc_3 [button] \"Club Champion\" \"Locked\" \"Boss\"", map);
+                Assert.Contains("\"Fight Gym Veteran\"", map);
+                Assert.Contains("Start [button] \"Fight\"", map);
+
+                game.Tap("Npc_3");
+                map = game.WaitFor("\"Fight Club Champion\"");
+                Assert.Contains("Start [button, disabled]", map);
+                Assert.Empty(Player.Errors);
+            }
+        }
+    }
+}
