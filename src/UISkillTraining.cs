@@ -27,6 +27,7 @@ public class UISkillTraining : UIPanelActivity {
 
     private bool isShowRoundButtons;
     private int guardPressCount;
+    private bool quitting;
 	// publics
 	public GameObject[] _roundButtons;
 
@@ -110,7 +111,7 @@ public class UISkillTraining : UIPanelActivity {
 
     public override void OnExit()
 	{
-		if( MonoSingleton<GameManager>.instance != null )
+		if( MonoSingleton<GameManager>.instance != null && !quitting )
 		{
             UIPopupUtil.ShowCommonPopup(
                 "Quit",
@@ -125,6 +126,7 @@ public class UISkillTraining : UIPanelActivity {
 			MonoSingleton<GameManager>.instance.Pause();
 		}
 
+		quitting = false;
 		InputManager.OnButtonPressed();
 		base.OnExit();
 	}
@@ -132,6 +134,7 @@ public class UISkillTraining : UIPanelActivity {
 
 	public void ForceQuitGame()
 	{
+		quitting = true;
 		MonoSingleton<GameManager>.instance.Resume(false);
         MonoSingleton<GameManager>.instance.DismissMode();
     }

@@ -29,5 +29,29 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J13: the lobby's practice button opens the skill practice ring: the evade and guard buttons move the
+        // player's boxer, no match runs; the exit button asks to quit, and yes goes back to the lobby.
+        [Fact]
+        public void The_practice_ring_takes_guard_and_evade_and_its_exit_asks_then_returns_to_the_lobby()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillPractice");
+                string ring = game.WaitFor("Guard [button]");
+                Assert.Contains("EvadeLeft [button]", ring);
+                Assert.True(GameManager.instance.curGameMode.practicing);
+                game.Tap("EvadeLeft");
+                game.Tap("Guard");
+
+                game.Tap("Exit");
+                game.WaitFor("\"Quit?\"");
+                game.Tap("Yes");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                Assert.DoesNotContain("Quit?", Game.Screen());
+                Assert.False(GameManager.paused);
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
