@@ -1,3 +1,4 @@
+using GameServer;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -50,6 +51,30 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
                 Assert.DoesNotContain("Quit?", Game.Screen());
                 Assert.False(GameManager.paused);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J12: the lobby's training button lists the training group's opponents with their missions; the one picked
+        // is fought in a training bout: the server starts the bout against it and the game practises until the
+        // bout's countdown.
+        [Fact]
+        public void A_training_opponent_is_picked_and_its_training_bout_starts()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Training");
+                string list = game.WaitFor("\"Training gym\"");
+                Assert.Contains("\"Guard Coach\"", list);
+                Assert.Contains("\"Block 3 punches\"", list);
+
+                game.Tap("Npc2");
+                game.WaitFor("\"Dodge 3 punches\"");
+                Assert.Contains("\"Footwork Coach\"", Game.Screen());
+                game.Tap("Start");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.InGameTutorialMode));
+                Assert.True(GameManager.instance.curGameMode.practicing);
+                Assert.Equal(1002, Json.Long(Json.Object(game.State.FindMember(1001).Record, "MATCH"), "NPC_ID"));
                 Assert.Empty(Player.Errors);
             }
         }
