@@ -1,3 +1,4 @@
+using Marlboro.MatchRound;
 using Marlboro.Npc;
 using UnityEngine;
 
@@ -22,6 +23,8 @@ public class UIArcadeWorldMap : UIPanelActivity
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		// The opponents picked here are fought as arcade matches (the opponent search panel shows them so).
+		MonoSingleton<GameManager>.instance.SetMatchType(MatchType.ARCADE);
 		lockCount = 0;
 		locked = false;
 		if (npcList == null)

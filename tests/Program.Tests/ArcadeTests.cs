@@ -78,5 +78,30 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J10: the map's fight button opens the story fight's screen (the player, the NPC, the spot, the AP it takes);
+        // its fight button has the server start the fight against that NPC for its AP, and the fight begins.
+        [Fact]
+        public void A_story_npc_is_challenged_from_the_map_and_its_fight_starts_for_its_ap()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                long ap = Json.Long(game.State.FindMember(1001).User, "AP");
+                game.Tap("Start");
+                string ready = game.WaitFor("\"Spot 1-2 Downtown Gym\"");
+                Assert.Contains("\"Gym Veteran\"", ready);
+                Assert.Contains("\"Ironfist\"", ready);
+                Assert.Contains("\"AP 1\"", ready);
+
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.ArcadeFightMode));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(ap - 1, Json.Long(member.User, "AP"));
+                Assert.Equal(2, Json.Long(Json.Object(member.Record, "MATCH"), "NPC_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }

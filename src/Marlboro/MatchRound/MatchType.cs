@@ -13,6 +13,8 @@ namespace Marlboro.MatchRound
 		ARCADE = 1,
 		MT_ARCADE = ARCADE,
 		DC_NORMAL = ARCADE,
+		// The opponent cards show an NPC for the story's and the event league's fights.
+		PVE_NEWBIE = ARCADE,
 
 		LEAGUE = 2,
 		League = LEAGUE,
@@ -42,6 +44,7 @@ namespace Marlboro.MatchRound
 
 		EVENT_LEAGUE = 8,
 		EVENTLEAGUE = EVENT_LEAGUE,
+		PVE_CHAMPION = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -70,8 +73,6 @@ namespace Marlboro.MatchRound
 		PlayGround = 24,
 		AutoMatch = 25,
 		Offline = 26,
-		PVE_NEWBIE = 27,
-		PVE_CHAMPION = 28,
 		PVE_REGULAR = 29,
 		PVE_TRAINING = 30,
 	}
