@@ -18,6 +18,7 @@ namespace GameServer
 			CharacterService.Register(this);
 			LobbyService.Register(this);
 			MatchService.Register(this);
+			ArcadeService.Register(this);
 			ShopService.Register(this);
 		}
 

@@ -1,4 +1,5 @@
 using GameServer;
+using MaldivesUnity;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -100,6 +101,28 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(ap - 1, Json.Long(member.User, "AP"));
                 Assert.Equal(2, Json.Long(Json.Object(member.Record, "MATCH"), "NPC_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J11: after a story boss's S-rank win the match result offers to share the fight (opened here as it opens
+        // it, for the NPC the seed's member has beaten): the share (the Facebook stand-in, never signed in, lets
+        // it pass) claims the reward once: the cash grows and the share button goes.
+        [Fact]
+        public void Sharing_a_story_win_gives_its_reward_once()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Intent intent = new Intent();
+                intent.AddIntentData("NPC_ID", 1);
+                UIPopupUtil.ShowPopup("FacebookSharePopup", intent);
+                string popup = game.WaitFor("\"Share reward: 10 cash\"");
+                Assert.Contains("1_Asset_Cash [button] \"120\"", popup);
+
+                game.Tap("Share");
+                string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
+                Assert.DoesNotContain("Share [button]", shared);
+                Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
                 Assert.Empty(Player.Errors);
             }
         }
