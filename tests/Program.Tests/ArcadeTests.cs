@@ -1,0 +1,130 @@
+using GameServer;
+using MaldivesUnity;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // J9-J15: the story (arcade) world map and its fights, the training bouts, the skill practice ring, the event
+    // league and the photo match, as a player goes through them from the lobby.
+    public class ArcadeTests
+    {
+        // J9: the lobby's story button opens the world map: the group the player is at, its NPCs as the member's
+        // progress has them (the first cleared, the next open, the boss locked); a locked NPC can't be fought.
+        [Fact]
+        public void The_story_map_shows_the_group_with_cleared_open_and_locked_npcs()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                string map = game.WaitFor("Downtown Gym");
+                Assert.Contains("Npc_1 [button] \"Sparring Partner\" \"Cleared\"", map);
+                Assert.Contains("Npc_2 [button] \"Gym Veteran\"\n", map);
+                Assert.Contains("Npc_3 [button] \"Club Champion\" \"Locked\" \"Boss\"", map);
+                Assert.Contains("\"Fight Gym Veteran\"", map);
+                Assert.Contains("Start [button] \"Fight\"", map);
+
+                game.Tap("Npc_3");
+                map = game.WaitFor("\"Fight Club Champion\"");
+                Assert.Contains("Start [button, disabled]", map);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J13: the lobby's practice button opens the skill practice ring: the evade and guard buttons move the
+        // player's boxer, no match runs; the exit button asks to quit, and yes goes back to the lobby.
+        [Fact]
+        public void The_practice_ring_takes_guard_and_evade_and_its_exit_asks_then_returns_to_the_lobby()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillPractice");
+                string ring = game.WaitFor("Guard [button]");
+                Assert.Contains("EvadeLeft [button]", ring);
+                Assert.True(GameManager.instance.curGameMode.practicing);
+                game.Tap("EvadeLeft");
+                game.Tap("Guard");
+
+                game.Tap("Exit");
+                game.WaitFor("\"Quit?\"");
+                game.Tap("Yes");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                Assert.DoesNotContain("Quit?", Game.Screen());
+                Assert.False(GameManager.paused);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J12: the lobby's training button lists the training group's opponents with their missions; the one picked
+        // is fought in a training bout: the server starts the bout against it and the game practises until the
+        // bout's countdown.
+        [Fact]
+        public void A_training_opponent_is_picked_and_its_training_bout_starts()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Training");
+                string list = game.WaitFor("\"Training gym\"");
+                Assert.Contains("\"Guard Coach\"", list);
+                Assert.Contains("\"Block 3 punches\"", list);
+
+                game.Tap("Npc2");
+                game.WaitFor("\"Dodge 3 punches\"");
+                Assert.Contains("\"Footwork Coach\"", Game.Screen());
+                game.Tap("Start");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.InGameTutorialMode));
+                Assert.True(GameManager.instance.curGameMode.practicing);
+                Assert.Equal(1002, Json.Long(Json.Object(game.State.FindMember(1001).Record, "MATCH"), "NPC_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J10: the map's fight button opens the story fight's screen (the player, the NPC, the spot, the AP it takes);
+        // its fight button has the server start the fight against that NPC for its AP, and the fight begins.
+        [Fact]
+        public void A_story_npc_is_challenged_from_the_map_and_its_fight_starts_for_its_ap()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                long ap = Json.Long(game.State.FindMember(1001).User, "AP");
+                game.Tap("Start");
+                string ready = game.WaitFor("\"Spot 1-2 Downtown Gym\"");
+                Assert.Contains("\"Gym Veteran\"", ready);
+                Assert.Contains("\"Ironfist\"", ready);
+                Assert.Contains("\"AP 1\"", ready);
+
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.ArcadeFightMode));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(ap - 1, Json.Long(member.User, "AP"));
+                Assert.Equal(2, Json.Long(Json.Object(member.Record, "MATCH"), "NPC_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J11: after a story boss's S-rank win the match result offers to share the fight (opened here as it opens
+        // it, for the NPC the seed's member has beaten): the share (the Facebook stand-in, never signed in, lets
+        // it pass) claims the reward once: the cash grows and the share button goes.
+        [Fact]
+        public void Sharing_a_story_win_gives_its_reward_once()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Intent intent = new Intent();
+                intent.AddIntentData("NPC_ID", 1);
+                UIPopupUtil.ShowPopup("FacebookSharePopup", intent);
+                string popup = game.WaitFor("\"Share reward: 10 cash\"");
+                Assert.Contains("1_Asset_Cash [button] \"120\"", popup);
+
+                game.Tap("Share");
+                string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
+                Assert.DoesNotContain("Share [button]", shared);
+                Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
+                Assert.Empty(Player.Errors);
+            }
+        }
+    }
+}
