@@ -1,3 +1,5 @@
+using System;
+using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity.Util;
 using Xunit;
@@ -33,16 +35,10 @@ namespace Program.Tests
         [Fact]
         public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
         {
-            using (Game game = new Game())
+            using (Game game = RecordsTests.Lobby((GameState state) =>
+                state.FindMember(1001).Record["LEAGUE_WEEK"] = LobbyService.Week(state) - 1))
             {
                 Member me = game.State.FindMember(1001);
-                me.Record["LEAGUE_WEEK"] = LobbyService.Week(game.State) - 1;
-                CommonUtil.SetGuestUserId("seed-guest-1001");
-                game.Start();
-                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
-                game.Tap("Guest");
-                game.TouchToStart();
-
                 string popup = game.WaitFor("[LeagueClosedPopup]");
                 Assert.Contains("\"Ironfist\"", popup);
                 Assert.Contains("\"500 gold\"", popup);
@@ -51,6 +47,63 @@ namespace Program.Tests
                 Assert.Contains("\"5500\"", Game.Screen());
                 Assert.Equal(5500, me.Gold);
             }
+        }
+
+        // J22: a member attacked while away is told of it in the lobby (wins, losses, trophies and gold), and the
+        // sub-match menu's defence record lists the fight: the attacker, the result, the round, revenge.
+        [Fact]
+        public void An_attack_while_away_is_told_in_the_lobby_and_listed_in_the_defence_record()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            {
+                string told = game.WaitFor("[NewDefensePopup]");
+                Assert.Contains("\"0 defended, 1 lost\"", told);
+                Assert.Contains("\"Gold 300\"", told);
+                game.Tap("OK");
+
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                string record = game.WaitFor("\"Iron Jaw\"");
+                Assert.Contains("\"Lost\"", record);
+                Assert.Contains("\"Trophies -10\"", record);
+                Assert.Contains("\"Round 2, 20s\"", record);
+                Assert.Contains("Revenge [button] \"Revenge\"", record);
+            }
+        }
+
+        // The seed member's game at the lobby, the server's state set before it signs in.
+        private static Game Lobby(Action<GameState> before)
+        {
+            Game game = new Game();
+            before(game.State);
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
+        }
+
+        // The seed's ranker Iron Jaw beat the member's boxer half an hour ago (its match log, as the server keeps
+        // a league fight's defence): 10 trophies and 300 gold lost, in the second round.
+        private static void AttackedByIronJaw(GameState state)
+        {
+            JsonObject log = new JsonObject();
+            log["MATCH_SN"] = 77;
+            log["TARGET_MEMBER_IDX"] = 900001;
+            log["MATCH_DATE"] = DateTime.UtcNow.AddMinutes(-30).Ticks;
+            log["IS_ATTACKER"] = false;
+            log["WIN"] = false;
+            log["LEADER_SCORE"] = -10;
+            log["LOOTED_GOLD"] = 300;
+            log["PLAYED_ROUND_TIME"] = 200;
+            log["IS_REPORTED"] = false;
+            log["IS_REVENGED"] = false;
+            log["MEMBER_NAME"] = "Iron Jaw";
+            log["COUNTRY"] = "US";
+            log["PROFILE_IMG_URL"] = "";
+            log["REPLAY_URL"] = "";
+            state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
         }
     }
 }
