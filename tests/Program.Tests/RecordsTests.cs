@@ -2,6 +2,8 @@ using System;
 using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity.Util;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Program.Tests
@@ -68,6 +70,32 @@ namespace Program.Tests
                 Assert.Contains("\"Trophies -10\"", record);
                 Assert.Contains("\"Round 2, 20s\"", record);
                 Assert.Contains("Revenge [button] \"Revenge\"", record);
+            }
+        }
+
+        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; the
+        // fight (the wait screen's Fight button sends OnFight to the mode) is started on the server with the AP paid.
+        [Fact]
+        public void Revenge_on_an_attacker_from_the_defence_record_starts_a_revenge_fight_against_it()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            {
+                game.WaitFor("[NewDefensePopup]");
+                game.Tap("OK");
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                game.WaitFor("\"Iron Jaw\"");
+                game.Tap("Revenge");
+
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)));
+                Assert.Equal("Iron Jaw", MonoSingleton<GameManager>.instance.searchedData.name);
+                GameObject.Find("GameManager/GameModeManager/RevengeWaitMode").SendMessage("OnFight");
+                Player.Settle();
+
+                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Assert.Equal("revenge fighting", Json.String(match, "STATE"));
+                Assert.Equal(900001, Json.Long(match, "ENEMY_MEMBER_IDX"));
+                Assert.Equal(9, Json.Long(game.State.FindMember(1001).User, "AP"));
             }
         }
 

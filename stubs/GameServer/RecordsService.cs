@@ -1,0 +1,230 @@
+// Stands in for the game's server: the fights started from the league's records (a revenge on an attacker of the
+// defence record), answered from the member's match log and the state.
+//   MatchBase/GetMatchLog TARGET_MEMBER_IDX, MATCH_SN -> MATCH_LOG_DATA (that entry of the member's match log)
+//   RevengeMatch/requestRevengePlayer MATCH_SN -> PICKED_NPC_DATA: the attacker of a defence not yet revenged (a
+//     member as it is now, or the seed's opponent); it becomes the picked revenge.
+//   RevengeMatch/requestGameStart MATCH_SN -> USER_DATA, GAME_PLAY_DATA (none): the revenge picked; costs the seed's AP.
+//   RevengeMatch/requestGameResult MATCH_ANALYTICS{MatchSN, Winner, PlayedRoundTime} -> CHANGE_WEEK,
+//     CHANGED_DIVISION_SCORE, MATCH_RESULT, PLAY_LOG_LIST, CURRENT_DIVISION_RANKING, USER_DATA, WEALTH_DATA: the
+//     defence is revenged (once, win or lose); a win takes back the trophies and gold that defence lost (at least the
+//     seed's minWinScore) from an attacker that is a member, and gives the win's experience, a loss the loss's.
+using System;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class RecordsService
+	{
+		public static void Register(Routes routes)
+		{
+			routes.Post("MatchBase/GetMatchLog", RecordsService.MatchLogItem);
+			routes.Post("RevengeMatch/requestRevengePlayer", RecordsService.RevengePlayer, changes: true);
+			routes.Post("RevengeMatch/requestGameStart", RecordsService.RevengeStart, changes: true);
+			routes.Post("RevengeMatch/requestGameResult", RecordsService.RevengeResult, changes: true);
+		}
+
+		private static JsonObject Settings(Call call)
+		{
+			return Json.Section(call.State.Doc, "match");
+		}
+
+		/// <summary>
+		/// The entry of the member's match log with that number, or the parameter error.
+		/// </summary>
+		private static JsonObject LogEntry(Member member, long matchSn)
+		{
+			JsonObject entry = Json.Find(Json.List(member.Record, "MATCH_LOG"), "MATCH_SN", matchSn);
+			if (entry == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no match " + matchSn + " in the log of " + member.Idx);
+			}
+			return entry;
+		}
+
+		private static JsonObject MatchLogItem(Call call)
+		{
+			Member owner = call.State.FindMember(Json.Long(call.Body, "TARGET_MEMBER_IDX"));
+			if (owner == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no member " + Json.Long(call.Body, "TARGET_MEMBER_IDX"));
+			}
+			JsonObject answer = Json.NewObject();
+			answer["MATCH_LOG_DATA"] = Json.CopyObject(RecordsService.LogEntry(owner, Json.Long(call.Body, "MATCH_SN")));
+			return answer;
+		}
+
+		//--------------------------------------------------------------
+		// Revenge
+		//--------------------------------------------------------------
+		/// <summary>
+		/// The attacker of the defence as an opponent (MatchUserProfile): a member as it is now, else the seed's
+		/// opponent of that number.
+		/// </summary>
+		private static JsonObject Attacker(Call call, JsonObject entry)
+		{
+			long attackerIdx = Json.Long(entry, "TARGET_MEMBER_IDX");
+			Member member = call.State.FindMember(attackerIdx);
+			JsonObject profile = null;
+			if (member != null && member.HasCharacter)
+			{
+				profile = MatchService.ProfileOf(member);
+			}
+			else
+			{
+				JsonObject opponent = Json.Find(Json.Array(call.State.Doc, "opponents"), "MemberIdx", attackerIdx);
+				profile = opponent == null ? null : Json.CopyObject(opponent);
+			}
+			if (profile == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the attacker " + attackerIdx + " is gone");
+			}
+			profile.Remove("Gold");
+			// The client reads the clan skill slot as one object (MatchUserProfile.ClanSkillSlot): a profile's
+			// empty list is no slot.
+			if (Json.Get(profile, "ClanSkillSlot") is JsonArray)
+			{
+				profile["ClanSkillSlot"] = null;
+			}
+			return profile;
+		}
+
+		private static JsonObject Revengeable(Member me, long matchSn)
+		{
+			JsonObject entry = RecordsService.LogEntry(me, matchSn);
+			if (Json.Bool(entry, "IS_ATTACKER") || Json.Bool(entry, "IS_REVENGED"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "match " + matchSn + " can't be revenged");
+			}
+			return entry;
+		}
+
+		private static JsonObject RevengePlayer(Call call)
+		{
+			Member me = call.Boxer;
+			long matchSn = Json.Long(call.Body, "MATCH_SN");
+			JsonObject entry = RecordsService.Revengeable(me, matchSn);
+			JsonObject enemy = RecordsService.Attacker(call, entry);
+
+			JsonObject match = Json.NewObject();
+			match["STATE"] = "revenge picked";
+			match["MATCH_SN"] = matchSn;
+			match["ENEMY_MEMBER_IDX"] = Json.Long(entry, "TARGET_MEMBER_IDX");
+			match["ENEMY_LEVEL"] = Json.Int(enemy, "UserLevel", 1);
+			me.Record["MATCH"] = match;
+
+			JsonObject answer = Json.NewObject();
+			answer["PICKED_NPC_DATA"] = enemy;
+			return answer;
+		}
+
+		private static JsonObject RevengeMatch(Member me, string state, long matchSn)
+		{
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			if (match == null || Json.String(match, "STATE") != state || Json.Long(match, "MATCH_SN") != matchSn)
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no revenge of match " + matchSn + " " + state);
+			}
+			return match;
+		}
+
+		private static JsonObject RevengeStart(Call call)
+		{
+			Member me = call.Boxer;
+			long matchSn = Json.Long(call.Body, "MATCH_SN");
+			JsonObject match = RecordsService.RevengeMatch(me, "revenge picked", matchSn);
+			RecordsService.Revengeable(me, matchSn);
+			long cost = Json.Long(RecordsService.Settings(call), "apCost");
+			long ap = Json.Long(me.User, "AP");
+			if (ap < cost)
+			{
+				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP: " + ap + " < " + cost);
+			}
+			me.User["AP"] = ap - cost;
+			match["STATE"] = "revenge fighting";
+			match["WEEK"] = LobbyService.Week(call.State);
+
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["GAME_PLAY_DATA"] = null;
+			return answer;
+		}
+
+		/// <summary>
+		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for it
+		/// (match.winnerPlayer).
+		/// </summary>
+		private static bool PlayerWon(Call call, JsonObject analytics)
+		{
+			if (Json.Get(analytics, "Winner") == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS.Winner");
+			}
+			string name = Json.String(analytics, "Winner", string.Empty);
+			long number;
+			if (long.TryParse(name, out number))
+			{
+				return number == Json.Long(RecordsService.Settings(call), "winnerPlayer", 0);
+			}
+			return string.Equals(name, "Player", StringComparison.OrdinalIgnoreCase);
+		}
+
+		private static JsonObject RevengeResult(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject settings = RecordsService.Settings(call);
+			JsonObject analytics = Json.Object(call.Body, "MATCH_ANALYTICS");
+			if (analytics == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS");
+			}
+			long matchSn = Json.Long(analytics, "MatchSN");
+			JsonObject match = RecordsService.RevengeMatch(me, "revenge fighting", matchSn);
+			JsonObject entry = RecordsService.Revengeable(me, matchSn);
+			bool won = RecordsService.PlayerWon(call, analytics);
+			me.Record.Remove("MATCH");
+			entry["IS_REVENGED"] = true;
+			if (Json.Int(match, "WEEK") != LobbyService.Week(call.State))
+			{
+				JsonObject turned = CharacterService.UserAnswer(me);
+				turned["CHANGE_WEEK"] = true;
+				turned["CHANGED_DIVISION_SCORE"] = 0;
+				return turned;
+			}
+
+			long score = 0;
+			long gold = 0;
+			if (won)
+			{
+				score = Math.Max(Math.Abs(Json.Long(entry, "LEADER_SCORE")), Json.Long(settings, "minWinScore", 5));
+				gold = Json.Long(entry, "LOOTED_GOLD");
+				Member attacker = call.State.FindMember(Json.Long(entry, "TARGET_MEMBER_IDX"));
+				if (attacker != null)
+				{
+					gold = Math.Min(gold, attacker.Gold);
+					attacker.Gold -= gold;
+					attacker.LeagueScore -= Math.Min(score, attacker.LeagueScore);
+				}
+				me.Gold += gold;
+				me.LeagueScore += score;
+			}
+			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
+			JsonObject levelUp = me.AddExp(exp, call.State);
+			PlayLogs.Add(me, PlayLogs.GoldAcquireCount, 0, gold);
+
+			JsonObject result = Json.NewObject();
+			result["ACQUIRE_EXP"] = exp;
+			result["ACQUIRE_GOLD"] = gold;
+			result["LEVELUP_RESULT"] = levelUp;
+			result["LEVELUP_REWARD"] = new JsonArray();
+			result["WINNING_BONUS_REWARD"] = null;
+
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["CHANGE_WEEK"] = false;
+			answer["CHANGED_DIVISION_SCORE"] = score;
+			answer["MATCH_RESULT"] = result;
+			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
+			answer["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
+			return answer;
+		}
+	}
+}
