@@ -8,6 +8,12 @@
 //     CHANGED_DIVISION_SCORE, MATCH_RESULT, PLAY_LOG_LIST, CURRENT_DIVISION_RANKING, USER_DATA, WEALTH_DATA: the
 //     defence is revenged (once, win or lose); a win takes back the trophies and gold that defence lost (at least the
 //     seed's minWinScore) from an attacker that is a member, and gives the win's experience, a loss the loss's.
+//   GET Replay/Video?id= -> the replay kept under that id (the client's ReplayVideo: GUID, Player1, Player2,
+//     ActionList), the file a match log's REPLAY_URL names (KeepReplay keeps a fight's tape and gives that URL)
+//   Replay/RequestReplayData MATCH_ID, MODE_TYPE -> REPLAY_VIDEO (the replay of that fight of the member's log)
+//   Replay/ReportCrackUser ENEMY_MEMBER_IDX, MATCH_ID, MODE_TYPE -> REMAIN_COUNT: the fight of the member's log with
+//     that opponent is reported (once), out of the member's reports left today (USER_DATA CRACKER_REPORT_COUNT,
+//     the seed's records.reportsPerDay each day); none left is refused.
 using System;
 using System.Text.Json.Nodes;
 
@@ -21,6 +27,9 @@ namespace GameServer
 			routes.Post("RevengeMatch/requestRevengePlayer", RecordsService.RevengePlayer, changes: true);
 			routes.Post("RevengeMatch/requestGameStart", RecordsService.RevengeStart, changes: true);
 			routes.Post("RevengeMatch/requestGameResult", RecordsService.RevengeResult, changes: true);
+			routes.Get("Replay/Video", RecordsService.ReplayVideo);
+			routes.Post("Replay/RequestReplayData", RecordsService.ReplayData);
+			routes.Post("Replay/ReportCrackUser", RecordsService.ReportCrackUser, changes: true);
 		}
 
 		private static JsonObject Settings(Call call)
@@ -181,6 +190,7 @@ namespace GameServer
 			JsonObject entry = RecordsService.Revengeable(me, matchSn);
 			bool won = RecordsService.PlayerWon(call, analytics);
 			me.Record.Remove("MATCH");
+
 			entry["IS_REVENGED"] = true;
 			if (Json.Int(match, "WEEK") != LobbyService.Week(call.State))
 			{
@@ -224,6 +234,80 @@ namespace GameServer
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
+			return answer;
+		}
+	
+		//--------------------------------------------------------------
+		// Replays
+		//--------------------------------------------------------------
+		private static JsonObject Replays(GameState state)
+		{
+			return Json.Section(state.Doc, "replays");
+		}
+
+		/// <summary>
+		/// Keeps a fight's tape (the client's ReplayVideo) and gives the URL a match log's REPLAY_URL holds for it.
+		/// </summary>
+		public static string KeepReplay(Call call, JsonObject tape)
+		{
+			string id = GameState.NewKey("replay");
+			RecordsService.Replays(call.State)[id] = Json.CopyObject(tape);
+			return call.BaseUrl + "/Replay/Video?id=" + id;
+		}
+
+		private static JsonObject Replay(GameState state, string id)
+		{
+			JsonObject tape = string.IsNullOrEmpty(id) ? null : Json.Object(RecordsService.Replays(state), id);
+			if (tape == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no replay " + id);
+			}
+			return Json.CopyObject(tape);
+		}
+
+		private static JsonObject ReplayVideo(Call call)
+		{
+			return RecordsService.Replay(call.State, call.Arg("id"));
+		}
+
+		private static JsonObject ReplayData(Call call)
+		{
+			JsonObject entry = RecordsService.LogEntry(call.Boxer, Json.Long(call.Body, "MATCH_ID"));
+			string url = Json.String(entry, "REPLAY_URL", string.Empty);
+			int at = url.IndexOf("id=", StringComparison.Ordinal);
+			JsonObject answer = Json.NewObject();
+			answer["REPLAY_VIDEO"] = RecordsService.Replay(call.State, at < 0 ? null : Uri.UnescapeDataString(url.Substring(at + 3)));
+			return answer;
+		}
+
+		private static JsonObject ReportCrackUser(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject entry = RecordsService.LogEntry(me, Json.Long(call.Body, "MATCH_ID"));
+			if (Json.Long(entry, "TARGET_MEMBER_IDX") != Json.Long(call.Body, "ENEMY_MEMBER_IDX"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "match " + Json.Long(call.Body, "MATCH_ID") + " was not against " + Json.Long(call.Body, "ENEMY_MEMBER_IDX"));
+			}
+			int perDay = Json.Int(Json.Section(call.State.Doc, "records"), "reportsPerDay", 3);
+			long today = DateTime.UtcNow.Date.Ticks;
+			if (Json.Long(me.Record, "REPORT_DAY") != today)
+			{
+				me.Record["REPORT_DAY"] = today;
+				me.User["CRACKER_REPORT_COUNT"] = perDay;
+			}
+			int left = Json.Int(me.User, "CRACKER_REPORT_COUNT", perDay);
+			if (!Json.Bool(entry, "IS_REPORTED"))
+			{
+				if (left <= 0)
+				{
+					throw new ServerError(ErrorCode.ParameterMismatch, "no reports left today");
+				}
+				left--;
+				entry["IS_REPORTED"] = true;
+				me.User["CRACKER_REPORT_COUNT"] = left;
+			}
+			JsonObject answer = Json.NewObject();
+			answer["REMAIN_COUNT"] = left;
 			return answer;
 		}
 	}

@@ -99,6 +99,38 @@ namespace Program.Tests
             }
         }
 
+        // J24: the defence record's replay button loads the fight's replay from the server (the attacker's tape, kept
+        // under the log's REPLAY_URL) and opens the replay with the attacker as the opponent.
+        [Fact]
+        public void The_replay_button_of_a_defence_loads_its_tape_and_opens_the_replay()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            {
+                JsonObject tape = new JsonObject();
+                tape["GUID"] = "replay-77";
+                tape["Player1"] = Json.CopyObject(Json.Find(Json.Array(game.State.Doc, "opponents"), "MemberIdx", 900001));
+                tape["Player2"] = GameServer.MatchService.ProfileOf(game.State.FindMember(1001));
+                tape["ActionList"] = new JsonArray();
+                // A tape the client recorded holds its profiles' clan skill slot as one object (none here).
+                ((JsonObject)tape["Player1"]).Remove("ClanSkillSlot");
+                ((JsonObject)tape["Player2"]).Remove("ClanSkillSlot");
+                Json.Section(game.State.Doc, "replays")["replay-77"] = tape;
+                JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+                log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
+
+                game.WaitFor("[NewDefensePopup]");
+                game.Tap("OK");
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                Assert.Contains("Replay [button] \"Replay\"", game.WaitFor("\"Iron Jaw\""));
+                game.Tap("Replay");
+
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+                Assert.Equal("Iron Jaw", ReplayService.matchTargetProfile.UserName);
+                Assert.Equal("Ironfist", ReplayService.matchPlayerProfile.UserName);
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
         private static Game Lobby(Action<GameState> before)
         {
