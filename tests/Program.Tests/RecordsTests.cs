@@ -37,8 +37,8 @@ namespace Program.Tests
         [Fact]
         public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
         {
-            using (Game game = RecordsTests.Lobby((GameState state) =>
-                state.FindMember(1001).Record["LEAGUE_WEEK"] = LobbyService.Week(state) - 1))
+            using (Game game = RecordsTests.Lobby((Game g) =>
+                g.State.FindMember(1001).Record["LEAGUE_WEEK"] = LobbyService.Week(g.State) - 1))
             {
                 Member me = game.State.FindMember(1001);
                 string popup = game.WaitFor("[LeagueClosedPopup]");
@@ -80,11 +80,7 @@ namespace Program.Tests
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
             {
-                game.WaitFor("[NewDefensePopup]");
-                game.Tap("OK");
-                game.Tap("SubMatchButton");
-                game.Tap("Record");
-                game.WaitFor("\"Iron Jaw\"");
+                RecordsTests.DefenceRecord(game);
                 game.Tap("Revenge");
 
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)));
@@ -104,25 +100,9 @@ namespace Program.Tests
         [Fact]
         public void The_replay_button_of_a_defence_loads_its_tape_and_opens_the_replay()
         {
-            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
             {
-                JsonObject tape = new JsonObject();
-                tape["GUID"] = "replay-77";
-                tape["Player1"] = Json.CopyObject(Json.Find(Json.Array(game.State.Doc, "opponents"), "MemberIdx", 900001));
-                tape["Player2"] = GameServer.MatchService.ProfileOf(game.State.FindMember(1001));
-                tape["ActionList"] = new JsonArray();
-                // A tape the client recorded holds its profiles' clan skill slot as one object (none here).
-                ((JsonObject)tape["Player1"]).Remove("ClanSkillSlot");
-                ((JsonObject)tape["Player2"]).Remove("ClanSkillSlot");
-                Json.Section(game.State.Doc, "replays")["replay-77"] = tape;
-                JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
-                log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
-
-                game.WaitFor("[NewDefensePopup]");
-                game.Tap("OK");
-                game.Tap("SubMatchButton");
-                game.Tap("Record");
-                Assert.Contains("Replay [button] \"Replay\"", game.WaitFor("\"Iron Jaw\""));
+                Assert.Contains("Replay [button] \"Replay\"", RecordsTests.DefenceRecord(game));
                 game.Tap("Replay");
 
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
@@ -131,11 +111,33 @@ namespace Program.Tests
             }
         }
 
+        // J25: watching a defence's replay, the replay's report button (UIMatchReplayPanel.OnReportClick) asks to
+        // report the attacker; Report sends it: the server marks the fight reported and counts one report off today's.
+        [Fact]
+        public void A_cheater_seen_in_a_replay_is_reported_and_counted_off_the_days_reports()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
+            {
+                RecordsTests.DefenceRecord(game);
+                game.Tap("Replay");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+
+                MonoSingleton<ReplayManager>.instance.CheckCrackUserReport(false);
+                Assert.Contains("\"Report this opponent for cheating?\"", game.WaitFor("[CrackUserReportPopup]"));
+                game.Tap("Report");
+                Assert.Contains("\"Report received\"", game.WaitFor("[CommonPopup]"));
+
+                Member me = game.State.FindMember(1001);
+                Assert.True(Json.Bool(Json.Find(Json.List(me.Record, "MATCH_LOG"), "MATCH_SN", 77), "IS_REPORTED"));
+                Assert.Equal(2, Json.Int(me.User, "CRACKER_REPORT_COUNT"));
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
-        private static Game Lobby(Action<GameState> before)
+        private static Game Lobby(Action<Game> before)
         {
             Game game = new Game();
-            before(game.State);
+            before(game);
             CommonUtil.SetGuestUserId("seed-guest-1001");
             game.Start();
             Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
@@ -144,10 +146,21 @@ namespace Program.Tests
             return game;
         }
 
+        // From the lobby, past the popup that tells of the defence, to the sub-match menu's defence record.
+        private static string DefenceRecord(Game game)
+        {
+            game.WaitFor("[NewDefensePopup]");
+            game.Tap("OK");
+            game.Tap("SubMatchButton");
+            game.Tap("Record");
+            return game.WaitFor("\"Iron Jaw\"");
+        }
+
         // The seed's ranker Iron Jaw beat the member's boxer half an hour ago (its match log, as the server keeps
         // a league fight's defence): 10 trophies and 300 gold lost, in the second round.
-        private static void AttackedByIronJaw(GameState state)
+        private static void AttackedByIronJaw(Game game)
         {
+            GameState state = game.State;
             JsonObject log = new JsonObject();
             log["MATCH_SN"] = 77;
             log["TARGET_MEMBER_IDX"] = 900001;
@@ -164,6 +177,25 @@ namespace Program.Tests
             log["PROFILE_IMG_URL"] = "";
             log["REPLAY_URL"] = "";
             state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
+        }
+
+        // The same fight with its tape kept on the server (Iron Jaw's recording: Player1 the attacker, Player2 the
+        // member) under the log's REPLAY_URL; the member has today's reports.
+        private static void AttackedByIronJawOnTape(Game game)
+        {
+            RecordsTests.AttackedByIronJaw(game);
+            JsonObject tape = new JsonObject();
+            tape["GUID"] = "replay-77";
+            tape["Player1"] = Json.CopyObject(Json.Find(Json.Array(game.State.Doc, "opponents"), "MemberIdx", 900001));
+            tape["Player2"] = GameServer.MatchService.ProfileOf(game.State.FindMember(1001));
+            tape["ActionList"] = new JsonArray();
+            // A tape the client recorded holds its profiles' clan skill slot as one object (none here).
+            ((JsonObject)tape["Player1"]).Remove("ClanSkillSlot");
+            ((JsonObject)tape["Player2"]).Remove("ClanSkillSlot");
+            Json.Section(game.State.Doc, "replays")["replay-77"] = tape;
+            JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+            log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
+            game.State.FindMember(1001).User["CRACKER_REPORT_COUNT"] = 3;
         }
     }
 }
