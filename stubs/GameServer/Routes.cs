@@ -20,6 +20,7 @@ namespace GameServer
 			MatchService.Register(this);
 			ArcadeService.Register(this);
 			ShopService.Register(this);
+			RecordsService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

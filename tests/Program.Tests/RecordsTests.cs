@@ -1,0 +1,201 @@
+using System;
+using System.Text.Json.Nodes;
+using GameServer;
+using MaldivesUnity.Util;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The league's records: the leader board, last week's league, the defence record and the fights started from
+    // them.
+    public class RecordsTests
+    {
+        // J34: the lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
+        // score (the seed's rankers and me), and the whole league's ranking on the total tab.
+        [Fact]
+        public void The_ranking_button_shows_my_division_ranked_by_score_and_the_total_ranking()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("RankingButton");
+                string board = game.WaitFor("\"My rank 3\"");
+                Assert.Contains("\"Iron Jaw\" \"420\"", board);
+                Assert.Contains("\"Quick Feet\" \"180\"", board);
+                Assert.Contains("\"#4\" \"Low Guard\" \"40\"", board);
+
+                game.Tap("TotalTab");
+                string total = game.WaitFor("[TotalList]");
+                Assert.Contains("\"Quick Feet\" \"180\" \"+1\"", total);
+                Assert.Contains("\"Ironfist\" \"100\"", total);
+            }
+        }
+
+        // J35: a member who fought in a league week that has ended gets, on entering the lobby, last week's league
+        // popup (the division's ranking with my row, the reward) and the reward.
+        [Fact]
+        public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) =>
+                g.State.FindMember(1001).Record["LEAGUE_WEEK"] = LobbyService.Week(g.State) - 1))
+            {
+                Member me = game.State.FindMember(1001);
+                string popup = game.WaitFor("[LeagueClosedPopup]");
+                Assert.Contains("\"Ironfist\"", popup);
+                Assert.Contains("\"500 gold\"", popup);
+                game.Tap("OK");
+                Assert.DoesNotContain("[LeagueClosedPopup]", Game.Screen());
+                Assert.Contains("\"5500\"", Game.Screen());
+                Assert.Equal(5500, me.Gold);
+            }
+        }
+
+        // J22: a member attacked while away is told of it in the lobby (wins, losses, trophies and gold), and the
+        // sub-match menu's defence record lists the fight: the attacker, the result, the round, revenge.
+        [Fact]
+        public void An_attack_while_away_is_told_in_the_lobby_and_listed_in_the_defence_record()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            {
+                string told = game.WaitFor("[NewDefensePopup]");
+                Assert.Contains("\"0 defended, 1 lost\"", told);
+                Assert.Contains("\"Gold 300\"", told);
+                game.Tap("OK");
+
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                string record = game.WaitFor("\"Iron Jaw\"");
+                Assert.Contains("\"Lost\"", record);
+                Assert.Contains("\"Trophies -10\"", record);
+                Assert.Contains("\"Round 2, 20s\"", record);
+                Assert.Contains("Revenge [button] \"Revenge\"", record);
+            }
+        }
+
+        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; the
+        // fight (the wait screen's Fight button sends OnFight to the mode) is started on the server with the AP paid.
+        [Fact]
+        public void Revenge_on_an_attacker_from_the_defence_record_starts_a_revenge_fight_against_it()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
+            {
+                RecordsTests.DefenceRecord(game);
+                game.Tap("Revenge");
+
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)));
+                Assert.Equal("Iron Jaw", MonoSingleton<GameManager>.instance.searchedData.name);
+                GameObject.Find("GameManager/GameModeManager/RevengeWaitMode").SendMessage("OnFight");
+                Player.Settle();
+
+                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Assert.Equal("revenge fighting", Json.String(match, "STATE"));
+                Assert.Equal(900001, Json.Long(match, "ENEMY_MEMBER_IDX"));
+                Assert.Equal(9, Json.Long(game.State.FindMember(1001).User, "AP"));
+            }
+        }
+
+        // J24: the defence record's replay button loads the fight's replay from the server (the attacker's tape, kept
+        // under the log's REPLAY_URL) and opens the replay with the attacker as the opponent.
+        [Fact]
+        public void The_replay_button_of_a_defence_loads_its_tape_and_opens_the_replay()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
+            {
+                Assert.Contains("Replay [button] \"Replay\"", RecordsTests.DefenceRecord(game));
+                game.Tap("Replay");
+
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+                Assert.Equal("Iron Jaw", ReplayService.matchTargetProfile.UserName);
+                Assert.Equal("Ironfist", ReplayService.matchPlayerProfile.UserName);
+            }
+        }
+
+        // J25: watching a defence's replay, the replay's report button (UIMatchReplayPanel.OnReportClick) asks to
+        // report the attacker; Report sends it: the server marks the fight reported and counts one report off today's.
+        [Fact]
+        public void A_cheater_seen_in_a_replay_is_reported_and_counted_off_the_days_reports()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
+            {
+                RecordsTests.DefenceRecord(game);
+                game.Tap("Replay");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+
+                MonoSingleton<ReplayManager>.instance.CheckCrackUserReport(false);
+                Assert.Contains("\"Report this opponent for cheating?\"", game.WaitFor("[CrackUserReportPopup]"));
+                game.Tap("Report");
+                Assert.Contains("\"Report received\"", game.WaitFor("[CommonPopup]"));
+
+                Member me = game.State.FindMember(1001);
+                Assert.True(Json.Bool(Json.Find(Json.List(me.Record, "MATCH_LOG"), "MATCH_SN", 77), "IS_REPORTED"));
+                Assert.Equal(2, Json.Int(me.User, "CRACKER_REPORT_COUNT"));
+            }
+        }
+
+        // The seed member's game at the lobby, the server's state set before it signs in.
+        private static Game Lobby(Action<Game> before)
+        {
+            Game game = new Game();
+            before(game);
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
+        }
+
+        // From the lobby, past the popup that tells of the defence, to the sub-match menu's defence record.
+        private static string DefenceRecord(Game game)
+        {
+            game.WaitFor("[NewDefensePopup]");
+            game.Tap("OK");
+            game.Tap("SubMatchButton");
+            game.Tap("Record");
+            return game.WaitFor("\"Iron Jaw\"");
+        }
+
+        // The seed's ranker Iron Jaw beat the member's boxer half an hour ago (its match log, as the server keeps
+        // a league fight's defence): 10 trophies and 300 gold lost, in the second round.
+        private static void AttackedByIronJaw(Game game)
+        {
+            GameState state = game.State;
+            JsonObject log = new JsonObject();
+            log["MATCH_SN"] = 77;
+            log["TARGET_MEMBER_IDX"] = 900001;
+            log["MATCH_DATE"] = DateTime.UtcNow.AddMinutes(-30).Ticks;
+            log["IS_ATTACKER"] = false;
+            log["WIN"] = false;
+            log["LEADER_SCORE"] = -10;
+            log["LOOTED_GOLD"] = 300;
+            log["PLAYED_ROUND_TIME"] = 200;
+            log["IS_REPORTED"] = false;
+            log["IS_REVENGED"] = false;
+            log["MEMBER_NAME"] = "Iron Jaw";
+            log["COUNTRY"] = "US";
+            log["PROFILE_IMG_URL"] = "";
+            log["REPLAY_URL"] = "";
+            state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
+        }
+
+        // The same fight with its tape kept on the server (Iron Jaw's recording: Player1 the attacker, Player2 the
+        // member) under the log's REPLAY_URL; the member has today's reports.
+        private static void AttackedByIronJawOnTape(Game game)
+        {
+            RecordsTests.AttackedByIronJaw(game);
+            JsonObject tape = new JsonObject();
+            tape["GUID"] = "replay-77";
+            tape["Player1"] = Json.CopyObject(Json.Find(Json.Array(game.State.Doc, "opponents"), "MemberIdx", 900001));
+            tape["Player2"] = GameServer.MatchService.ProfileOf(game.State.FindMember(1001));
+            tape["ActionList"] = new JsonArray();
+            // A tape the client recorded holds its profiles' clan skill slot as one object (none here).
+            ((JsonObject)tape["Player1"]).Remove("ClanSkillSlot");
+            ((JsonObject)tape["Player2"]).Remove("ClanSkillSlot");
+            Json.Section(game.State.Doc, "replays")["replay-77"] = tape;
+            JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+            log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
+            game.State.FindMember(1001).User["CRACKER_REPORT_COUNT"] = 3;
+        }
+    }
+}
