@@ -26,6 +26,8 @@ namespace Program.Tests
         public Game()
         {
             Player.Reset();
+            // A new start of the program: no session of an earlier game is held in memory.
+            GameService.OnReset();
             Device = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
             Player.PersistentDataPath = Device;
             Port = FreePort();

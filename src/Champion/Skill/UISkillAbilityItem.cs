@@ -34,7 +34,7 @@ namespace Champion.Skill
 		private int increase;
 
 		/// <summary>
-		/// The ability's id (0 when the skill has no ability at this row).
+		/// The ability's id (SkillExtension.defaultSkillAbilityId when the skill has no ability at this row).
 		/// </summary>
 		public int get_ability_id { get; private set; }
 
@@ -62,17 +62,11 @@ namespace Champion.Skill
 		{
 			get
 			{
-				if (get_ability_id == 0)
+				if (get_ability_id <= 0)
 				{
 					return 0;
 				}
-				int current = CurrentLevel;
-				int n = 0;
-				while (SkillTable.Instance.GetSkillAbilityItemData(get_ability_id, current + n + 1) != null)
-				{
-					++n;
-				}
-				return n;
+				return Mathf.Max(0, SkillTable.Instance.GetAbilityMaxLevel(get_ability_id) - CurrentLevel);
 			}
 		}
 
@@ -84,7 +78,8 @@ namespace Champion.Skill
 		{
 			skillId = skill;
 			popup = detailPopup;
-			get_ability_id = SkillTable.Instance.GetAbilityID_byIdx(skill, index);
+			// GetAbilityID_byIdx counts the groups from 0.
+			get_ability_id = SkillTable.Instance.GetAbilityID_byIdx(skill, index - 1);
 			increase = Mathf.Clamp(savedIncrease, 0, MaxIncrease);
 			Refresh();
 		}
@@ -133,7 +128,7 @@ namespace Champion.Skill
 		private void Refresh()
 		{
 			int current = CurrentLevel;
-			SkillAbilityItemData data = get_ability_id != 0 ? SkillTable.Instance.GetSkillAbilityItemData(get_ability_id, current) : null;
+			SkillAbilityItemData data = get_ability_id > 0 ? SkillTable.Instance.GetSkillAbilityItemData(get_ability_id, current) : null;
 			if (titleLabel != null)
 			{
 				titleLabel.text = data != null ? StringTable.Instance.GetSkillAbilityName(data) : string.Empty;

@@ -1,0 +1,403 @@
+// Stands in for the game's server: the boxer's skills. The skills' prices are the seed's (skillTable: the skills with
+// their category, parent skill and the parent's total level that unlocks them, their price in skill points and their
+// three ability groups; each ability's price per level in skill points; the slots' prices; the reset's price), the
+// same as the client's skill table. The member keeps PURCHASED_SKILLS [{SKILL_ID, ABILITY_LEVEL_1..3,
+// UPGRADE_STATUS}], SKILL_SLOTS [{SKILL_PRESET_IDX, SLOT_IDX, SKILL_ID (-1 empty)}] and WEALTH_DATA.SKILL_POINT.
+//   Skill/requestPurchaseSkill SKILL_ID -> SKILL_DATA, WEALTH_DATA, USER_DATA: an unlocked skill bought with points.
+//   Skill/requestUpdateSkillAbility SKILL_ID, ABILITY_ID_1..3, ABILITY_1..3_INCREASE_VALUE -> SKILL_DATA,
+//     WEALTH_DATA, USER_DATA: each named ability's group raised by its increase, the levels paid with points.
+//   Skill/requestPurchaseSlot SLOT_IDX -> USER_DATA, WEALTH_DATA: the next slot bought (at its price) in every preset.
+//   Skill/requestEquipSkill SKILL_ID, SLOT_IDX, SKILL_PRESET_IDX -> SLOT_DATA: an owned skill put in an open slot
+//     (out of the slot it was in); the stance slot takes only a stance and a stance only that slot.
+//   Skill/requestUnEquipSkill SLOT_IDX, SKILL_PRESET_IDX -> SLOT_DATA: the slot emptied.
+//   Skill/RequestResetSkill SKILL_CATEGORY -> SKILL_PURCHASED_DATA, SKILL_SLOT_DATA, WEALTH_DATA, USER_DATA: the
+//     category's skills given back for the points spent on them (price and ability levels), taken out of the slots;
+//     the reset's price paid.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class BoxerService
+	{
+		/// <summary>
+		/// The member hasn't the skill points the request spends.
+		/// </summary>
+		public const int NotEnoughSkillPoint = 2101;
+
+		/// <summary>
+		/// The skill, slot or ability isn't one the request may use (not owned, locked, not open, at its last level).
+		/// </summary>
+		public const int SkillNotAllowed = 2102;
+
+		private const int EmptySkill = -1;
+		private const int StanceSlot = 1;
+
+		public static void Register(Routes routes)
+		{
+			routes.Post("Skill/requestPurchaseSkill", BoxerService.PurchaseSkill, changes: true);
+			routes.Post("Skill/requestUpdateSkillAbility", BoxerService.UpdateAbility, changes: true);
+			routes.Post("Skill/requestPurchaseSlot", BoxerService.PurchaseSlot, changes: true);
+			routes.Post("Skill/requestEquipSkill", BoxerService.EquipSkill, changes: true);
+			routes.Post("Skill/requestUnEquipSkill", BoxerService.UnEquipSkill, changes: true);
+			routes.Post("Skill/RequestResetSkill", BoxerService.ResetSkill, changes: true);
+		}
+
+		//--------------------------------------------------------------
+		// The seed's skill table
+		//--------------------------------------------------------------
+		private static JsonObject Table(Call call)
+		{
+			return Json.Section(call.State.Doc, "skillTable");
+		}
+
+		private static JsonObject SkillData(Call call, long skillId)
+		{
+			JsonObject skill = Json.Find(Json.Array(BoxerService.Table(call), "skills"), "id", skillId);
+			if (skill == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no skill " + skillId);
+			}
+			return skill;
+		}
+
+		/// <summary>
+		/// The ability ids of a skill's group (1 to 3).
+		/// </summary>
+		private static List<long> Group(JsonObject skillData, int group)
+		{
+			List<long> ids = new List<long>();
+			JsonArray groups = Json.Array(skillData, "groups");
+			if (groups != null && group >= 1 && group <= groups.Count && groups[group - 1] is JsonArray list)
+			{
+				foreach (JsonNode id in list)
+				{
+					ids.Add(Json.Long(id));
+				}
+			}
+			return ids;
+		}
+
+		/// <summary>
+		/// The price in skill points of each level of an ability (level 1 first).
+		/// </summary>
+		private static JsonArray AbilityPrices(Call call, long abilityId)
+		{
+			return Json.Array(Json.Section(BoxerService.Table(call), "abilityPrices"), abilityId.ToString()) ?? new JsonArray();
+		}
+
+		/// <summary>
+		/// The points a skill's group levels cost: the first ability's prices of levels 1 to level.
+		/// </summary>
+		private static long GroupCost(Call call, JsonObject skillData, int group, int level)
+		{
+			List<long> ids = BoxerService.Group(skillData, group);
+			if (ids.Count == 0)
+			{
+				return 0;
+			}
+			JsonArray prices = BoxerService.AbilityPrices(call, ids[0]);
+			long cost = 0;
+			for (int i = 0; i < level && i < prices.Count; i++)
+			{
+				cost += Json.Long(prices[i]);
+			}
+			return cost;
+		}
+
+		//--------------------------------------------------------------
+		// The member's skills
+		//--------------------------------------------------------------
+		private static JsonArray Skills(Member member)
+		{
+			return Json.List(member.Data, "PURCHASED_SKILLS");
+		}
+
+		private static JsonArray Slots(Member member)
+		{
+			return Json.List(member.Data, "SKILL_SLOTS");
+		}
+
+		private static JsonObject Wealth(Member member)
+		{
+			return Json.Section(member.Data, "WEALTH_DATA");
+		}
+
+		private static long SkillPoint(Member member)
+		{
+			return Json.Long(BoxerService.Wealth(member), "SKILL_POINT");
+		}
+
+		private static void SpendSkillPoint(Member member, long points)
+		{
+			long have = BoxerService.SkillPoint(member);
+			if (have < points)
+			{
+				throw new ServerError(BoxerService.NotEnoughSkillPoint, "not enough skill points: " + have + " < " + points);
+			}
+			BoxerService.Wealth(member)["SKILL_POINT"] = have - points;
+		}
+
+		private static JsonObject OwnedSkill(Member member, long skillId)
+		{
+			return Json.Find(BoxerService.Skills(member), "SKILL_ID", skillId);
+		}
+
+		private static int Level(JsonObject owned, int group)
+		{
+			return Json.Int(owned, "ABILITY_LEVEL_" + group);
+		}
+
+		private static bool Unlocked(Call call, Member member, JsonObject skillData)
+		{
+			long parent = Json.Long(skillData, "parent");
+			int unlockLevel = Json.Int(skillData, "unlockLevel");
+			if (parent == 0)
+			{
+				return member.Level >= unlockLevel;
+			}
+			JsonObject owned = BoxerService.OwnedSkill(member, parent);
+			if (owned == null)
+			{
+				return false;
+			}
+			return BoxerService.Level(owned, 1) + BoxerService.Level(owned, 2) + BoxerService.Level(owned, 3) >= unlockLevel;
+		}
+
+		private static JsonObject Slot(Member member, long presetIdx, long slotIdx)
+		{
+			foreach (JsonObject slot in Json.Objects(BoxerService.Slots(member)))
+			{
+				if (Json.Long(slot, "SKILL_PRESET_IDX") == presetIdx && Json.Long(slot, "SLOT_IDX") == slotIdx)
+				{
+					return slot;
+				}
+			}
+			return null;
+		}
+
+		private static JsonObject WealthAnswer(Member member)
+		{
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["WEALTH_DATA"] = Json.CopyObject(BoxerService.Wealth(member));
+			return answer;
+		}
+
+		//--------------------------------------------------------------
+		// Requests
+		//--------------------------------------------------------------
+		private static JsonObject PurchaseSkill(Call call)
+		{
+			Member member = call.Member;
+			long skillId = Json.Long(call.Body, "SKILL_ID");
+			JsonObject skillData = BoxerService.SkillData(call, skillId);
+			if (BoxerService.OwnedSkill(member, skillId) != null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " is owned already");
+			}
+			if (!BoxerService.Unlocked(call, member, skillData))
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " is locked");
+			}
+			BoxerService.SpendSkillPoint(member, Json.Long(skillData, "price"));
+
+			JsonObject owned = Json.NewObject();
+			owned["SKILL_ID"] = skillId;
+			owned["ABILITY_LEVEL_1"] = 0;
+			owned["ABILITY_LEVEL_2"] = 0;
+			owned["ABILITY_LEVEL_3"] = 0;
+			owned["UPGRADE_STATUS"] = 0;
+			BoxerService.Skills(member).Add(owned);
+
+			JsonObject answer = BoxerService.WealthAnswer(member);
+			answer["SKILL_DATA"] = Json.CopyObject(owned);
+			return answer;
+		}
+
+		private static JsonObject UpdateAbility(Call call)
+		{
+			Member member = call.Member;
+			long skillId = Json.Long(call.Body, "SKILL_ID");
+			JsonObject skillData = BoxerService.SkillData(call, skillId);
+			JsonObject owned = BoxerService.OwnedSkill(member, skillId);
+			if (owned == null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " is not owned");
+			}
+
+			// The new level of each group an ability of the request names; what the levels cost.
+			int[] levels = { 0, BoxerService.Level(owned, 1), BoxerService.Level(owned, 2), BoxerService.Level(owned, 3) };
+			long cost = 0;
+			for (int n = 1; n <= 3; n++)
+			{
+				long abilityId = Json.Long(call.Body, "ABILITY_ID_" + n);
+				int increase = Json.Int(call.Body, "ABILITY_" + n + "_INCREASE_VALUE");
+				if (increase <= 0 || abilityId <= 0)
+				{
+					continue;
+				}
+				int group = 0;
+				for (int g = 1; g <= 3 && group == 0; g++)
+				{
+					if (BoxerService.Group(skillData, g).Contains(abilityId))
+					{
+						group = g;
+					}
+				}
+				if (group == 0)
+				{
+					throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " has no ability " + abilityId);
+				}
+				int maxLevel = BoxerService.AbilityPrices(call, abilityId).Count;
+				if (levels[group] + increase > maxLevel)
+				{
+					throw new ServerError(BoxerService.SkillNotAllowed, "ability " + abilityId + " has " + maxLevel + " levels");
+				}
+				cost += BoxerService.GroupCost(call, skillData, group, levels[group] + increase) - BoxerService.GroupCost(call, skillData, group, levels[group]);
+				levels[group] += increase;
+			}
+			BoxerService.SpendSkillPoint(member, cost);
+			for (int g = 1; g <= 3; g++)
+			{
+				owned["ABILITY_LEVEL_" + g] = levels[g];
+			}
+
+			JsonObject answer = BoxerService.WealthAnswer(member);
+			answer["SKILL_DATA"] = Json.CopyObject(owned);
+			return answer;
+		}
+
+		private static JsonObject PurchaseSlot(Call call)
+		{
+			Member member = call.Member;
+			long slotIdx = Json.Long(call.Body, "SLOT_IDX");
+			JsonObject slotData = Json.Find(Json.Array(BoxerService.Table(call), "slots"), "slotIdx", slotIdx);
+			if (slotData == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no skill slot " + slotIdx);
+			}
+
+			// The presets the member has; each gets the slot.
+			List<long> presets = new List<long>();
+			foreach (JsonObject slot in Json.Objects(BoxerService.Slots(member)))
+			{
+				long preset = Json.Long(slot, "SKILL_PRESET_IDX");
+				if (!presets.Contains(preset))
+				{
+					presets.Add(preset);
+				}
+				if (Json.Long(slot, "SLOT_IDX") == slotIdx)
+				{
+					throw new ServerError(BoxerService.SkillNotAllowed, "skill slot " + slotIdx + " is open already");
+				}
+			}
+			member.Pay(Json.String(slotData, "priceType", Member.PriceCash), Json.Long(slotData, "price"));
+			foreach (long preset in presets)
+			{
+				JsonObject slot = Json.NewObject();
+				slot["SKILL_PRESET_IDX"] = preset;
+				slot["SLOT_IDX"] = slotIdx;
+				slot["SKILL_ID"] = BoxerService.EmptySkill;
+				BoxerService.Slots(member).Add(slot);
+			}
+			return BoxerService.WealthAnswer(member);
+		}
+
+		private static JsonObject EquipSkill(Call call)
+		{
+			Member member = call.Member;
+			long skillId = Json.Long(call.Body, "SKILL_ID");
+			long slotIdx = Json.Long(call.Body, "SLOT_IDX");
+			long presetIdx = Json.Long(call.Body, "SKILL_PRESET_IDX");
+			JsonObject skillData = BoxerService.SkillData(call, skillId);
+			if (BoxerService.OwnedSkill(member, skillId) == null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " is not owned");
+			}
+			JsonObject slot = BoxerService.Slot(member, presetIdx, slotIdx);
+			if (slot == null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill slot " + slotIdx + " of preset " + presetIdx + " is not open");
+			}
+			if (Json.Bool(skillData, "stance") != (slotIdx == BoxerService.StanceSlot))
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill " + skillId + " doesn't go in slot " + slotIdx);
+			}
+
+			// A skill is in one slot of a preset at a time.
+			foreach (JsonObject other in Json.Objects(BoxerService.Slots(member)))
+			{
+				if (Json.Long(other, "SKILL_PRESET_IDX") == presetIdx && Json.Long(other, "SKILL_ID") == skillId)
+				{
+					other["SKILL_ID"] = BoxerService.EmptySkill;
+				}
+			}
+			slot["SKILL_ID"] = skillId;
+
+			JsonObject answer = Json.NewObject();
+			answer["SLOT_DATA"] = Json.CopyObject(slot);
+			return answer;
+		}
+
+		private static JsonObject UnEquipSkill(Call call)
+		{
+			Member member = call.Member;
+			long slotIdx = Json.Long(call.Body, "SLOT_IDX");
+			long presetIdx = Json.Long(call.Body, "SKILL_PRESET_IDX");
+			JsonObject slot = BoxerService.Slot(member, presetIdx, slotIdx);
+			if (slot == null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "skill slot " + slotIdx + " of preset " + presetIdx + " is not open");
+			}
+			slot["SKILL_ID"] = BoxerService.EmptySkill;
+
+			JsonObject answer = Json.NewObject();
+			answer["SLOT_DATA"] = Json.CopyObject(slot);
+			return answer;
+		}
+
+		private static JsonObject ResetSkill(Call call)
+		{
+			Member member = call.Member;
+			long category = Json.Long(call.Body, "SKILL_CATEGORY");
+			JsonObject price = Json.Section(BoxerService.Table(call), "resetPrice");
+			member.Pay(Json.String(price, "priceType", Member.PriceCash), Json.Long(price, "price"));
+
+			// The category's skills and the points spent on them.
+			long refund = 0;
+			List<long> reset = new List<long>();
+			JsonArray skills = BoxerService.Skills(member);
+			for (int i = skills.Count - 1; i >= 0; i--)
+			{
+				JsonObject owned = (JsonObject)skills[i];
+				long skillId = Json.Long(owned, "SKILL_ID");
+				JsonObject skillData = Json.Find(Json.Array(BoxerService.Table(call), "skills"), "id", skillId);
+				if (skillData == null || Json.Long(skillData, "category") != category)
+				{
+					continue;
+				}
+				refund += Json.Long(skillData, "price");
+				for (int g = 1; g <= 3; g++)
+				{
+					refund += BoxerService.GroupCost(call, skillData, g, BoxerService.Level(owned, g));
+				}
+				reset.Add(skillId);
+				skills.RemoveAt(i);
+			}
+			foreach (JsonObject slot in Json.Objects(BoxerService.Slots(member)))
+			{
+				if (reset.Contains(Json.Long(slot, "SKILL_ID")))
+				{
+					slot["SKILL_ID"] = BoxerService.EmptySkill;
+				}
+			}
+			BoxerService.Wealth(member)["SKILL_POINT"] = BoxerService.SkillPoint(member) + refund;
+
+			JsonObject answer = BoxerService.WealthAnswer(member);
+			answer["SKILL_PURCHASED_DATA"] = Json.Copy(skills);
+			answer["SKILL_SLOT_DATA"] = Json.Copy(BoxerService.Slots(member));
+			return answer;
+		}
+	}
+}

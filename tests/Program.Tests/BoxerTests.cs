@@ -1,0 +1,54 @@
+using System.Text.Json.Nodes;
+using GameServer;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The boxer's skills, training and looks, as a player goes to them from the lobby.
+    public class BoxerTests
+    {
+        // J44: the skill tree: a bought skill put into the preset's open slot.
+        [Fact]
+        public void A_player_equips_a_skill_from_the_skill_tree_into_an_open_slot()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillButton");
+                game.Tap("HookTab");
+                game.Tap("Skill_201");
+                Assert.Contains("\"[Attack] Liver Hook\"", game.WaitFor("Equip [button] \"Equip\""));
+
+                game.Tap("DetailPopup/Equip");
+                game.WaitFor("Equip [button] \"Unequip\"");
+                JsonObject slot = Json.Find(Json.Array(game.State.FindMember(1001).Data, "SKILL_SLOTS"), "SLOT_IDX", 3);
+                Assert.Equal(201, Json.Long(slot, "SKILL_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J45: a skill's ability raised two levels with skill points; its child skill unlocks.
+        [Fact]
+        public void A_player_spends_skill_points_on_an_ability_and_the_next_skill_unlocks()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillButton");
+                game.Tap("Skill_102");
+                Assert.Contains("\"Unlocks at skill Lv.2\"", game.WaitFor("\"[Attack] Double Jab\""));
+                game.Tap("Skill_101");
+                game.Tap("Plus1");
+                game.Tap("Plus1");
+                game.WaitFor("Upgrade [button] \"2\"");
+
+                game.Tap("Upgrade");
+                game.WaitFor("\"Skill Lv.3\"");
+                game.Tap("Skill_102");
+                Assert.DoesNotContain("Unlocks at", game.WaitFor("\"[Attack] Double Jab\""));
+                JsonObject member = game.State.FindMember(1001).Data;
+                Assert.Equal(2, Json.Long(Json.Find(Json.Array(member, "PURCHASED_SKILLS"), "SKILL_ID", 101), "ABILITY_LEVEL_1"));
+                Assert.Equal(0, Json.Long(Json.Object(member, "WEALTH_DATA"), "SKILL_POINT"));
+            }
+        }
+    }
+}
