@@ -13,6 +13,10 @@
 //   Skill/RequestResetSkill SKILL_CATEGORY -> SKILL_PURCHASED_DATA, SKILL_SLOT_DATA, WEALTH_DATA, USER_DATA: the
 //     category's skills given back for the points spent on them (price and ability levels), taken out of the slots;
 //     the reset's price paid.
+//   GameItem/requestItemEquip ITEM_SN, COSTUME_TYPE -> RESULT_ITEM {sn, id, ItemValue}: an owned costume (of
+//     USER_INVENTORY) worn in place of the worn one of its type (EQUIPPED_COSTUMES); the types are the seed's
+//     (costumeTypes: item id -> the client's CostumeType number, as its costume table has them).
+//   GameItem/requestItemEquipAll EQUIP_LIST [{itemsn, itemType}] -> (nothing): each piece worn so.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -42,6 +46,8 @@ namespace GameServer
 			routes.Post("Skill/requestEquipSkill", BoxerService.EquipSkill, changes: true);
 			routes.Post("Skill/requestUnEquipSkill", BoxerService.UnEquipSkill, changes: true);
 			routes.Post("Skill/RequestResetSkill", BoxerService.ResetSkill, changes: true);
+			routes.Post("GameItem/requestItemEquip", BoxerService.EquipCostume, changes: true);
+			routes.Post("GameItem/requestItemEquipAll", BoxerService.EquipCostumes, changes: true);
 		}
 
 		//--------------------------------------------------------------
@@ -398,6 +404,66 @@ namespace GameServer
 			answer["SKILL_PURCHASED_DATA"] = Json.Copy(skills);
 			answer["SKILL_SLOT_DATA"] = Json.Copy(BoxerService.Slots(member));
 			return answer;
+		}
+
+		//--------------------------------------------------------------
+		// Costumes
+		//--------------------------------------------------------------
+
+		/// <summary>
+		/// The member's owned costume worn in place of the worn one of its type (one of each type is worn).
+		/// </summary>
+		private static JsonObject Wear(Call call, Member member, long sn, long costumeType)
+		{
+			JsonObject item = Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "sn", sn);
+			if (item == null)
+			{
+				throw new ServerError(BoxerService.SkillNotAllowed, "no costume " + sn + " in the inventory");
+			}
+			long type = BoxerService.CostumeType(call, Json.Long(item, "id"));
+			if (type != costumeType)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "costume " + sn + " is of type " + type + ", not " + costumeType);
+			}
+			JsonArray worn = Json.List(member.Data, "EQUIPPED_COSTUMES");
+			for (int i = worn.Count - 1; i >= 0; i--)
+			{
+				JsonObject other = (JsonObject)worn[i];
+				if (Json.Long(other, "sn") == sn || BoxerService.CostumeType(call, Json.Long(other, "id")) == type)
+				{
+					worn.RemoveAt(i);
+				}
+			}
+			worn.Add(Json.CopyObject(item));
+			return item;
+		}
+
+		/// <summary>
+		/// A costume's type (the client's CostumeType number) by its item id, from the seed's costumeTypes; -1 for
+		/// one it doesn't name.
+		/// </summary>
+		private static long CostumeType(Call call, long itemId)
+		{
+			return Json.Long(Json.Section(call.State.Doc, "costumeTypes"), itemId.ToString(), -1);
+		}
+
+		private static JsonObject EquipCostume(Call call)
+		{
+			Member member = call.Member;
+			JsonObject item = BoxerService.Wear(call, member, Json.Long(call.Body, "ITEM_SN"), Json.Long(call.Body, "COSTUME_TYPE"));
+			JsonObject answer = Json.NewObject();
+			answer["RESULT_ITEM"] = Json.CopyObject(item);
+			return answer;
+		}
+
+		private static JsonObject EquipCostumes(Call call)
+		{
+			Member member = call.Member;
+			foreach (JsonObject piece in Json.Objects(Json.Array(call.Body, "EQUIP_LIST")))
+			{
+				BoxerService.Wear(call, member, Json.Long(piece, "itemsn"), Json.Long(piece, "itemType"));
+			}
+			return Json.NewObject();
 		}
 	}
 }

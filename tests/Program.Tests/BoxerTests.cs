@@ -50,5 +50,23 @@ namespace Program.Tests
                 Assert.Equal(0, Json.Long(Json.Object(member, "WEALTH_DATA"), "SKILL_POINT"));
             }
         }
+
+        // J43: the wardrobe: an owned outfit worn in place of the worn one.
+        [Fact]
+        public void A_player_wears_an_owned_outfit_from_the_costume_shop()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CostumeButton");
+                game.Tap("Costume_11002");
+                Assert.Contains("\"Satin trunks in the champion's red.\"", game.WaitFor("Wear [button] \"Wear\""));
+
+                game.Tap("Wear");
+                game.WaitFor("Wear [button, disabled] \"Worn\"");
+                JsonArray worn = Json.Array(game.State.FindMember(1001).Data, "EQUIPPED_COSTUMES");
+                Assert.NotNull(Json.Find(worn, "id", 11002));
+                Assert.Null(Json.Find(worn, "id", 11001));
+            }
+        }
     }
 }

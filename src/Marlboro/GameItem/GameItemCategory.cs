@@ -1,6 +1,7 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items.
+	// The kinds of game items. A costume is named three ways (COSTUME, Costume, and Solid: an item kept whole in the
+	// inventory and worn): one kind, the other names at the end.
 	public enum GameItemCategory
 	{
 		Gear,
@@ -9,13 +10,13 @@ namespace Marlboro.GameItem
 		MATERIAL,
 		COSTUME,
 		CONSUME,
-		Costume,
 		ALL_STAT,
 		GLOVE,
 		Consumption,
 		Glove,
 		Battle,
 		Consume,
-		Solid,
+		Costume = COSTUME,
+		Solid = COSTUME,
 	}
 }

@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using Marlboro.GameItem;
+using Marlboro.Shop;
+using UnityEngine;
+
+/// <summary>
+/// The costume shop and wardrobe (scene ShowCostumeShop): a tab per costume type, the type's costumes as cards
+/// (UICostumeItem, named "Costume_" and the item id), and the touched costume's detail (UIPurchaseCostume), which
+/// sends its buttons back here: DoEquip (wear the owned costume), DoSetItemEquip (wear every piece of its set) and
+/// TryPurchase (buy it through its shop product).
+/// </summary>
+public class UICostumeShopPanel : UIPanelActivity
+{
+	[SerializeField]
+	private UIGrid grid;
+
+	[SerializeField]
+	private UIPurchaseCostume detail;
+
+	// The costume types of the tabs, in order; the first is shown on entry.
+	[SerializeField]
+	private CostumeType[] types = new CostumeType[] { CostumeType.Clothes };
+
+	// The card of a costume, under prefabs/ui/uiitems.
+	[SerializeField]
+	private string itemName = "CostumeItem";
+
+	private CostumeType curType;
+	private CostumeItemData selected;
+	private readonly List<GameObject> cards = new List<GameObject>();
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		if (detail != null)
+		{
+			detail.Show(false);
+		}
+		ShowType(types != null && types.Length > 0 ? types[0] : CostumeType.Clothes);
+	}
+
+	public void OnClickTab(GameObject tab)
+	{
+		// A tab is named for its type ("Tab_Clothes").
+		string[] names = tab.name.Split('_');
+		CostumeType type;
+		if (names.Length > 1 && System.Enum.TryParse(names[1], out type))
+		{
+			ShowType(type);
+		}
+	}
+
+	public void OnClickFaceBase()
+	{
+		ShowType(CostumeType.FaceBase);
+	}
+
+	public void OnClickClothes()
+	{
+		ShowType(CostumeType.Clothes);
+	}
+
+	private void ShowType(CostumeType type)
+	{
+		curType = type;
+		selected = null;
+		if (detail != null)
+		{
+			detail.Show(false);
+		}
+		foreach (GameObject card in cards)
+		{
+			Destroy(card);
+		}
+		cards.Clear();
+
+		List<CostumeItemData> items = MonoSingleton<GameItemManager>.instance.GetCostumeItemDataByType(type);
+		if (items == null || grid == null)
+		{
+			return;
+		}
+		string path = MonoSingleton<Constants>.instance.GetPrefabPath(eUISourceType.UIITEM, itemName);
+		foreach (CostumeItemData item in items)
+		{
+			UICostumeItem card = GameObjectUtils.AttatchObject<UICostumeItem>(grid.transform, path);
+			if (card == null)
+			{
+				continue;
+			}
+			card.gameObject.name = "Costume_" + item.itemID;
+			card.Set(item);
+			CostumeItemData cardItem = item;
+			UIEventListener.Get(card.gameObject).onClick = go => Select(cardItem);
+			cards.Add(card.gameObject);
+		}
+		grid.Reposition();
+	}
+
+	private void Select(CostumeItemData item)
+	{
+		selected = item;
+		if (detail != null)
+		{
+			detail.Show(true);
+			detail.Init(gameObject, item);
+		}
+	}
+
+	// After a change of what the player owns or wears: the detail again, and the boxer in the worn costumes.
+	private void RefreshSelected()
+	{
+		if (selected != null)
+		{
+			Select(selected);
+		}
+	}
+
+	void DoEquip()
+	{
+		if (selected == null)
+		{
+			return;
+		}
+		MonoSingleton<GameItemManager>.instance.RequestItemEquip(selected.itemID, RefreshSelected);
+	}
+
+	void DoSetItemEquip(List<CostumeItemData> set)
+	{
+		if (set == null || set.Count == 0)
+		{
+			return;
+		}
+		List<KeyValuePair<long, short>> pieces = new List<KeyValuePair<long, short>>();
+		foreach (CostumeItemData piece in set)
+		{
+			List<InventoryItem> owned = MonoSingleton<GameItemManager>.instance.GetCostumeItemsInMyList(piece.itemID);
+			if (owned == null || owned.Count == 0)
+			{
+				return;
+			}
+			pieces.Add(new KeyValuePair<long, short>(owned[0].sn, (short)piece.costumeType));
+		}
+		MonoSingleton<GameItemManager>.instance.RequestItemEquipAll(pieces, RefreshSelected);
+	}
+
+	void TryPurchase()
+	{
+		if (selected == null)
+		{
+			return;
+		}
+		ShopData product = GameItemManager.GetPurchaseData(selected);
+		if (product == null)
+		{
+			return;
+		}
+		MonoSingleton<GameItemManager>.instance.RequestBuyCostumeItem(product.id, RefreshSelected);
+	}
+}
