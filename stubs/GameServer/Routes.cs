@@ -21,6 +21,7 @@ namespace GameServer
 			ArcadeService.Register(this);
 			ShopService.Register(this);
 			RecordsService.Register(this);
+			BoxerService.Register(this);
 		}
 
 		public IEnumerable<string> Paths
