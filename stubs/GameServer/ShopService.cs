@@ -9,7 +9,9 @@
 //     product is the store's, never sold here), the rewards given.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
-//     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount}]) of the group.
+//     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
+//   Gameitem/PurchaseGameshopProduct PRODUCT_ID -> USER_DATA, WEALTH_DATA, INVENTORY_ITEM (the member's stack of
+//     the item it gave, if it gave one): the price is paid, the product's rewards given.
 //   Staff/RequestStaffInfo -> STAFF_INFO_LIST (the member's staff: [{id, expired_datetime, unlock, bonus}]),
 //     COMMISSION_POINT.
 using System;
@@ -33,6 +35,7 @@ namespace GameServer
 			routes.Post("Shop/RequestPurchaseShopProduct", ShopService.Purchase, changes: true);
 			routes.Post("Gameitem/ExchangeGoldByCash", ShopService.ExchangeGold, changes: true);
 			routes.Post("Gameitem/DownloadGameshopProduct", ShopService.GameshopProducts);
+			routes.Post("Gameitem/PurchaseGameshopProduct", ShopService.PurchaseGameshopProduct, changes: true);
 			routes.Post("Staff/RequestStaffInfo", ShopService.StaffInfo);
 		}
 
@@ -49,6 +52,38 @@ namespace GameServer
 			}
 			JsonObject answer = Json.NewObject();
 			answer["SHOP_PRODUCT"] = products;
+			return answer;
+		}
+
+		/// <summary>
+		/// The game shop's product of that id; a product it doesn't sell is refused.
+		/// </summary>
+		public static JsonObject GameshopProduct(Call call, long productId)
+		{
+			foreach (JsonObject product in Json.Objects(Json.Array(ShopService.Shop(call), "gameshop")))
+			{
+				if (Json.Long(product, "ProductID") == productId)
+				{
+					return product;
+				}
+			}
+			throw new ServerError(ErrorCode.ProductNotFound, "no game shop product " + productId);
+		}
+
+		private static JsonObject PurchaseGameshopProduct(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject product = ShopService.GameshopProduct(call, Json.Long(call.Body, "PRODUCT_ID"));
+			member.Pay(Json.String(product, "PriceType", Member.PriceGold), Json.Long(product, "PriceAmount"));
+			JsonObject answer = CharacterService.UserAnswer(member);
+			foreach (JsonObject given in Json.Objects(Rewards.Give(call.State, member, Json.Array(product, "rewards"))))
+			{
+				if (Json.String(given, "TYPE") == "I")
+				{
+					answer["INVENTORY_ITEM"] = Json.CopyObject(Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", Json.Long(given, "ID")));
+				}
+			}
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
 			return answer;
 		}
 

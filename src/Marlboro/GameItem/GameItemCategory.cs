@@ -1,6 +1,7 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items.
+	// The kinds of game items. Consume and Consumption are other names of CONSUME (the callers use all three for the
+	// consumables).
 	public enum GameItemCategory
 	{
 		Gear,
@@ -12,10 +13,10 @@ namespace Marlboro.GameItem
 		Costume,
 		ALL_STAT,
 		GLOVE,
-		Consumption,
 		Glove,
 		Battle,
-		Consume,
 		Solid,
+		Consumption = CONSUME,
+		Consume = CONSUME,
 	}
 }
