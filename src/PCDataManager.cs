@@ -1168,8 +1168,8 @@ public class PCDataManager : MonoSingleton<PCDataManager>
 	}
 
 	/// <summary>
-	/// Starts ten years ahead, so CanExtraIncome stays false until a successful reward reply sets
-	/// the real time.
+	/// Starts ten years ahead, so CanExtraIncome stays false until the profile or a successful reward
+	/// reply sets the real time.
 	/// </summary>
 	DateTime _nextExtraIncomeReward = Constants.UTCNow.AddYears(10);
 	/// <summary>
@@ -1424,6 +1424,7 @@ public class PCDataManager : MonoSingleton<PCDataManager>
 		ClanIdx = profile.ClanIdx;
 
 		equipCostumeSetID = profile.EquipCostumeSetId;
+		_nextExtraIncomeReward = profile.NextExtraIncomeTime;
 
 		_data.SetProfileData(profile);
 	}
@@ -1623,6 +1624,7 @@ public class PCDataManager : MonoSingleton<PCDataManager>
 		if(info.ContainsKey("NEXT_EXTRA_INCOME_TIME"))
 		{
 			profile.NextExtraIncomeTime = new DateTime((long)info["NEXT_EXTRA_INCOME_TIME"]);
+			_nextExtraIncomeReward = profile.NextExtraIncomeTime;
 		}
 		
 		if(info.ContainsKey("ALL_STAT_LEVEL"))

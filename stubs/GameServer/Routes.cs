@@ -20,6 +20,7 @@ namespace GameServer
 			MatchService.Register(this);
 			ShopService.Register(this);
 			ConsumeService.Register(this);
+			IncomeService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

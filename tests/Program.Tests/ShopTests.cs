@@ -56,5 +56,25 @@ namespace Program.Tests
                 Assert.Equal(11, Json.Long(game.State.FindMember(1001).User, "AP"));
             }
         }
+
+        // J57: the part-time job's pay, collected from the common menu: the pay popup, then the gold counted.
+        [Fact]
+        public void The_part_time_pay_is_collected_from_the_menu_once_a_period()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("GoldBonus");
+                Assert.Contains("\"Gold +250\"", game.WaitFor("Part-time job pay"));
+                game.Tap("ExtraIncomeRewardPopup/OK");
+                Assert.Contains("\"5250\"", game.WaitFor("5250"));
+
+                // The next pay comes a period later: a second touch asks the server nothing and pays nothing.
+                game.Tap("Menu");
+                game.Tap("GoldBonus");
+                Assert.DoesNotContain("Part-time job pay", game.WaitFor("Next pay in"));
+                Assert.Equal(5250, game.State.FindMember(1001).Gold);
+            }
+        }
     }
 }
