@@ -22,6 +22,8 @@ namespace GameServer
 			ShopService.Register(this);
 			RecordsService.Register(this);
 			BoxerService.Register(this);
+			ConsumeService.Register(this);
+			IncomeService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,7 +1,8 @@
 namespace Marlboro.GameItem
 {
 	// The kinds of game items. A costume is named three ways (COSTUME, Costume, and Solid: an item kept whole in the
-	// inventory and worn): one kind, the other names at the end.
+	// inventory and worn), a consumable three ways (CONSUME, Consumption, Consume): one kind each, the other names
+	// at the end.
 	public enum GameItemCategory
 	{
 		Gear,
@@ -12,11 +13,11 @@ namespace Marlboro.GameItem
 		CONSUME,
 		ALL_STAT,
 		GLOVE,
-		Consumption,
 		Glove,
 		Battle,
-		Consume,
 		Costume = COSTUME,
 		Solid = COSTUME,
+		Consumption = CONSUME,
+		Consume = CONSUME,
 	}
 }
