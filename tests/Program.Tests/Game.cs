@@ -26,6 +26,8 @@ namespace Program.Tests
         public Game()
         {
             Player.Reset();
+            // A new start of the program: the session of an earlier game in this process is gone with it.
+            GameService.OnReset();
             Device = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
             Player.PersistentDataPath = Device;
             Port = FreePort();
