@@ -20,6 +20,7 @@ namespace GameServer
 			MatchService.Register(this);
 			ShopService.Register(this);
 			SocialService.Register(this);
+			ClanService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

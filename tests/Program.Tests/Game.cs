@@ -26,8 +26,6 @@ namespace Program.Tests
         public Game()
         {
             Player.Reset();
-            // A new start of the program: the session of an earlier game in this process is gone with it.
-            GameService.OnReset();
             Device = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
             Player.PersistentDataPath = Device;
             Port = FreePort();
@@ -52,6 +50,8 @@ namespace Program.Tests
         // The host's start, with the device's host table and the game server's address on this game's port.
         public void Start()
         {
+            // A new start is a new process: no session is held in memory (the device keeps its token).
+            global::GameService.OnReset();
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {

@@ -25,5 +25,53 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J70: the clan screen of a player without a clan lists the recommended clans; a search by name opens the
+        // clan's info, and Join (a clan that takes anyone) makes the player a member at once.
+        [Fact]
+        public void Searching_a_clan_by_name_and_joining_it_shows_its_member_view()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Clan");
+                string list = game.WaitFor("Night Owls");
+                Assert.Contains("Iron Gloves", list);
+
+                Assert.True(Player.TypeText("SearchName", "Iron Gloves"));
+                game.Tap("Search");
+                Assert.Contains("Iron Jaw", game.WaitFor("[ClanInfoPopup]"));
+                game.Tap("ClanInfoPopup/Join");
+
+                Assert.Contains("Train hard, fight fair", game.WaitFor("Ironfist"));
+                Assert.Equal(4001, Json.Long(game.State.FindMember(1001).User, "CLAN_IDX"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J71: Create on the clan screen opens the founding popup; a name and Create found the clan for its gold price,
+        // and the screen turns to the new clan with the player its master.
+        [Fact]
+        public void Founding_a_clan_pays_its_price_and_makes_the_player_its_master()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Iron Gloves");
+                game.Tap("CreateClan");
+                Assert.Contains("1000", game.WaitFor("[ClanCreatePopup]"));
+
+                Assert.True(Player.TypeText("ClanName", "Southpaws"));
+                game.Tap("ClanCreatePopup/Create");
+
+                Assert.Contains("Ironfist", game.WaitFor("Southpaws"));
+                Assert.True(Game.Active("MasterOption"));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(5001, Json.Long(member.User, "CLAN_IDX"));
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }

@@ -1,0 +1,495 @@
+// Stands in for the game's server: the clans (the seed's and the ones members found), each a ClanInfo as the client
+// reads it {ClanIdx, Name, Notice, SymbolMarkId, MasterMemberIdx, MasterMembmerName, MemberCount, Level, ClanPoint,
+// ClanRank, DonationPoint, AutoJoin, JoinCondition} with the server's own MEMBERS ([ClanMemberInfo]), JOIN_REQUESTS
+// ([ClanJoinHistoryInfo]), CHAT ([ClanChatInfo]), SHOW_RECOMMEND and SHOW_SEARCH. A member's clan is USER_DATA
+// CLAN_IDX. Answers that change the member carry USER_DATA (PCDataManager.RefreshProfile).
+//   Clan/RequestClanRecommendList -> CLAN_LIST (the clans shown as recommended that have room, not the member's)
+//   Clan/RequestSearchClan CLAN_NAME -> CLAN_INFO (a searchable clan of that name, or none)
+//   Clan/RequestJoinClan CLAN_IDX -> RESULT (1 joined: CLAN_INFO, CLAN_MEMBER_LIST, CLAN_REWARD_INFO, CLAN_RANK_INFO,
+//     USER_DATA; 0 the request waits for the master), PLAY_LOG_LIST
+//   Clan/RequestClanJoinReqList -> JOIN_LIST (the member's waiting requests)
+//   Clan/RequestClanJoinRecvList -> JOIN_LIST (the requests the member's clan received)
+//   Clan/RequestCreateClan PRICE_IS_CASH, CLAN_NAME, SYMBOL_MARK_ID, NOTICE, AUTO_JOIN -> CLAN_INFO, CLAN_MEMBER_LIST,
+//     USER_DATA (the seed's price paid, in gold or at the shop's rate in
+//     cash; the member is the master)
+//   Clan/RequestMyClanInfo CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST, CLAN_REWARD_INFO, CLAN_RANK_INFO
+//   Clan/RequestClanProfile CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
+//   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT
+//   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
+//   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
+//   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
+//   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint)
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class ClanService
+	{
+		// The client's codes for a clan name in use and a name it refuses.
+		public const int ClanNameExists = 98707;
+		public const int ClanNameError = 98704;
+
+		public static void Register(Routes routes)
+		{
+			routes.Post("Clan/RequestClanRecommendList", ClanService.RecommendList);
+			routes.Post("Clan/RequestSearchClan", ClanService.Search);
+			routes.Post("Clan/RequestJoinClan", ClanService.Join, changes: true);
+			routes.Post("Clan/RequestClanJoinReqList", ClanService.JoinReqList);
+			routes.Post("Clan/RequestClanJoinRecvList", ClanService.JoinRecvList);
+			routes.Post("Clan/RequestCreateClan", ClanService.Create, changes: true);
+			routes.Post("Clan/RequestMyClanInfo", ClanService.MyClanInfo);
+			routes.Post("Clan/RequestClanProfile", ClanService.Profile);
+			routes.Post("Clan/RequestRefreshClanInfo", ClanService.RefreshInfo);
+			routes.Post("Clan/RequestLeaveClan", ClanService.Leave, changes: true);
+			routes.Post("Clan/RequestClanDailyReward", ClanService.DailyReward, changes: true);
+			routes.Post("Clan/RequestGetClanChatList", ClanService.ChatList);
+			routes.Post("Clan/RequestSendClanChat", ClanService.SendChat, changes: true);
+			routes.Post("Clan/RequestClanLeaderBoard", ClanService.LeaderBoard);
+			routes.Post("Clan/RequestClanSeasonLeaderBoard", ClanService.LeaderBoard);
+		}
+
+		private static JsonObject Settings(GameState state)
+		{
+			return Json.Section(state.Doc, "clan");
+		}
+
+		private static JsonArray Clans(GameState state)
+		{
+			return Json.List(state.Doc, "clans");
+		}
+
+		public static JsonObject Find(GameState state, long clanIdx)
+		{
+			return clanIdx > 0 ? Json.Find(ClanService.Clans(state), "ClanIdx", clanIdx) : null;
+		}
+
+		/// <summary>
+		/// The member's clan, which it must have.
+		/// </summary>
+		private static JsonObject MyClan(Call call)
+		{
+			JsonObject clan = ClanService.Find(call.State, Json.Long(call.Boxer.User, "CLAN_IDX"));
+			if (clan == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the member has no clan");
+			}
+			return clan;
+		}
+
+		private static int MaxMembers(GameState state)
+		{
+			return Json.Int(ClanService.Settings(state), "maxMembers", 30);
+		}
+
+		/// <summary>
+		/// The clan as the client's ClanInfo (without the server's lists).
+		/// </summary>
+		private static JsonObject Info(JsonObject clan)
+		{
+			JsonObject info = Json.NewObject();
+			foreach (string key in new string[] { "ClanIdx", "Name", "Notice", "SymbolMarkId", "MasterMemberIdx", "MasterMembmerName", "Level", "ClanPoint", "ClanRank", "DonationPoint", "AutoJoin", "JoinCondition" })
+			{
+				info[key] = Json.Copy(Json.Get(clan, key));
+			}
+			info["MemberCount"] = Json.List(clan, "MEMBERS").Count;
+			return info;
+		}
+
+		/// <summary>
+		/// The member as a ClanMemberInfo row, from its own data.
+		/// </summary>
+		private static JsonObject MemberRow(Member member, short position)
+		{
+			JsonObject row = Json.NewObject();
+			row["MemberIdx"] = member.Idx;
+			row["Name"] = member.UserName;
+			row["Country"] = Json.String(member.User, "COUNTRY", string.Empty);
+			row["ThumbnailUrl"] = Json.String(member.User, "PROFILE_IMG_URL", string.Empty);
+			row["Introduction"] = Json.String(member.User, "USER_INTRO_MSG", string.Empty);
+			row["Position"] = position;
+			row["SCORE"] = member.LeagueScore;
+			row["TIER_DATA"] = Json.Int(member.League, "DIVISION", 1);
+			row["DONATION_POINT"] = 0;
+			row["CONTRIBUTION_POINT"] = 0;
+			row["LastPlayTime"] = GameState.Now;
+			row["LastDonationTime"] = 0;
+			return row;
+		}
+
+		private static JsonArray Members(GameState state, JsonObject clan)
+		{
+			JsonArray rows = new JsonArray();
+			foreach (JsonObject row in Json.Objects(Json.List(clan, "MEMBERS")))
+			{
+				JsonObject copy = Json.CopyObject(row);
+				Member member = state.FindMember(Json.Long(row, "MemberIdx"));
+				if (member != null)
+				{
+					// A member of this server: its row as it is now.
+					JsonObject now = ClanService.MemberRow(member, (short)Json.Int(row, "Position"));
+					now["DONATION_POINT"] = Json.Int(row, "DONATION_POINT");
+					now["CONTRIBUTION_POINT"] = Json.Int(row, "CONTRIBUTION_POINT");
+					copy = now;
+				}
+				rows.Add(copy);
+			}
+			return rows;
+		}
+
+		private static string Today()
+		{
+			return DateTime.UtcNow.ToString("yyyy-MM-dd");
+		}
+
+		private static JsonObject RewardInfo(Member member, JsonObject clan)
+		{
+			JsonObject info = Json.NewObject();
+			info["HasDailyReward"] = Json.String(member.Record, "CLAN_DAILY_DAY", string.Empty) != ClanService.Today();
+			info["HasDonationReward"] = false;
+			info["HasSeasonReward"] = false;
+			info["LastDonationPoint"] = Json.Long(clan, "DonationPoint");
+			info["SeasonId"] = 0;
+			info["SeasonRank"] = 0;
+			return info;
+		}
+
+		private static JsonObject RankInfo(JsonObject clan)
+		{
+			JsonObject info = Json.NewObject();
+			info["ClanPoint"] = Json.Long(clan, "ClanPoint");
+			info["ClanRank"] = Json.Int(clan, "ClanRank");
+			return info;
+		}
+
+		/// <summary>
+		/// The answer of a member who is in the clan: the clan, its members, the member's rewards and the rank.
+		/// </summary>
+		private static JsonObject ClanAnswer(Call call, JsonObject clan)
+		{
+			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
+			answer["CLAN_REWARD_INFO"] = ClanService.RewardInfo(call.Boxer, clan);
+			answer["CLAN_RANK_INFO"] = ClanService.RankInfo(clan);
+			return answer;
+		}
+
+		private static JsonObject RecommendList(Call call)
+		{
+			long mine = Json.Long(call.Boxer.User, "CLAN_IDX");
+			JsonArray list = new JsonArray();
+			foreach (JsonObject clan in Json.Objects(ClanService.Clans(call.State)))
+			{
+				if (Json.Long(clan, "ClanIdx") != mine && Json.Bool(clan, "SHOW_RECOMMEND", true) && Json.List(clan, "MEMBERS").Count < ClanService.MaxMembers(call.State))
+				{
+					list.Add(ClanService.Info(clan));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_LIST"] = list;
+			return answer;
+		}
+
+		private static JsonObject Search(Call call)
+		{
+			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
+			JsonObject found = null;
+			foreach (JsonObject clan in Json.Objects(ClanService.Clans(call.State)))
+			{
+				if (Json.Bool(clan, "SHOW_SEARCH", true) && string.Equals(Json.String(clan, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+				{
+					found = clan;
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_INFO"] = found != null ? ClanService.Info(found) : null;
+			return answer;
+		}
+
+		private static void AddMember(GameState state, JsonObject clan, Member member, short position)
+		{
+			Json.List(clan, "MEMBERS").Add(ClanService.MemberRow(member, position));
+			member.User["CLAN_IDX"] = Json.Long(clan, "ClanIdx");
+		}
+
+		/// <summary>
+		/// Joins at once a clan that takes anyone (AutoJoin), else leaves a request for its master. The member
+		/// must have no clan, the LeaderScore the clan asks for and room in it.
+		/// </summary>
+		private static JsonObject Join(Call call)
+		{
+			Member member = call.Boxer;
+			if (Json.Long(member.User, "CLAN_IDX") > 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the member has a clan already");
+			}
+			JsonObject clan = ClanService.Find(call.State, Json.Long(call.Body, "CLAN_IDX"));
+			if (clan == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no clan " + Json.Long(call.Body, "CLAN_IDX"));
+			}
+			if (member.LeagueScore < Json.Int(clan, "JoinCondition") || Json.List(clan, "MEMBERS").Count >= ClanService.MaxMembers(call.State))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the clan doesn't take the member");
+			}
+			JsonObject answer;
+			if (Json.Bool(clan, "AutoJoin"))
+			{
+				ClanService.AddMember(call.State, clan, member, 0);
+				ClanService.DropRequests(call.State, member.Idx);
+				answer = ClanService.ClanAnswer(call, clan);
+				answer["RESULT"] = 1;
+			}
+			else
+			{
+				JsonArray requests = Json.List(clan, "JOIN_REQUESTS");
+				if (Json.Find(requests, "FromMemberIdx", member.Idx) == null)
+				{
+					JsonObject request = Json.NewObject();
+					request["ClanIdx"] = Json.Long(clan, "ClanIdx");
+					request["FromMemberIdx"] = member.Idx;
+					request["MemberName"] = member.UserName;
+					request["Country"] = Json.String(member.User, "COUNTRY", string.Empty);
+					request["ProfileImgUrl"] = Json.String(member.User, "PROFILE_IMG_URL", string.Empty);
+					request["Introduction"] = Json.String(member.User, "USER_INTRO_MSG", string.Empty);
+					request["SCORE"] = member.LeagueScore;
+					request["TIER_DATA"] = Json.Int(member.League, "DIVISION", 1);
+					request["SendDate"] = GameState.Now;
+					requests.Add(request);
+				}
+				answer = Json.NewObject();
+				answer["RESULT"] = 0;
+			}
+			answer["PLAY_LOG_LIST"] = new JsonArray();
+			return answer;
+		}
+
+		// A member who joined a clan: its requests to the others are gone.
+		private static void DropRequests(GameState state, long memberIdx)
+		{
+			foreach (JsonObject clan in Json.Objects(ClanService.Clans(state)))
+			{
+				JsonArray requests = Json.List(clan, "JOIN_REQUESTS");
+				JsonObject request = Json.Find(requests, "FromMemberIdx", memberIdx);
+				if (request != null)
+				{
+					requests.Remove(request);
+				}
+			}
+		}
+
+		private static JsonObject JoinReqList(Call call)
+		{
+			JsonArray list = new JsonArray();
+			foreach (JsonObject clan in Json.Objects(ClanService.Clans(call.State)))
+			{
+				JsonObject request = Json.Find(Json.List(clan, "JOIN_REQUESTS"), "FromMemberIdx", call.Boxer.Idx);
+				if (request != null)
+				{
+					list.Add(Json.CopyObject(request));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["JOIN_LIST"] = list;
+			return answer;
+		}
+
+		private static JsonObject JoinRecvList(Call call)
+		{
+			JsonObject clan = ClanService.Find(call.State, Json.Long(call.Boxer.User, "CLAN_IDX"));
+			JsonObject answer = Json.NewObject();
+			answer["JOIN_LIST"] = clan != null ? Json.Copy(Json.List(clan, "JOIN_REQUESTS")) : new JsonArray();
+			return answer;
+		}
+
+		/// <summary>
+		/// Founds a clan: a new name of 2 to 16 characters, the seed's price (in cash when the member pays so),
+		/// the member its master and only member.
+		/// </summary>
+		private static JsonObject Create(Call call)
+		{
+			Member member = call.Boxer;
+			if (Json.Long(member.User, "CLAN_IDX") > 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the member has a clan already");
+			}
+			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
+			if (name.Length < 2 || name.Length > 16)
+			{
+				throw new ServerError(ClanService.ClanNameError, "clan name of " + name.Length + " characters");
+			}
+			foreach (JsonObject other in Json.Objects(ClanService.Clans(call.State)))
+			{
+				if (string.Equals(Json.String(other, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new ServerError(ClanService.ClanNameExists, "clan name in use: " + name);
+				}
+			}
+			JsonObject settings = ClanService.Settings(call.State);
+			bool cash = Json.Bool(call.Body, "PRICE_IS_CASH");
+			long price = Json.Long(settings, "createCost", 0);
+			if (cash)
+			{
+				// The gold price in cash, at the shop's rate.
+				long goldPerCash = Math.Max(1, Json.Long(Json.Section(call.State.Doc, "shop"), "goldPerCash", 100));
+				price = (price + goldPerCash - 1) / goldPerCash;
+			}
+			member.Pay(cash ? Member.PriceCash : Member.PriceGold, price);
+
+			long clanIdx = Json.Long(settings, "nextClanIdx", 5001);
+			settings["nextClanIdx"] = clanIdx + 1;
+			JsonObject clan = Json.NewObject();
+			clan["ClanIdx"] = clanIdx;
+			clan["Name"] = name;
+			clan["Notice"] = Json.String(call.Body, "NOTICE", string.Empty);
+			clan["SymbolMarkId"] = Json.String(call.Body, "SYMBOL_MARK_ID", string.Empty);
+			clan["MasterMemberIdx"] = member.Idx;
+			clan["MasterMembmerName"] = member.UserName;
+			clan["Level"] = 1;
+			clan["ClanPoint"] = 0;
+			clan["ClanRank"] = 0;
+			clan["DonationPoint"] = 0;
+			clan["AutoJoin"] = Json.Bool(call.Body, "AUTO_JOIN");
+			clan["JoinCondition"] = 0;
+			clan["MEMBERS"] = new JsonArray();
+			ClanService.Clans(call.State).Add(clan);
+			ClanService.AddMember(call.State, clan, member, 1);
+			ClanService.DropRequests(call.State, member.Idx);
+
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
+			answer["PLAY_LOG_LIST"] = new JsonArray();
+			return answer;
+		}
+
+		private static JsonObject MyClanInfo(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			if (Json.Long(clan, "ClanIdx") != Json.Long(call.Body, "CLAN_IDX"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "not the member's clan");
+			}
+			return ClanService.ClanAnswer(call, clan);
+		}
+
+		private static JsonObject Profile(Call call)
+		{
+			JsonObject clan = ClanService.Find(call.State, Json.Long(call.Body, "CLAN_IDX"));
+			if (clan == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no clan " + Json.Long(call.Body, "CLAN_IDX"));
+			}
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
+			return answer;
+		}
+
+		private static JsonObject RefreshInfo(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			answer["CLAN_SKILL_LIST"] = Json.Copy(Json.List(clan, "CLAN_SKILLS"));
+			answer["ATTEND_MEMBER_COUNT"] = Json.List(clan, "MEMBERS").Count;
+			return answer;
+		}
+
+		/// <summary>
+		/// Leaves the clan; a master leaves it to the next member, and a clan left empty is gone.
+		/// </summary>
+		private static JsonObject Leave(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject clan = ClanService.MyClan(call);
+			JsonArray members = Json.List(clan, "MEMBERS");
+			JsonObject row = Json.Find(members, "MemberIdx", member.Idx);
+			if (row != null)
+			{
+				members.Remove(row);
+			}
+			member.User["CLAN_IDX"] = 0;
+			if (members.Count == 0)
+			{
+				ClanService.Clans(call.State).Remove(clan);
+			}
+			else if (Json.Long(clan, "MasterMemberIdx") == member.Idx)
+			{
+				JsonObject next = (JsonObject)members[0];
+				next["Position"] = 1;
+				clan["MasterMemberIdx"] = Json.Long(next, "MemberIdx");
+				clan["MasterMembmerName"] = Json.String(next, "Name", string.Empty);
+			}
+			return CharacterService.UserAnswer(member);
+		}
+
+		private static JsonObject DailyReward(Call call)
+		{
+			Member member = call.Boxer;
+			ClanService.MyClan(call);
+			if (Json.String(member.Record, "CLAN_DAILY_DAY", string.Empty) == ClanService.Today())
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the clan's daily reward was taken today");
+			}
+			member.Record["CLAN_DAILY_DAY"] = ClanService.Today();
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["REWARD_LIST"] = Rewards.Give(call.State, member, Json.List(ClanService.Settings(call.State), "dailyReward"));
+			answer["USER_DATA"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			return answer;
+		}
+
+		private static JsonObject ChatList(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			JsonObject answer = Json.NewObject();
+			answer["CHAT_LIST"] = Json.Copy(Json.List(clan, "CHAT"));
+			return answer;
+		}
+
+		private static JsonObject SendChat(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			string message = Json.String(call.Body, "MESSAGE", string.Empty);
+			if (message.Trim().Length == 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "an empty chat message");
+			}
+			JsonObject chat = Json.NewObject();
+			chat["member_idx"] = call.Boxer.Idx;
+			chat["Id"] = call.Boxer.UserName;
+			chat["Message"] = message;
+			chat["SubmitDateTime"] = GameState.Now;
+			JsonArray list = Json.List(clan, "CHAT");
+			list.Add(chat);
+			while (list.Count > 50)
+			{
+				list.RemoveAt(0);
+			}
+			return ClanService.ChatList(call);
+		}
+
+		/// <summary>
+		/// The clans by ClanPoint, from START_RANK (1 the first), RANK_COUNT of them, each with its rank.
+		/// </summary>
+		private static JsonObject LeaderBoard(Call call)
+		{
+			List<JsonObject> clans = new List<JsonObject>(Json.Objects(ClanService.Clans(call.State)));
+			clans.Sort((JsonObject a, JsonObject b) => Json.Long(b, "ClanPoint").CompareTo(Json.Long(a, "ClanPoint")));
+			int start = Math.Max(1, Json.Int(call.Body, "START_RANK", 1));
+			int count = Math.Max(0, Json.Int(call.Body, "RANK_COUNT", clans.Count));
+			JsonArray list = new JsonArray();
+			for (int i = start - 1; i < clans.Count && list.Count < count; i++)
+			{
+				JsonObject info = ClanService.Info(clans[i]);
+				info["ClanRank"] = i + 1;
+				list.Add(info);
+			}
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_LIST"] = list;
+			return answer;
+		}
+	}
+}
