@@ -24,6 +24,8 @@ namespace GameServer
 			BoxerService.Register(this);
 			ConsumeService.Register(this);
 			IncomeService.Register(this);
+			SocialService.Register(this);
+			ClanService.Register(this);
 		}
 
 		public IEnumerable<string> Paths
