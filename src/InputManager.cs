@@ -78,14 +78,19 @@ public class InputManager : MonoSingleton<InputManager>
 		boxer.Command(command);
 	}
 
-	// The back key: the screens go back.
+	// The back key: the screens go back, as the top menu's back button does (the UI first, then the game mode,
+	// then the scene before); before the game runs, only the UI.
 	public void OnBack()
 	{
 		if (!IsBackInputActivation)
 		{
 			return;
 		}
-		if (Champion.UI.UIManager.instance != null)
+		if (MonoSingleton<GameManager>.available && MonoSingleton<GameManager>.instance.sceneManager != null)
+		{
+			MonoSingleton<GameManager>.instance.OnBackButton();
+		}
+		else if (Champion.UI.UIManager.instance != null)
 		{
 			Champion.UI.UIManager.instance.Back();
 		}

@@ -1,0 +1,101 @@
+using Marlboro.Notification;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The player's account and the game's options: the options popup (the common menu's Option button) with its
+    // game, notification and support tabs.
+    public class AccountTests
+    {
+        // J6: Settings: the effects' volume, vibration and a push notification, kept on the device.
+        [Fact]
+        public void The_player_turns_the_effects_down_vibration_off_and_a_push_notification_off()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                Assert.Contains("Vibration [toggle on]", game.WaitFor("\"Effects\""));
+
+                game.Tap("SoundMinus");
+                game.Tap("Vibration");
+                Assert.Contains("Vibration [toggle off]", Game.Screen());
+                Assert.Equal(0.9f, Options.soundVolume, 3);
+                Assert.False(Options.vibration);
+
+                game.Tap("NotificationTab");
+                Assert.Contains("SkillTraining [toggle on]", game.WaitFor("\"Skill training done\""));
+                game.Tap("SkillTraining");
+                Assert.Contains("SkillTraining [toggle off]", Game.Screen());
+                Assert.False(NotificationHelper.GetAllow(NotificationTypes.TRAINING_DONE));
+                Assert.True(NotificationHelper.GetAllow(NotificationTypes.BALANCE_RESULT));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J5: Withdraw: the player deletes the account from the options; the server marks it, the game signs out
+        // and restarts at the sign-in panel.
+        [Fact]
+        public void The_player_deletes_the_account_and_the_game_returns_to_the_sign_in_panel()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("Withdraw");
+                game.WaitFor("\"Your account will be deleted.");
+                game.Tap("CommonPopup/OK");
+
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                Assert.True(game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME"));
+                Assert.False(GameService.isLogin);
+            }
+        }
+
+        // J7: Support: the support tab shows the player's account id, and its customer support button opens the
+        // support page for that account in the web view popup.
+        [Fact]
+        public void The_player_opens_the_customer_support_page_from_the_support_tab()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("SupportTab");
+                game.WaitFor("\"Account ID: seed-guest-1001\"");
+                game.Tap("CustomerSupport");
+
+                Assert.True(game.RunUntil(() => Game.Active("WebviewPopup")), Game.Screen());
+                string page = Object.FindObjectOfType<UIWebviewWidget>().url;
+                Assert.StartsWith("https://", page);
+                Assert.Contains("user_app_id=seed-guest-1001", page);
+                Assert.Contains("user_nickname=Ironfist", page);
+            }
+        }
+
+        // J8: Credits: the support tab's credits button closes the options and rolls the credits; the back key
+        // returns to the lobby.
+        [Fact]
+        public void The_player_watches_the_credits_roll_and_goes_back_to_the_lobby()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("SupportTab");
+                game.Tap("Credit");
+                string credits = game.WaitFor("\"Thank you for playing\"");
+                Assert.DoesNotContain("[OptionPopup]", credits);
+
+                float start = GameObject.Find("CreditPanel/Scroll").transform.localPosition.y;
+                Player.RunFor(5);
+                Assert.True(GameObject.Find("CreditPanel/Scroll").transform.localPosition.y > start + 200f);
+
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("CreditPanel")), Game.Screen());
+            }
+        }
+    }
+}
