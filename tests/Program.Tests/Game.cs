@@ -68,7 +68,6 @@ namespace Program.Tests
         public void Restart()
         {
             Player.Reset();
-            GameService.OnReset();
             Player.PersistentDataPath = Device;
             Start();
         }
