@@ -16,6 +16,9 @@
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
+//   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
+//     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
+//     attack.
 //   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA
 //   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the member's last league fights, attacks and defences)
 using System;
@@ -33,6 +36,7 @@ namespace GameServer
 			routes.Post("ChallengerMatch/requestMatchPlayer", MatchService.MatchPlayer, changes: true);
 			routes.Post("ChallengerMatch/requestGameStart", MatchService.GameStart, changes: true);
 			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
+			routes.Post("ChallengerMatch/breakProtect", MatchService.BreakProtect, changes: true);
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
 			routes.Post("Profile/RequestProfile", MatchService.Profile);
@@ -93,7 +97,7 @@ namespace GameServer
 			profile["BreakTimeRageCount"] = Json.Int(user, "BREAK_TIME_RAGE_COUNT");
 			profile["SuperrichSlot"] = Json.Copy(Json.Object(data, "SUPERRICH_SLOT"));
 			profile["ClanSkillList"] = new JsonArray();
-			profile["ClanSkillSlot"] = new JsonArray();
+			profile["ClanSkillSlot"] = null;
 			return profile;
 		}
 
@@ -215,6 +219,14 @@ namespace GameServer
 			return answer;
 		}
 
+		private static JsonObject BreakProtect(Call call)
+		{
+			Member me = call.Boxer;
+			me.User["GOLD_PROTECT_EXPIRE_TIME"] = 0;
+			me.User["EXPIRE_SUPER_PROTECT"] = 0;
+			return CharacterService.UserAnswer(me);
+		}
+
 		private static void PayAp(Member me, long cost)
 		{
 			long ap = Json.Long(me.User, "AP");
@@ -285,6 +297,10 @@ namespace GameServer
 				// lost (the seed's opponents keep theirs); the fight goes into its match log, to be revenged.
 				enemyMember.Gold -= gold;
 				enemyMember.LeagueScore -= trophies;
+				if (gold > 0)
+				{
+					enemyMember.User["GOLD_PROTECT_EXPIRE_TIME"] = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "goldShieldHours", 4)).Ticks;
+				}
 				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, roundTime);
 			}
 			JsonObject levelUp = me.AddExp(exp, call.State);

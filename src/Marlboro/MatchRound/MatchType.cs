@@ -19,6 +19,8 @@ namespace Marlboro.MatchRound
 		CHALLENGER = LEAGUE,
 		PVP = LEAGUE,
 		PVP_LEAGUE = LEAGUE,
+		// The AP a fight needs (ConditionSystem): the challenge (league) fight's.
+		COOP = LEAGUE,
 
 		REVENGE = 3,
 		AVENGE = REVENGE,
@@ -65,7 +67,6 @@ namespace Marlboro.MatchRound
 		EXHIBITION = 19,
 		CRUSADE = 20,
 		HEIST = 21,
-		COOP = 22,
 		SPECIAL = 23,
 		PlayGround = 24,
 		AutoMatch = 25,
