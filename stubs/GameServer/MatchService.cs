@@ -93,7 +93,7 @@ namespace GameServer
 			profile["BreakTimeRageCount"] = Json.Int(user, "BREAK_TIME_RAGE_COUNT");
 			profile["SuperrichSlot"] = Json.Copy(Json.Object(data, "SUPERRICH_SLOT"));
 			profile["ClanSkillList"] = new JsonArray();
-			profile["ClanSkillSlot"] = new JsonArray();
+			profile["ClanSkillSlot"] = null;
 			return profile;
 		}
 

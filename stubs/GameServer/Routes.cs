@@ -19,6 +19,7 @@ namespace GameServer
 			LobbyService.Register(this);
 			MatchService.Register(this);
 			ArcadeService.Register(this);
+			PhotoMatchService.Register(this);
 			ShopService.Register(this);
 		}
 

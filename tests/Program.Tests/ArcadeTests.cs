@@ -1,5 +1,7 @@
+using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity;
+using Marlboro.MatchRound;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -123,6 +125,27 @@ namespace Program.Tests
                 string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
                 Assert.DoesNotContain("Share [button]", shared);
                 Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
+        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer.
+        [Fact]
+        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("PhotoMatch");
+                game.WaitFor("MyBoxer [button] \"My boxer\"");
+                game.Tap("MyBoxer");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchFightMode));
+
+                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Assert.Equal("photo", Json.String(match, "STATE"));
+                Assert.Equal(Json.String(match, "ENEMY_NAME"), PhotoMatchManager.instance.GetEnemyName());
+                Assert.Equal(MatchType.PHOTO, GameManager.instance.matchType);
+                Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
                 Assert.Empty(Player.Errors);
             }
         }
