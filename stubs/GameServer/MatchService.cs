@@ -215,7 +215,7 @@ namespace GameServer
 			return answer;
 		}
 
-		private static void PayAp(Member me, long cost)
+		public static void PayAp(Member me, long cost)
 		{
 			long ap = Json.Long(me.User, "AP");
 			if (ap < cost)
@@ -229,7 +229,7 @@ namespace GameServer
 		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for
 		/// it (match.winnerPlayer: eWinnerType.Player's value).
 		/// </summary>
-		private static bool PlayerWon(Call call, JsonObject analytics)
+		public static bool PlayerWon(Call call, JsonObject analytics)
 		{
 			JsonNode winner = Json.Get(analytics, "Winner");
 			if (winner == null)
@@ -315,7 +315,7 @@ namespace GameServer
 		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT; no level-up or
 		/// winning-bonus rewards beyond that.
 		/// </summary>
-		private static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
+		public static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
 		{
 			JsonObject result = Json.NewObject();
 			result["ACQUIRE_EXP"] = exp;

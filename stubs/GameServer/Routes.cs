@@ -20,6 +20,7 @@ namespace GameServer
 			MatchService.Register(this);
 			ArcadeService.Register(this);
 			PhotoMatchService.Register(this);
+			EventLeagueService.Register(this);
 			ShopService.Register(this);
 		}
 

@@ -149,5 +149,33 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J14: the event league button shows the running league's difficulties; a difficulty shows its opponents in
+        // order (the first open, the next locked until it is beaten); the one chosen is fought for its tickets: the
+        // server takes them and keeps the fight, and the event fight begins.
+        [Fact]
+        public void An_event_league_opponent_is_chosen_by_difficulty_and_fought_for_tickets()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("EventLeague");
+                string difficulties = game.WaitFor("\"Summer Slam\"");
+                Assert.Contains("Difficulty1 [button] \"Normal\"", difficulties);
+                Assert.Contains("Difficulty2 [button] \"Hard\"", difficulties);
+
+                game.Tap("Difficulty1");
+                string npcs = game.WaitFor("EventNpc1 [button] \"Beach Brawler\"");
+                Assert.Contains("EventNpc2 [button] \"Sun King\" \"Locked\"", npcs);
+                game.Tap("EventNpc1");
+                game.WaitFor("\"Tickets 2\"");
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.EventFightMode));
+
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(3, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
+                Assert.Equal(2001, Json.Long(Json.Object(member.Record, "MATCH"), "EVENT_NPC_ID"));
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }

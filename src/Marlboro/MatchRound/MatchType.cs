@@ -45,6 +45,8 @@ namespace Marlboro.MatchRound
 		EVENT_LEAGUE = 8,
 		EVENTLEAGUE = EVENT_LEAGUE,
 		PVE_CHAMPION = EVENT_LEAGUE,
+		// What an event league fight needs (ConditionSystem): the tickets it takes.
+		SPECIAL = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -69,7 +71,6 @@ namespace Marlboro.MatchRound
 		CRUSADE = 20,
 		HEIST = 21,
 		COOP = 22,
-		SPECIAL = 23,
 		PlayGround = 24,
 		AutoMatch = 25,
 		Offline = 26,
