@@ -19,6 +19,8 @@ namespace GameServer
 			LobbyService.Register(this);
 			MatchService.Register(this);
 			ArcadeService.Register(this);
+			PhotoMatchService.Register(this);
+			EventLeagueService.Register(this);
 			ShopService.Register(this);
 			RecordsService.Register(this);
 			BoxerService.Register(this);

@@ -1,5 +1,7 @@
+using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity;
+using Marlboro.MatchRound;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -123,6 +125,55 @@ namespace Program.Tests
                 string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
                 Assert.DoesNotContain("Share [button]", shared);
                 Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
+        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer.
+        [Fact]
+        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("PhotoMatch");
+                game.WaitFor("MyBoxer [button] \"My boxer\"");
+                game.Tap("MyBoxer");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchFightMode));
+
+                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Assert.Equal("photo", Json.String(match, "STATE"));
+                Assert.Equal(Json.String(match, "ENEMY_NAME"), PhotoMatchManager.instance.GetEnemyName());
+                Assert.Equal(MatchType.PHOTO, GameManager.instance.matchType);
+                Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J14: the event league button shows the running league's difficulties; a difficulty shows its opponents in
+        // order (the first open, the next locked until it is beaten); the one chosen is fought for its tickets: the
+        // server takes them and keeps the fight, and the event fight begins.
+        [Fact]
+        public void An_event_league_opponent_is_chosen_by_difficulty_and_fought_for_tickets()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("EventLeague");
+                string difficulties = game.WaitFor("\"Summer Slam\"");
+                Assert.Contains("Difficulty1 [button] \"Normal\"", difficulties);
+                Assert.Contains("Difficulty2 [button] \"Hard\"", difficulties);
+
+                game.Tap("Difficulty1");
+                string npcs = game.WaitFor("EventNpc1 [button] \"Beach Brawler\"");
+                Assert.Contains("EventNpc2 [button] \"Sun King\" \"Locked\"", npcs);
+                game.Tap("EventNpc1");
+                game.WaitFor("\"Tickets 2\"");
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.EventFightMode));
+
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(3, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
+                Assert.Equal(2001, Json.Long(Json.Object(member.Record, "MATCH"), "EVENT_NPC_ID"));
                 Assert.Empty(Player.Errors);
             }
         }

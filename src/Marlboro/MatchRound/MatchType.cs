@@ -47,6 +47,8 @@ namespace Marlboro.MatchRound
 		EVENT_LEAGUE = 8,
 		EVENTLEAGUE = EVENT_LEAGUE,
 		PVE_CHAMPION = EVENT_LEAGUE,
+		// What an event league fight needs (ConditionSystem): the tickets it takes.
+		SPECIAL = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -70,7 +72,6 @@ namespace Marlboro.MatchRound
 		EXHIBITION = 19,
 		CRUSADE = 20,
 		HEIST = 21,
-		SPECIAL = 23,
 		PlayGround = 24,
 		AutoMatch = 25,
 		Offline = 26,
