@@ -133,6 +133,33 @@ namespace Program.Tests
             }
         }
 
+        // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
+        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server.
+        [Fact]
+        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                string rivals = game.WaitFor("[GroupMatchPanel]");
+                Assert.Contains("[toggle on] \"Iron Jaw\" \"0\" \"#1\" \"420 pts\"", rivals);
+                Assert.Contains("\"Quick Feet\" \"0\" \"#2\" \"180 pts\"", rivals);
+                Assert.Contains("\"A win brings 40\"", rivals);
+                Assert.Contains("\"Fights left 5/5\"", rivals);
+
+                game.Tap("GroupMatchTarget(Clone)");
+                Assert.Contains("[toggle on] \"Low Guard\"", game.WaitFor("\"A win brings 14\""));
+                game.Tap("Fight");
+
+                Member me = game.State.FindMember(1001);
+                JsonObject match = Json.Object(me.Record, "MATCH");
+                Assert.Equal("group fighting", Json.String(match, "STATE"));
+                Assert.Equal(900003, Json.Long(match, "ENEMY_MEMBER_IDX"));
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
         private static Game Lobby(Action<Game> before)
         {
