@@ -1,5 +1,5 @@
 // Stands in for the game's server: the fights started from the league's records (a revenge on an attacker of the
-// defence record; the group match, RecordsGroupMatch), answered from the member's match log and the state.
+// defence record; the group match, RecordsGroupMatch; the promoter match, RecordsPromoterMatch), answered from the member's match log and the state.
 //   MatchBase/GetMatchLog TARGET_MEMBER_IDX, MATCH_SN -> MATCH_LOG_DATA (that entry of the member's match log)
 //   RevengeMatch/requestRevengePlayer MATCH_SN -> PICKED_NPC_DATA: the attacker of a defence not yet revenged (a
 //     member as it is now, or the seed's opponent); it becomes the picked revenge.
@@ -31,6 +31,7 @@ namespace GameServer
 			routes.Post("Replay/RequestReplayData", RecordsService.ReplayData);
 			routes.Post("Replay/ReportCrackUser", RecordsService.ReportCrackUser, changes: true);
 			RecordsGroupMatch.Register(routes);
+			RecordsPromoterMatch.Register(routes);
 		}
 
 		private static JsonObject Settings(Call call)

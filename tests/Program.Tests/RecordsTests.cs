@@ -142,10 +142,9 @@ namespace Program.Tests
             {
                 game.Tap("SubMatchButton");
                 game.Tap("GroupMatch");
-                string rivals = game.WaitFor("[GroupMatchPanel]");
+                string rivals = game.WaitFor("\"A win brings 40\"");
                 Assert.Contains("[toggle on] \"Iron Jaw\" \"0\" \"#1\" \"420 pts\"", rivals);
                 Assert.Contains("\"Quick Feet\" \"0\" \"#2\" \"180 pts\"", rivals);
-                Assert.Contains("\"A win brings 40\"", rivals);
                 Assert.Contains("\"Fights left 5/5\"", rivals);
 
                 game.Tap("GroupMatchTarget(Clone)");
@@ -156,6 +155,28 @@ namespace Program.Tests
                 JsonObject match = Json.Object(me.Record, "MATCH");
                 Assert.Equal("group fighting", Json.String(match, "STATE"));
                 Assert.Equal(900003, Json.Long(match, "ENEMY_MEMBER_IDX"));
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+            }
+        }
+
+        // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
+        // boxers, the reward) and Play starts it on the server.
+        [Fact]
+        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
+            {
+                Assert.Contains("Poster [button] \"Promoter match\" \"Reward 1000\"", Game.Screen());
+                game.Tap("Poster");
+                string poster = game.WaitFor("[PromoterMatchPopup]");
+                Assert.Contains("\"Friday night fight\"", poster);
+                Assert.Contains("\"Ironfist\"\n", poster);
+                Assert.Contains("\"Quick Feet\"", poster);
+                Assert.Contains("\"Reward 1000\"", poster);
+
+                game.Tap("Play");
+                Member me = game.State.FindMember(1001);
+                Assert.Equal("fighting", Json.String(Json.Object(me.Record, "PROMOTER"), "STATE"));
                 Assert.Equal(9, Json.Long(me.User, "AP"));
             }
         }
@@ -204,6 +225,18 @@ namespace Program.Tests
             log["PROFILE_IMG_URL"] = "";
             log["REPLAY_URL"] = "";
             state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
+        }
+
+        // The promoter has set the seed's first promoter match for the member (after its league fights), to be
+        // fought within 20 hours.
+        private static void PromoterMatchSet(Game game)
+        {
+            JsonObject offer = new JsonObject();
+            offer["MATCH_ID"] = 1;
+            offer["MATCH_SCHEDULED"] = true;
+            offer["LEFT_MATCH_COUNT"] = 0;
+            offer["MATCH_LIMIT_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+            game.State.FindMember(1001).Data["PROMOTERMATCH_INFO"] = offer;
         }
 
         // The same fight with its tape kept on the server (Iron Jaw's recording: Player1 the attacker, Player2 the
