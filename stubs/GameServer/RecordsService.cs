@@ -1,5 +1,6 @@
 // Stands in for the game's server: the fights started from the league's records (a revenge on an attacker of the
-// defence record; the group match, RecordsGroupMatch; the promoter match, RecordsPromoterMatch), answered from the member's match log and the state.
+// defence record; the group match, RecordsGroupMatch; the promoter match, RecordsPromoterMatch; the ranker match,
+// RecordsRankerMatch; the friend match, RecordsSocialMatch), answered from the member's match log and the state.
 //   MatchBase/GetMatchLog TARGET_MEMBER_IDX, MATCH_SN -> MATCH_LOG_DATA (that entry of the member's match log)
 //   RevengeMatch/requestRevengePlayer MATCH_SN -> PICKED_NPC_DATA: the attacker of a defence not yet revenged (a
 //     member as it is now, or the seed's opponent); it becomes the picked revenge.
@@ -32,6 +33,8 @@ namespace GameServer
 			routes.Post("Replay/ReportCrackUser", RecordsService.ReportCrackUser, changes: true);
 			RecordsGroupMatch.Register(routes);
 			RecordsPromoterMatch.Register(routes);
+			RecordsRankerMatch.Register(routes);
+			RecordsSocialMatch.Register(routes);
 		}
 
 		private static JsonObject Settings(Call call)
@@ -68,35 +71,93 @@ namespace GameServer
 		// Revenge
 		//--------------------------------------------------------------
 		/// <summary>
-		/// The attacker of the defence as an opponent (MatchUserProfile): a member as it is now, else the seed's
-		/// opponent of that number.
+		/// A boxer to fight as the client reads it (MatchUserProfile): a member with a character as it is now, else
+		/// the seed's opponent of that number; no gold, the clan skill slot one object (an empty list is none). Null
+		/// when there is none.
 		/// </summary>
-		private static JsonObject Attacker(Call call, JsonObject entry)
+		public static JsonObject Opponent(Call call, long memberIdx)
 		{
-			long attackerIdx = Json.Long(entry, "TARGET_MEMBER_IDX");
-			Member member = call.State.FindMember(attackerIdx);
+			Member member = call.State.FindMember(memberIdx);
 			JsonObject profile = null;
-			if (member != null && member.HasCharacter)
+			if (member != null && member.HasCharacter && !Json.Has(member.Record, "WITHDRAW_TIME"))
 			{
 				profile = MatchService.ProfileOf(member);
 			}
 			else
 			{
-				JsonObject opponent = Json.Find(Json.Array(call.State.Doc, "opponents"), "MemberIdx", attackerIdx);
+				JsonObject opponent = Json.Find(Json.Array(call.State.Doc, "opponents"), "MemberIdx", memberIdx);
 				profile = opponent == null ? null : Json.CopyObject(opponent);
 			}
 			if (profile == null)
 			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "the attacker " + attackerIdx + " is gone");
+				return null;
 			}
 			profile.Remove("Gold");
-			// The client reads the clan skill slot as one object (MatchUserProfile.ClanSkillSlot): a profile's
-			// empty list is no slot.
 			if (Json.Get(profile, "ClanSkillSlot") is JsonArray)
 			{
 				profile["ClanSkillSlot"] = null;
 			}
 			return profile;
+		}
+
+		/// <summary>
+		/// The attacker of the defence as an opponent.
+		/// </summary>
+		private static JsonObject Attacker(Call call, JsonObject entry)
+		{
+			JsonObject profile = RecordsService.Opponent(call, Json.Long(entry, "TARGET_MEMBER_IDX"));
+			if (profile == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the attacker " + Json.Long(entry, "TARGET_MEMBER_IDX") + " is gone");
+			}
+			return profile;
+		}
+
+		/// <summary>
+		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT.
+		/// </summary>
+		public static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
+		{
+			JsonObject result = Json.NewObject();
+			result["ACQUIRE_EXP"] = exp;
+			result["ACQUIRE_GOLD"] = gold;
+			result["LEVELUP_RESULT"] = levelUp;
+			result["LEVELUP_REWARD"] = new JsonArray();
+			result["WINNING_BONUS_REWARD"] = null;
+			return result;
+		}
+
+		/// <summary>
+		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for it
+		/// (match.winnerPlayer).
+		/// </summary>
+		public static bool PlayerWon(Call call, JsonObject analytics)
+		{
+			if (analytics == null || Json.Get(analytics, "Winner") == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS.Winner");
+			}
+			string name = Json.String(analytics, "Winner", string.Empty);
+			long number;
+			if (long.TryParse(name, out number))
+			{
+				return number == Json.Long(RecordsService.Settings(call), "winnerPlayer", 0);
+			}
+			return string.Equals(name, "Player", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// Takes the seed's AP of a fight, or refuses.
+		/// </summary>
+		public static void PayAp(Call call, Member me)
+		{
+			long cost = Json.Long(RecordsService.Settings(call), "apCost");
+			long ap = Json.Long(me.User, "AP");
+			if (ap < cost)
+			{
+				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP: " + ap + " < " + cost);
+			}
+			me.User["AP"] = ap - cost;
 		}
 
 		private static JsonObject Revengeable(Member me, long matchSn)
@@ -144,38 +205,13 @@ namespace GameServer
 			long matchSn = Json.Long(call.Body, "MATCH_SN");
 			JsonObject match = RecordsService.RevengeMatch(me, "revenge picked", matchSn);
 			RecordsService.Revengeable(me, matchSn);
-			long cost = Json.Long(RecordsService.Settings(call), "apCost");
-			long ap = Json.Long(me.User, "AP");
-			if (ap < cost)
-			{
-				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP: " + ap + " < " + cost);
-			}
-			me.User["AP"] = ap - cost;
+			RecordsService.PayAp(call, me);
 			match["STATE"] = "revenge fighting";
 			match["WEEK"] = LobbyService.Week(call.State);
 
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["GAME_PLAY_DATA"] = null;
 			return answer;
-		}
-
-		/// <summary>
-		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for it
-		/// (match.winnerPlayer).
-		/// </summary>
-		private static bool PlayerWon(Call call, JsonObject analytics)
-		{
-			if (Json.Get(analytics, "Winner") == null)
-			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS.Winner");
-			}
-			string name = Json.String(analytics, "Winner", string.Empty);
-			long number;
-			if (long.TryParse(name, out number))
-			{
-				return number == Json.Long(RecordsService.Settings(call), "winnerPlayer", 0);
-			}
-			return string.Equals(name, "Player", StringComparison.OrdinalIgnoreCase);
 		}
 
 		private static JsonObject RevengeResult(Call call)
@@ -222,17 +258,10 @@ namespace GameServer
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			PlayLogs.Add(me, PlayLogs.GoldAcquireCount, 0, gold);
 
-			JsonObject result = Json.NewObject();
-			result["ACQUIRE_EXP"] = exp;
-			result["ACQUIRE_GOLD"] = gold;
-			result["LEVELUP_RESULT"] = levelUp;
-			result["LEVELUP_REWARD"] = new JsonArray();
-			result["WINNING_BONUS_REWARD"] = null;
-
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEK"] = false;
 			answer["CHANGED_DIVISION_SCORE"] = score;
-			answer["MATCH_RESULT"] = result;
+			answer["MATCH_RESULT"] = RecordsService.MatchResult(exp, gold, levelUp);
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
