@@ -13,7 +13,8 @@ namespace Program.Tests
     public class RecordsTests
     {
         // J34: the lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
-        // score (the seed's rankers and me), and the whole league's ranking on the total tab.
+        // score (the seed's rankers and me), the reward of my rank and the week's rewards, and the whole league's
+        // ranking on the total tab.
         [Fact]
         public void The_ranking_button_shows_my_division_ranked_by_score_and_the_total_ranking()
         {
@@ -24,6 +25,10 @@ namespace Program.Tests
                 Assert.Contains("\"Iron Jaw\" \"420\"", board);
                 Assert.Contains("\"Quick Feet\" \"180\"", board);
                 Assert.Contains("\"#4\" \"Low Guard\" \"40\"", board);
+                Assert.Contains("\"500 gold\"", board);
+                game.Tap("WeeklyReward");
+                Assert.Contains("\"1st ~ 50th\"", game.WaitFor("[WeeklyRewardPopup]"));
+                game.Tap("OK");
 
                 game.Tap("TotalTab");
                 string total = game.WaitFor("[TotalList]");
