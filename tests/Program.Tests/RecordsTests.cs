@@ -13,7 +13,8 @@ namespace Program.Tests
     public class RecordsTests
     {
         // J34: the lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
-        // score (the seed's rankers and me), and the whole league's ranking on the total tab.
+        // score (the seed's rankers and me), the reward of my rank and the week's rewards, and the whole league's
+        // ranking on the total tab.
         [Fact]
         public void The_ranking_button_shows_my_division_ranked_by_score_and_the_total_ranking()
         {
@@ -24,6 +25,10 @@ namespace Program.Tests
                 Assert.Contains("\"Iron Jaw\" \"420\"", board);
                 Assert.Contains("\"Quick Feet\" \"180\"", board);
                 Assert.Contains("\"#4\" \"Low Guard\" \"40\"", board);
+                Assert.Contains("\"500 gold\"", board);
+                game.Tap("WeeklyReward");
+                Assert.Contains("\"1st ~ 50th\"", game.WaitFor("[WeeklyRewardPopup]"));
+                game.Tap("OK");
 
                 game.Tap("TotalTab");
                 string total = game.WaitFor("[TotalList]");
@@ -133,6 +138,54 @@ namespace Program.Tests
             }
         }
 
+        // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
+        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server.
+        [Fact]
+        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                string rivals = game.WaitFor("\"A win brings 40\"");
+                Assert.Contains("[toggle on] \"Iron Jaw\" \"0\" \"#1\" \"420 pts\"", rivals);
+                Assert.Contains("\"Quick Feet\" \"0\" \"#2\" \"180 pts\"", rivals);
+                Assert.Contains("\"Fights left 5/5\"", rivals);
+
+                game.Tap("GroupMatchTarget(Clone)");
+                Assert.Contains("[toggle on] \"Low Guard\"", game.WaitFor("\"A win brings 14\""));
+                game.Tap("Fight");
+
+                Member me = game.State.FindMember(1001);
+                JsonObject match = Json.Object(me.Record, "MATCH");
+                Assert.Equal("group fighting", Json.String(match, "STATE"));
+                Assert.Equal(900003, Json.Long(match, "ENEMY_MEMBER_IDX"));
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+            }
+        }
+
+        // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
+        // boxers, the reward) and Play starts it on the server.
+        [Fact]
+        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
+            {
+                Assert.Contains("Poster [button] \"Promoter match\" \"Reward 1000\"", Game.Screen());
+                game.Tap("Poster");
+                string poster = game.WaitFor("[PromoterMatchPopup]");
+                Assert.Contains("\"Friday night fight\"", poster);
+                Assert.Contains("\"Ironfist\"\n", poster);
+                Assert.Contains("\"Quick Feet\"", poster);
+                Assert.Contains("\"Reward 1000\"", poster);
+
+                game.Tap("Play");
+                Member me = game.State.FindMember(1001);
+                Assert.Equal("fighting", Json.String(Json.Object(me.Record, "PROMOTER"), "STATE"));
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
         private static Game Lobby(Action<Game> before)
         {
@@ -177,6 +230,18 @@ namespace Program.Tests
             log["PROFILE_IMG_URL"] = "";
             log["REPLAY_URL"] = "";
             state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
+        }
+
+        // The promoter has set the seed's first promoter match for the member (after its league fights), to be
+        // fought within 20 hours.
+        private static void PromoterMatchSet(Game game)
+        {
+            JsonObject offer = new JsonObject();
+            offer["MATCH_ID"] = 1;
+            offer["MATCH_SCHEDULED"] = true;
+            offer["LEFT_MATCH_COUNT"] = 0;
+            offer["MATCH_LIMIT_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+            game.State.FindMember(1001).Data["PROMOTERMATCH_INFO"] = offer;
         }
 
         // The same fight with its tape kept on the server (Iron Jaw's recording: Player1 the attacker, Player2 the
