@@ -34,6 +34,14 @@ public class SkillPreviewMode : GameMode
   {
   }
 
+  public override bool isShowEnemy
+  {
+    get
+    {
+      return true;
+    }
+  }
+
   public override bool rounding
   {
     get

@@ -68,5 +68,27 @@ namespace Program.Tests
                 Assert.Null(Json.Find(worn, "id", 11001));
             }
         }
+
+        // J47: the skill preview: the boxer throws the skill at the dummy again and again, then back to the tree.
+        [Fact]
+        public void A_player_previews_a_skill_thrown_again_and_again_at_the_dummy()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillButton");
+                game.Tap("Skill_101");
+                int hits = 0;
+                GameManager.player.onAttackResult += hitter => hits++;
+                game.Tap("DetailPopup/Preview");
+                Assert.Contains("\"Snap Jab\"", game.WaitFor("[SkillPreviewPanel]"));
+                Assert.True(GameManager.enemy.gameObject.activeInHierarchy);
+
+                Player.RunFor(3);
+                Assert.True(hits >= 2, "the skill hit " + hits + " time(s)");
+                game.Tap("ExitPreview");
+                game.WaitFor("[SkillTreePanel]");
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
