@@ -17,6 +17,11 @@
 //     USER_INVENTORY) worn in place of the worn one of its type (EQUIPPED_COSTUMES); the types are the seed's
 //     (costumeTypes: item id -> the client's CostumeType number, as its costume table has them).
 //   GameItem/requestItemEquipAll EQUIP_LIST [{itemsn, itemType}] -> (nothing): each piece worn so.
+//   Coach/RequestCoachList -> COACH_LIST [{COACH_ID, NAME, TRAINABLE_STATS [{Stats_ID, Level}]}], COACH_STATUS_LIST:
+//     the member's coaches and their trainings, as it keeps them.
+//   GameItem/PurchaseStatReset PRODUCT_ID, COACH_ID -> USER_DATA, CURRENT_STAT {STAT_LIST}: the seed's stat reset
+//     product (statReset: productId, price, the level a stat goes back to) bought, and the stats the member's coach
+//     trains set back to that level.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -48,6 +53,8 @@ namespace GameServer
 			routes.Post("Skill/RequestResetSkill", BoxerService.ResetSkill, changes: true);
 			routes.Post("GameItem/requestItemEquip", BoxerService.EquipCostume, changes: true);
 			routes.Post("GameItem/requestItemEquipAll", BoxerService.EquipCostumes, changes: true);
+			routes.Post("Coach/RequestCoachList", BoxerService.CoachList);
+			routes.Post("GameItem/PurchaseStatReset", BoxerService.StatReset, changes: true);
 		}
 
 		//--------------------------------------------------------------
@@ -464,6 +471,53 @@ namespace GameServer
 				BoxerService.Wear(call, member, Json.Long(piece, "itemsn"), Json.Long(piece, "itemType"));
 			}
 			return Json.NewObject();
+		}
+
+		//--------------------------------------------------------------
+		// Coaches
+		//--------------------------------------------------------------
+		private static JsonObject CoachList(Call call)
+		{
+			JsonObject answer = Json.NewObject();
+			answer["COACH_LIST"] = Json.Copy(Json.List(call.Member.Data, "COACH_LIST"));
+			answer["COACH_STATUS_LIST"] = Json.Copy(Json.List(call.Member.Data, "COACH_STATUS_LIST"));
+			return answer;
+		}
+
+		private static JsonObject StatReset(Call call)
+		{
+			Member member = call.Member;
+			JsonObject product = Json.Section(call.State.Doc, "statReset");
+			long productId = Json.Long(call.Body, "PRODUCT_ID");
+			if (productId != Json.Long(product, "productId"))
+			{
+				throw new ServerError(ErrorCode.ProductNotFound, "no stat reset product " + productId);
+			}
+			long coachId = Json.Long(call.Body, "COACH_ID");
+			JsonObject coach = Json.Find(Json.Array(member.Data, "COACH_LIST"), "COACH_ID", coachId);
+			if (coach == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no coach " + coachId);
+			}
+			member.Pay(Json.String(product, "priceType", Member.PriceCash), Json.Long(product, "price"));
+
+			int baseLevel = Json.Int(product, "baseLevel", 1);
+			JsonArray stats = Json.List(Json.Section(member.Data, "PLAYER_STAT"), "STAT_LIST");
+			foreach (JsonObject trained in Json.Objects(Json.Array(coach, "TRAINABLE_STATS")))
+			{
+				string statId = Json.String(trained, "Stats_ID");
+				foreach (JsonObject stat in Json.Objects(stats))
+				{
+					if (Json.String(stat, "STAT_ID") == statId)
+					{
+						stat["STAT_LEVEL"] = baseLevel;
+					}
+				}
+			}
+
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["CURRENT_STAT"] = Json.CopyObject(Json.Section(member.Data, "PLAYER_STAT"));
+			return answer;
 		}
 	}
 }

@@ -90,5 +90,24 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J48: the coaches: a coach's stats reset with the stat reset product.
+        [Fact]
+        public void A_player_resets_the_stats_a_coach_trained()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CoachButton");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2\"");
+
+                game.Tap("Coach1/Reset");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.1, POWER_HOOK Lv.1\"");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(100, member.Cash);
+                string stats = Json.Object(member.Data, "PLAYER_STAT").ToJsonString();
+                Assert.Contains("{\"STAT_ID\":\"POWER_JAB\",\"STAT_LEVEL\":1}", stats);
+                Assert.Contains("{\"STAT_ID\":\"POWER_UPPERCUT\",\"STAT_LEVEL\":2}", stats);
+            }
+        }
     }
 }

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Text;
+using Marlboro.Coach;
+using Marlboro.Stat;
+using Marlboro.StringTable;
+using UnityEngine;
+
+/// <summary>
+/// The coaches' screen (scene Coach, CoachMode loads the coaches before it shows): a row per coach the player has,
+/// with the coach's name and the stats it trains at the boxer's levels of them, and the
+/// row's reset, which buys the stat reset product for that coach (GameItemService.PurchaseStatReset) and shows the
+/// stats the server gives back.
+/// </summary>
+public class UICoachPanel : UIPanelActivity
+{
+	// The rows, in the coaches' order; a row holds a label and a reset button (its child "Reset").
+	[SerializeField]
+	private List<UILabel> rows = new List<UILabel>();
+
+	// The shop product that resets a coach's stats.
+	[SerializeField]
+	private int resetProductId;
+
+	private bool requesting;
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		TrainingManager training = MonoSingleton<TrainingManager>.instance;
+		training.CoachListLoaded -= Refresh;
+		training.CoachListLoaded += Refresh;
+		Refresh();
+	}
+
+	public override void OnExit()
+	{
+		base.OnExit();
+		if (MonoSingleton<TrainingManager>.available)
+		{
+			MonoSingleton<TrainingManager>.instance.CoachListLoaded -= Refresh;
+		}
+	}
+
+	public override void Refresh()
+	{
+		List<Coach> coaches = MonoSingleton<TrainingManager>.instance.CoachList;
+		for (int i = 0; i < rows.Count; i++)
+		{
+			UILabel row = rows[i];
+			if (row == null)
+			{
+				continue;
+			}
+			Coach coach = coaches != null && i < coaches.Count ? coaches[i] : null;
+			row.gameObject.SetActive(coach != null);
+			if (coach == null)
+			{
+				continue;
+			}
+			row.text = Describe(coach);
+
+			Transform reset = row.transform.Find("Reset");
+			if (reset != null)
+			{
+				int coachId = coach.ID;
+				UIEventListener.Get(reset.gameObject).onClick = go => ResetStats(coachId);
+			}
+		}
+	}
+
+	// "<name>: <stat> Lv.<level>, ...".
+	private static string Describe(Coach coach)
+	{
+		StatData stats = MonoSingleton<PCDataManager>.instance.stats;
+		StringBuilder text = new StringBuilder(StringTable.Instance.GetItem(coach.Name));
+		text.Append(":");
+		for (int i = 0; i < coach.TrainableStats.Count; i++)
+		{
+			StatType stat = coach.TrainableStats[i].Stats_ID;
+			text.Append(i == 0 ? " " : ", ");
+			text.Append(stat.ToString()).Append(" Lv.").Append(stats != null ? stats.GetStatLevel(stat) : 0);
+		}
+		return text.ToString();
+	}
+
+	private void ResetStats(int coachId)
+	{
+		if (requesting)
+		{
+			return;
+		}
+		requesting = true;
+		GameItemService.PurchaseStatReset(resetProductId, coachId, (result, stat) =>
+		{
+			requesting = false;
+			if (!result.isSuccess)
+			{
+				UIPopupShortcut.CreateServerRequestFailed(result);
+				return;
+			}
+			Refresh();
+		});
+	}
+}
