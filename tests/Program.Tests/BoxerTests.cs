@@ -68,5 +68,46 @@ namespace Program.Tests
                 Assert.Null(Json.Find(worn, "id", 11001));
             }
         }
+
+        // J47: the skill preview: the boxer throws the skill at the dummy again and again, then back to the tree.
+        [Fact]
+        public void A_player_previews_a_skill_thrown_again_and_again_at_the_dummy()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillButton");
+                game.Tap("Skill_101");
+                int hits = 0;
+                GameManager.player.onAttackResult += hitter => hits++;
+                game.Tap("DetailPopup/Preview");
+                Assert.Contains("\"Snap Jab\"", game.WaitFor("[SkillPreviewPanel]"));
+                Assert.True(GameManager.enemy.gameObject.activeInHierarchy);
+
+                Player.RunFor(3);
+                Assert.True(hits >= 2, "the skill hit " + hits + " time(s)");
+                game.Tap("ExitPreview");
+                game.WaitFor("[SkillTreePanel]");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J48: the coaches: a coach's stats reset with the stat reset product.
+        [Fact]
+        public void A_player_resets_the_stats_a_coach_trained()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CoachButton");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2\"");
+
+                game.Tap("Coach1/Reset");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.1, POWER_HOOK Lv.1\"");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(100, member.Cash);
+                string stats = Json.Object(member.Data, "PLAYER_STAT").ToJsonString();
+                Assert.Contains("{\"STAT_ID\":\"POWER_JAB\",\"STAT_LEVEL\":1}", stats);
+                Assert.Contains("{\"STAT_ID\":\"POWER_UPPERCUT\",\"STAT_LEVEL\":2}", stats);
+            }
+        }
     }
 }
