@@ -27,7 +27,9 @@ namespace MaldivesUnity
         {
             base.Init(it);
 
-            if (storeLogic == null)
+            // The store logic is a component of the controller's object: a new one when that object is gone (a
+            // restart of the game drops it, while this instance stays).
+            if (storeLogic == null || (storeLogic as UnityEngine.Object) == null)
             {
                 storeLogic = StoreLogicFactory.Create(MaldivesUnityController.Instance.gameObject);
 

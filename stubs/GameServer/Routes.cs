@@ -21,6 +21,7 @@ namespace GameServer
 			ShopService.Register(this);
 			ConsumeService.Register(this);
 			IncomeService.Register(this);
+			BillService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

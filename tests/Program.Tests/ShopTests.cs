@@ -1,6 +1,10 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using GameServer;
 using MaldivesUnity;
 using Marlboro.GameItem;
+using Prime31;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -74,6 +78,54 @@ namespace Program.Tests
                 game.Tap("GoldBonus");
                 Assert.DoesNotContain("Part-time job pay", game.WaitFor("Next pay in"));
                 Assert.Equal(5250, game.State.FindMember(1001).Gold);
+            }
+        }
+
+        // J49: from the top menu's gold to the shop, gold bought with cash and an energy drink with gold.
+        [Fact]
+        public void The_shop_opens_from_the_gold_in_the_top_menu_and_sells_gold_for_cash_and_a_drink_for_gold()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                string shop = game.WaitFor("Energy drink");
+                Assert.Contains("\"x1000\"", shop);
+
+                game.Tap("1001/Buy");
+                Assert.Contains("\"6000\"", game.WaitFor("\"110\""));
+                game.Tap("2001/Buy");
+                Assert.Contains("\"5700\"", game.WaitFor("5700"));
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+                Assert.Equal(5700, game.State.FindMember(1001).Gold);
+            }
+        }
+
+        // J50: cash for money: the store takes no payment, so the purchase ends at its refusal and nothing is given;
+        // a store that took it (the test's own receipt for the open order) gets the cash from the receipt check.
+        [Fact]
+        public void Cash_for_money_is_refused_by_the_store_and_given_only_for_the_stores_receipt()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                game.WaitFor("\"x100\"");
+                game.Tap("3001/Buy");
+                game.Tap("CommonPopup/Cancel");
+                game.WaitFor("Popup_Error_Title");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(120, member.Cash);
+                Assert.Contains("\"120\"", Game.Screen());
+
+                // The store's receipt of that order, as a store that took the payment sends it.
+                long order = Json.Long(Json.Objects(Json.List(member.Record, "ORDERS")).First(), "seq");
+                GooglePurchase paid = new GooglePurchase { productId = "program.cash.100", developerPayload = order.ToString(), signature = "" };
+                paid.originalJson = "{\"orderId\":\"GPA.1\",\"productId\":\"program.cash.100\",\"developerPayload\":\"" + order + "\"}";
+                FieldInfo succeeded = typeof(GoogleIABManager).GetField("purchaseSucceededEvent", BindingFlags.NonPublic | BindingFlags.Static);
+                ((Action<GooglePurchase>)succeeded.GetValue(null))(paid);
+                Assert.Contains("\"220\"", game.WaitFor("\"220\""));
+                Assert.Equal(220, member.Cash);
             }
         }
     }

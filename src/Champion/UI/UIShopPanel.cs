@@ -7,7 +7,8 @@ namespace Champion.UI
 	/// <summary>
 	/// The shop screen: one section per category set on it (a copy of the section template, its
 	/// heading the string Scene_Shop_Category_{category} when the table has one), each with the products the server offers in that category (ShopService's product
-	/// list, asked for on entering), one product slot each (UIShopProductBase.CreateSlot) in a row
+	/// list, asked for on entering), one product slot each (UIShopProductBase.CreateSlot, named for its
+	/// product and drawn at once) in a row
 	/// of the section. A product may ask to bring another category into view (a shortage sends the
 	/// player to the currencies); MoveToCategory scrolls so that the category's section starts the
 	/// visible area.
@@ -118,6 +119,8 @@ namespace Champion.UI
 					UIShopProductBase slot = UIShopProductBase.CreateSlot(slotParent, product, category);
 					if (slot != null)
 					{
+						slot.name = product.productId.ToString();
+						slot.Refresh();
 						slot.SetOnScrollToCategory(MoveToCategory);
 					}
 				}
