@@ -22,6 +22,7 @@ namespace GameServer
 			ConsumeService.Register(this);
 			IncomeService.Register(this);
 			BillService.Register(this);
+			SuperRichService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using MaldivesUnity.Util;
 using GameServer;
 using MaldivesUnity;
 using Marlboro.GameItem;
@@ -126,6 +127,37 @@ namespace Program.Tests
                 ((Action<GooglePurchase>)succeeded.GetValue(null))(paid);
                 Assert.Contains("\"220\"", game.WaitFor("\"220\""));
                 Assert.Equal(220, member.Cash);
+            }
+        }
+
+        // J61, J62: a luxury bought with S-coins from the common menu and set up as the house; then its share reward.
+        [Fact]
+        public void A_villa_bought_with_s_coins_becomes_the_house_and_its_share_pays_cash()
+        {
+            using (Game game = new Game())
+            {
+                // The seed's member with S-coins saved up.
+                Member member = game.State.FindMember(1001);
+                Json.Section(member.Data, "WEALTH_DATA")["S_COIN"] = 150;
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                game.Tap("Menu");
+                game.Tap("SuperRich");
+                game.WaitFor("Beach villa");
+                game.Tap("SuperRich_101");
+                Assert.Contains("\"S-coin 100\"", game.WaitFor("A villa by the sea"));
+                game.Tap("Info/Buy");
+                game.WaitFor("Share reward 10");
+                Assert.Equal(50, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
+                Assert.Equal(101, Json.Long(Json.Object(member.Data, "SUPERRICH_SLOT"), "equipped_house_item_id"));
+
+                game.Tap("Share");
+                Assert.Contains("\"130\"", game.WaitFor("\"130\""));
+                Assert.Equal(130, member.Cash);
             }
         }
     }

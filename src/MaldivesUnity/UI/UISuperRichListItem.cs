@@ -37,6 +37,11 @@ namespace MaldivesUnity.UI
 		{
 			_itemData = data;
 			onClick = onItemClick;
+			// The row is named for the item it shows (rows are reused as the list scrolls).
+			if (data != null)
+			{
+				gameObject.name = "SuperRich_" + data.Id;
+			}
 			if (image != null && data != null)
 			{
 				image.mainTexture = data.GetResourceImage();
