@@ -28,6 +28,8 @@ namespace GameServer
 			IncomeService.Register(this);
 			SocialService.Register(this);
 			ClanService.Register(this);
+			BillService.Register(this);
+			SuperRichService.Register(this);
 		}
 
 		public IEnumerable<string> Paths
