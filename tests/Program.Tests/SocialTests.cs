@@ -1,4 +1,6 @@
+using System.Text.Json.Nodes;
 using GameServer;
+using MaldivesUnity.Util;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -70,6 +72,43 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4000, member.Gold);
                 Assert.Equal(5001, Json.Long(member.User, "CLAN_IDX"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once, and a
+        // chat message goes to the clan's chat.
+        [Fact]
+        public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
+        {
+            using (Game game = new Game())
+            {
+                // The seed member belongs to the clan "Iron Gloves".
+                Member member = game.State.FindMember(1001);
+                member.User["CLAN_IDX"] = 4001;
+                JsonObject row = new JsonObject { ["MemberIdx"] = 1001, ["Position"] = 0 };
+                Json.List(ClanService.Find(game.State, 4001), "MEMBERS").Add(row);
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                string home = game.WaitFor("Train hard, fight fair");
+                Assert.Contains("Iron Jaw", home);
+                Assert.Contains("Ironfist", home);
+
+                game.Tap("DailyBox");
+                Assert.True(game.RunUntil(() => member.Gold == 5200), Game.Screen());
+
+                game.Tap("ChatOpen");
+                game.WaitFor("Welcome to the gloves");
+                Assert.True(Player.TypeText("Join/Chat/Input", "Good fight"));
+                game.Tap("Join/Chat/Send");
+                game.WaitFor("Good fight");
+                Assert.Equal(2, Json.List(ClanService.Find(game.State, 4001), "CHAT").Count);
                 Assert.Empty(Player.Errors);
             }
         }
