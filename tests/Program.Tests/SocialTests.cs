@@ -112,5 +112,26 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J75: the clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
+        // under the season's number.
+        [Fact]
+        public void The_clan_ranking_tabs_list_the_clans_by_points()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Iron Gloves");
+                game.Tap("RankTab");
+                string ranking = game.WaitFor("1200");
+                Assert.True(ranking.IndexOf("Iron Gloves") < ranking.IndexOf("Night Owls"), ranking);
+                Assert.Contains("800", ranking);
+
+                game.Tap("SeasonRankTab");
+                Assert.Contains("1200", game.WaitFor("Season "));
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
