@@ -57,7 +57,7 @@ public class UIClanManagementWaitTab : UITabActivity
 
 		// Index stays 0 when no request matches, and 0 also means no scrolling below.
 		int index = 0;
-        for(int i = 0; i < _list.Count; i++)
+        for(int i = 0; _list != null && i < _list.Count; i++)
         {
             if(_list[i].FromMemberIdx == _beforeMemberIdx)
             {
@@ -74,7 +74,7 @@ public class UIClanManagementWaitTab : UITabActivity
 			cnt = (int)panel.clipRange.w / (int)_scrollView.cellHeight;
 		// Scrolls only when the list overflows the view and the target isn't already the first
 		// row.
-		if(_list.Count > cnt)
+		if(_list != null && _list.Count > cnt)
         {
             if(index != 0)
             {

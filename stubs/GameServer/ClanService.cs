@@ -19,6 +19,13 @@
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
 //   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint)
+// The master's (the clan's master only):
+//   Clan/RequestAcceptClanMember CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST, PLAY_LOG_LIST (the request's
+//     player joins); Clan/RequestRejectClanMember CLAN_IDX, TARGET_MEMBER_IDX (the request is dropped)
+//   Clan/RequestDeleteClanJoinRecvHistory TARGET_MEMBER_IDX_LIST (those requests are dropped)
+//   Clan/RequestExpelClanMember, Clan/RequestChangeClanMaster CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
+//   Clan/RequestUpdateClanNotice CLAN_IDX, NOTICE; Clan/RequestChangeClanOption CLAN_IDX, AUTO_JOIN, SHOW_RECOMMEND,
+//     SHOW_SEARCH, JOIN_CONDITION -> CLAN_INFO
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -48,6 +55,13 @@ namespace GameServer
 			routes.Post("Clan/RequestSendClanChat", ClanService.SendChat, changes: true);
 			routes.Post("Clan/RequestClanLeaderBoard", ClanService.LeaderBoard);
 			routes.Post("Clan/RequestClanSeasonLeaderBoard", ClanService.LeaderBoard);
+			routes.Post("Clan/RequestAcceptClanMember", ClanService.Accept, changes: true);
+			routes.Post("Clan/RequestRejectClanMember", ClanService.Reject, changes: true);
+			routes.Post("Clan/RequestDeleteClanJoinRecvHistory", ClanService.DeleteRecvHistory, changes: true);
+			routes.Post("Clan/RequestExpelClanMember", ClanService.Expel, changes: true);
+			routes.Post("Clan/RequestChangeClanMaster", ClanService.ChangeMaster, changes: true);
+			routes.Post("Clan/RequestUpdateClanNotice", ClanService.UpdateNotice, changes: true);
+			routes.Post("Clan/RequestChangeClanOption", ClanService.ChangeOption, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -489,6 +503,162 @@ namespace GameServer
 			}
 			JsonObject answer = Json.NewObject();
 			answer["CLAN_LIST"] = list;
+			return answer;
+		}
+
+		/// <summary>
+		/// The member's clan, of which it must be the master.
+		/// </summary>
+		private static JsonObject MasterClan(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			if (Json.Long(clan, "MasterMemberIdx") != call.Boxer.Idx)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the member is not its clan's master");
+			}
+			return clan;
+		}
+
+		private static JsonObject MembersAnswer(Call call, JsonObject clan)
+		{
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
+			answer["PLAY_LOG_LIST"] = new JsonArray();
+			return answer;
+		}
+
+		private static JsonObject TakeRequest(JsonObject clan, long memberIdx)
+		{
+			JsonArray requests = Json.List(clan, "JOIN_REQUESTS");
+			JsonObject request = Json.Find(requests, "FromMemberIdx", memberIdx);
+			if (request == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no request to join from " + memberIdx);
+			}
+			requests.Remove(request);
+			return request;
+		}
+
+		/// <summary>
+		/// The master takes a player who asked to join: a member of this server joins as itself, another player
+		/// with what its request told.
+		/// </summary>
+		private static JsonObject Accept(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			if (Json.List(clan, "MEMBERS").Count >= ClanService.MaxMembers(call.State))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the clan is full");
+			}
+			JsonObject request = ClanService.TakeRequest(clan, target);
+			Member member = call.State.FindMember(target);
+			if (member != null)
+			{
+				if (Json.Long(member.User, "CLAN_IDX") > 0)
+				{
+					throw new ServerError(ErrorCode.ParameterMismatch, "the player joined another clan");
+				}
+				ClanService.AddMember(call.State, clan, member, 0);
+				ClanService.DropRequests(call.State, target);
+			}
+			else
+			{
+				JsonObject row = Json.NewObject();
+				row["MemberIdx"] = target;
+				row["Name"] = Json.String(request, "MemberName", string.Empty);
+				row["Country"] = Json.String(request, "Country", string.Empty);
+				row["ThumbnailUrl"] = Json.String(request, "ProfileImgUrl", string.Empty);
+				row["Introduction"] = Json.String(request, "Introduction", string.Empty);
+				row["Position"] = 0;
+				row["SCORE"] = Json.Int(request, "SCORE");
+				row["TIER_DATA"] = Json.Int(request, "TIER_DATA");
+				row["DONATION_POINT"] = 0;
+				row["CONTRIBUTION_POINT"] = 0;
+				row["LastPlayTime"] = GameState.Now;
+				row["LastDonationTime"] = 0;
+				Json.List(clan, "MEMBERS").Add(row);
+			}
+			return ClanService.MembersAnswer(call, clan);
+		}
+
+		private static JsonObject Reject(Call call)
+		{
+			ClanService.TakeRequest(ClanService.MasterClan(call), Json.Long(call.Body, "TARGET_MEMBER_IDX"));
+			return Json.NewObject();
+		}
+
+		private static JsonObject DeleteRecvHistory(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			foreach (JsonNode idx in Json.List(call.Body, "TARGET_MEMBER_IDX_LIST"))
+			{
+				JsonArray requests = Json.List(clan, "JOIN_REQUESTS");
+				JsonObject request = Json.Find(requests, "FromMemberIdx", Json.Long(idx));
+				if (request != null)
+				{
+					requests.Remove(request);
+				}
+			}
+			return Json.NewObject();
+		}
+
+		private static JsonObject OtherMember(Call call, JsonObject clan)
+		{
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			JsonObject row = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", target);
+			if (row == null || target == call.Boxer.Idx)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "not another member of the clan: " + target);
+			}
+			return row;
+		}
+
+		private static JsonObject Expel(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			JsonObject row = ClanService.OtherMember(call, clan);
+			Json.List(clan, "MEMBERS").Remove(row);
+			Member member = call.State.FindMember(Json.Long(row, "MemberIdx"));
+			if (member != null)
+			{
+				member.User["CLAN_IDX"] = 0;
+			}
+			return ClanService.MembersAnswer(call, clan);
+		}
+
+		private static JsonObject ChangeMaster(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			JsonObject row = ClanService.OtherMember(call, clan);
+			JsonObject mine = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", call.Boxer.Idx);
+			if (mine != null)
+			{
+				mine["Position"] = 0;
+			}
+			row["Position"] = 1;
+			clan["MasterMemberIdx"] = Json.Long(row, "MemberIdx");
+			clan["MasterMembmerName"] = Json.String(row, "Name", string.Empty);
+			return ClanService.MembersAnswer(call, clan);
+		}
+
+		private static JsonObject UpdateNotice(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			clan["Notice"] = Json.String(call.Body, "NOTICE", string.Empty);
+			return Json.NewObject();
+		}
+
+		private static JsonObject ChangeOption(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			clan["AutoJoin"] = Json.Bool(call.Body, "AUTO_JOIN");
+			clan["SHOW_RECOMMEND"] = Json.Bool(call.Body, "SHOW_RECOMMEND", true);
+			clan["SHOW_SEARCH"] = Json.Bool(call.Body, "SHOW_SEARCH", true);
+			clan["JoinCondition"] = Math.Max(0, Json.Int(call.Body, "JOIN_CONDITION"));
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_INFO"] = ClanService.Info(clan);
 			return answer;
 		}
 	}

@@ -133,5 +133,40 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J73: the master opens the clan's management from the clan screen; the wait tab lists the requests to join,
+        // and Accept makes the player a member.
+        [Fact]
+        public void The_master_accepts_a_request_to_join_the_clan()
+        {
+            using (Game game = new Game())
+            {
+                // The seed member is the master of "Night Owls", which a player asked to join.
+                Member member = game.State.FindMember(1001);
+                member.User["CLAN_IDX"] = 4002;
+                JsonObject clan = ClanService.Find(game.State, 4002);
+                clan["MasterMemberIdx"] = 1001;
+                Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = 1 });
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Late sparring every day");
+                game.Tap("MasterOption");
+                game.WaitFor("[ClanManagementPanel]");
+                game.Tap("WaitTab");
+                game.WaitFor("Low Guard");
+                game.Tap("Tabs/Wait/List/Request(Clone)/Accept");
+
+                Assert.True(game.RunUntil(() => Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", 900003) != null), Game.Screen());
+                Assert.Empty(Json.List(clan, "JOIN_REQUESTS"));
+                Assert.DoesNotContain("Low Guard", Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
