@@ -26,6 +26,13 @@
 //   Clan/RequestExpelClanMember, Clan/RequestChangeClanMaster CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
 //   Clan/RequestUpdateClanNotice CLAN_IDX, NOTICE; Clan/RequestChangeClanOption CLAN_IDX, AUTO_JOIN, SHOW_RECOMMEND,
 //     SHOW_SEARCH, JOIN_CONDITION -> CLAN_INFO
+// Clan skills (the clan's CLAN_SKILLS, each a ClanSkillItem {SKILL_ID, ABILITY_LEVEL_1..3}; the seed's clanSkills give
+// each skill's price and the price of an ability level; a master or manager buys and raises them):
+//   Clan/RequestPurchaseClanSkill CLAN_IDX, SKILL_ID -> CLAN_SKILL, REMAIN_MONEY_TYPE, REMAIN_MONEY
+//   Clan/RequestUpgradeClanSkill CLAN_IDX, SKILL_ID, ABILITY_ID (1 to 3), ABILITY_LEVEL (the next) -> the same
+//   Clan/RequestOpenClanSkillSlot SLOT_IDX (the next closed one) -> SPIRIT_GOLD, CLAN_SKILL_SLOT (the member's
+//     {OpenSlotCount, ClanSkillSlot_1..3}, its slots paid in spirit gold at the seed's slotPrices)
+//   Clan/RequestUpdateClanSkillSlot SLOT_IDX, SKILL_ID (a skill of the clan, 0 to empty it) -> CLAN_SKILL_SLOT
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -37,6 +44,11 @@ namespace GameServer
 		// The client's codes for a clan name in use and a name it refuses.
 		public const int ClanNameExists = 98707;
 		public const int ClanNameError = 98704;
+
+		// The client's ClanPositionType.
+		public const short Normal = 1;
+		public const short Manager = 2;
+		public const short Master = 3;
 
 		public static void Register(Routes routes)
 		{
@@ -62,6 +74,10 @@ namespace GameServer
 			routes.Post("Clan/RequestChangeClanMaster", ClanService.ChangeMaster, changes: true);
 			routes.Post("Clan/RequestUpdateClanNotice", ClanService.UpdateNotice, changes: true);
 			routes.Post("Clan/RequestChangeClanOption", ClanService.ChangeOption, changes: true);
+			routes.Post("Clan/RequestPurchaseClanSkill", ClanService.PurchaseSkill, changes: true);
+			routes.Post("Clan/RequestUpgradeClanSkill", ClanService.UpgradeSkill, changes: true);
+			routes.Post("Clan/RequestOpenClanSkillSlot", ClanService.OpenSkillSlot, changes: true);
+			routes.Post("Clan/RequestUpdateClanSkillSlot", ClanService.UpdateSkillSlot, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -251,7 +267,7 @@ namespace GameServer
 			JsonObject answer;
 			if (Json.Bool(clan, "AutoJoin"))
 			{
-				ClanService.AddMember(call.State, clan, member, 0);
+				ClanService.AddMember(call.State, clan, member, ClanService.Normal);
 				ClanService.DropRequests(call.State, member.Idx);
 				answer = ClanService.ClanAnswer(call, clan);
 				answer["RESULT"] = 1;
@@ -369,7 +385,7 @@ namespace GameServer
 			clan["JoinCondition"] = 0;
 			clan["MEMBERS"] = new JsonArray();
 			ClanService.Clans(call.State).Add(clan);
-			ClanService.AddMember(call.State, clan, member, 1);
+			ClanService.AddMember(call.State, clan, member, ClanService.Master);
 			ClanService.DropRequests(call.State, member.Idx);
 
 			JsonObject answer = CharacterService.UserAnswer(member);
@@ -433,7 +449,7 @@ namespace GameServer
 			else if (Json.Long(clan, "MasterMemberIdx") == member.Idx)
 			{
 				JsonObject next = (JsonObject)members[0];
-				next["Position"] = 1;
+				next["Position"] = ClanService.Master;
 				clan["MasterMemberIdx"] = Json.Long(next, "MemberIdx");
 				clan["MasterMembmerName"] = Json.String(next, "Name", string.Empty);
 			}
@@ -560,7 +576,7 @@ namespace GameServer
 				{
 					throw new ServerError(ErrorCode.ParameterMismatch, "the player joined another clan");
 				}
-				ClanService.AddMember(call.State, clan, member, 0);
+				ClanService.AddMember(call.State, clan, member, ClanService.Normal);
 				ClanService.DropRequests(call.State, target);
 			}
 			else
@@ -571,7 +587,7 @@ namespace GameServer
 				row["Country"] = Json.String(request, "Country", string.Empty);
 				row["ThumbnailUrl"] = Json.String(request, "ProfileImgUrl", string.Empty);
 				row["Introduction"] = Json.String(request, "Introduction", string.Empty);
-				row["Position"] = 0;
+				row["Position"] = ClanService.Normal;
 				row["SCORE"] = Json.Int(request, "SCORE");
 				row["TIER_DATA"] = Json.Int(request, "TIER_DATA");
 				row["DONATION_POINT"] = 0;
@@ -635,9 +651,9 @@ namespace GameServer
 			JsonObject mine = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", call.Boxer.Idx);
 			if (mine != null)
 			{
-				mine["Position"] = 0;
+				mine["Position"] = ClanService.Normal;
 			}
-			row["Position"] = 1;
+			row["Position"] = ClanService.Master;
 			clan["MasterMemberIdx"] = Json.Long(row, "MemberIdx");
 			clan["MasterMembmerName"] = Json.String(row, "Name", string.Empty);
 			return ClanService.MembersAnswer(call, clan);
@@ -659,6 +675,154 @@ namespace GameServer
 			clan["JoinCondition"] = Math.Max(0, Json.Int(call.Body, "JOIN_CONDITION"));
 			JsonObject answer = Json.NewObject();
 			answer["CLAN_INFO"] = ClanService.Info(clan);
+			return answer;
+		}
+
+		/// <summary>
+		/// The member's clan, in which it must be a manager or the master.
+		/// </summary>
+		private static JsonObject ManagedClan(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			JsonObject row = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", call.Boxer.Idx);
+			if (Json.Long(clan, "MasterMemberIdx") != call.Boxer.Idx && (row == null || Json.Int(row, "Position") < ClanService.Manager))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the member doesn't manage its clan");
+			}
+			return clan;
+		}
+
+		private static JsonObject SkillPrice(GameState state, int skillId)
+		{
+			JsonObject price = Json.Find(Json.List(ClanService.Settings(state), "skills"), "SKILL_ID", skillId);
+			if (price == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no clan skill " + skillId);
+			}
+			return price;
+		}
+
+		private static JsonObject SkillAnswer(Member member, string priceType, JsonObject skill)
+		{
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["CLAN_SKILL"] = Json.CopyObject(skill);
+			answer["REMAIN_MONEY_TYPE"] = priceType;
+			answer["REMAIN_MONEY"] = priceType == Member.PriceCash ? member.Cash : member.Gold;
+			return answer;
+		}
+
+		private static JsonObject PurchaseSkill(Call call)
+		{
+			JsonObject clan = ClanService.ManagedClan(call);
+			int skillId = Json.Int(call.Body, "SKILL_ID");
+			JsonObject price = ClanService.SkillPrice(call.State, skillId);
+			JsonArray skills = Json.List(clan, "CLAN_SKILLS");
+			if (Json.Find(skills, "SKILL_ID", skillId) != null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the clan has skill " + skillId);
+			}
+			string priceType = Json.String(price, "priceType", Member.PriceGold);
+			call.Boxer.Pay(priceType, Json.Long(price, "price"));
+			JsonObject skill = Json.NewObject();
+			skill["SKILL_ID"] = skillId;
+			skill["ABILITY_LEVEL_1"] = 0;
+			skill["ABILITY_LEVEL_2"] = 0;
+			skill["ABILITY_LEVEL_3"] = 0;
+			skills.Add(skill);
+			return ClanService.SkillAnswer(call.Boxer, priceType, skill);
+		}
+
+		/// <summary>
+		/// Raises one ability group of a clan skill by one level, up to the seed's maxAbilityLevel; a level costs
+		/// upgradePrice times the level.
+		/// </summary>
+		private static JsonObject UpgradeSkill(Call call)
+		{
+			JsonObject clan = ClanService.ManagedClan(call);
+			int skillId = Json.Int(call.Body, "SKILL_ID");
+			JsonObject price = ClanService.SkillPrice(call.State, skillId);
+			JsonObject skill = Json.Find(Json.List(clan, "CLAN_SKILLS"), "SKILL_ID", skillId);
+			int group = Json.Int(call.Body, "ABILITY_ID");
+			if (skill == null || group < 1 || group > 3)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no ability " + group + " of clan skill " + skillId);
+			}
+			string key = "ABILITY_LEVEL_" + group;
+			int level = Json.Int(call.Body, "ABILITY_LEVEL");
+			if (level != Json.Int(skill, key) + 1 || level > Json.Int(price, "maxAbilityLevel", 5))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "ability level " + level + " isn't the next one");
+			}
+			string priceType = Json.String(price, "priceType", Member.PriceGold);
+			call.Boxer.Pay(priceType, Json.Long(price, "upgradePrice") * level);
+			skill[key] = level;
+			return ClanService.SkillAnswer(call.Boxer, priceType, skill);
+		}
+
+		private static JsonObject SkillSlot(Member member)
+		{
+			JsonObject slot = Json.Section(member.Data, "CLAN_SKILL_SLOT");
+			foreach (string key in new string[] { "OpenSlotCount", "ClanSkillSlot_1", "ClanSkillSlot_2", "ClanSkillSlot_3" })
+			{
+				if (!slot.ContainsKey(key))
+				{
+					slot[key] = 0;
+				}
+			}
+			return slot;
+		}
+
+		private static JsonObject OpenSkillSlot(Call call)
+		{
+			Member member = call.Boxer;
+			ClanService.MyClan(call);
+			JsonObject slot = ClanService.SkillSlot(member);
+			int open = Json.Int(slot, "OpenSlotCount");
+			JsonArray prices = Json.List(ClanService.Settings(call.State), "slotPrices");
+			if (Json.Int(call.Body, "SLOT_IDX") != open || open >= Math.Min(3, prices.Count))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "slot " + Json.Int(call.Body, "SLOT_IDX") + " isn't the next closed one");
+			}
+			long price = Json.Long(prices[open]);
+			long spiritGold = Json.Long(member.User, "SPIRIT_GOLD");
+			if (spiritGold < price)
+			{
+				throw new ServerError(ErrorCode.NotEnoughGold, "not enough spirit gold: " + spiritGold + " < " + price);
+			}
+			member.User["SPIRIT_GOLD"] = spiritGold - price;
+			slot["OpenSlotCount"] = open + 1;
+			JsonObject answer = Json.NewObject();
+			answer["SPIRIT_GOLD"] = spiritGold - price;
+			answer["CLAN_SKILL_SLOT"] = Json.CopyObject(slot);
+			return answer;
+		}
+
+		private static JsonObject UpdateSkillSlot(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject clan = ClanService.MyClan(call);
+			JsonObject slot = ClanService.SkillSlot(member);
+			int index = Json.Int(call.Body, "SLOT_IDX");
+			int skillId = Json.Int(call.Body, "SKILL_ID");
+			if (index < 0 || index >= Json.Int(slot, "OpenSlotCount"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "slot " + index + " isn't open");
+			}
+			if (skillId != 0 && Json.Find(Json.List(clan, "CLAN_SKILLS"), "SKILL_ID", skillId) == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "the clan hasn't skill " + skillId);
+			}
+			for (int i = 1; i <= 3; i++)
+			{
+				// A skill sits in one slot only.
+				if (skillId != 0 && Json.Int(slot, "ClanSkillSlot_" + i) == skillId)
+				{
+					slot["ClanSkillSlot_" + i] = 0;
+				}
+			}
+			slot["ClanSkillSlot_" + (index + 1)] = skillId;
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_SKILL_SLOT"] = Json.CopyObject(slot);
 			return answer;
 		}
 	}

@@ -81,18 +81,10 @@ namespace Program.Tests
         [Fact]
         public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
         {
-            using (Game game = new Game())
+            // The seed member belongs to the clan "Iron Gloves".
+            using (Game game = LobbyInClan(4001, ClanService.Normal))
             {
-                // The seed member belongs to the clan "Iron Gloves".
                 Member member = game.State.FindMember(1001);
-                member.User["CLAN_IDX"] = 4001;
-                JsonObject row = new JsonObject { ["MemberIdx"] = 1001, ["Position"] = 0 };
-                Json.List(ClanService.Find(game.State, 4001), "MEMBERS").Add(row);
-                CommonUtil.SetGuestUserId("seed-guest-1001");
-                game.Start();
-                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
-                game.Tap("Guest");
-                game.TouchToStart();
 
                 game.Tap("Menu");
                 game.Tap("Clan");
@@ -139,19 +131,10 @@ namespace Program.Tests
         [Fact]
         public void The_master_accepts_a_request_to_join_the_clan()
         {
-            using (Game game = new Game())
+            // The seed member is the master of "Night Owls", which a player asked to join.
+            using (Game game = LobbyInClan(4002, ClanService.Master))
             {
-                // The seed member is the master of "Night Owls", which a player asked to join.
-                Member member = game.State.FindMember(1001);
-                member.User["CLAN_IDX"] = 4002;
                 JsonObject clan = ClanService.Find(game.State, 4002);
-                clan["MasterMemberIdx"] = 1001;
-                Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = 1 });
-                CommonUtil.SetGuestUserId("seed-guest-1001");
-                game.Start();
-                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
-                game.Tap("Guest");
-                game.TouchToStart();
 
                 game.Tap("Menu");
                 game.Tap("Clan");
@@ -167,6 +150,50 @@ namespace Program.Tests
                 Assert.DoesNotContain("Low Guard", Game.Screen());
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J76 (no screen in src calls it): the master buys a clan skill, raises an ability of it, opens a clan skill
+        // slot for spirit gold and puts the skill in it (ClanManager's requests).
+        [Fact]
+        public void The_master_buys_a_clan_skill_and_puts_it_in_an_opened_slot()
+        {
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["SPIRIT_GOLD"] = 150;
+                int answers = 0;
+                ClanManager.instance.RequestPurchaseClanSkill(301, (result, type, money, skill) => answers += result.isSuccess && money == 4200 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 1), Game.Screen());
+                ClanManager.instance.RequestUpgradeClanSkill(301, 1, 1, (result, type, money, skill) => answers += result.isSuccess && skill.AbilityLevel_1 == 1 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 2), Game.Screen());
+                ClanManager.instance.RequestOpenClanSkillSlot(0, (result, spiritGold, slot) => answers += spiritGold == 50 && slot.OpenSlotCount == 1 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 3), Game.Screen());
+                ClanManager.instance.RequestUpdateClanSkillSlot(0, 301, (result, slot) => answers += slot.ClanSkillSlot_1 == 301 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 4), Game.Screen());
+
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(1, Json.Int(Json.Find(Json.List(ClanService.Find(game.State, 4002), "CLAN_SKILLS"), "SKILL_ID", 301), "ABILITY_LEVEL_1"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
+        private static Game LobbyInClan(long clanIdx, short position)
+        {
+            Game game = new Game();
+            game.State.FindMember(1001).User["CLAN_IDX"] = clanIdx;
+            JsonObject clan = ClanService.Find(game.State, clanIdx);
+            if (position == ClanService.Master)
+            {
+                clan["MasterMemberIdx"] = 1001;
+            }
+            Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
         }
     }
 }
