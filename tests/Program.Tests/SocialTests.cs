@@ -1,4 +1,6 @@
+using System.Text.Json.Nodes;
 using GameServer;
+using MaldivesUnity.Util;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -72,6 +74,126 @@ namespace Program.Tests
                 Assert.Equal(5001, Json.Long(member.User, "CLAN_IDX"));
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once, and a
+        // chat message goes to the clan's chat.
+        [Fact]
+        public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
+        {
+            // The seed member belongs to the clan "Iron Gloves".
+            using (Game game = LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                string home = game.WaitFor("Train hard, fight fair");
+                Assert.Contains("Iron Jaw", home);
+                Assert.Contains("Ironfist", home);
+
+                game.Tap("DailyBox");
+                Assert.True(game.RunUntil(() => member.Gold == 5200), Game.Screen());
+
+                game.Tap("ChatOpen");
+                game.WaitFor("Welcome to the gloves");
+                Assert.True(Player.TypeText("Join/Chat/Input", "Good fight"));
+                game.Tap("Join/Chat/Send");
+                game.WaitFor("Good fight");
+                Assert.Equal(2, Json.List(ClanService.Find(game.State, 4001), "CHAT").Count);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J75: the clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
+        // under the season's number.
+        [Fact]
+        public void The_clan_ranking_tabs_list_the_clans_by_points()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Iron Gloves");
+                game.Tap("RankTab");
+                string ranking = game.WaitFor("1200");
+                Assert.True(ranking.IndexOf("Iron Gloves") < ranking.IndexOf("Night Owls"), ranking);
+                Assert.Contains("800", ranking);
+
+                game.Tap("SeasonRankTab");
+                Assert.Contains("1200", game.WaitFor("Season "));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J73: the master opens the clan's management from the clan screen; the wait tab lists the requests to join,
+        // and Accept makes the player a member.
+        [Fact]
+        public void The_master_accepts_a_request_to_join_the_clan()
+        {
+            // The seed member is the master of "Night Owls", which a player asked to join.
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                JsonObject clan = ClanService.Find(game.State, 4002);
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Late sparring every day");
+                game.Tap("MasterOption");
+                game.WaitFor("[ClanManagementPanel]");
+                game.Tap("WaitTab");
+                game.WaitFor("Low Guard");
+                game.Tap("Tabs/Wait/List/Request(Clone)/Accept");
+
+                Assert.True(game.RunUntil(() => Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", 900003) != null), Game.Screen());
+                Assert.Empty(Json.List(clan, "JOIN_REQUESTS"));
+                Assert.DoesNotContain("Low Guard", Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J76 (no screen in src calls it): the master buys a clan skill, raises an ability of it, opens a clan skill
+        // slot for spirit gold and puts the skill in it (ClanManager's requests).
+        [Fact]
+        public void The_master_buys_a_clan_skill_and_puts_it_in_an_opened_slot()
+        {
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["SPIRIT_GOLD"] = 150;
+                int answers = 0;
+                ClanManager.instance.RequestPurchaseClanSkill(301, (result, type, money, skill) => answers += result.isSuccess && money == 4200 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 1), Game.Screen());
+                ClanManager.instance.RequestUpgradeClanSkill(301, 1, 1, (result, type, money, skill) => answers += result.isSuccess && skill.AbilityLevel_1 == 1 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 2), Game.Screen());
+                ClanManager.instance.RequestOpenClanSkillSlot(0, (result, spiritGold, slot) => answers += spiritGold == 50 && slot.OpenSlotCount == 1 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 3), Game.Screen());
+                ClanManager.instance.RequestUpdateClanSkillSlot(0, 301, (result, slot) => answers += slot.ClanSkillSlot_1 == 301 ? 1 : 0);
+                Assert.True(game.RunUntil(() => answers == 4), Game.Screen());
+
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(1, Json.Int(Json.Find(Json.List(ClanService.Find(game.State, 4002), "CLAN_SKILLS"), "SKILL_ID", 301), "ABILITY_LEVEL_1"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
+        private static Game LobbyInClan(long clanIdx, short position)
+        {
+            Game game = new Game();
+            game.State.FindMember(1001).User["CLAN_IDX"] = clanIdx;
+            JsonObject clan = ClanService.Find(game.State, clanIdx);
+            if (position == ClanService.Master)
+            {
+                clan["MasterMemberIdx"] = 1001;
+            }
+            Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
         }
     }
 }
