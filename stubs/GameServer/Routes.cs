@@ -19,6 +19,7 @@ namespace GameServer
 			LobbyService.Register(this);
 			MatchService.Register(this);
 			ShopService.Register(this);
+			AccountService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Marlboro.Notification;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -95,6 +96,22 @@ namespace Program.Tests
 
                 Player.Command("back");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("CreditPanel")), Game.Screen());
+            }
+        }
+
+        // J66: Lobby guidance: the guide indicator set the player is on begins as the player enters the lobby: the
+        // server shows it, and the ranking button's indicator lights (not the champion league's, the next set's).
+        [Fact]
+        public void The_lobby_lights_the_guide_indicator_on_the_ranking_button()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Assert.True(game.RunUntil(() => Game.Active("RankingButton/Tapani")), Game.Screen());
+                Assert.False(Game.Active("League/Tapani"));
+                JsonObject state = (JsonObject)game.State.FindByName("Ironfist").Data["CURRENT_INDICATOR_STATE"];
+                Assert.Equal(1, (int)state["INDICATOR_ID"]);
+                Assert.Equal(2, (int)state["STATE"]);
+                Assert.Empty(Player.Errors);
             }
         }
     }
