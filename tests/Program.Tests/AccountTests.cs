@@ -1,4 +1,5 @@
 using System.Text.Json.Nodes;
+using GameServer;
 using Marlboro.Notification;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -111,6 +112,38 @@ namespace Program.Tests
                 JsonObject state = (JsonObject)game.State.FindByName("Ironfist").Data["CURRENT_INDICATOR_STATE"];
                 Assert.Equal(1, (int)state["INDICATOR_ID"]);
                 Assert.Equal(2, (int)state["STATE"]);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J4: Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); after the
+        // intro tutorial (J3, whose fight ends in Goto("CharacterCreate"): the test makes that call) the player takes a
+        // name of its own over the suggested one, picks a face and starts: the server keeps the boxer, the lobby shows it.
+        [Fact]
+        public void A_new_guest_names_the_boxer_picks_a_face_and_reaches_the_lobby()
+        {
+            using (Game game = new Game())
+            {
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
+                game.Tap("TouchToStart");
+                GameManager.instance.Goto("CharacterCreate");
+
+                game.WaitFor("\"Your boxer\"");
+                string suggested = Object.FindObjectOfType<UIInput>().value;
+                Assert.Contains(game.State.Doc["nicknames"].AsArray(), name => (string)name == suggested);
+                Player.Command("type Nickname Rocky");
+                game.Tap("NextFace");
+                game.Tap("Submit");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+
+                Member member = game.State.FindByName("Rocky");
+                Assert.NotNull(member);
+                Assert.Equal(10001, (int)Json.Long(member.Data["EQUIPPED_COSTUMES"][0]["id"]));
+                game.Tap("Menu");
+                Assert.Contains("\"Rocky\"", game.WaitFor("\"Lv.1\""));
                 Assert.Empty(Player.Errors);
             }
         }

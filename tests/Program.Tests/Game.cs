@@ -50,8 +50,10 @@ namespace Program.Tests
         // The host's start, with the device's host table and the game server's address on this game's port.
         public void Start()
         {
-            // A start is a new process: no sign-in is kept in memory from a game before.
+            // A start is a new process: no sign-in and no sign-in channel (with its guest id) kept in memory from a game
+            // before.
             GameService.OnReset();
+            MaldivesUnity.MaldivesChannelManager.Logout(null);
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
