@@ -116,11 +116,12 @@ namespace Program.Tests
             }
         }
 
-        // J4: Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); after the
-        // intro tutorial (J3, whose fight ends in Goto("CharacterCreate"): the test makes that call) the player takes a
+        // J4 (and J3's start): Create boxer: a new device signs in as a new guest (the server's new member, without a
+        // boxer); the intro tutorial's cut-scene plays and the player skips it; the tutorial fight that follows ends in
+        // Goto("CharacterCreate") (J3's fight waits for the fight core: the test makes that call); the player takes a
         // name of its own over the suggested one, picks a face and starts: the server keeps the boxer, the lobby shows it.
         [Fact]
-        public void A_new_guest_names_the_boxer_picks_a_face_and_reaches_the_lobby()
+        public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
         {
             using (Game game = new Game())
             {
@@ -129,6 +130,10 @@ namespace Program.Tests
                 game.Tap("Guest");
                 Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
                 game.Tap("TouchToStart");
+                Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
+                Assert.Equal(GameType.IntroTutorialMode, GameManager.instance.curGameMode.ModeId);
+                game.Tap("Skip");
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightLoading"), GameManager.instance.curSceneName);
                 GameManager.instance.Goto("CharacterCreate");
 
                 game.WaitFor("\"Your boxer\"");
