@@ -30,6 +30,7 @@ namespace GameServer
 			ClanService.Register(this);
 			BillService.Register(this);
 			SuperRichService.Register(this);
+			AccountService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,3 +1,5 @@
+using System.Text.Json.Nodes;
+using GameServer;
 using Marlboro.Notification;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -95,6 +97,59 @@ namespace Program.Tests
 
                 Player.Command("back");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("CreditPanel")), Game.Screen());
+            }
+        }
+
+        // J66: Lobby guidance: the guide indicator set the player is on begins as the player enters the lobby: the
+        // server shows it, and the ranking button's indicator lights (not the champion league's, the next set's).
+        [Fact]
+        public void The_lobby_lights_the_guide_indicator_on_the_ranking_button()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Assert.True(game.RunUntil(() => Game.Active("RankingButton/Tapani")), Game.Screen());
+                Assert.False(Game.Active("League/Tapani"));
+                JsonObject state = (JsonObject)game.State.FindByName("Ironfist").Data["CURRENT_INDICATOR_STATE"];
+                Assert.Equal(1, (int)state["INDICATOR_ID"]);
+                Assert.Equal(2, (int)state["STATE"]);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J4 (and J3's start): Create boxer: a new device signs in as a new guest (the server's new member, without a
+        // boxer); the intro tutorial's cut-scene plays and the player skips it; the tutorial fight that follows ends in
+        // Goto("CharacterCreate") (J3's fight waits for the fight core: the test makes that call); the player takes a
+        // name of its own over the suggested one, picks a face and starts: the server keeps the boxer, the lobby shows it.
+        [Fact]
+        public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
+        {
+            using (Game game = new Game())
+            {
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
+                game.Tap("TouchToStart");
+                Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
+                Assert.Equal(GameType.IntroTutorialMode, GameManager.instance.curGameMode.ModeId);
+                game.Tap("Skip");
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightLoading"), GameManager.instance.curSceneName);
+                GameManager.instance.Goto("CharacterCreate");
+
+                game.WaitFor("\"Your boxer\"");
+                string suggested = Object.FindObjectOfType<UIInput>().value;
+                Assert.Contains(game.State.Doc["nicknames"].AsArray(), name => (string)name == suggested);
+                Player.Command("type Nickname Rocky");
+                game.Tap("NextFace");
+                game.Tap("Submit");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+
+                Member member = game.State.FindByName("Rocky");
+                Assert.NotNull(member);
+                Assert.Equal(10001, (int)Json.Long(member.Data["EQUIPPED_COSTUMES"][0]["id"]));
+                game.Tap("Menu");
+                Assert.Contains("\"Rocky\"", game.WaitFor("\"Lv.1\""));
+                Assert.Empty(Player.Errors);
             }
         }
     }

@@ -50,8 +50,10 @@ namespace Program.Tests
         // The host's start, with the device's host table and the game server's address on this game's port.
         public void Start()
         {
-            // A new start is a new process: no session is held in memory (the device keeps its token).
+            // A start is a new process: no sign-in and no sign-in channel (with its guest id) kept in memory from a game
+            // before.
             global::GameService.OnReset();
+            MaldivesUnity.MaldivesChannelManager.Logout(null);
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
