@@ -10,7 +10,7 @@
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
 //     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
 //     counters, PlayLogs),
-//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold and adds the score, a loss takes score
+//     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win is a winning-box point): a win takes the lootable gold and adds the score, a loss takes score
 //     off (an opponent that is a member has it the other way round); both give experience (the seed's, times the
 //     opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
@@ -324,6 +324,17 @@ namespace GameServer
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			answer["RANKING_DATA"] = League.Ranking(call.State, League.Division(me));
+			answer["LOSING_STREAK"] = Json.Int(me.Data, "LOSING_STREAK");
+			if (me.Data.ContainsKey("TIMEBOX_INFO"))
+			{
+				// A win is a point towards the winning reward box.
+				JsonObject boxes = Json.Section(me.Data, "TIMEBOX_INFO");
+				if (won)
+				{
+					boxes["winningbox_point"] = Json.Int(boxes, "winningbox_point") + 1;
+				}
+				answer["TIMEBOX_INFO"] = Json.Copy(boxes);
+			}
 			return answer;
 		}
 

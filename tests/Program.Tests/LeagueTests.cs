@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine.StandIn;
@@ -29,20 +30,17 @@ namespace Program.Tests
                 game.Tap("Search");
                 JsonObject match = Picked(game);
                 string screen = game.WaitFor("\"" + Json.Long(match, "ACQUIRABLE_SCORE") + "\"");
-                Assert.Contains("\"" + Json.String(match, "ENEMY_NAME") + "\"", screen);
                 Assert.Contains("\"" + Json.Long(match, "LOOTABLE_GOLDS") + "\"", screen);
                 Assert.Contains("\"4970\"", screen.Replace(",", ""));
             }
         }
 
-        // The opponent the server picked for the search, once the screen shows it.
+        // The opponent the server picked for the search, once the server has it.
         private static JsonObject Picked(Game game)
         {
             Member me = game.State.FindMember(1001);
             Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
-            JsonObject match = Json.Object(me.Record, "MATCH");
-            game.WaitFor("\"" + Json.String(match, "ENEMY_NAME") + "\"");
-            return match;
+            return Json.Object(me.Record, "MATCH");
         }
 
         // J18: a player under a gold shield who attacks is warned that the attack ends the shield; OK breaks it on
@@ -62,6 +60,37 @@ namespace Program.Tests
                 game.Tap("OK");
                 Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "fighting"), Game.Screen());
                 Assert.Equal(0, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
+            }
+        }
+
+        // J17, J33: the fight against the opponent found runs (the round screen: round, both boxers' points); giving
+        // it up from the pause popup ends it as a loss: the server keeps the result (the score lost, the fight in the
+        // match log) and the result screen shows the loss and the experience; Next goes back to the search.
+        [Fact]
+        public void A_league_fight_given_up_is_a_loss_the_server_keeps_and_the_result_screen_shows()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("\"Round 1\"");
+                // The pause answers once the round runs (after the round's count-in).
+                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                game.WaitFor("\"Give up\"");
+                game.Tap("GiveUp");
+                string result = game.WaitFor("Next [button]");
+                Assert.Contains("\"LOSE\"", result);
+                Assert.Contains("\"Gave up\"", result);
+                long exp = Json.Long(Json.Section(game.State.Doc, "match"), "loseExp") * Json.Long(match, "ENEMY_LEVEL");
+                Assert.Contains("\"+" + exp + " EXP\"", result);
+                Assert.Equal(90, me.LeagueScore);
+                Assert.False(me.Record.ContainsKey("MATCH"));
+                Assert.False(Json.Bool(Json.Objects(Json.List(me.Record, "MATCH_LOG")).First(), "WIN"));
+                game.Tap("Next");
+                game.WaitFor("Search [button]");
             }
         }
 

@@ -12,7 +12,8 @@ namespace Champion.SceneManagement
 	/// modes read through GetContext); the scene left is kept in a history with the backups of the
 	/// mode and the UI, so that Back returns to it and restores them. A change runs over frames: the
 	/// fade, the handlers (the game mode, the UI, the background), then waiting for the background;
-	/// isDone is false meanwhile, and a Goto asked for during a change runs once it has ended.
+	/// isDone is false meanwhile, and a Goto asked for during a change runs once it has ended. Back never
+	/// returns into a fight (a fight scene left is passed over).
 	/// </summary>
 	public class GameSceneManager : MonoBehaviour
 	{
@@ -174,10 +175,25 @@ namespace Champion.SceneManagement
 				return false;
 			}
 
+			// A fight that has ended is not entered again: Back passes over the scenes of fights.
+			while (history.Count > 0 && IsFight(history[history.Count - 1].scene))
+			{
+				history.RemoveAt(history.Count - 1);
+			}
+			if (history.Count == 0)
+			{
+				return false;
+			}
+
 			History last = history[history.Count - 1];
 			history.RemoveAt(history.Count - 1);
 			StartCoroutine(Change(last.scene, ctx ?? last.context, last));
 			return true;
+		}
+
+		private static bool IsFight(GameSceneData scene)
+		{
+			return MonoSingleton<GameModeManager>.available && MonoSingleton<GameModeManager>.instance.Get(scene.gameMode) is FightMode;
 		}
 
 		/// <summary>
