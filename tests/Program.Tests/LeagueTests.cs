@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using GameServer;
 using UnityEngine.StandIn;
 using Xunit;
@@ -76,10 +77,7 @@ namespace Program.Tests
                 game.Tap("Search");
                 JsonObject match = Picked(game);
                 game.Tap("Fight");
-                game.WaitFor("\"Round 1\"");
-                // The pause answers once the round runs (after the round's count-in).
-                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
-                game.WaitFor("\"Give up\"");
+                PauseTheRound(game);
                 game.Tap("GiveUp");
                 string result = game.WaitFor("Next [button]");
                 Assert.Contains("\"LOSE\"", result);
@@ -92,6 +90,41 @@ namespace Program.Tests
                 game.Tap("Next");
                 game.WaitFor("Search [button]");
             }
+        }
+
+        // J30: the pause button stops the fight: the round's clock stands while the pause popup is up; Resume lets
+        // it run again.
+        [Fact]
+        public void Pause_stops_the_round_clock_and_resume_lets_it_run_again()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                Picked(game);
+                game.Tap("Fight");
+                PauseTheRound(game);
+                string paused = RoundTime();
+                Player.Settle();
+                Assert.Equal(paused, RoundTime());
+                game.Tap("Resume");
+                Assert.False(Game.Active("GiveUp"));
+                // The fight resumes after a count of two seconds of real time.
+                Assert.True(game.RunUntil(() => { Thread.Sleep(100); return RoundTime() != paused; }), Game.Screen());
+            }
+        }
+
+        // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
+        private static void PauseTheRound(Game game)
+        {
+            game.WaitFor("\"Round 1\"");
+            Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+            game.WaitFor("\"Give up\"");
+        }
+
+        private static string RoundTime()
+        {
+            return Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text;
         }
 
         private void Scratch(Game game)
