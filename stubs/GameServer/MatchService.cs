@@ -4,11 +4,13 @@
 //     candidate (seed opponents and other members with a character) nearest the member's league score, not the
 //     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
 //     AcquirableLeaderScore (more against a better opponent).
-//   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none): the
-//     opponent must be the one picked; the fight costs the seed's AP.
+//   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none),
+//     UNEXPECTED_MISSION_KEY {DIFFICULT_GROUP, NPC_MISSION_IDX} (a lucky mission, one of match.luckyMissions, at the
+//     chance match.luckyMissionRate): the opponent must be the one picked; the fight costs the seed's AP.
 //   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX (true, and nothing else, when the
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
-//     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
+//     level-up), LOOTED_GOLDS, MISSION_LOOTED_GOLDS (a lucky mission done: a won fight whose player analytics meet
+//     it, Guard: BlockCount, LOCK_JAB/HOOK/UPPERCUT: no such hit; lootRate more of the lootable gold), ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
 //     counters, PlayLogs),
 //     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win is a winning-box point): a win takes the lootable gold and adds the score, a loss takes score
 //     off (an opponent that is a member has it the other way round); both give experience (the seed's, times the
@@ -216,6 +218,17 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["GAME_PLAY_DATA"] = null;
+			JsonObject settings = MatchService.Settings(call);
+			List<JsonObject> missions = new List<JsonObject>(Json.Objects(Json.Array(settings, "luckyMissions")));
+			if (missions.Count > 0 && Random.Shared.NextDouble() < Json.Double(settings, "luckyMissionRate", 0))
+			{
+				JsonObject mission = missions[Random.Shared.Next(missions.Count)];
+				match["LUCKY_MISSION"] = Json.CopyObject(mission);
+				JsonObject key = Json.NewObject();
+				key["DIFFICULT_GROUP"] = Json.Int(mission, "DIFFICULT_GROUP");
+				key["NPC_MISSION_IDX"] = Json.Int(mission, "NPC_MISSION_IDX");
+				answer["UNEXPECTED_MISSION_KEY"] = key;
+			}
 			return answer;
 		}
 
@@ -282,10 +295,12 @@ namespace GameServer
 			}
 
 			long gold = won ? Json.Long(match, "LOOTABLE_GOLDS") : 0;
+			long missionGold = won && MatchService.LuckyMissionDone(Json.Object(match, "LUCKY_MISSION"), Json.Object(analytics, "PlayerAnalytics"))
+				? (long)(Json.Long(match, "LOOTABLE_GOLDS") * Json.Double(Json.Object(match, "LUCKY_MISSION"), "lootRate")) : 0;
 			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
 			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
 
-			me.Gold += gold;
+			me.Gold += gold + missionGold;
 			me.LeagueScore += trophies;
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();
@@ -318,6 +333,10 @@ namespace GameServer
 			answer["CHANGE_WEEKIDX"] = false;
 			answer["MATCH_RESULT"] = result;
 			answer["LOOTED_GOLDS"] = gold;
+			if (Json.Has(match, "LUCKY_MISSION"))
+			{
+				answer["MISSION_LOOTED_GOLDS"] = missionGold;
+			}
 			answer["ADD_TROPHY_COUNT"] = trophies;
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
@@ -336,6 +355,30 @@ namespace GameServer
 				answer["TIMEBOX_INFO"] = Json.Copy(boxes);
 			}
 			return answer;
+		}
+
+		/// <summary>
+		/// Whether the player's analytics of the fight (the client's GameResultAttribute) meet the lucky mission.
+		/// </summary>
+		private static bool LuckyMissionDone(JsonObject mission, JsonObject player)
+		{
+			if (mission == null || player == null)
+			{
+				return false;
+			}
+			switch (Json.String(mission, "type", string.Empty))
+			{
+			case "Guard":
+				return Json.Long(player, "BlockCount") >= Json.Long(mission, "value");
+			case "LOCK_JAB":
+				return Json.Long(player, "jabHitCount") == 0;
+			case "LOCK_HOOK":
+				return Json.Long(player, "hookHitCount") == 0;
+			case "LOCK_UPPERCUT":
+				return Json.Long(player, "uppercutHitCount") == 0;
+			default:
+				return true;
+			}
 		}
 
 		/// <summary>

@@ -114,6 +114,23 @@ namespace Program.Tests
             }
         }
 
+        // J20: a league fight may come with a lucky mission (the server's chance, here always): the round screen shows
+        // what it asks for the bonus gold.
+        [Fact]
+        public void A_lucky_mission_of_the_league_fight_shows_on_the_round_screen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Json.Section(game.State.Doc, "match")["luckyMissionRate"] = 1.0;
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("\"Lucky mission: guard 3 times and win\"");
+                Assert.Equal(1, Json.Long(Json.Object(match, "LUCKY_MISSION"), "NPC_MISSION_IDX"));
+            }
+        }
+
         // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
         private static void PauseTheRound(Game game)
         {
