@@ -18,6 +18,11 @@
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
+//   ChallengerMatch/requestStaffMission STAFF_MISSION_ID, PRICE_IS_CASH | cancel -> USER_DATA, WEALTH_DATA: the player
+//     takes one of the staff missions the fight's start offered (SUPER_STAFF_MISSION_ID: match.staffMission, at its
+//     rate, to a member whose super rich staff is placed), paying its bet (gold, or cash at the shop's gold a cash),
+//     or declines them; a won fight whose result says it done (SUCCESS_STAFF_MISSION, SUCCESS_STAFF_MISSION_ID)
+//     gives its reward (gold or cash).
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
 //     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
 //     attack.
@@ -39,6 +44,7 @@ namespace GameServer
 			routes.Post("ChallengerMatch/requestGameStart", MatchService.GameStart, changes: true);
 			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
 			routes.Post("ChallengerMatch/breakProtect", MatchService.BreakProtect, changes: true);
+			routes.Post("ChallengerMatch/requestStaffMission", MatchService.StaffMission, changes: true);
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
 			routes.Post("Profile/RequestProfile", MatchService.Profile);
@@ -229,6 +235,45 @@ namespace GameServer
 				key["NPC_MISSION_IDX"] = Json.Int(mission, "NPC_MISSION_IDX");
 				answer["UNEXPECTED_MISSION_KEY"] = key;
 			}
+			JsonObject staff = Json.Object(settings, "staffMission");
+			if (staff != null && Json.Long(Json.Object(me.Data, "SUPERRICH_SLOT"), "equipped_staff_item_id") > 0 && Random.Shared.NextDouble() < Json.Double(staff, "rate", 0))
+			{
+				match["STAFF_MISSION_OFFER"] = Json.Int(staff, "ID");
+				answer["SUPER_STAFF_MISSION_ID"] = Json.Int(staff, "ID");
+			}
+			return answer;
+		}
+
+		private static JsonObject StaffMission(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			if (match == null || Json.String(match, "STATE") != "fighting" || !Json.Has(match, "STAFF_MISSION_OFFER"))
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no staff mission offered");
+			}
+			if (Json.Bool(call.Body, "cancel"))
+			{
+				match.Remove("STAFF_MISSION_OFFER");
+				return CharacterService.UserAnswer(me);
+			}
+			JsonObject staff = Json.Object(MatchService.Settings(call), "staffMission");
+			JsonObject mission = Json.Find(Json.Array(staff, "missions"), "ID", Json.Long(call.Body, "STAFF_MISSION_ID"));
+			if (mission == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no staff mission " + Json.Long(call.Body, "STAFF_MISSION_ID"));
+			}
+			long bet = Json.Long(mission, "betValue");
+			if (Json.String(mission, "betType", "N") == Member.PriceGold && bet > 0)
+			{
+				bool withCash = Json.Bool(call.Body, "PRICE_IS_CASH");
+				long goldPerCash = Math.Max(1, Json.Long(Json.Section(call.State.Doc, "shop"), "goldPerCash", 100));
+				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? (bet + goldPerCash - 1) / goldPerCash : bet);
+			}
+			match.Remove("STAFF_MISSION_OFFER");
+			match["STAFF_MISSION"] = Json.CopyObject(mission);
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			return answer;
 		}
 
@@ -301,6 +346,18 @@ namespace GameServer
 			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
 
 			me.Gold += gold + missionGold;
+			JsonObject staffMission = Json.Object(match, "STAFF_MISSION");
+			if (won && staffMission != null && Json.Bool(call.Body, "SUCCESS_STAFF_MISSION") && Json.Long(call.Body, "SUCCESS_STAFF_MISSION_ID") == Json.Long(staffMission, "ID"))
+			{
+				if (Json.String(staffMission, "rewardType", Member.PriceGold) == Member.PriceCash)
+				{
+					me.Cash = (int)(me.Cash + Json.Long(staffMission, "reward"));
+				}
+				else
+				{
+					me.Gold += Json.Long(staffMission, "reward");
+				}
+			}
 			me.LeagueScore += trophies;
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();

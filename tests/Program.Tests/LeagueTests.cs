@@ -131,6 +131,28 @@ namespace Program.Tests
             }
         }
 
+        // J19: a member whose super rich staff is placed may be offered the staff's missions at the fight's start
+        // (the server's chance, here always); the player takes one and the fight starts with it.
+        [Fact]
+        public void The_staff_offers_missions_before_the_league_fight_and_the_one_taken_is_kept()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                Json.Object(Json.Section(game.State.Doc, "match"), "staffMission")["rate"] = 1.0;
+                Json.Section(me.Data, "SUPERRICH_SLOT")["equipped_staff_item_id"] = 3;
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                string offer = game.WaitFor("\"Last 2 rounds\"");
+                Assert.Contains("\"Go down at most 0 times\"", offer);
+                game.Tap("Mission1");
+                game.WaitFor("\"Round 1\"");
+                Assert.Equal(11, Json.Long(Json.Object(match, "STAFF_MISSION"), "ID"));
+            }
+        }
+
         // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
         private static void PauseTheRound(Game game)
         {

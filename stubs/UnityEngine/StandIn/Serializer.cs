@@ -131,8 +131,18 @@ namespace UnityEngine.StandIn
                 return map.TryGetValue(uo, out mapped) ? mapped : value;
             }
             Type t = value.GetType();
-            if (t.IsPrimitive || t.IsEnum || value is string || t.IsValueType)
+            if (t.IsPrimitive || t.IsEnum || value is string)
                 return value;
+            if (t.IsValueType)
+            {
+                // A serializable struct of the project's own is copied field by field (its references remapped as
+                // Unity does); the engine's own structs (Vector3, Color...) hold no references.
+                if (!t.IsSerializable || t.Namespace == "UnityEngine")
+                    return value;
+                object boxed = Activator.CreateInstance(t);
+                CopyFields(value, boxed, map);
+                return boxed;
+            }
             object done;
             if (map.TryGetValue(value, out done))
                 return done;
