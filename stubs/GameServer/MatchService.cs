@@ -4,18 +4,25 @@
 //     candidate (seed opponents and other members with a character) nearest the member's league score, not the
 //     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
 //     AcquirableLeaderScore (more against a better opponent).
-//   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none): the
-//     opponent must be the one picked; the fight costs the seed's AP.
+//   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none),
+//     UNEXPECTED_MISSION_KEY {DIFFICULT_GROUP, NPC_MISSION_IDX} (a lucky mission, one of match.luckyMissions, at the
+//     chance match.luckyMissionRate): the opponent must be the one picked; the fight costs the seed's AP.
 //   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX (true, and nothing else, when the
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
-//     level-up), LOOTED_GOLDS, ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
+//     level-up), LOOTED_GOLDS, MISSION_LOOTED_GOLDS (a lucky mission done: a won fight whose player analytics meet
+//     it, Guard: BlockCount, LOCK_JAB/HOOK/UPPERCUT: no such hit; lootRate more of the lootable gold), ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
 //     counters, PlayLogs),
-//     USER_DATA, WEALTH_DATA, RANKING_DATA: a win takes the lootable gold and adds the score, a loss takes score
+//     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win is a winning-box point): a win takes the lootable gold and adds the score, a loss takes score
 //     off (an opponent that is a member has it the other way round); both give experience (the seed's, times the
 //     opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
 //     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
+//   ChallengerMatch/requestStaffMission STAFF_MISSION_ID, PRICE_IS_CASH | cancel -> USER_DATA, WEALTH_DATA: the player
+//     takes one of the staff missions the fight's start offered (SUPER_STAFF_MISSION_ID: match.staffMission, at its
+//     rate, to a member whose super rich staff is placed), paying its bet (gold, or cash at the shop's gold a cash),
+//     or declines them; a won fight whose result says it done (SUCCESS_STAFF_MISSION, SUCCESS_STAFF_MISSION_ID)
+//     gives its reward (gold or cash).
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
 //     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
 //     attack.
@@ -37,6 +44,7 @@ namespace GameServer
 			routes.Post("ChallengerMatch/requestGameStart", MatchService.GameStart, changes: true);
 			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
 			routes.Post("ChallengerMatch/breakProtect", MatchService.BreakProtect, changes: true);
+			routes.Post("ChallengerMatch/requestStaffMission", MatchService.StaffMission, changes: true);
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
 			routes.Post("Profile/RequestProfile", MatchService.Profile);
@@ -216,6 +224,56 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["GAME_PLAY_DATA"] = null;
+			JsonObject settings = MatchService.Settings(call);
+			List<JsonObject> missions = new List<JsonObject>(Json.Objects(Json.Array(settings, "luckyMissions")));
+			if (missions.Count > 0 && Random.Shared.NextDouble() < Json.Double(settings, "luckyMissionRate", 0))
+			{
+				JsonObject mission = missions[Random.Shared.Next(missions.Count)];
+				match["LUCKY_MISSION"] = Json.CopyObject(mission);
+				JsonObject key = Json.NewObject();
+				key["DIFFICULT_GROUP"] = Json.Int(mission, "DIFFICULT_GROUP");
+				key["NPC_MISSION_IDX"] = Json.Int(mission, "NPC_MISSION_IDX");
+				answer["UNEXPECTED_MISSION_KEY"] = key;
+			}
+			JsonObject staff = Json.Object(settings, "staffMission");
+			if (staff != null && Json.Long(Json.Object(me.Data, "SUPERRICH_SLOT"), "equipped_staff_item_id") > 0 && Random.Shared.NextDouble() < Json.Double(staff, "rate", 0))
+			{
+				match["STAFF_MISSION_OFFER"] = Json.Int(staff, "ID");
+				answer["SUPER_STAFF_MISSION_ID"] = Json.Int(staff, "ID");
+			}
+			return answer;
+		}
+
+		private static JsonObject StaffMission(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject match = Json.Object(me.Record, "MATCH");
+			if (match == null || Json.String(match, "STATE") != "fighting" || !Json.Has(match, "STAFF_MISSION_OFFER"))
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no staff mission offered");
+			}
+			if (Json.Bool(call.Body, "cancel"))
+			{
+				match.Remove("STAFF_MISSION_OFFER");
+				return CharacterService.UserAnswer(me);
+			}
+			JsonObject staff = Json.Object(MatchService.Settings(call), "staffMission");
+			JsonObject mission = Json.Find(Json.Array(staff, "missions"), "ID", Json.Long(call.Body, "STAFF_MISSION_ID"));
+			if (mission == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no staff mission " + Json.Long(call.Body, "STAFF_MISSION_ID"));
+			}
+			long bet = Json.Long(mission, "betValue");
+			if (Json.String(mission, "betType", "N") == Member.PriceGold && bet > 0)
+			{
+				bool withCash = Json.Bool(call.Body, "PRICE_IS_CASH");
+				long goldPerCash = Math.Max(1, Json.Long(Json.Section(call.State.Doc, "shop"), "goldPerCash", 100));
+				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? (bet + goldPerCash - 1) / goldPerCash : bet);
+			}
+			match.Remove("STAFF_MISSION_OFFER");
+			match["STAFF_MISSION"] = Json.CopyObject(mission);
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			return answer;
 		}
 
@@ -282,10 +340,24 @@ namespace GameServer
 			}
 
 			long gold = won ? Json.Long(match, "LOOTABLE_GOLDS") : 0;
+			long missionGold = won && MatchService.LuckyMissionDone(Json.Object(match, "LUCKY_MISSION"), Json.Object(analytics, "PlayerAnalytics"))
+				? (long)(Json.Long(match, "LOOTABLE_GOLDS") * Json.Double(Json.Object(match, "LUCKY_MISSION"), "lootRate")) : 0;
 			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
 			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
 
-			me.Gold += gold;
+			me.Gold += gold + missionGold;
+			JsonObject staffMission = Json.Object(match, "STAFF_MISSION");
+			if (won && staffMission != null && Json.Bool(call.Body, "SUCCESS_STAFF_MISSION") && Json.Long(call.Body, "SUCCESS_STAFF_MISSION_ID") == Json.Long(staffMission, "ID"))
+			{
+				if (Json.String(staffMission, "rewardType", Member.PriceGold) == Member.PriceCash)
+				{
+					me.Cash = (int)(me.Cash + Json.Long(staffMission, "reward"));
+				}
+				else
+				{
+					me.Gold += Json.Long(staffMission, "reward");
+				}
+			}
 			me.LeagueScore += trophies;
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();
@@ -318,13 +390,52 @@ namespace GameServer
 			answer["CHANGE_WEEKIDX"] = false;
 			answer["MATCH_RESULT"] = result;
 			answer["LOOTED_GOLDS"] = gold;
+			if (Json.Has(match, "LUCKY_MISSION"))
+			{
+				answer["MISSION_LOOTED_GOLDS"] = missionGold;
+			}
 			answer["ADD_TROPHY_COUNT"] = trophies;
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			answer["RANKING_DATA"] = League.Ranking(call.State, League.Division(me));
+			answer["LOSING_STREAK"] = Json.Int(me.Data, "LOSING_STREAK");
+			if (me.Data.ContainsKey("TIMEBOX_INFO"))
+			{
+				// A win is a point towards the winning reward box.
+				JsonObject boxes = Json.Section(me.Data, "TIMEBOX_INFO");
+				if (won)
+				{
+					boxes["winningbox_point"] = Json.Int(boxes, "winningbox_point") + 1;
+				}
+				answer["TIMEBOX_INFO"] = Json.Copy(boxes);
+			}
 			return answer;
+		}
+
+		/// <summary>
+		/// Whether the player's analytics of the fight (the client's GameResultAttribute) meet the lucky mission.
+		/// </summary>
+		private static bool LuckyMissionDone(JsonObject mission, JsonObject player)
+		{
+			if (mission == null || player == null)
+			{
+				return false;
+			}
+			switch (Json.String(mission, "type", string.Empty))
+			{
+			case "Guard":
+				return Json.Long(player, "BlockCount") >= Json.Long(mission, "value");
+			case "LOCK_JAB":
+				return Json.Long(player, "jabHitCount") == 0;
+			case "LOCK_HOOK":
+				return Json.Long(player, "hookHitCount") == 0;
+			case "LOCK_UPPERCUT":
+				return Json.Long(player, "uppercutHitCount") == 0;
+			default:
+				return true;
+			}
 		}
 
 		/// <summary>

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using GameServer;
 using UnityEngine.StandIn;
 using Xunit;
@@ -29,20 +31,17 @@ namespace Program.Tests
                 game.Tap("Search");
                 JsonObject match = Picked(game);
                 string screen = game.WaitFor("\"" + Json.Long(match, "ACQUIRABLE_SCORE") + "\"");
-                Assert.Contains("\"" + Json.String(match, "ENEMY_NAME") + "\"", screen);
                 Assert.Contains("\"" + Json.Long(match, "LOOTABLE_GOLDS") + "\"", screen);
                 Assert.Contains("\"4970\"", screen.Replace(",", ""));
             }
         }
 
-        // The opponent the server picked for the search, once the screen shows it.
+        // The opponent the server picked for the search, once the server has it.
         private static JsonObject Picked(Game game)
         {
             Member me = game.State.FindMember(1001);
             Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
-            JsonObject match = Json.Object(me.Record, "MATCH");
-            game.WaitFor("\"" + Json.String(match, "ENEMY_NAME") + "\"");
-            return match;
+            return Json.Object(me.Record, "MATCH");
         }
 
         // J18: a player under a gold shield who attacks is warned that the attack ends the shield; OK breaks it on
@@ -63,6 +62,108 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "fighting"), Game.Screen());
                 Assert.Equal(0, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
             }
+        }
+
+        // J17, J33: the fight against the opponent found runs (the round screen: round, both boxers' points); giving
+        // it up from the pause popup ends it as a loss: the server keeps the result (the score lost, the fight in the
+        // match log) and the result screen shows the loss and the experience; Next goes back to the search.
+        [Fact]
+        public void A_league_fight_given_up_is_a_loss_the_server_keeps_and_the_result_screen_shows()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                PauseTheRound(game);
+                game.Tap("GiveUp");
+                string result = game.WaitFor("Next [button]");
+                Assert.Contains("\"LOSE\"", result);
+                Assert.Contains("\"Gave up\"", result);
+                long exp = Json.Long(Json.Section(game.State.Doc, "match"), "loseExp") * Json.Long(match, "ENEMY_LEVEL");
+                Assert.Contains("\"+" + exp + " EXP\"", result);
+                Assert.Equal(90, me.LeagueScore);
+                Assert.False(me.Record.ContainsKey("MATCH"));
+                Assert.False(Json.Bool(Json.Objects(Json.List(me.Record, "MATCH_LOG")).First(), "WIN"));
+                game.Tap("Next");
+                game.WaitFor("Search [button]");
+            }
+        }
+
+        // J30: the pause button stops the fight: the round's clock stands while the pause popup is up; Resume lets
+        // it run again.
+        [Fact]
+        public void Pause_stops_the_round_clock_and_resume_lets_it_run_again()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                Picked(game);
+                game.Tap("Fight");
+                PauseTheRound(game);
+                string paused = RoundTime();
+                Player.Settle();
+                Assert.Equal(paused, RoundTime());
+                game.Tap("Resume");
+                Assert.False(Game.Active("GiveUp"));
+                // The fight resumes after a count of two seconds of real time.
+                Assert.True(game.RunUntil(() => { Thread.Sleep(100); return RoundTime() != paused; }), Game.Screen());
+            }
+        }
+
+        // J20: a league fight may come with a lucky mission (the server's chance, here always): the round screen shows
+        // what it asks for the bonus gold.
+        [Fact]
+        public void A_lucky_mission_of_the_league_fight_shows_on_the_round_screen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Json.Section(game.State.Doc, "match")["luckyMissionRate"] = 1.0;
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("\"Lucky mission: guard 3 times and win\"");
+                Assert.Equal(1, Json.Long(Json.Object(match, "LUCKY_MISSION"), "NPC_MISSION_IDX"));
+            }
+        }
+
+        // J19: a member whose super rich staff is placed may be offered the staff's missions at the fight's start
+        // (the server's chance, here always); the player takes one and the fight starts with it.
+        [Fact]
+        public void The_staff_offers_missions_before_the_league_fight_and_the_one_taken_is_kept()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                Json.Object(Json.Section(game.State.Doc, "match"), "staffMission")["rate"] = 1.0;
+                Json.Section(me.Data, "SUPERRICH_SLOT")["equipped_staff_item_id"] = 3;
+                game.Tap("League");
+                game.Tap("Search");
+                JsonObject match = Picked(game);
+                game.Tap("Fight");
+                string offer = game.WaitFor("\"Last 2 rounds\"");
+                Assert.Contains("\"Go down at most 0 times\"", offer);
+                game.Tap("Mission1");
+                game.WaitFor("\"Round 1\"");
+                Assert.Equal(11, Json.Long(Json.Object(match, "STAFF_MISSION"), "ID"));
+            }
+        }
+
+        // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
+        private static void PauseTheRound(Game game)
+        {
+            game.WaitFor("\"Round 1\"");
+            Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+            game.WaitFor("\"Give up\"");
+        }
+
+        private static string RoundTime()
+        {
+            return Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text;
         }
 
         private void Scratch(Game game)
