@@ -19,6 +19,7 @@ namespace GameServer
 			LobbyService.Register(this);
 			MatchService.Register(this);
 			ShopService.Register(this);
+			GearService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -50,6 +50,8 @@ namespace Program.Tests
         // The host's start, with the device's host table and the game server's address on this game's port.
         public void Start()
         {
+            // A new start is a new process: no session is held in memory (the device keeps its token).
+            global::GameService.OnReset();
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {

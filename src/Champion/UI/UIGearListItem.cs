@@ -18,6 +18,9 @@ namespace Champion.UI
 		private UITexture icon;
 
 		[SerializeField]
+		private UILabel nameLabel;
+
+		[SerializeField]
 		private UILabel levelLabel;
 
 		[SerializeField]
@@ -141,6 +144,10 @@ namespace Champion.UI
 			if (rarityStyle != null)
 			{
 				rarityStyle.Select(data != null ? EnumUtil<Rarity>.Instance.GetEnumString((Rarity)data.rarity) : rarityStyle.DefaultStyleName);
+			}
+			if (nameLabel != null)
+			{
+				nameLabel.text = data != null ? StringTable.Instance.GetItem(data.nameID) : string.Empty;
 			}
 			if (levelLabel != null)
 			{

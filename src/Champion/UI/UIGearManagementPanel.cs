@@ -11,7 +11,9 @@ namespace Champion.UI
 	/// The gear management screen (GearManagementMode): the player's gear in a list (the
 	/// UIGearManagePanel child, entered with this panel as its root and IS_MANAGEMENT), the
 	/// detail view of the gear tapped on the right, the inventory count with its expansion, and
-	/// the sort order the list follows.
+	/// the sort order the list follows. The detail view's equip puts a glove in the main glove's
+	/// slot and an armour in the first free armour slot; its unequip empties the gear's slot
+	/// (the main glove stays).
 	/// </summary>
 	public class UIGearManagementPanel : UIPanelActivity
 	{
@@ -51,6 +53,11 @@ namespace Champion.UI
 				if (rightView == null && detailViewSpawn != null)
 				{
 					rightView = GameObjectUtils.AttatchObject<UIGearDetailView>(detailViewSpawn, detailViewPrefab);
+					if (rightView != null)
+					{
+						rightView.ClickEquip += EquipGear;
+						rightView.ClickUnequip += UnEquipGear;
+					}
 				}
 				return rightView;
 			}
@@ -123,6 +130,112 @@ namespace Champion.UI
 					_scrollGearPanel.OnEnterPanel(intent);
 				}
 			});
+		}
+
+		/// <summary>
+		/// The slot the gear goes to: a glove to the main glove's slot, an armour to the first
+		/// armour slot that is free (else the first). Null when the gear can't be equipped.
+		/// </summary>
+		private byte? EquipSlotOf(GearItem gear)
+		{
+			GameItemManager items = MonoSingleton<GameItemManager>.instance;
+			if (gear.GearType == GearItemType.Glove)
+			{
+				GearSlotItem main = items.GetMainGlove() != null ? items.GetMainGlove_Slot() : null;
+				return main != null ? main.SlotIdx : (byte)GameItemManager.GloveMainSlotIndex;
+			}
+			GearSlotType[] armourSlots = { GearSlotType.Helmet, GearSlotType.RobeLight };
+			foreach (GearSlotType slot in armourSlots)
+			{
+				if (items.GetGearItemFromSlotIdx((byte)slot) == null)
+				{
+					return (byte)slot;
+				}
+			}
+			return (byte)armourSlots[0];
+		}
+
+		private void EquipGear(GearItem gear)
+		{
+			GameItemManager items = MonoSingleton<GameItemManager>.instance;
+			if (gear == null || items.IsEquip(gear))
+			{
+				return;
+			}
+			if (!items.CanEquip(gear))
+			{
+				UIPopupUtil.ShowCommonPopup(StringTable.Instance.GetItem("Popup_GlovesDisableEquip_Title"),
+					StringTable.Instance.GetItem("Popup_GlovesDisableEquip_Desc"));
+				return;
+			}
+			byte? slot = EquipSlotOf(gear);
+			if (slot == null)
+			{
+				return;
+			}
+			GearItem before = items.GetGearItemFromSlotIdx(slot.Value);
+			items.RequestEquipGearSlot(slot.Value, gear.sn, (result, changedSlot) =>
+			{
+				if (!result.isSuccess)
+				{
+					// Over the glove cost: the cost popup; else the server's error.
+					if (result.errorCode == 45004)
+					{
+						items.CheckGloveCost(gear.sn, slot.Value);
+					}
+					else
+					{
+						UIPopupShortcut.CreateServerRequestFailed(result);
+					}
+					return;
+				}
+				if (before != null && gear.GearType == GearItemType.Glove)
+				{
+					items.RequestEquipGloveLog(before, gear);
+				}
+				items.ApplyMyEquipGlove();
+				RefreshDetail(gear.sn);
+			});
+		}
+
+		private void UnEquipGear(GearItem gear)
+		{
+			GameItemManager items = MonoSingleton<GameItemManager>.instance;
+			if (gear == null || items.IsMainGlove(gear))
+			{
+				return;
+			}
+			GearSlotItem slot = items.GetGearSlotItemFromSn(gear.sn);
+			if (slot == null)
+			{
+				return;
+			}
+			items.RequestReleaseGloveSlot(slot.SlotIdx, (result, changedSlot) =>
+			{
+				if (!result.isSuccess)
+				{
+					UIPopupShortcut.CreateServerRequestFailed(result);
+					return;
+				}
+				items.ApplyMyEquipGlove();
+				RefreshDetail(gear.sn);
+			});
+		}
+
+		/// <summary>
+		/// The screen after a change of slots: the list, the count and the gear's detail again.
+		/// </summary>
+		private void RefreshDetail(long sn)
+		{
+			Refresh();
+			if (_scrollGearPanel != null)
+			{
+				_scrollGearPanel.OnRefreshGloveList();
+			}
+			if (RightView != null && RightView.gameObject.activeSelf)
+			{
+				RightView.Open(sn);
+			}
 		}
 
 		/// <summary>

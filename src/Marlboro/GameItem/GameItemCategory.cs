@@ -1,11 +1,11 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items.
+	// The kinds of game items. GEAR is Gear under the other name the code uses (one inventory container).
 	public enum GameItemCategory
 	{
 		Gear,
 		WEAPON,
-		GEAR,
+		GEAR = Gear,
 		MATERIAL,
 		COSTUME,
 		CONSUME,

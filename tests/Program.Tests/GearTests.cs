@@ -1,0 +1,85 @@
+using System.Text.Json.Nodes;
+using Champion.UI;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The gear jobs (J36 to J42) from the lobby's Gear button: the gear menu, the list of the player's gear, the gear's
+    // detail view and the screens it leads to.
+    public class GearTests
+    {
+        // Taps the row of the gear list that shows the gear of that serial.
+        private static void TapGear(long sn)
+        {
+            foreach (UIGearListItem row in Object.FindObjectsOfType<UIGearListItem>())
+            {
+                if (row.gameObject.activeInHierarchy && row.Item != null && row.Item.sn == sn)
+                {
+                    row.gameObject.SendMessage("OnClick");
+                    UnityEngine.StandIn.Player.Settle();
+                    return;
+                }
+            }
+            Assert.Fail("no row of gear " + sn + " on the screen:\n" + Game.Screen());
+        }
+
+        private static JsonObject ServerGear(Game game, long sn)
+        {
+            Member member = game.State.FindMember(1001);
+            return Json.Find(Json.Array(member.Data, "GEAR_LIST"), "sn", sn);
+        }
+
+        private static long SlotGear(Game game, int slotIdx)
+        {
+            Member member = game.State.FindMember(1001);
+            JsonObject slot = Json.Find(Json.Array(member.Data, "EQUIPPED_GEAR_SLOT"), "SLOT_IDX", slotIdx);
+            return slot == null ? 0 : Json.Long(slot, "GLOVE_SN");
+        }
+
+        [Fact]
+        public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
+        {
+            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                string list = game.WaitFor("Iron knuckles");
+                Assert.Contains("Quick mitts", list);
+
+                TapGear(6);
+                string detail = game.WaitFor("\"Lv.10/10\"");
+                Assert.Contains("Iron knuckles", detail);
+                game.Tap("Equip");
+                Assert.Equal(6, SlotGear(game, 0));
+                Assert.Contains("Equipped [toggle on]", Game.Screen());
+
+                game.Tap("Lock");
+                Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 6), "NotMaterial")));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_picks_a_spare_glove_and_sells_it_for_gold()
+        {
+            // J41: sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.Tap("Sell");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                Assert.Contains("\"50\"", game.WaitFor("Picked"));
+                game.Tap("SellButton");
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null));
+                Assert.Equal(5050, game.State.FindMember(1001).Gold);
+                Assert.DoesNotContain("\"Quick mitts\" \"Lv.1\"", game.WaitFor("Quick mitts"));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+    }
+}
