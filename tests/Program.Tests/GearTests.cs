@@ -81,5 +81,34 @@ namespace Program.Tests
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
+
+        [Fact]
+        public void The_player_grades_up_a_top_level_glove_with_gold_and_materials()
+        {
+            // J38: grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("GradeUp");
+                string panel = game.WaitFor("Steel knuckles");
+                Assert.Contains("\"2,000\"", panel);
+
+                game.Tap("DoGradeUp");
+                string result = game.WaitFor("Graded up");
+                Assert.Contains("Steel knuckles", result);
+                Member member = game.State.FindMember(1001);
+                Assert.Null(ServerGear(game, 6));
+                Assert.NotNull(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004));
+                Assert.Equal(3000, member.Gold);
+                Assert.Equal(1, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+
+                game.Tap("OK");
+                game.WaitFor("My gear");
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
     }
 }
