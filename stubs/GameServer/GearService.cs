@@ -29,7 +29,8 @@
 //     combinePrice x both grades gold; the two go
 //   GameItem/requestChangeGearOption CHANGE_GEAR_SN, PRICE_IS_CASH, ONLY_VALUE -> CHANGED_GEAR, CONSUME_RESULT
 //     (the dismantle material stack), USER_DATA: new level indexes for the options (ONLY_VALUE), else new options
-//     of their groups; optionChangePrice x grade gold (twice for all), or the dismantle material (cash)
+//     of their groups; optionChangePrice x grade gold, or (PRICE_IS_CASH) the gear's dismantle worth of the
+//     dismantle material; new values only cost twice (the client's GetGearOptionChangePrice)
 //   GameItem/PurchaseInventory IS_SHOP_PURCHASED -> USER_DATA: INVENTORY_MAX_COUNT grows by the next expansion,
 //     for its cash price
 using System;
@@ -603,8 +604,8 @@ namespace GameServer
 			JsonObject stack;
 			if (Json.Bool(call.Body, "PRICE_IS_CASH"))
 			{
-				// Paid with the dismantle material: the gear's dismantle worth (twice for all options).
-				long need = GearService.Price(call, "dismantleCount", rarity) * (onlyValue ? 1 : 2);
+				// Paid with the dismantle material: the gear's dismantle worth (twice for new values only).
+				long need = GearService.Price(call, "dismantleCount", rarity) * (onlyValue ? 2 : 1);
 				stack = Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", GearService.DismantleMaterial(call));
 				if (stack == null || Json.Long(stack, "ItemValue") < need)
 				{
@@ -614,7 +615,7 @@ namespace GameServer
 			}
 			else
 			{
-				member.Pay(Member.PriceGold, GearService.Price(call, "optionChangePrice", rarity) * (onlyValue ? 1 : 2));
+				member.Pay(Member.PriceGold, GearService.Price(call, "optionChangePrice", rarity) * (onlyValue ? 2 : 1));
 				stack = Rewards.AddItem(member, GearService.DismantleMaterial(call), 0);
 			}
 			GearService.DrawOptions(call, gear, new Random(), onlyValue);

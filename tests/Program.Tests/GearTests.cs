@@ -103,10 +103,34 @@ namespace Program.Tests
                 Assert.Null(ServerGear(game, 6));
                 Assert.NotNull(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004));
                 Assert.Equal(3000, member.Gold);
-                Assert.Equal(1, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+                Assert.Equal(6, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
 
                 game.Tap("OK");
                 game.WaitFor("My gear");
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_rerolls_the_options_of_a_glove_for_gold()
+        {
+            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("OptionChange");
+                string panel = game.WaitFor("O-coins 8/6");
+                Assert.Contains("600 gold", panel);
+
+                game.Tap("Change");
+                string result = game.WaitFor("New options");
+                Assert.Contains("Iron knuckles", result);
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(4400, member.Gold);
+                Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
