@@ -31,6 +31,7 @@ namespace GameServer
 			BillService.Register(this);
 			SuperRichService.Register(this);
 			AccountService.Register(this);
+			GearService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -54,6 +54,8 @@ namespace Program.Tests
             // before.
             global::GameService.OnReset();
             MaldivesUnity.MaldivesChannelManager.Logout(null);
+            // A new start is a new process: no session is held in memory (the device keeps its token).
+            global::GameService.OnReset();
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {

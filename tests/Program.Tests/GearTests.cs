@@ -1,0 +1,138 @@
+using System.Text.Json.Nodes;
+using Champion.UI;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The gear jobs (J36 to J42) from the lobby's Gear button: the gear menu, the list of the player's gear, the gear's
+    // detail view and the screens it leads to.
+    public class GearTests
+    {
+        // Taps the row of the gear list that shows the gear of that serial.
+        private static void TapGear(long sn)
+        {
+            foreach (UIGearListItem row in Object.FindObjectsOfType<UIGearListItem>())
+            {
+                if (row.gameObject.activeInHierarchy && row.Item != null && row.Item.sn == sn)
+                {
+                    row.gameObject.SendMessage("OnClick");
+                    UnityEngine.StandIn.Player.Settle();
+                    return;
+                }
+            }
+            Assert.Fail("no row of gear " + sn + " on the screen:\n" + Game.Screen());
+        }
+
+        private static JsonObject ServerGear(Game game, long sn)
+        {
+            Member member = game.State.FindMember(1001);
+            return Json.Find(Json.Array(member.Data, "GEAR_LIST"), "sn", sn);
+        }
+
+        private static long SlotGear(Game game, int slotIdx)
+        {
+            Member member = game.State.FindMember(1001);
+            JsonObject slot = Json.Find(Json.Array(member.Data, "EQUIPPED_GEAR_SLOT"), "SLOT_IDX", slotIdx);
+            return slot == null ? 0 : Json.Long(slot, "GLOVE_SN");
+        }
+
+        [Fact]
+        public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
+        {
+            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                string list = game.WaitFor("Iron knuckles");
+                Assert.Contains("Quick mitts", list);
+
+                TapGear(6);
+                string detail = game.WaitFor("\"Lv.10/10\"");
+                Assert.Contains("Iron knuckles", detail);
+                game.Tap("Equip");
+                Assert.Equal(6, SlotGear(game, 0));
+                Assert.Contains("Equipped [toggle on]", Game.Screen());
+
+                game.Tap("Lock");
+                Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 6), "NotMaterial")));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_picks_a_spare_glove_and_sells_it_for_gold()
+        {
+            // J41: sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.Tap("Sell");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                Assert.Contains("\"50\"", game.WaitFor("Picked"));
+                game.Tap("SellButton");
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null));
+                Assert.Equal(5050, game.State.FindMember(1001).Gold);
+                Assert.DoesNotContain("\"Quick mitts\" \"Lv.1\"", game.WaitFor("Quick mitts"));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_grades_up_a_top_level_glove_with_gold_and_materials()
+        {
+            // J38: grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("GradeUp");
+                string panel = game.WaitFor("Steel knuckles");
+                Assert.Contains("\"2,000\"", panel);
+
+                game.Tap("DoGradeUp");
+                string result = game.WaitFor("Graded up");
+                Assert.Contains("Steel knuckles", result);
+                Member member = game.State.FindMember(1001);
+                Assert.Null(ServerGear(game, 6));
+                Assert.NotNull(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004));
+                Assert.Equal(3000, member.Gold);
+                Assert.Equal(6, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+
+                game.Tap("OK");
+                game.WaitFor("My gear");
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_rerolls_the_options_of_a_glove_for_gold()
+        {
+            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("OptionChange");
+                string panel = game.WaitFor("O-coins 8/6");
+                Assert.Contains("600 gold", panel);
+
+                game.Tap("Change");
+                string result = game.WaitFor("New options");
+                Assert.Contains("Iron knuckles", result);
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(4400, member.Gold);
+                Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+    }
+}
