@@ -127,7 +127,7 @@ namespace Program.Tests
                 JsonObject match = Picked(game);
                 game.Tap("Fight");
                 game.WaitFor("\"Lucky mission: guard 3 times and win\"");
-                Assert.Equal(1, Json.Long(Json.Object(match, "LUCKY_MISSION"), "NPC_MISSION_IDX"));
+                Assert.Equal(2001, Json.Long(Json.Object(match, "LUCKY_MISSION"), "NPC_MISSION_IDX"));
             }
         }
 

@@ -1,13 +1,12 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items. GEAR is Gear under the other name the code uses (one inventory container). A costume
+	// The kinds of game items. GEAR is Gear under the other name the code uses (one inventory container); a costume
 	// is named three ways (COSTUME, Costume, and Solid: an item kept whole in the inventory and worn), a consumable
 	// three ways (CONSUME, Consumption, Consume): one kind each, the other names at the end.
 	public enum GameItemCategory
 	{
 		Gear,
 		WEAPON,
-		GEAR = Gear,
 		MATERIAL,
 		COSTUME,
 		CONSUME,
@@ -19,5 +18,6 @@ namespace Marlboro.GameItem
 		Solid = COSTUME,
 		Consumption = CONSUME,
 		Consume = CONSUME,
+		GEAR = Gear,
 	}
 }
