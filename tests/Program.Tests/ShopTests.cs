@@ -153,7 +153,8 @@ namespace Program.Tests
                 game.Tap("Info/Buy");
                 game.WaitFor("Share reward 10");
                 Assert.Equal(50, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
-                Assert.Equal(101, Json.Long(Json.Object(member.Data, "SUPERRICH_SLOT"), "equipped_house_item_id"));
+                // The villa is set up as the house by the request that follows the purchase.
+                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "SUPERRICH_SLOT"), "equipped_house_item_id") == 101));
 
                 game.Tap("Share");
                 Assert.Contains("\"130\"", game.WaitFor("\"130\""));
