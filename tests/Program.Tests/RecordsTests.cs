@@ -171,7 +171,7 @@ namespace Program.Tests
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
             {
-                Assert.Contains("Poster [button] \"Promoter match\" \"Reward 1000\"", Game.Screen());
+                Assert.Contains("Poster [button] \"Promoter match\" \"Reward\" \"1000\"", Game.Screen());
                 game.Tap("Poster");
                 string poster = game.WaitFor("[PromoterMatchPopup]");
                 Assert.Contains("\"Friday night fight\"", poster);
