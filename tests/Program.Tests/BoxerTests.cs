@@ -8,9 +8,9 @@ namespace Program.Tests
     // The boxer's skills, training and looks, as a player goes to them from the lobby.
     public class BoxerTests
     {
-        // J44: the skill tree: a bought skill put into the preset's open slot.
+        // J44: the skill tree: a bought skill put into the preset's open slot, then one more slot bought with cash.
         [Fact]
-        public void A_player_equips_a_skill_from_the_skill_tree_into_an_open_slot()
+        public void A_player_equips_a_skill_into_an_open_slot_and_buys_another_slot()
         {
             using (Game game = Game.Lobby())
             {
@@ -23,6 +23,13 @@ namespace Program.Tests
                 game.WaitFor("Equip [button] \"Unequip\"");
                 JsonObject slot = Json.Find(Json.Array(game.State.FindMember(1001).Data, "SKILL_SLOTS"), "SLOT_IDX", 3);
                 Assert.Equal(201, Json.Long(slot, "SKILL_ID"));
+
+                // The last slot is locked: its offer opens the next slot (4) for 30 cash.
+                game.Tap("SkillTreeSlot(Clone)");
+                Assert.Contains("Open [button] \"Open\" \"30\"", game.WaitFor("\"Open a skill slot\""));
+                game.Tap("Open");
+                Assert.True(game.RunUntil(() => game.State.FindMember(1001).Cash == 90));
+                Assert.NotNull(Json.Find(Json.Array(game.State.FindMember(1001).Data, "SKILL_SLOTS"), "SLOT_IDX", 4));
                 Assert.Empty(Player.Errors);
             }
         }
