@@ -8,9 +8,10 @@ namespace Program.Tests
     // The boxer's skills, training and looks, as a player goes to them from the lobby.
     public class BoxerTests
     {
-        // J44: the skill tree: a bought skill put into the preset's open slot, then one more slot bought with cash.
+        // J44: the skill tree: a bought skill put into the preset's open slot, one more slot bought with cash, the
+        // hook skills' points reset (the skill given back for its point, out of its slot).
         [Fact]
-        public void A_player_equips_a_skill_into_an_open_slot_and_buys_another_slot()
+        public void A_player_equips_a_skill_buys_a_slot_and_resets_the_skill_points()
         {
             using (Game game = Game.Lobby())
             {
@@ -30,6 +31,13 @@ namespace Program.Tests
                 game.Tap("Open");
                 Assert.True(game.RunUntil(() => game.State.FindMember(1001).Cash == 90));
                 Assert.NotNull(Json.Find(Json.Array(game.State.FindMember(1001).Data, "SKILL_SLOTS"), "SLOT_IDX", 4));
+
+                game.Tap("ResetHook");
+                Assert.Contains("Confirm [button] \"Reset\" \"10\"", game.WaitFor("\"Take back the points spent on Hook skills?\""));
+                game.Tap("Confirm");
+                game.WaitFor("ResetHook [button, disabled]");
+                Assert.Equal(-1, Json.Long(slot, "SKILL_ID"));
+                Assert.Equal(3, Json.Long(Json.Object(game.State.FindMember(1001).Data, "WEALTH_DATA"), "SKILL_POINT"));
                 Assert.Empty(Player.Errors);
             }
         }
