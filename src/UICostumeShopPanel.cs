@@ -39,17 +39,6 @@ public class UICostumeShopPanel : UIPanelActivity
 		ShowType(types != null && types.Length > 0 ? types[0] : CostumeType.Clothes);
 	}
 
-	public void OnClickTab(GameObject tab)
-	{
-		// A tab is named for its type ("Tab_Clothes").
-		string[] names = tab.name.Split('_');
-		CostumeType type;
-		if (names.Length > 1 && System.Enum.TryParse(names[1], out type))
-		{
-			ShowType(type);
-		}
-	}
-
 	public void OnClickFaceBase()
 	{
 		ShowType(CostumeType.FaceBase);
