@@ -23,6 +23,8 @@
 //     rate, to a member whose super rich staff is placed), paying its bet (gold, or cash at the shop's gold a cash),
 //     or declines them; a won fight whose result says it done (SUCCESS_STAFF_MISSION, SUCCESS_STAFF_MISSION_ID)
 //     gives its reward (gold or cash).
+//   MatchBase/RequestBreakTimeAction ENEMY_MEMBER_IDX, MY_CHOICE, ENEMY_CHOICE -> (nothing read): the break-time
+//     choices of the fight under way, kept with it (BREAK_TIME).
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
 //     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
 //     attack.
@@ -45,6 +47,7 @@ namespace GameServer
 			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
 			routes.Post("ChallengerMatch/breakProtect", MatchService.BreakProtect, changes: true);
 			routes.Post("ChallengerMatch/requestStaffMission", MatchService.StaffMission, changes: true);
+			routes.Post("MatchBase/RequestBreakTimeAction", MatchService.BreakTimeAction, changes: true);
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
 			routes.Post("Profile/RequestProfile", MatchService.Profile);
@@ -275,6 +278,20 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
 			return answer;
+		}
+
+		private static JsonObject BreakTimeAction(Call call)
+		{
+			JsonObject match = Json.Object(call.Boxer.Record, "MATCH");
+			if (match == null || Json.Long(match, "ENEMY_MEMBER_IDX") != Json.Long(call.Body, "ENEMY_MEMBER_IDX"))
+			{
+				throw new ServerError(ErrorCode.NoFightStarted, "no fight with " + Json.Long(call.Body, "ENEMY_MEMBER_IDX"));
+			}
+			JsonObject choice = Json.NewObject();
+			choice["MY_CHOICE"] = Json.Int(call.Body, "MY_CHOICE");
+			choice["ENEMY_CHOICE"] = Json.Int(call.Body, "ENEMY_CHOICE");
+			Json.List(match, "BREAK_TIME").Add(choice);
+			return Json.NewObject();
 		}
 
 		private static JsonObject BreakProtect(Call call)

@@ -153,6 +153,26 @@ namespace Program.Tests
             }
         }
 
+        // J32: when the first round's time runs out the break comes with its choices; the player takes recovery and
+        // the second round starts.
+        [Fact]
+        public void At_the_break_the_player_takes_recovery_and_the_second_round_starts()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("\"Round 1\"");
+                game.WaitFor("\"Break time\"");
+                Assert.Contains("Rage [button]", Game.Screen());
+                game.Tap("Recovery");
+                game.WaitFor("\"Round 2\"");
+                Assert.Equal(1, GameManager.player.gameResultAttribute.BreakTimeHpRecoverCount);
+            }
+        }
+
         // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
         private static void PauseTheRound(Game game)
         {
