@@ -5,7 +5,6 @@ using System.Threading;
 using GameServer;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Program.Tests
 {
@@ -13,13 +12,6 @@ namespace Program.Tests
     // shield the attack ends, the fight and its result.
     public class LeagueTests
     {
-        private readonly ITestOutputHelper output;
-
-        public LeagueTests(ITestOutputHelper output)
-        {
-            this.output = output;
-        }
-
         // J16: the League button opens the opponent search; Search pays the search (10 gold a level) and shows the
         // opponent the server picked, with the trophies and the gold a win over it brings.
         [Fact]
@@ -184,13 +176,6 @@ namespace Program.Tests
         private static string RoundTime()
         {
             return Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text;
-        }
-
-        private void Scratch(Game game)
-        {
-            for (int i = 0; i < 10; i++) Player.Settle();
-            output.WriteLine(Game.Screen());
-            foreach (string e in Player.Errors) output.WriteLine("ERR: " + e);
         }
     }
 }
