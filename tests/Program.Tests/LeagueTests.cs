@@ -5,7 +5,6 @@ using System.Threading;
 using GameServer;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Program.Tests
 {
@@ -13,13 +12,6 @@ namespace Program.Tests
     // shield the attack ends, the fight and its result.
     public class LeagueTests
     {
-        private readonly ITestOutputHelper output;
-
-        public LeagueTests(ITestOutputHelper output)
-        {
-            this.output = output;
-        }
-
         // J16: the League button opens the opponent search; Search pays the search (10 gold a level) and shows the
         // opponent the server picked, with the trophies and the gold a win over it brings.
         [Fact]
@@ -153,6 +145,26 @@ namespace Program.Tests
             }
         }
 
+        // J32: when the first round's time runs out the break comes with its choices; the player takes recovery and
+        // the second round starts.
+        [Fact]
+        public void At_the_break_the_player_takes_recovery_and_the_second_round_starts()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("\"Round 1\"");
+                game.WaitFor("\"Break time\"");
+                Assert.Contains("Rage [button]", Game.Screen());
+                game.Tap("Recovery");
+                game.WaitFor("\"Round 2\"");
+                Assert.Equal(1, GameManager.player.gameResultAttribute.BreakTimeHpRecoverCount);
+            }
+        }
+
         // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
         private static void PauseTheRound(Game game)
         {
@@ -164,13 +176,6 @@ namespace Program.Tests
         private static string RoundTime()
         {
             return Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text;
-        }
-
-        private void Scratch(Game game)
-        {
-            for (int i = 0; i < 10; i++) Player.Settle();
-            output.WriteLine(Game.Screen());
-            foreach (string e in Player.Errors) output.WriteLine("ERR: " + e);
         }
     }
 }
