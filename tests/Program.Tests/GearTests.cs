@@ -134,5 +134,23 @@ namespace Program.Tests
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
+
+        [Fact]
+        public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
+        {
+            // J42: gear info (the season set's detail popup from the gear menu: pieces, set bonus, preview button)
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Omega");
+                string popup = game.WaitFor("Steel set");
+                Assert.Contains("This season's set", popup);
+                Assert.Contains("Steel knuckles", popup);
+                Assert.Contains("Padded robe", popup);
+                Assert.Contains("Set mega punch power", popup);
+                Assert.Contains("Preview [button]", popup);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
     }
 }
