@@ -10,6 +10,15 @@ namespace Program.Tests
     // detail view and the screens it leads to.
     public class GearTests
     {
+        // The lobby, with the gear options of the build's table (a test of the table's rules loads its own rows into
+        // it, and tables outlive a game in the process).
+        private static Game Lobby()
+        {
+            Marlboro.Xml.TableFiles.Load(Marlboro.GameItem.GearOptionTable.Instance, Marlboro.Xml.TableFiles.IsLocalBuild);
+            global::GearOptionTable.Load();
+            return Game.Lobby();
+        }
+
         // Taps the row of the gear list that shows the gear of that serial.
         private static void TapGear(long sn)
         {
@@ -23,6 +32,21 @@ namespace Program.Tests
                 }
             }
             Assert.Fail("no row of gear " + sn + " on the screen:\n" + Game.Screen());
+        }
+
+        // Taps the row of a glove list (the combine's materials) that shows the glove of that serial.
+        private static void TapShopRow(long sn)
+        {
+            foreach (UIGloveShopListItem row in Object.FindObjectsOfType<UIGloveShopListItem>())
+            {
+                if (row.gameObject.activeInHierarchy && row.Item != null && row.Item.sn == sn)
+                {
+                    row.gameObject.SendMessage("OnClick");
+                    UnityEngine.StandIn.Player.Settle();
+                    return;
+                }
+            }
+            Assert.Fail("no row of glove " + sn + " on the screen:\n" + Game.Screen());
         }
 
         private static JsonObject ServerGear(Game game, long sn)
@@ -42,7 +66,7 @@ namespace Program.Tests
         public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
         {
             // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -66,7 +90,7 @@ namespace Program.Tests
         public void The_player_picks_a_spare_glove_and_sells_it_for_gold()
         {
             // J41: sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -77,7 +101,7 @@ namespace Program.Tests
                 game.Tap("SellButton");
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null));
                 Assert.Equal(5050, game.State.FindMember(1001).Gold);
-                Assert.DoesNotContain("\"Quick mitts\" \"Lv.1\"", game.WaitFor("Quick mitts"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.WaitFor("Quick mitts"), "Quick mitts"));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
@@ -86,7 +110,7 @@ namespace Program.Tests
         public void The_player_grades_up_a_top_level_glove_with_gold_and_materials()
         {
             // J38: grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -115,7 +139,7 @@ namespace Program.Tests
         public void The_player_rerolls_the_options_of_a_glove_for_gold()
         {
             // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Modify");
@@ -131,6 +155,77 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4400, member.Gold);
                 Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
+        {
+            // J42: gear info (the season set's detail popup from the gear menu: pieces, set bonus, preview button)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Omega");
+                string popup = game.WaitFor("Steel set");
+                Assert.Contains("This season's set", popup);
+                Assert.Contains("Steel knuckles", popup);
+                Assert.Contains("Padded robe", popup);
+                Assert.Contains("Set mega punch power", popup);
+                Assert.Contains("Preview [button]", popup);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_levels_up_a_glove_by_spending_two_spare_gear()
+        {
+            // J37: level up glove (the detail view's Level up -> GearUpgradeMode: pick materials, pay gold)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(8);
+                game.Tap("Upgrade");
+                game.WaitFor("Padded robe");
+                TapGear(7);
+                TapGear(9);
+                game.Tap("LevelUp");
+
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
+                Assert.Equal(2, Json.Long(ServerGear(game, 8), "level"));
+                Assert.Equal(70, Json.Long(ServerGear(game, 8), "Exp"));
+                Assert.Equal(4800, game.State.FindMember(1001).Gold);
+                string screen = game.WaitFor("\"Lv.2\"");
+                Assert.Contains("Quick mitts", screen);
+                Assert.DoesNotContain("Padded robe", screen);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
+        {
+            // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Combine");
+                game.WaitFor("Combine two gloves into one");
+                TapShopRow(8);
+                Assert.Contains("\"400\"", game.WaitFor("\"80\""));
+                game.Tap("Try");
+
+                Assert.Contains("Quick mitts", game.WaitFor("Combined"));
+                Member member = game.State.FindMember(1001);
+                Assert.Null(ServerGear(game, 7));
+                Assert.Null(ServerGear(game, 8));
+                Assert.Single(Json.Array(member.Data, "GEAR_LIST"), g => Json.Long((JsonObject)g, "id") == 20003);
+                Assert.Equal(4600, member.Gold);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
