@@ -5,6 +5,7 @@ using MaldivesUnity.Util;
 using GameServer;
 using MaldivesUnity;
 using Marlboro.GameItem;
+using Marlboro.Shop;
 using Prime31;
 using UnityEngine.StandIn;
 using Xunit;
@@ -158,6 +159,29 @@ namespace Program.Tests
                 game.Tap("Share");
                 Assert.Contains("\"130\"", game.WaitFor("\"130\""));
                 Assert.Equal(130, member.Cash);
+            }
+        }
+
+        // J51: the rotation shop: one of today's offers bought from its popup, then sold out until the next rotation.
+        [Fact]
+        public void A_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                game.WaitFor("Today's offers");
+                // The first of the offers the server rotates in today.
+                ShopService.ShopProductInfo offers = null;
+                ShopService.RequestShopProductData((result, info) => offers = info);
+                RotationProductData offer = offers.GetRotationProductList()[0];
+
+                game.Tap("ROT/Products/" + offer.productID + "/Buy");
+                game.WaitFor("Bought 0/1");
+                game.Tap("RotationPopup/Buy");
+                Assert.Contains("Sold out", game.WaitFor("\"1/1\""));
+                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
+                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
             }
         }
     }

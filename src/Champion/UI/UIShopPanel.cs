@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Champion.UI
 {
 	/// <summary>
-	/// The shop screen: one section per category set on it (a copy of the section template, its
+	/// The shop screen: one section per category set on it (the rotation shop, ROT, is the rotation's products now) (a copy of the section template, its
 	/// heading the string Scene_Shop_Category_{category} when the table has one), each with the products the server offers in that category (ShopService's product
 	/// list, asked for on entering), one product slot each (UIShopProductBase.CreateSlot, named for its
 	/// product and drawn at once) in a row
@@ -96,7 +96,7 @@ namespace Champion.UI
 
 			foreach (ShopCategory category in categories)
 			{
-				List<ShopProductData> products = productInfo.GetShopProductList(category);
+				List<ShopProductData> products = category == ShopCategory.ROT ? RotationProducts(productInfo) : productInfo.GetShopProductList(category);
 				if (products == null || products.Count == 0)
 				{
 					continue;
@@ -145,6 +145,19 @@ namespace Champion.UI
 				pending = null;
 				MoveToCategory(category);
 			}
+		}
+
+		/// <summary>
+		/// The rotation's products now (the rotation shop, ShopCategory.ROT), as the other lists give theirs.
+		/// </summary>
+		private static List<ShopProductData> RotationProducts(ShopService.ShopProductInfo productInfo)
+		{
+			List<RotationProductData> rotation = productInfo.GetRotationProductList();
+			if (rotation == null)
+			{
+				return null;
+			}
+			return rotation.ConvertAll(data => new ShopProductData { productId = data.productID });
 		}
 
 		/// <summary>
