@@ -23,6 +23,7 @@ namespace GameServer
 			IncomeService.Register(this);
 			BillService.Register(this);
 			SuperRichService.Register(this);
+			StaffService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -5,6 +5,7 @@ using MaldivesUnity.Util;
 using GameServer;
 using MaldivesUnity;
 using Marlboro.GameItem;
+using Marlboro.MatchBot;
 using Marlboro.Shop;
 using Prime31;
 using UnityEngine.StandIn;
@@ -182,6 +183,25 @@ namespace Program.Tests
                 Assert.Contains("Sold out", game.WaitFor("\"1/1\""));
                 Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
                 Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
+            }
+        }
+
+        // J60: a sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
+        [Fact]
+        public void A_sponsor_hired_for_cash_works_for_the_contracts_time()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StaffManager staff = MonoSingleton<StaffManager>.instance;
+                bool hired = false;
+                staff.onStaffInfoRefresh += unlock => hired = true;
+                staff.RequestPurchase(1, false, true);
+                Assert.True(game.RunUntil(() => hired), Seen());
+
+                StaffInfo sponsor = staff.GetPlayerStaffOfType(StaffOptionType.ONAIR_SPONSER);
+                Assert.InRange((sponsor.expired_datetime - DateTime.UtcNow).TotalHours, 71.9, 72.1);
+                Assert.Contains("\"90\"", game.WaitFor("\"90\""));
+                Assert.Equal(90, game.State.FindMember(1001).Cash);
             }
         }
     }
