@@ -24,6 +24,7 @@ namespace GameServer
 			BillService.Register(this);
 			SuperRichService.Register(this);
 			StaffService.Register(this);
+			TimeBoxService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using MaldivesUnity.Util;
 using GameServer;
 using MaldivesUnity;
@@ -202,6 +203,31 @@ namespace Program.Tests
                 Assert.InRange((sponsor.expired_datetime - DateTime.UtcNow).TotalHours, 71.9, 72.1);
                 Assert.Contains("\"90\"", game.WaitFor("\"90\""));
                 Assert.Equal(90, game.State.FindMember(1001).Cash);
+            }
+        }
+
+        // J55: the lobby's winning box, full after ten winning points, opened: its gold given and the gauge back to 0.
+        [Fact]
+        public void The_full_winning_box_opens_from_the_lobby_and_gives_its_rewards()
+        {
+            using (Game game = new Game())
+            {
+                // The seed's member with ten winning points.
+                Member member = game.State.FindMember(1001);
+                JsonObject boxes = Json.Section(member.Data, "TIMEBOX_INFO");
+                boxes["slot_list"] = new JsonArray();
+                boxes["winningbox_point"] = 10;
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                Assert.Contains("\"10/10\"", game.WaitFor("Open the winning box"));
+                game.Tap("TimeBox/WinningReward");
+                Assert.Contains("\"5300\"", game.WaitFor("\"0/10\""));
+                Assert.Equal(0, Json.Long(boxes, "winningbox_point"));
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
             }
         }
     }
