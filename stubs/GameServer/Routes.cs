@@ -32,6 +32,8 @@ namespace GameServer
 			SuperRichService.Register(this);
 			AccountService.Register(this);
 			GearService.Register(this);
+			StaffService.Register(this);
+			TimeBoxService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using MaldivesUnity.Util;
 using GameServer;
 using MaldivesUnity;
 using Marlboro.GameItem;
+using Marlboro.MatchBot;
+using Marlboro.Shop;
 using Prime31;
 using UnityEngine.StandIn;
 using Xunit;
@@ -159,6 +162,73 @@ namespace Program.Tests
                 game.Tap("Share");
                 Assert.Contains("\"130\"", game.WaitFor("\"130\""));
                 Assert.Equal(130, member.Cash);
+            }
+        }
+
+        // J51: the rotation shop: one of today's offers bought from its popup, then sold out until the next rotation.
+        [Fact]
+        public void A_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                game.WaitFor("Today's offers");
+                // The first of the offers the server rotates in today.
+                ShopService.ShopProductInfo offers = null;
+                ShopService.RequestShopProductData((result, info) => offers = info);
+                RotationProductData offer = offers.GetRotationProductList()[0];
+
+                game.Tap("ROT/Products/" + offer.productID + "/Buy");
+                game.WaitFor("Bought 0/1");
+                game.Tap("RotationPopup/Buy");
+                Assert.Contains("Sold out", game.WaitFor("\"1/1\""));
+                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
+                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
+            }
+        }
+
+        // J60: a sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
+        [Fact]
+        public void A_sponsor_hired_for_cash_works_for_the_contracts_time()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StaffManager staff = MonoSingleton<StaffManager>.instance;
+                bool hired = false;
+                staff.onStaffInfoRefresh += unlock => hired = true;
+                staff.RequestPurchase(1, false, true);
+                Assert.True(game.RunUntil(() => hired), Seen());
+
+                StaffInfo sponsor = staff.GetPlayerStaffOfType(StaffOptionType.ONAIR_SPONSER);
+                Assert.InRange((sponsor.expired_datetime - DateTime.UtcNow).TotalHours, 71.9, 72.1);
+                Assert.Contains("\"90\"", game.WaitFor("\"90\""));
+                Assert.Equal(90, game.State.FindMember(1001).Cash);
+            }
+        }
+
+        // J55: the lobby's winning box, full after ten winning points, opened: its gold given and the gauge back to 0.
+        [Fact]
+        public void The_full_winning_box_opens_from_the_lobby_and_gives_its_rewards()
+        {
+            using (Game game = new Game())
+            {
+                // The seed's member with ten winning points.
+                Member member = game.State.FindMember(1001);
+                JsonObject boxes = Json.Section(member.Data, "TIMEBOX_INFO");
+                boxes["slot_list"] = new JsonArray();
+                boxes["winningbox_point"] = 10;
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                Assert.Contains("\"10/10\"", game.WaitFor("Open the winning box"));
+                game.Tap("TimeBox/WinningReward");
+                Assert.Contains("\"5300\"", game.WaitFor("\"0/10\""));
+                Assert.Equal(0, Json.Long(boxes, "winningbox_point"));
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
             }
         }
     }
