@@ -93,6 +93,7 @@ namespace GameServer
 				answer["CLAN_LEVEL_TABLE"] = Json.Copy(clanLevels);
 			}
 
+			SocialService.GameData(call, answer);
 			answer["LEVEL_TABLE"] = GameDataService.LevelTable(call);
 			answer["RESOURCE_LIST"] = GameDataService.ResourceList(call);
 			answer["PLAYER_LEAGUE_DATA"] = GameDataService.LeagueData(member);

@@ -1,6 +1,10 @@
 // Stands in for the game's server: the social side of the lobby (the mailbox's claims; friends, clans, missions,
 // achievements and the stamp card are added below as they are served), each answered from the member's state.
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
+//   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
+//     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
+//     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
+//     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}})
 using System;
 using System.Text.Json.Nodes;
 
@@ -11,6 +15,7 @@ namespace GameServer
 		public static void Register(Routes routes)
 		{
 			routes.Post("Mail/ReadMail", SocialService.ReadMail, changes: true);
+			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
 		}
 
 		/// <summary>
@@ -48,6 +53,69 @@ namespace GameServer
 			data["profile"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
 			JsonObject answer = Json.NewObject();
 			answer["DATA"] = data;
+			return answer;
+		}
+
+		/// <summary>
+		/// The game data's stamp card: the seed's cards and the member's stamps on the one running now.
+		/// </summary>
+		public static void GameData(Call call, JsonObject answer)
+		{
+			JsonArray stamps = Json.List(call.State.Doc, "stamps");
+			answer["STAMP_LIST"] = Json.Copy(stamps);
+			JsonObject running = SocialService.RunningStamp(call.State);
+			answer["USER_STAMP_COUNT"] = running != null ? Json.Long(SocialService.StampRecord(call.Member, running), "COUNT") : 0;
+		}
+
+		private static JsonObject RunningStamp(GameState state)
+		{
+			long now = GameState.Now;
+			foreach (JsonObject stamp in Json.Objects(Json.List(state.Doc, "stamps")))
+			{
+				if (Json.Long(stamp, "StartTime") <= now && now < Json.Long(stamp, "EndTime", long.MaxValue))
+				{
+					return stamp;
+				}
+			}
+			return null;
+		}
+
+		private static JsonObject StampRecord(Member member, JsonObject stamp)
+		{
+			return Json.Section(Json.Section(member.Record, "STAMPS"), Json.Long(stamp, "StampIdx").ToString());
+		}
+
+		/// <summary>
+		/// Stamps today on the card running now (once a day, up to its last day) and gives that day's reward.
+		/// </summary>
+		private static JsonObject StampEvent(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject stamp = SocialService.RunningStamp(call.State);
+			if (stamp == null || Json.Long(stamp, "StampIdx") != Json.Long(call.Body, "STAMP_IDX"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no stamp card " + Json.Long(call.Body, "STAMP_IDX") + " runs now");
+			}
+			JsonObject record = SocialService.StampRecord(member, stamp);
+			long count = Json.Long(record, "COUNT");
+			string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			JsonArray given = new JsonArray();
+			bool stamped = false;
+			JsonObject day = Json.Find(Json.List(stamp, "RewardInfo"), "StampDay", count + 1);
+			if (Json.String(record, "DAY", string.Empty) != today && day != null)
+			{
+				count++;
+				record["COUNT"] = count;
+				record["DAY"] = today;
+				stamped = true;
+				JsonArray rewards = new JsonArray();
+				rewards.Add(Json.CopyObject(Json.Object(day, "Reward")));
+				given = Rewards.Give(call.State, member, rewards);
+			}
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["USER_STAMP_COUNT"] = count;
+			answer["IS_NEW_STAMP"] = stamped;
+			answer["REWARD_LIST"] = given;
 			return answer;
 		}
 	}

@@ -1,5 +1,6 @@
 using System.Text.Json.Nodes;
 using GameServer;
+using MaldivesStamp = MaldivesUnity.MaldivesStamp;
 using MaldivesUnity.Util;
 using UnityEngine.StandIn;
 using Xunit;
@@ -177,6 +178,26 @@ namespace Program.Tests
             }
         }
 
+
+        // J65: entering the game stamps today on the attendance card (the day's friend points), and the stamp card shows the
+        // card with today's stamp.
+        [Fact]
+        public void The_first_entry_of_the_day_stamps_the_attendance_card()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Game.Screen());
+
+                // The match hub (SelectMatchMode) shows the card once a day stamped.
+                Assert.True(MaldivesStamp.Instance.IsStampPopup());
+                UIPopupUtil.ShowPopup("UIStampPopup", null, true);
+                string card = game.WaitFor("Daily attendance");
+                Assert.Contains("\"7\"", card);
+                Assert.True(game.RunUntil(() => Game.Active("Stamp") && Game.Active("UIStampPopup/Button")), card);
+                Assert.Empty(Player.Errors);
+            }
+        }
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {
