@@ -1,6 +1,7 @@
 // Stands in for the game's server: the social side of the lobby (the mailbox's claims; friends, clans, missions,
 // achievements and the stamp card are added below as they are served), each answered from the member's state.
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
+//   UserData/ChangeUserIntro USER_INTRO_MSG -> USER_DATA (the member's introduction, at most 60 characters)
 //   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
@@ -16,6 +17,7 @@ namespace GameServer
 		{
 			routes.Post("Mail/ReadMail", SocialService.ReadMail, changes: true);
 			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
+			routes.Post("UserData/ChangeUserIntro", SocialService.ChangeIntro, changes: true);
 		}
 
 		/// <summary>
@@ -117,6 +119,18 @@ namespace GameServer
 			answer["IS_NEW_STAMP"] = stamped;
 			answer["REWARD_LIST"] = given;
 			return answer;
+		}
+
+		private static JsonObject ChangeIntro(Call call)
+		{
+			Member member = call.Boxer;
+			string intro = Json.String(call.Body, "USER_INTRO_MSG", string.Empty).Trim();
+			if (intro.Length > 60)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "an introduction of " + intro.Length + " characters");
+			}
+			member.User["USER_INTRO_MSG"] = intro;
+			return CharacterService.UserAnswer(member);
 		}
 	}
 }

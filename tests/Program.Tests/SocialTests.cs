@@ -198,6 +198,27 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J69: the common menu's profile button shows the player's profile; a typed introduction, saved, is the
+        // member's on the server and shows on the profile.
+        [Fact]
+        public void The_player_views_the_own_profile_and_edits_the_introduction()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Profile");
+                string profile = game.WaitFor("[UserProfilePanel]");
+                Assert.Contains("\"Ironfist\"", profile);
+                Assert.Contains("\"Score 100\"", profile);
+
+                Assert.True(Player.TypeText("IntroInput", "Jab first, ask later"));
+                game.Tap("Save");
+                Assert.True(game.RunUntil(() => Json.String(game.State.FindMember(1001).User, "USER_INTRO_MSG") == "Jab first, ask later"), Game.Screen());
+                Assert.Contains("\"Jab first, ask later\"", game.WaitFor("UserProfilePanel"));
+                Assert.Empty(Player.Errors);
+            }
+        }
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {
