@@ -1,5 +1,6 @@
 using System.Text.Json.Nodes;
 using GameServer;
+using MaldivesStamp = MaldivesUnity.MaldivesStamp;
 using MaldivesUnity.Util;
 using UnityEngine.StandIn;
 using Xunit;
@@ -177,6 +178,47 @@ namespace Program.Tests
             }
         }
 
+
+        // J65: entering the game stamps today on the attendance card (the day's friend points), and the stamp card shows the
+        // card with today's stamp.
+        [Fact]
+        public void The_first_entry_of_the_day_stamps_the_attendance_card()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Game.Screen());
+
+                // The match hub (SelectMatchMode) shows the card once a day stamped.
+                Assert.True(MaldivesStamp.Instance.IsStampPopup());
+                UIPopupUtil.ShowPopup("UIStampPopup", null, true);
+                string card = game.WaitFor("Daily attendance");
+                Assert.Contains("\"7\"", card);
+                Assert.True(game.RunUntil(() => Game.Active("Stamp") && Game.Active("UIStampPopup/Button")), card);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J69: the common menu's profile button shows the player's profile; a typed introduction, saved, is the
+        // member's on the server and shows on the profile.
+        [Fact]
+        public void The_player_views_the_own_profile_and_edits_the_introduction()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Profile");
+                string profile = game.WaitFor("[UserProfilePanel]");
+                Assert.Contains("\"Ironfist\"", profile);
+                Assert.Contains("\"Score 100\"", profile);
+
+                Assert.True(Player.TypeText("IntroInput", "Jab first, ask later"));
+                game.Tap("Save");
+                Assert.True(game.RunUntil(() => Json.String(game.State.FindMember(1001).User, "USER_INTRO_MSG") == "Jab first, ask later"), Game.Screen());
+                Assert.Contains("\"Jab first, ask later\"", game.WaitFor("UserProfilePanel"));
+                Assert.Empty(Player.Errors);
+            }
+        }
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {
