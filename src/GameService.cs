@@ -464,10 +464,16 @@ public static class GameService
 	/// </summary>
 	public static void CancelWithdraw(Action<MaldivesResult> callback)
 	{
+		// The refused login's platform is its channel's (a refused login keeps no login platform).
 		PlatformType platform = GameService.loginPlatform;
-		if (MaldivesChannelManager.curChannel == null)
+		if (MaldivesChannelManager.curChannel != null)
 		{
-			MaldivesChannelManager.Select(platform == PlatformType.None ? PlatformType.Guest : platform);
+			platform = MaldivesChannelManager.curPlatform;
+		}
+		else
+		{
+			platform = (platform == PlatformType.None) ? PlatformType.Guest : platform;
+			MaldivesChannelManager.Select(platform);
 		}
 		JsonData packet = GameService.MakeLoginPacket(platform);
 		packet["GAME_TOKEN"] = GameService.gameToken;

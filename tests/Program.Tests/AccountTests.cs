@@ -38,9 +38,9 @@ namespace Program.Tests
         }
 
         // J5: Withdraw: the player deletes the account from the options; the server marks it, the game signs out
-        // and restarts at the sign-in panel.
+        // and restarts at the sign-in panel; the next sign-in offers to keep the account, and the player does.
         [Fact]
-        public void The_player_deletes_the_account_and_the_game_returns_to_the_sign_in_panel()
+        public void The_player_deletes_the_account_returns_to_the_sign_in_panel_and_keeps_it_on_signing_in_again()
         {
             using (Game game = Game.Lobby())
             {
@@ -53,6 +53,17 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
                 Assert.True(game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME"));
                 Assert.False(GameService.isLogin);
+
+                // Signing in again, the player is told the account is being deleted and keeps it.
+                game.Tap("Guest");
+                Assert.True(game.RunUntil(() => Game.Active("SystemCommonPopup/OK")), Game.Screen());
+                game.Tap("SystemCommonPopup/OK");
+                Assert.True(game.RunUntil(() => !game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME")));
+                Assert.True(game.RunUntil(() => Game.Active("SystemCommonPopup/OK")), Game.Screen());
+                game.Tap("SystemCommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
             }
         }
 
