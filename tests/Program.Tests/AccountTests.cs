@@ -67,14 +67,20 @@ namespace Program.Tests
             }
         }
 
-        // J7: Support: the support tab shows the player's account id, and its customer support button opens the
-        // support page for that account in the web view popup.
+        // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support
+        // tab shows the player's account id, and its customer support button opens the support page for that account.
         [Fact]
-        public void The_player_opens_the_customer_support_page_from_the_support_tab()
+        public void The_player_reads_the_web_notices_and_opens_the_customer_support_page_from_the_support_tab()
         {
             using (Game game = Game.Lobby())
             {
                 game.Tap("Menu");
+                game.Tap("Notice");
+                Assert.True(game.RunUntil(() => Game.Active("WebviewPopup")), Game.Screen());
+                Assert.Contains("pelvedex_gusn=1001", Object.FindObjectOfType<UIWebviewWidget>().url);
+                game.Tap("WebviewPopup/Close");
+                Assert.True(game.RunUntil(() => !Game.Active("WebviewPopup")), Game.Screen());
+
                 game.Tap("Option");
                 game.Tap("SupportTab");
                 game.WaitFor("\"Account ID: seed-guest-1001\"");
