@@ -136,7 +136,8 @@ namespace Program.Tests
         // J4 (and J3's start): Create boxer: a new device signs in as a new guest (the server's new member, without a
         // boxer); the intro tutorial's cut-scene plays and the player skips it; the tutorial fight that follows ends in
         // Goto("CharacterCreate") (J3's fight waits for the fight core: the test makes that call); the player takes a
-        // name of its own over the suggested one, picks a face and starts: the server keeps the boxer, the lobby shows it.
+        // name of its own over the suggested one (another boxer's is refused), picks a face and starts: the server
+        // keeps the boxer, the lobby shows it.
         [Fact]
         public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
         {
@@ -156,8 +157,13 @@ namespace Program.Tests
                 game.WaitFor("\"Your boxer\"");
                 string suggested = Object.FindObjectOfType<UIInput>().value;
                 Assert.Contains(game.State.Doc["nicknames"].AsArray(), name => (string)name == suggested);
-                Player.Command("type Nickname Rocky");
+                // A name another boxer has is refused.
                 game.Tap("NextFace");
+                Player.Command("type Nickname Ironfist");
+                game.Tap("Submit");
+                game.WaitFor("\"That name can't be used. Try another.\"");
+                game.Tap("CommonPopup/OK");
+                Player.Command("type Nickname Rocky");
                 game.Tap("Submit");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
 
