@@ -38,9 +38,9 @@ namespace Program.Tests
         }
 
         // J5: Withdraw: the player deletes the account from the options; the server marks it, the game signs out
-        // and restarts at the sign-in panel.
+        // and restarts at the sign-in panel; the next sign-in offers to keep the account, and the player does.
         [Fact]
-        public void The_player_deletes_the_account_and_the_game_returns_to_the_sign_in_panel()
+        public void The_player_deletes_the_account_returns_to_the_sign_in_panel_and_keeps_it_on_signing_in_again()
         {
             using (Game game = Game.Lobby())
             {
@@ -53,17 +53,34 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
                 Assert.True(game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME"));
                 Assert.False(GameService.isLogin);
+
+                // Signing in again, the player is told the account is being deleted and keeps it.
+                game.Tap("Guest");
+                Assert.True(game.RunUntil(() => Game.Active("SystemCommonPopup/OK")), Game.Screen());
+                game.Tap("SystemCommonPopup/OK");
+                Assert.True(game.RunUntil(() => !game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME")));
+                Assert.True(game.RunUntil(() => Game.Active("SystemCommonPopup/OK")), Game.Screen());
+                game.Tap("SystemCommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
             }
         }
 
-        // J7: Support: the support tab shows the player's account id, and its customer support button opens the
-        // support page for that account in the web view popup.
+        // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support
+        // tab shows the player's account id, and its customer support button opens the support page for that account.
         [Fact]
-        public void The_player_opens_the_customer_support_page_from_the_support_tab()
+        public void The_player_reads_the_web_notices_and_opens_the_customer_support_page_from_the_support_tab()
         {
             using (Game game = Game.Lobby())
             {
                 game.Tap("Menu");
+                game.Tap("Notice");
+                Assert.True(game.RunUntil(() => Game.Active("WebviewPopup")), Game.Screen());
+                Assert.Contains("pelvedex_gusn=1001", Object.FindObjectOfType<UIWebviewWidget>().url);
+                game.Tap("WebviewPopup/Close");
+                Assert.True(game.RunUntil(() => !Game.Active("WebviewPopup")), Game.Screen());
+
                 game.Tap("Option");
                 game.Tap("SupportTab");
                 game.WaitFor("\"Account ID: seed-guest-1001\"");
@@ -119,7 +136,8 @@ namespace Program.Tests
         // J4 (and J3's start): Create boxer: a new device signs in as a new guest (the server's new member, without a
         // boxer); the intro tutorial's cut-scene plays and the player skips it; the tutorial fight that follows ends in
         // Goto("CharacterCreate") (J3's fight waits for the fight core: the test makes that call); the player takes a
-        // name of its own over the suggested one, picks a face and starts: the server keeps the boxer, the lobby shows it.
+        // name of its own over the suggested one (another boxer's is refused), picks a face and starts: the server
+        // keeps the boxer, the lobby shows it.
         [Fact]
         public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
         {
@@ -139,8 +157,13 @@ namespace Program.Tests
                 game.WaitFor("\"Your boxer\"");
                 string suggested = Object.FindObjectOfType<UIInput>().value;
                 Assert.Contains(game.State.Doc["nicknames"].AsArray(), name => (string)name == suggested);
-                Player.Command("type Nickname Rocky");
+                // A name another boxer has is refused.
                 game.Tap("NextFace");
+                Player.Command("type Nickname Ironfist");
+                game.Tap("Submit");
+                game.WaitFor("\"That name can't be used. Try another.\"");
+                game.Tap("CommonPopup/OK");
+                Player.Command("type Nickname Rocky");
                 game.Tap("Submit");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
 
