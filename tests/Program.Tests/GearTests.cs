@@ -10,6 +10,15 @@ namespace Program.Tests
     // detail view and the screens it leads to.
     public class GearTests
     {
+        // The lobby, with the gear options of the build's table (a test of the table's rules loads its own rows into
+        // it, and tables outlive a game in the process).
+        private static Game Lobby()
+        {
+            Marlboro.Xml.TableFiles.Load(Marlboro.GameItem.GearOptionTable.Instance, Marlboro.Xml.TableFiles.IsLocalBuild);
+            global::GearOptionTable.Load();
+            return Game.Lobby();
+        }
+
         // Taps the row of the gear list that shows the gear of that serial.
         private static void TapGear(long sn)
         {
@@ -42,7 +51,7 @@ namespace Program.Tests
         public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
         {
             // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -66,7 +75,7 @@ namespace Program.Tests
         public void The_player_picks_a_spare_glove_and_sells_it_for_gold()
         {
             // J41: sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -86,7 +95,7 @@ namespace Program.Tests
         public void The_player_grades_up_a_top_level_glove_with_gold_and_materials()
         {
             // J38: grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
@@ -115,7 +124,7 @@ namespace Program.Tests
         public void The_player_rerolls_the_options_of_a_glove_for_gold()
         {
             // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Modify");
@@ -131,6 +140,24 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4400, member.Gold);
                 Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
+        {
+            // J42: gear info (the season set's detail popup from the gear menu: pieces, set bonus, preview button)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Omega");
+                string popup = game.WaitFor("Steel set");
+                Assert.Contains("This season's set", popup);
+                Assert.Contains("Steel knuckles", popup);
+                Assert.Contains("Padded robe", popup);
+                Assert.Contains("Set mega punch power", popup);
+                Assert.Contains("Preview [button]", popup);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
