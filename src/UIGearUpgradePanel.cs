@@ -5,7 +5,8 @@ using Marlboro.GameItem;
 using UnityEngine;
 
 /// <summary>
-/// The gear upgrade screen: the gear to upgrade (GloveUpgradeMode.targetItem), the gears that can
+/// The gear upgrade screen: the gear to upgrade (the scene context's TARGET_GEAR when a gear's detail
+/// view sent it, kept as GloveUpgradeMode.targetItem), the gears that can
 /// be spent on it (not the target, not equipped, not kept from being material) in a list where the
 /// player picks them, and the upgrade button that sends the pick. The tutorial reads the target and
 /// the material list (tutorialGearTarget, tutorialGearList) to check that its glove is offered.
@@ -44,6 +45,11 @@ public class UIGearUpgradePanel : UIPanelActivity
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		Intent context = MonoSingleton<GameManager>.instance.GetContext();
+		if (context != null && context.Contains("TARGET_GEAR"))
+		{
+			GloveUpgradeMode.targetItem = context.GetValue<GearItem>("TARGET_GEAR");
+		}
 		picked.Clear();
 		Refresh();
 	}

@@ -161,5 +161,32 @@ namespace Program.Tests
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
+
+        [Fact]
+        public void The_player_levels_up_a_glove_by_spending_two_spare_gear()
+        {
+            // J37: level up glove (the detail view's Level up -> GearUpgradeMode: pick materials, pay gold)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(8);
+                game.Tap("Upgrade");
+                game.WaitFor("Padded robe");
+                TapGear(7);
+                TapGear(9);
+                game.Tap("LevelUp");
+
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
+                Assert.Equal(4, Json.Long(ServerGear(game, 8), "level"));
+                Assert.Equal(70, Json.Long(ServerGear(game, 8), "Exp"));
+                Assert.Equal(4600, game.State.FindMember(1001).Gold);
+                string screen = game.WaitFor("\"Lv.4\"");
+                Assert.Contains("Quick mitts", screen);
+                Assert.DoesNotContain("Padded robe", screen);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
     }
 }
