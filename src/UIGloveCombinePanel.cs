@@ -91,6 +91,7 @@ public class UIGloveCombinePanel : UITabActivity
 
 	public override void OnEnterPanel()
 	{
+		curItem = GloveCombineMode.targetItem;
 		// 합성 성공율 가이드
 		_successRateGuide.text = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Scene_Gloves_ConvertSuccessRate_Guide");
 

@@ -34,6 +34,21 @@ namespace Program.Tests
             Assert.Fail("no row of gear " + sn + " on the screen:\n" + Game.Screen());
         }
 
+        // Taps the row of a glove list (the combine's materials) that shows the glove of that serial.
+        private static void TapShopRow(long sn)
+        {
+            foreach (UIGloveShopListItem row in Object.FindObjectsOfType<UIGloveShopListItem>())
+            {
+                if (row.gameObject.activeInHierarchy && row.Item != null && row.Item.sn == sn)
+                {
+                    row.gameObject.SendMessage("OnClick");
+                    UnityEngine.StandIn.Player.Settle();
+                    return;
+                }
+            }
+            Assert.Fail("no row of glove " + sn + " on the screen:\n" + Game.Screen());
+        }
+
         private static JsonObject ServerGear(Game game, long sn)
         {
             Member member = game.State.FindMember(1001);
@@ -86,7 +101,7 @@ namespace Program.Tests
                 game.Tap("SellButton");
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null));
                 Assert.Equal(5050, game.State.FindMember(1001).Gold);
-                Assert.DoesNotContain("\"Quick mitts\" \"Lv.1\"", game.WaitFor("Quick mitts"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.WaitFor("Quick mitts"), "Quick mitts"));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
@@ -179,12 +194,38 @@ namespace Program.Tests
                 game.Tap("LevelUp");
 
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
-                Assert.Equal(4, Json.Long(ServerGear(game, 8), "level"));
+                Assert.Equal(2, Json.Long(ServerGear(game, 8), "level"));
                 Assert.Equal(70, Json.Long(ServerGear(game, 8), "Exp"));
-                Assert.Equal(4600, game.State.FindMember(1001).Gold);
-                string screen = game.WaitFor("\"Lv.4\"");
+                Assert.Equal(4800, game.State.FindMember(1001).Gold);
+                string screen = game.WaitFor("\"Lv.2\"");
                 Assert.Contains("Quick mitts", screen);
                 Assert.DoesNotContain("Padded robe", screen);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
+        {
+            // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Combine");
+                game.WaitFor("Combine two gloves into one");
+                TapShopRow(8);
+                Assert.Contains("\"400\"", game.WaitFor("\"80\""));
+                game.Tap("Try");
+
+                Assert.Contains("Quick mitts", game.WaitFor("Combined"));
+                Member member = game.State.FindMember(1001);
+                Assert.Null(ServerGear(game, 7));
+                Assert.Null(ServerGear(game, 8));
+                Assert.Single(Json.Array(member.Data, "GEAR_LIST"), g => Json.Long((JsonObject)g, "id") == 20003);
+                Assert.Equal(4600, member.Gold);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -223,6 +223,20 @@ namespace Champion.UI
 		}
 
 		/// <summary>
+		/// Combine: the glove chosen in the list goes to the glove combine screen as its target.
+		/// </summary>
+		public void OnClickCombine()
+		{
+			GearItem gear = UIGearManagePanel.currentItem;
+			if (gear == null || gear.GearType != GearItemType.Glove)
+			{
+				return;
+			}
+			GloveCombineMode.targetItem = gear;
+			MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.GloveCombine);
+		}
+
+		/// <summary>
 		/// The screen after a change of slots: the list, the count and the gear's detail again.
 		/// </summary>
 		private void RefreshDetail(long sn)

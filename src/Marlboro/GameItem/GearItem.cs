@@ -64,12 +64,7 @@ namespace Marlboro.GameItem
 
 		public bool IsMaxLevel
 		{
-			get { return level >= GetGearCurMaxUpgradeLevel(); }
-		}
-
-		public int GetGearCurMaxUpgradeLevel()
-		{
-			return Marlboro.Common.CommonLogicFunc.GetGearCurMaxUpgradeLevel(this);
+			get { return level >= this.GetGearCurMaxUpgradeLevel(); }
 		}
 
 		// The options the gear has, main first, in the order of its slots (ids the table lacks are left out).
