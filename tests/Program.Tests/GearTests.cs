@@ -229,5 +229,28 @@ namespace Program.Tests
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
+
+        [Fact]
+        public void A_locked_glove_is_not_offered_for_sale_and_the_server_refuses_to_sell_it()
+        {
+            // The lock (NotMaterial) the sell, level-up and combine lists rest on.
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Lock");
+                Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 7), "NotMaterial")));
+
+                game.Tap("Sell");
+                game.WaitFor("Sell for gold");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(Game.Screen(), "Quick mitts"));
+                bool refused = false;
+                MonoSingleton<GameItemManager>.instance.RequestGearSell(new System.Collections.Generic.List<long> { 7 }, result => refused = !result.isSuccess);
+                Assert.True(game.RunUntil(() => refused), Game.Screen());
+                Assert.NotNull(ServerGear(game, 7));
+            }
+        }
     }
 }
