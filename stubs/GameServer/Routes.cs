@@ -25,6 +25,7 @@ namespace GameServer
 			SuperRichService.Register(this);
 			StaffService.Register(this);
 			TimeBoxService.Register(this);
+			VipService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -8,6 +8,7 @@ using MaldivesUnity;
 using Marlboro.GameItem;
 using Marlboro.MatchBot;
 using Marlboro.Shop;
+using Marlboro.Vip;
 using Prime31;
 using UnityEngine.StandIn;
 using Xunit;
@@ -228,6 +229,27 @@ namespace Program.Tests
                 Assert.Contains("\"5300\"", game.WaitFor("\"0/10\""));
                 Assert.Equal(0, Json.Long(boxes, "winningbox_point"));
                 Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+            }
+        }
+
+        // J59: a VIP collected by its two achievements reaches Bronze and, equipped, gives its fight bonus.
+        [Fact]
+        public void A_vip_collected_by_its_achievements_reaches_bronze_and_is_equipped()
+        {
+            using (Game game = Game.Lobby())
+            {
+                VipManager vips = MonoSingleton<VipManager>.instance;
+                int answers = 0;
+                VipService.RequestComplete(1, 101, (result, list) => { vips.Refresh(list); answers++; });
+                VipService.RequestComplete(1, 102, (result, list) => { vips.Refresh(list); answers++; });
+                Assert.True(game.RunUntil(() => answers == 2), Seen());
+                Assert.Equal(VipGradeType.Bronze, vips.GetVipInfo(1).type);
+
+                bool equipped = false;
+                VipService.RequestEquip(1, (result, list) => { vips.Refresh(list); equipped = result.isSuccess; });
+                Assert.True(game.RunUntil(() => equipped), Seen());
+                Assert.Equal(1, vips.GetCurrentEquip().vipID);
+                Assert.Equal(5f, vips.GetTotalChance(vips.GetCurrentEquip()));
             }
         }
     }
