@@ -34,6 +34,7 @@ namespace GameServer
 			GearService.Register(this);
 			StaffService.Register(this);
 			TimeBoxService.Register(this);
+			VipService.Register(this);
 		}
 
 		public IEnumerable<string> Paths
