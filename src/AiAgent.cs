@@ -806,7 +806,7 @@ public class AiAgent : MonoBehaviour, InGameEventHandler, IPlayDataSet, IEventSy
       return CommandID.Invalid;
     }
 
-    var command = (int)CommandID.AttackJabL + ((int)type - 1) * 2 + ((int)side - 1);
+    var command = (int)CommandID.Jab_L + ((int)type - 1) * 2 + ((int)side - 1);
     return (CommandID)command;
   }
 

@@ -48,7 +48,6 @@ public enum CommandID
 	CustomAttack = 13,
 	None = Invalid,
 	InvalidCommand = Invalid,
-	AttackJabL = Jab_L,
 }
 public enum DistanceUnit
 {

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: UnityEngine.Input (no fingers, no mouse; a key the host presses, e.g. the
-// back key, reads as down for one frame).
+// Stand-in for the Unity engine: UnityEngine.Input (no mouse; a key the host presses, e.g. the back key, reads as
+// down for one frame; a stroke of one finger the host makes reads as its touch beginning in the next frame and
+// ending in the one after).
 using System;
 
 namespace UnityEngine
@@ -9,19 +10,27 @@ namespace UnityEngine
         private static KeyCode pressedKey = KeyCode.None;
         private static int pressedFrame = -10;
 
+        private static Vector2 strokeFrom;
+        private static Vector2 strokeTo;
+        private static int strokeFrame = -10;
+
         public static int touchCount
         {
-            get { return 0; }
+            get { return Time.frameCount == strokeFrame || Time.frameCount == strokeFrame + 1 ? 1 : 0; }
         }
 
         public static Touch[] touches
         {
-            get { return new Touch[0]; }
+            get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; }
         }
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index != 0 || touchCount == 0)
+                throw new ArgumentException("Index out of bounds.");
+            if (Time.frameCount == strokeFrame)
+                return new Touch { position = strokeFrom, phase = TouchPhase.Began };
+            return new Touch { position = strokeTo, deltaPosition = strokeTo - strokeFrom, phase = TouchPhase.Ended };
         }
 
         public static Vector3 mousePosition
@@ -52,6 +61,15 @@ namespace UnityEngine
         public static bool anyKeyDown
         {
             get { return anyKey; }
+        }
+
+        // Called by the frame loop between frames (`touch`): a finger put down at from in the next frame and lifted
+        // at to in the one after.
+        internal static void Stroke(Vector2 from, Vector2 to)
+        {
+            strokeFrom = from;
+            strokeTo = to;
+            strokeFrame = Time.frameCount + 1;
         }
 
         // Called by the frame loop between frames (e.g. for `back`, KeyCode.Escape): the key is down

@@ -1,5 +1,6 @@
 // Stand-in for PlayMaker: the built-in action Send Message (calls a method by name on the scripts of a GameObject,
-// the owner by default, with no argument or one of the given kind), then finishes.
+// the owner by default, with no argument or one of the given kind; an Enum parameter is the value's name, read as
+// the enum the receiving method takes), then finishes.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -12,7 +13,8 @@ namespace HutongGames.PlayMaker.Actions
             String,
             Int,
             Float,
-            Bool
+            Bool,
+            Enum
         }
 
         public FsmOwnerDefault gameObject;
@@ -37,10 +39,36 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (parameterType == ParameterType.None)
                     go.SendMessage(functionName.Value, options);
+                else if (parameterType == ParameterType.Enum)
+                    SendEnum(go);
                 else
                     go.SendMessage(functionName.Value, FsmText.Parse(parameter.Value, ValueType()), options);
             }
             Finish();
+        }
+
+        // The enum value named by the parameter, to each script of the object whose method of that name takes an enum.
+        private void SendEnum(GameObject go)
+        {
+            foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+            {
+                foreach (System.Reflection.MethodInfo m in script.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                {
+                    System.Reflection.ParameterInfo[] ps = m.GetParameters();
+                    if (m.Name == functionName.Value && ps.Length == 1 && ps[0].ParameterType.IsEnum)
+                    {
+                        try
+                        {
+                            m.Invoke(script, new object[] { System.Enum.Parse(ps[0].ParameterType, parameter.Value, true) });
+                        }
+                        catch (System.Reflection.TargetInvocationException e)
+                        {
+                            Debug.LogException(e.InnerException ?? e);
+                        }
+                        break;
+                    }
+                }
+            }
         }
 
         private System.Type ValueType()

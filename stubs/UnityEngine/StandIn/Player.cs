@@ -180,6 +180,14 @@ namespace UnityEngine.StandIn
                     TypeText(target, text);
                     Settle();
                     break;
+                case "touch":
+                    string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    float[] v = new float[4];
+                    for (int i = 0; i < v.Length; i++)
+                        v[i] = i < xy.Length ? float.Parse(xy[i], CultureInfo.InvariantCulture) : v[i - 2];
+                    Touch(new Vector2(v[0], v[1]), new Vector2(v[2], v[3]));
+                    Settle();
+                    break;
                 case "back":
                     Input.PressKey(KeyCode.Escape);
                     Settle();
@@ -198,7 +206,7 @@ namespace UnityEngine.StandIn
                     quitRequested = true;
                     break;
                 default:
-                    Output.WriteLine("unknown command: " + verb + " (tap, type, back, wait, screen, quit)");
+                    Output.WriteLine("unknown command: " + verb + " (tap, type, touch, back, wait, screen, quit)");
                     break;
             }
             Output.Flush();
@@ -234,6 +242,15 @@ namespace UnityEngine.StandIn
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return true;
+        }
+
+        // A finger on the screen (pixels, from the bottom left) put down at from and lifted at to: the touch begins
+        // in the next frame and ends in the one after, which this runs.
+        public static void Touch(Vector2 from, Vector2 to)
+        {
+            Output.WriteLine("touch " + from.x + " " + from.y + " " + to.x + " " + to.y);
+            Input.Stroke(from, to);
+            Frames(2);
         }
 
         public static bool TypeText(string nameOrPath, string text)

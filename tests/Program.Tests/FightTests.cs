@@ -1,0 +1,40 @@
+using GameServer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The fight itself, as a player boxes in a league fight started from the lobby: the touches and the round
+    // panel's controls reaching the boxer, the punches landing.
+    public class FightTests
+    {
+        // J30: a tap on the ring (the right half: a right jab) makes the player's boxer punch; the punch lands on the
+        // opponent, who takes the hit, and takes health off it.
+        [Fact]
+        public void A_tap_on_the_ring_throws_a_jab_that_takes_health_off_the_opponent()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                game.Tap("League");
+                game.Tap("Search");
+                Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
+                game.Tap("Fight");
+                game.WaitFor("\"Round 1\"");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                float health = GameManager.enemy.curHP;
+
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.Equal(CommandID.Jab_R, GameManager.player.lastCommand);
+                for (int i = 0; i < 30 && GameManager.enemy.stateName != "Hit"; i++)
+                {
+                    Player.Frame();
+                }
+                Assert.Equal("Hit", GameManager.enemy.stateName);
+                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+    }
+}
