@@ -32,6 +32,7 @@ namespace GameServer
 			SuperRichService.Register(this);
 			AccountService.Register(this);
 			GearService.Register(this);
+			FightService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -16,13 +16,7 @@ namespace Program.Tests
         {
             using (Game game = Game.Lobby())
             {
-                Member me = game.State.FindMember(1001);
-                game.Tap("League");
-                game.Tap("Search");
-                Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
-                game.Tap("Fight");
-                game.WaitFor("\"Round 1\"");
-                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                StartLeagueFight(game);
                 float health = GameManager.enemy.curHP;
 
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
@@ -35,6 +29,44 @@ namespace Program.Tests
                 Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
+        // round panel offers the instant recovery; the recovery, paid on the server (100 gold, the first of the
+        // fight), gets the boxer up and the round runs on.
+        [Fact]
+        public void A_boxer_knocked_down_gets_up_at_once_with_the_paid_recovery()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = StartLeagueFight(game);
+                long gold = me.Gold;
+                GameManager.player.curDP = 1;
+                GameManager.enemy.Command(CommandID.Jab_L);
+                Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
+                Assert.True(GameManager.player.isDown);
+                Assert.False(GameManager.rounding);
+
+                game.Tap("Recovery");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.False(GameManager.player.isDown);
+                Assert.Equal("Idle", GameManager.player.stateName);
+                Assert.Equal(gold - 100, me.Gold);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // A league fight against the opponent the search found, once its first round runs.
+        private static Member StartLeagueFight(Game game)
+        {
+            Member me = game.State.FindMember(1001);
+            game.Tap("League");
+            game.Tap("Search");
+            Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
+            game.Tap("Fight");
+            game.WaitFor("\"Round 1\"");
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            return me;
         }
     }
 }
