@@ -68,5 +68,36 @@ namespace Program.Tests
             Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
             return me;
         }
+
+        // J30: held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade
+        // towards it is hit.
+        [Fact]
+        public void Guard_takes_most_of_a_jab_and_an_evade_the_right_way_makes_it_miss()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                // The opponent's punches break no guard here (the guard break is a chance).
+                GameManager.enemy.blockBreakState = ForceState.Deactive;
+                float open = DamageOfAJab(() => { });
+                Assert.True(open > 0);
+                Assert.True(DamageOfAJab(() => Player.FindTarget("Guard").SendMessage("OnPress", true)) < open);
+                Player.FindTarget("Guard").SendMessage("OnPress", false);
+                Assert.Equal(0, DamageOfAJab(() => Player.Tap("EvadeRight")));
+                Assert.True(DamageOfAJab(() => Player.Tap("EvadeLeft")) > 0);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The health the player's boxer loses to the opponent's left jab, met with the player's move.
+        private static float DamageOfAJab(System.Action move)
+        {
+            Player.Settle();
+            float health = GameManager.player.curHP;
+            GameManager.enemy.Command(CommandID.Jab_L);
+            move();
+            Player.RunFor(0.7f);
+            return health - GameManager.player.curHP;
+        }
     }
 }
