@@ -35,6 +35,7 @@ namespace GameServer
 			StaffService.Register(this);
 			TimeBoxService.Register(this);
 			VipService.Register(this);
+			FightService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

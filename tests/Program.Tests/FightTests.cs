@@ -1,0 +1,103 @@
+using GameServer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The fight itself, as a player boxes in a league fight started from the lobby: the touches and the round
+    // panel's controls reaching the boxer, the punches landing.
+    public class FightTests
+    {
+        // J30: a tap on the ring (the right half: a right jab) makes the player's boxer punch; the punch lands on the
+        // opponent, who takes the hit, and takes health off it.
+        [Fact]
+        public void A_tap_on_the_ring_throws_a_jab_that_takes_health_off_the_opponent()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                float health = GameManager.enemy.curHP;
+
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.Equal(CommandID.Jab_R, GameManager.player.lastCommand);
+                for (int i = 0; i < 30 && GameManager.enemy.stateName != "Hit"; i++)
+                {
+                    Player.Frame();
+                }
+                Assert.Equal("Hit", GameManager.enemy.stateName);
+                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
+        // round panel offers the instant recovery; the recovery, paid on the server (100 gold, the first of the
+        // fight), gets the boxer up and the round runs on.
+        [Fact]
+        public void A_boxer_knocked_down_gets_up_at_once_with_the_paid_recovery()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = StartLeagueFight(game);
+                long gold = me.Gold;
+                GameManager.player.curDP = 1;
+                GameManager.enemy.Command(CommandID.Jab_L);
+                Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
+                Assert.True(GameManager.player.isDown);
+                Assert.False(GameManager.rounding);
+
+                game.Tap("Recovery");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.False(GameManager.player.isDown);
+                Assert.Equal("Idle", GameManager.player.stateName);
+                Assert.Equal(gold - 100, me.Gold);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // A league fight against the opponent the search found, once its first round runs.
+        private static Member StartLeagueFight(Game game)
+        {
+            Member me = game.State.FindMember(1001);
+            game.Tap("League");
+            game.Tap("Search");
+            Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
+            game.Tap("Fight");
+            game.WaitFor("\"Round 1\"");
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            return me;
+        }
+
+        // J30: held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade
+        // towards it is hit.
+        [Fact]
+        public void Guard_takes_most_of_a_jab_and_an_evade_the_right_way_makes_it_miss()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                // The opponent's punches break no guard here (the guard break is a chance).
+                GameManager.enemy.blockBreakState = ForceState.Deactive;
+                float open = DamageOfAJab(() => { });
+                Assert.True(open > 0);
+                Assert.True(DamageOfAJab(() => Player.FindTarget("Guard").SendMessage("OnPress", true)) < open);
+                Player.FindTarget("Guard").SendMessage("OnPress", false);
+                Assert.Equal(0, DamageOfAJab(() => Player.Tap("EvadeRight")));
+                Assert.True(DamageOfAJab(() => Player.Tap("EvadeLeft")) > 0);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The health the player's boxer loses to the opponent's left jab, met with the player's move.
+        private static float DamageOfAJab(System.Action move)
+        {
+            Player.Settle();
+            float health = GameManager.player.curHP;
+            GameManager.enemy.Command(CommandID.Jab_L);
+            move();
+            Player.RunFor(0.7f);
+            return health - GameManager.player.curHP;
+        }
+    }
+}
