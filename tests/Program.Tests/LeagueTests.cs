@@ -96,8 +96,9 @@ namespace Program.Tests
                 Picked(game);
                 game.Tap("Fight");
                 PauseTheRound(game);
-                string paused = RoundTime();
                 Player.Settle();
+                string paused = RoundTime();
+                Player.RunFor(3f);
                 Assert.Equal(paused, RoundTime());
                 game.Tap("Resume");
                 Assert.False(Game.Active("GiveUp"));
