@@ -28,7 +28,7 @@
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
 //     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
 //     attack.
-//   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA
+//   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA {userprofiledata} (UserProfileData)
 //   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the member's last league fights, attacks and defences)
 using System;
 using System.Collections.Generic;
@@ -565,7 +565,9 @@ namespace GameServer
 			}
 			profile.Remove("Gold");
 			JsonObject answer = Json.NewObject();
-			answer["PICKED_NPC_DATA"] = profile;
+			JsonObject picked = Json.NewObject();
+			picked["userprofiledata"] = profile;
+			answer["PICKED_NPC_DATA"] = picked;
 			return answer;
 		}
 
