@@ -82,7 +82,7 @@ namespace Program.Tests
             }
         }
 
-        // J10: the map's fight button opens the story fight's screen (the player, a word on the NPC, the spot, its AP);
+        // J10: the map's fight button opens the story fight's screen (the player, the spot, the AP it takes);
         // its fight button has the server start the fight against that NPC for its AP, and the fight begins.
         [Fact]
         public void A_story_npc_is_challenged_from_the_map_and_its_fight_starts_for_its_ap()
@@ -94,7 +94,6 @@ namespace Program.Tests
                 long ap = Json.Long(game.State.FindMember(1001).User, "AP");
                 game.Tap("Start");
                 string ready = game.WaitFor("\"Spot 1-2 Downtown Gym\"");
-                Assert.Contains("\"Has seen every trick in the gym\"", ready);
                 Assert.Contains("\"Ironfist\"", ready);
                 Assert.Contains("\"AP 1\"", ready);
 
