@@ -66,7 +66,7 @@ namespace GameServer
 		/// Everyone the member may fight, as the client's MatchUserProfile: the seed's opponents and the other
 		/// members with a character.
 		/// </summary>
-		private static List<JsonObject> Candidates(Call call, Member me)
+		public static List<JsonObject> Candidates(Call call, Member me)
 		{
 			List<JsonObject> candidates = new List<JsonObject>();
 			foreach (JsonObject opponent in Json.Objects(Json.Array(call.State.Doc, "opponents")))

@@ -23,18 +23,7 @@ namespace GameServer
 		private static JsonObject MatchPlayerData(Call call)
 		{
 			Member me = call.Boxer;
-			List<JsonObject> candidates = new List<JsonObject>();
-			foreach (JsonObject opponent in Json.Objects(Json.Array(call.State.Doc, "opponents")))
-			{
-				candidates.Add(Json.CopyObject(opponent));
-			}
-			foreach (Member member in call.State.Members)
-			{
-				if (member != me && member.HasCharacter && !Json.Has(member.Record, "WITHDRAW_TIME"))
-				{
-					candidates.Add(MatchService.ProfileOf(member));
-				}
-			}
+			List<JsonObject> candidates = MatchService.Candidates(call, me);
 			if (candidates.Count == 0)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no boxer for a photo match");

@@ -39,27 +39,6 @@ namespace GameServer
 		// Rivals
 		//--------------------------------------------------------------
 		/// <summary>
-		/// Everyone the member may be drawn against, as MatchUserProfile: the seed's opponents and the other members
-		/// with a character.
-		/// </summary>
-		private static List<JsonObject> Candidates(Call call, Member me)
-		{
-			List<JsonObject> candidates = new List<JsonObject>();
-			foreach (JsonObject opponent in Json.Objects(Json.Array(call.State.Doc, "opponents")))
-			{
-				candidates.Add(Json.CopyObject(opponent));
-			}
-			foreach (Member member in call.State.Members)
-			{
-				if (member != me && member.HasCharacter && !Json.Has(member.Record, "WITHDRAW_TIME"))
-				{
-					candidates.Add(MatchService.ProfileOf(member));
-				}
-			}
-			return candidates;
-		}
-
-		/// <summary>
 		/// A rival as the client reads it: no gold; the clan skill slot one object (an empty list is none); the score
 		/// a win over it brings (more against a better one).
 		/// </summary>
@@ -87,7 +66,7 @@ namespace GameServer
 		/// </summary>
 		private static JsonArray Draw(Call call, Member me, long leftOut)
 		{
-			List<JsonObject> candidates = RecordsGroupMatch.Candidates(call, me).FindAll((JsonObject c) => Json.Long(c, "MemberIdx") != leftOut);
+			List<JsonObject> candidates = MatchService.Candidates(call, me).FindAll((JsonObject c) => Json.Long(c, "MemberIdx") != leftOut);
 			long score = me.LeagueScore;
 			candidates.Sort((JsonObject a, JsonObject b) => Math.Abs(Json.Long(a, "SCORE") - score).CompareTo(Math.Abs(Json.Long(b, "SCORE") - score)));
 			int count = Math.Min(candidates.Count, Json.Int(RecordsGroupMatch.Settings(call), "rivals", 3));
@@ -129,7 +108,7 @@ namespace GameServer
 		private static JsonObject PlayerInfo(Call call)
 		{
 			Member me = call.Boxer;
-			List<JsonObject> candidates = RecordsGroupMatch.Candidates(call, me);
+			List<JsonObject> candidates = MatchService.Candidates(call, me);
 			JsonArray profiles = new JsonArray();
 			foreach (JsonNode node in Json.List(call.Body, "TARGET_MEMBERIDX_LIST"))
 			{
@@ -167,7 +146,7 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no group match left today");
 			}
-			JsonObject candidate = RecordsGroupMatch.Candidates(call, me).Find((JsonObject c) => Json.Long(c, "MemberIdx") == target);
+			JsonObject candidate = MatchService.Candidates(call, me).Find((JsonObject c) => Json.Long(c, "MemberIdx") == target);
 			if (candidate == null)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the rival " + target + " is gone");
