@@ -120,14 +120,14 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the result is not of the ranker match started");
 			}
-			bool won = RecordsService.PlayerWon(call, analytics);
+			bool won = MatchService.PlayerWon(call, analytics);
 			me.Record.Remove("MATCH");
 			if (Json.Int(picked, "WEEK") != LobbyService.Week(call.State))
 			{
 				JsonObject turned = CharacterService.UserAnswer(me);
 				turned["CHANGE_WEEKIDX"] = true;
 				turned["CHANGED_DIVISION_SCORE"] = 0;
-				turned["MATCH_RESULT"] = RecordsService.MatchResult(0, 0, null);
+				turned["MATCH_RESULT"] = MatchService.MatchResult(0, 0, null);
 				turned["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
 				turned["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 				return turned;
@@ -146,7 +146,7 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEKIDX"] = false;
 			answer["CHANGED_DIVISION_SCORE"] = score;
-			answer["MATCH_RESULT"] = RecordsService.MatchResult(exp, 0, levelUp);
+			answer["MATCH_RESULT"] = MatchService.MatchResult(exp, 0, levelUp);
 			answer["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
 			answer["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));

@@ -114,50 +114,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT.
-		/// </summary>
-		public static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
-		{
-			JsonObject result = Json.NewObject();
-			result["ACQUIRE_EXP"] = exp;
-			result["ACQUIRE_GOLD"] = gold;
-			result["LEVELUP_RESULT"] = levelUp;
-			result["LEVELUP_REWARD"] = new JsonArray();
-			result["WINNING_BONUS_REWARD"] = null;
-			return result;
-		}
-
-		/// <summary>
-		/// Whether the player won, from the analytics' Winner: the name "Player", or the number the seed gives for it
-		/// (match.winnerPlayer).
-		/// </summary>
-		public static bool PlayerWon(Call call, JsonObject analytics)
-		{
-			if (analytics == null || Json.Get(analytics, "Winner") == null)
-			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no MATCH_ANALYTICS.Winner");
-			}
-			string name = Json.String(analytics, "Winner", string.Empty);
-			long number;
-			if (long.TryParse(name, out number))
-			{
-				return number == Json.Long(RecordsService.Settings(call), "winnerPlayer", 0);
-			}
-			return string.Equals(name, "Player", StringComparison.OrdinalIgnoreCase);
-		}
-
-		/// <summary>
 		/// Takes the seed's AP of a fight, or refuses.
 		/// </summary>
 		public static void PayAp(Call call, Member me)
 		{
-			long cost = Json.Long(RecordsService.Settings(call), "apCost");
-			long ap = Json.Long(me.User, "AP");
-			if (ap < cost)
-			{
-				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP: " + ap + " < " + cost);
-			}
-			me.User["AP"] = ap - cost;
+			MatchService.PayAp(me, Json.Long(RecordsService.Settings(call), "apCost"));
 		}
 
 		private static JsonObject Revengeable(Member me, long matchSn)
@@ -226,7 +187,7 @@ namespace GameServer
 			long matchSn = Json.Long(analytics, "MatchSN");
 			JsonObject match = RecordsService.RevengeMatch(me, "revenge fighting", matchSn);
 			JsonObject entry = RecordsService.Revengeable(me, matchSn);
-			bool won = RecordsService.PlayerWon(call, analytics);
+			bool won = MatchService.PlayerWon(call, analytics);
 			me.Record.Remove("MATCH");
 
 			entry["IS_REVENGED"] = true;
@@ -261,7 +222,7 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEK"] = false;
 			answer["CHANGED_DIVISION_SCORE"] = score;
-			answer["MATCH_RESULT"] = RecordsService.MatchResult(exp, gold, levelUp);
+			answer["MATCH_RESULT"] = MatchService.MatchResult(exp, gold, levelUp);
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["CURRENT_DIVISION_RANKING"] = League.Ranking(call.State, League.Division(me));
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));

@@ -85,14 +85,14 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the result is not of the friend match started");
 			}
-			bool won = RecordsService.PlayerWon(call, analytics);
+			bool won = MatchService.PlayerWon(call, analytics);
 			me.Record.Remove("MATCH");
 			JsonObject settings = RecordsSocialMatch.Settings(call);
 			me.User["FRIEND_POINT"] = Json.Long(me.User, "FRIEND_POINT") + Json.Long(settings, won ? "winPoints" : "losePoints", won ? 10 : 5);
 
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEKIDX"] = false;
-			answer["MATCH_RESULT"] = RecordsService.MatchResult(0, 0, null);
+			answer["MATCH_RESULT"] = MatchService.MatchResult(0, 0, null);
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			return answer;
 		}
