@@ -201,7 +201,10 @@ namespace UnityEngine.StandIn
             foreach (XAttribute a in element.Attributes())
             {
                 string n = a.Name.LocalName;
-                if (Array.IndexOf(skip, n) >= 0 || n == "type")
+                if (Array.IndexOf(skip, n) >= 0)
+                    continue;
+                // "type" picks the class, unless the object has a field of that very name and the value names no class.
+                if (n == "type" && (TypeFinder.Find(a.Value) != null || !Serializer.Fields(type).Any(x => x.Name == "type")))
                     continue;
                 FieldInfo f = FieldOf(type, n);
                 if (f == null)
