@@ -118,7 +118,7 @@ namespace Program.Tests
                 game.WaitFor("\"x100\"");
                 game.Tap("3001/Buy");
                 game.Tap("CommonPopup/Cancel");
-                game.WaitFor("Popup_Error_Title");
+                Assert.True(game.RunUntil(() => Game.Active("CommonPopup/OK")), Game.Screen());
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(120, member.Cash);
                 Assert.Contains("\"120\"", Game.Screen());
