@@ -12,7 +12,9 @@
 //     level-up), LOOTED_GOLDS, MISSION_LOOTED_GOLDS (a lucky mission done: a won fight whose player analytics meet
 //     it, Guard: BlockCount, LOCK_JAB/HOOK/UPPERCUT: no such hit; lootRate more of the lootable gold), ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
 //     counters, PlayLogs),
-//     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win is a winning-box point): a win takes the lootable gold and adds the score, a loss takes score
+//     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win brings its grade's winning points,
+//     GradePoints), GET_TIMEBOX_ID (a win's box in an empty slot, FightBox), MATCH_RESULT.WINNING_BONUS_* (a win's
+//     bonus while WINNING_BONUS_COUNT lasts, WinningBonus): a win takes the lootable gold and adds the score, a loss takes score
 //     off (an opponent that is a member has it the other way round); both give experience (the seed's, times the
 //     opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
@@ -403,6 +405,11 @@ namespace GameServer
 			me.Record.Remove("MATCH");
 
 			JsonObject result = MatchService.MatchResult(exp, gold, levelUp);
+			if (won)
+			{
+				MatchService.WinningBonus(call, me, result);
+			}
+			long timeBoxId = won ? MatchService.FightBox(call, me) : 0;
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["CHANGE_WEEKIDX"] = false;
 			answer["MATCH_RESULT"] = result;
@@ -420,14 +427,15 @@ namespace GameServer
 			answer["LOSING_STREAK"] = Json.Int(me.Data, "LOSING_STREAK");
 			if (me.Data.ContainsKey("TIMEBOX_INFO"))
 			{
-				// A win is a point towards the winning reward box.
+				// A win brings the winning points of its grade towards the winning reward box.
 				JsonObject boxes = Json.Section(me.Data, "TIMEBOX_INFO");
 				if (won)
 				{
-					boxes["winningbox_point"] = Json.Int(boxes, "winningbox_point") + 1;
+					boxes["winningbox_point"] = Json.Int(boxes, "winningbox_point") + MatchService.GradePoints(settings, analytics);
 				}
 				answer["TIMEBOX_INFO"] = Json.Copy(boxes);
 			}
+			answer["GET_TIMEBOX_ID"] = timeBoxId;
 			return answer;
 		}
 
@@ -456,8 +464,98 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT; no level-up or
-		/// winning-bonus rewards beyond that.
+		/// The winning points of a won fight's grade, as the client grades it (GetMatchResultGrade): the opponent
+		/// knocked out by round match.gradeRounds SS, S or A gives that grade's number of points, any other win none.
+		/// </summary>
+		private static int GradePoints(JsonObject settings, JsonObject analytics)
+		{
+			if (!Json.Bool(Json.Object(analytics, "EnemyAnalytics"), "isKoDown"))
+			{
+				return 0;
+			}
+			int round = Json.Int(analytics, "CurrentRoundCount");
+			foreach (string grade in new[] { "SS", "S", "A" })
+			{
+				int points = Json.Int(Json.Object(settings, "gradeRounds"), grade);
+				if (round <= points)
+				{
+					return points;
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The box a won fight puts into the member's first empty slot (timeBox.fightBoxes: the one of the most
+		/// trophies the member's score reaches), opening for its openMinutes; its id, 0 when no slot is empty.
+		/// </summary>
+		private static long FightBox(Call call, Member me)
+		{
+			JsonObject best = null;
+			foreach (JsonObject box in Json.Objects(Json.List(Json.Section(call.State.Doc, "timeBox"), "fightBoxes")))
+			{
+				if (Json.Long(box, "trophy") <= me.LeagueScore && (best == null || Json.Long(box, "trophy") > Json.Long(best, "trophy")))
+				{
+					best = box;
+				}
+			}
+			if (best == null)
+			{
+				return 0;
+			}
+			foreach (JsonObject slot in Json.Objects(Json.List(Json.Section(me.Data, "TIMEBOX_INFO"), "slot_list")))
+			{
+				if (Json.Long(slot, "box_id") == 0)
+				{
+					slot["box_id"] = Json.Long(best, "boxId");
+					slot["box_state"] = 0;
+					slot["box_time"] = GameState.Now + TimeSpan.FromMinutes(Json.Double(best, "openMinutes")).Ticks;
+					slot["ad_box"] = false;
+					return Json.Long(best, "boxId");
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// A won fight's winning bonus, while the member has bonus wins left (USER_DATA WINNING_BONUS_COUNT): one
+		/// reward of match.winningBonus drawn by its weight and given, the table it came from with it.
+		/// </summary>
+		private static void WinningBonus(Call call, Member me, JsonObject result)
+		{
+			JsonObject bonus = Json.Object(MatchService.Settings(call), "winningBonus");
+			int left = Json.Int(me.User, "WINNING_BONUS_COUNT");
+			JsonArray rewards = Json.Array(bonus, "rewards");
+			if (left <= 0 || rewards == null || rewards.Count == 0)
+			{
+				return;
+			}
+			long total = 0;
+			foreach (JsonObject reward in Json.Objects(rewards))
+			{
+				total += Json.Long(reward, "weight", 1);
+			}
+			long draw = Random.Shared.NextInt64(total);
+			JsonObject drawn = null;
+			foreach (JsonObject reward in Json.Objects(rewards))
+			{
+				drawn = reward;
+				draw -= Json.Long(reward, "weight", 1);
+				if (draw < 0)
+				{
+					break;
+				}
+			}
+			me.User["WINNING_BONUS_COUNT"] = left - 1;
+			result["WINNING_BONUS_REWARD"] = Rewards.Give(me, Json.String(drawn, "TYPE", string.Empty), Json.Long(drawn, "ID"), Json.Long(drawn, "VALUE"));
+			result["WINNING_BONUS_REWARD_TABLE"] = Json.Copy(rewards);
+			result["WINNING_BONUS_ROOT_ID"] = Json.Int(bonus, "rootId");
+			result["WINNING_BONUS_GROUP"] = Json.Int(bonus, "group");
+		}
+
+		/// <summary>
+		/// The client's MatchResult: the experience and gold the fight gave, with LEVELUP_RESULT; no level-up
+		/// rewards beyond that, no winning bonus (WinningBonus adds it).
 		/// </summary>
 		public static JsonObject MatchResult(long exp, long gold, JsonObject levelUp)
 		{

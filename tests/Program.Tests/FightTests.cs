@@ -1,4 +1,7 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
+using Marlboro.MatchRound;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -52,6 +55,62 @@ namespace Program.Tests
                 Assert.False(GameManager.player.isDown);
                 Assert.Equal("Idle", GameManager.player.stateName);
                 Assert.Equal(gold - 100, me.Gold);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J33: a league win by knock-out in the first round is graded SS; the result screen takes the league's branch:
+        // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
+        // computed and keeps them over a restart; the win that levels up shows the level-up popup, then Next.
+        [Fact]
+        public void A_league_knock_out_win_shows_the_league_rewards_the_server_keeps_and_the_level_up()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = StartLeagueFight(game);
+                me.User["LEVEL_EXP"] = 340;
+                long looted = Json.Long(Json.Object(me.Record, "MATCH"), "LOOTABLE_GOLDS");
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                game.WaitFor("LevelUpOK [button]");
+                Assert.Equal(4, me.Level);
+                game.Tap("LevelUpOK");
+                string result = game.WaitFor("Next [button]");
+                Assert.Equal(MatchResultGrade.SS, GameLogicFunc.GetMatchResultGrade());
+                Assert.Contains("\"" + looted + "\"", result);
+                Assert.True(Game.Active("MatchResult/Box") && Game.Active("MatchResult/WinningPoint"), result);
+                Assert.Equal("1", Player.FindTarget("MatchResult/WinningPoint/Label").GetComponent<UILabel>().text);
+                game.Tap("Next");
+                game.WaitFor("Search [button]");
+                game.Restart();
+                game.TouchToStart();
+                JsonObject boxes = Json.Object(game.State.FindMember(1001).Data, "TIMEBOX_INFO");
+                Assert.Equal(11, Json.Long(Json.Objects(Json.List(boxes, "slot_list")).First(), "box_id"));
+                Assert.Equal(1, Json.Long(boxes, "winningbox_point"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J33: a story win takes the story's branch of the result screen (no league trophies or box) and Next goes
+        // back to the world map.
+        [Fact]
+        public void A_story_win_shows_the_story_result_and_next_goes_back_to_the_map()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                game.Tap("Start");
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                string result = game.WaitFor("Next [button]");
+                Assert.False(Game.Active("MatchResult/Box") || Game.Active("MatchResult/Star"), result);
+                game.Tap("Next");
+                game.WaitFor("Downtown Gym");
                 Assert.Empty(Player.Errors);
             }
         }

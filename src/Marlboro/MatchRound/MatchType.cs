@@ -3,7 +3,8 @@ namespace Marlboro.MatchRound
 	// The kinds of match, as the game manager keeps the current one and sends it (as a number) with the
 	// requests that ask for it. The code names one mode in several ways (the arcade fight mode sets
 	// MT_ARCADE where the result screen and the achievements test ARCADE, the league search sets League
-	// where the achievements count CHALLENGER, ...); those names are one member each.
+	// where the achievements count CHALLENGER and the result screen shows CRUSADE's rewards, ...); those
+	// names are one member each.
 	public enum MatchType
 	{
 		NONE = 0,
@@ -19,8 +20,9 @@ namespace Marlboro.MatchRound
 		LEAGUE = 2,
 		League = LEAGUE,
 		CHALLENGER = LEAGUE,
-		PVP = LEAGUE,
 		PVP_LEAGUE = LEAGUE,
+		// The result screen's league rewards: gold, box, winning points, the staff mission.
+		CRUSADE = LEAGUE,
 		// The AP a fight needs (ConditionSystem): the challenge (league) fight's.
 		COOP = LEAGUE,
 
@@ -70,7 +72,7 @@ namespace Marlboro.MatchRound
 		DAILY = 17,
 		DEFENSE = 18,
 		EXHIBITION = 19,
-		CRUSADE = 20,
+		PVP = 20,
 		HEIST = 21,
 		PlayGround = 24,
 		AutoMatch = 25,
