@@ -104,6 +104,7 @@ namespace Program.Tests
                 game.Tap("Start");
                 game.Tap("Fight");
                 Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                HoldTheOpponent(game);
                 GameManager.enemy.curDP = 1;
                 GameManager.enemy.curHP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
@@ -115,8 +116,34 @@ namespace Program.Tests
             }
         }
 
+        // J17, J30: the opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
+        // punches, guards and evades, and its punches take health off the player's boxer.
+        [Fact]
+        public void The_league_opponent_fights_back_and_its_punches_take_health_off_the_player()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game, true);
+                float health = GameManager.player.curHP;
+                System.Collections.Generic.HashSet<string> moves = new System.Collections.Generic.HashSet<string>();
+                for (int i = 0; i < 1800 && !(moves.Count == 3 && GameManager.player.curHP < health); i++)
+                {
+                    Player.Frame();
+                    if (GameManager.enemy.stateName == "Attack" || GameManager.enemy.stateName == "Block" || GameManager.enemy.stateName == "Evade")
+                    {
+                        moves.Add(GameManager.enemy.stateName);
+                    }
+                }
+                Assert.Equal(3, moves.Count);
+                Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // A league fight against the opponent the search found, once its first round runs.
-        private static Member StartLeagueFight(Game game)
+        // The opponent's AI is held (the agent disabled) unless the test lets it fight: the tests of the player's own
+        // punches and guards meet only the opponent's moves they ask for.
+        private static Member StartLeagueFight(Game game, bool opponentFights = false)
         {
             Member me = game.State.FindMember(1001);
             game.Tap("League");
@@ -125,7 +152,19 @@ namespace Program.Tests
             game.Tap("Fight");
             game.WaitFor("\"Round 1\"");
             Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            if (!opponentFights)
+            {
+                HoldTheOpponent(game);
+            }
             return me;
+        }
+
+        // The opponent's AI stopped and its boxer back to idle (out of a guard it may have been holding).
+        private static void HoldTheOpponent(Game game)
+        {
+            AiManager.instance.DisableAgent(GameManager.enemy);
+            GameManager.enemy.Command(CommandID.Idle);
+            Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
         }
 
         // J30: held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade

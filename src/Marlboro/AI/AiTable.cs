@@ -207,7 +207,7 @@ namespace Marlboro.AI
 		}
 
 		// The wait ranges of the delay set, indexed by DelayType: the match type's own rows, else the rows
-		// of MatchType NONE; null when neither has the delay id.
+		// of MatchType NONE; null when neither has a set for the delay id.
 		public static DelayTimeData[] GetDelayTimeData(MatchType matchType, int delayId)
 		{
 			DelayTimeData[] set = FindDelayTimes(matchType, delayId);
@@ -218,12 +218,21 @@ namespace Marlboro.AI
 			return set;
 		}
 
+		// The set of the highest delay id not above delayId (an online opponent's delay id is its trophy count).
 		private static DelayTimeData[] FindDelayTimes(MatchType matchType, int delayId)
 		{
+			int setId = int.MinValue;
+			foreach (DelayTimeData data in Instance.delayTimes)
+			{
+				if (data.matchType == matchType && data.delayId <= delayId && data.delayId > setId)
+				{
+					setId = data.delayId;
+				}
+			}
 			DelayTimeData[] set = null;
 			foreach (DelayTimeData data in Instance.delayTimes)
 			{
-				if (data.matchType != matchType || data.delayId != delayId || data.type == DelayType.None)
+				if (data.matchType != matchType || data.delayId != setId || data.type == DelayType.None)
 				{
 					continue;
 				}
