@@ -12,26 +12,35 @@ namespace Program.Tests
     // panel's controls reaching the boxer, the punches landing.
     public class FightTests
     {
-        // J30: a tap on the ring (the right half: a right jab) makes the player's boxer punch; the punch lands on the
+        // J30: a tap on the ring (the right half: a right jab), a sideways stroke (a hook, with the hand against the
+        // stroke's way) and an upward stroke (an uppercut) make the player's boxer punch; each punch lands on the
         // opponent, who takes the hit, and takes health off it.
         [Fact]
-        public void A_tap_on_the_ring_throws_a_jab_that_takes_health_off_the_opponent()
+        public void A_tap_a_sideways_and_an_upward_stroke_throw_a_jab_a_hook_and_an_uppercut_that_land()
         {
             using (Game game = Game.Lobby())
             {
                 StartLeagueFight(game);
-                float health = GameManager.enemy.curHP;
-
-                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
-                Assert.Equal(CommandID.Jab_R, GameManager.player.lastCommand);
-                for (int i = 0; i < 30 && GameManager.enemy.stateName != "Hit"; i++)
-                {
-                    Player.Frame();
-                }
-                Assert.Equal("Hit", GameManager.enemy.stateName);
-                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Punch(new Vector2(900, 360), new Vector2(900, 360), CommandID.Jab_R);
+                Punch(new Vector2(800, 360), new Vector2(1000, 360), CommandID.Hook_L);
+                Punch(new Vector2(900, 300), new Vector2(900, 500), CommandID.Uppercut_R);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // The stroke throws the punch; the opponent takes its hit and loses health.
+        private static void Punch(Vector2 from, Vector2 to, CommandID punch)
+        {
+            Player.Settle();
+            float health = GameManager.enemy.curHP;
+            Player.Touch(from, to);
+            Assert.Equal(punch, GameManager.player.lastCommand);
+            for (int i = 0; i < 40 && GameManager.enemy.stateName != "Hit"; i++)
+            {
+                Player.Frame();
+            }
+            Assert.Equal("Hit", GameManager.enemy.stateName);
+            Assert.True(GameManager.enemy.curHP < health, punch + ": the opponent's health stayed at " + health);
         }
 
         // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
