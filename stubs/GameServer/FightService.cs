@@ -1,7 +1,8 @@
 // Stands in for the game's server: what a fight asks while it runs.
-//   MatchBase/requestDownRecovery CURRENT_IMMEDIATELY_COUNT, AD_ID? -> USER_DATA: the player's boxer, down, gets up
+//   MatchBase/requestDownRecovery CURRENT_IMMEDIATELY_COUNT, AD_ID? -> USER_DATA, AD_INFO_LIST (for an ad): the player's boxer, down, gets up
 //     at once: the price is match.instantRecovery's (price times the recoveries used before in this fight, plus
-//     one; payType "G" gold or "C" cash, as the client's INSTANT_HP_RECOVERY_PAY_ID says), none for a rewarded ad;
+//     one; payType "G" gold or "C" cash, as the client's INSTANT_HP_RECOVERY_PAY_ID says), none for a rewarded ad (a view
+//     of the member's ad unit used, AdViews);
 //     at most max recoveries a fight, and only while a fight is on.
 using System.Text.Json.Nodes;
 
@@ -27,11 +28,21 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no recovery left: " + used + " used");
 			}
-			if (!call.Body.ContainsKey("AD_ID"))
+			JsonArray adUnits = null;
+			if (call.Body.ContainsKey("AD_ID"))
+			{
+				adUnits = AdViews.Use(member, Json.Long(call.Body, "AD_ID"));
+			}
+			else
 			{
 				member.Pay(Json.String(rule, "payType", Member.PriceGold), Json.Long(rule, "price") * (used + 1));
 			}
-			return CharacterService.UserAnswer(member);
+			JsonObject answer = CharacterService.UserAnswer(member);
+			if (adUnits != null)
+			{
+				answer["AD_INFO_LIST"] = adUnits;
+			}
+			return answer;
 		}
 	}
 }

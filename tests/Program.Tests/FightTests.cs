@@ -44,26 +44,27 @@ namespace Program.Tests
         }
 
         // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
-        // round panel offers the instant recovery; the recovery, paid on the server (100 gold, the first of the
-        // fight), gets the boxer up and the round runs on.
-        [Fact]
-        public void A_boxer_knocked_down_gets_up_at_once_with_the_paid_recovery()
+        // round panel offers the instant recovery: paid on the server (100 gold, the first of the fight), or, for a
+        // player behind on health, by a rewarded video (the AdTable's InstantRecovery: one view of the member's ad
+        // unit used, no gold); either gets the boxer up and the round runs on.
+        [Theory]
+        [InlineData("Recovery", 100, 3)]
+        [InlineData("RecoveryAd", 0, 2)]
+        public void A_boxer_knocked_down_gets_up_at_once_by_the_paid_recovery_or_an_ad(string button, long price, long adViewsLeft)
         {
             using (Game game = Game.Lobby())
             {
                 Member me = StartLeagueFight(game);
                 long gold = me.Gold;
-                GameManager.player.curDP = 1;
-                GameManager.enemy.Command(CommandID.Jab_L);
-                Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
-                Assert.True(GameManager.player.isDown);
+                KnockDown(game);
                 Assert.False(GameManager.rounding);
 
-                game.Tap("Recovery");
+                game.Tap(button);
                 Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
                 Assert.False(GameManager.player.isDown);
                 Assert.Equal("Idle", GameManager.player.stateName);
-                Assert.Equal(gold - 100, me.Gold);
+                Assert.Equal(gold - price, me.Gold);
+                Assert.Equal(adViewsLeft, Json.Long(Json.Objects(Json.List(me.Data, "AD_INFO_LIST")).First(), "REMAIN_COUNT"));
                 Assert.Empty(Player.Errors);
             }
         }
@@ -147,6 +148,16 @@ namespace Program.Tests
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the
+        // recovery.
+        private static void KnockDown(Game game)
+        {
+            GameManager.player.curDP = 1;
+            GameManager.enemy.Command(CommandID.Jab_L);
+            Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
+            Assert.True(GameManager.player.isDown);
         }
 
         // A league fight against the opponent the search found, once its first round runs.

@@ -146,8 +146,8 @@ namespace Program.Tests
             }
         }
 
-        // J32: when the first round's time runs out the break comes with its choices; the player takes recovery and
-        // the second round starts.
+        // J32: when the first round's time runs out the break comes with its choices; the player takes recovery: the
+        // health the opponent's punches took comes back (a share of the full health), and the second round starts.
         [Fact]
         public void At_the_break_the_player_takes_recovery_and_the_second_round_starts()
         {
@@ -160,9 +160,12 @@ namespace Program.Tests
                 game.WaitFor("\"Round 1\"");
                 game.WaitFor("\"Break time\"");
                 Assert.Contains("Rage [button]", Game.Screen());
+                float health = GameManager.player.curHP;
                 game.Tap("Recovery");
                 game.WaitFor("\"Round 2\"");
                 Assert.Equal(1, GameManager.player.gameResultAttribute.BreakTimeHpRecoverCount);
+                float recovered = System.Math.Min(GameManager.player.maxHP, health + GameManager.player.maxHP * 0.2f);
+                Assert.True(GameManager.player.curHP >= recovered, GameManager.player.curHP + " of " + health + " recovered");
             }
         }
 
