@@ -150,6 +150,39 @@ namespace Program.Tests
             }
         }
 
+        // J30, J32: a player who has the mega punch (skill 601, bought and in the preset's slot) takes Rage at the
+        // break: the second round starts with the rage gauge full, the mega punch button throws it and it lands.
+        [Fact]
+        public void Rage_at_the_break_lets_the_mega_punch_land_in_the_next_round()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                JsonObject megaPunch = Json.NewObject();
+                megaPunch["SKILL_ID"] = 601;
+                Json.List(me.Data, "PURCHASED_SKILLS").Add(megaPunch);
+                Json.Find(Json.List(me.Data, "SKILL_SLOTS"), "SLOT_IDX", 3)["SKILL_ID"] = 601;
+                game.Restart();
+                game.TouchToStart();
+                StartLeagueFight(game);
+
+                game.WaitFor("\"Break time\"");
+                game.Tap("BreakTime/Rage");
+                game.WaitFor("\"Round 2\"");
+                // The rage lasts a few seconds of the round: the mega punch is thrown as soon as the round runs.
+                for (int i = 0; i < 600 && !GameManager.rounding; i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(GameManager.player.canUseMegaPunch, "rage " + GameManager.player.rageGauge);
+                float health = GameManager.enemy.curHP;
+                game.Tap("MegaPunch");
+                Assert.True(game.RunUntil(() => GameManager.player.gameResultAttribute.megaPunchSuccessfulCount == 1), Game.Screen());
+                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the
         // recovery.
         private static void KnockDown(Game game)
