@@ -1494,7 +1494,7 @@ public class AiAgent : MonoBehaviour, InGameEventHandler, IPlayDataSet, IEventSy
       }
     }
 
-    return chance;
+    return chance + extraEvadeChance * 0.01f;
   }
 
   public float GetCancelTime() {

@@ -183,6 +183,28 @@ namespace Program.Tests
             }
         }
 
+        // J15, J30: auto mode: in a photo match the player's boxer fights through the same AI agent as its opponent;
+        // both punch, and each takes health off the other.
+        [Fact]
+        public void In_a_photo_match_both_boxers_fight_by_their_ai()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("PhotoMatch");
+                game.Tap("MyBoxer");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.True(GameManager.autoMode);
+                float playerHealth = GameManager.player.curHP;
+                float enemyHealth = GameManager.enemy.curHP;
+                for (int i = 0; i < 1800 && (GameManager.player.curHP >= playerHealth || GameManager.enemy.curHP >= enemyHealth); i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(GameManager.player.curHP < playerHealth && GameManager.enemy.curHP < enemyHealth);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the
         // recovery.
         private static void KnockDown(Game game)
