@@ -2,7 +2,7 @@
 //   MatchBase/requestDownRecovery CURRENT_IMMEDIATELY_COUNT, AD_ID? -> USER_DATA, AD_INFO_LIST (for an ad): the player's boxer, down, gets up
 //     at once: the price is match.instantRecovery's (price times the recoveries used before in this fight, plus
 //     one; payType "G" gold or "C" cash, as the client's INSTANT_HP_RECOVERY_PAY_ID says), none for a rewarded ad (a view
-//     of the member's ad unit used, AdViews);
+//     of the member's ad unit used, AdUnits);
 //     at most max recoveries a fight, and only while a fight is on.
 using System.Text.Json.Nodes;
 
@@ -31,7 +31,7 @@ namespace GameServer
 			JsonArray adUnits = null;
 			if (call.Body.ContainsKey("AD_ID"))
 			{
-				adUnits = AdViews.Use(member, Json.Long(call.Body, "AD_ID"));
+				adUnits = AdUnits.Use(member, Json.Long(call.Body, "AD_ID"));
 			}
 			else
 			{

@@ -241,7 +241,7 @@ namespace GameServer
 			if (Json.Has(call.Body, "AD_ID"))
 			{
 				// The ad just watched: one view of the member's ad unit (AD_INFO_LIST) is used.
-				answer["AD_INFO_LIST"] = AdViews.Use(me, Json.Long(call.Body, "AD_ID"));
+				answer["AD_INFO_LIST"] = AdUnits.Use(me, Json.Long(call.Body, "AD_ID"));
 			}
 			else
 			{

@@ -64,7 +64,7 @@ namespace Program.Tests
                 Assert.False(GameManager.player.isDown);
                 Assert.Equal("Idle", GameManager.player.stateName);
                 Assert.Equal(gold - price, me.Gold);
-                Assert.Equal(adViewsLeft, Json.Long(Json.Objects(Json.List(me.Data, "AD_INFO_LIST")).First(), "REMAIN_COUNT"));
+                Assert.Equal(adViewsLeft, Json.Long(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 6), "REMAIN_COUNT"));
                 Assert.Empty(Player.Errors);
             }
         }

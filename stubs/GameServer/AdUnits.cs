@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public static class AdViews
+	public static class AdUnits
 	{
 		/// <summary>
 		/// Uses one view of the member's ad unit adId (refused when none is left) and answers the units after it.
