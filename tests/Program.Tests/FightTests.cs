@@ -1,4 +1,7 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
+using Marlboro.MatchRound;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -9,55 +12,213 @@ namespace Program.Tests
     // panel's controls reaching the boxer, the punches landing.
     public class FightTests
     {
-        // J30: a tap on the ring (the right half: a right jab) makes the player's boxer punch; the punch lands on the
+        // J30: a tap on the ring (the right half: a right jab), a sideways stroke (a hook, with the hand against the
+        // stroke's way) and an upward stroke (an uppercut) make the player's boxer punch; each punch lands on the
         // opponent, who takes the hit, and takes health off it.
         [Fact]
-        public void A_tap_on_the_ring_throws_a_jab_that_takes_health_off_the_opponent()
+        public void A_tap_a_sideways_and_an_upward_stroke_throw_a_jab_a_hook_and_an_uppercut_that_land()
         {
             using (Game game = Game.Lobby())
             {
                 StartLeagueFight(game);
-                float health = GameManager.enemy.curHP;
-
-                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
-                Assert.Equal(CommandID.Jab_R, GameManager.player.lastCommand);
-                for (int i = 0; i < 30 && GameManager.enemy.stateName != "Hit"; i++)
-                {
-                    Player.Frame();
-                }
-                Assert.Equal("Hit", GameManager.enemy.stateName);
-                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Punch(new Vector2(900, 360), new Vector2(900, 360), CommandID.Jab_R);
+                Punch(new Vector2(800, 360), new Vector2(1000, 360), CommandID.Hook_L);
+                Punch(new Vector2(900, 300), new Vector2(900, 500), CommandID.Uppercut_R);
                 Assert.Empty(Player.Errors);
             }
         }
 
+        // The stroke throws the punch; the opponent takes its hit and loses health.
+        private static void Punch(Vector2 from, Vector2 to, CommandID punch)
+        {
+            Player.Settle();
+            float health = GameManager.enemy.curHP;
+            Player.Touch(from, to);
+            Assert.Equal(punch, GameManager.player.lastCommand);
+            for (int i = 0; i < 40 && GameManager.enemy.stateName != "Hit"; i++)
+            {
+                Player.Frame();
+            }
+            Assert.Equal("Hit", GameManager.enemy.stateName);
+            Assert.True(GameManager.enemy.curHP < health, punch + ": the opponent's health stayed at " + health);
+        }
+
         // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
-        // round panel offers the instant recovery; the recovery, paid on the server (100 gold, the first of the
-        // fight), gets the boxer up and the round runs on.
-        [Fact]
-        public void A_boxer_knocked_down_gets_up_at_once_with_the_paid_recovery()
+        // round panel offers the instant recovery: paid on the server (100 gold, the first of the fight), or, for a
+        // player behind on health, by a rewarded video (the AdTable's InstantRecovery: one view of the member's ad
+        // unit used, no gold); either gets the boxer up and the round runs on.
+        [Theory]
+        [InlineData("Recovery", 100, 3)]
+        [InlineData("RecoveryAd", 0, 2)]
+        public void A_boxer_knocked_down_gets_up_at_once_by_the_paid_recovery_or_an_ad(string button, long price, long adViewsLeft)
         {
             using (Game game = Game.Lobby())
             {
                 Member me = StartLeagueFight(game);
                 long gold = me.Gold;
-                GameManager.player.curDP = 1;
-                GameManager.enemy.Command(CommandID.Jab_L);
-                Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
-                Assert.True(GameManager.player.isDown);
+                KnockDown(game);
                 Assert.False(GameManager.rounding);
 
-                game.Tap("Recovery");
+                game.Tap(button);
                 Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
                 Assert.False(GameManager.player.isDown);
                 Assert.Equal("Idle", GameManager.player.stateName);
-                Assert.Equal(gold - 100, me.Gold);
+                Assert.Equal(gold - price, me.Gold);
+                Assert.Equal(adViewsLeft, Json.Long(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 6), "REMAIN_COUNT"));
                 Assert.Empty(Player.Errors);
             }
         }
 
+        // J33: a league win by knock-out in the first round is graded SS; the result screen takes the league's branch:
+        // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
+        // computed and keeps them over a restart; the win that levels up shows the level-up popup, then Next.
+        [Fact]
+        public void A_league_knock_out_win_shows_the_league_rewards_the_server_keeps_and_the_level_up()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = StartLeagueFight(game);
+                me.User["LEVEL_EXP"] = 340;
+                long looted = Json.Long(Json.Object(me.Record, "MATCH"), "LOOTABLE_GOLDS");
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                game.WaitFor("LevelUpOK [button]");
+                Assert.Equal(4, me.Level);
+                game.Tap("LevelUpOK");
+                string result = game.WaitFor("Next [button]");
+                Assert.Equal(MatchResultGrade.SS, GameLogicFunc.GetMatchResultGrade());
+                Assert.Contains("\"" + looted + "\"", result);
+                Assert.True(Game.Active("MatchResult/Box") && Game.Active("MatchResult/WinningPoint"), result);
+                Assert.Equal("1", Player.FindTarget("MatchResult/WinningPoint/Label").GetComponent<UILabel>().text);
+                game.Tap("Next");
+                game.WaitFor("Search [button]");
+                game.Restart();
+                game.TouchToStart();
+                JsonObject boxes = Json.Object(game.State.FindMember(1001).Data, "TIMEBOX_INFO");
+                Assert.Equal(11, Json.Long(Json.Objects(Json.List(boxes, "slot_list")).First(), "box_id"));
+                Assert.Equal(1, Json.Long(boxes, "winningbox_point"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J33: a story win takes the story's branch of the result screen (no league trophies or box) and Next goes
+        // back to the world map.
+        [Fact]
+        public void A_story_win_shows_the_story_result_and_next_goes_back_to_the_map()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                game.Tap("Start");
+                game.Tap("Fight");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                HoldTheOpponent(game);
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                string result = game.WaitFor("Next [button]");
+                Assert.False(Game.Active("MatchResult/Box") || Game.Active("MatchResult/Star"), result);
+                game.Tap("Next");
+                game.WaitFor("Downtown Gym");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J17, J30: the opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
+        // punches, guards and evades, and its punches take health off the player's boxer.
+        [Fact]
+        public void The_league_opponent_fights_back_and_its_punches_take_health_off_the_player()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game, true);
+                float health = GameManager.player.curHP;
+                System.Collections.Generic.HashSet<string> moves = new System.Collections.Generic.HashSet<string>();
+                for (int i = 0; i < 1800 && !(moves.Count == 3 && GameManager.player.curHP < health); i++)
+                {
+                    Player.Frame();
+                    if (GameManager.enemy.stateName == "Attack" || GameManager.enemy.stateName == "Block" || GameManager.enemy.stateName == "Evade")
+                    {
+                        moves.Add(GameManager.enemy.stateName);
+                    }
+                }
+                Assert.Equal(3, moves.Count);
+                Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J30, J32: a player who has the mega punch (skill 601, bought and in the preset's slot) takes Rage at the
+        // break: the second round starts with the rage gauge full, the mega punch button throws it and it lands.
+        [Fact]
+        public void Rage_at_the_break_lets_the_mega_punch_land_in_the_next_round()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                JsonObject megaPunch = Json.NewObject();
+                megaPunch["SKILL_ID"] = 601;
+                Json.List(me.Data, "PURCHASED_SKILLS").Add(megaPunch);
+                Json.Find(Json.List(me.Data, "SKILL_SLOTS"), "SLOT_IDX", 3)["SKILL_ID"] = 601;
+                game.Restart();
+                game.TouchToStart();
+                StartLeagueFight(game);
+
+                game.WaitFor("\"Break time\"");
+                game.Tap("BreakTime/Rage");
+                game.WaitFor("\"Round 2\"");
+                // The rage lasts a few seconds of the round: the mega punch is thrown as soon as the round runs.
+                for (int i = 0; i < 600 && !GameManager.rounding; i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(GameManager.player.canUseMegaPunch, "rage " + GameManager.player.rageGauge);
+                float health = GameManager.enemy.curHP;
+                game.Tap("MegaPunch");
+                Assert.True(game.RunUntil(() => GameManager.player.gameResultAttribute.megaPunchSuccessfulCount == 1), Game.Screen());
+                Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J15, J30: auto mode: in a photo match the player's boxer fights through the same AI agent as its opponent;
+        // both punch, and each takes health off the other.
+        [Fact]
+        public void In_a_photo_match_both_boxers_fight_by_their_ai()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("PhotoMatch");
+                game.Tap("MyBoxer");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.True(GameManager.autoMode);
+                float playerHealth = GameManager.player.curHP;
+                float enemyHealth = GameManager.enemy.curHP;
+                for (int i = 0; i < 1800 && (GameManager.player.curHP >= playerHealth || GameManager.enemy.curHP >= enemyHealth); i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(GameManager.player.curHP < playerHealth && GameManager.enemy.curHP < enemyHealth);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the
+        // recovery.
+        private static void KnockDown(Game game)
+        {
+            GameManager.player.curDP = 1;
+            GameManager.enemy.Command(CommandID.Jab_L);
+            Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
+            Assert.True(GameManager.player.isDown);
+        }
+
         // A league fight against the opponent the search found, once its first round runs.
-        private static Member StartLeagueFight(Game game)
+        // The opponent's AI is held (the agent disabled) unless the test lets it fight: the tests of the player's own
+        // punches and guards meet only the opponent's moves they ask for.
+        private static Member StartLeagueFight(Game game, bool opponentFights = false)
         {
             Member me = game.State.FindMember(1001);
             game.Tap("League");
@@ -66,7 +227,19 @@ namespace Program.Tests
             game.Tap("Fight");
             game.WaitFor("\"Round 1\"");
             Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            if (!opponentFights)
+            {
+                HoldTheOpponent(game);
+            }
             return me;
+        }
+
+        // The opponent's AI stopped and its boxer back to idle (out of a guard it may have been holding).
+        private static void HoldTheOpponent(Game game)
+        {
+            AiManager.instance.DisableAgent(GameManager.enemy);
+            GameManager.enemy.Command(CommandID.Idle);
+            Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
         }
 
         // J30: held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade
