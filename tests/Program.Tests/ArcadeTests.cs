@@ -94,6 +94,7 @@ namespace Program.Tests
                 long ap = Json.Long(game.State.FindMember(1001).User, "AP");
                 game.Tap("Start");
                 string ready = game.WaitFor("\"Spot 1-2 Downtown Gym\"");
+                Assert.Contains("\"Gym Veteran\"", ready);
                 Assert.Contains("\"Ironfist\"", ready);
                 Assert.Contains("\"AP 1\"", ready);
 

@@ -80,6 +80,12 @@ namespace Champion.UI.Boxer
                     break;
                 default:
                     PcCharacterData data = MonoSingleton<GameManager>.instance.searchedData;
+                    // Before the league's search there is no opponent: the card stays hidden until UpdateUI.
+                    if (data == null)
+                    {
+                        InitData();
+                        break;
+                    }
                     _opponentData.name = data.name;
                     _opponentData.url = data.Thumbnail_Url;
                     _opponentData.country = data.Country;
