@@ -151,8 +151,9 @@ namespace Program.Tests
         }
 
         // J14: the event league button shows the running league's difficulties; a difficulty shows its opponents in
-        // order (the first open, the next locked until it is beaten); the one chosen is fought for its tickets: the
-        // server takes them and keeps the fight, and the event fight begins.
+        // order (the first open, the next locked until it is beaten); the one chosen shows on the fight's screen
+        // (no league search there) and is fought for its tickets: the server takes them and keeps the fight; a win by
+        // KO ends in the result with the level and the EXP it brings, and the next opponent opens, kept over a restart.
         [Fact]
         public void An_event_league_opponent_is_chosen_by_difficulty_and_fought_for_tickets()
         {
@@ -167,15 +168,38 @@ namespace Program.Tests
                 string npcs = game.WaitFor("EventNpc1 [button] \"Beach Brawler\"");
                 Assert.Contains("EventNpc2 [button] \"Sun King\" \"Locked\"", npcs);
                 game.Tap("EventNpc1");
-                game.WaitFor("\"Tickets 2\"");
+                string ready = game.WaitFor("\"Tickets 2\"");
+                Assert.Contains("\"Beach Brawler\"", ready);
+                Assert.DoesNotContain("Search [button]", ready);
                 game.Tap("Fight");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.EventFightMode));
 
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(3, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
                 Assert.Equal(2001, Json.Long(Json.Object(member.Record, "MATCH"), "EVENT_NPC_ID"));
+
+                string result = WinByKnockOut(game);
+                Assert.Contains("\"Lv.3\"", result);
+                Assert.Contains("\"+40 EXP\"", result);
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("EventLeague");
+                game.WaitFor("\"Summer Slam\"");
+                game.Tap("Difficulty1");
+                game.WaitFor("EventNpc2 [button] \"Sun King\"\n");
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // The fight's first round, won at once: the opponent's last point taken by a jab, down and out; the result.
+        private static string WinByKnockOut(Game game)
+        {
+            game.WaitFor("\"Round 1\"");
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            GameManager.enemy.curDP = 1;
+            GameManager.enemy.curHP = 1;
+            Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+            return game.WaitFor("Next [button]");
         }
     }
 }

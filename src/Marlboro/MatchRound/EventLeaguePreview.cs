@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Marlboro.MatchRound
@@ -20,9 +21,14 @@ namespace Marlboro.MatchRound
 		[SerializeField]
 		private UILabelHelper _ticketCost;
 
+		// What the screen shows for the other matches only (the league's search), hidden while this part shows.
+		[SerializeField]
+		private List<GameObject> _disableObject = new List<GameObject>();
+
 		public void Init()
 		{
 			gameObject.SetActive(true);
+			ShowOthers(false);
 
 			EventLeagueManager eventLeague = MonoSingleton<EventLeagueManager>.instance;
 			if (_eventName != null)
@@ -46,6 +52,18 @@ namespace Marlboro.MatchRound
 		public void Close()
 		{
 			gameObject.SetActive(false);
+			ShowOthers(true);
+		}
+
+		private void ShowOthers(bool show)
+		{
+			foreach (GameObject obj in _disableObject)
+			{
+				if (obj != null)
+				{
+					obj.SetActive(show);
+				}
+			}
 		}
 
 		public void UpdateUI(OpponentSearchState searchState)
