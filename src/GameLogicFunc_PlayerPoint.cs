@@ -548,9 +548,9 @@ public static partial class GameLogicFunc
 	        return MatchResultGrade.Invalid;
 	
 	    if (MonoSingleton<GameManager>.instance.matchType == MatchType.AutoMatch)
-	        return CommonLogicFunc.GetMatchResultGrade(MonoSingleton<GameManager>.instance.currentRoundCount, true, result.isKoDown);
+	        return CommonLogicFunc.GetMatchResultGrade(MonoSingleton<GameManager>.instance.currentRoundCount, true, GameManager.enemy.gameResultAttribute.isKoDown);
 	
-	    return CommonLogicFunc.GetMatchResultGrade(MonoSingleton<GameManager>.instance.currentRoundCount, (bool)MonoSingleton<GameManager>.instance.isPlayerWin, result.isKoDown);
+	    return CommonLogicFunc.GetMatchResultGrade(MonoSingleton<GameManager>.instance.currentRoundCount, (bool)MonoSingleton<GameManager>.instance.isPlayerWin, GameManager.enemy.gameResultAttribute.isKoDown);
 	}
 	
 	public static float CalcImmediatelyDownRecoveryHp(float downHp, float maxHP)

@@ -99,6 +99,7 @@ public class GameResultMode : GameMode
         MonoSingleton<GameManager>.instance.QuitGame();
         switch(MonoSingleton<GameManager>.instance.matchType)
         {
+            case MatchType.ARCADE:
             case MatchType.DAILY:
                 {
                     MonoSingleton<GameManager>.instance.Back("ArcadeWorldMap");

@@ -49,8 +49,6 @@ namespace Marlboro.MatchRound
 		PVE_CHAMPION = EVENT_LEAGUE,
 		// What an event league fight needs (ConditionSystem): the tickets it takes.
 		SPECIAL = EVENT_LEAGUE,
-		// The result screen shows the event league's result (level, EXP, what it won) as the crusade's.
-		CRUSADE = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -72,6 +70,7 @@ namespace Marlboro.MatchRound
 		DAILY = 17,
 		DEFENSE = 18,
 		EXHIBITION = 19,
+		CRUSADE = 20,
 		HEIST = 21,
 		PlayGround = 24,
 		AutoMatch = 25,
