@@ -130,9 +130,11 @@ namespace Program.Tests
         }
 
         // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
-        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer.
+        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer; its hits land
+        // (the photo match's damage buff). Given up, the fight's end takes the picture: the result's Next opens the
+        // share popup with it and the first share's reward; its Next leaves, the server has ended the match.
         [Fact]
-        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks()
+        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks_and_ends_with_its_picture()
         {
             using (Game game = Game.Lobby())
             {
@@ -141,11 +143,28 @@ namespace Program.Tests
                 game.Tap("MyBoxer");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchFightMode));
 
-                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Member member = game.State.FindMember(1001);
+                JsonObject match = Json.Object(member.Record, "MATCH");
                 Assert.Equal("photo", Json.String(match, "STATE"));
                 Assert.Equal(Json.String(match, "ENEMY_NAME"), PhotoMatchManager.instance.GetEnemyName());
                 Assert.Equal(MatchType.PHOTO, GameManager.instance.matchType);
                 Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
+
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                float health = GameManager.enemy.curHP;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => GameManager.enemy.curHP < health), "the opponent's health stayed at " + health);
+
+                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                game.Tap("GiveUp");
+                game.WaitFor("Next [button]");
+                game.Tap("Next");
+                string share = game.WaitFor("\"Share reward: 10 cash\"");
+                Assert.Contains("Share [button]", share);
+                Assert.NotNull(Player.FindTarget("PhotoMatchSharePopup/Screenshot").GetComponent<UITexture>().mainTexture);
+                Assert.False(member.Record.ContainsKey("MATCH"));
+                game.Tap("PhotoMatchSharePopup/Next");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId != GameType.GameResult), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }
