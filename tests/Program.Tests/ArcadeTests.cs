@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity;
@@ -107,24 +108,43 @@ namespace Program.Tests
             }
         }
 
-        // J11: after a story boss's S-rank win the match result offers to share the fight (opened here as it opens
-        // it, for the NPC the seed's member has beaten): the share (the Facebook stand-in, never signed in, lets
-        // it pass) claims the reward once: the cash grows and the share button goes.
+        // J10, J11: the open NPC beaten opens the boss; the boss beaten by a knock-out in the second round (grade S)
+        // takes the fight's picture and the result offers to share it: the share (the Facebook stand-in, never signed
+        // in, lets it pass) claims the reward once, kept over a restart; the popup's Next goes back to the world map.
         [Fact]
-        public void Sharing_a_story_win_gives_its_reward_once()
+        public void Sharing_a_story_boss_win_gives_its_reward_once()
         {
             using (Game game = Game.Lobby())
             {
-                Intent intent = new Intent();
-                intent.AddIntentData("NPC_ID", 1);
-                UIPopupUtil.ShowPopup("FacebookSharePopup", intent);
+                game.Tap("Arcade");
+                game.WaitFor("\"Fight Gym Veteran\"");
+                game.Tap("Start");
+                game.Tap("Fight");
+                WinByKnockOut(game);
+                game.Tap("Next");
+                game.WaitFor("Npc_3 [button] \"Club Champion\" \"Boss\"");
+                game.Tap("Npc_3");
+                game.Tap("Start");
+                game.WaitFor("\"Club Champion\"");
+                game.Tap("Fight");
+                game.WaitFor("\"Break time\"");
+                game.Tap("Recovery");
+                game.WaitFor("\"Round 2\"");
+                WinByKnockOut(game);
                 string popup = game.WaitFor("\"Share reward: 10 cash\"");
-                Assert.Contains("1_Asset_Cash [button] \"120\"", popup);
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(120, member.Cash);
+                Assert.NotNull(Player.FindTarget("FacebookSharePopup/Screenshot").GetComponent<UITexture>().mainTexture);
 
                 game.Tap("Share");
-                string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
-                Assert.DoesNotContain("Share [button]", shared);
-                Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
+                Assert.True(game.RunUntil(() => !Game.Active("FacebookSharePopup/Share")), Game.Screen());
+                Assert.Equal(130, member.Cash);
+                game.Tap("FacebookSharePopup/Next");
+                game.WaitFor("Npc_3 [button] \"Club Champion\" \"Cleared\"");
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(130, game.State.FindMember(1001).Cash);
+                Assert.Equal(new long[] { 3 }, Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED").Select(id => (long)id).ToArray());
                 Assert.Empty(Player.Errors);
             }
         }
@@ -210,10 +230,9 @@ namespace Program.Tests
             }
         }
 
-        // The fight's first round, won at once: the opponent's last point taken by a jab, down and out; the result.
+        // The round, won at once: the opponent's last point taken by a jab, down and out; the result.
         private static string WinByKnockOut(Game game)
         {
-            game.WaitFor("\"Round 1\"");
             Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
             GameManager.enemy.curDP = 1;
             GameManager.enemy.curHP = 1;
