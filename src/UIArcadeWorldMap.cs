@@ -1,3 +1,4 @@
+using System;
 using Marlboro.MatchRound;
 using Marlboro.Npc;
 using UnityEngine;
@@ -17,6 +18,10 @@ public class UIArcadeWorldMap : UIPanelActivity
 
 	[SerializeField]
 	private UINPCList npcList;
+
+	// The difficulties: a tap on one has the NPC list show that difficulty's group.
+	[SerializeField]
+	private UIMissionSelector missionSelector;
 
 	private int lockCount;
 
@@ -39,12 +44,54 @@ public class UIArcadeWorldMap : UIPanelActivity
 		{
 			// Back from a won fight: show the group of the NPC beaten and mark it cleared.
 			npcID = pc.firstClearOpponent.NpcID;
-			LockInputs(true);
 			SelectOpponent(npcID, true);
-			npcList.PlayNpcClear();
+			InitMissionSelector();
+			PlayStorytelling(pc.firstClearOpponent, () =>
+			{
+				LockInputs(true);
+				npcList.PlayNpcClear();
+			});
 			return;
 		}
 		SelectOpponent(npcID, true);
+		InitMissionSelector();
+	}
+
+	private void InitMissionSelector()
+	{
+		if (missionSelector == null)
+		{
+			return;
+		}
+		missionSelector.onSelectMission = difficulty => npcList.SendMessage("OnSelectGroupLevel", difficulty);
+		missionSelector.Init(npcList.selectedDifficulty);
+	}
+
+	/// <summary>
+	/// Shows the NPC's story (on entering it, once unlocked, or on clearing it) when it has one, then goes on; the
+	/// map gives its input back while the story takes taps.
+	/// </summary>
+	private void PlayStorytelling(ArcadeNpcData npc, Action then)
+	{
+		PCDataManager pc = MonoSingleton<PCDataManager>.instance;
+		if (npc == null || !pc.HasStorytelling(npc))
+		{
+			then();
+			return;
+		}
+		int held = lockCount;
+		while (lockCount > 0)
+		{
+			LockInputs(false);
+		}
+		UIStorytelling.Play(pc.GetStorytellingId(npc), () =>
+		{
+			for (int i = 0; i < held; i++)
+			{
+				LockInputs(true);
+			}
+			then();
+		});
 	}
 
 	public override void OnExit()
@@ -103,14 +150,18 @@ public class UIArcadeWorldMap : UIPanelActivity
 	/// </summary>
 	public void OnNpcClearEnd()
 	{
-		if (npcList != null)
+		MonoSingleton<PCDataManager>.instance.OnShowOpponentFirstClear();
+		PlayStorytelling(MonoSingleton<PCDataManager>.instance.unlockOpponent, () =>
 		{
-			npcList.PlayNpcUnlock();
-		}
-		if (MonoSingleton<PCDataManager>.instance.unlockOpponent == null)
-		{
-			LockInputs(false);
-		}
+			if (npcList != null)
+			{
+				npcList.PlayNpcUnlock();
+			}
+			if (MonoSingleton<PCDataManager>.instance.unlockOpponent == null)
+			{
+				LockInputs(false);
+			}
+		});
 	}
 
 	/// <summary>
@@ -118,6 +169,7 @@ public class UIArcadeWorldMap : UIPanelActivity
 	/// </summary>
 	public void OnNpcUnlockEnd()
 	{
+		MonoSingleton<PCDataManager>.instance.OnShowUnlockOpponent();
 		LockInputs(false);
 	}
 }

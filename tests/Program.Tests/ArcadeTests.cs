@@ -35,6 +35,38 @@ namespace Program.Tests
             }
         }
 
+        // J9: the group's boss beaten, the map tells the story of the next NPC, in the hard difficulty's group; the
+        // difficulties show either group (the cleared one marked), and the map opens at the hard one after a restart.
+        [Fact]
+        public void Beating_the_groups_boss_tells_the_story_and_opens_the_hard_difficultys_group()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                WinStoryFight(game, "Npc_2");
+                WinStoryFight(game, "Npc_3");
+                game.WaitFor("StoryNext [button]");
+                game.Tap("StoryNext");
+                string map = game.WaitFor("Npc_3 [button] \"Club Champion\" \"Cleared\" \"Boss\"");
+                Assert.DoesNotContain("StoryNext", map);
+                Assert.Contains("\"Spot 1\"", map);
+
+                game.Tap("Difficulty2");
+                game.WaitFor("\"Spot 2\"");
+                Assert.True(Game.Active("Npc_4"));
+                game.Tap("Difficulty1");
+                game.WaitFor("\"Downtown Gym\"");
+                Assert.True(Game.Active("Difficulty1/Clear"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Arcade");
+                game.WaitFor("\"Spot 2\"");
+                Assert.True(Game.Active("Npc_4"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J13: the lobby's practice button opens the skill practice ring: the evade and guard buttons move the
         // player's boxer, no match runs; the exit button asks to quit, and yes goes back to the lobby.
         [Fact]
@@ -117,11 +149,7 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 game.Tap("Arcade");
-                game.WaitFor("\"Fight Gym Veteran\"");
-                game.Tap("Start");
-                game.Tap("Fight");
-                WinByKnockOut(game);
-                game.Tap("Next");
+                WinStoryFight(game, "Npc_2");
                 game.WaitFor("Npc_3 [button] \"Club Champion\" \"Boss\"");
                 game.Tap("Npc_3");
                 game.Tap("Start");
@@ -228,6 +256,16 @@ namespace Program.Tests
                 game.WaitFor("EventNpc2 [button] \"Sun King\"\n");
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // A story NPC fought from the map and beaten at once; Next goes back to the map.
+        private static void WinStoryFight(Game game, string npc)
+        {
+            game.Tap(npc);
+            game.Tap("Start");
+            game.Tap("Fight");
+            WinByKnockOut(game);
+            game.Tap("Next");
         }
 
         // The round, won at once: the opponent's last point taken by a jab, down and out; the result.
