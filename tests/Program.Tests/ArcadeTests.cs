@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesUnity;
@@ -30,6 +31,38 @@ namespace Program.Tests
                 game.Tap("Npc_3");
                 map = game.WaitFor("\"Fight Club Champion\"");
                 Assert.Contains("Start [button, disabled]", map);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J9: the group's boss beaten, the map tells the story of the next NPC, in the hard difficulty's group; the
+        // difficulties show either group (the cleared one marked), and the map opens at the hard one after a restart.
+        [Fact]
+        public void Beating_the_groups_boss_tells_the_story_and_opens_the_hard_difficultys_group()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                WinStoryFight(game, "Npc_2");
+                WinStoryFight(game, "Npc_3");
+                game.WaitFor("StoryNext [button]");
+                game.Tap("StoryNext");
+                string map = game.WaitFor("Npc_3 [button] \"Club Champion\" \"Cleared\" \"Boss\"");
+                Assert.DoesNotContain("StoryNext", map);
+                Assert.Contains("\"Spot 1\"", map);
+
+                game.Tap("Difficulty2");
+                game.WaitFor("\"Spot 2\"");
+                Assert.True(Game.Active("Npc_4"));
+                game.Tap("Difficulty1");
+                game.WaitFor("\"Downtown Gym\"");
+                Assert.True(Game.Active("Difficulty1/Clear"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Arcade");
+                game.WaitFor("\"Spot 2\"");
+                Assert.True(Game.Active("Npc_4"));
                 Assert.Empty(Player.Errors);
             }
         }
@@ -94,6 +127,7 @@ namespace Program.Tests
                 long ap = Json.Long(game.State.FindMember(1001).User, "AP");
                 game.Tap("Start");
                 string ready = game.WaitFor("\"Spot 1-2 Downtown Gym\"");
+                Assert.Contains("\"Gym Veteran\"", ready);
                 Assert.Contains("\"Ironfist\"", ready);
                 Assert.Contains("\"AP 1\"", ready);
 
@@ -106,32 +140,49 @@ namespace Program.Tests
             }
         }
 
-        // J11: after a story boss's S-rank win the match result offers to share the fight (opened here as it opens
-        // it, for the NPC the seed's member has beaten): the share (the Facebook stand-in, never signed in, lets
-        // it pass) claims the reward once: the cash grows and the share button goes.
+        // J10, J11: the open NPC beaten opens the boss; the boss beaten by a knock-out in the second round (grade S)
+        // takes the fight's picture and the result offers to share it: the share (the Facebook stand-in, never signed
+        // in, lets it pass) claims the reward once, kept over a restart; the popup's Next goes back to the world map.
         [Fact]
-        public void Sharing_a_story_win_gives_its_reward_once()
+        public void Sharing_a_story_boss_win_gives_its_reward_once()
         {
             using (Game game = Game.Lobby())
             {
-                Intent intent = new Intent();
-                intent.AddIntentData("NPC_ID", 1);
-                UIPopupUtil.ShowPopup("FacebookSharePopup", intent);
+                game.Tap("Arcade");
+                WinStoryFight(game, "Npc_2");
+                game.WaitFor("Npc_3 [button] \"Club Champion\" \"Boss\"");
+                game.Tap("Npc_3");
+                game.Tap("Start");
+                game.WaitFor("\"Club Champion\"");
+                game.Tap("Fight");
+                game.WaitFor("\"Break time\"");
+                game.Tap("Recovery");
+                game.WaitFor("\"Round 2\"");
+                WinByKnockOut(game);
                 string popup = game.WaitFor("\"Share reward: 10 cash\"");
-                Assert.Contains("1_Asset_Cash [button] \"120\"", popup);
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(120, member.Cash);
+                Assert.NotNull(Player.FindTarget("FacebookSharePopup/Screenshot").GetComponent<UITexture>().mainTexture);
 
                 game.Tap("Share");
-                string shared = game.WaitFor("1_Asset_Cash [button] \"130\"");
-                Assert.DoesNotContain("Share [button]", shared);
-                Assert.Equal(1, Json.Long(Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED")[0]));
+                Assert.True(game.RunUntil(() => !Game.Active("FacebookSharePopup/Share")), Game.Screen());
+                Assert.Equal(130, member.Cash);
+                game.Tap("FacebookSharePopup/Next");
+                game.WaitFor("Npc_3 [button] \"Club Champion\" \"Cleared\"");
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(130, game.State.FindMember(1001).Cash);
+                Assert.Equal(new long[] { 3 }, Json.Array(game.State.FindMember(1001).Data, "ARCADE_SHARE_REWARDED").Select(id => (long)id).ToArray());
                 Assert.Empty(Player.Errors);
             }
         }
 
         // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
-        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer.
+        // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer; its hits land
+        // (the photo match's damage buff). Given up, the fight's end takes the picture: the result's Next opens the
+        // share popup with it and the first share's reward; its Next leaves, the server has ended the match.
         [Fact]
-        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks()
+        public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks_and_ends_with_its_picture()
         {
             using (Game game = Game.Lobby())
             {
@@ -140,18 +191,36 @@ namespace Program.Tests
                 game.Tap("MyBoxer");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchFightMode));
 
-                JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
+                Member member = game.State.FindMember(1001);
+                JsonObject match = Json.Object(member.Record, "MATCH");
                 Assert.Equal("photo", Json.String(match, "STATE"));
                 Assert.Equal(Json.String(match, "ENEMY_NAME"), PhotoMatchManager.instance.GetEnemyName());
                 Assert.Equal(MatchType.PHOTO, GameManager.instance.matchType);
                 Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
+
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                float health = GameManager.enemy.curHP;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => GameManager.enemy.curHP < health), "the opponent's health stayed at " + health);
+
+                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                game.Tap("GiveUp");
+                game.WaitFor("Next [button]");
+                game.Tap("Next");
+                string share = game.WaitFor("\"Share reward: 10 cash\"");
+                Assert.Contains("Share [button]", share);
+                Assert.NotNull(Player.FindTarget("PhotoMatchSharePopup/Screenshot").GetComponent<UITexture>().mainTexture);
+                Assert.False(member.Record.ContainsKey("MATCH"));
+                game.Tap("PhotoMatchSharePopup/Next");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId != GameType.GameResult), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }
 
         // J14: the event league button shows the running league's difficulties; a difficulty shows its opponents in
-        // order (the first open, the next locked until it is beaten); the one chosen is fought for its tickets: the
-        // server takes them and keeps the fight, and the event fight begins.
+        // order (the first open, the next locked until it is beaten); the one chosen shows on the fight's screen
+        // (no league search there) and is fought for its tickets: the server takes them and keeps the fight; a win by
+        // KO ends in the result with the level and the EXP it brings, and the next opponent opens, kept over a restart.
         [Fact]
         public void An_event_league_opponent_is_chosen_by_difficulty_and_fought_for_tickets()
         {
@@ -166,15 +235,47 @@ namespace Program.Tests
                 string npcs = game.WaitFor("EventNpc1 [button] \"Beach Brawler\"");
                 Assert.Contains("EventNpc2 [button] \"Sun King\" \"Locked\"", npcs);
                 game.Tap("EventNpc1");
-                game.WaitFor("\"Tickets 2\"");
+                string ready = game.WaitFor("\"Tickets 2\"");
+                Assert.Contains("\"Beach Brawler\"", ready);
+                Assert.DoesNotContain("Search [button]", ready);
                 game.Tap("Fight");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.EventFightMode));
 
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(3, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
                 Assert.Equal(2001, Json.Long(Json.Object(member.Record, "MATCH"), "EVENT_NPC_ID"));
+
+                string result = WinByKnockOut(game);
+                Assert.Contains("\"Lv.3\"", result);
+                Assert.Contains("\"+40 EXP\"", result);
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("EventLeague");
+                game.WaitFor("\"Summer Slam\"");
+                game.Tap("Difficulty1");
+                game.WaitFor("EventNpc2 [button] \"Sun King\"\n");
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // A story NPC fought from the map and beaten at once; Next goes back to the map.
+        private static void WinStoryFight(Game game, string npc)
+        {
+            game.Tap(npc);
+            game.Tap("Start");
+            game.Tap("Fight");
+            WinByKnockOut(game);
+            game.Tap("Next");
+        }
+
+        // The round, won at once: the opponent's last point taken by a jab, down and out; the result.
+        private static string WinByKnockOut(Game game)
+        {
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            GameManager.enemy.curDP = 1;
+            GameManager.enemy.curHP = 1;
+            Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+            return game.WaitFor("Next [button]");
         }
     }
 }
