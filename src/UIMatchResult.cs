@@ -385,7 +385,6 @@ public class UIMatchResult : UIPanelActivity, Champion.IBackable
 					SetFlagImage(true, string.Empty);
 				}
 				break;
-			case MatchType.EVENT_LEAGUE:
 			case MatchType.PVP:
 				StarUI();
 				ExpUI();

@@ -19,8 +19,9 @@ namespace Marlboro.MatchRound
 		LEAGUE = 2,
 		League = LEAGUE,
 		CHALLENGER = LEAGUE,
-		PVP = LEAGUE,
 		PVP_LEAGUE = LEAGUE,
+		// The result screen's league rewards: gold, box, winning points, the staff mission.
+		CRUSADE = LEAGUE,
 		// The AP a fight needs (ConditionSystem): the challenge (league) fight's.
 		COOP = LEAGUE,
 
@@ -49,6 +50,8 @@ namespace Marlboro.MatchRound
 		PVE_CHAMPION = EVENT_LEAGUE,
 		// What an event league fight needs (ConditionSystem): the tickets it takes.
 		SPECIAL = EVENT_LEAGUE,
+		// The result screen shows the event league's result (its level and EXP) in its PVP branch.
+		PVP = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -70,7 +73,6 @@ namespace Marlboro.MatchRound
 		DAILY = 17,
 		DEFENSE = 18,
 		EXHIBITION = 19,
-		CRUSADE = 20,
 		HEIST = 21,
 		PlayGround = 24,
 		AutoMatch = 25,
