@@ -51,6 +51,8 @@ namespace Marlboro.MatchRound
 		PVE_CHAMPION = EVENT_LEAGUE,
 		// What an event league fight needs (ConditionSystem): the tickets it takes.
 		SPECIAL = EVENT_LEAGUE,
+		// The result screen shows the event league's result (its level and EXP) in its PVP branch.
+		PVP = EVENT_LEAGUE,
 
 		PromoterMatch = 9,
 
@@ -72,7 +74,6 @@ namespace Marlboro.MatchRound
 		DAILY = 17,
 		DEFENSE = 18,
 		EXHIBITION = 19,
-		PVP = 20,
 		HEIST = 21,
 		PlayGround = 24,
 		AutoMatch = 25,
