@@ -497,6 +497,7 @@ public class UIGearModifyPanel : UIPanelActivity {
         bool gloveMenu = gearMode.menuMode == eMenuMode.GLOVE_MODE;
 
         GearSlotItem sameItem = CheckSameTypeGear( gear, gloveMenu );
+        OnEquipGear( gear, gloveMenu, sameItem );
     }
 
     //-------------------------------------------------------------
@@ -553,8 +554,30 @@ public class UIGearModifyPanel : UIPanelActivity {
         return null;
     }
 
+    // The gear goes into the slot of the same kind of gear it replaces, else into the first free slot of the
+    // tab's slots (sub-gloves or armour), else into the first of them.
     private void OnEquipGear( GearItem glove, bool gloveMenu, GearSlotItem sameItem )
     {
+        GearSlotItem slot = sameItem;
+        if( slot == null )
+        {
+            GearSlotType[] equipmentSlotTypes = gloveMenu
+                ? new[] { GearSlotType.SubGlove1, GearSlotType.SubGlove2, GearSlotType.SubGlove3 }
+                : new[] { GearSlotType.Helmet, GearSlotType.RobeLight };
+            GearSlotType free = equipmentSlotTypes[ 0 ];
+            foreach( GearSlotType slotType in equipmentSlotTypes )
+            {
+                if( MonoSingleton<GameItemManager>.instance.GetGearItemFromSlotIdx( (byte)slotType ) == null )
+                {
+                    free = slotType;
+                    break;
+                }
+            }
+            slot = new GearSlotItem();
+            slot.SlotIdx = (byte)free;
+        }
+
+        OnEquipGloveImmediately( glove, slot );
     }
 
     private void ShowSameTypeInfoPopup( GearItem curGlove, GearSlotItem slot )

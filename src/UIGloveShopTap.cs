@@ -97,7 +97,7 @@ public class UIGloveShopTap : UITabPanelActivity
 		}
 
 		equipping = glove;
-		items.RequestEquipGearSlot(0, glove.sn, (result, changedSlot) =>
+		items.RequestEquipGearSlot((byte)GameItemManager.GloveMainSlotIndex, glove.sn, (result, changedSlot) =>
 		{
 			// A cancelled equip keeps the screen as the player left it.
 			bool cancelled = equipping != glove;
@@ -110,7 +110,7 @@ public class UIGloveShopTap : UITabPanelActivity
 			{
 				if (result.errorCode == 45004)
 				{
-					items.CheckGloveCost(glove.sn, 0);
+					items.CheckGloveCost(glove.sn, (byte)GameItemManager.GloveMainSlotIndex);
 				}
 				else
 				{

@@ -30,6 +30,12 @@ public class UIRecyclingScrollView : UIScrollView
 	/// </summary>
 	public int itemsPerLine = 1;
 
+	/// <summary>
+	/// Rows shown after the entries, filled through the callback with their index past the count (an
+	/// inventory's expansion row).
+	/// </summary>
+	public int extraRows = 0;
+
 	private readonly List<UIRecyclingListItem> items = new List<UIRecyclingListItem>();
 
 	private OnChangeIndexCallback onChangeIndex;
@@ -103,7 +109,7 @@ public class UIRecyclingScrollView : UIScrollView
 	/// </summary>
 	public void Initialization(int count, OnChangeIndexCallback callback)
 	{
-		dataCount = Mathf.Max(0, count);
+		dataCount = Mathf.Max(0, count) + Mathf.Max(0, extraRows);
 		onChangeIndex = callback;
 		FindStart();
 		MakeRows();

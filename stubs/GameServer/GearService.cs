@@ -7,8 +7,8 @@
 // groups a re-roll draws from (options), the inventory expansions (inventory).
 //   GameItem/requestGears -> MY_GEARS (the member's gear)
 //   GameItem/requestUpdateGearSlot SLOT_IDX, GEAR_SN -> CHANGED_GEAR_SLOT: the gear goes into the slot (out of the
-//     slot it was in); gloves in the cost slots (2 to 4) may not weigh (grades) more than USER_DATA GLOVE_EQUIP_COST
-//     (error 45004)
+//     slot it was in); slot 2 is the main glove's (the client's GloveMainSlotIndex); gloves in the cost slots (2 to
+//     4) may not weigh (grades) more than USER_DATA GLOVE_EQUIP_COST (error 45004)
 //   GameItem/requestReleaseGearSlot SLOT_IDX -> CHANGED_GEAR_SLOT (GLOVE_SN 0), USER_DATA: the main slot stays
 //   GameItem/requestChangeGearNotMaterial GEAR_SN, NOT_MATERIAL -> CHANGED_GEAR: the lock against use as material
 //   Character/RequestLogChangeGlove USER_LEVEL, BEFORE_GLOVE_ID, BEFORE_GLOVE_LEVEL, AFTER_GLOVE_ID,
@@ -51,6 +51,11 @@ namespace GameServer
 		public const int GearInUse = 45002;
 
 		public const int NotAllowed = 45003;
+
+		/// <summary>
+		/// The client's GloveMainSlotIndex: the glove in this slot is the main glove.
+		/// </summary>
+		private const int MainSlot = 2;
 
 		private const int FirstCostSlot = 2;
 
@@ -319,7 +324,7 @@ namespace GameServer
 			{
 				slot = Json.NewObject();
 				slot["SLOT_IDX"] = slotIdx;
-				slot["MAIN_SLOT"] = false;
+				slot["MAIN_SLOT"] = slotIdx == GearService.MainSlot;
 				GearService.Slots(member).Add(slot);
 			}
 			slot["GLOVE_SN"] = sn;

@@ -62,10 +62,20 @@ namespace Program.Tests
             return slot == null ? 0 : Json.Long(slot, "GLOVE_SN");
         }
 
-        [Fact]
-        public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
+        // The lobby again after a restart, and from it the player's gear (My gear).
+        private static void RestartToMyGear(Game game)
         {
-            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
+            game.Restart();
+            game.TouchToStart();
+            game.Tap("Gear");
+            game.Tap("Manage");
+            game.WaitFor("Iron knuckles");
+        }
+
+        [Fact]
+        public void The_player_swaps_two_gloves_in_turn_as_main_glove_and_locks_one()
+        {
+            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip as main glove, lock as non-material)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -77,11 +87,72 @@ namespace Program.Tests
                 string detail = game.WaitFor("\"Lv.10/10\"");
                 Assert.Contains("Iron knuckles", detail);
                 game.Tap("Equip");
-                Assert.Equal(6, SlotGear(game, 0));
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6));
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
+                TapGear(8);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
+
+                RestartToMyGear(game);
+                TapGear(6);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6), Game.Screen());
+                Assert.Equal(6, MonoSingleton<GameItemManager>.instance.GetMainGlove().sn);
 
                 game.Tap("Lock");
                 Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 6), "NotMaterial")));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_equips_an_armour_in_the_equipment_screen_and_takes_it_off_in_my_gear()
+        {
+            // J36: armour (GearModifyMode's armour tab: equip into a free armour slot; GearManagement's armour tab: release)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                game.Tap("Tabs/Armor");
+                game.WaitFor("Padded robe");
+                TapGear(9);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 6) == 9), Game.Screen());
+
+                RestartToMyGear(game);
+                game.Tap("ArmourTab");
+                Assert.DoesNotContain("Iron knuckles", game.WaitFor("Padded robe"));
+                TapGear(9);
+                Assert.Contains("Equipped [toggle on]", Game.Screen());
+                game.Tap("UnEquip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 6) == 0), Game.Screen());
+                Assert.Equal(2, Json.Array(game.State.FindMember(1001).Data, "EQUIPPED_GEAR_SLOT").Count);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_expands_the_gear_inventory_once_for_its_cash_price()
+        {
+            // J36: expand inventory (the row past the gear in My gear -> CommonCostPopup -> GameItem/PurchaseInventory)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                Assert.Contains("\"5/50\"", game.WaitFor("Iron knuckles"));
+                UIGearListItem expansion = System.Array.Find(Object.FindObjectsOfType<UIGearListItem>(), row => row.gameObject.activeInHierarchy && row.Item == null);
+                Assert.NotNull(expansion);
+                Assert.Contains("\"20\"", Game.Screen());
+                expansion.gameObject.SendMessage("OnClick");
+                UnityEngine.StandIn.Player.Settle();
+                game.Tap("CostButton");
+                Assert.True(game.RunUntil(() => Json.Long(game.State.FindMember(1001).User, "INVENTORY_MAX_COUNT") == 60), Game.Screen());
+                Assert.Equal(100, Json.Long(game.State.FindMember(1001).User, "CASH"));
+
+                RestartToMyGear(game);
+                Assert.Contains("\"5/60\"", Game.Screen());
+                Assert.Contains("\"40\"", Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -11,7 +11,7 @@ namespace Champion.UI
 	/// The gear management screen (GearManagementMode): the player's gear in a list (the
 	/// UIGearManagePanel child, entered with this panel as its root and IS_MANAGEMENT), the
 	/// detail view of the gear tapped on the right, the inventory count with its expansion, and
-	/// the sort order the list follows. The detail view's equip puts a glove in the main glove's
+	/// the sort order the list follows, the glove and armour tabs. The detail view's equip puts a glove in the main glove's
 	/// slot and an armour in the first free armour slot; its unequip empties the gear's slot
 	/// (the main glove stays).
 	/// </summary>
@@ -220,6 +220,40 @@ namespace Champion.UI
 				items.ApplyMyEquipGlove();
 				RefreshDetail(gear.sn);
 			});
+		}
+
+		/// <summary>
+		/// The glove tab: the list shows the gloves.
+		/// </summary>
+		public void OnClickGloves()
+		{
+			SetMenu(eMenuMode.GLOVE_MODE);
+		}
+
+		/// <summary>
+		/// The armour tab: the list shows the armour.
+		/// </summary>
+		public void OnClickArmours()
+		{
+			SetMenu(eMenuMode.ARMOR_MODE);
+		}
+
+		// The tab the list follows (the management mode's menu mode); the detail view closes.
+		private void SetMenu(eMenuMode menu)
+		{
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null)
+			{
+				mode.SetMenuMode(menu);
+			}
+			if (RightView != null)
+			{
+				RightView.Close();
+			}
+			if (_scrollGearPanel != null)
+			{
+				_scrollGearPanel.OnRefreshGearList();
+			}
 		}
 
 		/// <summary>
