@@ -69,7 +69,7 @@ namespace Program.Tests
             game.TouchToStart();
             game.Tap("Gear");
             game.Tap("Manage");
-            game.WaitFor("Iron knuckles");
+            game.WaitFor("Quick mitts");
         }
 
         [Fact]
@@ -186,10 +186,15 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("Manage");
                 game.WaitFor("Iron knuckles");
+                TapGear(7);
+                Assert.DoesNotContain("GradeUp", Game.Screen());
+                Assert.Contains("Upgrade [button]", Game.Screen());
                 TapGear(6);
+                Assert.DoesNotContain("Upgrade [button]", Game.Screen());
                 game.Tap("GradeUp");
                 string panel = game.WaitFor("Steel knuckles");
                 Assert.Contains("\"2,000\"", panel);
+                Assert.Contains("\"8/2\"", panel);
 
                 game.Tap("DoGradeUp");
                 string result = game.WaitFor("Graded up");
@@ -202,6 +207,11 @@ namespace Program.Tests
 
                 game.Tap("OK");
                 game.WaitFor("My gear");
+
+                RestartToMyGear(game);
+                long steel = Json.Long(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004), "sn");
+                TapGear(steel);
+                Assert.Contains("Steel knuckles", game.WaitFor("\"Lv.1/15\""));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
