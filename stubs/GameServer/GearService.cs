@@ -3,8 +3,8 @@
 // (EQUIPPED_GEAR_SLOT: {SLOT_IDX, GLOVE_SN, MAIN_SLOT}). The rules are the seed's "gear" section: the gear's grade,
 // top level, grade-up target and line by id (items), the level-up steps (upgrade: experience a material gives and
 // gold a material costs by grade and level; levelExp the experience of a level), and the prices the client's
-// GameCustomTable names (sellPrice, dismantleCount, gradeUpPrice, combinePrice, optionChangePrice), the option
-// groups a re-roll draws from (options), the inventory expansions (inventory).
+// GameCustomTable names (sellPrice, dismantleCount, gradeUpPrice, combinePrice, optionChangePrice,
+// optionValueChangePrice), the option groups a re-roll draws from (options), the inventory expansions (inventory).
 //   GameItem/requestGears -> MY_GEARS (the member's gear)
 //   GameItem/requestUpdateGearSlot SLOT_IDX, GEAR_SN -> CHANGED_GEAR_SLOT: the gear goes into the slot (out of the
 //     slot it was in); slot 2 is the main glove's (the client's GloveMainSlotIndex); gloves in the cost slots (2 to
@@ -29,8 +29,9 @@
 //     combinePrice x both grades gold; the two go
 //   GameItem/requestChangeGearOption CHANGE_GEAR_SN, PRICE_IS_CASH, ONLY_VALUE -> CHANGED_GEAR, CONSUME_RESULT
 //     (the dismantle material stack), USER_DATA: new level indexes for the options (ONLY_VALUE), else new options
-//     of their groups; optionChangePrice x grade gold, or (PRICE_IS_CASH) the gear's dismantle worth of the
-//     dismantle material; new values only cost twice (the client's GetGearOptionChangePrice)
+//     of their groups; each spends the gear's dismantle worth (dismantleCount x grade) of the dismantle material,
+//     and new values optionValueChangePrice x grade cash, new options optionChangePrice x grade gold (or, with
+//     PRICE_IS_CASH, its worth in cash at the shop's goldPerCash), as the client's GetGearOptionChangePrice
 //   GameItem/PurchaseInventory IS_SHOP_PURCHASED -> USER_DATA: INVENTORY_MAX_COUNT grows by the next expansion,
 //     for its cash price
 using System;
@@ -606,23 +607,34 @@ namespace GameServer
 			JsonObject gear = GearService.Gear(member, Json.Long(call.Body, "CHANGE_GEAR_SN"));
 			bool onlyValue = Json.Bool(call.Body, "ONLY_VALUE");
 			int rarity = GearService.Rarity(call, gear);
-			JsonObject stack;
-			if (Json.Bool(call.Body, "PRICE_IS_CASH"))
+			// Every change spends the gear's dismantle worth of the dismantle material (the client's
+			// GetGearCanDismantleOCoinCount), then the price: new values optionValueChangePrice x grade cash (the
+			// client's GetGearOptionChangePrice(true)); new options optionChangePrice x grade gold, or (PRICE_IS_CASH)
+			// that gold's worth in cash.
+			long need = GearService.Price(call, "dismantleCount", rarity);
+			JsonObject stack = Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", GearService.DismantleMaterial(call));
+			if (stack == null || Json.Long(stack, "ItemValue") < need)
 			{
-				// Paid with the dismantle material: the gear's dismantle worth (twice for new values only).
-				long need = GearService.Price(call, "dismantleCount", rarity) * (onlyValue ? 2 : 1);
-				stack = Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", GearService.DismantleMaterial(call));
-				if (stack == null || Json.Long(stack, "ItemValue") < need)
-				{
-					throw new ServerError(GearService.NotAllowed, "not enough dismantle material: " + need);
-				}
-				stack["ItemValue"] = Json.Long(stack, "ItemValue") - need;
+				throw new ServerError(GearService.NotAllowed, "not enough dismantle material: " + need);
+			}
+			if (onlyValue)
+			{
+				member.Pay(Member.PriceCash, GearService.Price(call, "optionValueChangePrice", rarity));
 			}
 			else
 			{
-				member.Pay(Member.PriceGold, GearService.Price(call, "optionChangePrice", rarity) * (onlyValue ? 2 : 1));
-				stack = Rewards.AddItem(member, GearService.DismantleMaterial(call), 0);
+				long gold = GearService.Price(call, "optionChangePrice", rarity);
+				if (Json.Bool(call.Body, "PRICE_IS_CASH"))
+				{
+					long goldPerCash = Math.Max(1, Json.Long(Json.Section(call.State.Doc, "shop"), "goldPerCash", 100));
+					member.Pay(Member.PriceCash, (gold + goldPerCash - 1) / goldPerCash);
+				}
+				else
+				{
+					member.Pay(Member.PriceGold, gold);
+				}
 			}
+			stack["ItemValue"] = Json.Long(stack, "ItemValue") - need;
 			GearService.DrawOptions(call, gear, new Random(), onlyValue);
 
 			JsonObject answer = GearService.Answer(member);

@@ -194,7 +194,7 @@ namespace Program.Tests
                 game.Tap("GradeUp");
                 string panel = game.WaitFor("Steel knuckles");
                 Assert.Contains("\"2,000\"", panel);
-                Assert.Contains("\"8/2\"", panel);
+                Assert.Contains("\"14/2\"", panel);
 
                 game.Tap("DoGradeUp");
                 string result = game.WaitFor("Graded up");
@@ -203,7 +203,7 @@ namespace Program.Tests
                 Assert.Null(ServerGear(game, 6));
                 Assert.NotNull(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004));
                 Assert.Equal(3000, member.Gold);
-                Assert.Equal(6, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+                Assert.Equal(12, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
 
                 game.Tap("OK");
                 game.WaitFor("My gear");
@@ -216,10 +216,27 @@ namespace Program.Tests
             }
         }
 
-        [Fact]
-        public void The_player_rerolls_the_options_of_a_glove_for_gold()
+        // The screen shows the values of the gear's options (not the main one) as the option table words them, at the
+        // level the option rows take (UIGearOptionContainer: the gear's level index of the option).
+        private static void AssertOptionValuesShown(long sn)
         {
-            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
+            Marlboro.GameItem.GearItem gear = MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(sn);
+            foreach (Marlboro.GameItem.GearOption option in gear.Options)
+            {
+                if (option != null && option.GroupType != GearOptionGroupType.Main)
+                {
+                    string value = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, option.GetOptionValue(gear.GetOptionLevelIndex(option)));
+                    Assert.False(string.IsNullOrEmpty(value));
+                    Assert.Contains("\"" + value + "\"", Game.Screen());
+                }
+            }
+        }
+
+        [Fact]
+        public void The_player_rerolls_the_options_of_a_glove_for_gold_then_its_values_for_cash()
+        {
+            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode: new options for gold, new
+            // values for cash, each spending the gear's O-coins -> the result popup)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -227,15 +244,34 @@ namespace Program.Tests
                 game.WaitFor("Iron knuckles");
                 TapGear(6);
                 game.Tap("OptionChange");
-                string panel = game.WaitFor("O-coins 8/6");
-                Assert.Contains("600 gold", panel);
+                string panel = game.WaitFor("O-coins 14/6");
+                Assert.Contains("600", panel);
+                Assert.Contains("\"20", panel);
 
                 game.Tap("Change");
-                string result = game.WaitFor("New options");
-                Assert.Contains("Iron knuckles", result);
+                Assert.Contains("Iron knuckles", game.WaitFor("New options"));
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4400, member.Gold);
                 Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
+                AssertOptionValuesShown(6);
+                game.Tap("OK");
+
+                game.Tap("HardChange");
+                Assert.True(game.RunUntil(() => member.Cash == 100));
+                game.WaitFor("New options");
+                Assert.Equal(4400, member.Gold);
+                Assert.Equal(2, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+                AssertOptionValuesShown(6);
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("OptionChange");
+                game.WaitFor("O-coins 2/6");
+                AssertOptionValuesShown(6);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -196,15 +196,15 @@ namespace Marlboro.Common
 			return all ? count * 2 : count;
 		}
 
-		// Changing options: GEAR_OPTION_CHANGE_PRICE times the grade; changing them all costs twice.
+		// Changing options: GEAR_OPTION_CHANGE_PRICE gold times the grade; with all (the option tabs' hard change of
+		// the values, checked against cash) GEAR_OPTION_VALUE_CHANGE_PRICE cash times the grade.
 		public static int GetGearOptionChangePrice(bool all, GearItem gear, GearItemData data)
 		{
 			if (gear == null || data == null)
 			{
 				return 0;
 			}
-			int price = Mathf.RoundToInt(Custom("GEAR_OPTION_CHANGE_PRICE") * data.rarity);
-			return all ? price * 2 : price;
+			return Mathf.RoundToInt(Custom(all ? "GEAR_OPTION_VALUE_CHANGE_PRICE" : "GEAR_OPTION_CHANGE_PRICE") * data.rarity);
 		}
 
 		// Combining two gloves: GEAR_COMBINE_PRICE times the sum of their grades.
