@@ -348,6 +348,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void The_player_trades_a_spare_glove_of_its_grade_for_a_new_one()
+        {
+            // J39: trade gloves (the gear management's Trade -> GearExchangeMode: pick the glove to give, trade, result)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Trade");
+                game.WaitFor("GearExchangePanel");
+                Assert.DoesNotContain("Iron knuckles", Game.Screen());
+                TapGear(8);
+                Assert.Contains("\"400\"", Game.Screen());
+                game.Tap("Trade");
+
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 8) == null), Game.Screen());
+                Assert.Equal(4600, member.Gold);
+                Assert.Contains("Quick mitts", game.WaitFor("ExchangeResultPopup"));
+                game.Tap("OK");
+                game.WaitFor("My gear");
+
+                long traded = Json.Long((JsonObject)Json.Array(member.Data, "GEAR_LIST")[^1], "sn");
+                RestartToMyGear(game);
+                TapGear(traded);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
         public void A_locked_glove_is_not_offered_for_sale_and_the_server_refuses_to_sell_it()
         {
             // The lock (NotMaterial) the sell, level-up and combine lists rest on.

@@ -67,6 +67,13 @@ namespace Champion.UI
 		{
 			base.OnEnter();
 
+			// Back from the trade (the mode's EQUIP_MODE): the list shows the gloves again.
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null && mode.menuMode == eMenuMode.EQUIP_MODE)
+			{
+				mode.SetMenuMode(eMenuMode.GLOVE_MODE);
+			}
+
 			if (RightView != null)
 			{
 				RightView.Close();
@@ -268,6 +275,27 @@ namespace Champion.UI
 			}
 			GloveCombineMode.targetItem = gear;
 			MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.GloveCombine);
+		}
+
+		/// <summary>
+		/// Trade: the glove chosen in the list goes to the trade screen (GearExchangeMode, the management
+		/// mode in its EQUIP_MODE, where UIGearExchangePanel lists the gloves) as TARGET_GEAR.
+		/// </summary>
+		public void OnClickTrade()
+		{
+			GearItem gear = UIGearManagePanel.currentItem;
+			if (gear == null || gear.GearType != GearItemType.Glove)
+			{
+				return;
+			}
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null)
+			{
+				mode.SetMenuMode(eMenuMode.EQUIP_MODE);
+			}
+			Intent intent = new Intent();
+			intent.AddIntentData<GearItem>("TARGET_GEAR", gear);
+			MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.GearExchangeMode, intent);
 		}
 
 		/// <summary>

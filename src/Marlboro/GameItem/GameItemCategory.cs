@@ -1,8 +1,8 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items. GEAR is Gear under the other name the code uses (one inventory container); a costume
-	// is named three ways (COSTUME, Costume, and Solid: an item kept whole in the inventory and worn), a consumable
-	// three ways (CONSUME, Consumption, Consume): one kind each, the other names at the end.
+	// The kinds of game items. GEAR, GLOVE and Glove are Gear under the other names the code uses (one inventory
+	// container); a costume is named three ways (COSTUME, Costume, and Solid: an item kept whole in the inventory and
+	// worn), a consumable three ways (CONSUME, Consumption, Consume): one kind each, the other names at the end.
 	public enum GameItemCategory
 	{
 		Gear,
@@ -11,13 +11,13 @@ namespace Marlboro.GameItem
 		COSTUME,
 		CONSUME,
 		ALL_STAT,
-		GLOVE,
-		Glove,
 		Battle,
 		Costume = COSTUME,
 		Solid = COSTUME,
 		Consumption = CONSUME,
 		Consume = CONSUME,
 		GEAR = Gear,
+		GLOVE = Gear,
+		Glove = Gear,
 	}
 }
