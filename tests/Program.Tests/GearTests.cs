@@ -279,7 +279,8 @@ namespace Program.Tests
         [Fact]
         public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
         {
-            // J42: gear info (the season set's detail popup from the gear menu: pieces, set bonus, preview button)
+            // J42: gear info (the season set's detail popup from the gear menu: pieces, a piece's tooltip, set bonus, preview
+            // button)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -290,6 +291,13 @@ namespace Program.Tests
                 Assert.Contains("Padded robe", popup);
                 Assert.Contains("Set mega punch power", popup);
                 Assert.Contains("Preview [button]", popup);
+
+                // A piece held down shows its tooltip (the piece and where it is obtained).
+                Champion.UI.Gear.UIGearItem piece = System.Array.Find(Object.FindObjectsOfType<Champion.UI.Gear.UIGearItem>(), item => item.ItemData != null && item.ItemData.itemID == 20004);
+                piece.gameObject.SendMessage("OnPress", true);
+                UnityEngine.StandIn.Player.Settle();
+                Assert.Contains("From the glove shop", Game.Screen());
+                piece.gameObject.SendMessage("OnPress", false);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
