@@ -125,6 +125,7 @@ namespace Program.Tests
                 Assert.DoesNotContain("Iron knuckles", game.WaitFor("Padded robe"));
                 TapGear(9);
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
+                Assert.Contains("Set mega punch power", Game.Screen());
                 game.Tap("UnEquip");
                 Assert.True(game.RunUntil(() => SlotGear(game, 6) == 0), Game.Screen());
                 Assert.Equal(2, Json.Array(game.State.FindMember(1001).Data, "EQUIPPED_GEAR_SLOT").Count);
