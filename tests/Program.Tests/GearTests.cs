@@ -62,10 +62,20 @@ namespace Program.Tests
             return slot == null ? 0 : Json.Long(slot, "GLOVE_SN");
         }
 
-        [Fact]
-        public void The_player_opens_a_glove_from_the_gear_list_equips_it_and_locks_it()
+        // The lobby again after a restart, and from it the player's gear (My gear).
+        private static void RestartToMyGear(Game game)
         {
-            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip, lock as non-material)
+            game.Restart();
+            game.TouchToStart();
+            game.Tap("Gear");
+            game.Tap("Manage");
+            game.WaitFor("Quick mitts");
+        }
+
+        [Fact]
+        public void The_player_swaps_two_gloves_in_turn_as_main_glove_and_locks_one()
+        {
+            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip as main glove, lock as non-material)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -77,11 +87,73 @@ namespace Program.Tests
                 string detail = game.WaitFor("\"Lv.10/10\"");
                 Assert.Contains("Iron knuckles", detail);
                 game.Tap("Equip");
-                Assert.Equal(6, SlotGear(game, 0));
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6));
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
+                TapGear(8);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
+
+                RestartToMyGear(game);
+                TapGear(6);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6), Game.Screen());
+                Assert.Equal(6, MonoSingleton<GameItemManager>.instance.GetMainGlove().sn);
 
                 game.Tap("Lock");
                 Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 6), "NotMaterial")));
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_equips_an_armour_in_the_equipment_screen_and_takes_it_off_in_my_gear()
+        {
+            // J36: armour (GearModifyMode's armour tab: equip into a free armour slot; GearManagement's armour tab: release)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                game.Tap("Tabs/Armor");
+                game.WaitFor("Padded robe");
+                TapGear(9);
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 6) == 9), Game.Screen());
+
+                RestartToMyGear(game);
+                game.Tap("ArmourTab");
+                Assert.DoesNotContain("Iron knuckles", game.WaitFor("Padded robe"));
+                TapGear(9);
+                Assert.Contains("Equipped [toggle on]", Game.Screen());
+                Assert.Contains("Set mega punch power", Game.Screen());
+                game.Tap("UnEquip");
+                Assert.True(game.RunUntil(() => SlotGear(game, 6) == 0), Game.Screen());
+                Assert.Equal(2, Json.Array(game.State.FindMember(1001).Data, "EQUIPPED_GEAR_SLOT").Count);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_expands_the_gear_inventory_once_for_its_cash_price()
+        {
+            // J36: expand inventory (the row past the gear in My gear -> CommonCostPopup -> GameItem/PurchaseInventory)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                Assert.Contains("\"5/50\"", game.WaitFor("Iron knuckles"));
+                UIGearListItem expansion = System.Array.Find(Object.FindObjectsOfType<UIGearListItem>(), row => row.gameObject.activeInHierarchy && row.Item == null);
+                Assert.NotNull(expansion);
+                Assert.Contains("\"20\"", Game.Screen());
+                expansion.gameObject.SendMessage("OnClick");
+                UnityEngine.StandIn.Player.Settle();
+                game.Tap("CostButton");
+                Assert.True(game.RunUntil(() => Json.Long(game.State.FindMember(1001).User, "INVENTORY_MAX_COUNT") == 60), Game.Screen());
+                Assert.Equal(100, Json.Long(game.State.FindMember(1001).User, "CASH"));
+
+                RestartToMyGear(game);
+                Assert.Contains("\"5/60\"", Game.Screen());
+                Assert.Contains("\"40\"", Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
@@ -115,10 +187,15 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("Manage");
                 game.WaitFor("Iron knuckles");
+                TapGear(7);
+                Assert.DoesNotContain("GradeUp", Game.Screen());
+                Assert.Contains("Upgrade [button]", Game.Screen());
                 TapGear(6);
+                Assert.DoesNotContain("Upgrade [button]", Game.Screen());
                 game.Tap("GradeUp");
                 string panel = game.WaitFor("Steel knuckles");
                 Assert.Contains("\"2,000\"", panel);
+                Assert.Contains("\"14/2\"", panel);
 
                 game.Tap("DoGradeUp");
                 string result = game.WaitFor("Graded up");
@@ -127,18 +204,40 @@ namespace Program.Tests
                 Assert.Null(ServerGear(game, 6));
                 Assert.NotNull(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004));
                 Assert.Equal(3000, member.Gold);
-                Assert.Equal(6, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+                Assert.Equal(12, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
 
                 game.Tap("OK");
                 game.WaitFor("My gear");
+
+                RestartToMyGear(game);
+                long steel = Json.Long(Json.Find(Json.Array(member.Data, "GEAR_LIST"), "id", 20004), "sn");
+                TapGear(steel);
+                Assert.Contains("Steel knuckles", game.WaitFor("\"Lv.1/15\""));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
 
-        [Fact]
-        public void The_player_rerolls_the_options_of_a_glove_for_gold()
+        // The screen shows the values of the gear's options (not the main one) as the option table words them, at the
+        // level the option rows take (UIGearOptionContainer: the gear's level index of the option).
+        private static void AssertOptionValuesShown(long sn)
         {
-            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode -> the result popup)
+            Marlboro.GameItem.GearItem gear = MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(sn);
+            foreach (Marlboro.GameItem.GearOption option in gear.Options)
+            {
+                if (option != null && option.GroupType != GearOptionGroupType.Main)
+                {
+                    string value = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, option.GetOptionValue(gear.GetOptionLevelIndex(option)));
+                    Assert.False(string.IsNullOrEmpty(value));
+                    Assert.Contains("\"" + value + "\"", Game.Screen());
+                }
+            }
+        }
+
+        [Fact]
+        public void The_player_rerolls_the_options_of_a_glove_for_gold_then_its_values_for_cash()
+        {
+            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode: new options for gold, new
+            // values for cash, each spending the gear's O-coins -> the result popup)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -146,15 +245,34 @@ namespace Program.Tests
                 game.WaitFor("Iron knuckles");
                 TapGear(6);
                 game.Tap("OptionChange");
-                string panel = game.WaitFor("O-coins 8/6");
-                Assert.Contains("600 gold", panel);
+                string panel = game.WaitFor("O-coins 14/6");
+                Assert.Contains("600", panel);
+                Assert.Contains("\"20", panel);
 
                 game.Tap("Change");
-                string result = game.WaitFor("New options");
-                Assert.Contains("Iron knuckles", result);
+                Assert.Contains("Iron knuckles", game.WaitFor("New options"));
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4400, member.Gold);
                 Assert.Contains(Json.Long(ServerGear(game, 6), "Option1_ID"), new long[] { 201, 202 });
+                AssertOptionValuesShown(6);
+                game.Tap("OK");
+
+                game.Tap("HardChange");
+                Assert.True(game.RunUntil(() => member.Cash == 100));
+                game.WaitFor("New options");
+                Assert.Equal(4400, member.Gold);
+                Assert.Equal(2, Json.Long(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "id", 40001), "ItemValue"));
+                AssertOptionValuesShown(6);
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Gear");
+                game.Tap("Modify");
+                game.WaitFor("Iron knuckles");
+                TapGear(6);
+                game.Tap("OptionChange");
+                game.WaitFor("O-coins 2/6");
+                AssertOptionValuesShown(6);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
@@ -162,7 +280,8 @@ namespace Program.Tests
         [Fact]
         public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
         {
-            // J42: gear info (the season set's detail popup from the gear menu: pieces, set bonus, preview button)
+            // J42: gear info (the season set's detail popup from the gear menu: pieces, a piece's tooltip, set bonus, preview
+            // button)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -173,6 +292,13 @@ namespace Program.Tests
                 Assert.Contains("Padded robe", popup);
                 Assert.Contains("Set mega punch power", popup);
                 Assert.Contains("Preview [button]", popup);
+
+                // A piece held down shows its tooltip (the piece and where it is obtained).
+                Champion.UI.Gear.UIGearItem piece = System.Array.Find(Object.FindObjectsOfType<Champion.UI.Gear.UIGearItem>(), item => item.ItemData != null && item.ItemData.itemID == 20004);
+                piece.gameObject.SendMessage("OnPress", true);
+                UnityEngine.StandIn.Player.Settle();
+                Assert.Contains("From the glove shop", Game.Screen());
+                piece.gameObject.SendMessage("OnPress", false);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
@@ -226,6 +352,37 @@ namespace Program.Tests
                 Assert.Null(ServerGear(game, 8));
                 Assert.Single(Json.Array(member.Data, "GEAR_LIST"), g => Json.Long((JsonObject)g, "id") == 20003);
                 Assert.Equal(4600, member.Gold);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
+        public void The_player_trades_a_spare_glove_of_its_grade_for_a_new_one()
+        {
+            // J39: trade gloves (the gear management's Trade -> GearExchangeMode: pick the glove to give, trade, result)
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Trade");
+                game.WaitFor("GearExchangePanel");
+                Assert.DoesNotContain("Iron knuckles", Game.Screen());
+                TapGear(8);
+                Assert.Contains("\"400\"", Game.Screen());
+                game.Tap("Trade");
+
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 8) == null), Game.Screen());
+                Assert.Equal(4600, member.Gold);
+                Assert.Contains("Quick mitts", game.WaitFor("ExchangeResultPopup"));
+                game.Tap("OK");
+                game.WaitFor("My gear");
+
+                long traded = Json.Long((JsonObject)Json.Array(member.Data, "GEAR_LIST")[^1], "sn");
+                RestartToMyGear(game);
+                TapGear(traded);
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -11,7 +11,7 @@ namespace Champion.UI
 	/// The gear management screen (GearManagementMode): the player's gear in a list (the
 	/// UIGearManagePanel child, entered with this panel as its root and IS_MANAGEMENT), the
 	/// detail view of the gear tapped on the right, the inventory count with its expansion, and
-	/// the sort order the list follows. The detail view's equip puts a glove in the main glove's
+	/// the sort order the list follows, the glove and armour tabs. The detail view's equip puts a glove in the main glove's
 	/// slot and an armour in the first free armour slot; its unequip empties the gear's slot
 	/// (the main glove stays).
 	/// </summary>
@@ -66,6 +66,13 @@ namespace Champion.UI
 		public override void OnEnter()
 		{
 			base.OnEnter();
+
+			// Back from the trade (the mode's EQUIP_MODE): the list shows the gloves again.
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null && mode.menuMode == eMenuMode.EQUIP_MODE)
+			{
+				mode.SetMenuMode(eMenuMode.GLOVE_MODE);
+			}
 
 			if (RightView != null)
 			{
@@ -223,6 +230,40 @@ namespace Champion.UI
 		}
 
 		/// <summary>
+		/// The glove tab: the list shows the gloves.
+		/// </summary>
+		public void OnClickGloves()
+		{
+			SetMenu(eMenuMode.GLOVE_MODE);
+		}
+
+		/// <summary>
+		/// The armour tab: the list shows the armour.
+		/// </summary>
+		public void OnClickArmours()
+		{
+			SetMenu(eMenuMode.ARMOR_MODE);
+		}
+
+		// The tab the list follows (the management mode's menu mode); the detail view closes.
+		private void SetMenu(eMenuMode menu)
+		{
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null)
+			{
+				mode.SetMenuMode(menu);
+			}
+			if (RightView != null)
+			{
+				RightView.Close();
+			}
+			if (_scrollGearPanel != null)
+			{
+				_scrollGearPanel.OnRefreshGearList();
+			}
+		}
+
+		/// <summary>
 		/// Combine: the glove chosen in the list goes to the glove combine screen as its target.
 		/// </summary>
 		public void OnClickCombine()
@@ -234,6 +275,27 @@ namespace Champion.UI
 			}
 			GloveCombineMode.targetItem = gear;
 			MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.GloveCombine);
+		}
+
+		/// <summary>
+		/// Trade: the glove chosen in the list goes to the trade screen (GearExchangeMode, the management
+		/// mode in its EQUIP_MODE, where UIGearExchangePanel lists the gloves) as TARGET_GEAR.
+		/// </summary>
+		public void OnClickTrade()
+		{
+			GearItem gear = UIGearManagePanel.currentItem;
+			if (gear == null || gear.GearType != GearItemType.Glove)
+			{
+				return;
+			}
+			GearManagementMode mode = MonoSingleton<GameModeManager>.instance.FindModeByType(GameType.GearManagementMode) as GearManagementMode;
+			if (mode != null)
+			{
+				mode.SetMenuMode(eMenuMode.EQUIP_MODE);
+			}
+			Intent intent = new Intent();
+			intent.AddIntentData<GearItem>("TARGET_GEAR", gear);
+			MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.GearExchangeMode, intent);
 		}
 
 		/// <summary>
