@@ -75,8 +75,9 @@ namespace GameServer
 			Member member = call.Boxer;
 			JsonObject product = ShopService.GameshopProduct(call, Json.Long(call.Body, "PRODUCT_ID"));
 			member.Pay(Json.String(product, "PriceType", Member.PriceGold), Json.Long(product, "PriceAmount"));
+			JsonArray givens = Rewards.Give(call.State, member, Json.Array(product, "rewards"));
 			JsonObject answer = CharacterService.UserAnswer(member);
-			foreach (JsonObject given in Json.Objects(Rewards.Give(call.State, member, Json.Array(product, "rewards"))))
+			foreach (JsonObject given in Json.Objects(givens))
 			{
 				if (Json.String(given, "TYPE") == "I")
 				{

@@ -24,28 +24,41 @@ namespace Program.Tests
             return Game.Screen() + string.Join("\n", Player.Errors);
         }
 
-        // J54: gold bought with cash (the exchange the game offers when gold runs short), then a game-shop item.
+        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where a
+        // gold bar is bought with cash (the game shop's product), kept over a restart.
         [Fact]
-        public void Gold_bought_with_cash_shows_in_the_top_menu_and_a_game_shop_item_lands_in_the_inventory()
+        public void Too_little_cash_leads_through_the_shortage_popup_to_a_gold_bar_bought_with_cash()
         {
-            using (Game game = Game.Lobby())
+            using (Game game = new Game())
             {
-                bool exchanged = false;
-                GameItemManager items = MonoSingleton<GameItemManager>.instance;
-                items.SetCurrencyExchange(1000, () => exchanged = true);
-                items.SendExchangeBuyItem();
-                Assert.True(game.RunUntil(() => exchanged), Seen());
-                Assert.Contains("\"6000\"", Game.Screen());
+                // The seed's member with 25 cash left.
                 Member member = game.State.FindMember(1001);
-                Assert.Equal(6000, member.Gold);
-                Assert.Equal(110, member.Cash);
+                member.Cash = 25;
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
 
-                // The game shop's energy drink (200 gold): one more in the inventory, the gold paid.
-                bool bought = false;
-                MaldivesGameShop.Instance.PurchaseGameShopProduct(3, (result, item, blackGold, clanExp) => bought = result.isSuccess);
-                Assert.True(game.RunUntil(() => bought), Seen());
-                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
-                Assert.Contains("\"5800\"", Seen());
+                game.Tap("SkillButton");
+                game.Tap("SkillTreeSlot(Clone)");
+                game.Tap("Open");
+                game.WaitFor("[CommonRequireResourcePopup]");
+                Assert.Equal(25, member.Cash);
+
+                game.Tap("CommonRequireResourcePopup/Button");
+                game.WaitFor("[GoldBarShopPopup]");
+                game.Tap("BuyGoldBar");
+                // The guest's notice that a linked account keeps purchases: closed, the purchase goes on.
+                game.Tap("CommonlllustPopup/No");
+                Assert.Contains("\"10\"", game.WaitFor("[PurchaseInAppPopup]"));
+                game.Tap("PurchaseInAppPopup/Buy");
+                Assert.Contains("\"6000\"", game.WaitFor("\"6000\""));
+                Assert.Equal(15, member.Cash);
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"6000\"", game.WaitFor("\"15\""));
             }
         }
 
