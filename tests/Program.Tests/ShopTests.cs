@@ -62,6 +62,36 @@ namespace Program.Tests
             }
         }
 
+        // J43: two costumes bought in the costume shop (a face for gold, an outfit for cash) and worn, kept over a restart.
+        [Fact]
+        public void Two_costumes_bought_in_the_costume_shop_are_worn_and_kept()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CostumeButton");
+                foreach (string costume in new[] { "Tab_Clothes/Costume_11003", "Tab_FaceBase/Costume_10002" })
+                {
+                    game.Tap(costume.Split('/')[0]);
+                    game.Tap(costume.Split('/')[1]);
+                    game.Tap("Detail/PurchaseButtons/Buy");
+                    game.WaitFor("Wear [button] \"Wear\"");
+                    game.Tap("Wear");
+                    game.WaitFor("Wear [button, disabled] \"Worn\"");
+                }
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(100, member.Cash);
+                Assert.Equal(4000, member.Gold);
+
+                game.Restart();
+                game.TouchToStart();
+                JsonArray worn = Json.Array(member.Data, "EQUIPPED_COSTUMES");
+                Assert.NotNull(Json.Find(worn, "id", 11003));
+                Assert.NotNull(Json.Find(worn, "id", 10002));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(11003));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(10002));
+            }
+        }
+
         // J58: an energy drink used from the inventory gives a point of stamina and leaves one drink fewer.
         [Fact]
         public void An_energy_drink_used_gives_stamina_and_one_drink_fewer()
