@@ -6,7 +6,8 @@
 //     SUBSCRIPTIONPRODUCT_LIST [{productId}]
 //   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
-//     product is the store's, never sold here), the rewards given.
+//     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
+//     (timeBox.boxes) and answers its rewards as get_box_item_list.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -251,11 +252,23 @@ namespace GameServer
 					given.Add(Json.Copy(item));
 				}
 			}
+			JsonArray boxItems = new JsonArray();
+			for (int i = 0; i < count && Json.Long(product, "boxId") != 0; i++)
+			{
+				foreach (JsonNode item in TimeBoxService.Open(call, member, Json.Long(product, "boxId")))
+				{
+					boxItems.Add(Json.Copy(item));
+				}
+			}
 			Json.Section(member.Record, "SHOP_BUYS")[ShopService.BuyKey(call, product)] = bought + count;
 
 			JsonObject answer = CharacterService.UserAnswer(member);
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
 			answer["PURCHASE_ITEM_INFO"] = given;
+			if (Json.Long(product, "boxId") != 0)
+			{
+				answer["get_box_item_list"] = boxItems;
+			}
 			if (isRotation)
 			{
 				answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);

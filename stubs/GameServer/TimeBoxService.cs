@@ -73,17 +73,25 @@ namespace GameServer
 				throw new ServerError(IncomeService.NotYet, "winning points " + points + " of " + needed);
 			}
 			long boxId = TimeBoxService.WinningBoxId(call, member);
-			JsonObject box = Json.Find(Json.List(TimeBoxService.Settings(call), "boxes"), "id", boxId);
-			if (box == null)
-			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no box " + boxId);
-			}
-			JsonArray given = Rewards.Give(call.State, member, Json.Array(box, "rewards"));
+			JsonArray given = TimeBoxService.Open(call, member, boxId);
 			boxes["winningbox_point"] = 0;
 			JsonObject answer = TimeBoxService.Answer(member);
 			answer["BOX_ID"] = boxId;
 			answer["REWARD_LIST"] = given;
 			return answer;
+		}
+
+		/// <summary>
+		/// The seed's box of that id opened for the member: its rewards given, and answered.
+		/// </summary>
+		public static JsonArray Open(Call call, Member member, long boxId)
+		{
+			JsonObject box = Json.Find(Json.List(TimeBoxService.Settings(call), "boxes"), "id", boxId);
+			if (box == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no box " + boxId);
+			}
+			return Rewards.Give(call.State, member, Json.Array(box, "rewards"));
 		}
 
 		private static JsonObject TimeCut(Call call)

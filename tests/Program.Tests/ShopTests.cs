@@ -92,6 +92,27 @@ namespace Program.Tests
             }
         }
 
+        // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given, kept over a restart.
+        [Fact]
+        public void A_box_bought_in_the_shop_gives_what_it_holds()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Game.Active("BOX/Products/7101/Buy")), Seen());
+                game.Tap("BOX/Products/7101/Buy");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Gold == 4300), Seen());
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"4300\"", game.WaitFor("\"4300\""));
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+            }
+        }
+
         // J58: an energy drink used from the inventory gives a point of stamina and leaves one drink fewer.
         [Fact]
         public void An_energy_drink_used_gives_stamina_and_one_drink_fewer()
