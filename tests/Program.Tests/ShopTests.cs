@@ -113,6 +113,28 @@ namespace Program.Tests
             }
         }
 
+        // J49: the monthly subscription is a real-money product: the unpaid store refuses it and nothing is given, kept so.
+        [Fact]
+        public void A_subscription_is_refused_by_the_unpaid_store()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.True(game.RunUntil(() => Game.Active("SUBSCRIPTION_ITEM/Products/3101/Buy")), Seen());
+                game.Tap("SUBSCRIPTION_ITEM/Products/3101/Buy");
+                game.Tap("CommonPopup/Cancel");
+                game.WaitFor("Popup_Error_Title");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(120, member.Cash);
+                Assert.Equal(3101, Json.Long(Json.Objects(Json.List(member.Record, "ORDERS")).First(), "productId"));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"120\"", Game.Screen());
+            }
+        }
+
         // J58: an energy drink used from the inventory gives a point of stamina and leaves one drink fewer.
         [Fact]
         public void An_energy_drink_used_gives_stamina_and_one_drink_fewer()
