@@ -21,7 +21,7 @@
 //     the member's coaches and their trainings, as it keeps them.
 //   GameItem/PurchaseStatReset PRODUCT_ID, COACH_ID -> USER_DATA, CURRENT_STAT {STAT_LIST}: the seed's stat reset
 //     product (statReset: productId, price, the level a stat goes back to) bought, and the stats the member's coach
-//     trains set back to that level.
+//     trains set back to that level; refused, and nothing charged, when they are all at that level already.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -499,20 +499,29 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no coach " + coachId);
 			}
-			member.Pay(Json.String(product, "priceType", Member.PriceCash), Json.Long(product, "price"));
-
 			int baseLevel = Json.Int(product, "baseLevel", 1);
 			JsonArray stats = Json.List(Json.Section(member.Data, "PLAYER_STAT"), "STAT_LIST");
+			List<JsonObject> reset = new List<JsonObject>();
 			foreach (JsonObject trained in Json.Objects(Json.Array(coach, "TRAINABLE_STATS")))
 			{
 				string statId = Json.String(trained, "Stats_ID");
 				foreach (JsonObject stat in Json.Objects(stats))
 				{
-					if (Json.String(stat, "STAT_ID") == statId)
+					if (Json.String(stat, "STAT_ID") == statId && Json.Int(stat, "STAT_LEVEL") > baseLevel)
 					{
-						stat["STAT_LEVEL"] = baseLevel;
+						reset.Add(stat);
 					}
 				}
+			}
+			// Stats already at their base level: nothing to reset, nothing charged.
+			if (reset.Count == 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "coach " + coachId + "'s stats are at level " + baseLevel);
+			}
+			member.Pay(Json.String(product, "priceType", Member.PriceCash), Json.Long(product, "price"));
+			foreach (JsonObject stat in reset)
+			{
+				stat["STAT_LEVEL"] = baseLevel;
 			}
 
 			JsonObject answer = CharacterService.UserAnswer(member);

@@ -106,7 +106,7 @@ namespace Program.Tests
             }
         }
 
-        // J48: the coaches: a coach's stats reset with the stat reset product.
+        // J48: the coaches: a coach's stats reset with the stat reset product; at the base level a reset charges nothing.
         [Fact]
         public void A_player_resets_the_stats_a_coach_trained()
         {
@@ -122,6 +122,10 @@ namespace Program.Tests
                 string stats = Json.Object(member.Data, "PLAYER_STAT").ToJsonString();
                 Assert.Contains("{\"STAT_ID\":\"POWER_JAB\",\"STAT_LEVEL\":1}", stats);
                 Assert.Contains("{\"STAT_ID\":\"POWER_UPPERCUT\",\"STAT_LEVEL\":2}", stats);
+
+                // Reset again at the base level: refused, nothing charged.
+                game.Tap("Coach1/Reset");
+                Assert.False(game.RunUntil(() => member.Cash != 100));
             }
         }
     }
