@@ -17,6 +17,9 @@
 //     USER_INVENTORY) worn in place of the worn one of its type (EQUIPPED_COSTUMES); the types are the seed's
 //     (costumeTypes: item id -> the client's CostumeType number, as its costume table has them).
 //   GameItem/requestItemEquipAll EQUIP_LIST [{itemsn, itemType}] -> (nothing): each piece worn so.
+//   FaceInfo/UpdateFaceInfo FACE_ITEM_ID, HAIR_ITEM_ID, MUSTACHE_ITEM_ID, ACC_ITEM_ID -> FACE_INFO_LIST: the parts the
+//     member's owned face is worn with, kept (FACE_INFO_LIST [{Face_Item_ID, Hair_Item_ID, Mustache_Item_ID,
+//     Acc_Item_ID}], 0 for a part not sent).
 //   Coach/RequestCoachList -> COACH_LIST [{COACH_ID, NAME, TRAINABLE_STATS [{Stats_ID, Level}]}], COACH_STATUS_LIST:
 //     the member's coaches and their trainings, as it keeps them.
 //   GameItem/PurchaseStatReset PRODUCT_ID, COACH_ID -> USER_DATA, CURRENT_STAT {STAT_LIST}: the seed's stat reset
@@ -53,6 +56,7 @@ namespace GameServer
 			routes.Post("Skill/RequestResetSkill", BoxerService.ResetSkill, changes: true);
 			routes.Post("GameItem/requestItemEquip", BoxerService.EquipCostume, changes: true);
 			routes.Post("GameItem/requestItemEquipAll", BoxerService.EquipCostumes, changes: true);
+			routes.Post("FaceInfo/UpdateFaceInfo", BoxerService.UpdateFaceInfo, changes: true);
 			routes.Post("Coach/RequestCoachList", BoxerService.CoachList);
 			routes.Post("GameItem/PurchaseStatReset", BoxerService.StatReset, changes: true);
 		}
@@ -471,6 +475,30 @@ namespace GameServer
 				BoxerService.Wear(call, member, Json.Long(piece, "itemsn"), Json.Long(piece, "itemType"));
 			}
 			return Json.NewObject();
+		}
+
+		private static JsonObject UpdateFaceInfo(Call call)
+		{
+			Member member = call.Member;
+			long faceId = Json.Long(call.Body, "FACE_ITEM_ID");
+			if (Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", faceId) == null)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no face " + faceId + " owned");
+			}
+			JsonArray faces = Json.List(member.Data, "FACE_INFO_LIST");
+			JsonObject face = Json.Find(faces, "Face_Item_ID", faceId);
+			if (face == null)
+			{
+				face = Json.NewObject();
+				face["Face_Item_ID"] = faceId;
+				faces.Add(face);
+			}
+			face["Hair_Item_ID"] = Json.Long(call.Body, "HAIR_ITEM_ID");
+			face["Mustache_Item_ID"] = Json.Long(call.Body, "MUSTACHE_ITEM_ID");
+			face["Acc_Item_ID"] = Json.Long(call.Body, "ACC_ITEM_ID");
+			JsonObject answer = Json.NewObject();
+			answer["FACE_INFO_LIST"] = Json.Copy(faces);
+			return answer;
 		}
 
 		//--------------------------------------------------------------

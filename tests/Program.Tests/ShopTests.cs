@@ -62,7 +62,8 @@ namespace Program.Tests
             }
         }
 
-        // J43: two costumes bought in the costume shop (a face for gold, an outfit for cash) and worn, kept over a restart.
+        // J43: two costumes bought in the costume shop (a face for gold, an outfit for cash) and worn, kept over a restart
+        // with the parts the face is worn with.
         [Fact]
         public void Two_costumes_bought_in_the_costume_shop_are_worn_and_kept()
         {
@@ -89,6 +90,8 @@ namespace Program.Tests
                 Assert.NotNull(Json.Find(worn, "id", 10002));
                 Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(11003));
                 Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(10002));
+                // The face's parts, kept by the server when it was worn.
+                Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetFaceDependencyInfo(10002));
             }
         }
 
