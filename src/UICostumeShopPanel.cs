@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The costume shop and wardrobe (scene ShowCostumeShop): a tab per costume type, the type's costumes as cards
-/// (UICostumeItem, named "Costume_" and the item id), and the touched costume's detail (UIPurchaseCostume), which
+/// (UICostumeItem, named "Costume_" and the item id, its Name label the costume's name), and the touched costume's detail (UIPurchaseCostume), which
 /// sends its buttons back here: DoEquip (wear the owned costume), DoSetItemEquip (wear every piece of its set) and
 /// TryPurchase (buy it through its shop product).
 /// </summary>
@@ -78,6 +78,12 @@ public class UICostumeShopPanel : UIPanelActivity
 			}
 			card.gameObject.name = "Costume_" + item.itemID;
 			card.Set(item);
+			// The card's name (its view's Name label; UICostumeItem shows icon and rarity only).
+			Transform cardName = card.transform.Find("Name");
+			if (cardName != null && cardName.GetComponent<UILabel>() != null)
+			{
+				cardName.GetComponent<UILabel>().text = Marlboro.StringTable.StringTable.Instance.GetItem(item.nameID);
+			}
 			CostumeItemData cardItem = item;
 			UIEventListener.Get(card.gameObject).onClick = go => Select(cardItem);
 			cards.Add(card.gameObject);

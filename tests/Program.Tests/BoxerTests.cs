@@ -73,6 +73,8 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 game.Tap("CostumeButton");
+                // The cards show the costumes' names.
+                game.WaitFor("\"Red Trunks\"");
                 game.Tap("Costume_11002");
                 Assert.Contains("\"Satin trunks in the champion's red.\"", game.WaitFor("Wear [button] \"Wear\""));
 
