@@ -127,7 +127,7 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("SUBSCRIPTION_ITEM/Products/3101/Buy")), Seen());
                 game.Tap("SUBSCRIPTION_ITEM/Products/3101/Buy");
                 game.Tap("CommonPopup/Cancel");
-                game.WaitFor("Popup_Error_Title");
+                Assert.True(game.RunUntil(() => Game.Active("CommonPopup/OK")), Game.Screen());
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(120, member.Cash);
                 Assert.Equal(3101, Json.Long(Json.Objects(Json.List(member.Record, "ORDERS")).First(), "productId"));
