@@ -3,7 +3,8 @@
 //   Shop/RequestShopProductList -> ROTATIONPRODUCT_LIST {ROTATION_LIST[{rotationProductId,
 //     rotationProductBuyCount}], PurchaseExpiredDateTime} (the rotation's products change every rotationHours),
 //     and OTHERPRODUCT_LIST, BOXPRODUCT_LIST, COSTUMEBOXPRODUCT_LIST, GOLDPRODUCT_LIST, CASHPRODUCT_LIST,
-//     SUBSCRIPTIONPRODUCT_LIST [{productId}]
+//     SUBSCRIPTIONPRODUCT_LIST [{productId}]; with AD_ID (the rotation shop's ad watched: a view of the member's
+//     ad unit) the member's offers of this rotation are reset (moved on by one, none bought), AD_INFO_LIST answered.
 //   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
 //     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
@@ -151,7 +152,7 @@ namespace GameServer
 			}
 			List<JsonObject> shown = new List<JsonObject>();
 			int size = Math.Min(all.Count, Json.Int(ShopService.Shop(call), "rotationSize", 3));
-			long start = all.Count == 0 ? 0 : ShopService.RotationIdx(call) % all.Count;
+			long start = all.Count == 0 ? 0 : (ShopService.RotationIdx(call) + ShopService.Resets(call)) % all.Count;
 			for (int i = 0; i < size; i++)
 			{
 				shown.Add(all[(int)((start + i) % all.Count)]);
@@ -189,7 +190,16 @@ namespace GameServer
 		private static string BuyKey(Call call, JsonObject product)
 		{
 			string id = Json.Long(product, "productId").ToString();
-			return Json.String(product, "list") == ShopService.Rotation ? ShopService.RotationIdx(call) + ":" + id : id;
+			return Json.String(product, "list") == ShopService.Rotation ? ShopService.RotationIdx(call) + ":" + ShopService.Resets(call) + ":" + id : id;
+		}
+
+		/// <summary>
+		/// How many times the member reset this rotation by an ad: each reset moves its offers on by one, bought none.
+		/// </summary>
+		private static long Resets(Call call)
+		{
+			JsonObject resets = Json.Object(call.Boxer.Record, "ROTATION_RESETS");
+			return resets != null && Json.Long(resets, "rotation") == ShopService.RotationIdx(call) ? Json.Long(resets, "count") : 0;
 		}
 
 		//--------------------------------------------------------------
@@ -199,6 +209,16 @@ namespace GameServer
 		{
 			Member member = call.Boxer;
 			JsonObject answer = Json.NewObject();
+			if (Json.Has(call.Body, "AD_ID"))
+			{
+				// The rotation shop's ad just watched: this rotation's offers reset.
+				member.UseAdView(Json.Long(call.Body, "AD_ID"));
+				long resets = ShopService.Resets(call) + 1;
+				JsonObject reset = Json.Section(member.Record, "ROTATION_RESETS");
+				reset["rotation"] = ShopService.RotationIdx(call);
+				reset["count"] = resets;
+				answer["AD_INFO_LIST"] = Json.Copy(Json.List(member.Data, "AD_INFO_LIST"));
+			}
 			answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);
 			foreach (string list in ShopService.Lists)
 			{

@@ -278,6 +278,43 @@ namespace Program.Tests
             }
         }
 
+        // J51: the rotation shop reset by its ad: today's offers move on, the ad's one view used; kept over a restart.
+        [Fact]
+        public void The_rotation_shop_is_reset_by_its_ad()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Game.Active("ResetRotation")), Seen());
+                string first = Offers();
+
+                game.Tap("ResetRotation");
+                Assert.True(game.RunUntil(() => Offers() != first && Offers() != ""), Seen());
+                string reset = Offers();
+                Assert.False(Game.Active("ResetRotation"));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(0, Json.Long(Json.Find(Json.Array(member.Data, "AD_INFO_LIST"), "AD_ID", 6), "REMAIN_COUNT"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Offers() == reset), Seen());
+            }
+        }
+
+        // The rotation's offers shown, by product id.
+        private static string Offers()
+        {
+            UnityEngine.GameObject products = Player.FindTarget("ROT/Products");
+            if (products == null)
+            {
+                return "";
+            }
+            return string.Join(",", Enumerable.Range(0, products.transform.childCount).Select(i => products.transform.GetChild(i).name));
+        }
+
         // J60: a sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
         [Fact]
         public void A_sponsor_hired_for_cash_works_for_the_contracts_time()

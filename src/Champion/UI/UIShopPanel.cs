@@ -11,7 +11,7 @@ namespace Champion.UI
 	/// product and drawn at once) in a row
 	/// of the section. A product may ask to bring another category into view (a shortage sends the
 	/// player to the currencies); MoveToCategory scrolls so that the category's section starts the
-	/// visible area.
+	/// visible area. While the rotation shop's ad is ready, its button resets the rotation's offers.
 	/// </summary>
 	public class UIShopPanel : UIPanelActivity
 	{
@@ -46,6 +46,12 @@ namespace Champion.UI
 
 		[SerializeField]
 		private List<CategoryTab> categoryTabs = new List<CategoryTab>();
+
+		/// <summary>
+		/// The rotation shop's reset by an ad (shown while ShopService offers it); its reward resets the offers.
+		/// </summary>
+		[SerializeField]
+		private Champion.UI.Advertisement.UIAdButton rotationAd;
 
 		private readonly Dictionary<ShopCategory, GameObject> sections = new Dictionary<ShopCategory, GameObject>();
 
@@ -131,6 +137,10 @@ namespace Champion.UI
 				sections[category] = section;
 			}
 
+			if (rotationAd != null)
+			{
+				rotationAd.Show = ShopService.IsAdReady();
+			}
 			if (table != null)
 			{
 				table.Reposition();
@@ -145,6 +155,20 @@ namespace Champion.UI
 				pending = null;
 				MoveToCategory(category);
 			}
+		}
+
+		/// <summary>
+		/// The rotation shop's ad was watched: the server resets the offers and the shop shows the new ones.
+		/// </summary>
+		public void OnRotationAdReward()
+		{
+			ShopService.RequestResetRotationShop((result, productInfo) =>
+			{
+				if (result.isSuccess)
+				{
+					Build(productInfo);
+				}
+			});
 		}
 
 		/// <summary>
