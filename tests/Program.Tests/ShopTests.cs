@@ -95,7 +95,8 @@ namespace Program.Tests
             }
         }
 
-        // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given, kept over a restart.
+        // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
+        // its costume owned; kept over a restart.
         [Fact]
         public void A_box_bought_in_the_shop_gives_what_it_holds()
         {
@@ -108,11 +109,14 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 Assert.True(game.RunUntil(() => member.Gold == 4300), Seen());
                 Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+                game.Tap("COSTUMEBOX/Products/7201/Buy");
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
 
                 game.Restart();
                 game.TouchToStart();
                 Assert.Contains("\"4300\"", game.WaitFor("\"4300\""));
                 Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10003));
             }
         }
 
