@@ -3,10 +3,12 @@
 //   Shop/RequestShopProductList -> ROTATIONPRODUCT_LIST {ROTATION_LIST[{rotationProductId,
 //     rotationProductBuyCount}], PurchaseExpiredDateTime} (the rotation's products change every rotationHours),
 //     and OTHERPRODUCT_LIST, BOXPRODUCT_LIST, COSTUMEBOXPRODUCT_LIST, GOLDPRODUCT_LIST, CASHPRODUCT_LIST,
-//     SUBSCRIPTIONPRODUCT_LIST [{productId}]
+//     SUBSCRIPTIONPRODUCT_LIST [{productId}]; with AD_ID (the rotation shop's ad watched: a view of the member's
+//     ad unit) the member's offers of this rotation are reset (moved on by one, none bought), AD_INFO_LIST answered.
 //   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
-//     product is the store's, never sold here), the rewards given.
+//     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
+//     (timeBox.boxes) and answers its rewards as get_box_item_list.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -75,8 +77,9 @@ namespace GameServer
 			Member member = call.Boxer;
 			JsonObject product = ShopService.GameshopProduct(call, Json.Long(call.Body, "PRODUCT_ID"));
 			member.Pay(Json.String(product, "PriceType", Member.PriceGold), Json.Long(product, "PriceAmount"));
+			JsonArray givens = Rewards.Give(call.State, member, Json.Array(product, "rewards"));
 			JsonObject answer = CharacterService.UserAnswer(member);
-			foreach (JsonObject given in Json.Objects(Rewards.Give(call.State, member, Json.Array(product, "rewards"))))
+			foreach (JsonObject given in Json.Objects(givens))
 			{
 				if (Json.String(given, "TYPE") == "I")
 				{
@@ -149,7 +152,7 @@ namespace GameServer
 			}
 			List<JsonObject> shown = new List<JsonObject>();
 			int size = Math.Min(all.Count, Json.Int(ShopService.Shop(call), "rotationSize", 3));
-			long start = all.Count == 0 ? 0 : ShopService.RotationIdx(call) % all.Count;
+			long start = all.Count == 0 ? 0 : (ShopService.RotationIdx(call) + ShopService.Resets(call)) % all.Count;
 			for (int i = 0; i < size; i++)
 			{
 				shown.Add(all[(int)((start + i) % all.Count)]);
@@ -187,7 +190,16 @@ namespace GameServer
 		private static string BuyKey(Call call, JsonObject product)
 		{
 			string id = Json.Long(product, "productId").ToString();
-			return Json.String(product, "list") == ShopService.Rotation ? ShopService.RotationIdx(call) + ":" + id : id;
+			return Json.String(product, "list") == ShopService.Rotation ? ShopService.RotationIdx(call) + ":" + ShopService.Resets(call) + ":" + id : id;
+		}
+
+		/// <summary>
+		/// How many times the member reset this rotation by an ad: each reset moves its offers on by one, bought none.
+		/// </summary>
+		private static long Resets(Call call)
+		{
+			JsonObject resets = Json.Object(call.Boxer.Record, "ROTATION_RESETS");
+			return resets != null && Json.Long(resets, "rotation") == ShopService.RotationIdx(call) ? Json.Long(resets, "count") : 0;
 		}
 
 		//--------------------------------------------------------------
@@ -197,6 +209,16 @@ namespace GameServer
 		{
 			Member member = call.Boxer;
 			JsonObject answer = Json.NewObject();
+			if (Json.Has(call.Body, "AD_ID"))
+			{
+				// The rotation shop's ad just watched: this rotation's offers reset.
+				member.UseAdView(Json.Long(call.Body, "AD_ID"));
+				long resets = ShopService.Resets(call) + 1;
+				JsonObject reset = Json.Section(member.Record, "ROTATION_RESETS");
+				reset["rotation"] = ShopService.RotationIdx(call);
+				reset["count"] = resets;
+				answer["AD_INFO_LIST"] = Json.Copy(Json.List(member.Data, "AD_INFO_LIST"));
+			}
 			answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);
 			foreach (string list in ShopService.Lists)
 			{
@@ -250,11 +272,23 @@ namespace GameServer
 					given.Add(Json.Copy(item));
 				}
 			}
+			JsonArray boxItems = new JsonArray();
+			for (int i = 0; i < count && Json.Long(product, "boxId") != 0; i++)
+			{
+				foreach (JsonNode item in TimeBoxService.Open(call, member, Json.Long(product, "boxId")))
+				{
+					boxItems.Add(Json.Copy(item));
+				}
+			}
 			Json.Section(member.Record, "SHOP_BUYS")[ShopService.BuyKey(call, product)] = bought + count;
 
 			JsonObject answer = CharacterService.UserAnswer(member);
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
 			answer["PURCHASE_ITEM_INFO"] = given;
+			if (Json.Long(product, "boxId") != 0)
+			{
+				answer["get_box_item_list"] = boxItems;
+			}
 			if (isRotation)
 			{
 				answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);

@@ -24,28 +24,121 @@ namespace Program.Tests
             return Game.Screen() + string.Join("\n", Player.Errors);
         }
 
-        // J54: gold bought with cash (the exchange the game offers when gold runs short), then a game-shop item.
+        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where a
+        // gold bar is bought with cash (the game shop's product), kept over a restart.
         [Fact]
-        public void Gold_bought_with_cash_shows_in_the_top_menu_and_a_game_shop_item_lands_in_the_inventory()
+        public void Too_little_cash_leads_through_the_shortage_popup_to_a_gold_bar_bought_with_cash()
+        {
+            using (Game game = new Game())
+            {
+                // The seed's member with 25 cash left.
+                Member member = game.State.FindMember(1001);
+                member.Cash = 25;
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                game.Tap("SkillButton");
+                game.Tap("SkillTreeSlot(Clone)");
+                game.Tap("Open");
+                game.WaitFor("[CommonRequireResourcePopup]");
+                Assert.Equal(25, member.Cash);
+
+                game.Tap("CommonRequireResourcePopup/Button");
+                game.WaitFor("[GoldBarShopPopup]");
+                game.Tap("BuyGoldBar");
+                // The guest's notice that a linked account keeps purchases: closed, the purchase goes on.
+                game.Tap("CommonlllustPopup/No");
+                Assert.Contains("\"10\"", game.WaitFor("[PurchaseInAppPopup]"));
+                game.Tap("PurchaseInAppPopup/Buy");
+                Assert.Contains("\"6000\"", game.WaitFor("\"6000\""));
+                Assert.Equal(15, member.Cash);
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"6000\"", game.WaitFor("\"15\""));
+            }
+        }
+
+        // J43: two costumes bought in the costume shop (a face for gold, an outfit for cash) and worn, kept over a restart
+        // with the parts the face is worn with.
+        [Fact]
+        public void Two_costumes_bought_in_the_costume_shop_are_worn_and_kept()
         {
             using (Game game = Game.Lobby())
             {
-                bool exchanged = false;
-                GameItemManager items = MonoSingleton<GameItemManager>.instance;
-                items.SetCurrencyExchange(1000, () => exchanged = true);
-                items.SendExchangeBuyItem();
-                Assert.True(game.RunUntil(() => exchanged), Seen());
-                Assert.Contains("\"6000\"", Game.Screen());
+                game.Tap("CostumeButton");
+                foreach (string costume in new[] { "Tab_Clothes/Costume_11003", "Tab_FaceBase/Costume_10002" })
+                {
+                    game.Tap(costume.Split('/')[0]);
+                    game.Tap(costume.Split('/')[1]);
+                    game.Tap("Detail/PurchaseButtons/Buy");
+                    game.WaitFor("Wear [button] \"Wear\"");
+                    game.Tap("Wear");
+                    game.WaitFor("Wear [button, disabled] \"Worn\"");
+                }
                 Member member = game.State.FindMember(1001);
-                Assert.Equal(6000, member.Gold);
-                Assert.Equal(110, member.Cash);
+                Assert.Equal(100, member.Cash);
+                Assert.Equal(4000, member.Gold);
 
-                // The game shop's energy drink (200 gold): one more in the inventory, the gold paid.
-                bool bought = false;
-                MaldivesGameShop.Instance.PurchaseGameShopProduct(3, (result, item, blackGold, clanExp) => bought = result.isSuccess);
-                Assert.True(game.RunUntil(() => bought), Seen());
+                game.Restart();
+                game.TouchToStart();
+                JsonArray worn = Json.Array(member.Data, "EQUIPPED_COSTUMES");
+                Assert.NotNull(Json.Find(worn, "id", 11003));
+                Assert.NotNull(Json.Find(worn, "id", 10002));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(11003));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(10002));
+                // The face's parts, kept by the server when it was worn.
+                Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetFaceDependencyInfo(10002));
+            }
+        }
+
+        // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
+        // its costume owned; kept over a restart.
+        [Fact]
+        public void A_box_bought_in_the_shop_gives_what_it_holds()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Game.Active("BOX/Products/7101/Buy")), Seen());
+                game.Tap("BOX/Products/7101/Buy");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Gold == 4300), Seen());
                 Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
-                Assert.Contains("\"5800\"", Seen());
+                game.Tap("COSTUMEBOX/Products/7201/Buy");
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"4300\"", game.WaitFor("\"4300\""));
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10003));
+            }
+        }
+
+        // J49: the monthly subscription is a real-money product: the unpaid store refuses it and nothing is given, kept so.
+        [Fact]
+        public void A_subscription_is_refused_by_the_unpaid_store()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.True(game.RunUntil(() => Game.Active("SUBSCRIPTION_ITEM/Products/3101/Buy")), Seen());
+                game.Tap("SUBSCRIPTION_ITEM/Products/3101/Buy");
+                game.Tap("CommonPopup/Cancel");
+                Assert.True(game.RunUntil(() => Game.Active("CommonPopup/OK")), Game.Screen());
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(120, member.Cash);
+                Assert.Equal(3101, Json.Long(Json.Objects(Json.List(member.Record, "ORDERS")).First(), "productId"));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Contains("\"120\"", Game.Screen());
             }
         }
 
@@ -187,6 +280,43 @@ namespace Program.Tests
                 Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
                 Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
             }
+        }
+
+        // J51: the rotation shop reset by its ad: today's offers move on, the ad's one view used; kept over a restart.
+        [Fact]
+        public void The_rotation_shop_is_reset_by_its_ad()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Game.Active("ResetRotation")), Seen());
+                string first = Offers();
+
+                game.Tap("ResetRotation");
+                Assert.True(game.RunUntil(() => Offers() != first && Offers() != ""), Seen());
+                string reset = Offers();
+                Assert.False(Game.Active("ResetRotation"));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(0, Json.Long(Json.Find(Json.Array(member.Data, "AD_INFO_LIST"), "AD_ID", 7), "REMAIN_COUNT"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Offers() == reset), Seen());
+            }
+        }
+
+        // The rotation's offers shown, by product id.
+        private static string Offers()
+        {
+            UnityEngine.GameObject products = Player.FindTarget("ROT/Products");
+            if (products == null)
+            {
+                return "";
+            }
+            return string.Join(",", Enumerable.Range(0, products.transform.childCount).Select(i => products.transform.GetChild(i).name));
         }
 
         // J60: a sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
