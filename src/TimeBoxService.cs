@@ -13,6 +13,9 @@
  *                                     vehicle use counted)
  *   "TimeBox/RequestWinningBoxOpen"   -> TIMEBOX_INFO (winningbox_point back to 0), BOX_ID (the box opened),
  *                                     REWARD_LIST [GameItemReward] (what it held, applied here)
+ *   "TimeBox/RequestBoxOpen"          SLOT_ID -> as the winning box: the slot's ready box opened, the slot emptied
+ *   "TimeBox/RequestBoxOpenNow"       SLOT_ID -> the same for a box still opening, for cash (GetOpenPrice)
+ *   "TimeBox/RequestAdBoxOpen"        SLOT_ID, AD_ID -> the same for an ad box, for the ad just watched (AD_INFO_LIST)
  * Read from other answers: a fight's result (ResultChallengerMatch: TIMEBOX_INFO, GET_TIMEBOX_ID the box the
  *   fight won, 0 for none) and a box bought in the shop (ApplyRewardBox: get_box_item_list [GameItemReward]).
  */
@@ -196,13 +199,54 @@ public static class TimeBoxService
 	/// </summary>
 	public static void RequestWinningBoxOpen(OnTimeBoxAction callback)
 	{
-		TimeBoxService.Send("TimeBox/RequestWinningBoxOpen", new JsonData(), (MaldivesResult result, JsonData ack) =>
+		TimeBoxService.Open("TimeBox/RequestWinningBoxOpen", new JsonData(), callback);
+	}
+
+	/// <summary>
+	/// Opens the slot's box, ready by its time.
+	/// </summary>
+	public static void RequestBoxOpen(int slotId, OnTimeBoxAction callback)
+	{
+		JsonData packet = new JsonData();
+		packet["SLOT_ID"] = slotId;
+		TimeBoxService.Open("TimeBox/RequestBoxOpen", packet, callback);
+	}
+
+	/// <summary>
+	/// Opens the slot's box still opening, for its price in cash.
+	/// </summary>
+	public static void RequestBoxOpenNow(int slotId, OnTimeBoxAction callback)
+	{
+		JsonData packet = new JsonData();
+		packet["SLOT_ID"] = slotId;
+		TimeBoxService.Open("TimeBox/RequestBoxOpenNow", packet, callback);
+	}
+
+	/// <summary>
+	/// Opens the slot's ad box, for the time box's ad just watched.
+	/// </summary>
+	public static void RequestAdBoxOpen(int slotId, OnTimeBoxAction callback)
+	{
+		AdUnitData adData = BaseTable<int, AdUnitData, AdContainer, AdTable>.Instance.Get(TimeBoxService.TimeBoxAdName);
+		JsonData packet = new JsonData();
+		packet["SLOT_ID"] = slotId;
+		packet["AD_ID"] = (adData != null) ? adData.ID : 0;
+		TimeBoxService.Open("TimeBox/RequestAdBoxOpen", packet, callback);
+	}
+
+	/// <summary>
+	/// A box opened: its rewards applied; the Intent holds BOX_ID and REWARD_LIST.
+	/// </summary>
+	private static void Open(string url, JsonData packet, OnTimeBoxAction callback)
+	{
+		TimeBoxService.Send(url, packet, (MaldivesResult result, JsonData ack) =>
 		{
 			Intent it = null;
 			if (result.isSuccess)
 			{
 				List<GameItemReward> rewards = ack.ContainsKey("REWARD_LIST") ? ack["REWARD_LIST"].ParseArray<GameItemReward>() : new List<GameItemReward>();
 				RewardService.ApplyReward(rewards);
+				MonoSingleton<AdManager>.instance.Refresh(ack);
 				it = new Intent();
 				it["BOX_ID"] = ack.ContainsKey("BOX_ID") ? (int)ack["BOX_ID"] : 0;
 				it["REWARD_LIST"] = rewards;

@@ -279,7 +279,7 @@ namespace GameServer
 				boxes["vehicle_use_cnt"] = 0;
 			}
 			JsonObject answer = Json.NewObject();
-			answer["TIMEBOX_INFO"] = Json.Copy(boxes);
+			answer["TIMEBOX_INFO"] = Json.Copy(TimeBoxService.Boxes(call.State, call.Member));
 			return answer;
 		}
 

@@ -1,0 +1,83 @@
+using System;
+using System.Text.Json.Nodes;
+using GameServer;
+using MaldivesUnity.Util;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The lobby's jobs: the reward boxes, missions and achievements, the stamp card, consumables, VIP, staff, luxuries.
+    public class LobbyTests
+    {
+        private static string Seen()
+        {
+            return Game.Screen() + string.Join("\n", Player.Errors);
+        }
+
+        // The seed's member signed in with the state the test gave it before the start.
+        private static void SignIn(Game game)
+        {
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+            game.Tap("Guest");
+            game.TouchToStart();
+        }
+
+        // The box-open popup: the box touched, every reward shown at once, then closed.
+        private static string OpenBox(Game game)
+        {
+            game.Tap("RewardBoxOpenPopup/BoxOpen");
+            game.Tap("RewardBoxOpenPopup/Skip");
+            string shown = game.WaitFor("RewardBoxOpenPopup");
+            game.Tap("RewardBoxOpenPopup/All/OK");
+            return shown;
+        }
+
+        // J55: three fight boxes in the lobby's slots: the one whose time ran out opens, one still opening opens now
+        // for cash, one opens for an ad; each shows what it held, and the slots stay empty over a restart.
+        [Fact]
+        public void Slot_boxes_open_by_time_for_cash_and_for_an_ad()
+        {
+            using (Game game = new Game())
+            {
+                JsonArray slots = Json.List(Json.Section(game.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list");
+                long[] readyIn = { -1, 30, 60 };
+                for (int i = 0; i < readyIn.Length; i++)
+                {
+                    JsonObject slot = (JsonObject)slots[i];
+                    slot["box_id"] = 11;
+                    slot["box_time"] = DateTime.UtcNow.AddMinutes(readyIn[i]).Ticks;
+                }
+                SignIn(game);
+                Member member = game.State.FindMember(1001);
+
+                game.Tap("TimeBox/Slot1");
+                game.Tap("RewardPopup/Open");
+                string shown = OpenBox(game);
+                Assert.Contains("\"200 gold\"", shown);
+                Assert.Equal(5200, member.Gold);
+                Assert.Equal(125, member.Cash);
+
+                // 30 minutes left: 15 cash at half a cash a minute.
+                game.Tap("TimeBox/Slot2");
+                Assert.Contains("\"15\"", game.WaitFor("OpenNowSet"));
+                game.Tap("RewardPopup/OpenNowSet");
+                OpenBox(game);
+                Assert.Equal(115, member.Cash);
+
+                game.Tap("TimeBox/Slot3");
+                game.Tap("RewardPopup/Ad");
+                OpenBox(game);
+                Assert.Equal(120, member.Cash);
+                Assert.Equal(5600, member.Gold);
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.All(TimeBoxService.TimeBoxData.GetTimeBoxList(), box => Assert.True(box.isEmpty));
+                Assert.Contains("\"120\"", Seen());
+            }
+        }
+    }
+}
