@@ -1068,6 +1068,11 @@ public class AchievementManager : MonoSingleton<AchievementManager>
 
     HashSet<int> conflicts = new HashSet<int>();
 
+    // The daily and repeat missions with the progress the server last told, and today's rewarded daily missions.
+    Dictionary<int, Achievement> missions = new Dictionary<int, Achievement>();
+
+    HashSet<int> missionRewarded = new HashSet<int>();
+
     protected Dictionary<MissionType, List<int>> _curMissionList = new Dictionary<MissionType, List<int>>();
     public Dictionary<MissionType, List<int>> CurMissionList
     {
@@ -1153,6 +1158,78 @@ public class AchievementManager : MonoSingleton<AchievementManager>
         foreach (eUpdateType t in EnumUtil<eUpdateType>.Instance.EnumValues)
         {
             UpdateProgress(t, true);
+        }
+
+        RequestMissionList(null);
+    }
+
+    /// <summary>
+    /// The mission popup's lists: the repeat missions' and today's daily missions' progress asked of the server,
+    /// then the lists made with the continuous missions being worked on; onLoaded after.
+    /// </summary>
+    public void RequestMissionList(Action onLoaded)
+    {
+        AchievementService.LoadRepeatAchievement((repeatResult, repeatList) =>
+        {
+            if (!repeatResult.isSuccess)
+            {
+                OnLoadAchievementFailed(repeatResult);
+                return;
+            }
+            DailyMissionService.RequestGetDailyMission((dailyResult, dailyStatus) =>
+            {
+                if (!dailyResult.isSuccess)
+                {
+                    OnLoadAchievementFailed(dailyResult);
+                    return;
+                }
+                SetMissionStatus(repeatList);
+                SetMissionStatus(dailyStatus.statusList);
+
+                List<AchievementStatus> continuous = new List<AchievementStatus>();
+                foreach (var achv in progressing.Values)
+                {
+                    continuous.Add(new AchievementStatus { AchievementID = achv.id });
+                }
+                InitMissionList(continuous, repeatList);
+                if (onLoaded != null)
+                    onLoaded();
+            });
+        });
+    }
+
+    /// <summary>
+    /// The daily or repeat missions' progress as the server tells it; a daily mission rewarded today is done.
+    /// </summary>
+    void SetMissionStatus(List<RepeatAchievementStatus> statusList)
+    {
+        if (statusList == null)
+        {
+            return;
+        }
+        foreach (var status in statusList)
+        {
+            AchievementData d = null;
+            AchievementTable.Items.TryGetValue(status.AchievementID, out d);
+            if (d == null)
+            {
+                continue;
+            }
+            Achievement achv = null;
+            if (!missions.TryGetValue(d.AchievementID, out achv))
+            {
+                achv = Create(d);
+                missions.Add(d.AchievementID, achv);
+            }
+            achv.Refresh(status.CurrentCount, false);
+            if (d.missionType == MissionType.Daily && status.RewardedCount > 0)
+            {
+                missionRewarded.Add(d.AchievementID);
+            }
+            else
+            {
+                missionRewarded.Remove(d.AchievementID);
+            }
         }
     }
 
@@ -1325,13 +1402,13 @@ public class AchievementManager : MonoSingleton<AchievementManager>
     public bool CanComplete(int id)
     {
         var achv = GetAchievement(id);
-        var result = achv != null && achv.canComplete;
+        var result = achv != null && achv.canComplete && !missionRewarded.Contains(id);
         return result;
     }
 
     public bool IsRewarded(int id)
     {
-        return completes.Contains(id);
+        return completes.Contains(id) || missionRewarded.Contains(id);
     }
 
     public bool IsUnlocked(int achievementId)
@@ -1358,7 +1435,10 @@ public class AchievementManager : MonoSingleton<AchievementManager>
     public Achievement GetAchievement(int id)
     {
         Achievement achv = null;
-        progressing.TryGetValue(id, out achv);
+        if (!progressing.TryGetValue(id, out achv))
+        {
+            missions.TryGetValue(id, out achv);
+        }
         return achv;
     }
 
@@ -1874,16 +1954,67 @@ public class AchievementManager : MonoSingleton<AchievementManager>
         return list;
     }
 
+    /// <summary>
+    /// Claims each mission's reward by its kind: a daily or repeat mission by its own request, else the
+    /// achievement's; result hears each as an achievement completed.
+    /// </summary>
     public static void RequestMissionRewarded(int[] ids, AchievementService.OnAchievementComplete result)
     {
+        foreach (int id in ids)
+        {
+            int missionId = id;
+            AchievementData d = null;
+            AchievementTable.Items.TryGetValue(missionId, out d);
+            MissionType type = (d != null) ? d.missionType : MissionType.UNLIMITED;
+            if (type == MissionType.Daily)
+            {
+                RequestMissionRewarded(new int[] { missionId }, (DailyMissionService.OnCompletedDailyMission)((r, status) =>
+                {
+                    if (result != null)
+                        result(r, r.isSuccess ? new AchievementStatus { AchievementID = missionId, isRewarded = true } : null, null);
+                }));
+            }
+            else if (type == MissionType.Repeat)
+            {
+                RequestMissionRewarded(new int[] { missionId }, (AchievementService.OnRepeatAchievementComplete)((r, status, rewards) =>
+                {
+                    if (result != null)
+                        result(r, r.isSuccess ? new AchievementStatus { AchievementID = missionId, isRewarded = true } : null, rewards);
+                }));
+            }
+            else
+            {
+                AchievementManager.instance.RequestComplete(missionId, result);
+            }
+        }
     }
 
     public static void RequestMissionRewarded(int[] ids, AchievementService.OnRepeatAchievementComplete result)
     {
+        foreach (int id in ids)
+        {
+            AchievementService.CompleteRepeatAchievement(id, (r, status, rewards) =>
+            {
+                if (r.isSuccess && status != null)
+                    AchievementManager.instance.SetMissionStatus(new List<RepeatAchievementStatus> { status });
+                if (result != null)
+                    result(r, status, rewards);
+            });
+        }
     }
 
     public static void RequestMissionRewarded(int[] ids, DailyMissionService.OnCompletedDailyMission result)
     {
+        foreach (int id in ids)
+        {
+            DailyMissionService.RequestCompletedDailyMission(id, (r, status) =>
+            {
+                if (r.isSuccess && status != null)
+                    AchievementManager.instance.SetMissionStatus(status.statusList);
+                if (result != null)
+                    result(r, status);
+            });
+        }
     }
     #endregion
 

@@ -5,7 +5,7 @@ using Marlboro.Achievement;
 /// </summary>
 public class MissionOtherTab : UIMissionTab
 {
-	private static readonly MissionType[] types = { MissionType.ACCUMULATE, MissionType.CHALLENGE };
+	private static readonly MissionType[] types = { MissionType.ACCUMULATE, MissionType.Repeat, MissionType.CHALLENGE };
 
 	protected override MissionType[] missionTypes
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A tab of the mission popup: the missions of its types (AchievementManager.CurMissionList), in
-/// the manager's order, one UIMissionListItem each in the grid; a mission's reward button asks
+/// the manager's order (asked of the server again as the tab opens), one UIMissionListItem each in the grid; a mission's reward button asks
 /// the server for the reward and shows the list again. The tab's mark is on while one of its
 /// missions can be completed.
 /// </summary>
@@ -36,6 +36,8 @@ public abstract class UIMissionTab : UITabActivity
 		{
 			scrollView.ResetPosition();
 		}
+		// The missions' progress asked again: the list shows it when the answer comes.
+		MonoSingleton<AchievementManager>.instance.RequestMissionList(Build);
 	}
 
 	public override void OnLeavePanel()

@@ -34,6 +34,7 @@ namespace GameServer
 			JsonObject given = Rewards.Give(member, "G", 0, gold);
 			long nextTime = now + TimeSpan.FromHours(Math.Max(0.01, Json.Double(income, "periodHours", 4))).Ticks;
 			member.User["NEXT_EXTRA_INCOME_TIME"] = nextTime;
+			PlayLogs.Add(member, PlayLogs.PartTimeWorkCount, 0, 1);
 
 			JsonObject answer = CharacterService.UserAnswer(member);
 			JsonObject data = Json.NewObject();

@@ -12,6 +12,7 @@ namespace GameServer
 		public const int ChallengerMatchWinStreakCount = 8;
 		public const int ChallengerWinMatchTypeCount = 9;
 		public const int GoldAcquireCount = 45;
+		public const int PartTimeWorkCount = 52;
 
 		public static JsonArray List(Member member)
 		{
@@ -43,6 +44,7 @@ namespace GameServer
 			}
 			JsonObject counter = PlayLogs.Counter(member, type, subType);
 			counter["LOG_VALUE"] = Json.Long(counter, "LOG_VALUE") + value;
+			MissionService.CountToday(member, type, value);
 		}
 
 		/// <summary>

@@ -34,6 +34,7 @@ namespace GameServer
 			GearService.Register(this);
 			StaffService.Register(this);
 			TimeBoxService.Register(this);
+			MissionService.Register(this);
 			VipService.Register(this);
 			FightService.Register(this);
 		}

@@ -79,5 +79,36 @@ namespace Program.Tests
                 Assert.Contains("\"120\"", Seen());
             }
         }
+    
+        // J63: the daily mission (a part-time job's pay) claimed from the mission popup's daily tab, and the
+        // continuous mission of reaching level 3 from its other tab; both stay rewarded over a restart.
+        [Fact]
+        public void A_daily_mission_and_a_continuous_mission_are_claimed_from_the_mission_popup()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("GoldBonus");
+                game.Tap("ExtraIncomeRewardPopup/OK");
+                Member member = game.State.FindMember(1001);
+
+                game.Tap("Missions");
+                game.WaitFor("Achievement_4001_Title");
+                game.Tap("Daily/Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => member.Cash == 130), Seen());
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
+
+                game.Tap("Tabs/OtherTab");
+                game.WaitFor("Achievement_1001_Title");
+                game.Tap("Other/Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => member.Gold == 5550), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Missions");
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
+                Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(1001));
+            }
+        }
     }
 }
