@@ -93,13 +93,13 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
 
                 game.Tap("Missions");
-                game.WaitFor("Achievement_4001_Title");
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Claim/Ready")), Seen());
                 game.Tap("Daily/Grid/Row(Clone)/Claim");
                 Assert.True(game.RunUntil(() => member.Cash == 130), Seen());
                 Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
 
                 game.Tap("Tabs/OtherTab");
-                game.WaitFor("Achievement_1001_Title");
+                Assert.True(game.RunUntil(() => Game.Active("Other/Grid/Row(Clone)/Claim/Ready")), Seen());
                 game.Tap("Other/Grid/Row(Clone)/Claim");
                 Assert.True(game.RunUntil(() => member.Gold == 5550), Seen());
 
@@ -108,6 +108,30 @@ namespace Program.Tests
                 game.Tap("Missions");
                 Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
                 Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(1001));
+            }
+        }
+    
+        // J64: the lobby's achievement alarm leads to the trophy case; the trophy's achievement of level 2 claimed
+        // from its popup shows done there, also after a restart.
+        [Fact]
+        public void An_achievement_is_claimed_in_the_trophy_case_the_lobby_alarm_leads_to()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("AchievementAlarm");
+                game.Tap("AchievementAlarm/Message");
+                Assert.True(game.RunUntil(() => Game.Active("TrophyCase")), Seen());
+                game.Tap("Trophies/Trophy1");
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Claim")), Seen());
+                game.Tap("Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => game.State.FindMember(1001).Gold == 5100), Seen());
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Done")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Trophies");
+                game.Tap("Trophies/Trophy1");
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Done")), Seen());
             }
         }
     }
