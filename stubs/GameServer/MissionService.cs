@@ -1,5 +1,5 @@
 // Stands in for the game's server: the member's achievements and missions. The seed's achievements [{id, log (the
-// PlayLogType it counts, or "LEVEL": the member's level), value (the count that completes it), kind ("daily":
+// PlayLogType it counts, "LEVEL": the member's level, or "ARCADE": 1 once the story NPC npc is beaten), value (the count that completes it), kind ("daily":
 // counted from the game day's start, "repeat": counted since its last reward, else an achievement done once),
 // rewards}] and dailyMissions (the ids of the day's missions) decide them; the member's ACHIEVEMENTS
 // [{ACHIEVEMENT_ID, IS_REWARDED}] keeps the achievements rewarded, its record DAILY_MISSION {DAY, COUNTS
@@ -77,7 +77,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// How far the member is: its level, today's count of the log (daily), the count since the last reward
+		/// How far the member is: its level, a story NPC beaten, today's count of the log (daily), the count since the last reward
 		/// (repeat) or the log's total.
 		/// </summary>
 		private static long Count(Member member, JsonObject achievement)
@@ -86,6 +86,10 @@ namespace GameServer
 			if (log == "LEVEL")
 			{
 				return member.Level;
+			}
+			if (log == "ARCADE")
+			{
+				return Json.Find(Json.List(member.Data, "ARCADE_PROGRESS"), "NPC_ID", Json.Long(achievement, "npc")) != null ? 1 : 0;
 			}
 			int type = int.Parse(log);
 			switch (Json.String(achievement, "kind", string.Empty))

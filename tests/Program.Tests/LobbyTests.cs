@@ -134,5 +134,31 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Done")), Seen());
             }
         }
+    
+        // #18 J10: a story win over the gym veteran claims its win achievement by itself: its gold given once.
+        [Fact]
+        public void A_story_win_claims_its_arcade_achievement()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                game.Tap("Start");
+                game.Tap("Fight");
+                game.WaitFor("\"Round 1\"");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Seen());
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                game.WaitFor("Next [button]");
+
+                JsonArray done = Json.List(game.State.FindMember(1001).Data, "ACHIEVEMENTS");
+                Assert.True(game.RunUntil(() => Json.Find(done, "ACHIEVEMENT_ID", 5001) != null), Seen());
+                Assert.True(Json.Bool(Json.Find(done, "ACHIEVEMENT_ID", 5001), "IS_REWARDED"));
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(5001));
+            }
+        }
     }
 }
