@@ -398,8 +398,38 @@ public class UIPopupShortcut
 
     public static void OnOutOfStamina()
     {
-        // Only raises the not-enough-resources toast; no purchase shortcut is offered.
-        ToastNotEnoughResource();
+        // An energy drink the player holds is offered and used; without one, the game shop's drink
+        // (ENERGY_DRINK_PRODUCT_ID) is offered for its price, bought and used at once.
+        string title = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_OutOfStamina_Title");
+        foreach (GameItem item in MaldivesInventory.GetItems(GameItemCategory.CONSUME))
+        {
+            ConsumeItemData consume = ConsumeItemTable.Instance.Get(item.id);
+            if (consume != null && consume.consumeType == ConsumeType.Stamina && MaldivesInventory.GetItemCount(item) > 0)
+            {
+                long sn = item.sn;
+                UIPopupUtil.ShowCommonPopup(title, BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_OutOfStamina_UseDrink"),
+                    () => GameItemService.RequestConsumeGameItem(sn, 1, OnStaminaItemUsed), () => { });
+                return;
+            }
+        }
+
+        GameCustomData productId = GameCustomTable.Instance.FindOne("ENERGY_DRINK_PRODUCT_ID");
+        Marlboro.Stat.GameShopProduct product = (productId != null) ? MaldivesGameShop.Instance.FindProduct(productId.GetInt()) : null;
+        if (product == null)
+        {
+            ToastNotEnoughResource();
+            return;
+        }
+        UIPopupUtil.ShowCommonPopup(title, BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.Format("Popup_OutOfStamina_BuyDrink", product.PriceAmount),
+            () => GameItemService.RequestUseItemByCash(product.ProductID, 1, OnStaminaItemUsed), () => { });
+    }
+
+    private static void OnStaminaItemUsed(MaldivesResult result, InventoryItem item)
+    {
+        if (!result.isSuccess)
+        {
+            CreateServerRequestFailed(result);
+        }
     }
 
     public static void CanNotStartRankerMatchPopup(int exceptionCode)

@@ -160,5 +160,41 @@ namespace Program.Tests
                 Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(5001));
             }
         }
+    
+        // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
+        // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its gold.
+        [Fact]
+        public void Out_of_stamina_a_held_energy_drink_is_used_and_then_one_is_bought_and_used()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["AP"] = 0;
+                JsonObject drinks = Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", 30001);
+                drinks["ItemValue"] = 1;
+                SignIn(game);
+
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                game.Tap("Start");
+                game.Tap("Fight");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
+                Assert.Equal(0, Json.Long(drinks, "ItemValue"));
+
+                // Another day out of stamina again, with no drink left.
+                member.User["AP"] = 0;
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Arcade");
+                game.WaitFor("Downtown Gym");
+                game.Tap("Start");
+                game.Tap("Fight");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
+                Assert.Equal(4800, member.Gold);
+                Assert.Equal(0, Json.Long(drinks, "ItemValue"));
+            }
+        }
     }
 }
