@@ -25,6 +25,15 @@ namespace Program.Tests
             game.TouchToStart();
         }
 
+        // The story map's next NPC (the gym veteran) challenged: its fight's screen and Fight.
+        private static void StartStoryFight(Game game)
+        {
+            game.Tap("Arcade");
+            game.WaitFor("Downtown Gym");
+            game.Tap("Start");
+            game.Tap("Fight");
+        }
+
         // The box-open popup: the box touched, every reward shown at once, then closed.
         private static string OpenBox(Game game)
         {
@@ -141,10 +150,7 @@ namespace Program.Tests
         {
             using (Game game = Game.Lobby())
             {
-                game.Tap("Arcade");
-                game.WaitFor("Downtown Gym");
-                game.Tap("Start");
-                game.Tap("Fight");
+                StartStoryFight(game);
                 game.WaitFor("\"Round 1\"");
                 Assert.True(game.RunUntil(() => GameManager.rounding), Seen());
                 GameManager.enemy.curDP = 1;
@@ -174,10 +180,7 @@ namespace Program.Tests
                 drinks["ItemValue"] = 1;
                 SignIn(game);
 
-                game.Tap("Arcade");
-                game.WaitFor("Downtown Gym");
-                game.Tap("Start");
-                game.Tap("Fight");
+                StartStoryFight(game);
                 game.Tap("CommonPopup/OK");
                 Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
                 Assert.Equal(0, Json.Long(drinks, "ItemValue"));
@@ -186,10 +189,7 @@ namespace Program.Tests
                 member.User["AP"] = 0;
                 game.Restart();
                 game.TouchToStart();
-                game.Tap("Arcade");
-                game.WaitFor("Downtown Gym");
-                game.Tap("Start");
-                game.Tap("Fight");
+                StartStoryFight(game);
                 game.Tap("CommonPopup/OK");
                 Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
                 Assert.Equal(4800, member.Gold);
