@@ -196,5 +196,26 @@ namespace Program.Tests
                 Assert.Equal(0, Json.Long(drinks, "ItemValue"));
             }
         }
+    
+        // J65: the event league ends while the player is in the lobby: its button tells so and goes to the match hub
+        // (SelectMatchMode), which shows the day's stamp card, stamped once today.
+        [Fact]
+        public void The_match_hub_shows_the_days_stamp_card()
+        {
+            using (Game game = new Game())
+            {
+                JsonObject info = Json.Object(Json.Object(game.State.Doc, "eventLeague"), "EVENT_LEAGUE_INFO");
+                DateTime end = DateTime.UtcNow.AddSeconds(5);
+                info["EVENT_END_DATE"] = end.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                SignIn(game);
+                Assert.True(game.RunUntil(() => Json.Long(game.State.FindMember(1001).User, "FRIEND_POINT") == 10), Seen());
+                System.Threading.Thread.Sleep(end.AddSeconds(1) - DateTime.UtcNow);
+
+                game.Tap("EventLeague");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("UIStampPopup")), Seen());
+                Assert.Equal(GameType.SelectMatchMode, GameManager.instance.curGameMode.ModeId);
+            }
+        }
     }
 }
