@@ -275,7 +275,7 @@ namespace GameServer
 			JsonArray boxItems = new JsonArray();
 			for (int i = 0; i < count && Json.Long(product, "boxId") != 0; i++)
 			{
-				foreach (JsonNode item in TimeBoxService.Open(call, member, Json.Long(product, "boxId")))
+				foreach (JsonNode item in TimeBoxService.GiveBox(call, member, Json.Long(product, "boxId")))
 				{
 					boxItems.Add(Json.Copy(item));
 				}

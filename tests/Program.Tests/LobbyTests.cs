@@ -1,0 +1,221 @@
+using System;
+using System.Text.Json.Nodes;
+using GameServer;
+using MaldivesUnity.Util;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The lobby's jobs: the reward boxes, missions and achievements, the stamp card, consumables, VIP, staff, luxuries.
+    public class LobbyTests
+    {
+        private static string Seen()
+        {
+            return Game.Screen() + string.Join("\n", Player.Errors);
+        }
+
+        // The seed's member signed in with the state the test gave it before the start.
+        private static void SignIn(Game game)
+        {
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+            game.Tap("Guest");
+            game.TouchToStart();
+        }
+
+        // The story map's next NPC (the gym veteran) challenged: its fight's screen and Fight.
+        private static void StartStoryFight(Game game)
+        {
+            game.Tap("Arcade");
+            game.WaitFor("Downtown Gym");
+            game.Tap("Start");
+            game.Tap("Fight");
+        }
+
+        // The box-open popup: the box touched, every reward shown at once, then closed.
+        private static string OpenBox(Game game)
+        {
+            game.Tap("RewardBoxOpenPopup/BoxOpen");
+            game.Tap("RewardBoxOpenPopup/Skip");
+            string shown = game.WaitFor("RewardBoxOpenPopup");
+            game.Tap("RewardBoxOpenPopup/All/OK");
+            return shown;
+        }
+
+        // J55: three fight boxes in the lobby's slots: the one whose time ran out opens, one still opening opens now
+        // for cash, one opens for an ad; each shows what it held, and the slots stay empty over a restart.
+        [Fact]
+        public void Slot_boxes_open_by_time_for_cash_and_for_an_ad()
+        {
+            using (Game game = new Game())
+            {
+                JsonArray slots = Json.List(Json.Section(game.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list");
+                long[] readyIn = { -1, 30, 60 };
+                for (int i = 0; i < readyIn.Length; i++)
+                {
+                    JsonObject slot = (JsonObject)slots[i];
+                    slot["box_id"] = 11;
+                    slot["box_time"] = DateTime.UtcNow.AddMinutes(readyIn[i]).Ticks;
+                }
+                SignIn(game);
+                Member member = game.State.FindMember(1001);
+
+                game.Tap("TimeBox/Slot1");
+                game.Tap("RewardPopup/Open");
+                string shown = OpenBox(game);
+                Assert.Contains("\"200 gold\"", shown);
+                Assert.Equal(5200, member.Gold);
+                Assert.Equal(125, member.Cash);
+
+                // 30 minutes left: 15 cash at half a cash a minute.
+                game.Tap("TimeBox/Slot2");
+                Assert.Contains("\"15\"", game.WaitFor("OpenNowSet"));
+                game.Tap("RewardPopup/OpenNowSet");
+                OpenBox(game);
+                Assert.Equal(115, member.Cash);
+
+                game.Tap("TimeBox/Slot3");
+                game.Tap("RewardPopup/Ad");
+                OpenBox(game);
+                Assert.Equal(120, member.Cash);
+                Assert.Equal(5600, member.Gold);
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.All(TimeBoxService.TimeBoxData.GetTimeBoxList(), box => Assert.True(box.isEmpty));
+                Assert.Contains("\"120\"", Seen());
+            }
+        }
+    
+        // J63: the daily mission (a part-time job's pay) claimed from the mission popup's daily tab, and the
+        // continuous mission of reaching level 3 from its other tab; both stay rewarded over a restart.
+        [Fact]
+        public void A_daily_mission_and_a_continuous_mission_are_claimed_from_the_mission_popup()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("GoldBonus");
+                game.Tap("ExtraIncomeRewardPopup/OK");
+                Member member = game.State.FindMember(1001);
+
+                game.Tap("Missions");
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Claim/Ready")), Seen());
+                game.Tap("Daily/Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => member.Cash == 130), Seen());
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
+
+                game.Tap("Tabs/OtherTab");
+                Assert.True(game.RunUntil(() => Game.Active("Other/Grid/Row(Clone)/Claim/Ready")), Seen());
+                game.Tap("Other/Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => member.Gold == 5550), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Missions");
+                Assert.True(game.RunUntil(() => Game.Active("Daily/Grid/Row(Clone)/Done")), Seen());
+                Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(1001));
+            }
+        }
+    
+        // J64: the lobby's achievement alarm leads to the trophy case; the trophy's achievement of level 2 claimed
+        // from its popup shows done there, also after a restart.
+        [Fact]
+        public void An_achievement_is_claimed_in_the_trophy_case_the_lobby_alarm_leads_to()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("AchievementAlarm");
+                game.Tap("AchievementAlarm/Message");
+                Assert.True(game.RunUntil(() => Game.Active("TrophyCase")), Seen());
+                game.Tap("Trophies/Trophy1");
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Claim")), Seen());
+                game.Tap("Grid/Row(Clone)/Claim");
+                Assert.True(game.RunUntil(() => game.State.FindMember(1001).Gold == 5100), Seen());
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Done")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Trophies");
+                game.Tap("Trophies/Trophy1");
+                Assert.True(game.RunUntil(() => Game.Active("Grid/Row(Clone)/Done")), Seen());
+            }
+        }
+    
+        // #18 J10: a story win over the gym veteran claims its win achievement by itself: its gold given once.
+        [Fact]
+        public void A_story_win_claims_its_arcade_achievement()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartStoryFight(game);
+                game.WaitFor("\"Round 1\"");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Seen());
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                game.WaitFor("Next [button]");
+
+                JsonArray done = Json.List(game.State.FindMember(1001).Data, "ACHIEVEMENTS");
+                Assert.True(game.RunUntil(() => Json.Find(done, "ACHIEVEMENT_ID", 5001) != null), Seen());
+                Assert.True(Json.Bool(Json.Find(done, "ACHIEVEMENT_ID", 5001), "IS_REWARDED"));
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(5001));
+            }
+        }
+    
+        // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
+        // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its gold.
+        [Fact]
+        public void Out_of_stamina_a_held_energy_drink_is_used_and_then_one_is_bought_and_used()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["AP"] = 0;
+                JsonObject drinks = Json.Find(Json.List(member.Data, "USER_INVENTORY"), "id", 30001);
+                drinks["ItemValue"] = 1;
+                SignIn(game);
+
+                StartStoryFight(game);
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
+                Assert.Equal(0, Json.Long(drinks, "ItemValue"));
+
+                // Another day out of stamina again, with no drink left.
+                member.User["AP"] = 0;
+                game.Restart();
+                game.TouchToStart();
+                StartStoryFight(game);
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
+                Assert.Equal(4800, member.Gold);
+                Assert.Equal(0, Json.Long(drinks, "ItemValue"));
+            }
+        }
+    
+        // J65: the event league ends while the player is in the lobby: its button tells so and goes to the match hub
+        // (SelectMatchMode), which shows the day's stamp card, stamped once today.
+        [Fact]
+        public void The_match_hub_shows_the_days_stamp_card()
+        {
+            using (Game game = new Game())
+            {
+                JsonObject info = Json.Object(Json.Object(game.State.Doc, "eventLeague"), "EVENT_LEAGUE_INFO");
+                DateTime end = DateTime.UtcNow.AddSeconds(5);
+                info["EVENT_END_DATE"] = end.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                SignIn(game);
+                Assert.True(game.RunUntil(() => Json.Long(game.State.FindMember(1001).User, "FRIEND_POINT") == 10), Seen());
+                System.Threading.Thread.Sleep(end.AddSeconds(1) - DateTime.UtcNow);
+
+                game.Tap("EventLeague");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("UIStampPopup")), Seen());
+                Assert.Equal(GameType.SelectMatchMode, GameManager.instance.curGameMode.ModeId);
+            }
+        }
+    }
+}
