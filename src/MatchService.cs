@@ -542,7 +542,7 @@ public class MatchService
 
         UIPopupUtil.ShowCommonPopup( BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( title_id ), 
             BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( desc_id ), 
-            true, () => { BreakAllProtect( result ); } );
+            CommonPopupType.OK_CANCEL, () => { BreakAllProtect( result ); } );
     }
 
     static void ShowGoldProtectPopup( OnBrakeProtect result )
@@ -554,7 +554,7 @@ public class MatchService
 
         UIPopupUtil.ShowCommonPopup( BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( title_id ), 
             BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( desc_id ), 
-            true, () => { BreakAllProtect( result ); } );
+            CommonPopupType.OK_CANCEL, () => { BreakAllProtect( result ); } );
     }
 
     static void ShowSuperProtectPopup( OnBrakeProtect result )
@@ -565,7 +565,7 @@ public class MatchService
         string desc_id = "Popup_SuperShieldBreakWarning_Desc";
 
         UIPopupUtil.ShowCommonPopup( BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( title_id ), BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( desc_id ), 
-            true, () => { BreakAllProtect( result ); } );
+            CommonPopupType.OK_CANCEL, () => { BreakAllProtect( result ); } );
     }
 
     public static PcCharacterData MakeNpcData( MatchUserProfile profile )

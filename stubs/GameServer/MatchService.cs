@@ -1,6 +1,7 @@
 // Stands in for the game's server: fights, their start and result, computed from the state.
-//   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
-//     LOG_LIST, USER_DATA: a search costs the seed's search price; the opponent is the one asked for, else the
+//   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH, AD_ID? -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
+//     LOG_LIST, USER_DATA, AD_INFO_LIST: a search costs the seed's search price (the free search a view of the ad
+//     unit AD_ID instead), none while the member lacks the fight's AP; the opponent is the one asked for, else the
 //     candidate (seed opponents and other members with a character) nearest the member's league score, not the
 //     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
 //     AcquirableLeaderScore (more against a better opponent).
@@ -172,7 +173,20 @@ namespace GameServer
 			List<JsonObject> candidates = MatchService.Candidates(call, me);
 			JsonObject enemy = MatchService.Pick(call, me, Json.Long(call.Body, "SEARCH_MEMBER_IDX"), candidates);
 
-			me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+			// A search is for a fight: none is sold while the member can't pay the fight's AP.
+			if (Json.Long(me.User, "AP") < Json.Long(settings, "apCost"))
+			{
+				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP for a fight");
+			}
+			// The free search is paid by the ad it comes with (a view of the member's ad unit).
+			if (Json.Has(call.Body, "AD_ID"))
+			{
+				me.UseAdView(Json.Long(call.Body, "AD_ID"));
+			}
+			else
+			{
+				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+			}
 
 			long enemyGold = Json.Long(enemy, "Gold");
 			long lootable = Math.Min((long)(enemyGold * Json.Double(settings, "lootRate", 0.1)), Json.Long(settings, "maxLoot", long.MaxValue));
@@ -207,6 +221,7 @@ namespace GameServer
 			answer["SEARCH_MATCHINFOLIST"] = others;
 			answer["LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
+			answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));
 			return answer;
 		}
 

@@ -121,6 +121,21 @@ namespace GameServer
 		/// <summary>
 		/// Takes a price in gold ("G") or cash ("C"); a member who hasn't enough is refused.
 		/// </summary>
+		/// <summary>
+		/// One view of the member's ad unit (AD_INFO_LIST) used for the ad just watched: the unit, with a view fewer.
+		/// </summary>
+		public JsonObject UseAdView(long adId)
+		{
+			JsonObject unit = Json.Find(Json.List(this.Data, "AD_INFO_LIST"), "AD_ID", adId);
+			if (unit == null || Json.Int(unit, "REMAIN_COUNT") <= 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no view left of ad " + adId);
+			}
+			unit["REMAIN_COUNT"] = Json.Int(unit, "REMAIN_COUNT") - 1;
+			unit["USE_COUNT"] = Json.Int(unit, "USE_COUNT") + 1;
+			return unit;
+		}
+
 		public void Pay(string priceType, long amount)
 		{
 			if (amount <= 0)

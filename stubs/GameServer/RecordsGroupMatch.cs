@@ -241,15 +241,8 @@ namespace GameServer
 			if (Json.Has(call.Body, "AD_ID"))
 			{
 				// The ad just watched: one view of the member's ad unit (AD_INFO_LIST) is used.
-				JsonArray units = Json.List(me.Data, "AD_INFO_LIST");
-				JsonObject unit = Json.Find(units, "AD_ID", Json.Long(call.Body, "AD_ID"));
-				if (unit == null || Json.Int(unit, "REMAIN_COUNT") <= 0)
-				{
-					throw new ServerError(ErrorCode.ParameterMismatch, "no view left of ad " + Json.Long(call.Body, "AD_ID"));
-				}
-				unit["REMAIN_COUNT"] = Json.Int(unit, "REMAIN_COUNT") - 1;
-				unit["USE_COUNT"] = Json.Int(unit, "USE_COUNT") + 1;
-				answer["AD_INFO_LIST"] = Json.Copy(units);
+				me.UseAdView(Json.Long(call.Body, "AD_ID"));
+				answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));
 			}
 			else
 			{

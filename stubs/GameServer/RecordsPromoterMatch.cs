@@ -227,18 +227,11 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the bonus was raised already");
 			}
-			JsonArray units = Json.List(me.Data, "AD_INFO_LIST");
-			JsonObject unit = Json.Find(units, "AD_ID", Json.Long(call.Body, "AD_ID"));
-			if (unit == null || Json.Int(unit, "REMAIN_COUNT") <= 0)
-			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no view left of ad " + Json.Long(call.Body, "AD_ID"));
-			}
-			unit["REMAIN_COUNT"] = Json.Int(unit, "REMAIN_COUNT") - 1;
-			unit["USE_COUNT"] = Json.Int(unit, "USE_COUNT") + 1;
+			JsonObject unit = me.UseAdView(Json.Long(call.Body, "AD_ID"));
 			promoter["BONUS_TIMES"] = Math.Max(1, Json.Int(unit, "VALUE", 1));
 
 			JsonObject answer = CharacterService.UserAnswer(me);
-			answer["AD_INFO_LIST"] = Json.Copy(units);
+			answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));
 			return answer;
 		}
 	}

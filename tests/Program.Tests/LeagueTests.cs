@@ -28,6 +28,50 @@ namespace Program.Tests
             }
         }
 
+        // J16: the search panel's blind match: a blind search pays the search and starts the fight with the opponent
+        // it finds, unseen; the free search (the popup's ad) finds an opponent without gold, for a view of the
+        // member's ad unit. Both stay on the server over a restart.
+        [Fact]
+        public void A_blind_search_fights_the_opponent_found_and_a_free_search_costs_an_ad_view_instead_of_gold()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Blind");
+                Member me = game.State.FindMember(1001);
+                game.WaitFor("[BlindMatchPopup]");
+                game.Tap("FreeSearch");
+                Picked(game);
+                Assert.Equal(5000, me.Gold);
+                Assert.Equal(2, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 1), "REMAIN_COUNT"));
+
+                game.Tap("Blind");
+                game.Tap("BlindSearch");
+                Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "fighting"), Game.Screen());
+                game.WaitFor("\"Round 1\"");
+                Assert.Equal(5000 - 10 * 3, me.Gold);
+                game.Restart();
+                Assert.Equal(9, Json.Long(game.State.FindMember(1001).User, "AP"));
+                Assert.Equal(2, Json.Int(Json.Find(Json.List(game.State.FindMember(1001).Data, "AD_INFO_LIST"), "AD_ID", 1), "REMAIN_COUNT"));
+            }
+        }
+
+        // J16: with no AP left for the fight, the search is refused and costs nothing.
+        [Fact]
+        public void Without_the_fights_AP_the_search_is_refused_and_costs_no_gold()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                me.User["AP"] = 0;
+                game.Tap("League");
+                game.Tap("Search");
+                game.WaitFor("[CommonPopup]");
+                Assert.Equal(5000, me.Gold);
+                Assert.False(me.Record.ContainsKey("MATCH"));
+            }
+        }
+
         // The opponent the server picked for the search, once the server has it.
         private static JsonObject Picked(Game game)
         {
@@ -53,6 +97,27 @@ namespace Program.Tests
                 game.Tap("OK");
                 Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "fighting"), Game.Screen());
                 Assert.Equal(0, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
+            }
+        }
+
+        // J18: Cancel on the shield's warning keeps the shield: no fight starts.
+        [Fact]
+        public void Cancel_on_the_shield_warning_keeps_the_shield()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                long shield = DateTime.UtcNow.AddHours(2).Ticks;
+                me.User["GOLD_PROTECT_EXPIRE_TIME"] = shield;
+                game.Tap("League");
+                game.Tap("Search");
+                Picked(game);
+                game.Tap("Fight");
+                game.WaitFor("Attacking ends your gold shield");
+                game.Tap("Cancel");
+                Assert.DoesNotContain("[CommonPopup]", Game.Screen());
+                Assert.Equal(shield, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
+                Assert.Equal("picked", Json.String(Json.Object(me.Record, "MATCH"), "STATE"));
             }
         }
 

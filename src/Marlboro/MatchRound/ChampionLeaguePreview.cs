@@ -62,6 +62,20 @@ namespace Marlboro.MatchRound
 			ShowReward(_gold, found ? opponent.lootableGold : 0);
 		}
 
+		/// <summary>
+		/// The search panel's blind match button: the popup offers the blind search (the fight starts as soon as it
+		/// finds someone) and, for an ad, the free search.
+		/// </summary>
+		public void OnBlindMatchClick()
+		{
+			PlayerSearchMode searchMode = MonoSingleton<GameModeManager>.instance.curGameMode as PlayerSearchMode;
+			if (searchMode == null || searchMode.CanSearchNow() == false)
+			{
+				return;
+			}
+			UIPopupUtil.ShowPopup("BlindMatchPopup", Champion.UI.UIBlindMatchPopup.Create(searchMode.BlindSearch, searchMode.FreeSearch));
+		}
+
 		private static void ShowReward(UIScoringNaturalNumber scoring, long value)
 		{
 			if (scoring == null)
