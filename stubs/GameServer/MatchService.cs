@@ -394,7 +394,7 @@ namespace GameServer
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();
 			int roundTime = Json.Int(analytics, "PlayedRoundTime");
-			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, roundTime);
+			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, gold, roundTime);
 			if (enemyMember != null)
 			{
 				// Another member loses what the attacker won, gold and score, and gains the score the attacker
@@ -405,7 +405,7 @@ namespace GameServer
 				{
 					enemyMember.User["GOLD_PROTECT_EXPIRE_TIME"] = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "goldShieldHours", 4)).Ticks;
 				}
-				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, roundTime);
+				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, gold, roundTime);
 			}
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
@@ -590,7 +590,7 @@ namespace GameServer
 		/// A fight in a member's match log (the client's MatchLogItem), the other side named by its member
 		/// record or, for a seed opponent, by nothing more than its number.
 		/// </summary>
-		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, int roundTime)
+		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, long gold, int roundTime)
 		{
 			JsonObject item = Json.NewObject();
 			item["MATCH_SN"] = matchSn;
@@ -599,6 +599,7 @@ namespace GameServer
 			item["IS_ATTACKER"] = attacker;
 			item["WIN"] = win;
 			item["LEADER_SCORE"] = score;
+			item["LOOTED_GOLD"] = gold;
 			item["PLAYED_ROUND_TIME"] = roundTime;
 			item["IS_REPORTED"] = false;
 			item["IS_REVENGED"] = false;

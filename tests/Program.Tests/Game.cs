@@ -105,6 +105,22 @@ namespace Program.Tests
             return Screen();
         }
 
+        // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
+        public void PauseTheRound()
+        {
+            WaitFor("\"Round 1\"");
+            Assert.True(RunUntil(() => Player.Tap("Pause") && Active("GiveUp")), Screen());
+            WaitFor("\"Give up\"");
+        }
+
+        // The fight given up from the pause popup: the result screen.
+        public string GiveUpTheFight()
+        {
+            PauseTheRound();
+            Tap("GiveUp");
+            return WaitFor("Next [button]");
+        }
+
         public static bool Active(string name)
         {
             GameObject go = Player.FindTarget(name);

@@ -134,7 +134,7 @@ namespace Program.Tests
                 game.Tap("Search");
                 JsonObject match = Picked(game);
                 game.Tap("Fight");
-                PauseTheRound(game);
+                game.PauseTheRound();
                 game.Tap("GiveUp");
                 string result = game.WaitFor("Next [button]");
                 Assert.Contains("\"LOSE\"", result);
@@ -160,7 +160,7 @@ namespace Program.Tests
                 game.Tap("Search");
                 Picked(game);
                 game.Tap("Fight");
-                PauseTheRound(game);
+                game.PauseTheRound();
                 Player.Settle();
                 string paused = RoundTime();
                 Player.RunFor(3f);
@@ -229,14 +229,6 @@ namespace Program.Tests
                 game.WaitFor("\"Round 2\"");
                 Assert.Equal(1, GameManager.player.gameResultAttribute.BreakTimeHpRecoverCount);
             }
-        }
-
-        // The fight's first round, paused: the pause answers once the round runs (after the round's count-in).
-        private static void PauseTheRound(Game game)
-        {
-            game.WaitFor("\"Round 1\"");
-            Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
-            game.WaitFor("\"Give up\"");
         }
 
         private static string RoundTime()

@@ -78,10 +78,11 @@ namespace Program.Tests
             }
         }
 
-        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; the
-        // fight (the wait screen's Fight button sends OnFight to the mode) is started on the server with the AP paid.
+        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; Fight
+        // starts it on the server with the AP paid; the fight given up is a loss the result screen shows, and the
+        // defence stays revenged over a restart.
         [Fact]
-        public void Revenge_on_an_attacker_from_the_defence_record_starts_a_revenge_fight_against_it()
+        public void Revenge_on_an_attacker_from_the_defence_record_is_fought_to_its_result()
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
             {
@@ -90,13 +91,17 @@ namespace Program.Tests
 
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)));
                 Assert.Equal("Iron Jaw", MonoSingleton<GameManager>.instance.searchedData.name);
-                GameObject.Find("GameManager/GameModeManager/RevengeWaitMode").SendMessage("OnFight");
-                Player.Settle();
+                game.Tap("Fight");
 
                 JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
                 Assert.Equal("revenge fighting", Json.String(match, "STATE"));
                 Assert.Equal(900001, Json.Long(match, "ENEMY_MEMBER_IDX"));
                 Assert.Equal(9, Json.Long(game.State.FindMember(1001).User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+
+                game.Restart();
+                JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+                Assert.True(Json.Bool(log, "IS_REVENGED"));
             }
         }
 

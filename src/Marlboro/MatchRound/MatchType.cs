@@ -26,7 +26,6 @@ namespace Marlboro.MatchRound
 
 		REVENGE = 3,
 		AVENGE = REVENGE,
-		PVP_RVG = REVENGE,
 
 		RANKER = 4,
 		RankerBoard = RANKER,
@@ -55,6 +54,8 @@ namespace Marlboro.MatchRound
 		REPLAY = 10,
 		Replay = REPLAY,
 		REPLAYING = REPLAY,
+		// The opponent cards show the replay's recorded boxers.
+		PVP_RVG = REPLAY,
 
 		PHOTO = 11,
 		Photo = PHOTO,
