@@ -144,9 +144,10 @@ namespace Program.Tests
         }
 
         // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
-        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server.
+        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server;
+        // given up, it is a loss that counts one of the day's fights, kept over a restart.
         [Fact]
-        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen()
+        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen_to_its_result()
         {
             using (Game game = Game.Lobby())
             {
@@ -166,13 +167,17 @@ namespace Program.Tests
                 Assert.Equal("group fighting", Json.String(match, "STATE"));
                 Assert.Equal(900003, Json.Long(match, "ENEMY_MEMBER_IDX"));
                 Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.Equal(1, Json.Int(Json.Object(game.State.FindMember(1001).Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
             }
         }
 
         // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
-        // boxers, the reward) and Play starts it on the server.
+        // boxers, the reward) and Play starts it on the server; given up, the offer is spent (the next one made, not set yet), kept
+        // over a restart.
         [Fact]
-        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster()
+        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster_to_its_result()
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
             {
@@ -188,6 +193,10 @@ namespace Program.Tests
                 Member me = game.State.FindMember(1001);
                 Assert.Equal("fighting", Json.String(Json.Object(me.Record, "PROMOTER"), "STATE"));
                 Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.Null(Json.String(Json.Object(game.State.FindMember(1001).Record, "PROMOTER"), "STATE"));
+                Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
             }
         }
 
