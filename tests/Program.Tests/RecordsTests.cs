@@ -173,6 +173,34 @@ namespace Program.Tests
             }
         }
 
+        // J26: the day's group fights used up, the panel offers the recharge (its cash price) and, for an ad, gives the
+        // fights back: the ad view and the recharge stay on the server over a restart.
+        [Fact]
+        public void Used_up_group_fights_are_given_back_for_an_ad()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) =>
+            {
+                JsonObject day = new JsonObject();
+                day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
+                day["MATCH_COUNT"] = 5;
+                day["RECHARGE_COUNT"] = 0;
+                day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+                g.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
+            }))
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                Assert.Contains("\"5\"", game.WaitFor("\"Fights left 0/5\""));
+                game.Tap("Recharge/Ad");
+                game.WaitFor("\"Fights left 5/5\"");
+                game.Restart();
+                Member me = game.State.FindMember(1001);
+                Assert.Equal(0, Json.Int(Json.Object(me.Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
+                Assert.Equal(0, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 2), "REMAIN_COUNT"));
+                Assert.Equal(120, me.Cash);
+            }
+        }
+
         // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
         // boxers, the reward) and Play starts it on the server; given up, the offer is spent (the next one made, not set yet), kept
         // over a restart.
