@@ -56,6 +56,7 @@ class RankerMatchWaitMode : GameMode
         base.OnEnterMode();
 
         UIPanelManager.instance.RefreshCurPanel();
+        GameManager.instance.SetMatchType( Marlboro.MatchRound.MatchType.RANKER );
     }
 
     ///-------------------------------------------------------------------

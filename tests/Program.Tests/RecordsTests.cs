@@ -228,6 +228,27 @@ namespace Program.Tests
             }
         }
 
+        // J21: the league card's rank info opens the champion popup: my rank's reward, the division's ranking, a
+        // Challenge on each ranker within reach; the challenge picks the ranker (the first), its wait screen's Fight starts it
+        // (a ranker point and the AP paid), and the fight given up is a loss kept over a restart.
+        [Fact]
+        public void A_ranker_challenged_from_the_champion_popup_is_fought_to_its_result()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("RankInfo");
+                Assert.Contains("\"500 gold\"", game.WaitFor("[ChampionLeaguePopup]"));
+                game.Tap("Challenge");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RankerMatchWaitMode)), Game.Screen());
+                game.Tap("Fight");
+                Member me = game.State.FindMember(1001);
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.True(game.State.FindMember(1001).LeagueScore < 100);
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
         private static Game Lobby(Action<Game> before)
         {
