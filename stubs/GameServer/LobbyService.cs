@@ -152,9 +152,7 @@ namespace GameServer
 			JsonNode prevReward = null;
 			if (leagueWeek >= 0 && leagueWeek < week && Json.Int(member.Record, "REWARDED_WEEK", -1) < leagueWeek)
 			{
-				JsonObject entry = League.Entry(member);
-				entry["RANK"] = 1;
-				prevRanking.Add(entry);
+				prevRanking = League.Ranking(call.State, League.Division(member));
 				JsonArray rewards = Json.Array(Json.Section(call.State.Doc, "league"), "weeklyReward");
 				prevReward = Rewards.Give(call.State, member, rewards);
 				member.Record["REWARDED_WEEK"] = leagueWeek;

@@ -38,7 +38,7 @@ namespace Program.Tests
         }
 
         // J35: a member who fought in a league week that has ended gets, on entering the lobby, last week's league
-        // popup (the division's ranking with my row, the reward) and the reward.
+        // popup (the division's ranking with my row among its members, the reward) and the reward.
         [Fact]
         public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
         {
@@ -48,11 +48,32 @@ namespace Program.Tests
                 Member me = game.State.FindMember(1001);
                 string popup = game.WaitFor("[LeagueClosedPopup]");
                 Assert.Contains("\"Ironfist\"", popup);
+                Assert.Contains("\"Iron Jaw\"", popup);
                 Assert.Contains("\"500 gold\"", popup);
                 game.Tap("OK");
                 Assert.DoesNotContain("[LeagueClosedPopup]", Game.Screen());
                 Assert.Contains("\"5500\"", Game.Screen());
                 Assert.Equal(5500, me.Gold);
+            }
+        }
+
+        // J35: a league fight lost that takes the score under its tier's (Tier2 from 200) tells, back in the lobby,
+        // of the tier change (the boxes' grade with it); the score stays lowered over a restart.
+        [Fact]
+        public void A_fight_that_drops_the_tier_tells_of_it_in_the_lobby()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) => g.State.FindMember(1001).LeagueScore = 205))
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                game.Tap("Fight");
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Tap("Next");
+                game.Tap("Back");
+                game.WaitFor("[BoxGradePopup]");
+                game.Tap("OK");
+                game.Restart();
+                Assert.Equal(195, game.State.FindMember(1001).LeagueScore);
             }
         }
 
