@@ -283,6 +283,15 @@ public class PlayerSearchMode : GameMode
                 if (isBlindMatch)
                     LogManager.instance.UserAction(LogBase.ActionName.BLINDMATCH_PLAY_SUCCESS);
 
+                // A lucky mission that came with the start is told first; its Start goes on to the fight.
+                if (MatchService.GetUnexpectedMissionStatus() != null)
+                {
+                    Intent it = new Intent();
+                    it["ON_GAME_START"] = (UIPopupActivity.OnClickAction)(() => { ResetBackup(); ChangeGameMode(); });
+                    UIPopupUtil.ShowPopup("UnexpectedMissionPopup", it);
+                    return;
+                }
+
                 // Clearing the profile cache means a later CheckBackup will not rebuild this
                 // opponent.
                 ResetBackup();

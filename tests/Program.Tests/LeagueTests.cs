@@ -172,8 +172,8 @@ namespace Program.Tests
             }
         }
 
-        // J20: a league fight may come with a lucky mission (the server's chance, here always): the round screen shows
-        // what it asks for the bonus gold.
+        // J20: a league fight may come with a lucky mission (the server's chance, here always): a popup tells of it
+        // before the fight, and the round screen shows what it asks for the bonus gold.
         [Fact]
         public void A_lucky_mission_of_the_league_fight_shows_on_the_round_screen()
         {
@@ -184,6 +184,8 @@ namespace Program.Tests
                 game.Tap("Search");
                 JsonObject match = Picked(game);
                 game.Tap("Fight");
+                game.WaitFor("[UnexpectedMissionPopup]");
+                game.Tap("Start");
                 game.WaitFor("\"Lucky mission: guard 3 times and win\"");
                 Assert.Equal(2001, Json.Long(Json.Object(match, "LUCKY_MISSION"), "NPC_MISSION_IDX"));
             }
