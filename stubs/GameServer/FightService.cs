@@ -31,7 +31,8 @@ namespace GameServer
 			JsonArray adUnits = null;
 			if (call.Body.ContainsKey("AD_ID"))
 			{
-				adUnits = AdUnits.Use(member, Json.Long(call.Body, "AD_ID"));
+				member.UseAdView(Json.Long(call.Body, "AD_ID"));
+				adUnits = (JsonArray)Json.Copy(Json.List(member.Data, "AD_INFO_LIST"));
 			}
 			else
 			{

@@ -1,6 +1,7 @@
 // Stands in for the game's server: fights, their start and result, computed from the state.
-//   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
-//     LOG_LIST, USER_DATA: a search costs the seed's search price; the opponent is the one asked for, else the
+//   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH, AD_ID? -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
+//     LOG_LIST, USER_DATA, AD_INFO_LIST: a search costs the seed's search price (the free search a view of the ad
+//     unit AD_ID instead), none while the member lacks the fight's AP; the opponent is the one asked for, else the
 //     candidate (seed opponents and other members with a character) nearest the member's league score, not the
 //     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
 //     AcquirableLeaderScore (more against a better opponent).
@@ -174,7 +175,20 @@ namespace GameServer
 			List<JsonObject> candidates = MatchService.Candidates(call, me);
 			JsonObject enemy = MatchService.Pick(call, me, Json.Long(call.Body, "SEARCH_MEMBER_IDX"), candidates);
 
-			me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+			// A search is for a fight: none is sold while the member can't pay the fight's AP.
+			if (Json.Long(me.User, "AP") < Json.Long(settings, "apCost"))
+			{
+				throw new ServerError(ErrorCode.NotEnoughAp, "not enough AP for a fight");
+			}
+			// The free search is paid by the ad it comes with (a view of the member's ad unit).
+			if (Json.Has(call.Body, "AD_ID"))
+			{
+				me.UseAdView(Json.Long(call.Body, "AD_ID"));
+			}
+			else
+			{
+				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+			}
 
 			long enemyGold = Json.Long(enemy, "Gold");
 			long lootable = Math.Min((long)(enemyGold * Json.Double(settings, "lootRate", 0.1)), Json.Long(settings, "maxLoot", long.MaxValue));
@@ -209,6 +223,7 @@ namespace GameServer
 			answer["SEARCH_MATCHINFOLIST"] = others;
 			answer["LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["STAR_POINT_CURRENT"] = me.LeagueScore;
+			answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));
 			return answer;
 		}
 
@@ -381,7 +396,7 @@ namespace GameServer
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();
 			int roundTime = Json.Int(analytics, "PlayedRoundTime");
-			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, roundTime);
+			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, gold, roundTime);
 			if (enemyMember != null)
 			{
 				// Another member loses what the attacker won, gold and score, and gains the score the attacker
@@ -392,7 +407,7 @@ namespace GameServer
 				{
 					enemyMember.User["GOLD_PROTECT_EXPIRE_TIME"] = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "goldShieldHours", 4)).Ticks;
 				}
-				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, roundTime);
+				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, gold, roundTime);
 			}
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
@@ -673,7 +688,7 @@ namespace GameServer
 		/// A fight in a member's match log (the client's MatchLogItem), the other side named by its member
 		/// record or, for a seed opponent, by nothing more than its number.
 		/// </summary>
-		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, int roundTime)
+		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, long gold, int roundTime)
 		{
 			JsonObject item = Json.NewObject();
 			item["MATCH_SN"] = matchSn;
@@ -682,6 +697,7 @@ namespace GameServer
 			item["IS_ATTACKER"] = attacker;
 			item["WIN"] = win;
 			item["LEADER_SCORE"] = score;
+			item["LOOTED_GOLD"] = gold;
 			item["PLAYED_ROUND_TIME"] = roundTime;
 			item["IS_REPORTED"] = false;
 			item["IS_REVENGED"] = false;

@@ -38,7 +38,7 @@ namespace Program.Tests
         }
 
         // J35: a member who fought in a league week that has ended gets, on entering the lobby, last week's league
-        // popup (the division's ranking with my row, the reward) and the reward.
+        // popup (the division's ranking with my row among its members, the reward) and the reward.
         [Fact]
         public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
         {
@@ -48,11 +48,32 @@ namespace Program.Tests
                 Member me = game.State.FindMember(1001);
                 string popup = game.WaitFor("[LeagueClosedPopup]");
                 Assert.Contains("\"Ironfist\"", popup);
+                Assert.Contains("\"Iron Jaw\"", popup);
                 Assert.Contains("\"500 gold\"", popup);
                 game.Tap("OK");
                 Assert.DoesNotContain("[LeagueClosedPopup]", Game.Screen());
                 Assert.Contains("\"5500\"", Game.Screen());
                 Assert.Equal(5500, me.Gold);
+            }
+        }
+
+        // J35: a league fight lost that takes the score under its tier's (Tier2 from 200) tells, back in the lobby,
+        // of the tier change (the boxes' grade with it); the score stays lowered over a restart.
+        [Fact]
+        public void A_fight_that_drops_the_tier_tells_of_it_in_the_lobby()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) => g.State.FindMember(1001).LeagueScore = 205))
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                game.Tap("Fight");
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Tap("Next");
+                game.Tap("Back");
+                game.WaitFor("[BoxGradePopup]");
+                game.Tap("OK");
+                game.Restart();
+                Assert.Equal(195, game.State.FindMember(1001).LeagueScore);
             }
         }
 
@@ -78,10 +99,11 @@ namespace Program.Tests
             }
         }
 
-        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; the
-        // fight (the wait screen's Fight button sends OnFight to the mode) is started on the server with the AP paid.
+        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; Fight
+        // starts it on the server with the AP paid; the fight given up is a loss the result screen shows, and the
+        // defence stays revenged over a restart.
         [Fact]
-        public void Revenge_on_an_attacker_from_the_defence_record_starts_a_revenge_fight_against_it()
+        public void Revenge_on_an_attacker_from_the_defence_record_is_fought_to_its_result()
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJaw))
             {
@@ -90,13 +112,17 @@ namespace Program.Tests
 
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)));
                 Assert.Equal("Iron Jaw", MonoSingleton<GameManager>.instance.searchedData.name);
-                GameObject.Find("GameManager/GameModeManager/RevengeWaitMode").SendMessage("OnFight");
-                Player.Settle();
+                game.Tap("Fight");
 
                 JsonObject match = Json.Object(game.State.FindMember(1001).Record, "MATCH");
                 Assert.Equal("revenge fighting", Json.String(match, "STATE"));
                 Assert.Equal(900001, Json.Long(match, "ENEMY_MEMBER_IDX"));
                 Assert.Equal(9, Json.Long(game.State.FindMember(1001).User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+
+                game.Restart();
+                JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+                Assert.True(Json.Bool(log, "IS_REVENGED"));
             }
         }
 
@@ -139,9 +165,10 @@ namespace Program.Tests
         }
 
         // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
-        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server.
+        // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server;
+        // given up, it is a loss that counts one of the day's fights, kept over a restart.
         [Fact]
-        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen()
+        public void The_group_match_offers_the_days_rivals_and_fights_the_one_chosen_to_its_result()
         {
             using (Game game = Game.Lobby())
             {
@@ -161,13 +188,45 @@ namespace Program.Tests
                 Assert.Equal("group fighting", Json.String(match, "STATE"));
                 Assert.Equal(900003, Json.Long(match, "ENEMY_MEMBER_IDX"));
                 Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.Equal(1, Json.Int(Json.Object(game.State.FindMember(1001).Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
+            }
+        }
+
+        // J26: the day's group fights used up, the panel offers the recharge (its cash price) and, for an ad, gives the
+        // fights back: the ad view and the recharge stay on the server over a restart.
+        [Fact]
+        public void Used_up_group_fights_are_given_back_for_an_ad()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) =>
+            {
+                JsonObject day = new JsonObject();
+                day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
+                day["MATCH_COUNT"] = 5;
+                day["RECHARGE_COUNT"] = 0;
+                day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+                g.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
+            }))
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                Assert.Contains("\"5\"", game.WaitFor("\"Fights left 0/5\""));
+                game.Tap("Recharge/Ad");
+                game.WaitFor("\"Fights left 5/5\"");
+                game.Restart();
+                Member me = game.State.FindMember(1001);
+                Assert.Equal(0, Json.Int(Json.Object(me.Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
+                Assert.Equal(0, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 2), "REMAIN_COUNT"));
+                Assert.Equal(120, me.Cash);
             }
         }
 
         // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
-        // boxers, the reward) and Play starts it on the server.
+        // boxers, the reward) and Play starts it on the server; given up, the offer is spent (the next one made, not set yet), kept
+        // over a restart.
         [Fact]
-        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster()
+        public void A_set_promoter_match_is_postered_in_the_lobby_and_played_from_its_poster_to_its_result()
         {
             using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
             {
@@ -183,6 +242,31 @@ namespace Program.Tests
                 Member me = game.State.FindMember(1001);
                 Assert.Equal("fighting", Json.String(Json.Object(me.Record, "PROMOTER"), "STATE"));
                 Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.Null(Json.String(Json.Object(game.State.FindMember(1001).Record, "PROMOTER"), "STATE"));
+                Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
+            }
+        }
+
+        // J21: the league card's rank info opens the champion popup: my rank's reward, the division's ranking, a
+        // Challenge on each ranker within reach; the challenge picks the ranker (the first), its wait screen's Fight starts it
+        // (a ranker point and the AP paid), and the fight given up is a loss kept over a restart.
+        [Fact]
+        public void A_ranker_challenged_from_the_champion_popup_is_fought_to_its_result()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("RankInfo");
+                Assert.Contains("\"500 gold\"", game.WaitFor("[ChampionLeaguePopup]"));
+                game.Tap("Challenge");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RankerMatchWaitMode)), Game.Screen());
+                game.Tap("Fight");
+                Member me = game.State.FindMember(1001);
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                game.Restart();
+                Assert.True(game.State.FindMember(1001).LeagueScore < 100);
             }
         }
 
