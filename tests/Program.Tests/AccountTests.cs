@@ -133,11 +133,10 @@ namespace Program.Tests
             }
         }
 
-        // J4 (and J3's start): Create boxer: a new device signs in as a new guest (the server's new member, without a
-        // boxer); the intro tutorial's cut-scene plays and the player skips it; the tutorial fight that follows ends in
-        // Goto("CharacterCreate") (J3's fight waits for the fight core: the test makes that call); the player takes a
-        // name of its own over the suggested one (another boxer's is refused), picks a face and starts: the server
-        // keeps the boxer, the lobby shows it.
+        // J3 and J4: Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); the
+        // intro tutorial's cut-scene plays and the player skips it; the player boxes the tutorial fight's steps, skips
+        // the outro and reaches the boxer's creation; the player takes a name of its own over the suggested one
+        // (another boxer's is refused), picks a face and starts: the server keeps the boxer, the lobby shows it.
         [Fact]
         public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
         {
@@ -151,8 +150,14 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
                 Assert.Equal(GameType.IntroTutorialMode, GameManager.instance.curGameMode.ModeId);
                 game.Tap("Skip");
-                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightLoading"), GameManager.instance.curSceneName);
-                GameManager.instance.Goto("CharacterCreate");
+                // The tutorial fight: a jab on the ring, then an evade, each step waiting for its move; then the outro,
+                // skipped.
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Game.Screen());
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => IntroTutorialManager.instance.currentinGameTutorial.name == "Evade"), Game.Screen());
+                game.Tap("EvadeRight");
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
+                game.Tap("Skip");
 
                 game.WaitFor("\"Your boxer\"");
                 string suggested = Object.FindObjectOfType<UIInput>().value;
