@@ -385,9 +385,26 @@ public static class GameService
 			}
 			return;
 		}
+		// A platform with a sign-in of its own (Facebook) signs in first: its user id is the one linked.
+		Champion.SocialPlatforms.ISocialPlatform social = Champion.CustomSocial.Get(platform);
+		if (social != null && !social.authenticated)
+		{
+			social.Authenticate((bool success, string error) =>
+			{
+				if (success)
+				{
+					GameService.Link(platform, callback);
+				}
+				else if (callback != null)
+				{
+					callback(MaldivesResult.CreateError(Consts.ClientErrorResultCode.SocialPlatformAuthFail, platform.ToString()), null);
+				}
+			});
+			return;
+		}
 		JsonData packet = new JsonData();
 		packet["PLATFORM_TYPE"] = (int)platform;
-		packet["PLATFORM_ID"] = (MaldivesChannelManager.curChannel != null) ? MaldivesChannelManager.curChannel.channelData.meUid : string.Empty;
+		packet["PLATFORM_ID"] = (social != null) ? FBManager.GetPlayerId() : (MaldivesChannelManager.curChannel != null) ? MaldivesChannelManager.curChannel.channelData.meUid : string.Empty;
 		MaldivesUnityController.Instance.SendPacket("GameAuth/Link", packet, (MaldivesResult result, JsonData req, JsonData ack) =>
 		{
 			GetLinkResult linkResult = null;

@@ -67,6 +67,26 @@ namespace Program.Tests
             }
         }
 
+        // J5: Withdraw cancelled: Cancel on the withdrawal's question keeps the account, signed in.
+        [Fact]
+        public void The_player_cancels_the_withdrawal_and_keeps_the_account()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("Withdraw");
+                Assert.True(game.RunUntil(() => Game.Active("CommonPopup/Cancel")), Game.Screen());
+                game.Tap("CommonPopup/Cancel");
+                Assert.True(game.RunUntil(() => !Game.Active("CommonPopup")), Game.Screen());
+                Assert.True(GameService.isLogin);
+                game.Restart();
+                game.TouchToStart();
+                Assert.False(game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support
         // tab shows the player's account id, and its customer support button opens the support page for that account.
         [Fact]
