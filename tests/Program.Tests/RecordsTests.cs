@@ -14,7 +14,7 @@ namespace Program.Tests
     {
         // J34: the lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
         // score (the seed's rankers and me), the reward of my rank and the week's rewards, and the whole league's
-        // ranking on the total tab.
+        // ranking on the total tab; the back key returns to the lobby.
         [Fact]
         public void The_ranking_button_shows_my_division_ranked_by_score_and_the_total_ranking()
         {
@@ -34,6 +34,11 @@ namespace Program.Tests
                 string total = game.WaitFor("[TotalList]");
                 Assert.Contains("\"Quick Feet\" \"180\" \"+1\"", total);
                 Assert.Contains("\"Ironfist\" \"100\"", total);
+
+                // The back key leaves the board for the lobby, the boxer back at its idle.
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("LeaderBoard")), Game.Screen());
+                Assert.Empty(Player.Errors);
             }
         }
 
