@@ -272,6 +272,7 @@ namespace Program.Tests
         private static string WinByKnockOut(Game game)
         {
             Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            FightTests.HoldTheOpponent(game);
             GameManager.enemy.curDP = 1;
             GameManager.enemy.curHP = 1;
             Player.Touch(new Vector2(900, 360), new Vector2(900, 360));

@@ -235,7 +235,7 @@ namespace Program.Tests
         }
 
         // The opponent's AI stopped and its boxer back to idle (out of a guard it may have been holding).
-        private static void HoldTheOpponent(Game game)
+        internal static void HoldTheOpponent(Game game)
         {
             AiManager.instance.DisableAgent(GameManager.enemy);
             GameManager.enemy.Command(CommandID.Idle);

@@ -30,6 +30,8 @@ namespace Program.Tests
             Player.PersistentDataPath = Device;
             Port = FreePort();
             State = GameState.Load(Path.Combine(global::Start.Folder, "..", "stubs", "GameServer", "seed.json"), null);
+            // No lucky mission at a league fight's start by the server's chance: a test that wants one asks for it.
+            GameServer.Json.Section(State.Doc, "match")["luckyMissionRate"] = 0.0;
             Server = new Server(State, Port);
             Server.Start();
             new Thread(Server.Run) { IsBackground = true }.Start();
