@@ -58,6 +58,8 @@ namespace Program.Tests
             MaldivesUnity.MaldivesChannelManager.Logout(null);
             // A new start is a new process: no session is held in memory (the device keeps its token).
             global::GameService.OnReset();
+            // Nor the auto mode a fight before switched (a new process reads it from the device again).
+            typeof(GameManager).GetField("_AutoMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
