@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
@@ -202,6 +203,29 @@ namespace Program.Tests
                 }
                 Assert.True(GameManager.player.curHP < playerHealth && GameManager.enemy.curHP < enemyHealth);
                 Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J32, J60: a member whose staff raises the rage (the hype man, HYPER_BOOST, hired) takes Rage at the break:
+        // the staff's ring girl takes the arena's one's place.
+        [Fact]
+        public void At_the_break_a_hired_staffs_ring_girl_comes_with_the_rage()
+        {
+            using (Game game = Game.Lobby())
+            {
+                JsonObject staff = new JsonObject();
+                staff["id"] = 2;
+                staff["expired_datetime"] = DateTime.UtcNow.AddHours(2).Ticks;
+                staff["unlock"] = true;
+                staff["bonus"] = true;
+                Json.List(game.State.FindMember(1001).Data, "STAFF_INFO_LIST").Add(staff);
+                game.Restart();
+                game.TouchToStart();
+                StartLeagueFight(game);
+                game.WaitFor("\"Break time\"");
+                game.Tap("BreakTime/Rage");
+                Assert.True(game.RunUntil(() => Game.Active("Ringgirl/Prefabs/ringgirl_lv06/ringgirl_lv06")), Game.Screen());
+                Assert.False(Game.Active("Ringgirl/Default"));
             }
         }
 
