@@ -93,7 +93,7 @@ namespace Program.Tests
 
         // J12: the lobby's training button lists the training group's opponents with their missions; the one picked
         // is fought in a training bout: the server starts the bout against it and the game practises until the
-        // bout's countdown.
+        // bout's countdown; the practice given up is sent as the bout's end and the list shows again.
         [Fact]
         public void A_training_opponent_is_picked_and_its_training_bout_starts()
         {
@@ -110,7 +110,14 @@ namespace Program.Tests
                 game.Tap("Start");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.InGameTutorialMode));
                 Assert.True(GameManager.instance.curGameMode.practicing);
-                Assert.Equal(1002, Json.Long(Json.Object(game.State.FindMember(1001).Record, "MATCH"), "NPC_ID"));
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(1002, Json.Long(Json.Object(member.Record, "MATCH"), "NPC_ID"));
+
+                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                game.Tap("GiveUp");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.InGameTutorialSelectMode), Game.Screen());
+                game.WaitFor("\"Training gym\"");
+                Assert.False(member.Record.ContainsKey("MATCH"));
                 Assert.Empty(Player.Errors);
             }
         }
