@@ -162,6 +162,7 @@ namespace Program.Tests
                 game.Tap("Start");
                 game.WaitFor("\"Club Champion\"");
                 game.Tap("Fight");
+                HoldTheOpponent(game);
                 game.WaitFor("\"Break time\"");
                 game.Tap("Recovery");
                 game.WaitFor("\"Round 2\"");
@@ -265,6 +266,14 @@ namespace Program.Tests
             }
         }
 
+        // The round running, the opponent's AI stopped and its boxer idle.
+        private static void HoldTheOpponent(Game game)
+        {
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            AiManager.instance.DisableAgent(GameManager.enemy);
+            GameManager.enemy.Command(CommandID.Idle);
+        }
+
         // A story NPC fought from the map and beaten at once; Next goes back to the map.
         private static void WinStoryFight(Game game, string npc)
         {
@@ -275,10 +284,10 @@ namespace Program.Tests
             game.Tap("Next");
         }
 
-        // The round, won at once: the opponent's last point taken by a jab, down and out; the result.
+        // The round, won at once: the opponent (its AI held) has its last point taken by a jab, down and out; the result.
         private static string WinByKnockOut(Game game)
         {
-            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+            HoldTheOpponent(game);
             GameManager.enemy.curDP = 1;
             GameManager.enemy.curHP = 1;
             Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
