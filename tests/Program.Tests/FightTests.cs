@@ -261,6 +261,7 @@ namespace Program.Tests
         // The opponent's AI stopped and its boxer back to idle (out of a guard it may have been holding).
         internal static void HoldTheOpponent(Game game)
         {
+            Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
             AiManager.instance.DisableAgent(GameManager.enemy);
             GameManager.enemy.Command(CommandID.Idle);
             Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
