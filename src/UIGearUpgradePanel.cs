@@ -8,7 +8,7 @@ using UnityEngine;
 /// The gear upgrade screen: the gear to upgrade (the scene context's TARGET_GEAR when a gear's detail
 /// view sent it, kept as GloveUpgradeMode.targetItem), the gears that can
 /// be spent on it (not the target, not equipped, not kept from being material) in a list where the
-/// player picks them, and the upgrade button that sends the pick. The tutorial reads the target and
+/// player picks them, the gold and experience of the picks, and the upgrade button that sends the pick. The tutorial reads the target and
 /// the material list (tutorialGearTarget, tutorialGearList) to check that its glove is offered.
 /// </summary>
 public class UIGearUpgradePanel : UIPanelActivity
@@ -24,6 +24,15 @@ public class UIGearUpgradePanel : UIPanelActivity
 
 	[SerializeField]
 	private GameObject emptyGuide;
+
+	/// <summary>
+	/// The gold the picks cost and the experience they give the target (CommonLogicFunc's level-up rules).
+	/// </summary>
+	[SerializeField]
+	private UILabel priceLabel;
+
+	[SerializeField]
+	private UILabel expLabel;
 
 	/// <summary>
 	/// The price type the upgrade is paid in.
@@ -138,6 +147,19 @@ public class UIGearUpgradePanel : UIPanelActivity
 
 	private void RefreshButton()
 	{
+		if (priceLabel != null)
+		{
+			priceLabel.text = Marlboro.Common.CommonLogicFunc.GetGloveLevelUpPrice(tutorialGearTarget, picked).ToString("n0");
+		}
+		if (expLabel != null)
+		{
+			long exp = 0;
+			foreach (GearItem material in picked)
+			{
+				exp += Marlboro.Common.CommonLogicFunc.GetGloveLevelUpExp(tutorialGearTarget, material, false);
+			}
+			expLabel.text = exp.ToString("n0");
+		}
 		if (upgradeButton != null)
 		{
 			upgradeButton.isEnabled = tutorialGearTarget != null && picked.Count > 0

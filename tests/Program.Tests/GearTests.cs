@@ -317,6 +317,8 @@ namespace Program.Tests
                 game.WaitFor("Padded robe");
                 TapGear(7);
                 TapGear(9);
+                Assert.Contains("\"200\"", Game.Screen());
+                Assert.Contains("\"150\"", Game.Screen());
                 game.Tap("LevelUp");
 
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
