@@ -1,5 +1,6 @@
 // Stand-in for NGUI: UIPopupList (a drop-down list: its items and the data that goes with each, the item chosen and
-// its data; onChange runs when the choice changes, with UIPopupList.current set).
+// its data; onChange runs when the choice changes, with UIPopupList.current set; with none chosen, Start chooses the
+// first item).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,6 +53,12 @@ public class UIPopupList : UIWidgetContainer
                 current = old;
             }
         }
+    }
+
+    private void Start()
+    {
+        if (string.IsNullOrEmpty(mValue) && items.Count > 0)
+            value = items[0];
     }
 
     public void Clear()

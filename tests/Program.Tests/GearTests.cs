@@ -113,7 +113,7 @@ namespace Program.Tests
             {
                 game.Tap("Gear");
                 game.Tap("Modify");
-                game.WaitFor("Iron knuckles");
+                Assert.Contains("\"All", game.WaitFor("Iron knuckles"));
                 game.Tap("Tabs/Armor");
                 game.WaitFor("Padded robe");
                 TapGear(9);

@@ -1,17 +1,18 @@
 namespace Marlboro.UserData
 {
-	// The orders and filters of the gear lists: by grade, or the gloves or armors of one line first.
+	// The orders and filters of the gear lists: the gloves or armors of one line first, or by grade. The equipment
+	// screen's sort lists carry the glove orders as 0 to 4 and the armor orders as 5 to 7 (UIGearModifyPanel).
 	public enum eSortOrder
 	{
-		GRADE_DESC,
 		GLOVE_ALL,
 		GLOVE_MEGAPUNCH,
 		GLOVE_JAB,
 		GLOVE_HOOK,
 		GLOVE_UPPERCUT,
-		GLOVE_HP,
 		ARMOR_ALL,
 		ARMOR_HP,
 		ARMOR_DEF,
+		GRADE_DESC,
+		GLOVE_HP,
 	}
 }
