@@ -113,7 +113,7 @@ namespace Program.Tests
             {
                 game.Tap("Gear");
                 game.Tap("Modify");
-                game.WaitFor("Iron knuckles");
+                Assert.Contains("\"All", game.WaitFor("Iron knuckles"));
                 game.Tap("Tabs/Armor");
                 game.WaitFor("Padded robe");
                 TapGear(9);
@@ -317,6 +317,8 @@ namespace Program.Tests
                 game.WaitFor("Padded robe");
                 TapGear(7);
                 TapGear(9);
+                Assert.Contains("\"200\"", Game.Screen());
+                Assert.Contains("\"150\"", Game.Screen());
                 game.Tap("LevelUp");
 
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
