@@ -217,5 +217,29 @@ namespace Program.Tests
                 Assert.Equal(GameType.SelectMatchMode, GameManager.instance.curGameMode.ModeId);
             }
         }
+    
+        // J61: the luxuries' vehicle tab sells a car for S-coins, still owned after a restart.
+        [Fact]
+        public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                Json.Section(member.Data, "WEALTH_DATA")["S_COIN"] = 100;
+                SignIn(game);
+
+                game.Tap("Menu");
+                game.Tap("SuperRich");
+                game.Tap("Tabs/Vehicle");
+                game.Tap("SuperRich_201");
+                game.Tap("Info/Buy");
+                Assert.True(game.RunUntil(() => Json.Find(Json.List(member.Data, "SUPERRICH_INFO"), "id", 201) != null), Seen());
+                Assert.Equal(20, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(1, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+            }
+        }
     }
 }
