@@ -241,5 +241,27 @@ namespace Program.Tests
                 Assert.Equal(1, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
             }
         }
+    
+        // J60: the lobby's staff screen hires the sponsor for cash (a 72-hour contract), then an ad watched adds an
+        // hour; the contract is still running after a restart.
+        [Fact]
+        public void A_sponsor_is_hired_for_cash_and_by_an_ad_on_the_staff_screen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("StaffButton");
+                Assert.True(game.RunUntil(() => Game.Active("StaffPanel")), Seen());
+                game.Tap("Staff1/Hire");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
+                game.Tap("Staff1/Ad");
+                JsonObject sponsor = Json.Find(Json.List(member.Data, "STAFF_INFO_LIST"), "id", 1);
+                Assert.True(game.RunUntil(() => new DateTime(Json.Long(sponsor, "expired_datetime")) > DateTime.UtcNow.AddHours(72.5)), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(MonoSingleton<StaffManager>.instance.IsPlayerStaffOfTypeActive(Marlboro.Shop.StaffOptionType.ONAIR_SPONSER));
+            }
+        }
     }
 }
