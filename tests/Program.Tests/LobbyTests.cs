@@ -217,5 +217,51 @@ namespace Program.Tests
                 Assert.Equal(GameType.SelectMatchMode, GameManager.instance.curGameMode.ModeId);
             }
         }
+    
+        // J61: the luxuries' vehicle tab sells a car for S-coins, still owned after a restart.
+        [Fact]
+        public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                Json.Section(member.Data, "WEALTH_DATA")["S_COIN"] = 100;
+                SignIn(game);
+
+                game.Tap("Menu");
+                game.Tap("SuperRich");
+                game.Tap("Tabs/Vehicle");
+                game.Tap("SuperRich_201");
+                game.Tap("Info/Buy");
+                Assert.True(game.RunUntil(() => Json.Find(Json.List(member.Data, "SUPERRICH_INFO"), "id", 201) != null), Seen());
+                Assert.Equal(20, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(1, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+            }
+        }
+    
+        // J60: the lobby's staff screen hires the sponsor for cash (a 72-hour contract), then an ad watched adds an
+        // hour; the contract is still running after a restart.
+        [Fact]
+        public void A_sponsor_is_hired_for_cash_and_by_an_ad_on_the_staff_screen()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("StaffButton");
+                Assert.True(game.RunUntil(() => Game.Active("StaffPanel")), Seen());
+                game.Tap("Staff1/Hire");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
+                game.Tap("Staff1/Ad");
+                JsonObject sponsor = Json.Find(Json.List(member.Data, "STAFF_INFO_LIST"), "id", 1);
+                Assert.True(game.RunUntil(() => new DateTime(Json.Long(sponsor, "expired_datetime")) > DateTime.UtcNow.AddHours(72.5)), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(MonoSingleton<StaffManager>.instance.IsPlayerStaffOfTypeActive(Marlboro.Shop.StaffOptionType.ONAIR_SPONSER));
+            }
+        }
     }
 }
