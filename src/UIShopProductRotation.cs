@@ -92,7 +92,8 @@ public class UIShopProductRotation : UIShopProductBase
 
 	private void Fill(RotationProductData data)
 	{
-		GearItemData gear = GameItemTable.Instance.GetItemData(data.itemID) as GearItemData;
+		GameItemData item = GameItemTable.Instance.GetItemData(data.itemID);
+		GearItemData gear = item as GearItemData;
 		rotationInfo.productImage = data.icon;
 		rotationInfo.productOptionName = string.Empty;
 		rotationInfo.productOptionValue = string.Empty;
@@ -104,6 +105,11 @@ public class UIShopProductRotation : UIShopProductBase
 			rotationInfo.productItemName = StringTable.Instance.GetItem(gear.nameID);
 			rotationInfo.gloveType = gear.mainOptionType;
 			rotationInfo.productTypeName = StringTable.Instance.GetItem(gear.mainOptionTypeString);
+		}
+		else if (item != null)
+		{
+			// Any other item (a consumable, a costume) is named by its own name.
+			rotationInfo.productItemName = StringTable.Instance.GetItem(item.nameID);
 		}
 
 		SetLabelText(itemName, rotationInfo.productItemName);

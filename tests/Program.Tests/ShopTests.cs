@@ -272,6 +272,11 @@ namespace Program.Tests
                 ShopService.ShopProductInfo offers = null;
                 ShopService.RequestShopProductData((result, info) => offers = info);
                 RotationProductData offer = offers.GetRotationProductList()[0];
+                // An item offer (the drink, on the days it is in the rotation) is named by its item.
+                if (offers.GetRotationProductList().Exists(shown => shown.productID == 4001))
+                {
+                    Assert.Equal("Energy drink", Player.FindTarget("ROT/Products/4001/Name").GetComponent<UILabel>().text);
+                }
 
                 game.Tap("ROT/Products/" + offer.productID + "/Buy");
                 game.WaitFor("Bought 0/1");
