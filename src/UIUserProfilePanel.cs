@@ -71,7 +71,8 @@ public class UIUserProfilePanel : UIPanelActivity
 	{
 		PCDataManager pc = MonoSingleton<PCDataManager>.instance;
 		Show(pc.userName, pc.Country, pc.level, pc.LeaderScore, pc.Reply);
-		_introInput.value = pc.Reply;
+		// The input holds the player's own words: the "no introduction" text the profile shows is not one.
+		_introInput.value = (pc.Reply == string.Empty.GetReplyString()) ? string.Empty : pc.Reply;
 	}
 
 	private void Show(string name, string country, int level, long score, string intro)
