@@ -30,6 +30,9 @@ namespace Program.Tests
             Player.PersistentDataPath = Device;
             Port = FreePort();
             State = GameState.Load(Path.Combine(global::Start.Folder, "..", "stubs", "GameServer", "seed.json"), null);
+            // No lucky mission comes with a fight by chance (its popup comes before the fight): a test that wants one
+            // sets the chance.
+            Json.Section(State.Doc, "match")["luckyMissionRate"] = 0.0;
             Server = new Server(State, Port);
             Server.Start();
             new Thread(Server.Run) { IsBackground = true }.Start();
