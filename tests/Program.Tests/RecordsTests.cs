@@ -261,6 +261,7 @@ namespace Program.Tests
                 Assert.Contains("\"500 gold\"", game.WaitFor("[ChampionLeaguePopup]"));
                 game.Tap("Challenge");
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RankerMatchWaitMode)), Game.Screen());
+                Assert.DoesNotContain("[ChampionLeaguePopup]", Game.Screen());
                 game.Tap("Fight");
                 Member me = game.State.FindMember(1001);
                 Assert.Equal(9, Json.Long(me.User, "AP"));
