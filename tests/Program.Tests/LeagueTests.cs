@@ -206,7 +206,7 @@ namespace Program.Tests
                 JsonObject match = Picked(game);
                 game.Tap("Fight");
                 string offer = game.WaitFor("\"Last 2 rounds\"");
-                Assert.Contains("\"Go down at most 0 times\"", offer);
+                Assert.Contains("\"Go down at most 2 times\"", offer);
                 game.Tap("Mission1");
                 game.WaitFor("\"Round 1\"");
                 Assert.Equal(11, Json.Long(Json.Object(match, "STAFF_MISSION"), "ID"));
