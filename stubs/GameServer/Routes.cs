@@ -27,6 +27,7 @@ namespace GameServer
 			ConsumeService.Register(this);
 			IncomeService.Register(this);
 			SocialService.Register(this);
+			FriendService.Register(this);
 			ClanService.Register(this);
 			BillService.Register(this);
 			SuperRichService.Register(this);

@@ -219,6 +219,50 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+        // J67: the common menu's Social button opens the friends screen: an invitation accepted (its sender's reward
+        // mailed), a player found by nickname and invited, a gift taken from the new friend (the friend's score in
+        // coins); after a restart the friend is still there, and Delete ends the friendship.
+        [Fact]
+        public void A_friend_is_accepted_found_invited_given_a_gift_and_deleted()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                Member inviter = game.State.FindMember(1902);
+                game.Tap("Menu");
+                game.Tap("Social");
+                game.WaitFor("SocialPanel");
+
+                game.Tap("InboxTab");
+                Assert.True(game.RunUntil(() => Game.Active("Tabs/Inbox/List/Invite(Clone)")), Game.Screen());
+                game.Tap("Tabs/Inbox/List/Invite(Clone)");
+                Assert.True(game.RunUntil(() => Json.List(Json.Object(member.Record, "SOCIAL"), "FRIENDS").Count == 1), Game.Screen());
+                Assert.Equal(200, Json.Long(Json.Object(Json.List(inviter.Record, "MAIL")[0].AsObject(), "MailReward"), "VALUE"));
+
+                game.Tap("FindFriendsTab");
+                Assert.True(Player.TypeText("Tabs/FindFriends/SearchName", "Quick Jab"));
+                game.Tap("Tabs/FindFriends/Search");
+                Assert.True(game.RunUntil(() => Game.Active("Tabs/FindFriends/Found")), Game.Screen());
+                game.Tap("Tabs/FindFriends/Found");
+                Assert.True(game.RunUntil(() => Json.List(Json.Object(game.State.FindMember(1901).Record, "SOCIAL"), "INVITES").Count == 1), Game.Screen());
+
+                game.Tap("GameFriendsTab");
+                game.Tap("Tabs/GameFriends/List/Friend(Clone)/Dollar");
+                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN") == 260), Game.Screen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Social");
+                Assert.True(game.RunUntil(() => Game.Active("Tabs/GameFriends/List/Friend(Clone)")), Game.Screen());
+                game.Tap("Tabs/GameFriends/List/Friend(Clone)/Delete");
+                game.Tap("CommonPopup/Yes");
+                Assert.True(game.RunUntil(() => Json.List(Json.Object(member.Record, "SOCIAL"), "FRIENDS").Count == 0), Game.Screen());
+                Assert.Empty(Json.List(Json.Object(inviter.Record, "SOCIAL"), "FRIENDS"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {

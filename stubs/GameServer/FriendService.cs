@@ -1,0 +1,355 @@
+// Stands in for the game's server: the social panel's game friends (src/Marlboro/Social/SocialService.cs), kept in each
+// member's record SOCIAL {FRIENDS [idx], INVITES [idx of the members who invited it], GIFT_COUNT, RELEASE_COUNT,
+// DAY (the ticks of the day the counts are of), GIFT_TIMES {"<idx>": ticks of the last gift}}. The limits are the seed's
+// "social" {friendsLimit, giftLimit, breakUpLimit, giftHours, inviteReward (a GameItemReward)}, as ConstantTable's
+// Social_Friends_Limit, Social_Gift_Send_Limit and Social_Friends_Breakup_Limit.
+//   Social/EnterFriend -> IS_SOCIAL_SYNC (false), SOCIAL_STATUS, GAME_FRIEND_LIST, SOCIAL_FRIEND_LIST ([]), TIME_LIST
+//   Social/SendGift TARGET_MEMBER_IDX -> TIME_INFO, SOCIAL_STATUS, WEALTH_DATA, USER_DATA: the friend's league score in
+//     S_COIN for the member, once in giftHours a friend, giftLimit a day (3100), nothing from a friend of score 0 (3104)
+//   Social/DeleteFriend TARGET_MEMBER_IDX -> SOCIAL_STATUS: breakUpLimit a day
+//   Social/GetInviteFriendList -> INVITE_LIST; Social/AcceptInvite TARGET_MEMBER_IDX -> GAME_FRIEND_INFO: the two are
+//     friends, the inviter gets inviteReward by mail (3020 the invite is gone, 3026 the inviter's list is full)
+//   Social/GetRecommendFriendList -> RECOMMEND_LIST: members with a boxer who are not friends nor invited yet
+//   Social/SearchByNickname NICKNAME -> SEARCH_RESULT (3025 none, 3024 a friend already, 3027 the member itself)
+//   Social/InviteFriend TARGET_MEMBER_IDX: the member's idx goes into the target's INVITES
+using System;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public static class FriendService
+	{
+		public static void Register(Routes routes)
+		{
+			routes.Post("Social/EnterFriend", FriendService.Enter, changes: true);
+			routes.Post("Social/SendGift", FriendService.SendGift, changes: true);
+			routes.Post("Social/DeleteFriend", FriendService.Delete, changes: true);
+			routes.Post("Social/GetInviteFriendList", FriendService.InviteList);
+			routes.Post("Social/AcceptInvite", FriendService.Accept, changes: true);
+			routes.Post("Social/GetRecommendFriendList", FriendService.Recommend);
+			routes.Post("Social/SearchByNickname", FriendService.Search);
+			routes.Post("Social/InviteFriend", FriendService.Invite, changes: true);
+		}
+
+		private static JsonObject Settings(Call call)
+		{
+			return Json.Section(call.State.Doc, "social");
+		}
+
+		/// <summary>
+		/// The member's social record, its daily counts started again on a new day.
+		/// </summary>
+		private static JsonObject Record(Member member)
+		{
+			JsonObject social = Json.Section(member.Record, "SOCIAL");
+			long today = new DateTime(GameState.Now, DateTimeKind.Utc).Date.Ticks;
+			if (Json.Long(social, "DAY") != today)
+			{
+				social["DAY"] = today;
+				social["GIFT_COUNT"] = 0;
+				social["RELEASE_COUNT"] = 0;
+			}
+			return social;
+		}
+
+		private static JsonArray Friends(Member member)
+		{
+			return Json.List(FriendService.Record(member), "FRIENDS");
+		}
+
+		private static bool Holds(JsonArray list, long idx)
+		{
+			foreach (JsonNode node in list)
+			{
+				if (Json.Long(node) == idx)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static void Drop(JsonArray list, long idx)
+		{
+			for (int i = list.Count - 1; i >= 0; i--)
+			{
+				if (Json.Long(list[i]) == idx)
+				{
+					list.RemoveAt(i);
+				}
+			}
+		}
+
+		private static JsonObject Status(Member member)
+		{
+			JsonObject social = FriendService.Record(member);
+			JsonObject status = Json.NewObject();
+			status["cur_gift_count"] = Json.Long(social, "GIFT_COUNT");
+			status["release_friend_count"] = Json.Long(social, "RELEASE_COUNT");
+			status["next_init_time"] = new DateTime(Json.Long(social, "DAY"), DateTimeKind.Utc).AddDays(1).ToString("o");
+			return status;
+		}
+
+		private static Member Other(Call call, long idx)
+		{
+			Member other = call.State.FindMember(idx);
+			if (other == null || other == call.Member || !other.HasCharacter)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no member " + idx);
+			}
+			return other;
+		}
+
+		private static JsonObject FriendInfo(Member friend)
+		{
+			JsonObject info = Json.NewObject();
+			info["friend_member_idx"] = friend.Idx;
+			info["friend_membername"] = friend.UserName;
+			info["friend_nationid"] = Json.String(friend.User, "NATION_ID", string.Empty);
+			info["friend_profile_img"] = Json.String(friend.User, "PROFILE_IMG_URL", string.Empty);
+			info["friend_scroe"] = friend.LeagueScore;
+			info["score_updating"] = false;
+			return info;
+		}
+
+		/// <summary>
+		/// Another member as a row of the recommended list, the search or the invites.
+		/// </summary>
+		private static JsonObject Row(Member other, string urlKey)
+		{
+			JsonObject row = Json.NewObject();
+			row["member_idx"] = other.Idx;
+			row["membername"] = other.UserName;
+			row["nation_id"] = Json.String(other.User, "NATION_ID", string.Empty);
+			row[urlKey] = Json.String(other.User, "PROFILE_IMG_URL", string.Empty);
+			row["score"] = other.LeagueScore;
+			return row;
+		}
+
+		private static long GiftRemainSeconds(Call call, Member member, long friendIdx)
+		{
+			JsonObject times = Json.Section(FriendService.Record(member), "GIFT_TIMES");
+			long last = Json.Long(times, friendIdx.ToString());
+			if (last == 0)
+			{
+				return 0;
+			}
+			long next = last + TimeSpan.FromHours(Json.Double(FriendService.Settings(call), "giftHours", 24)).Ticks;
+			return Math.Max(0, (next - GameState.Now) / TimeSpan.TicksPerSecond);
+		}
+
+		private static JsonObject TimeInfo(Call call, Member member, long friendIdx)
+		{
+			JsonObject time = Json.NewObject();
+			time["target_memberidx"] = friendIdx;
+			time["gift_reamin_sec"] = FriendService.GiftRemainSeconds(call, member, friendIdx);
+			time["friendly_match_remain_sec"] = 0;
+			return time;
+		}
+
+		private static JsonObject Enter(Call call)
+		{
+			Member member = call.Boxer;
+			JsonArray friends = new JsonArray();
+			JsonArray times = new JsonArray();
+			foreach (JsonNode node in FriendService.Friends(member))
+			{
+				Member friend = call.State.FindMember(Json.Long(node));
+				if (friend != null)
+				{
+					friends.Add(FriendService.FriendInfo(friend));
+					times.Add(FriendService.TimeInfo(call, member, friend.Idx));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["IS_SOCIAL_SYNC"] = false;
+			answer["SOCIAL_STATUS"] = FriendService.Status(member);
+			answer["GAME_FRIEND_LIST"] = friends;
+			answer["SOCIAL_FRIEND_LIST"] = new JsonArray();
+			answer["TIME_LIST"] = times;
+			return answer;
+		}
+
+		private static JsonObject SendGift(Call call)
+		{
+			Member member = call.Boxer;
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			if (!FriendService.Holds(FriendService.Friends(member), target))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "member " + target + " is no friend");
+			}
+			Member friend = FriendService.Other(call, target);
+			JsonObject social = FriendService.Record(member);
+			if (Json.Long(social, "GIFT_COUNT") >= Json.Long(FriendService.Settings(call), "giftLimit", 10) || FriendService.GiftRemainSeconds(call, member, target) > 0)
+			{
+				throw new ServerError(3100, "no more gifts now");
+			}
+			if (friend.LeagueScore <= 0)
+			{
+				throw new ServerError(3104, "the friend has no points");
+			}
+			social["GIFT_COUNT"] = Json.Long(social, "GIFT_COUNT") + 1;
+			Json.Section(social, "GIFT_TIMES")[target.ToString()] = GameState.Now;
+			JsonObject wealth = Json.Section(member.Data, "WEALTH_DATA");
+			wealth["S_COIN"] = Json.Long(wealth, "S_COIN") + friend.LeagueScore;
+
+			JsonObject answer = Json.NewObject();
+			answer["TIME_INFO"] = FriendService.TimeInfo(call, member, target);
+			answer["SOCIAL_STATUS"] = FriendService.Status(member);
+			answer["WEALTH_DATA"] = Json.CopyObject(wealth);
+			answer["USER_DATA"] = Json.CopyObject(member.User);
+			return answer;
+		}
+
+		private static JsonObject Delete(Call call)
+		{
+			Member member = call.Boxer;
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			JsonObject social = FriendService.Record(member);
+			if (Json.Long(social, "RELEASE_COUNT") >= Json.Long(FriendService.Settings(call), "breakUpLimit", 3))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no more break-ups today");
+			}
+			if (!FriendService.Holds(FriendService.Friends(member), target))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "member " + target + " is no friend");
+			}
+			FriendService.Drop(FriendService.Friends(member), target);
+			Member friend = call.State.FindMember(target);
+			if (friend != null)
+			{
+				FriendService.Drop(FriendService.Friends(friend), member.Idx);
+			}
+			social["RELEASE_COUNT"] = Json.Long(social, "RELEASE_COUNT") + 1;
+			JsonObject answer = Json.NewObject();
+			answer["SOCIAL_STATUS"] = FriendService.Status(member);
+			return answer;
+		}
+
+		private static JsonObject InviteList(Call call)
+		{
+			JsonArray invites = new JsonArray();
+			foreach (JsonNode node in Json.List(FriendService.Record(call.Boxer), "INVITES"))
+			{
+				Member inviter = call.State.FindMember(Json.Long(node));
+				if (inviter != null)
+				{
+					invites.Add(FriendService.Row(inviter, "profile_img_url"));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["INVITE_LIST"] = invites;
+			return answer;
+		}
+
+		private static JsonObject Accept(Call call)
+		{
+			Member member = call.Boxer;
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			JsonArray invites = Json.List(FriendService.Record(member), "INVITES");
+			if (!FriendService.Holds(invites, target))
+			{
+				throw new ServerError(3020, "no invite from " + target);
+			}
+			Member inviter = FriendService.Other(call, target);
+			long limit = Json.Long(FriendService.Settings(call), "friendsLimit", 30);
+			if (FriendService.Friends(inviter).Count >= limit)
+			{
+				throw new ServerError(3026, "the inviter has friends enough");
+			}
+			if (FriendService.Friends(member).Count >= limit)
+			{
+				throw new ServerError(3020, "friends enough");
+			}
+			FriendService.Drop(invites, target);
+			FriendService.Drop(Json.List(FriendService.Record(inviter), "INVITES"), member.Idx);
+			FriendService.Friends(member).Add(target);
+			FriendService.Friends(inviter).Add(member.Idx);
+			JsonObject reward = Json.Object(FriendService.Settings(call), "inviteReward");
+			if (reward != null)
+			{
+				FriendService.MailInviteReward(inviter, member, reward);
+			}
+			JsonObject answer = Json.NewObject();
+			answer["GAME_FRIEND_INFO"] = FriendService.FriendInfo(inviter);
+			return answer;
+		}
+
+		/// <summary>
+		/// The inviter's reward for a friend won: a mail in its mailbox, claimed as any mail.
+		/// </summary>
+		private static void MailInviteReward(Member inviter, Member friend, JsonObject reward)
+		{
+			JsonObject mail = Json.NewObject();
+			mail["MailIdx"] = inviter.NextSerial();
+			mail["MailSubType"] = 0;
+			mail["FromMemberIdx"] = friend.Idx;
+			mail["SenderName"] = friend.UserName;
+			mail["SenderProfileImgUrl"] = Json.String(friend.User, "PROFILE_IMG_URL", string.Empty);
+			mail["MailContent"] = friend.UserName + " accepted your invitation";
+			mail["MailReward"] = Json.CopyObject(reward);
+			mail["RewardItemType"] = Json.String(reward, "TYPE", string.Empty);
+			mail["RewardItemID"] = Json.Long(reward, "ID");
+			mail["IsAdvertisement"] = false;
+			mail["ExpireDate"] = GameState.Now + TimeSpan.FromDays(30).Ticks;
+			Json.List(inviter.Record, "MAIL").Add(mail);
+		}
+
+		private static JsonObject Recommend(Call call)
+		{
+			Member member = call.Boxer;
+			JsonArray list = new JsonArray();
+			foreach (Member other in call.State.Members)
+			{
+				if (other != member && other.HasCharacter && !FriendService.Holds(FriendService.Friends(member), other.Idx)
+					&& !FriendService.Holds(Json.List(FriendService.Record(other), "INVITES"), member.Idx))
+				{
+					list.Add(FriendService.Row(other, "profile_url"));
+				}
+			}
+			JsonObject answer = Json.NewObject();
+			answer["RECOMMEND_LIST"] = list;
+			return answer;
+		}
+
+		private static JsonObject Search(Call call)
+		{
+			Member member = call.Boxer;
+			string name = Json.String(call.Body, "NICKNAME", string.Empty);
+			if (name == member.UserName)
+			{
+				throw new ServerError(3027, "the member itself");
+			}
+			foreach (Member other in call.State.Members)
+			{
+				if (other.HasCharacter && string.Equals(other.UserName, name, StringComparison.OrdinalIgnoreCase))
+				{
+					if (FriendService.Holds(FriendService.Friends(member), other.Idx))
+					{
+						throw new ServerError(3024, name + " is a friend already");
+					}
+					JsonObject answer = Json.NewObject();
+					answer["SEARCH_RESULT"] = FriendService.Row(other, "profile_url");
+					return answer;
+				}
+			}
+			throw new ServerError(3025, "no member named " + name);
+		}
+
+		private static JsonObject Invite(Call call)
+		{
+			Member member = call.Boxer;
+			Member target = FriendService.Other(call, Json.Long(call.Body, "TARGET_MEMBER_IDX"));
+			if (FriendService.Holds(FriendService.Friends(member), target.Idx))
+			{
+				throw new ServerError(3024, target.UserName + " is a friend already");
+			}
+			JsonArray invites = Json.List(FriendService.Record(target), "INVITES");
+			if (!FriendService.Holds(invites, member.Idx))
+			{
+				invites.Add(member.Idx);
+			}
+			return Json.NewObject();
+		}
+	}
+}
