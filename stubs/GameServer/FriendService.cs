@@ -12,6 +12,11 @@
 //   Social/GetRecommendFriendList -> RECOMMEND_LIST: members with a boxer who are not friends nor invited yet
 //   Social/SearchByNickname NICKNAME -> SEARCH_RESULT (3025 none, 3024 a friend already, 3027 the member itself)
 //   Social/InviteFriend TARGET_MEMBER_IDX: the member's idx goes into the target's INVITES
+// The friend-point roulette: the seed's "friendGacha" {id, price, perDay, items [GachaItemSaleInfo {GameItemType,
+// GameItemID, GameItemAmount, weight}]} (GameCustomTable FRIEND_POINT_GACHA_ID / _AVAILABLE_COUNT, ConstantTable
+// FRIEND_POINT_GACHA_PRICE); the game data's GACHA_ITEM_LIST carries its items under its id.
+//   Friend/RequestFriendGacha -> REWARD_LIST [GameItemReward], USER_DATA: one item drawn by weight for price friend
+//     points, perDay a day (USER_DATA FRIEND_POINT_GACHA_COUNT, started again on the member's social DAY)
 using System;
 using System.Text.Json.Nodes;
 
@@ -29,6 +34,7 @@ namespace GameServer
 			routes.Post("Social/GetRecommendFriendList", FriendService.Recommend);
 			routes.Post("Social/SearchByNickname", FriendService.Search);
 			routes.Post("Social/InviteFriend", FriendService.Invite, changes: true);
+			routes.Post("Friend/RequestFriendGacha", FriendService.FriendGacha, changes: true);
 		}
 
 		private static JsonObject Settings(Call call)
@@ -48,6 +54,7 @@ namespace GameServer
 				social["DAY"] = today;
 				social["GIFT_COUNT"] = 0;
 				social["RELEASE_COUNT"] = 0;
+				member.User["FRIEND_POINT_GACHA_COUNT"] = 0;
 			}
 			return social;
 		}
@@ -350,6 +357,63 @@ namespace GameServer
 				invites.Add(member.Idx);
 			}
 			return Json.NewObject();
+		}
+	
+		/// <summary>
+		/// The game data's roulette items (GACHA_ITEM_LIST {"<id>": [items]}), beside any other gacha's.
+		/// </summary>
+		public static void GameData(Call call, JsonObject answer)
+		{
+			JsonObject gacha = Json.Object(call.State.Doc, "friendGacha");
+			if (gacha != null)
+			{
+				Json.Section(answer, "GACHA_ITEM_LIST")[Json.Long(gacha, "id").ToString()] = Json.Copy(Json.List(gacha, "items"));
+			}
+		}
+
+		private static JsonObject FriendGacha(Call call)
+		{
+			Member member = call.Boxer;
+			FriendService.Record(member);
+			JsonObject gacha = Json.Section(call.State.Doc, "friendGacha");
+			long price = Json.Long(gacha, "price");
+			if (Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT") >= Json.Long(gacha, "perDay"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no more spins today");
+			}
+			if (Json.Long(member.User, "FRIEND_POINT") < price)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "not friend points enough");
+			}
+			JsonArray items = Json.List(gacha, "items");
+			long total = 0;
+			foreach (JsonObject item in Json.Objects(items))
+			{
+				total += Json.Long(item, "weight", 1);
+			}
+			long draw = Random.Shared.NextInt64(total);
+			JsonObject drawn = null;
+			foreach (JsonObject item in Json.Objects(items))
+			{
+				drawn = item;
+				draw -= Json.Long(item, "weight", 1);
+				if (draw < 0)
+				{
+					break;
+				}
+			}
+			member.User["FRIEND_POINT"] = Json.Long(member.User, "FRIEND_POINT") - price;
+			member.User["FRIEND_POINT_GACHA_COUNT"] = Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT") + 1;
+			JsonObject reward = Json.NewObject();
+			reward["TYPE"] = Json.String(drawn, "GameItemType", string.Empty);
+			reward["ID"] = Json.Long(drawn, "GameItemID");
+			reward["VALUE"] = Json.Long(drawn, "GameItemAmount");
+			JsonArray rewards = new JsonArray();
+			rewards.Add(reward);
+			JsonObject answer = Json.NewObject();
+			answer["REWARD_LIST"] = Rewards.Give(call.State, member, rewards);
+			answer["USER_DATA"] = Json.CopyObject(member.User);
+			return answer;
 		}
 	}
 }

@@ -95,6 +95,7 @@ namespace GameServer
 			}
 
 			SocialService.GameData(call, answer);
+			FriendService.GameData(call, answer);
 			answer["LEVEL_TABLE"] = GameDataService.LevelTable(call);
 			answer["RESOURCE_LIST"] = GameDataService.ResourceList(call);
 			answer["PLAYER_LEAGUE_DATA"] = GameDataService.LeagueData(member);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Keyframe (a key of an AnimationCurve).
+// Stand-in for the Unity engine: UnityEngine.Keyframe (a key of an AnimationCurve; its fields serialized, so a view
+// gives a curve its keys: <m_Curve><Item m_Time=".." m_Value=".."/></m_Curve>).
 using System;
 
 namespace UnityEngine
@@ -6,10 +7,10 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        float m_Time;
-        float m_Value;
-        float m_InTangent;
-        float m_OutTangent;
+        [SerializeField] float m_Time;
+        [SerializeField] float m_Value;
+        [SerializeField] float m_InTangent;
+        [SerializeField] float m_OutTangent;
 
         public Keyframe(float time, float value)
         {

@@ -263,6 +263,39 @@ namespace Program.Tests
             }
         }
 
+        // J56: the common menu's Friends button opens the friends' popup; its roulette button opens the friend-point
+        // roulette, which spins for friend points as many times as the day allows (2), then refuses; kept over a restart.
+        [Fact]
+        public void The_friend_point_roulette_spins_twice_a_day()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.Tap("FriendListPopup/List/Roulette");
+                long points = Json.Long(member.User, "FRIEND_POINT");
+                for (int spin = 1; spin <= 2; spin++)
+                {
+                    game.Tap("UIRoulettePopup/Spin");
+                    Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT") == spin), Game.Screen());
+                    Assert.True(game.RunUntil(() => Game.Active("CommonRewardPopup")), Game.Screen());
+                    game.Tap("CommonRewardPopup/OK");
+                }
+                Assert.Equal(points - 20, Json.Long(member.User, "FRIEND_POINT"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.Tap("FriendListPopup/List/Roulette");
+                Assert.True(game.RunUntil(() => Game.Active("CommonPopup")), Game.Screen());
+                Assert.False(Game.Active("UIRoulettePopup"));
+                Assert.Equal(2, Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {
