@@ -19,6 +19,7 @@ public class MailService
 	public delegate void OnLoadMailList(MaldivesResult result, List<MailData> mails);
 	public delegate void OnLoadMailCount(MaldivesResult result, int mailCount);
 	public delegate void OnReadMail(MaldivesResult result, MailReadResult data);
+	public delegate void OnReadAllMail(MaldivesResult result, List<MailData> readList, List<GameItemReward> rewardList, Marlboro.UserData.ProfileData profile);
 	public delegate void OnReadGloveSelectMail (MaldivesResult result, long mailIdx, GameItemReward rewardInfo);
 
 	/// <summary>
@@ -146,6 +147,38 @@ public class MailService
 		});
 	}
 	
+	/// <summary>
+	/// Reads (claims) several mails at once: DATA {mails, rewards, profile} comes back.
+	/// </summary>
+	public static void ReadAllMail(List<MailData> mails, OnReadAllMail result)
+	{
+		JsonData list = new JsonData();
+		list.SetJsonType(JsonType.Array);
+		foreach (MailData mail in mails)
+		{
+			list.Add(mail.MailIdx);
+		}
+		JsonData data = new JsonData();
+		data["MAIL_IDX_LIST"] = list;
+		MaldivesUnityController.Instance.SendPacket("Mail/ReadAllMail", data, delegate(MaldivesResult read_result, JsonData req, JsonData ack)
+		{
+			List<MailData> read = null;
+			List<GameItemReward> rewards = null;
+			Marlboro.UserData.ProfileData profile = null;
+			if (read_result.isSuccess)
+			{
+				read = JsonMapper.ToObject<List<MailData>>(ack["DATA"]["mails"].ToJson());
+				rewards = JsonMapper.ToObject<List<GameItemReward>>(ack["DATA"]["rewards"].ToJson());
+				profile = JsonMapper.ToObject<Marlboro.UserData.ProfileData>(ack["DATA"]["profile"].ToJson());
+				GameItemManager.instance.needRefreshGloves = true;
+				GameItemManager.instance.needRefreshCostume = true;
+				PCDataManager.instance.InitProfile(profile);
+			}
+			if (result != null)
+				result(read_result, read, rewards, profile);
+		});
+	}
+
 	/// <summary>
 	/// Only the mail index is sent, and the ack is ignored, so the callback receives just the
 	/// result.

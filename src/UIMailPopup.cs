@@ -269,6 +269,19 @@ public class UIMailPopup : UIPopupActivity
 		return count;
 	}
 
+	/// <summary>
+	/// Read all: claims every mail of the list at once (not the ticket and glove-select ones).
+	/// </summary>
+	public void OnClickReadAll()
+	{
+		List<MailData> readList = GetReadMailList();
+		if (readList == null)
+		{
+			return;
+		}
+		MaldivesMailPost.Instance.ReadAllMail(readList, OnReadAll);
+	}
+
 	void OnReadAll(MaldivesResult result, List<MailData> readList, List<GameItemReward> rewardList, Marlboro.UserData.ProfileData profile)
 	{
 		if (result.isSuccess == false)

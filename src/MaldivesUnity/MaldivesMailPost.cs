@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using Marlboro.Advertisement;
 using Marlboro.Mail;
+using Marlboro.Rewards;
 
 namespace MaldivesUnity
 {
@@ -107,6 +108,24 @@ namespace MaldivesUnity
 				if (callback != null)
 				{
 					callback(result, data);
+				}
+			});
+		}
+
+		/// <summary>
+		/// Reads (claims) the mails at once; the ones read leave the list.
+		/// </summary>
+		public void ReadAllMail(List<MailData> mails, MailService.OnReadAllMail callback)
+		{
+			MailService.ReadAllMail(mails, (MaldivesResult result, List<MailData> readList, List<GameItemReward> rewardList, Marlboro.UserData.ProfileData profile) =>
+			{
+				if (result.isSuccess && this.MailList != null)
+				{
+					this.MailList.RemoveAll(mail => readList.Exists(read => read.MailIdx == mail.MailIdx));
+				}
+				if (callback != null)
+				{
+					callback(result, readList, rewardList, profile);
 				}
 			});
 		}

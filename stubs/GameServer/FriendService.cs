@@ -1,5 +1,7 @@
-// Stands in for the game's server: the social panel's game friends (src/Marlboro/Social/SocialService.cs), kept in each
-// member's record SOCIAL {FRIENDS [idx], INVITES [idx of the members who invited it], GIFT_COUNT, RELEASE_COUNT,
+// Stands in for the game's server: the social panel's game friends (src/Marlboro/Social/SocialService.cs): the other
+// players are the members and the seed's opponents (the players of the game no one signs in as: their side of a
+// friendship is not kept). Each member's record keeps SOCIAL {FRIENDS [idx], INVITES [idx of the players who invited
+// it], INVITED [idx of the players it invited], GIFT_COUNT, RELEASE_COUNT,
 // DAY (the ticks of the day the counts are of), GIFT_TIMES {"<idx>": ticks of the last gift}}. The limits are the seed's
 // "social" {friendsLimit, giftLimit, breakUpLimit, giftHours, inviteReward (a GameItemReward)}, as ConstantTable's
 // Social_Friends_Limit, Social_Gift_Send_Limit and Social_Friends_Breakup_Limit.
@@ -8,16 +10,18 @@
 //     S_COIN for the member, once in giftHours a friend, giftLimit a day (3100), nothing from a friend of score 0 (3104)
 //   Social/DeleteFriend TARGET_MEMBER_IDX -> SOCIAL_STATUS: breakUpLimit a day
 //   Social/GetInviteFriendList -> INVITE_LIST; Social/AcceptInvite TARGET_MEMBER_IDX -> GAME_FRIEND_INFO: the two are
-//     friends, the inviter gets inviteReward by mail (3020 the invite is gone, 3026 the inviter's list is full)
-//   Social/GetRecommendFriendList -> RECOMMEND_LIST: members with a boxer who are not friends nor invited yet
+//     friends, the member who accepts gets inviteReward by mail (3020 the invite is gone or the list full, 3026 the
+//     inviter's list is full)
+//   Social/GetRecommendFriendList -> RECOMMEND_LIST: players who are not friends nor invited yet
 //   Social/SearchByNickname NICKNAME -> SEARCH_RESULT (3025 none, 3024 a friend already, 3027 the member itself)
-//   Social/InviteFriend TARGET_MEMBER_IDX: the member's idx goes into the target's INVITES
+//   Social/InviteFriend TARGET_MEMBER_IDX: the target in the member's INVITED, the member in a member target's INVITES
 // The friend-point roulette: the seed's "friendGacha" {id, price, perDay, items [GachaItemSaleInfo {GameItemType,
 // GameItemID, GameItemAmount, weight}]} (GameCustomTable FRIEND_POINT_GACHA_ID / _AVAILABLE_COUNT, ConstantTable
 // FRIEND_POINT_GACHA_PRICE); the game data's GACHA_ITEM_LIST carries its items under its id.
 //   Friend/RequestFriendGacha -> REWARD_LIST [GameItemReward], USER_DATA: one item drawn by weight for price friend
 //     points, perDay a day (USER_DATA FRIEND_POINT_GACHA_COUNT, started again on the member's social DAY)
 using System;
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -97,39 +101,81 @@ namespace GameServer
 			return status;
 		}
 
-		private static Member Other(Call call, long idx)
+		/// <summary>
+		/// The other players: the members with a boxer and the seed's opponents, each as {idx, name, nation, img, score}.
+		/// </summary>
+		private static IEnumerable<JsonObject> Players(Call call)
 		{
-			Member other = call.State.FindMember(idx);
-			if (other == null || other == call.Member || !other.HasCharacter)
+			foreach (Member member in call.State.Members)
 			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no member " + idx);
+				if (member.HasCharacter)
+				{
+					JsonObject player = Json.NewObject();
+					player["idx"] = member.Idx;
+					player["name"] = member.UserName;
+					player["nation"] = Json.String(member.User, "NATION_ID", string.Empty);
+					player["img"] = Json.String(member.User, "PROFILE_IMG_URL", string.Empty);
+					player["score"] = member.LeagueScore;
+					yield return player;
+				}
+			}
+			foreach (JsonObject opponent in Json.Objects(Json.Array(call.State.Doc, "opponents")))
+			{
+				JsonObject player = Json.NewObject();
+				player["idx"] = Json.Long(opponent, "MemberIdx");
+				player["name"] = Json.String(opponent, "UserName", string.Empty);
+				player["nation"] = Json.String(opponent, "Country", string.Empty);
+				player["img"] = Json.String(opponent, "ProfileImgUrl", string.Empty);
+				player["score"] = Json.Long(opponent, "SCORE");
+				yield return player;
+			}
+		}
+
+		private static JsonObject Player(Call call, long idx)
+		{
+			foreach (JsonObject player in FriendService.Players(call))
+			{
+				if (Json.Long(player, "idx") == idx)
+				{
+					return player;
+				}
+			}
+			return null;
+		}
+
+		private static JsonObject Other(Call call, long idx)
+		{
+			JsonObject other = FriendService.Player(call, idx);
+			if (other == null || idx == call.Member.Idx)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no player " + idx);
 			}
 			return other;
 		}
 
-		private static JsonObject FriendInfo(Member friend)
+		private static JsonObject FriendInfo(JsonObject friend)
 		{
 			JsonObject info = Json.NewObject();
-			info["friend_member_idx"] = friend.Idx;
-			info["friend_membername"] = friend.UserName;
-			info["friend_nationid"] = Json.String(friend.User, "NATION_ID", string.Empty);
-			info["friend_profile_img"] = Json.String(friend.User, "PROFILE_IMG_URL", string.Empty);
-			info["friend_scroe"] = friend.LeagueScore;
+			info["friend_member_idx"] = Json.Long(friend, "idx");
+			info["friend_membername"] = Json.String(friend, "name");
+			info["friend_nationid"] = Json.String(friend, "nation");
+			info["friend_profile_img"] = Json.String(friend, "img");
+			info["friend_scroe"] = Json.Long(friend, "score");
 			info["score_updating"] = false;
 			return info;
 		}
 
 		/// <summary>
-		/// Another member as a row of the recommended list, the search or the invites.
+		/// Another player as a row of the recommended list, the search or the invites.
 		/// </summary>
-		private static JsonObject Row(Member other, string urlKey)
+		private static JsonObject Row(JsonObject other, string urlKey)
 		{
 			JsonObject row = Json.NewObject();
-			row["member_idx"] = other.Idx;
-			row["membername"] = other.UserName;
-			row["nation_id"] = Json.String(other.User, "NATION_ID", string.Empty);
-			row[urlKey] = Json.String(other.User, "PROFILE_IMG_URL", string.Empty);
-			row["score"] = other.LeagueScore;
+			row["member_idx"] = Json.Long(other, "idx");
+			row["membername"] = Json.String(other, "name");
+			row["nation_id"] = Json.String(other, "nation");
+			row[urlKey] = Json.String(other, "img");
+			row["score"] = Json.Long(other, "score");
 			return row;
 		}
 
@@ -161,11 +207,11 @@ namespace GameServer
 			JsonArray times = new JsonArray();
 			foreach (JsonNode node in FriendService.Friends(member))
 			{
-				Member friend = call.State.FindMember(Json.Long(node));
+				JsonObject friend = FriendService.Player(call, Json.Long(node));
 				if (friend != null)
 				{
 					friends.Add(FriendService.FriendInfo(friend));
-					times.Add(FriendService.TimeInfo(call, member, friend.Idx));
+					times.Add(FriendService.TimeInfo(call, member, Json.Long(node)));
 				}
 			}
 			JsonObject answer = Json.NewObject();
@@ -185,20 +231,20 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "member " + target + " is no friend");
 			}
-			Member friend = FriendService.Other(call, target);
+			long score = Json.Long(FriendService.Other(call, target), "score");
 			JsonObject social = FriendService.Record(member);
 			if (Json.Long(social, "GIFT_COUNT") >= Json.Long(FriendService.Settings(call), "giftLimit", 10) || FriendService.GiftRemainSeconds(call, member, target) > 0)
 			{
 				throw new ServerError(3100, "no more gifts now");
 			}
-			if (friend.LeagueScore <= 0)
+			if (score <= 0)
 			{
 				throw new ServerError(3104, "the friend has no points");
 			}
 			social["GIFT_COUNT"] = Json.Long(social, "GIFT_COUNT") + 1;
 			Json.Section(social, "GIFT_TIMES")[target.ToString()] = GameState.Now;
 			JsonObject wealth = Json.Section(member.Data, "WEALTH_DATA");
-			wealth["S_COIN"] = Json.Long(wealth, "S_COIN") + friend.LeagueScore;
+			wealth["S_COIN"] = Json.Long(wealth, "S_COIN") + score;
 
 			JsonObject answer = Json.NewObject();
 			answer["TIME_INFO"] = FriendService.TimeInfo(call, member, target);
@@ -238,7 +284,7 @@ namespace GameServer
 			JsonArray invites = new JsonArray();
 			foreach (JsonNode node in Json.List(FriendService.Record(call.Boxer), "INVITES"))
 			{
-				Member inviter = call.State.FindMember(Json.Long(node));
+				JsonObject inviter = FriendService.Player(call, Json.Long(node));
 				if (inviter != null)
 				{
 					invites.Add(FriendService.Row(inviter, "profile_img_url"));
@@ -258,9 +304,10 @@ namespace GameServer
 			{
 				throw new ServerError(3020, "no invite from " + target);
 			}
-			Member inviter = FriendService.Other(call, target);
+			JsonObject inviter = FriendService.Other(call, target);
+			Member inviterMember = call.State.FindMember(target);
 			long limit = Json.Long(FriendService.Settings(call), "friendsLimit", 30);
-			if (FriendService.Friends(inviter).Count >= limit)
+			if (inviterMember != null && FriendService.Friends(inviterMember).Count >= limit)
 			{
 				throw new ServerError(3026, "the inviter has friends enough");
 			}
@@ -269,13 +316,16 @@ namespace GameServer
 				throw new ServerError(3020, "friends enough");
 			}
 			FriendService.Drop(invites, target);
-			FriendService.Drop(Json.List(FriendService.Record(inviter), "INVITES"), member.Idx);
 			FriendService.Friends(member).Add(target);
-			FriendService.Friends(inviter).Add(member.Idx);
+			if (inviterMember != null)
+			{
+				FriendService.Drop(Json.List(FriendService.Record(inviterMember), "INVITED"), member.Idx);
+				FriendService.Friends(inviterMember).Add(member.Idx);
+			}
 			JsonObject reward = Json.Object(FriendService.Settings(call), "inviteReward");
 			if (reward != null)
 			{
-				FriendService.MailInviteReward(inviter, member, reward);
+				FriendService.MailInviteReward(member, inviter, reward);
 			}
 			JsonObject answer = Json.NewObject();
 			answer["GAME_FRIEND_INFO"] = FriendService.FriendInfo(inviter);
@@ -283,33 +333,40 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The inviter's reward for a friend won: a mail in its mailbox, claimed as any mail.
+		/// The reward for an invitation accepted: a mail from the inviter in the member's mailbox, claimed as any mail.
 		/// </summary>
-		private static void MailInviteReward(Member inviter, Member friend, JsonObject reward)
+		private static void MailInviteReward(Member member, JsonObject inviter, JsonObject reward)
 		{
 			JsonObject mail = Json.NewObject();
-			mail["MailIdx"] = inviter.NextSerial();
+			JsonArray mails = Json.List(member.Record, "MAIL");
+			long mailIdx = 1;
+			foreach (JsonObject other in Json.Objects(mails))
+			{
+				mailIdx = Math.Max(mailIdx, Json.Long(other, "MailIdx") + 1);
+			}
+			mail["MailIdx"] = mailIdx;
 			mail["MailSubType"] = 0;
-			mail["FromMemberIdx"] = friend.Idx;
-			mail["SenderName"] = friend.UserName;
-			mail["SenderProfileImgUrl"] = Json.String(friend.User, "PROFILE_IMG_URL", string.Empty);
-			mail["MailContent"] = friend.UserName + " accepted your invitation";
+			mail["FromMemberIdx"] = Json.Long(inviter, "idx");
+			mail["SenderName"] = Json.String(inviter, "name");
+			mail["SenderProfileImgUrl"] = Json.String(inviter, "img");
+			mail["MailContent"] = "Friends with " + Json.String(inviter, "name");
 			mail["MailReward"] = Json.CopyObject(reward);
 			mail["RewardItemType"] = Json.String(reward, "TYPE", string.Empty);
 			mail["RewardItemID"] = Json.Long(reward, "ID");
 			mail["IsAdvertisement"] = false;
 			mail["ExpireDate"] = GameState.Now + TimeSpan.FromDays(30).Ticks;
-			Json.List(inviter.Record, "MAIL").Add(mail);
+			mails.Add(mail);
 		}
 
 		private static JsonObject Recommend(Call call)
 		{
 			Member member = call.Boxer;
 			JsonArray list = new JsonArray();
-			foreach (Member other in call.State.Members)
+			JsonObject social = FriendService.Record(member);
+			foreach (JsonObject other in FriendService.Players(call))
 			{
-				if (other != member && other.HasCharacter && !FriendService.Holds(FriendService.Friends(member), other.Idx)
-					&& !FriendService.Holds(Json.List(FriendService.Record(other), "INVITES"), member.Idx))
+				long idx = Json.Long(other, "idx");
+				if (idx != member.Idx && !FriendService.Holds(FriendService.Friends(member), idx) && !FriendService.Holds(Json.List(social, "INVITED"), idx))
 				{
 					list.Add(FriendService.Row(other, "profile_url"));
 				}
@@ -327,11 +384,11 @@ namespace GameServer
 			{
 				throw new ServerError(3027, "the member itself");
 			}
-			foreach (Member other in call.State.Members)
+			foreach (JsonObject other in FriendService.Players(call))
 			{
-				if (other.HasCharacter && string.Equals(other.UserName, name, StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(Json.String(other, "name"), name, StringComparison.OrdinalIgnoreCase))
 				{
-					if (FriendService.Holds(FriendService.Friends(member), other.Idx))
+					if (FriendService.Holds(FriendService.Friends(member), Json.Long(other, "idx")))
 					{
 						throw new ServerError(3024, name + " is a friend already");
 					}
@@ -346,19 +403,25 @@ namespace GameServer
 		private static JsonObject Invite(Call call)
 		{
 			Member member = call.Boxer;
-			Member target = FriendService.Other(call, Json.Long(call.Body, "TARGET_MEMBER_IDX"));
-			if (FriendService.Holds(FriendService.Friends(member), target.Idx))
+			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
+			FriendService.Other(call, target);
+			if (FriendService.Holds(FriendService.Friends(member), target))
 			{
-				throw new ServerError(3024, target.UserName + " is a friend already");
+				throw new ServerError(3024, target + " is a friend already");
 			}
-			JsonArray invites = Json.List(FriendService.Record(target), "INVITES");
-			if (!FriendService.Holds(invites, member.Idx))
+			JsonArray invited = Json.List(FriendService.Record(member), "INVITED");
+			if (!FriendService.Holds(invited, target))
 			{
-				invites.Add(member.Idx);
+				invited.Add(target);
+			}
+			Member targetMember = call.State.FindMember(target);
+			if (targetMember != null && !FriendService.Holds(Json.List(FriendService.Record(targetMember), "INVITES"), member.Idx))
+			{
+				Json.List(FriendService.Record(targetMember), "INVITES").Add(member.Idx);
 			}
 			return Json.NewObject();
 		}
-	
+
 		/// <summary>
 		/// The game data's roulette items (GACHA_ITEM_LIST {"<id>": [items]}), beside any other gacha's.
 		/// </summary>

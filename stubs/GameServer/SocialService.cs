@@ -1,6 +1,7 @@
 // Stands in for the game's server: the social side of the lobby (the mailbox's claims; friends, clans, missions,
 // achievements and the stamp card are added below as they are served), each answered from the member's state.
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
+//   Mail/ReadAllMail MAIL_IDX_LIST -> DATA {mails, rewards, profile} (each as Mail/ReadMail)
 //   UserData/ChangeUserIntro USER_INTRO_MSG -> USER_DATA (the member's introduction, at most 60 characters)
 //   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
@@ -16,6 +17,7 @@ namespace GameServer
 		public static void Register(Routes routes)
 		{
 			routes.Post("Mail/ReadMail", SocialService.ReadMail, changes: true);
+			routes.Post("Mail/ReadAllMail", SocialService.ReadAllMail, changes: true);
 			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
 			routes.Post("UserData/ChangeUserIntro", SocialService.ChangeIntro, changes: true);
 		}
@@ -27,7 +29,45 @@ namespace GameServer
 		private static JsonObject ReadMail(Call call)
 		{
 			Member member = call.Boxer;
-			long mailIdx = Json.Long(call.Body, "MAIL_IDX");
+			JsonArray given = new JsonArray();
+			JsonObject mail = SocialService.Claim(call, member, Json.Long(call.Body, "MAIL_IDX"), given);
+
+			JsonObject data = Json.NewObject();
+			data["mail"] = Json.CopyObject(mail);
+			data["rewards"] = given;
+			data["profile"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			JsonObject answer = Json.NewObject();
+			answer["DATA"] = data;
+			return answer;
+		}
+
+		/// <summary>
+		/// Claims the mails of MAIL_IDX_LIST at once: DATA {mails, rewards, profile}.
+		/// </summary>
+		private static JsonObject ReadAllMail(Call call)
+		{
+			Member member = call.Boxer;
+			JsonArray read = new JsonArray();
+			JsonArray given = new JsonArray();
+			foreach (JsonNode mailIdx in Json.List(call.Body, "MAIL_IDX_LIST"))
+			{
+				read.Add(Json.CopyObject(SocialService.Claim(call, member, Json.Long(mailIdx), given)));
+			}
+
+			JsonObject data = Json.NewObject();
+			data["mails"] = read;
+			data["rewards"] = given;
+			data["profile"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			JsonObject answer = Json.NewObject();
+			answer["DATA"] = data;
+			return answer;
+		}
+
+		/// <summary>
+		/// One mail claimed: its MailReward given (added to given), the mail taken out of the mailbox.
+		/// </summary>
+		private static JsonObject Claim(Call call, Member member, long mailIdx, JsonArray given)
+		{
 			JsonArray mails = Json.List(member.Record, "MAIL");
 			JsonObject mail = Json.Find(mails, "MailIdx", mailIdx);
 			if (mail == null)
@@ -39,23 +79,18 @@ namespace GameServer
 				mails.Remove(mail);
 				throw new ServerError(ErrorCode.ParameterMismatch, "mail " + mailIdx + " expired");
 			}
-			JsonArray given = new JsonArray();
 			JsonObject reward = Json.Object(mail, "MailReward");
 			if (reward != null && Json.Long(reward, "VALUE") > 0)
 			{
 				JsonArray rewards = new JsonArray();
 				rewards.Add(Json.CopyObject(reward));
-				given = Rewards.Give(call.State, member, rewards);
+				foreach (JsonNode item in Rewards.Give(call.State, member, rewards))
+				{
+					given.Add(Json.Copy(item));
+				}
 			}
 			mails.Remove(mail);
-
-			JsonObject data = Json.NewObject();
-			data["mail"] = Json.CopyObject(mail);
-			data["rewards"] = given;
-			data["profile"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
-			JsonObject answer = Json.NewObject();
-			answer["DATA"] = data;
-			return answer;
+			return mail;
 		}
 
 		/// <summary>

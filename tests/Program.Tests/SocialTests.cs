@@ -219,7 +219,7 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
-        // J67: the common menu's Social button opens the friends screen: an invitation accepted (its sender's reward
+        // J67: the common menu's Social button opens the friends screen: an invitation accepted (the invite reward
         // mailed), a player found by nickname and invited, a gift taken from the new friend (the friend's score in
         // coins); after a restart the friend is still there, and Delete ends the friendship.
         [Fact]
@@ -228,7 +228,6 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 Member member = game.State.FindMember(1001);
-                Member inviter = game.State.FindMember(1902);
                 game.Tap("Menu");
                 game.Tap("Social");
                 game.WaitFor("SocialPanel");
@@ -237,18 +236,18 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("Tabs/Inbox/List/Invite(Clone)")), Game.Screen());
                 game.Tap("Tabs/Inbox/List/Invite(Clone)");
                 Assert.True(game.RunUntil(() => Json.List(Json.Object(member.Record, "SOCIAL"), "FRIENDS").Count == 1), Game.Screen());
-                Assert.Equal(200, Json.Long(Json.Object(Json.List(inviter.Record, "MAIL")[0].AsObject(), "MailReward"), "VALUE"));
+                Assert.Equal(200, Json.Long(Json.Object(Json.List(member.Record, "MAIL")[1].AsObject(), "MailReward"), "VALUE"));
 
                 game.Tap("FindFriendsTab");
-                Assert.True(Player.TypeText("Tabs/FindFriends/SearchName", "Quick Jab"));
+                Assert.True(Player.TypeText("Tabs/FindFriends/SearchName", "Low Guard"));
                 game.Tap("Tabs/FindFriends/Search");
                 Assert.True(game.RunUntil(() => Game.Active("Tabs/FindFriends/Found")), Game.Screen());
                 game.Tap("Tabs/FindFriends/Found");
-                Assert.True(game.RunUntil(() => Json.List(Json.Object(game.State.FindMember(1901).Record, "SOCIAL"), "INVITES").Count == 1), Game.Screen());
+                Assert.True(game.RunUntil(() => Json.List(Json.Object(member.Record, "SOCIAL"), "INVITED").Count == 1), Game.Screen());
 
                 game.Tap("GameFriendsTab");
                 game.Tap("Tabs/GameFriends/List/Friend(Clone)/Dollar");
-                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN") == 260), Game.Screen());
+                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN") == 180), Game.Screen());
 
                 game.Restart();
                 game.TouchToStart();
@@ -258,7 +257,6 @@ namespace Program.Tests
                 game.Tap("Tabs/GameFriends/List/Friend(Clone)/Delete");
                 game.Tap("CommonPopup/Yes");
                 Assert.True(game.RunUntil(() => Json.List(Json.Object(member.Record, "SOCIAL"), "FRIENDS").Count == 0), Game.Screen());
-                Assert.Empty(Json.List(Json.Object(inviter.Record, "SOCIAL"), "FRIENDS"));
                 Assert.Empty(Player.Errors);
             }
         }
@@ -282,7 +280,7 @@ namespace Program.Tests
                     Assert.True(game.RunUntil(() => Game.Active("CommonRewardPopup")), Game.Screen());
                     game.Tap("CommonRewardPopup/OK");
                 }
-                Assert.Equal(points - 20, Json.Long(member.User, "FRIEND_POINT"));
+                Assert.Equal(points - 10, Json.Long(member.User, "FRIEND_POINT"));
 
                 game.Restart();
                 game.TouchToStart();
@@ -292,6 +290,30 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("CommonPopup")), Game.Screen());
                 Assert.False(Game.Active("UIRoulettePopup"));
                 Assert.Equal(2, Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J68: the common menu's Mail button opens the mailbox; Read all claims every mail at once, kept over a restart.
+        [Fact]
+        public void Read_all_claims_the_whole_mailbox()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Mail");
+                game.WaitFor("Welcome to the gym");
+                game.Tap("MailPopup/ReadAll");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Gold == 5300), Game.Screen());
+                Assert.Empty(Json.List(member.Record, "MAIL"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Mail");
+                Assert.True(game.RunUntil(() => Game.Active("MailPopup/Nothing")), Game.Screen());
+                Assert.Equal(5300, member.Gold);
                 Assert.Empty(Player.Errors);
             }
         }
