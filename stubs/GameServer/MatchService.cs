@@ -26,6 +26,9 @@
 //     rate, to a member whose super rich staff is placed), paying its bet (gold, or cash at the shop's gold a cash),
 //     or declines them; a won fight whose result says it done (SUCCESS_STAFF_MISSION, SUCCESS_STAFF_MISSION_ID)
 //     gives its reward (gold or cash).
+//   ChallengerMatch/RequestMissionAdBonus AD_ID, SUCCESS_STAFF_MISSION, SUCCESS_STAFF_MISSION_ID -> AD_BONUS_VALUE,
+//     USER_DATA, WEALTH_DATA, AD_INFO_LIST: an ad watched on the result screen of the last fight, won with its staff
+//     mission done, pays the mission's reward again (times the ad unit's VALUE), once.
 //   MatchBase/RequestBreakTimeAction ENEMY_MEMBER_IDX, MY_CHOICE, ENEMY_CHOICE -> (nothing read): the break-time
 //     choices of the fight under way, kept with it (BREAK_TIME).
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
@@ -50,6 +53,7 @@ namespace GameServer
 			routes.Post("ChallengerMatch/requestGameResult", MatchService.GameResult, changes: true);
 			routes.Post("ChallengerMatch/breakProtect", MatchService.BreakProtect, changes: true);
 			routes.Post("ChallengerMatch/requestStaffMission", MatchService.StaffMission, changes: true);
+			routes.Post("ChallengerMatch/RequestMissionAdBonus", MatchService.MissionAdBonus, changes: true);
 			routes.Post("MatchBase/RequestBreakTimeAction", MatchService.BreakTimeAction, changes: true);
 			routes.Post("ArcadeMatch/requestGameStart", MatchService.ArcadeStart, changes: true);
 			routes.Post("ArcadeMatch/requestGameResult", MatchService.ArcadeResult, changes: true);
@@ -381,16 +385,12 @@ namespace GameServer
 
 			me.Gold += gold + missionGold;
 			JsonObject staffMission = Json.Object(match, "STAFF_MISSION");
-			if (won && staffMission != null && Json.Bool(call.Body, "SUCCESS_STAFF_MISSION") && Json.Long(call.Body, "SUCCESS_STAFF_MISSION_ID") == Json.Long(staffMission, "ID"))
+			me.Record.Remove("STAFF_MISSION_DONE");
+			if (won && staffMission != null && MatchService.StaffMissionDone(call, staffMission))
 			{
-				if (Json.String(staffMission, "rewardType", Member.PriceGold) == Member.PriceCash)
-				{
-					me.Cash = (int)(me.Cash + Json.Long(staffMission, "reward"));
-				}
-				else
-				{
-					me.Gold += Json.Long(staffMission, "reward");
-				}
+				MatchService.PayStaffMission(me, staffMission, 1);
+				// Kept for the ad bonus the result screen may ask for.
+				me.Record["STAFF_MISSION_DONE"] = Json.CopyObject(staffMission);
 			}
 			me.LeagueScore += trophies;
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
@@ -451,6 +451,47 @@ namespace GameServer
 				answer["TIMEBOX_INFO"] = Json.Copy(boxes);
 			}
 			answer["GET_TIMEBOX_ID"] = timeBoxId;
+			return answer;
+		}
+
+		private static bool StaffMissionDone(Call call, JsonObject staffMission)
+		{
+			return Json.Bool(call.Body, "SUCCESS_STAFF_MISSION") && Json.Long(call.Body, "SUCCESS_STAFF_MISSION_ID") == Json.Long(staffMission, "ID");
+		}
+
+		/// <summary>
+		/// Pays the staff mission's reward (gold or cash), times the given number; the amount paid.
+		/// </summary>
+		private static long PayStaffMission(Member me, JsonObject staffMission, long times)
+		{
+			long reward = Json.Long(staffMission, "reward") * times;
+			if (Json.String(staffMission, "rewardType", Member.PriceGold) == Member.PriceCash)
+			{
+				me.Cash = (int)(me.Cash + reward);
+			}
+			else
+			{
+				me.Gold += reward;
+			}
+			return reward;
+		}
+
+		private static JsonObject MissionAdBonus(Call call)
+		{
+			Member me = call.Boxer;
+			JsonObject staffMission = Json.Object(me.Record, "STAFF_MISSION_DONE");
+			if (staffMission == null || !MatchService.StaffMissionDone(call, staffMission))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no staff mission done for an ad bonus");
+			}
+			JsonObject unit = me.UseAdView(Json.Long(call.Body, "AD_ID"));
+			me.Record.Remove("STAFF_MISSION_DONE");
+			long bonus = MatchService.PayStaffMission(me, staffMission, Math.Max(1, Json.Int(unit, "VALUE", 1)));
+
+			JsonObject answer = CharacterService.UserAnswer(me);
+			answer["AD_BONUS_VALUE"] = bonus;
+			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(me.Data, "WEALTH_DATA"));
+			answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));
 			return answer;
 		}
 

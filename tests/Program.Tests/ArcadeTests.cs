@@ -277,7 +277,7 @@ namespace Program.Tests
         }
 
         // The round, won at once: the opponent (its AI held) has its last point taken by a jab, down and out; the result.
-        private static string WinByKnockOut(Game game)
+        internal static string WinByKnockOut(Game game)
         {
             FightTests.HoldTheOpponent(game);
             GameManager.enemy.curDP = 1;

@@ -192,24 +192,37 @@ namespace Program.Tests
         }
 
         // J19: a member whose super rich staff is placed may be offered the staff's missions at the fight's start
-        // (the server's chance, here always); the player takes one and the fight starts with it.
+        // (the server's chance, here always); the player takes one (go down at most 2 times, its bet paid) and the
+        // fight starts with it; won, it pays the mission's reward, and the result screen's Ad, watched, pays it once
+        // more (the ad unit MissionBonus), once, kept over a restart.
         [Fact]
-        public void The_staff_offers_missions_before_the_league_fight_and_the_one_taken_is_kept()
+        public void A_staff_mission_taken_before_the_league_fight_and_won_pays_its_reward_and_the_ad_bonus_once()
         {
             using (Game game = Game.Lobby())
             {
                 Member me = game.State.FindMember(1001);
                 Json.Object(Json.Section(game.State.Doc, "match"), "staffMission")["rate"] = 1.0;
                 Json.Section(me.Data, "SUPERRICH_SLOT")["equipped_staff_item_id"] = 3;
+                me.User["WINNING_BONUS_COUNT"] = 0;
                 game.Tap("League");
                 game.Tap("Search");
                 JsonObject match = Picked(game);
+                long gold = me.Gold + Json.Long(match, "LOOTABLE_GOLDS") - 200 + 800;
                 game.Tap("Fight");
                 string offer = game.WaitFor("\"Last 2 rounds\"");
                 Assert.Contains("\"Go down at most 2 times\"", offer);
-                game.Tap("Mission1");
+                game.Tap("Mission2");
                 game.WaitFor("\"Round 1\"");
-                Assert.Equal(11, Json.Long(Json.Object(match, "STAFF_MISSION"), "ID"));
+                Assert.Equal(12, Json.Long(Json.Object(match, "STAFF_MISSION"), "ID"));
+                Assert.Contains("\"800\"", ArcadeTests.WinByKnockOut(game));
+                Assert.Equal(gold, me.Gold);
+                game.Tap("Ad");
+                Assert.True(game.RunUntil(() => me.Gold == gold + 800), Game.Screen());
+                game.WaitFor("\"1600\"");
+                Assert.False(me.Record.ContainsKey("STAFF_MISSION_DONE"));
+
+                game.Restart();
+                Assert.Equal(gold + 800, game.State.FindMember(1001).Gold);
             }
         }
 
