@@ -368,23 +368,26 @@ namespace Program.Tests
             }
         }
 
-        // J59: a VIP collected by its two achievements reaches Bronze and, equipped, gives its fight bonus.
+        // J59: the gear menu's Sponsor button opens the VIP screen; Achieve takes the sponsor's Bronze (its unlocking
+        // achievement, level 2, is reached), Equip equips it; after a restart it is still equipped, with its bonus.
         [Fact]
-        public void A_vip_collected_by_its_achievements_reaches_bronze_and_is_equipped()
+        public void A_vip_is_achieved_and_equipped_on_the_vip_screen()
         {
             using (Game game = Game.Lobby())
             {
+                game.Tap("Gear");
+                Assert.True(game.RunUntil(() => Game.Active("GearEnterPanel")), Seen());
+                game.Tap("Sponsor");
+                Assert.True(game.RunUntil(() => Game.Active("VipUpgradePanel")), Seen());
                 VipManager vips = MonoSingleton<VipManager>.instance;
-                int answers = 0;
-                VipService.RequestComplete(1, 101, (result, list) => { vips.Refresh(list); answers++; });
-                VipService.RequestComplete(1, 102, (result, list) => { vips.Refresh(list); answers++; });
-                Assert.True(game.RunUntil(() => answers == 2), Seen());
-                Assert.Equal(VipGradeType.Bronze, vips.GetVipInfo(1).type);
+                game.Tap("VipUpgradePanel/Achieve");
+                Assert.True(game.RunUntil(() => vips.GetVipLevel(1) == 1), Seen());
+                game.Tap("VipUpgradePanel/Equip");
+                Assert.True(game.RunUntil(() => vips.GetCurrentEquip() != null), Seen());
 
-                bool equipped = false;
-                VipService.RequestEquip(1, (result, list) => { vips.Refresh(list); equipped = result.isSuccess; });
-                Assert.True(game.RunUntil(() => equipped), Seen());
-                Assert.Equal(1, vips.GetCurrentEquip().vipID);
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(VipGradeType.Bronze, vips.GetCurrentEquip().type);
                 Assert.Equal(5f, vips.GetTotalChance(vips.GetCurrentEquip()));
             }
         }

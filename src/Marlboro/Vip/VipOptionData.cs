@@ -2,7 +2,7 @@ using System.Xml.Serialization;
 
 namespace Marlboro.Vip
 {
-	// What a sponsor's grade gives and the collection that unlocks it: <Option Grade="Bronze" Unlock="10" Value="5" Duration="3"/> (Duration: seconds the effect lasts).
+	// What a sponsor's grade gives and the achievement that unlocks it: <Option Grade="Bronze" Unlock="2001" Value="5" Duration="3"/> (Duration: seconds the effect lasts).
 	public class VipOptionData
 	{
 		[XmlAttribute("Grade")] public VipGradeType grade;

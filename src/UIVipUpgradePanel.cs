@@ -1,0 +1,93 @@
+/*
+ * The VIP screen's panel: the sponsor (its mark, grade and level, UIBoxerInfoSponsor; its bonus in a tooltip while
+ * pressed), Achieve for its lowest grade whose unlocking achievement is reached (Vip/RequestAchieveVip) and Equip
+ * (Vip/RequestEquipVip). The answers' VIP list replaces the player's.
+ */
+using System.Collections.Generic;
+using Champion.UI.Boxer;
+using MaldivesUnity;
+using Marlboro.Vip;
+using UnityEngine;
+
+public class UIVipUpgradePanel : UIPanelActivity
+{
+	[SerializeField]
+	private int vipId = 1;
+
+	[SerializeField]
+	private UIBoxerInfoSponsor sponsor;
+
+	[SerializeField]
+	private GameObject tooltipTarget;
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		Refresh();
+	}
+
+	public override void Refresh()
+	{
+		base.Refresh();
+		if (sponsor != null)
+		{
+			sponsor.Set(GetVipInfo(), true);
+		}
+	}
+
+	/// <summary>
+	/// The player's VIP info of the sponsor; a not yet reached one for a sponsor the player doesn't hold.
+	/// </summary>
+	private VipInfo GetVipInfo()
+	{
+		VipInfo info = MonoSingleton<VipManager>.instance.GetVipInfo(vipId);
+		if (info == null)
+		{
+			info = new VipInfo();
+			info.vipID = vipId;
+		}
+		return info;
+	}
+
+	public void OnClickAchieve()
+	{
+		VipInfo info = GetVipInfo();
+		if (info.data == null)
+		{
+			return;
+		}
+
+		foreach (VipOptionData option in info.data.options)
+		{
+			if (info.CanComplete(option.grade))
+			{
+				VipService.RequestComplete(vipId, option.unlockId, OnVipResult);
+				return;
+			}
+		}
+	}
+
+	public void OnClickEquip()
+	{
+		VipService.RequestEquip(vipId, OnVipResult);
+	}
+
+	public void OnSponsorPress()
+	{
+		UIVipTooltip.OnTooltipStart(tooltipTarget, GetVipInfo(), true);
+	}
+
+	public void OnSponsorRelease()
+	{
+		UIVipTooltip.OnTooltipEnd();
+	}
+
+	private void OnVipResult(MaldivesResult result, List<VipInfo> vipInfo)
+	{
+		if (result.isSuccess)
+		{
+			MonoSingleton<VipManager>.instance.Refresh(vipInfo);
+			Refresh();
+		}
+	}
+}
