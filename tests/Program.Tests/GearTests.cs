@@ -281,7 +281,7 @@ namespace Program.Tests
         public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
         {
             // J42: gear info (the season set's detail popup from the gear menu: pieces, a piece's tooltip, set bonus, preview
-            // button)
+            // button: the set's mega punch played on the player, then back)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -299,6 +299,15 @@ namespace Program.Tests
                 UnityEngine.StandIn.Player.Settle();
                 Assert.Contains("From the glove shop", Game.Screen());
                 piece.gameObject.SendMessage("OnPress", false);
+
+                // Preview plays the set's mega punch (option 301: skill 601) on the player; the back key returns.
+                game.Tap("Preview");
+                Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId == GameType.MegaPunchPreview), Game.Screen());
+                int hits = 0;
+                GameManager.player.onAttackResult += hitter => hits++;
+                Assert.True(game.RunUntil(() => hits > 0), Game.Screen());
+                UnityEngine.StandIn.Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("Omega")), Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -72,6 +72,11 @@ namespace Champion.Game.Mode
         /// </summary>
         public override bool rounding => sceneChanged;
 
+        /// <summary>
+        /// The enemy stays on the screen as the punch's silhouetted target.
+        /// </summary>
+        public override bool isShowEnemy => true;
+
         public override void OnEnterMode()
         {
             // 변수 초기화
