@@ -1,6 +1,7 @@
 using System.Text.Json.Nodes;
 using GameServer;
 using Marlboro.Notification;
+using Marlboro.StringTable;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -33,6 +34,28 @@ namespace Program.Tests
                 Assert.Contains("SkillTraining [toggle off]", Game.Screen());
                 Assert.False(NotificationHelper.GetAllow(NotificationTypes.TRAINING_DONE));
                 Assert.True(NotificationHelper.GetAllow(NotificationTypes.BALANCE_RESULT));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J6: Language: the language line opens the list of the languages the game ships; the player picks one (the
+        // one in use: the list closes and the game goes on in it).
+        [Fact]
+        public void The_player_opens_the_language_list_and_picks_a_language()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("Language/Selected");
+                Assert.Equal(1f, GameObject.Find("Language/List").GetComponent<UIWidget>().alpha);
+                string list = Game.Screen();
+                Assert.True(list.Contains("[Languages]\n  Row(Clone) [button] \"" + StringTable.Instance.GetItem("Scene_OptionPopup_Language_English") + "\""), list);
+
+                game.Tap("Row(Clone)");
+                Assert.Equal(0f, GameObject.Find("Language/List").GetComponent<UIWidget>().alpha);
+                Assert.Equal(LangId.English, StringTable.Language);
+                Assert.False(Game.Active("CommonPopup"));
                 Assert.Empty(Player.Errors);
             }
         }
