@@ -1,7 +1,8 @@
 // The web view this widget wraps is a device stand-in: the platform's web view is not here, so the widget keeps the
 // URL it was asked to show (and the pages shown before it, for going back) and reports the page shown or closed to
-// its callers; a URL that is not http(s) fails as a page the device could not open. The device's keys reach the game
-// itself (the back key goes to the game's back handling), so the web view forwards none.
+// its callers (the page shown a frame later, as a device's page loads); a URL that is not http(s) fails as a page the
+// device could not open. The device's keys reach the game itself (the back key goes to the game's back handling), so
+// the web view forwards none.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -112,8 +113,15 @@ public class UIWebviewWidget : MonoBehaviour
 
 		if (onComplete != null)
 		{
-			onComplete(this, true, null);
+			StartCoroutine(Loaded(onComplete));
 		}
+	}
+
+	// A device's web view reports the page loaded after the call that asked for it.
+	private System.Collections.IEnumerator Loaded(LoadComplete onComplete)
+	{
+		yield return null;
+		onComplete(this, true, null);
 	}
 
 	public bool CanGoBack()

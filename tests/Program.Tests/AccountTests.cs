@@ -137,6 +137,27 @@ namespace Program.Tests
             }
         }
 
+        // J7: Terms: the support tab's terms button opens the terms of service and the privacy policy; OK is on once
+        // both pages have loaded; Close leaves them.
+        [Fact]
+        public void The_player_rereads_the_terms_from_the_support_tab()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("SupportTab");
+                game.Tap("Terms");
+                Assert.True(game.RunUntil(() => Game.Active("UITermsPopup") && GameObject.Find("UITermsPopup/Accept").GetComponent<UIButton>().isEnabled), Game.Screen());
+                Assert.EndsWith("/Page/Terms", GameObject.Find("UITermsPopup/Terms").GetComponent<UIWebviewWidget>().url);
+                Assert.EndsWith("/Page/Privacy", GameObject.Find("UITermsPopup/Privacy").GetComponent<UIWebviewWidget>().url);
+
+                game.Tap("UITermsPopup/Close");
+                Assert.True(game.RunUntil(() => !Game.Active("UITermsPopup") && Game.Active("OptionPopup")), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J8: Credits: the support tab's credits button closes the options and rolls the credits; the back key
         // returns to the lobby.
         [Fact]
