@@ -2,6 +2,7 @@ using System.Text.Json.Nodes;
 using GameServer;
 using Marlboro.Notification;
 using Marlboro.StringTable;
+using MaldivesUnity.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -154,6 +155,50 @@ namespace Program.Tests
 
                 game.Tap("UITermsPopup/Close");
                 Assert.True(game.RunUntil(() => !Game.Active("UITermsPopup") && Game.Active("OptionPopup")), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J7: Review: with every time-box slot full, the lobby asks for a review as the player comes back to it (here
+        // from the ranking); the player sends feedback (its page for the player's member), and the lobby never asks
+        // again, over a restart.
+        [Fact]
+        public void The_lobby_asks_for_a_review_once_the_player_sends_feedback()
+        {
+            using (Game game = new Game())
+            {
+                foreach (JsonNode slot in Json.List(Json.Section(game.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list"))
+                {
+                    slot["box_id"] = 11;
+                    slot["box_time"] = System.DateTime.UtcNow.AddMinutes(60).Ticks;
+                }
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
+                game.Tap("RankingButton");
+                Assert.True(game.RunUntil(() => GameManager.instance.sceneManager.SceneName != "Menu"), Game.Screen());
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("ReviewPopup")), Game.Screen());
+
+                System.IO.TextWriter output = Player.Output;
+                System.IO.StringWriter opened = new System.IO.StringWriter();
+                Player.Output = opened;
+                game.Tap("ReviewPopup/Bad");
+                Player.Output = output;
+                Assert.Contains("[open url] http", opened.ToString());
+                Assert.Contains("gusn=1001", opened.ToString());
+                Assert.True(game.RunUntil(() => !Game.Active("ReviewPopup")), Game.Screen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("RankingButton");
+                Assert.True(game.RunUntil(() => GameManager.instance.sceneManager.SceneName != "Menu"), Game.Screen());
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                Player.RunFor(3);
+                Assert.False(Game.Active("ReviewPopup"), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }
