@@ -1,6 +1,8 @@
 using System.Text.Json.Nodes;
 using GameServer;
 using Marlboro.Notification;
+using Marlboro.StringTable;
+using MaldivesUnity.Util;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -33,6 +35,28 @@ namespace Program.Tests
                 Assert.Contains("SkillTraining [toggle off]", Game.Screen());
                 Assert.False(NotificationHelper.GetAllow(NotificationTypes.TRAINING_DONE));
                 Assert.True(NotificationHelper.GetAllow(NotificationTypes.BALANCE_RESULT));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J6: Language: the language line opens the list of the languages the game ships; the player picks one (the
+        // one in use: the list closes and the game goes on in it).
+        [Fact]
+        public void The_player_opens_the_language_list_and_picks_a_language()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("Language/Selected");
+                Assert.Equal(1f, GameObject.Find("Language/List").GetComponent<UIWidget>().alpha);
+                string list = Game.Screen();
+                Assert.True(list.Contains("[Languages]\n  Row(Clone) [button] \"" + StringTable.Instance.GetItem("Scene_OptionPopup_Language_English") + "\""), list);
+
+                game.Tap("Row(Clone)");
+                Assert.Equal(0f, GameObject.Find("Language/List").GetComponent<UIWidget>().alpha);
+                Assert.Equal(LangId.English, StringTable.Language);
+                Assert.False(Game.Active("CommonPopup"));
                 Assert.Empty(Player.Errors);
             }
         }
@@ -111,6 +135,71 @@ namespace Program.Tests
                 Assert.StartsWith("https://", page);
                 Assert.Contains("user_app_id=seed-guest-1001", page);
                 Assert.Contains("user_nickname=Ironfist", page);
+            }
+        }
+
+        // J7: Terms: the support tab's terms button opens the terms of service and the privacy policy; OK is on once
+        // both pages have loaded; Close leaves them.
+        [Fact]
+        public void The_player_rereads_the_terms_from_the_support_tab()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("SupportTab");
+                game.Tap("Terms");
+                Assert.True(game.RunUntil(() => Game.Active("UITermsPopup") && GameObject.Find("UITermsPopup/Accept").GetComponent<UIButton>().isEnabled), Game.Screen());
+                Assert.EndsWith("/Page/Terms", GameObject.Find("UITermsPopup/Terms").GetComponent<UIWebviewWidget>().url);
+                Assert.EndsWith("/Page/Privacy", GameObject.Find("UITermsPopup/Privacy").GetComponent<UIWebviewWidget>().url);
+
+                game.Tap("UITermsPopup/Close");
+                Assert.True(game.RunUntil(() => !Game.Active("UITermsPopup") && Game.Active("OptionPopup")), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J7: Review: with every time-box slot full, the lobby asks for a review as the player comes back to it (here
+        // from the ranking); the player sends feedback (its page for the player's member), and the lobby never asks
+        // again, over a restart.
+        [Fact]
+        public void The_lobby_asks_for_a_review_once_the_player_sends_feedback()
+        {
+            using (Game game = new Game())
+            {
+                foreach (JsonNode slot in Json.List(Json.Section(game.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list"))
+                {
+                    slot["box_id"] = 11;
+                    slot["box_time"] = System.DateTime.UtcNow.AddMinutes(60).Ticks;
+                }
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                game.TouchToStart();
+                game.Tap("RankingButton");
+                Assert.True(game.RunUntil(() => GameManager.instance.sceneManager.SceneName != "Menu"), Game.Screen());
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("ReviewPopup")), Game.Screen());
+
+                System.IO.TextWriter output = Player.Output;
+                System.IO.StringWriter opened = new System.IO.StringWriter();
+                Player.Output = opened;
+                game.Tap("ReviewPopup/Bad");
+                Player.Output = output;
+                Assert.Contains("[open url] http", opened.ToString());
+                Assert.Contains("gusn=1001", opened.ToString());
+                Assert.True(game.RunUntil(() => !Game.Active("ReviewPopup")), Game.Screen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("RankingButton");
+                Assert.True(game.RunUntil(() => GameManager.instance.sceneManager.SceneName != "Menu"), Game.Screen());
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                Player.RunFor(3);
+                Assert.False(Game.Active("ReviewPopup"), Game.Screen());
+                Assert.Empty(Player.Errors);
             }
         }
 
