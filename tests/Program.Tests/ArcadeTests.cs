@@ -206,7 +206,7 @@ namespace Program.Tests
                 Assert.Equal(MatchType.PHOTO, GameManager.instance.matchType);
                 Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
 
-                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                FightTests.HoldTheOpponent(game);
                 float health = GameManager.enemy.curHP;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => GameManager.enemy.curHP < health), "the opponent's health stayed at " + health);
