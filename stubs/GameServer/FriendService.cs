@@ -449,22 +449,7 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ParameterMismatch, "not friend points enough");
 			}
 			JsonArray items = Json.List(gacha, "items");
-			long total = 0;
-			foreach (JsonObject item in Json.Objects(items))
-			{
-				total += Json.Long(item, "weight", 1);
-			}
-			long draw = Random.Shared.NextInt64(total);
-			JsonObject drawn = null;
-			foreach (JsonObject item in Json.Objects(items))
-			{
-				drawn = item;
-				draw -= Json.Long(item, "weight", 1);
-				if (draw < 0)
-				{
-					break;
-				}
-			}
+			JsonObject drawn = Rewards.Draw(items);
 			member.User["FRIEND_POINT"] = Json.Long(member.User, "FRIEND_POINT") - price;
 			member.User["FRIEND_POINT_GACHA_COUNT"] = Json.Long(member.User, "FRIEND_POINT_GACHA_COUNT") + 1;
 			JsonObject reward = Json.NewObject();

@@ -586,22 +586,7 @@ namespace GameServer
 			{
 				return;
 			}
-			long total = 0;
-			foreach (JsonObject reward in Json.Objects(rewards))
-			{
-				total += Json.Long(reward, "weight", 1);
-			}
-			long draw = Random.Shared.NextInt64(total);
-			JsonObject drawn = null;
-			foreach (JsonObject reward in Json.Objects(rewards))
-			{
-				drawn = reward;
-				draw -= Json.Long(reward, "weight", 1);
-				if (draw < 0)
-				{
-					break;
-				}
-			}
+			JsonObject drawn = Rewards.Draw(rewards);
 			me.User["WINNING_BONUS_COUNT"] = left - 1;
 			result["WINNING_BONUS_REWARD"] = Rewards.Give(me, Json.String(drawn, "TYPE", string.Empty), Json.Long(drawn, "ID"), Json.Long(drawn, "VALUE"));
 			result["WINNING_BONUS_REWARD_TABLE"] = Json.Copy(rewards);

@@ -10,6 +10,30 @@ namespace GameServer
 	public static class Rewards
 	{
 		/// <summary>
+		/// One of the entries drawn by their "weight" (1 where none is given).
+		/// </summary>
+		public static JsonObject Draw(JsonArray entries)
+		{
+			long total = 0;
+			foreach (JsonObject entry in Json.Objects(entries))
+			{
+				total += Json.Long(entry, "weight", 1);
+			}
+			long draw = Random.Shared.NextInt64(total);
+			JsonObject drawn = null;
+			foreach (JsonObject entry in Json.Objects(entries))
+			{
+				drawn = entry;
+				draw -= Json.Long(entry, "weight", 1);
+				if (draw < 0)
+				{
+					break;
+				}
+			}
+			return drawn;
+		}
+
+		/// <summary>
 		/// Gives each reward of the list and answers what was given (null for no list).
 		/// </summary>
 		public static JsonArray Give(GameState state, Member member, JsonArray rewards)
