@@ -4,13 +4,15 @@
  * (training type 0) trains the skills, step by step (currentTrainingID) up to its level's last step;
  * the other coaches train the stats, one per training type. The game data brings the coaches the
  * player holds (COACH_LIST) and their states (COACH_STATUS_LIST); LoadCoachList asks the server for
- * them again ("Coach/RequestCoachList") after a coach was won or a training changed.
+ * them again ("Coach/RequestCoachList") after a coach was won or a training changed. StartTraining,
+ * CompleteTraining (at its end, or at once for an ad) and LevelUpSkillCoach send the trainings' requests.
  */
 using System;
 using System.Collections.Generic;
 using MaldivesUnity;
 using MaldivesUnity.LitJson;
 using Marlboro.Coach;
+using Marlboro.Stat;
 using Marlboro.SkillTrainingCoach;
 using Evdebex.SkillTraining;
 
@@ -200,6 +202,70 @@ public class TrainingManager : MonoSingleton<TrainingManager>
 		}
 
 		return status.currentTrainingID == 0 ? CoachScriptState.Greeting : CoachScriptState.Idle;
+	}
+
+	/// <summary>
+	/// Starts the coach's next training: the skill coach's (training type 0) next step, or a stat coach's (its
+	/// training type is its id) training of the stat ("Coach/RequestStartTraining").
+	/// </summary>
+	public void StartTraining(int trainingType, string statId, Action<MaldivesResult> callback)
+	{
+		JsonData request = new JsonData();
+		request["TRAINING_TYPE"] = trainingType;
+		if (statId != null)
+		{
+			request["STAT_ID"] = statId;
+		}
+		Send("Coach/RequestStartTraining", request, callback);
+	}
+
+	/// <summary>
+	/// Takes the coach's training once its time is up, or at once for the ad watched (adId; 0 for none):
+	/// the stat trained, or the skill coach's skill points ("Coach/RequestCompleteTraining").
+	/// </summary>
+	public void CompleteTraining(int trainingType, int adId, Action<MaldivesResult> callback)
+	{
+		JsonData request = new JsonData();
+		request["TRAINING_TYPE"] = trainingType;
+		if (adId != 0)
+		{
+			request["AD_ID"] = adId;
+		}
+		Send("Coach/RequestCompleteTraining", request, callback);
+	}
+
+	/// <summary>
+	/// The skill coach, past its level's last training, one level up ("Coach/RequestSkillCoachLevelUp").
+	/// </summary>
+	public void LevelUpSkillCoach(Action<MaldivesResult> callback)
+	{
+		Send("Coach/RequestSkillCoachLevelUp", new JsonData(), callback);
+	}
+
+	private void Send(string path, JsonData request, Action<MaldivesResult> callback)
+	{
+		MaldivesUnityController.Instance.SendPacket(path, request, (MaldivesResult result, JsonData req, JsonData ack) =>
+		{
+			if (result.isSuccess)
+			{
+				Apply(null, ack[CoachStatusListKey]);
+				if (ack.ContainsKey("USER_DATA"))
+				{
+					MonoSingleton<PCDataManager>.instance.RefreshProfile(ack);
+				}
+				if (ack.ContainsKey("CURRENT_STAT"))
+				{
+					StatData stat = JsonMapper.ToObject<StatData>(ack["CURRENT_STAT"].ToJson());
+					MonoSingleton<PCDataManager>.instance.stats.UpdateStat(stat);
+					GameManager.player.SetStats(stat);
+				}
+				if (ack.ContainsKey("AD_INFO_LIST"))
+				{
+					MonoSingleton<Champion.Advertisement.AdManager>.instance.Refresh(ack);
+				}
+			}
+			callback(result);
+		});
 	}
 
 	private void Apply(JsonData coaches, JsonData statuses)

@@ -9,7 +9,7 @@ using UnityEngine;
 /// The coaches' screen (scene Coach, CoachMode loads the coaches before it shows): a row per coach the player has,
 /// with the coach's name and the stats it trains at the boxer's levels of them, and the
 /// row's reset, which buys the stat reset product for that coach (GameItemService.PurchaseStatReset) and shows the
-/// stats the server gives back.
+/// stats the server gives back; the row's Train goes to the coach's trainings (UITrainingPanel).
 /// </summary>
 public class UICoachPanel : UIPanelActivity
 {
@@ -65,11 +65,19 @@ public class UICoachPanel : UIPanelActivity
 				int coachId = coach.ID;
 				UIEventListener.Get(reset.gameObject).onClick = go => ResetStats(coachId);
 			}
+			// Train: the coach's trainings (scene Training).
+			Transform train = row.transform.Find("Train");
+			if (train != null)
+			{
+				Intent it = new Intent();
+				it["COACH_ID"] = coach.ID;
+				UIEventListener.Get(train.gameObject).onClick = go => MonoSingleton<GameManager>.instance.ChangeGameMode(GameType.Training, it);
+			}
 		}
 	}
 
 	// "<name>: <stat> Lv.<level>, ...".
-	private static string Describe(Coach coach)
+	internal static string Describe(Coach coach)
 	{
 		StatData stats = MonoSingleton<PCDataManager>.instance.stats;
 		StringBuilder text = new StringBuilder(StringTable.Instance.GetItem(coach.Name));

@@ -7,7 +7,8 @@ using UnityEngine;
 /// The costume shop and wardrobe (scene ShowCostumeShop): a tab per costume type, the type's costumes as cards
 /// (UICostumeItem, named "Costume_" and the item id, its Name label the costume's name), and the touched costume's detail (UIPurchaseCostume), which
 /// sends its buttons back here: DoEquip (wear the owned costume), DoSetItemEquip (wear every piece of its set) and
-/// TryPurchase (buy it through its shop product).
+/// TryPurchase (buy it through its shop product); an owned costume's Colour takes its next colour. The scenes OutfitMode,
+/// MakeupMode and CharacterMode show it too.
 /// </summary>
 public class UICostumeShopPanel : UIPanelActivity
 {
@@ -24,6 +25,14 @@ public class UICostumeShopPanel : UIPanelActivity
 	// The card of a costume, under prefabs/ui/uiitems.
 	[SerializeField]
 	private string itemName = "CostumeItem";
+
+	// The colours a costume comes in (the detail's Colour button takes the next, GameItem/requestItemColorUpdate).
+	[SerializeField]
+	private int colorCount = 3;
+
+	// The detail's colour of the touched owned costume (among the owned costume's buttons).
+	[SerializeField]
+	private UILabel colorLabel;
 
 	private CostumeType curType;
 	private CostumeItemData selected;
@@ -99,6 +108,38 @@ public class UICostumeShopPanel : UIPanelActivity
 			detail.Show(true);
 			detail.Init(gameObject, item);
 		}
+		InventoryItem owned = Owned(item);
+		if (colorLabel != null && owned != null)
+		{
+			colorLabel.text = Marlboro.StringTable.StringTable.Instance.Format("Scene_Costum_Color", owned.costumeColor + 1);
+		}
+	}
+
+	private static InventoryItem Owned(CostumeItemData item)
+	{
+		List<InventoryItem> owned = MonoSingleton<GameItemManager>.instance.GetCostumeItemsInMyList(item.itemID);
+		return owned != null && owned.Count > 0 ? owned[0] : null;
+	}
+
+	// The touched owned costume in its next colour.
+	void OnClickColor()
+	{
+		InventoryItem owned = selected != null ? Owned(selected) : null;
+		if (owned == null)
+		{
+			return;
+		}
+		short color = (short)((owned.costumeColor + 1) % colorCount);
+		GameItemService.RequestItemColorUpdate(owned.sn, color, (result, req, ack) =>
+		{
+			if (!result.isSuccess)
+			{
+				UIPopupShortcut.CreateServerRequestFailed(result);
+				return;
+			}
+			owned.costumeColor = color;
+			RefreshSelected();
+		});
 	}
 
 	// After a change of what the player owns or wears: the detail again, and the boxer in the worn costumes.
@@ -128,12 +169,12 @@ public class UICostumeShopPanel : UIPanelActivity
 		List<KeyValuePair<long, short>> pieces = new List<KeyValuePair<long, short>>();
 		foreach (CostumeItemData piece in set)
 		{
-			List<InventoryItem> owned = MonoSingleton<GameItemManager>.instance.GetCostumeItemsInMyList(piece.itemID);
-			if (owned == null || owned.Count == 0)
+			InventoryItem owned = Owned(piece);
+			if (owned == null)
 			{
 				return;
 			}
-			pieces.Add(new KeyValuePair<long, short>(owned[0].sn, (short)piece.costumeType));
+			pieces.Add(new KeyValuePair<long, short>(owned.sn, (short)piece.costumeType));
 		}
 		MonoSingleton<GameItemManager>.instance.RequestItemEquipAll(pieces, RefreshSelected);
 	}

@@ -17,6 +17,8 @@
 //     USER_INVENTORY) worn in place of the worn one of its type (EQUIPPED_COSTUMES); the types are the seed's
 //     (costumeTypes: item id -> the client's CostumeType number, as its costume table has them).
 //   GameItem/requestItemEquipAll EQUIP_LIST [{itemsn, itemType}] -> (nothing): each piece worn so.
+//   GameItem/requestItemColorUpdate ITEM_SN, COSTUME_COLOR -> RESULT_ITEM {sn, id, ItemValue, COSTUME_COLOR}: an owned
+//     costume's colour kept (on the item and on its worn copy).
 //   FaceInfo/UpdateFaceInfo FACE_ITEM_ID, HAIR_ITEM_ID, MUSTACHE_ITEM_ID, ACC_ITEM_ID -> FACE_INFO_LIST: the parts the
 //     member's owned face is worn with, kept (FACE_INFO_LIST [{Face_Item_ID, Hair_Item_ID, Mustache_Item_ID,
 //     Acc_Item_ID}], 0 for a part not sent).
@@ -57,6 +59,7 @@ namespace GameServer
 			routes.Post("GameItem/requestItemEquip", BoxerService.EquipCostume, changes: true);
 			routes.Post("GameItem/requestItemEquipAll", BoxerService.EquipCostumes, changes: true);
 			routes.Post("FaceInfo/UpdateFaceInfo", BoxerService.UpdateFaceInfo, changes: true);
+			routes.Post("GameItem/requestItemColorUpdate", BoxerService.UpdateCostumeColor, changes: true);
 			routes.Post("Coach/RequestCoachList", BoxerService.CoachList);
 			routes.Post("GameItem/PurchaseStatReset", BoxerService.StatReset, changes: true);
 		}
@@ -475,6 +478,25 @@ namespace GameServer
 				BoxerService.Wear(call, member, Json.Long(piece, "itemsn"), Json.Long(piece, "itemType"));
 			}
 			return Json.NewObject();
+		}
+
+		private static JsonObject UpdateCostumeColor(Call call)
+		{
+			long sn = Json.Long(call.Body, "ITEM_SN");
+			JsonObject item = Json.Find(Json.Array(call.Member.Data, "USER_INVENTORY"), "sn", sn);
+			if (item == null || BoxerService.CostumeType(call, Json.Long(item, "id")) < 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no costume " + sn + " in the inventory");
+			}
+			item["COSTUME_COLOR"] = Json.Int(call.Body, "COSTUME_COLOR");
+			JsonObject worn = Json.Find(Json.List(call.Member.Data, "EQUIPPED_COSTUMES"), "sn", sn);
+			if (worn != null)
+			{
+				worn["COSTUME_COLOR"] = item["COSTUME_COLOR"].DeepClone();
+			}
+			JsonObject answer = Json.NewObject();
+			answer["RESULT_ITEM"] = Json.CopyObject(item);
+			return answer;
 		}
 
 		private static JsonObject UpdateFaceInfo(Call call)

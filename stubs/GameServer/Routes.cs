@@ -38,6 +38,7 @@ namespace GameServer
 			MissionService.Register(this);
 			VipService.Register(this);
 			FightService.Register(this);
+			TrainingService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -130,5 +130,135 @@ namespace Program.Tests
                 Assert.False(game.RunUntil(() => member.Cash != 100));
             }
         }
+
+        // J48: stat training: a coach's Train opens its trainings (TrainingMode, a tab a coach); a stat's hour-long
+        // training finished at once by the ad (UIAdSkillTrainingPopup): the stat one level up, kept over a restart.
+        [Fact]
+        public void A_player_trains_a_stat_with_a_coach_and_speeds_it_up_by_an_ad()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CoachButton");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2\"");
+                game.Tap("Coach1/Train");
+                Assert.Contains("Stat2 [button] \"POWER_HOOK\"", game.WaitFor("Tab1 [button] \"Coach Mickey\""));
+                game.Tap("Stat1");
+                Assert.DoesNotContain("Stat1", game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2 (training, "));
+
+                game.Tap("SpeedUp");
+                game.WaitFor("[AdSkillTrainingPopup]");
+                game.Tap("Watch");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.4, POWER_HOOK Lv.2\"");
+                Member member = game.State.FindMember(1001);
+                Assert.Contains("{\"STAT_ID\":\"POWER_JAB\",\"STAT_LEVEL\":4}", Json.Object(member.Data, "PLAYER_STAT").ToJsonString());
+                Assert.Equal(2, Json.Int(Json.Find(Json.List(member.Data, "AD_INFO_LIST"), "AD_ID", 9), "REMAIN_COUNT"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("CoachButton");
+                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.4, POWER_HOOK Lv.2\"");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J46: the skill coach: "Train with the skill coach?" on too few skill points goes to the coach (SkillCoachMode);
+        // its level's last training, finished by the ad, pays its skill points, then the coach levels up (the scene
+        // SkillCoachLevelUpMode, its popup, OK back to the coach), kept over a restart.
+        [Fact]
+        public void A_player_trains_with_the_skill_coach_and_levels_it_up()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("SkillButton");
+                game.Tap("Skill_101");
+                game.Tap("Plus1");
+                game.Tap("Plus1");
+                game.Tap("Plus1");
+                game.Tap("Upgrade");
+                game.WaitFor("\"Train with the skill coach to earn skill points?\"");
+                game.Tap("Yes");
+                Assert.Contains("Train [button]", game.WaitFor("\"Skill coach Lv.1, training 1\""));
+                game.Tap("Train");
+                game.WaitFor("\"Skill coach Lv.1, training 2 (training, ");
+                game.Tap("SpeedUp");
+                game.Tap("Watch");
+                game.WaitFor("LevelUp [button] \"Level up\"");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(4, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "SKILL_POINT"));
+
+                game.Tap("LevelUp");
+                game.WaitFor("\"The skill coach is now Lv.2!\"");
+                game.Tap("OK");
+                Assert.Contains("Train [button]", game.WaitFor("\"Skill coach Lv.2, training 2\""));
+                Assert.Equal(2, Json.Long(Json.Find(Json.List(member.Data, "COACH_STATUS_LIST"), "TRAINING_TYPE", 0), "CURRENT_LEVEL"));
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(2, MonoSingleton<TrainingManager>.instance.GetCoachStatus().CurrentLevel);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J43: the wardrobe's outfits (OutfitMode): an owned set worn whole, an owned outfit's next colour
+        // (GameItem/requestItemColorUpdate) kept over a restart; makeup (MakeupMode) shows the faces, the pose
+        // (CharacterMode) the wardrobe.
+        [Fact]
+        public void A_player_wears_a_set_and_changes_an_outfits_colour_in_the_wardrobe()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("CostumeButton");
+                game.Tap("Outfit");
+                game.WaitFor("\"Outfits\"\n");
+                game.Tap("Costume_11002");
+                game.Tap("WearSet");
+                Member member = game.State.FindMember(1001);
+                JsonArray worn = Json.Array(member.Data, "EQUIPPED_COSTUMES");
+                Assert.True(game.RunUntil(() => Json.Find(worn, "id", 11002) != null), Game.Screen());
+                Assert.NotNull(Json.Find(worn, "id", 10001));
+
+                Assert.Contains("\"Colour 1\"", game.WaitFor("Colour [button]"));
+                game.Tap("Colour");
+                game.WaitFor("\"Colour 2\"");
+                Assert.Equal(1, Json.Int(Json.Find(Json.Array(member.Data, "USER_INVENTORY"), "sn", 4), "COSTUME_COLOR"));
+
+                game.Tap("Makeup");
+                Assert.Contains("Costume_10002", game.WaitFor("\"Makeup\"\n"));
+                game.Tap("Pose");
+                game.WaitFor("\"Pose\"\n");
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("CostumeButton");
+                game.Tap("Costume_11002");
+                game.WaitFor("\"Colour 2\"");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // Errors of the trainings: the ad popup closed finishes nothing; with no view left of the ad unit the server
+        // refuses the training's end (an error popup), the stat stays.
+        [Fact]
+        public void A_training_is_not_finished_without_an_ad_watched()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("CoachButton");
+                game.Tap("Coach1/Train");
+                game.Tap("Stat2");
+                game.Tap("SpeedUp");
+                game.Tap("AdSkillTrainingPopup/Close");
+                game.WaitFor("SpeedUp [button]");
+                Assert.DoesNotContain("[AdSkillTrainingPopup]", Game.Screen());
+
+                Json.Find(Json.List(member.Data, "AD_INFO_LIST"), "AD_ID", 9)["REMAIN_COUNT"] = 0;
+                game.Tap("SpeedUp");
+                game.Tap("Watch");
+                Assert.Contains("SpeedUp [button]", game.WaitFor("\"The request could not be handled.\""));
+                Assert.Contains("{\"STAT_ID\":\"POWER_HOOK\",\"STAT_LEVEL\":2}", Json.Object(member.Data, "PLAYER_STAT").ToJsonString());
+                Assert.Equal(1, Json.Int(Json.Find(Json.List(member.Data, "COACH_STATUS_LIST"), "TRAINING_TYPE", 1), "TASK_STATE"));
+            }
+        }
     }
 }
