@@ -107,7 +107,14 @@ public class UITrainingPanel : UIPanelActivity
 
 	void OnClickTab(GameObject tab)
 	{
-		Coach coach = MonoSingleton<TrainingManager>.instance.CoachList[tab.GetComponent<UITrainingTabButton>().tabID];
+		// A slot without a coach has nothing to train.
+		List<Coach> coaches = MonoSingleton<TrainingManager>.instance.CoachList;
+		int index = tab.GetComponent<UITrainingTabButton>().tabID;
+		if (index >= coaches.Count)
+		{
+			return;
+		}
+		Coach coach = coaches[index];
 		trainingType = coach.ID;
 		MonoSingleton<TrainingManager>.instance.ClearNewCoach(coach.ID);
 		Refresh();

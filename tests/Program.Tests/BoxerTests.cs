@@ -236,8 +236,8 @@ namespace Program.Tests
             }
         }
 
-        // Errors of the trainings: the ad popup closed finishes nothing; with no view left of the ad unit the server
-        // refuses the training's end (an error popup), the stat stays.
+        // Errors of the trainings: the empty coach slot's tab trains nothing; the ad popup closed finishes nothing;
+        // with no view left of the ad unit the server refuses the training's end (an error popup), the stat stays.
         [Fact]
         public void A_training_is_not_finished_without_an_ad_watched()
         {
@@ -246,6 +246,7 @@ namespace Program.Tests
                 Member member = game.State.FindMember(1001);
                 game.Tap("CoachButton");
                 game.Tap("Coach1/Train");
+                game.Tap("Tab2");
                 game.Tap("Stat2");
                 game.Tap("SpeedUp");
                 game.Tap("AdSkillTrainingPopup/Close");
