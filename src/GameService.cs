@@ -240,6 +240,20 @@ public static class GameService
 			GameService.Invoke(callback, MaldivesResult.CreateError(Consts.ClientErrorResultCode.SocialPlatformAuthFail, platform.ToString()));
 			return;
 		}
+		if (GameService.SignInFirst(platform, (MaldivesResult signIn) =>
+		{
+			if (signIn.isSuccess)
+			{
+				GameService.Login(platform, callback);
+			}
+			else
+			{
+				GameService.Invoke(callback, signIn);
+			}
+		}))
+		{
+			return;
+		}
 		MaldivesChannelManager.Connect(platform, (MaldivesResult channelResult) =>
 		{
 			if (!channelResult.isSuccess)
@@ -292,7 +306,7 @@ public static class GameService
 			}
 		}
 		packet["PLATFORM_TYPE"] = (int)platform;
-		packet["PLATFORM_ID"] = channel.channelData.meUid ?? string.Empty;
+		packet["PLATFORM_ID"] = GameService.PlatformUserId(platform) ?? string.Empty;
 		packet["COUNTRY_CODE"] = MaldivesNative.GetCountryCode();
 		return packet;
 	}
@@ -385,26 +399,23 @@ public static class GameService
 			}
 			return;
 		}
-		// A platform with a sign-in of its own (Facebook) signs in first: its user id is the one linked.
-		Champion.SocialPlatforms.ISocialPlatform social = Champion.CustomSocial.Get(platform);
-		if (social != null && !social.authenticated)
+		if (GameService.SignInFirst(platform, (MaldivesResult signIn) =>
 		{
-			social.Authenticate((bool success, string error) =>
+			if (signIn.isSuccess)
 			{
-				if (success)
-				{
-					GameService.Link(platform, callback);
-				}
-				else if (callback != null)
-				{
-					callback(MaldivesResult.CreateError(Consts.ClientErrorResultCode.SocialPlatformAuthFail, platform.ToString()), null);
-				}
-			});
+				GameService.Link(platform, callback);
+			}
+			else if (callback != null)
+			{
+				callback(signIn, null);
+			}
+		}))
+		{
 			return;
 		}
 		JsonData packet = new JsonData();
 		packet["PLATFORM_TYPE"] = (int)platform;
-		packet["PLATFORM_ID"] = (social != null) ? FBManager.GetPlayerId() : (MaldivesChannelManager.curChannel != null) ? MaldivesChannelManager.curChannel.channelData.meUid : string.Empty;
+		packet["PLATFORM_ID"] = GameService.PlatformUserId(platform) ?? string.Empty;
 		MaldivesUnityController.Instance.SendPacket("GameAuth/Link", packet, (MaldivesResult result, JsonData req, JsonData ack) =>
 		{
 			GetLinkResult linkResult = null;
@@ -425,6 +436,37 @@ public static class GameService
 				callback(result, linkResult);
 			}
 		});
+	}
+
+	/// <summary>
+	/// A platform with a sign-in of its own (Facebook) that isn't signed in signs in first (the player answers in
+	/// its app); then runs with the sign-in's result. False when there is nothing to sign in to.
+	/// </summary>
+	private static bool SignInFirst(PlatformType platform, Action<MaldivesResult> then)
+	{
+		Champion.SocialPlatforms.ISocialPlatform social = Champion.CustomSocial.Get(platform);
+		if (social == null || social.authenticated)
+		{
+			return false;
+		}
+		social.Authenticate((bool success, string error) =>
+		{
+			then(success ? MaldivesResult.CreateSuccess() : MaldivesResult.CreateError(Consts.ClientErrorResultCode.SocialPlatformAuthFail, platform.ToString()));
+		});
+		return true;
+	}
+
+	/// <summary>
+	/// The player's id on the platform: the signed-in user's of a platform with a sign-in of its own (Facebook),
+	/// else the channel's.
+	/// </summary>
+	private static string PlatformUserId(PlatformType platform)
+	{
+		if (Champion.CustomSocial.Get(platform) != null)
+		{
+			return FBManager.GetPlayerId();
+		}
+		return (MaldivesChannelManager.curChannel != null) ? MaldivesChannelManager.curChannel.channelData.meUid : null;
 	}
 
 	/// <summary>

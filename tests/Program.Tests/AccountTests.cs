@@ -1,4 +1,5 @@
 using System.Text.Json.Nodes;
+using Facebook.Unity;
 using GameServer;
 using Marlboro.Notification;
 using Marlboro.StringTable;
@@ -109,6 +110,95 @@ namespace Program.Tests
                 Assert.False(game.State.FindByName("Ironfist").Record.ContainsKey("WITHDRAW_TIME"));
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J5: Link and log out: the player links a Facebook account (signing in to it in Facebook's app), which the
+        // server keeps with the account; Log out (past the offer to link Google Play first) returns to the sign-in
+        // panel, and the guest signs in to the same account again.
+        [Fact]
+        public void The_player_links_facebook_logs_out_and_signs_in_again_as_the_guest()
+        {
+            using (Game game = Game.Lobby())
+            {
+                try
+                {
+                    game.Tap("Menu");
+                    game.Tap("Option");
+                    Assert.False(GameObject.Find("Account/Logout").GetComponent<UIButton>().isEnabled);
+                    game.Tap("Facebook/Link");
+                    SignInToFacebookApp("fb-ironfist");
+                    game.WaitFor("\"Link Google Play too, to keep your account safe.\"");
+                    game.Tap("CommonPopup/Cancel");
+                    Assert.Contains(Json.Objects(game.State.FindMember(1001).Platforms), link => (int)link["PLATFORM_TYPE"] == 2 && (string)link["PLATFORM_ID"] == "fb-ironfist");
+                    Assert.True(Game.Active("Facebook/Linked"));
+
+                    game.Tap("Account/Logout");
+                    game.WaitFor("\"A guest account that no platform holds is lost when you log out. Link it first?\"");
+                    game.Tap("CommonPopup/Cancel");
+                    Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                    Assert.False(GameService.isLogin);
+                    game.Tap("Guest");
+                    game.TouchToStart();
+                    Assert.Equal(1001, GameService.memberIdx);
+                    Assert.Empty(Player.Errors);
+                }
+                finally
+                {
+                    SignInToFacebookApp(null);
+                }
+            }
+        }
+
+        // J5: Switch: the Facebook account the player links already holds another boxer (played on another device);
+        // the game offers it, and Switch restarts signed in to that account through Facebook.
+        [Fact]
+        public void The_player_links_a_facebook_account_holding_another_boxer_and_switches_to_it()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member other = game.State.CreateMember();
+                other.Record["DATA"] = Json.CopyObject(game.State.FindMember(1001).Data);
+                other.User["MEMBER_IDX"] = other.Idx;
+                other.User["USER_NAME"] = "Southpaw";
+                other.User["LEVEL"] = 7;
+                other.Link(2, "fb-southpaw");
+                try
+                {
+                    game.Tap("Menu");
+                    game.Tap("Option");
+                    game.Tap("Facebook/Link");
+                    SignInToFacebookApp("fb-southpaw");
+                    game.WaitFor("\"This account already holds a boxer: Lv.7 Southpaw. Switch to it?\"");
+                    game.Tap("GameHistoryFoundPopup/OK");
+
+                    game.TouchToStart();
+                    Assert.Equal(other.Idx, GameService.memberIdx);
+                    game.Tap("Menu");
+                    game.WaitFor("\"Southpaw\"");
+                    Assert.Single(game.State.FindMember(1001).Platforms);
+                    Assert.Empty(Player.Errors);
+                }
+                finally
+                {
+                    SignInToFacebookApp(null);
+                }
+            }
+        }
+
+        // The game hands the sign-in to Facebook's app, where the player signs in as that Facebook user (null: signs
+        // out), and comes back. The Facebook stand-in signs in no one by itself: the test acts as the player's account.
+        private static void SignInToFacebookApp(string userId)
+        {
+            Player.Focus(false);
+            AccessToken token = null;
+            if (userId != null)
+            {
+                token = new AccessToken();
+                typeof(AccessToken).GetProperty("UserId").SetValue(token, userId);
+            }
+            typeof(AccessToken).GetProperty("CurrentAccessToken").SetValue(null, token);
+            Player.Focus(true);
+            Player.Settle();
         }
 
         // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support

@@ -253,6 +253,14 @@ namespace UnityEngine.StandIn
             Frames(2);
         }
 
+        // The game goes behind another app (false) or comes back in front (true): OnApplicationFocus to the scripts of
+        // every active object.
+        public static void Focus(bool focus)
+        {
+            foreach (GameObject go in new List<GameObject>(World.LiveObjects()))
+                Messages.SendToObject(go, "OnApplicationFocus", focus, true);
+        }
+
         public static bool TypeText(string nameOrPath, string text)
         {
             GameObject go = FindTarget(nameOrPath);
