@@ -103,7 +103,7 @@ namespace NorveVan
         {
             string testcs = "https://helpdesk.contoso.example";
             string cs = "https://helpdesk.contoso.example";
-            string param = "game_name=YOUR_GAME_ID&user_nickname=$NICKNAME$&user_app_id=$USN$&device_info=$DEVICEINFO$&game_ver=$GAMEVERSION$&os_ver=$OSVER$&platform=$MARKET$";
+            string param = "game_name=$SSN$&user_nickname=$NICKNAME$&user_app_id=$USN$&device_info=$DEVICEINFO$&game_ver=$GAMEVERSION$&os_ver=$OSVER$&platform=$MARKET$";
 
             System.Text.StringBuilder url = new System.Text.StringBuilder();
             var config = Champion.Util.Settings.Instance.norveVanConfig;

@@ -1,4 +1,5 @@
 using System.Text.Json.Nodes;
+using Champion.Util;
 using Facebook.Unity;
 using GameServer;
 using Marlboro.Notification;
@@ -225,6 +226,33 @@ namespace Program.Tests
                 Assert.StartsWith("https://", page);
                 Assert.Contains("user_app_id=seed-guest-1001", page);
                 Assert.Contains("user_nickname=Ironfist", page);
+                Assert.Contains("game_name=" + Settings<Configuration>.Instance.norveVanConfig.Ssn + "&", page);
+            }
+        }
+
+        // J7: Community and coupon: the support tab's Community opens the community page that the settings name; Coupon
+        // opens its box, where the player types a code, and closes it.
+        [Fact]
+        public void The_player_opens_the_community_page_and_types_a_coupon_code()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Option");
+                game.Tap("SupportTab");
+                System.IO.TextWriter output = Player.Output;
+                System.IO.StringWriter opened = new System.IO.StringWriter();
+                Player.Output = opened;
+                game.Tap("Community");
+                Player.Output = output;
+                Assert.Contains("[open url] " + Settings<Configuration>.Instance.norveVanConfig.communityURL + "\n", opened.ToString());
+
+                game.Tap("Coupon");
+                Player.Command("type CouponCode SPRING2026");
+                Assert.Equal("SPRING2026", GameObject.Find("CouponPopup/CouponCode").GetComponent<UIInput>().value);
+                game.Tap("CloseCoupon");
+                Assert.False(Game.Active("CouponPopup"));
+                Assert.Empty(Player.Errors);
             }
         }
 
