@@ -2,14 +2,26 @@
  * The profile panel ("UserProfilePanel") of the profile scenes. The scene's context names the member
  * (MEMBER_IDX). The player's own profile is shown from PCDataManager and its introduction can be edited (typed in
  * the input, saved with UserDataService.RequestChangeUserIntro, the profile refreshed from the answer); another
- * player's profile is fetched with UserDataService.RequestUserProfileData and only shown.
+ * player's profile is fetched with UserDataService.RequestUserProfileData and only shown. The profile's tabs (stats,
+ * gloves, costumes, play record) show the member's profile as the server answers it, the own one too; the own
+ * profile's visibility toggle keeps the choice with PCDataManager.
  */
+using System.Collections.Generic;
 using MaldivesUnity;
+using Marlboro.GameItem;
 using Marlboro.MatchBot;
+using Marlboro.Stat;
+using Marlboro.StringTable;
+using Marlboro.UserData;
 using UnityEngine;
 
-public class UIUserProfilePanel : UIPanelActivity
+public class UIUserProfilePanel : UITabPanelActivity
 {
+	/// <summary>
+	/// The play record's rows: the play log's counters of these kinds.
+	/// </summary>
+	private static readonly PlayLogType[] RecordTypes = { PlayLogType.ChallengerWinMatchTypeCount, PlayLogType.ChallengerLoseMatchTypeCount, PlayLogType.ArcadeWinCount, PlayLogType.ArcadeLoseCount };
+
 	[SerializeField]
 	private UILabelHelper _userName;
 
@@ -31,7 +43,12 @@ public class UIUserProfilePanel : UIPanelActivity
 	[SerializeField]
 	private GameObject _editButton;
 
+	[SerializeField]
+	private UIToggle _visibleToggle;
+
 	private long memberIdx;
+
+	private Intent parcel;
 
 	private bool isMine;
 
@@ -46,12 +63,17 @@ public class UIUserProfilePanel : UIPanelActivity
 		base.OnEnter();
 		_editButton.SetActive(isMine);
 		_introInput.gameObject.SetActive(isMine);
+		_visibleToggle.gameObject.SetActive(isMine);
+		parcel = null;
 		if (isMine)
 		{
 			ShowMine();
-			return;
+			_visibleToggle.value = MonoSingleton<PCDataManager>.instance.isVisibleProfile;
 		}
-		Show(null, string.Empty, 0, 0, string.Empty);
+		else
+		{
+			Show(null, string.Empty, 0, 0, string.Empty);
+		}
 		UserDataService.RequestUserProfileData(memberIdx, (MaldivesResult result, UserProfileData data) =>
 		{
 			if (!result.isSuccess)
@@ -62,9 +84,73 @@ public class UIUserProfilePanel : UIPanelActivity
 			MatchUserProfile profile = (data != null) ? data.userprofiledata : null;
 			if (profile != null && gameObject.activeInHierarchy)
 			{
-				Show(profile.UserName, profile.Country, profile.UserLevel, profile.SCORE, profile.IntroMsg);
+				if (!isMine)
+				{
+					Show(profile.UserName, profile.Country, profile.UserLevel, profile.SCORE, profile.IntroMsg);
+				}
+				ShowTabs(profile, data.playlog);
 			}
 		});
+	}
+
+	/// <summary>
+	/// The tabs' parcel from the profile: its stats, the gloves worn beside the main one, the costumes and the play
+	/// record; the first tab (stats) shown.
+	/// </summary>
+	private void ShowTabs(MatchUserProfile profile, List<PlayLog> playLog)
+	{
+		List<KeyValuePair<string, string>> stats = new List<KeyValuePair<string, string>>();
+		if (profile.StatData != null)
+		{
+			foreach (StatItem stat in profile.StatData.STAT_LIST)
+			{
+				stats.Add(new KeyValuePair<string, string>(StringTable.Instance.GetStatName(stat.STAT_ID), stat.STAT_LEVEL.ToString()));
+			}
+		}
+		List<KeyValuePair<string, string>> record = new List<KeyValuePair<string, string>>();
+		foreach (PlayLogType type in RecordTypes)
+		{
+			long value = 0;
+			foreach (PlayLog log in playLog ?? new List<PlayLog>())
+			{
+				value += (log.Type == type) ? log.Value : 0;
+			}
+			record.Add(new KeyValuePair<string, string>(StringTable.Instance.GetItem("Scene_ProfilePlayLogTap_" + type), value.ToString("n0")));
+		}
+		GearItem main = profile.GetOutfitGear();
+		parcel = new Intent();
+		parcel["IS_MY_PROFILE"] = isMine;
+		parcel["IS_CLAN_MODE"] = false;
+		parcel["SUB_GLOVES"] = (profile.GearItems ?? new List<GearItem>()).FindAll(gear => gear != main);
+		parcel["COSTUMES"] = profile.Costumes ?? new List<InventoryItem>();
+		parcel["STATS"] = stats;
+		parcel["RECORD"] = record;
+		SetTab(0, parcel);
+	}
+
+	/// <summary>
+	/// A tab button (its tabID) shows its tab.
+	/// </summary>
+	public void OnClickTab(GameObject button)
+	{
+		if (parcel != null)
+		{
+			SetTab(button.GetComponent<UITabButton>().tabID, parcel);
+		}
+	}
+
+	/// <summary>
+	/// The own profile's visibility toggle: the choice is kept and sent to the server.
+	/// </summary>
+	public void OnVisibleChanged()
+	{
+		PCDataManager pc = MonoSingleton<PCDataManager>.instance;
+		if (!isMine || _visibleToggle.value == pc.isVisibleProfile)
+		{
+			return;
+		}
+		pc.ChangeProfileVisible(_visibleToggle.value);
+		pc.RequestUpdateChanges();
 	}
 
 	private void ShowMine()

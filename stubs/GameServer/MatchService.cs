@@ -34,7 +34,8 @@
 //   ChallengerMatch/breakProtect -> USER_DATA: the member gives up its shields (GOLD_PROTECT_EXPIRE_TIME, the gold
 //     shield a member gets for match.goldShieldHours when an attacker loots its gold, and EXPIRE_SUPER_PROTECT) to
 //     attack.
-//   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA {userprofiledata} (UserProfileData)
+//   Profile/RequestProfile TARGET_MEMBER_IDX -> PICKED_NPC_DATA {userprofiledata, playlog} (UserProfileData; playlog
+//       the member's PLAY_LOG_LIST, none for a seed opponent)
 //   RevengeMatch/requestMatchLog -> MATCH_LOG_DATA (the member's last league fights, attacks and defences)
 using System;
 using System.Collections.Generic;
@@ -706,6 +707,7 @@ namespace GameServer
 			JsonObject answer = Json.NewObject();
 			JsonObject picked = Json.NewObject();
 			picked["userprofiledata"] = profile;
+			picked["playlog"] = member != null ? Json.Copy(PlayLogs.List(member)) : new JsonArray();
 			answer["PICKED_NPC_DATA"] = picked;
 			return answer;
 		}

@@ -3,6 +3,7 @@
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
 //   Mail/ReadAllMail MAIL_IDX_LIST -> DATA {mails, rewards, profile} (each as Mail/ReadMail)
 //   UserData/ChangeUserIntro USER_INTRO_MSG -> USER_DATA (the member's introduction, at most 60 characters)
+//   UserData/ChangeUserProfileVisible VISIBLE_YN -> USER_DATA (whether others see the member's profile picture)
 //   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
@@ -20,6 +21,11 @@ namespace GameServer
 			routes.Post("Mail/ReadAllMail", SocialService.ReadAllMail, changes: true);
 			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
 			routes.Post("UserData/ChangeUserIntro", SocialService.ChangeIntro, changes: true);
+			routes.Post("UserData/ChangeUserProfileVisible", (Call call) =>
+			{
+				call.Boxer.User["VISIBLE_YN"] = Json.Bool(call.Body, "VISIBLE_YN");
+				return CharacterService.UserAnswer(call.Boxer);
+			}, changes: true);
 		}
 
 		/// <summary>
