@@ -114,8 +114,8 @@ namespace Program.Tests
         }
 
         // J5: Link and log out: the player links a Facebook account (signing in to it in Facebook's app), which the
-        // server keeps with the account; Log out (past the offer to link Google Play first) returns to the sign-in
-        // panel, and the guest signs in to the same account again.
+        // server keeps with the account; Log out (the popup's other answer links Google Play first) returns to the
+        // sign-in panel, and the guest signs in to the same account again.
         [Fact]
         public void The_player_links_facebook_logs_out_and_signs_in_again_as_the_guest()
         {
@@ -135,7 +135,8 @@ namespace Program.Tests
 
                     game.Tap("Account/Logout");
                     game.WaitFor("\"A guest account that no platform holds is lost when you log out. Link it first?\"");
-                    game.Tap("CommonPopup/Cancel");
+                    game.WaitFor("No [button] \"Log out\"");
+                    game.Tap("CommonPopup/No");
                     Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
                     Assert.False(GameService.isLogin);
                     game.Tap("Guest");
