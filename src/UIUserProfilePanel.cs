@@ -20,7 +20,10 @@ public class UIUserProfilePanel : UITabPanelActivity
 	/// <summary>
 	/// The play record's rows: the play log's counters of these kinds.
 	/// </summary>
-	private static readonly PlayLogType[] RecordTypes = { PlayLogType.ChallengerWinMatchTypeCount, PlayLogType.ChallengerLoseMatchTypeCount, PlayLogType.ArcadeWinCount, PlayLogType.ArcadeLoseCount };
+	private static readonly PlayLogType[] RecordTypes =
+	{
+		PlayLogType.ChallengerWinMatchTypeCount, PlayLogType.ChallengerLoseMatchTypeCount, PlayLogType.ArcadeWinCount, PlayLogType.ArcadeLoseCount
+	};
 
 	[SerializeField]
 	private UILabelHelper _userName;
