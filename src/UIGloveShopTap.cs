@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The glove shop screen ("GloveShopTabPanel", ShopMode): tabs over the player's gloves (GEAR),
-/// the gloves to buy and the glove book; the tab last chosen is remembered (lastTab) so that the
-/// screen opens on it again, and ShopMode shows the boxer on every tab but the book. The glove
+/// the glove book and the glove boxes to buy (UIInAppGacha); the tab last chosen is remembered (lastTab) so that the
+/// screen opens on it again, and ShopMode shows the boxer on every tab but the boxes. The glove
 /// detail view (UIGloveManageView) asks it to equip the glove shown as the main glove, to take a
 /// sub-glove off its slot, to drop a started equip, and to sell the gloves picked.
 /// </summary>
@@ -60,6 +60,14 @@ public class UIGloveShopTap : UITabPanelActivity
 				MonoSingleton<GameModeManager>.instance.curGameMode.Initialization();
 			}
 		}
+	}
+
+	/// <summary>
+	/// A tab button (UITabButton) sends itself: its tabID is the tab's index.
+	/// </summary>
+	public void OnClickTab(GameObject button)
+	{
+		SetTab(button.GetComponent<UITabButton>().tabID);
 	}
 
 	/// <summary>

@@ -95,6 +95,7 @@ namespace GameServer
 			}
 
 			SocialService.GameData(call, answer);
+			GachaService.GameData(call, answer);
 			FriendService.GameData(call, answer);
 			answer["LEVEL_TABLE"] = GameDataService.LevelTable(call);
 			answer["RESOURCE_LIST"] = GameDataService.ResourceList(call);

@@ -119,6 +119,11 @@ namespace GameServer
 			return item;
 		}
 
+		public static bool IsGear(Call call, long id)
+		{
+			return Json.Find(Json.Array(GearService.Rules(call), "items"), "id", id) != null;
+		}
+
 		private static int Rarity(Call call, JsonObject gear)
 		{
 			return Json.Int(GearService.Item(call, Json.Long(gear, "id")), "rarity", 1);
@@ -185,7 +190,7 @@ namespace GameServer
 		/// <summary>
 		/// A new gear of an id at level 1 with a first draw of options from its groups.
 		/// </summary>
-		private static JsonObject NewGear(Call call, Member member, long id, Random random)
+		public static JsonObject NewGear(Call call, Member member, long id, Random random)
 		{
 			JsonObject gear = Json.NewObject();
 			gear["sn"] = member.NextSerial();

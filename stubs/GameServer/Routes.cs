@@ -38,6 +38,7 @@ namespace GameServer
 			MissionService.Register(this);
 			VipService.Register(this);
 			FightService.Register(this);
+			GachaService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -8,6 +8,7 @@ using MaldivesUnity;
 using Marlboro.GameItem;
 using Marlboro.MatchBot;
 using Marlboro.Shop;
+using Marlboro.StringTable;
 using Marlboro.Vip;
 using Prime31;
 using UnityEngine.StandIn;
@@ -389,6 +390,45 @@ namespace Program.Tests
                 game.TouchToStart();
                 Assert.Equal(VipGradeType.Bronze, vips.GetCurrentEquip().type);
                 Assert.Equal(5f, vips.GetTotalChance(vips.GetCurrentEquip()));
+            }
+        }
+
+        // J53: the gear menu's glove shop, its Boxes tab: a bronze box bought for gold and a silver box for a gacha ticket,
+        // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
+        [Fact]
+        public void Two_glove_boxes_are_bought_and_revealed_and_the_gloves_kept()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
+                game.Tap("GloveShopTabPanel/Tabs/Boxes");
+                game.WaitFor("Silver glove box");
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
+                foreach (string box in new[] { "Gacha_1", "Gacha_2" })
+                {
+                    game.Tap(box + "/Buy");
+                    Assert.True(game.RunUntil(() => Game.Active("GloveResultPopup")), Seen());
+                    Assert.False(Game.Active("GloveResultPopup/Result/Buttons"));
+                    game.Tap("GloveResultPopup/Result/Item/Box");
+                    long drawn = Json.Long((JsonObject)Json.Array(member.Data, "GEAR_LIST").Last(), "id");
+                    string name = StringTable.Instance.GetItem("Item_" + drawn + "_Name");
+                    Assert.Equal(name, Player.FindTarget("GloveResultPopup/Result/Item/Glove/Name").GetComponent<UILabel>().text);
+                    game.Tap("GloveResultPopup/Result/Buttons/OK");
+                    Assert.True(game.RunUntil(() => !Game.Active("GloveResultPopup")), Seen());
+                }
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(4, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
+                Assert.Equal(gloves + 2, Json.Array(member.Data, "GEAR_LIST").Count);
+
+                game.Restart();
+                game.TouchToStart();
+                foreach (JsonObject glove in Json.Objects(Json.Array(member.Data, "GEAR_LIST")).Skip(gloves))
+                {
+                    Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(Json.Long(glove, "sn")));
+                }
             }
         }
     }

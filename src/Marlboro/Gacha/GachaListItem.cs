@@ -58,6 +58,7 @@ namespace Marlboro.Gacha
 			item = priceItem;
 			onPurchase = onPurchaseComplete;
 			gameObject.SetActive(true);
+			gameObject.name = "Gacha_" + item.GachaIdx;
 
 			GameItemManager items = MonoSingleton<GameItemManager>.instance;
 			if (nameLabel != null)
