@@ -9,6 +9,8 @@
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
 //     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
 //     (timeBox.boxes) and answers its rewards as get_box_item_list.
+//     A CRM offer (list "CRM") is sold once, while the member's CRM_LIST holds it open ({crm_id, expired_date,
+//     buy, buy_count}): bought, it is marked so and CRM_LIST answered.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -263,7 +265,21 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " sold out (" + bought + " of " + maxBuy + ")");
 			}
 
+			JsonObject offer = null;
+			if (Json.String(product, "list") == "CRM")
+			{
+				offer = Json.Find(Json.Array(member.Data, "CRM_LIST"), "crm_id", productId);
+				if (offer == null || Json.Bool(offer, "buy") || Json.Long(offer, "expired_date") < GameState.Now)
+				{
+					throw new ServerError(ErrorCode.ProductNotFound, "no CRM offer " + productId + " open to the member");
+				}
+			}
 			member.Pay(Json.String(product, "priceType", Member.PriceGold), Json.Long(product, "price") * count);
+			if (offer != null)
+			{
+				offer["buy"] = true;
+				offer["buy_count"] = Json.Long(offer, "buy_count") + 1;
+			}
 			JsonArray given = new JsonArray();
 			for (int i = 0; i < count; i++)
 			{
@@ -288,6 +304,10 @@ namespace GameServer
 			if (Json.Long(product, "boxId") != 0)
 			{
 				answer["get_box_item_list"] = boxItems;
+			}
+			if (offer != null)
+			{
+				answer["CRM_LIST"] = Json.Copy(Json.Array(member.Data, "CRM_LIST"));
 			}
 			if (isRotation)
 			{

@@ -431,5 +431,47 @@ namespace Program.Tests
                 }
             }
         }
+
+        // J52: a CRM offer the member holds (a cash pack): shown by the sale popup on entering the lobby and by the lobby's
+        // shop alarm, then on entering the shop in its Special offers, bought there; kept bought over a restart (no popup,
+        // no alarm, the slot sold out).
+        [Fact]
+        public void A_crm_offer_is_shown_on_login_and_in_the_shop_and_bought_there()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject offer = new JsonObject { ["crm_id"] = 9101, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+                Json.List(member.Data, "CRM_LIST").Add(offer);
+                CommonUtil.SetGuestUserId("seed-guest-1001");
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+                game.Tap("Guest");
+                game.TouchToStart();
+
+                Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
+                Assert.Contains("New packages in the shop!", game.WaitFor("left"));
+                game.Tap("ShopAlarmPopup/Close");
+                Assert.True(Game.Active("ShopAlarm"), Seen());
+
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.Contains("Comeback pack", game.WaitFor("Special offers"));
+                game.Tap("SCHEDULE_SALE_PACKAGE/Products/9101/Buy");
+                Assert.True(game.RunUntil(() => member.Cash == 100), Seen());
+                Assert.Equal(8000, member.Gold);
+                Assert.True(Json.Bool(offer, "buy"));
+                Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Player.Settle();
+                Assert.False(Game.Active("ShopAlarmPopup"));
+                Assert.False(Game.Active("ShopAlarm"));
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
+            }
+        }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Champion.UI
 {
 	/// <summary>
-	/// The shop screen: one section per category set on it (the rotation shop, ROT, is the rotation's products now) (a copy of the section template, its
+	/// The shop screen: one section per category set on it (the rotation shop, ROT, is the rotation's products now; SCHEDULE_SALE_PACKAGE the player's CRM event offers) (a copy of the section template, its
 	/// heading the string Scene_Shop_Category_{category} when the table has one), each with the products the server offers in that category (ShopService's product
 	/// list, asked for on entering), one product slot each (UIShopProductBase.CreateSlot, named for its
 	/// product and drawn at once) in a row
@@ -102,7 +102,9 @@ namespace Champion.UI
 
 			foreach (ShopCategory category in categories)
 			{
-				List<ShopProductData> products = category == ShopCategory.ROT ? RotationProducts(productInfo) : productInfo.GetShopProductList(category);
+				List<ShopProductData> products = category == ShopCategory.ROT ? RotationProducts(productInfo)
+					: category == ShopCategory.SCHEDULE_SALE_PACKAGE ? MonoSingleton<PCDataManager>.instance.crmEventData.ConvertAll(data => new ShopProductData { productId = data.productID })
+					: productInfo.GetShopProductList(category);
 				if (products == null || products.Count == 0)
 				{
 					continue;
