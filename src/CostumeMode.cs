@@ -16,6 +16,7 @@ public class CostumeMode : GameMode
 
         // The idle is applied after Initialization, so the shop pose is what remains on screen.
         GameManager.player.Idle("Shop_Idle");
+        UnexpectedPopupService.RequestOpenCostumeShop();
     }
 
     public override void OnLeaveMode()

@@ -819,6 +819,7 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
         MonoSingleton<AiManager>.instance.Init(it);
         
         ShopService.Init(it);
+        UnexpectedPopupService.Init(it);
         TimeBoxService.Init(it);
         
         MonoSingleton<PromoterMatchManager>.instance.Init(it);

@@ -128,6 +128,8 @@ public class MenuMode : GameMode
 
 			if (ReviewController.CheckShow())
 				EnqueueTask(ShowReviewPopup);
+
+			UnexpectedPopupService.RequestLogin();
 		}
 
 		if (isMenu || isSubMatch)

@@ -68,6 +68,7 @@ public class ShopMode : GameMode
       MonoSingleton<TutorialManager>.instance.SetFSMString("UpgradeGlove", UIGloveShopListItem.GetNameFromItem(gearItem));
     }
     GameManager.player.Idle("Idle_Start");
+    UnexpectedPopupService.RequestOpenGloveShop();
   }
 
   public override void Initialization()

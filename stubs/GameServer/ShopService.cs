@@ -16,6 +16,10 @@
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
 //   Gameitem/PurchaseGameshopProduct PRODUCT_ID -> USER_DATA, WEALTH_DATA, INVENTORY_ITEM (the member's stack of
 //     the item it gave, if it gave one): the price is paid, the product's rewards given.
+//   UnexpectedPopup/RequestCRMShowPopup UNEXPECTED_POPUP_TYPE -> SHOW_UNEXPECTEDPOPUP_STATUS (the member's sale popups
+//     of that type, UNEXPECTEDPOPUP_DATA_LIST [{UNEXPECTED_POPUP_TYPE, IAP_PRODUCT_ID, IAP_PRODUCT_NO, VALUE}], unless
+//     the type is hidden), USER_UNEXPECTEDPOPUP_STATUS [{UNEXPECTED_POPUP_TYPE, HIDE_DATETIME}]: a type shown is
+//     hidden for a day.
 //   Staff/RequestStaffInfo -> STAFF_INFO_LIST (the member's staff: [{id, expired_datetime, unlock, bonus}]),
 //     COMMISSION_POINT.
 using System;
@@ -40,6 +44,7 @@ namespace GameServer
 			routes.Post("Gameitem/ExchangeGoldByCash", ShopService.ExchangeGold, changes: true);
 			routes.Post("Gameitem/DownloadGameshopProduct", ShopService.GameshopProducts);
 			routes.Post("Gameitem/PurchaseGameshopProduct", ShopService.PurchaseGameshopProduct, changes: true);
+			routes.Post("UnexpectedPopup/RequestCRMShowPopup", ShopService.ShowSalePopup, changes: true);
 			routes.Post("Staff/RequestStaffInfo", ShopService.StaffInfo);
 		}
 
@@ -329,6 +334,38 @@ namespace GameServer
 			member.Pay(Member.PriceCash, cash);
 			member.Gold += gold;
 			return CharacterService.UserAnswer(member);
+		}
+
+		private static JsonObject ShowSalePopup(Call call)
+		{
+			Member member = call.Boxer;
+			long type = Json.Long(call.Body, "UNEXPECTED_POPUP_TYPE");
+			JsonArray statuses = Json.List(member.Data, "USER_UNEXPECTEDPOPUP_STATUS");
+			JsonObject status = Json.Find(statuses, "UNEXPECTED_POPUP_TYPE", type);
+			JsonArray shown = new JsonArray();
+			if (status == null || Json.Long(status, "HIDE_DATETIME") < GameState.Now)
+			{
+				foreach (JsonObject popup in Json.Objects(Json.Array(member.Data, "UNEXPECTEDPOPUP_DATA_LIST")))
+				{
+					if (Json.Long(popup, "UNEXPECTED_POPUP_TYPE") == type)
+					{
+						shown.Add(new JsonObject { ["IAP_PRODUCT_ID"] = Json.String(popup, "IAP_PRODUCT_ID"), ["IAP_PRODUCT_NO"] = Json.Long(popup, "IAP_PRODUCT_NO") });
+					}
+				}
+			}
+			if (shown.Count > 0)
+			{
+				if (status == null)
+				{
+					status = new JsonObject { ["UNEXPECTED_POPUP_TYPE"] = type };
+					statuses.Add(status);
+				}
+				status["HIDE_DATETIME"] = GameState.Now + TimeSpan.TicksPerDay;
+			}
+			JsonObject answer = Json.NewObject();
+			answer["SHOW_UNEXPECTEDPOPUP_STATUS"] = shown;
+			answer["USER_UNEXPECTEDPOPUP_STATUS"] = Json.Copy(statuses);
+			return answer;
 		}
 	}
 }
