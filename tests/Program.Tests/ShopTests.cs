@@ -314,6 +314,19 @@ namespace Program.Tests
             }
         }
 
+        // The lobby of the seed's member, its state prepared before the start.
+        private static Game Lobby(Action<Member> prepare)
+        {
+            Game game = new Game();
+            prepare(game.State.FindMember(1001));
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
+        }
+
         // The rotation's offers shown, by product id.
         private static string Offers()
         {
@@ -438,16 +451,10 @@ namespace Program.Tests
         [Fact]
         public void A_crm_offer_is_shown_on_login_and_in_the_shop_and_bought_there()
         {
-            using (Game game = new Game())
+            JsonObject offer = new JsonObject { ["crm_id"] = 9101, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
             {
                 Member member = game.State.FindMember(1001);
-                JsonObject offer = new JsonObject { ["crm_id"] = 9101, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
-                Json.List(member.Data, "CRM_LIST").Add(offer);
-                CommonUtil.SetGuestUserId("seed-guest-1001");
-                game.Start();
-                Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
-                game.Tap("Guest");
-                game.TouchToStart();
 
                 Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
                 Assert.Contains("New packages in the shop!", game.WaitFor("left"));
@@ -471,6 +478,50 @@ namespace Program.Tests
                 game.Tap("1_Asset_Cash");
                 game.Tap("1_Asset_Cash/Message");
                 Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
+            }
+        }
+
+        // J52: an offer in its last hour (9102, CountDown 60 minutes): after the sale popup, the lobby brings the ending-soon
+        // popup with the time left, and the offer is bought from it for gold.
+        [Fact]
+        public void An_offer_in_its_last_hour_comes_in_the_ending_soon_popup_and_is_bought_there()
+        {
+            JsonObject offer = new JsonObject { ["crm_id"] = 9102, ["expired_date"] = GameState.Now + TimeSpan.FromMinutes(30).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            {
+                Member member = game.State.FindMember(1001);
+
+                Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
+                game.Tap("ShopAlarmPopup/Close");
+                Assert.True(game.RunUntil(() => Game.Active("CountDownShopAlarmPopup")), Seen());
+                Assert.Contains("A package offer ends soon!", game.WaitFor("s left"));
+                UIShopProductCRM slot = Player.FindTarget("CountDownShopAlarmPopup").GetComponentInChildren<UIShopProductCRM>();
+                game.Tap(slot.name + "/Buy");
+                Assert.True(game.RunUntil(() => member.Gold == 4000), Seen());
+                Assert.Equal(4, MaldivesInventory.GetItemCount(30001));
+                Assert.True(Json.Bool(offer, "buy"));
+                Assert.True(game.RunUntil(() => Game.Active(slot.name + "/SoldOut")), Seen());
+            }
+        }
+
+        // J53: a glove box sold for a gacha ticket is refused while the player holds none: the ticket popup, nothing drawn.
+        [Fact]
+        public void A_glove_box_for_a_ticket_is_refused_without_tickets()
+        {
+            using (Game game = Lobby(member => Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000)["TicketHoldingAmount"] = 0))
+            {
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
+
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
+                game.Tap("GloveShopTabPanel/Tabs/Boxes");
+                game.Tap("Gacha_2/Buy");
+                game.WaitFor("Not enough glove tickets");
+                Player.Settle();
+                Assert.False(Game.Active("GloveResultPopup"));
+                Assert.Equal(gloves, Json.Array(member.Data, "GEAR_LIST").Count);
             }
         }
     }
