@@ -34,7 +34,7 @@ public class UICRMPackPopup : UIPopupActivity
 			int productID = (int)it["PRODUCT_ID"];
 			CRMProductData data = ShopPurchaseTable.Instance.GetPurchaseData(productID) as CRMProductData;
 			titleName.DoRefresh(StringTable.Instance.GetItem(data.Name));
-			desc.DoRefresh(data.CRMDesc);
+			desc.DoRefresh(StringTable.Instance.GetItem(data.CRMDesc));
 			eventString.DoRefresh(StringTable.Instance.GetItem(data.Notice));
 			if (data.CRMGroup != 0)
 			{

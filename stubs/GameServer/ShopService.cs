@@ -10,7 +10,8 @@
 //     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
 //     (timeBox.boxes) and answers its rewards as get_box_item_list.
 //     A CRM offer (list "CRM") is sold once, while the member's CRM_LIST holds it open ({crm_id, expired_date,
-//     buy, buy_count}): bought, it is marked so and CRM_LIST answered.
+//     buy, buy_count}): bought, it is marked so and CRM_LIST answered; a pack of a choice (packages {PackageID: rewards})
+//     gives the package SELECT_CRM_PACKAGE_ID names.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -270,9 +271,18 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " sold out (" + bought + " of " + maxBuy + ")");
 			}
 
+			JsonArray rewards = Json.Array(product, "rewards");
 			JsonObject offer = null;
 			if (Json.String(product, "list") == "CRM")
 			{
+				if (Json.Has(product, "packages"))
+				{
+					rewards = Json.Array(Json.Object(product, "packages"), Json.Long(call.Body, "SELECT_CRM_PACKAGE_ID").ToString());
+					if (rewards == null)
+					{
+						throw new ServerError(ErrorCode.ParameterMismatch, "no package " + Json.Long(call.Body, "SELECT_CRM_PACKAGE_ID") + " in " + productId);
+					}
+				}
 				offer = Json.Find(Json.Array(member.Data, "CRM_LIST"), "crm_id", productId);
 				if (offer == null || Json.Bool(offer, "buy") || Json.Long(offer, "expired_date") < GameState.Now)
 				{
@@ -288,7 +298,7 @@ namespace GameServer
 			JsonArray given = new JsonArray();
 			for (int i = 0; i < count; i++)
 			{
-				foreach (JsonNode item in Rewards.Give(call.State, member, Json.Array(product, "rewards")))
+				foreach (JsonNode item in Rewards.Give(call.State, member, rewards))
 				{
 					given.Add(Json.Copy(item));
 				}

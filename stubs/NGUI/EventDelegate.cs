@@ -10,6 +10,7 @@ public class EventDelegate
 {
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
 
     public bool oneShot = false;
 
@@ -19,6 +20,13 @@ public class EventDelegate
     [NonSerialized] private MethodInfo mMethod;
 
     public delegate void Callback();
+
+    // A parameter of the call as a view sets it: the object given (for a component parameter, that object's component).
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+    }
 
     public EventDelegate()
     {
@@ -206,7 +214,7 @@ public class EventDelegate
         return found;
     }
 
-    // Calls the delegate; a method that takes parameters gets their defaults (no parameters are set in a view).
+    // Calls the delegate; a method that takes parameters gets those the view sets (mParameters), else their defaults.
     public bool Execute()
     {
         if (!mCached)
@@ -225,7 +233,10 @@ public class EventDelegate
             for (int i = 0; i < ps.Length; i++)
             {
                 Type pt = ps[i].ParameterType;
-                args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
+                object given = mParameters != null && i < mParameters.Length ? mParameters[i].obj : null;
+                if (given is GameObject && typeof(Component).IsAssignableFrom(pt))
+                    given = ((GameObject)given).GetComponent(pt);
+                args[i] = given != null && pt.IsInstanceOfType(given) ? given : ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
             }
             try
             {

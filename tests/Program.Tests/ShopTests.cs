@@ -524,5 +524,27 @@ namespace Program.Tests
                 Assert.Equal(gloves, Json.Array(member.Data, "GEAR_LIST").Count);
             }
         }
+
+        // J52: a pack of a choice (CRM 9103) in the shop's CRM section: Buy opens the pack popup with its two packages; the
+        // drink package bought for cash gives its drinks, the offer sold out.
+        [Fact]
+        public void A_crm_pack_of_a_choice_is_bought_with_the_package_chosen()
+        {
+            JsonObject offer = new JsonObject { ["crm_id"] = 9103, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            {
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.Contains("Pick-a-pack", game.WaitFor("Your packs"));
+                game.Tap("CRM_SALE/Products/9103/Buy");
+                Assert.Contains("Gold pack", game.WaitFor("Drink pack"));
+                game.Tap("UICRMPackPopup/Slots/Slot2/Buy");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
+                Assert.Equal(7, MaldivesInventory.GetItemCount(30001));
+                Assert.Equal(5000, member.Gold);
+                Assert.True(game.RunUntil(() => Game.Active("CRM_SALE/Products/9103/SoldOut")), Seen());
+            }
+        }
     }
 }

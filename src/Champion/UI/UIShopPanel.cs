@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Champion.UI
 {
 	/// <summary>
-	/// The shop screen: one section per category set on it (the rotation shop, ROT, is the rotation's products now; SCHEDULE_SALE_PACKAGE the player's CRM event offers) (a copy of the section template, its
+	/// The shop screen: one section per category set on it (the rotation shop, ROT, is the rotation's products now; SCHEDULE_SALE_PACKAGE the player's CRM event offers, CRM_SALE its other CRM offers) (a copy of the section template, its
 	/// heading the string Scene_Shop_Category_{category} when the table has one), each with the products the server offers in that category (ShopService's product
 	/// list, asked for on entering), one product slot each (UIShopProductBase.CreateSlot, named for its
 	/// product and drawn at once) in a row
@@ -103,7 +103,8 @@ namespace Champion.UI
 			foreach (ShopCategory category in categories)
 			{
 				List<ShopProductData> products = category == ShopCategory.ROT ? RotationProducts(productInfo)
-					: category == ShopCategory.SCHEDULE_SALE_PACKAGE ? MonoSingleton<PCDataManager>.instance.crmEventData.ConvertAll(data => new ShopProductData { productId = data.productID })
+					: category == ShopCategory.SCHEDULE_SALE_PACKAGE ? CrmProducts(MonoSingleton<PCDataManager>.instance.crmEventData)
+					: category == ShopCategory.CRM_SALE ? CrmProducts(MonoSingleton<PCDataManager>.instance.crmData)
 					: productInfo.GetShopProductList(category);
 				if (products == null || products.Count == 0)
 				{
@@ -171,6 +172,14 @@ namespace Champion.UI
 					Build(productInfo);
 				}
 			});
+		}
+
+		/// <summary>
+		/// The player's CRM offers (PCDataManager's, by their product ids), as the other lists give theirs.
+		/// </summary>
+		private static List<ShopProductData> CrmProducts(List<ShopBaseData> offers)
+		{
+			return offers.ConvertAll(data => new ShopProductData { productId = data.productID });
 		}
 
 		/// <summary>
