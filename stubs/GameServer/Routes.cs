@@ -39,6 +39,7 @@ namespace GameServer
 			VipService.Register(this);
 			FightService.Register(this);
 			TrainingService.Register(this);
+			GachaService.Register(this);
 		}
 
 		public IEnumerable<string> Paths

@@ -9,11 +9,18 @@
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
 //     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
 //     (timeBox.boxes) and answers its rewards as get_box_item_list.
+//     A CRM offer (list "CRM") is sold once, while the member's CRM_LIST holds it open ({crm_id, expired_date,
+//     buy, buy_count}): bought, it is marked so and CRM_LIST answered; a pack of a choice (packages {PackageID: rewards})
+//     gives the package SELECT_CRM_PACKAGE_ID names.
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
 //   Gameitem/PurchaseGameshopProduct PRODUCT_ID -> USER_DATA, WEALTH_DATA, INVENTORY_ITEM (the member's stack of
 //     the item it gave, if it gave one): the price is paid, the product's rewards given.
+//   UnexpectedPopup/RequestCRMShowPopup UNEXPECTED_POPUP_TYPE -> SHOW_UNEXPECTEDPOPUP_STATUS (the member's sale popups
+//     of that type, UNEXPECTEDPOPUP_DATA_LIST [{UNEXPECTED_POPUP_TYPE, IAP_PRODUCT_ID, IAP_PRODUCT_NO, VALUE}], unless
+//     the type is hidden), USER_UNEXPECTEDPOPUP_STATUS [{UNEXPECTED_POPUP_TYPE, HIDE_DATETIME}]: a type shown is
+//     hidden for a day.
 //   Staff/RequestStaffInfo -> STAFF_INFO_LIST (the member's staff: [{id, expired_datetime, unlock, bonus}]),
 //     COMMISSION_POINT.
 using System;
@@ -38,6 +45,7 @@ namespace GameServer
 			routes.Post("Gameitem/ExchangeGoldByCash", ShopService.ExchangeGold, changes: true);
 			routes.Post("Gameitem/DownloadGameshopProduct", ShopService.GameshopProducts);
 			routes.Post("Gameitem/PurchaseGameshopProduct", ShopService.PurchaseGameshopProduct, changes: true);
+			routes.Post("UnexpectedPopup/RequestCRMShowPopup", ShopService.ShowSalePopup, changes: true);
 			routes.Post("Staff/RequestStaffInfo", ShopService.StaffInfo);
 		}
 
@@ -263,11 +271,34 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ProductNotFound, "product " + productId + " sold out (" + bought + " of " + maxBuy + ")");
 			}
 
+			JsonArray rewards = Json.Array(product, "rewards");
+			JsonObject offer = null;
+			if (Json.String(product, "list") == "CRM")
+			{
+				if (Json.Has(product, "packages"))
+				{
+					rewards = Json.Array(Json.Object(product, "packages"), Json.Long(call.Body, "SELECT_CRM_PACKAGE_ID").ToString());
+					if (rewards == null)
+					{
+						throw new ServerError(ErrorCode.ParameterMismatch, "no package " + Json.Long(call.Body, "SELECT_CRM_PACKAGE_ID") + " in " + productId);
+					}
+				}
+				offer = Json.Find(Json.Array(member.Data, "CRM_LIST"), "crm_id", productId);
+				if (offer == null || Json.Bool(offer, "buy") || Json.Long(offer, "expired_date") < GameState.Now)
+				{
+					throw new ServerError(ErrorCode.ProductNotFound, "no CRM offer " + productId + " open to the member");
+				}
+			}
 			member.Pay(Json.String(product, "priceType", Member.PriceGold), Json.Long(product, "price") * count);
+			if (offer != null)
+			{
+				offer["buy"] = true;
+				offer["buy_count"] = Json.Long(offer, "buy_count") + 1;
+			}
 			JsonArray given = new JsonArray();
 			for (int i = 0; i < count; i++)
 			{
-				foreach (JsonNode item in Rewards.Give(call.State, member, Json.Array(product, "rewards")))
+				foreach (JsonNode item in Rewards.Give(call.State, member, rewards))
 				{
 					given.Add(Json.Copy(item));
 				}
@@ -289,6 +320,10 @@ namespace GameServer
 			{
 				answer["get_box_item_list"] = boxItems;
 			}
+			if (offer != null)
+			{
+				answer["CRM_LIST"] = Json.Copy(Json.Array(member.Data, "CRM_LIST"));
+			}
 			if (isRotation)
 			{
 				answer["ROTATIONPRODUCT_LIST"] = ShopService.RotationInfo(call, member);
@@ -309,6 +344,38 @@ namespace GameServer
 			member.Pay(Member.PriceCash, cash);
 			member.Gold += gold;
 			return CharacterService.UserAnswer(member);
+		}
+
+		private static JsonObject ShowSalePopup(Call call)
+		{
+			Member member = call.Boxer;
+			long type = Json.Long(call.Body, "UNEXPECTED_POPUP_TYPE");
+			JsonArray statuses = Json.List(member.Data, "USER_UNEXPECTEDPOPUP_STATUS");
+			JsonObject status = Json.Find(statuses, "UNEXPECTED_POPUP_TYPE", type);
+			JsonArray shown = new JsonArray();
+			if (status == null || Json.Long(status, "HIDE_DATETIME") < GameState.Now)
+			{
+				foreach (JsonObject popup in Json.Objects(Json.Array(member.Data, "UNEXPECTEDPOPUP_DATA_LIST")))
+				{
+					if (Json.Long(popup, "UNEXPECTED_POPUP_TYPE") == type)
+					{
+						shown.Add(new JsonObject { ["IAP_PRODUCT_ID"] = Json.String(popup, "IAP_PRODUCT_ID"), ["IAP_PRODUCT_NO"] = Json.Long(popup, "IAP_PRODUCT_NO") });
+					}
+				}
+			}
+			if (shown.Count > 0)
+			{
+				if (status == null)
+				{
+					status = new JsonObject { ["UNEXPECTED_POPUP_TYPE"] = type };
+					statuses.Add(status);
+				}
+				status["HIDE_DATETIME"] = GameState.Now + TimeSpan.TicksPerDay;
+			}
+			JsonObject answer = Json.NewObject();
+			answer["SHOW_UNEXPECTEDPOPUP_STATUS"] = shown;
+			answer["USER_UNEXPECTEDPOPUP_STATUS"] = Json.Copy(statuses);
+			return answer;
 		}
 	}
 }

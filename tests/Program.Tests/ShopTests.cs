@@ -8,6 +8,7 @@ using MaldivesUnity;
 using Marlboro.GameItem;
 using Marlboro.MatchBot;
 using Marlboro.Shop;
+using Marlboro.StringTable;
 using Marlboro.Vip;
 using Prime31;
 using UnityEngine.StandIn;
@@ -313,6 +314,19 @@ namespace Program.Tests
             }
         }
 
+        // The lobby of the seed's member, its state prepared before the start.
+        private static Game Lobby(Action<Member> prepare)
+        {
+            Game game = new Game();
+            prepare(game.State.FindMember(1001));
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            game.Start();
+            Assert.True(game.RunUntil(() => Game.Active("Guest")), Seen());
+            game.Tap("Guest");
+            game.TouchToStart();
+            return game;
+        }
+
         // The rotation's offers shown, by product id.
         private static string Offers()
         {
@@ -389,6 +403,147 @@ namespace Program.Tests
                 game.TouchToStart();
                 Assert.Equal(VipGradeType.Bronze, vips.GetCurrentEquip().type);
                 Assert.Equal(5f, vips.GetTotalChance(vips.GetCurrentEquip()));
+            }
+        }
+
+        // J53: the gear menu's glove shop, its Boxes tab: a bronze box bought for gold and a silver box for a gacha ticket,
+        // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
+        [Fact]
+        public void Two_glove_boxes_are_bought_and_revealed_and_the_gloves_kept()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
+                game.Tap("GloveShopTabPanel/Tabs/Boxes");
+                game.WaitFor("Silver glove box");
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
+                foreach (string box in new[] { "Gacha_1", "Gacha_2" })
+                {
+                    game.Tap(box + "/Buy");
+                    Assert.True(game.RunUntil(() => Game.Active("GloveResultPopup")), Seen());
+                    Assert.False(Game.Active("GloveResultPopup/Result/Buttons"));
+                    game.Tap("GloveResultPopup/Result/Item/Box");
+                    long drawn = Json.Long((JsonObject)Json.Array(member.Data, "GEAR_LIST").Last(), "id");
+                    string name = StringTable.Instance.GetItem("Item_" + drawn + "_Name");
+                    Assert.Equal(name, Player.FindTarget("GloveResultPopup/Result/Item/Glove/Name").GetComponent<UILabel>().text);
+                    game.Tap("GloveResultPopup/Result/Buttons/OK");
+                    Assert.True(game.RunUntil(() => !Game.Active("GloveResultPopup")), Seen());
+                }
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(4, Json.Long(Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000), "TicketHoldingAmount"));
+                Assert.Equal(gloves + 2, Json.Array(member.Data, "GEAR_LIST").Count);
+
+                game.Restart();
+                game.TouchToStart();
+                foreach (JsonObject glove in Json.Objects(Json.Array(member.Data, "GEAR_LIST")).Skip(gloves))
+                {
+                    Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(Json.Long(glove, "sn")));
+                }
+            }
+        }
+
+        // J52: a CRM offer the member holds (a cash pack): shown by the sale popup on entering the lobby and by the lobby's
+        // shop alarm, then on entering the shop in its Special offers, bought there; kept bought over a restart (no popup,
+        // no alarm, the slot sold out).
+        [Fact]
+        public void A_crm_offer_is_shown_on_login_and_in_the_shop_and_bought_there()
+        {
+            JsonObject offer = new JsonObject { ["crm_id"] = 9101, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            {
+                Member member = game.State.FindMember(1001);
+
+                Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
+                Assert.Contains("New packages in the shop!", game.WaitFor("left"));
+                game.Tap("ShopAlarmPopup/Close");
+                Assert.True(Game.Active("ShopAlarm"), Seen());
+
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.Contains("Comeback pack", game.WaitFor("Special offers"));
+                game.Tap("SCHEDULE_SALE_PACKAGE/Products/9101/Buy");
+                Assert.True(game.RunUntil(() => member.Cash == 100), Seen());
+                Assert.Equal(8000, member.Gold);
+                Assert.True(Json.Bool(offer, "buy"));
+                Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Player.Settle();
+                Assert.False(Game.Active("ShopAlarmPopup"));
+                Assert.False(Game.Active("ShopAlarm"));
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
+            }
+        }
+
+        // J52: an offer in its last hour (9102, CountDown 60 minutes): after the sale popup, the lobby brings the ending-soon
+        // popup with the time left, and the offer is bought from it for gold.
+        [Fact]
+        public void An_offer_in_its_last_hour_comes_in_the_ending_soon_popup_and_is_bought_there()
+        {
+            JsonObject offer = new JsonObject { ["crm_id"] = 9102, ["expired_date"] = GameState.Now + TimeSpan.FromMinutes(30).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            {
+                Member member = game.State.FindMember(1001);
+
+                Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
+                game.Tap("ShopAlarmPopup/Close");
+                Assert.True(game.RunUntil(() => Game.Active("CountDownShopAlarmPopup")), Seen());
+                Assert.Contains("A package offer ends soon!", game.WaitFor("s left"));
+                UIShopProductCRM slot = Player.FindTarget("CountDownShopAlarmPopup").GetComponentInChildren<UIShopProductCRM>();
+                game.Tap(slot.name + "/Buy");
+                Assert.True(game.RunUntil(() => member.Gold == 4000), Seen());
+                Assert.Equal(4, MaldivesInventory.GetItemCount(30001));
+                Assert.True(Json.Bool(offer, "buy"));
+                Assert.True(game.RunUntil(() => Game.Active(slot.name + "/SoldOut")), Seen());
+            }
+        }
+
+        // J53: a glove box sold for a gacha ticket is refused while the player holds none: the ticket popup, nothing drawn.
+        [Fact]
+        public void A_glove_box_for_a_ticket_is_refused_without_tickets()
+        {
+            using (Game game = Lobby(member => Json.Find(Json.Array(member.Data, "GACHA_TICKET_LIST"), "TicketID", 1000)["TicketHoldingAmount"] = 0))
+            {
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
+
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
+                game.Tap("GloveShopTabPanel/Tabs/Boxes");
+                game.Tap("Gacha_2/Buy");
+                game.WaitFor("Not enough glove tickets");
+                Player.Settle();
+                Assert.False(Game.Active("GloveResultPopup"));
+                Assert.Equal(gloves, Json.Array(member.Data, "GEAR_LIST").Count);
+            }
+        }
+
+        // J52: a pack of a choice (CRM 9103) in the shop's CRM section: Buy opens the pack popup with its two packages; the
+        // drink package bought for cash gives its drinks, the offer sold out.
+        [Fact]
+        public void A_crm_pack_of_a_choice_is_bought_with_the_package_chosen()
+        {
+            JsonObject offer = new JsonObject { ["crm_id"] = 9103, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
+            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            {
+                game.Tap("1_Asset_Cash");
+                game.Tap("1_Asset_Cash/Message");
+                Assert.Contains("Pick-a-pack", game.WaitFor("Your packs"));
+                game.Tap("CRM_SALE/Products/9103/Buy");
+                Assert.Contains("Gold pack", game.WaitFor("Drink pack"));
+                game.Tap("UICRMPackPopup/Slots/Slot2/Buy");
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => member.Cash == 90), Seen());
+                Assert.Equal(7, MaldivesInventory.GetItemCount(30001));
+                Assert.Equal(5000, member.Gold);
+                Assert.True(game.RunUntil(() => Game.Active("CRM_SALE/Products/9103/SoldOut")), Seen());
             }
         }
     }
