@@ -45,7 +45,7 @@ public class GearSetItem
 		}
 	}
 
-	// The level index the set's options take: the lowest piece's level, from 0.
+	// The level index the set's options take: the lowest piece's level.
 	public int Level
 	{
 		get
@@ -55,7 +55,7 @@ public class GearSetItem
 			{
 				level = System.Math.Min(level, gear.level);
 			}
-			return pieces.Count > 0 ? System.Math.Max(0, level - 1) : 0;
+			return pieces.Count > 0 ? level : 0;
 		}
 	}
 
@@ -68,7 +68,7 @@ public class GearSetItem
 			{
 				level = System.Math.Min(level, gear.MaxLevel);
 			}
-			return pieces.Count > 0 ? System.Math.Max(0, level - 1) : 0;
+			return pieces.Count > 0 ? level : 0;
 		}
 	}
 

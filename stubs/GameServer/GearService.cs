@@ -250,7 +250,7 @@ namespace GameServer
 				gear[key + "_ID"] = Json.Long(option, "id");
 				if (i > 0)
 				{
-					gear[key + "_LvIdx"] = random.Next(Math.Max(1, Json.Int(option, "levels", 1)));
+					gear[key + "_LvIdx"] = random.Next(1, Math.Max(1, Json.Int(option, "levels", 1)) + 1);
 				}
 			}
 		}

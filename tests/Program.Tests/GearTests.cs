@@ -86,6 +86,8 @@ namespace Program.Tests
                 TapGear(6);
                 string detail = game.WaitFor("\"Lv.10/10\"");
                 Assert.Contains("Iron knuckles", detail);
+                // The main option at the gear's level (10: the option's tenth value, 10 jab levels).
+                Assert.Contains("\"+10\"", detail);
                 game.Tap("Equip");
                 Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6));
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
@@ -218,7 +220,7 @@ namespace Program.Tests
         }
 
         // The screen shows the values of the gear's options (not the main one) as the option table words them, at the
-        // level the option rows take (UIGearOptionContainer: the gear's level index of the option).
+        // gear's level index of the option (counted from 1).
         private static void AssertOptionValuesShown(long sn)
         {
             Marlboro.GameItem.GearItem gear = MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(sn);

@@ -42,7 +42,7 @@ namespace Program.Tests
 
             List<GearOption> held = gear.Options;
             Assert.Equal(new[] { 1, 2 }, held.ConvertAll(o => o.ID).ToArray());
-            Assert.Equal(1, gear.GetOptionLevelIndex(held[0]));
+            Assert.Equal(2, gear.GetOptionLevelIndex(held[0]));
             Assert.Equal(7, gear.GetOptionValue(held[0]));
             Assert.Equal(2, gear.GetOptionValue(held[1]));
             Assert.Same(held[1], gear.FixedOption);

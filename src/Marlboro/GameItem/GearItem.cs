@@ -105,7 +105,7 @@ namespace Marlboro.GameItem
 			}
 		}
 
-		// The level index the gear has the option at: the main option's follows the gear's level.
+		// The level index (from 1) the gear has the option at: the main option's is the gear's level.
 		public int GetOptionLevelIndex(GearOption option)
 		{
 			if (option == null)
@@ -114,7 +114,7 @@ namespace Marlboro.GameItem
 			}
 			if (option.ID == MainOption_ID)
 			{
-				return Mathf.Max(0, level - 1);
+				return Mathf.Max(1, level);
 			}
 			if (option.ID == Option1_ID) return Option1_LvIdx;
 			if (option.ID == Option2_ID) return Option2_LvIdx;

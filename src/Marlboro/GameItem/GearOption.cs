@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace Marlboro.GameItem
 {
 	// A gear option: what it does (Type, Param), the group it is drawn from, its grade, and its value at each
-	// level index (Values = "v0,v1,..."; an index past the last reads the last).
+	// level index, counted from 1 as the level (Values = "v1,v2,..."; an index past the last reads the last).
 	// <Data ID="101" GroupID="10" GroupType="Main" Type="Stat" Param="0" Rarity="1" StringID="..." Weight="100" Values="1,2,3"/>
 	public class GearOption
 	{
@@ -91,7 +91,7 @@ namespace Marlboro.GameItem
 		[XmlIgnore]
 		public int MaxLevelIndex
 		{
-			get { return Math.Max(0, OptionValues.Count - 1); }
+			get { return OptionValues.Count; }
 		}
 
 		public void Init(GearOptionFunc optionFunc)
@@ -114,13 +114,13 @@ namespace Marlboro.GameItem
 			{
 				return 0;
 			}
-			return OptionValues[Math.Max(0, Math.Min(levelIndex, OptionValues.Count - 1))];
+			return OptionValues[Math.Max(0, Math.Min(levelIndex, OptionValues.Count) - 1)];
 		}
 
-		// The value at a level counted from 1.
+		// The value at a level (its level index).
 		public int GetOptionValue(int level)
 		{
-			return GetValueFromLevelIndex(level - 1);
+			return GetValueFromLevelIndex(level);
 		}
 
 		public int GetOptionValueMaxLevel()
