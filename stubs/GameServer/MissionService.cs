@@ -1,5 +1,6 @@
 // Stands in for the game's server: the member's achievements and missions. The seed's achievements [{id, log (the
-// PlayLogType it counts, "LEVEL": the member's level, or "ARCADE": 1 once the story NPC npc is beaten), value (the count that completes it), kind ("daily":
+// PlayLogType it counts, "LEVEL": the member's level, "ARCADE": 1 once the story NPC npc is beaten, or "PHOTO": the
+// photo matches played to their end), value (the count that completes it), kind ("daily":
 // counted from the game day's start, "repeat": counted since its last reward, else an achievement done once),
 // rewards}] and dailyMissions (the ids of the day's missions) decide them; the member's ACHIEVEMENTS
 // [{ACHIEVEMENT_ID, IS_REWARDED}] keeps the achievements rewarded, its record DAILY_MISSION {DAY, COUNTS
@@ -90,6 +91,10 @@ namespace GameServer
 			if (log == "ARCADE")
 			{
 				return Json.Find(Json.List(member.Data, "ARCADE_PROGRESS"), "NPC_ID", Json.Long(achievement, "npc")) != null ? 1 : 0;
+			}
+			if (log == "PHOTO")
+			{
+				return Json.Long(member.Data, "PHOTO_MATCH_COUNT");
 			}
 			int type = int.Parse(log);
 			switch (Json.String(achievement, "kind", string.Empty))

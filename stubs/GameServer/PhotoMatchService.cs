@@ -3,7 +3,8 @@
 //     the seed's opponents and the other members with a character (MatchUserProfile); it is kept as the
 //     member's match (STATE "photo").
 //   BaseMatch/requestGameResult MATCH_ANALYTICS{Winner}, USER_BATTLE_POINT, NPC_BATTLE_POINT -> (the result alone):
-//     the photo match must be the member's match; it ends it. A photo match wins and loses nothing.
+//     the photo match must be the member's match; it ends it and counts it (PHOTO_MATCH_COUNT, which the photo
+//     share's achievement asks). A photo match wins and loses nothing.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -54,6 +55,7 @@ namespace GameServer
 				throw new ServerError(ErrorCode.NoFightStarted, "no photo match started");
 			}
 			me.Record.Remove("MATCH");
+			me.Data["PHOTO_MATCH_COUNT"] = Json.Long(me.Data, "PHOTO_MATCH_COUNT") + 1;
 			return Json.NewObject();
 		}
 	}

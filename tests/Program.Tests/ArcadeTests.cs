@@ -188,7 +188,7 @@ namespace Program.Tests
         // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
         // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer; its hits land
         // (the photo match's damage buff). Given up, the fight's end takes the picture: the result's Next opens the
-        // share popup with it and the first share's reward; its Next leaves, the server has ended the match.
+        // share popup with it and the first share's reward; the share pays it once (kept); the server has ended the match.
         [Fact]
         public void A_photo_match_pits_the_players_boxer_against_one_the_server_picks_and_ends_with_its_picture()
         {
@@ -219,8 +219,17 @@ namespace Program.Tests
                 Assert.Contains("Share [button]", share);
                 Assert.NotNull(Player.FindTarget("PhotoMatchSharePopup/Screenshot").GetComponent<UITexture>().mainTexture);
                 Assert.False(member.Record.ContainsKey("MATCH"));
+                game.Tap("PhotoMatchSharePopup/Share");
+                Assert.True(game.RunUntil(() => !Game.Active("PhotoMatchSharePopup/Share")), Game.Screen());
+                Assert.Equal(130, member.Cash);
                 game.Tap("PhotoMatchSharePopup/Next");
                 Assert.True(game.RunUntil(() => GameManager.instance.curGameMode.ModeId != GameType.GameResult), Game.Screen());
+
+                // The first share's reward (achievement 5101) is the member's, kept over a restart: none is offered again.
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(Json.Bool(Json.Find(Json.Array(game.State.FindMember(1001).Data, "ACHIEVEMENTS"), "ACHIEVEMENT_ID", 5101), "IS_REWARDED"));
+                Assert.True(MonoSingleton<AchievementManager>.instance.IsRewarded(5101));
                 Assert.Empty(Player.Errors);
             }
         }
