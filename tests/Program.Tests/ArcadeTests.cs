@@ -43,7 +43,11 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 game.Tap("Arcade");
+                long gold = game.State.FindMember(1001).Gold;
                 WinStoryFight(game, "Npc_2");
+                // The win over NPC 2 claims its arcade achievement (5001: 50 gold) by itself.
+                Assert.True(game.RunUntil(() => Json.Bool(Json.Find(Json.Array(game.State.FindMember(1001).Data, "ACHIEVEMENTS"), "ACHIEVEMENT_ID", 5001) ?? new JsonObject(), "IS_REWARDED")), Game.Screen());
+                Assert.True(game.State.FindMember(1001).Gold >= gold + 50);
                 WinStoryFight(game, "Npc_3");
                 game.WaitFor("StoryNext [button]");
                 game.Tap("StoryNext");
