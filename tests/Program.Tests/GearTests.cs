@@ -326,6 +326,10 @@ namespace Program.Tests
                 TapGear(8);
                 game.Tap("Upgrade");
                 game.WaitFor("Padded robe");
+                // A top-level glove as material gives its level's experience (grade 2, level 10: 100 x 10), picked and dropped.
+                TapGear(6);
+                Assert.Contains("\"1,000\"", Game.Screen());
+                TapGear(6);
                 TapGear(7);
                 TapGear(9);
                 Assert.Contains("\"200\"", Game.Screen());
