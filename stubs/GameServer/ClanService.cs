@@ -33,6 +33,9 @@
 //   Clan/RequestOpenClanSkillSlot SLOT_IDX (the next closed one) -> SPIRIT_GOLD, CLAN_SKILL_SLOT (the member's
 //     {OpenSlotCount, ClanSkillSlot_1..3}, its slots paid in spirit gold at the seed's slotPrices)
 //   Clan/RequestUpdateClanSkillSlot SLOT_IDX, SKILL_ID (a skill of the clan, 0 to empty it) -> CLAN_SKILL_SLOT
+// Donations: Clan/RequestDonateItem GEAR_SN_LIST (spare gear, which leaves the member) -> DONATE_POINT (the gear's
+//   points, the seed's happyPoints by gear id as GearItemTable's HappyPoint, added to the clan's DonationPoint and the
+//   member's DONATION_POINT), CLAN_INFO, USER_DATA
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -78,6 +81,7 @@ namespace GameServer
 			routes.Post("Clan/RequestUpgradeClanSkill", ClanService.UpgradeSkill, changes: true);
 			routes.Post("Clan/RequestOpenClanSkillSlot", ClanService.OpenSkillSlot, changes: true);
 			routes.Post("Clan/RequestUpdateClanSkillSlot", ClanService.UpdateSkillSlot, changes: true);
+			routes.Post("Clan/RequestDonateItem", ClanService.Donate, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -823,6 +827,40 @@ namespace GameServer
 			slot["ClanSkillSlot_" + (index + 1)] = skillId;
 			JsonObject answer = Json.NewObject();
 			answer["CLAN_SKILL_SLOT"] = Json.CopyObject(slot);
+			return answer;
+		}
+
+		private static JsonObject Donate(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject clan = ClanService.MyClan(call);
+			List<JsonObject> given = new List<JsonObject>();
+			int points = 0;
+			foreach (long sn in GearService.SnList(call, "GEAR_SN_LIST"))
+			{
+				JsonObject gear = GearService.Spare(member, sn);
+				JsonObject happy = Json.Find(Json.List(ClanService.Settings(call.State), "happyPoints"), "id", Json.Long(gear, "id"));
+				points += happy != null ? Json.Int(happy, "point") : 0;
+				given.Add(gear);
+			}
+			if (given.Count == 0)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no GEAR_SN_LIST");
+			}
+			foreach (JsonObject gear in given)
+			{
+				GearService.Remove(member, gear);
+			}
+			clan["DonationPoint"] = Json.Long(clan, "DonationPoint") + points;
+			JsonObject row = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", member.Idx);
+			if (row != null)
+			{
+				row["DONATION_POINT"] = Json.Int(row, "DONATION_POINT") + points;
+				row["LastDonationTime"] = GameState.Now;
+			}
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["DONATE_POINT"] = points;
+			answer["CLAN_INFO"] = ClanService.Info(clan);
 			return answer;
 		}
 	}

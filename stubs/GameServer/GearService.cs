@@ -146,7 +146,7 @@ namespace GameServer
 			return (long)Math.Round(Json.Double(GearService.Rules(call), key) * times);
 		}
 
-		private static List<long> SnList(Call call, string key)
+		internal static List<long> SnList(Call call, string key)
 		{
 			List<long> sns = new List<long>();
 			foreach (JsonNode node in Json.Array(call.Body, key) ?? new JsonArray())
@@ -163,7 +163,7 @@ namespace GameServer
 		/// <summary>
 		/// Gear that may go (sold, dismantled, fed as material): the member's, not in a slot, not locked.
 		/// </summary>
-		private static JsonObject Spare(Member member, long sn)
+		internal static JsonObject Spare(Member member, long sn)
 		{
 			JsonObject gear = GearService.Gear(member, sn);
 			if (GearService.IsEquipped(member, sn))
@@ -177,7 +177,7 @@ namespace GameServer
 			return gear;
 		}
 
-		private static void Remove(Member member, JsonObject gear)
+		internal static void Remove(Member member, JsonObject gear)
 		{
 			GearService.GearList(member).Remove(gear);
 		}

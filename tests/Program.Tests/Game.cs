@@ -39,14 +39,7 @@ namespace Program.Tests
 
         public static Game Lobby()
         {
-            Game game = new Game();
-            // The device played before as the seed member's guest: it keeps that guest's id.
-            CommonUtil.SetGuestUserId("seed-guest-1001");
-            game.Start();
-            Assert.True(game.RunUntil(() => Active("Guest")), Screen());
-            game.Tap("Guest");
-            game.TouchToStart();
-            return game;
+            return new Game().SignIn();
         }
 
         // The host's start, with the device's host table and the game server's address on this game's port.
@@ -159,6 +152,32 @@ namespace Program.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
+        public static Game LobbyInClan(long clanIdx, short position)
+        {
+            Game game = new Game();
+            game.State.FindMember(1001).User["CLAN_IDX"] = clanIdx;
+            System.Text.Json.Nodes.JsonObject clan = ClanService.Find(game.State, clanIdx);
+            if (position == ClanService.Master)
+            {
+                clan["MasterMemberIdx"] = 1001;
+            }
+            GameServer.Json.List(clan, "MEMBERS").Add(new System.Text.Json.Nodes.JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+            return game.SignIn();
+        }
+
+        // The start as the seed member's device, to the lobby.
+        private Game SignIn()
+        {
+            // The device played before as the seed member's guest: it keeps that guest's id.
+            CommonUtil.SetGuestUserId("seed-guest-1001");
+            Start();
+            Assert.True(RunUntil(() => Active("Guest")), Screen());
+            Tap("Guest");
+            TouchToStart();
+            return this;
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace Marlboro.GameItem
 {
-	// The kinds of game items. GEAR, GLOVE and Glove are Gear under the other names the code uses (one inventory
-	// container); a costume is named three ways (COSTUME, Costume, and Solid: an item kept whole in the inventory and
+	// The kinds of game items. GEAR, GLOVE, Glove and Battle (the gear a boxer fights with) are Gear under the other
+	// names the code uses (one inventory container); a costume is named three ways (COSTUME, Costume, and Solid: an item kept whole in the inventory and
 	// worn), a consumable three ways (CONSUME, Consumption, Consume): one kind each, the other names at the end.
 	public enum GameItemCategory
 	{
@@ -11,7 +11,6 @@ namespace Marlboro.GameItem
 		COSTUME,
 		CONSUME,
 		ALL_STAT,
-		Battle,
 		Costume = COSTUME,
 		Solid = COSTUME,
 		Consumption = CONSUME,
@@ -19,5 +18,6 @@ namespace Marlboro.GameItem
 		GEAR = Gear,
 		GLOVE = Gear,
 		Glove = Gear,
+		Battle = Gear,
 	}
 }
