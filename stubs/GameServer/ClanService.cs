@@ -18,7 +18,8 @@
 //   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
-//   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint)
+//   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint;
+//     the season's by the season's points, in ClanPoint)
 // The master's (the clan's master only):
 //   Clan/RequestAcceptClanMember CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST, PLAY_LOG_LIST (the request's
 //     player joins); Clan/RequestRejectClanMember CLAN_IDX, TARGET_MEMBER_IDX (the request is dropped)
@@ -33,6 +34,10 @@
 //   Clan/RequestOpenClanSkillSlot SLOT_IDX (the next closed one) -> SPIRIT_GOLD, CLAN_SKILL_SLOT (the member's
 //     {OpenSlotCount, ClanSkillSlot_1..3}, its slots paid in spirit gold at the seed's slotPrices)
 //   Clan/RequestUpdateClanSkillSlot SLOT_IDX, SKILL_ID (a skill of the clan, 0 to empty it) -> CLAN_SKILL_SLOT
+// Seasons (the seed's season {start, seconds} as the client's SCHEDULE_Season): a clan's SeasonPoint counts in its
+// SeasonNo (a seed clan's in the season it is first seen in), the season before in LastSeasonPoint/LastSeasonNo. A
+// member whose clan had a rank in the season before (CLAN_REWARD_INFO HasSeasonReward, SeasonId, SeasonRank) claims
+// its seasonRewards band once: Clan/RequestGetSeasonReward -> the reward by mail.
 // Donations: Clan/RequestDonateItem GEAR_SN_LIST (spare gear, which leaves the member) -> DONATE_POINT (the gear's
 //   points, the seed's happyPoints by gear id as GearItemTable's HappyPoint, added to the clan's DonationPoint and the
 //   member's DONATION_POINT), CLAN_INFO, USER_DATA
@@ -69,7 +74,7 @@ namespace GameServer
 			routes.Post("Clan/RequestGetClanChatList", ClanService.ChatList);
 			routes.Post("Clan/RequestSendClanChat", ClanService.SendChat, changes: true);
 			routes.Post("Clan/RequestClanLeaderBoard", ClanService.LeaderBoard);
-			routes.Post("Clan/RequestClanSeasonLeaderBoard", ClanService.LeaderBoard);
+			routes.Post("Clan/RequestClanSeasonLeaderBoard", ClanService.SeasonLeaderBoard);
 			routes.Post("Clan/RequestAcceptClanMember", ClanService.Accept, changes: true);
 			routes.Post("Clan/RequestRejectClanMember", ClanService.Reject, changes: true);
 			routes.Post("Clan/RequestDeleteClanJoinRecvHistory", ClanService.DeleteRecvHistory, changes: true);
@@ -82,6 +87,7 @@ namespace GameServer
 			routes.Post("Clan/RequestOpenClanSkillSlot", ClanService.OpenSkillSlot, changes: true);
 			routes.Post("Clan/RequestUpdateClanSkillSlot", ClanService.UpdateSkillSlot, changes: true);
 			routes.Post("Clan/RequestDonateItem", ClanService.Donate, changes: true);
+			routes.Post("Clan/RequestGetSeasonReward", ClanService.SeasonReward, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -177,23 +183,26 @@ namespace GameServer
 			return DateTime.UtcNow.ToString("yyyy-MM-dd");
 		}
 
-		private static JsonObject RewardInfo(Member member, JsonObject clan)
+		private static JsonObject RewardInfo(GameState state, Member member, JsonObject clan)
 		{
 			JsonObject info = Json.NewObject();
 			info["HasDailyReward"] = Json.String(member.Record, "CLAN_DAILY_DAY", string.Empty) != ClanService.Today();
 			info["HasDonationReward"] = false;
-			info["HasSeasonReward"] = false;
+			int last = ClanService.Season(state) - 1;
+			int rank = ClanService.SeasonRank(state, clan, last);
+			info["HasSeasonReward"] = ClanService.SeasonBand(state, rank) != null && Json.Int(member.Record, "CLAN_SEASON_CLAIMED", -1) != last;
 			info["LastDonationPoint"] = Json.Long(clan, "DonationPoint");
-			info["SeasonId"] = 0;
-			info["SeasonRank"] = 0;
+			info["SeasonId"] = last;
+			info["SeasonRank"] = rank;
 			return info;
 		}
 
-		private static JsonObject RankInfo(JsonObject clan)
+		private static JsonObject RankInfo(GameState state, JsonObject clan)
 		{
+			int season = ClanService.Season(state);
 			JsonObject info = Json.NewObject();
-			info["ClanPoint"] = Json.Long(clan, "ClanPoint");
-			info["ClanRank"] = Json.Int(clan, "ClanRank");
+			info["ClanPoint"] = ClanService.SeasonPoint(state, clan, season);
+			info["ClanRank"] = ClanService.SeasonRank(state, clan, season);
 			return info;
 		}
 
@@ -205,8 +214,8 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
 			answer["CLAN_INFO"] = ClanService.Info(clan);
 			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
-			answer["CLAN_REWARD_INFO"] = ClanService.RewardInfo(call.Boxer, clan);
-			answer["CLAN_RANK_INFO"] = ClanService.RankInfo(clan);
+			answer["CLAN_REWARD_INFO"] = ClanService.RewardInfo(call.State, call.Boxer, clan);
+			answer["CLAN_RANK_INFO"] = ClanService.RankInfo(call.State, clan);
 			return answer;
 		}
 
@@ -510,14 +519,26 @@ namespace GameServer
 		/// </summary>
 		private static JsonObject LeaderBoard(Call call)
 		{
+			return ClanService.Board(call, (JsonObject clan) => Json.Long(clan, "ClanPoint"));
+		}
+
+		private static JsonObject SeasonLeaderBoard(Call call)
+		{
+			int season = ClanService.Season(call.State);
+			return ClanService.Board(call, (JsonObject clan) => ClanService.SeasonPoint(call.State, clan, season));
+		}
+
+		private static JsonObject Board(Call call, Func<JsonObject, long> points)
+		{
 			List<JsonObject> clans = new List<JsonObject>(Json.Objects(ClanService.Clans(call.State)));
-			clans.Sort((JsonObject a, JsonObject b) => Json.Long(b, "ClanPoint").CompareTo(Json.Long(a, "ClanPoint")));
+			clans.Sort((JsonObject a, JsonObject b) => points(b).CompareTo(points(a)));
 			int start = Math.Max(1, Json.Int(call.Body, "START_RANK", 1));
 			int count = Math.Max(0, Json.Int(call.Body, "RANK_COUNT", clans.Count));
 			JsonArray list = new JsonArray();
 			for (int i = start - 1; i < clans.Count && list.Count < count; i++)
 			{
 				JsonObject info = ClanService.Info(clans[i]);
+				info["ClanPoint"] = points(clans[i]);
 				info["ClanRank"] = i + 1;
 				list.Add(info);
 			}
@@ -862,6 +883,94 @@ namespace GameServer
 			answer["DONATE_POINT"] = points;
 			answer["CLAN_INFO"] = ClanService.Info(clan);
 			return answer;
+		}
+
+		/// <summary>
+		/// The number of the season running now (1 the first), as the client counts SCHEDULE_Season.
+		/// </summary>
+		public static int Season(GameState state)
+		{
+			JsonObject season = Json.Object(ClanService.Settings(state), "season");
+			DateTime start = DateTime.Parse(Json.String(season, "start"), null, System.Globalization.DateTimeStyles.AdjustToUniversal);
+			return (int)Math.Floor((DateTime.UtcNow - start).TotalSeconds / Json.Double(season, "seconds")) + 1;
+		}
+
+		private static long SeasonPoint(GameState state, JsonObject clan, int season)
+		{
+			if (!clan.ContainsKey("SeasonNo"))
+			{
+				clan["SeasonNo"] = ClanService.Season(state);
+			}
+			if (Json.Int(clan, "SeasonNo") == season)
+			{
+				return Json.Long(clan, "SeasonPoint");
+			}
+			return Json.Int(clan, "LastSeasonNo") == season ? Json.Long(clan, "LastSeasonPoint") : 0;
+		}
+
+		/// <summary>
+		/// The clan's rank by its points in the season (0: it made none).
+		/// </summary>
+		private static int SeasonRank(GameState state, JsonObject clan, int season)
+		{
+			long points = ClanService.SeasonPoint(state, clan, season);
+			if (points <= 0)
+			{
+				return 0;
+			}
+			int rank = 1;
+			foreach (JsonObject other in Json.Objects(ClanService.Clans(state)))
+			{
+				rank += ClanService.SeasonPoint(state, other, season) > points ? 1 : 0;
+			}
+			return rank;
+		}
+
+		/// <summary>
+		/// The seed's season reward of a rank: the first band whose rank it is within.
+		/// </summary>
+		private static JsonObject SeasonBand(GameState state, int rank)
+		{
+			foreach (JsonObject band in Json.Objects(Json.List(ClanService.Settings(state), "seasonRewards")))
+			{
+				if (rank > 0 && rank <= Json.Int(band, "rank"))
+				{
+					return band;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Adds points to the clan's season, the season before kept aside once a new one begins.
+		/// </summary>
+		public static void AddSeasonPoint(GameState state, JsonObject clan, long points)
+		{
+			int season = ClanService.Season(state);
+			ClanService.SeasonPoint(state, clan, season);
+			if (Json.Int(clan, "SeasonNo") != season)
+			{
+				clan["LastSeasonNo"] = Json.Int(clan, "SeasonNo");
+				clan["LastSeasonPoint"] = Json.Long(clan, "SeasonPoint");
+				clan["SeasonNo"] = season;
+				clan["SeasonPoint"] = 0;
+			}
+			clan["SeasonPoint"] = Json.Long(clan, "SeasonPoint") + points;
+		}
+
+		private static JsonObject SeasonReward(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject clan = ClanService.MyClan(call);
+			JsonObject info = ClanService.RewardInfo(call.State, member, clan);
+			if (!Json.Bool(info, "HasSeasonReward"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no season reward to claim");
+			}
+			member.Record["CLAN_SEASON_CLAIMED"] = Json.Int(info, "SeasonId");
+			JsonObject reward = Json.Object(ClanService.SeasonBand(call.State, Json.Int(info, "SeasonRank")), "reward");
+			FriendService.Mail(member, Json.Long(clan, "ClanIdx"), Json.String(clan, "Name"), string.Empty, "Season " + Json.Int(info, "SeasonId") + " rank " + Json.Int(info, "SeasonRank"), reward);
+			return Json.NewObject();
 		}
 	}
 }

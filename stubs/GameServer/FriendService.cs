@@ -337,6 +337,14 @@ namespace GameServer
 		/// </summary>
 		private static void MailInviteReward(Member member, JsonObject inviter, JsonObject reward)
 		{
+			FriendService.Mail(member, Json.Long(inviter, "idx"), Json.String(inviter, "name"), Json.String(inviter, "img"), "Friends with " + Json.String(inviter, "name"), reward);
+		}
+
+		/// <summary>
+		/// A mail with a reward in the member's mailbox, claimed as any mail.
+		/// </summary>
+		public static void Mail(Member member, long from, string sender, string img, string content, JsonObject reward)
+		{
 			JsonObject mail = Json.NewObject();
 			JsonArray mails = Json.List(member.Record, "MAIL");
 			long mailIdx = 1;
@@ -346,10 +354,10 @@ namespace GameServer
 			}
 			mail["MailIdx"] = mailIdx;
 			mail["MailSubType"] = 0;
-			mail["FromMemberIdx"] = Json.Long(inviter, "idx");
-			mail["SenderName"] = Json.String(inviter, "name");
-			mail["SenderProfileImgUrl"] = Json.String(inviter, "img");
-			mail["MailContent"] = "Friends with " + Json.String(inviter, "name");
+			mail["FromMemberIdx"] = from;
+			mail["SenderName"] = sender;
+			mail["SenderProfileImgUrl"] = img;
+			mail["MailContent"] = content;
 			mail["MailReward"] = Json.CopyObject(reward);
 			mail["RewardItemType"] = Json.String(reward, "TYPE", string.Empty);
 			mail["RewardItemID"] = Json.Long(reward, "ID");

@@ -46,5 +46,48 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J75: a member's clan screen has the ranking tabs, the clans by all-time points and by the season's; the clan
+        // ranked first in the season before: the season tab offers its reward, and Get mails it, once (kept).
+        [Fact]
+        public void A_member_sees_the_season_ranking_and_claims_the_season_reward()
+        {
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4001);
+                clan["LastSeasonNo"] = ClanService.Season(game.State) - 1;
+                clan["LastSeasonPoint"] = 900;
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                game.Tap("RankTab");
+                string ranking = game.WaitFor("Night Owls");
+                Assert.True(ranking.IndexOf("Iron Gloves") < ranking.IndexOf("Night Owls"), ranking);
+
+                game.Tap("SeasonRankTab");
+                string season = game.WaitFor("[ClanSeasonRewardPopup]");
+                season = season.Substring(season.IndexOf("[List]"));
+                Assert.True(season.IndexOf("\"1300\"") < season.IndexOf("\"1200\""), season);
+                Assert.Contains("\"Rank 1\"", season);
+                game.Tap("ClanSeasonRewardPopup/Get");
+                JsonArray mails = Json.List(member.Record, "MAIL");
+                Assert.True(game.RunUntil(() => mails.Count == 2), Game.Screen());
+                Assert.Equal(1000, Json.Long(Json.Object(mails[1].AsObject(), "MailReward"), "VALUE"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                game.Tap("SeasonRankTab");
+                game.WaitFor("Night Owls");
+                game.Tap("RewardInfo");
+                Assert.Contains("\"Rank 2 to 10\"", game.WaitFor("[ClanInfoSeasonRewardPopup]"));
+                Assert.False(Game.Active("ClanSeasonRewardPopup"));
+                Assert.Equal(2, mails.Count);
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
