@@ -213,6 +213,8 @@ namespace MaldivesUnity
 					warInfo = ClanService.Read<ClanWarInfo>(ack, "CLAN_WAR_INFO");
 					skills = ClanService.ReadList<ClanSkillItem>(ack, "CLAN_SKILL_LIST") ?? new List<ClanSkillItem>();
 					attendCount = ClanService.ReadInt(ack, "ATTEND_MEMBER_COUNT");
+					// The member's own clan skill slots come with the clan's skills.
+					MonoSingleton<ClanManager>.instance.SetMyClanSkill(skills, ClanService.Read<ClanSkillSlotItem>(ack, "CLAN_SKILL_SLOT"));
 				}
 				if (callback != null) callback(result, info, warInfo, skills, attendCount);
 			});

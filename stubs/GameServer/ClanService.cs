@@ -14,7 +14,7 @@
 //     cash; the member is the master)
 //   Clan/RequestMyClanInfo CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST, CLAN_REWARD_INFO, CLAN_RANK_INFO
 //   Clan/RequestClanProfile CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
-//   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT
+//   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT, CLAN_SKILL_SLOT (the member's)
 //   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
@@ -32,7 +32,8 @@
 //   Clan/RequestPurchaseClanSkill CLAN_IDX, SKILL_ID -> CLAN_SKILL, REMAIN_MONEY_TYPE, REMAIN_MONEY
 //   Clan/RequestUpgradeClanSkill CLAN_IDX, SKILL_ID, ABILITY_ID (1 to 3), ABILITY_LEVEL (the next) -> the same
 //   Clan/RequestOpenClanSkillSlot SLOT_IDX (the next closed one) -> SPIRIT_GOLD, CLAN_SKILL_SLOT (the member's
-//     {OpenSlotCount, ClanSkillSlot_1..3}, its slots paid in spirit gold at the seed's slotPrices)
+//     {OpenSlotCount, ClanSkillSlot_1..3}, its slots paid in spirit gold at the seed's slotPrices, as the client's
+//     ClanSkillSlotCost01 (the second slot) and ClanSkillSlotCost02 (the others) show them)
 //   Clan/RequestUpdateClanSkillSlot SLOT_IDX, SKILL_ID (a skill of the clan, 0 to empty it) -> CLAN_SKILL_SLOT
 // Seasons (the seed's season {start, seconds} as the client's SCHEDULE_Season): a clan's SeasonPoint counts in its
 // SeasonNo (a seed clan's in the season it is first seen in), the season before in LastSeasonPoint/LastSeasonNo. A
@@ -438,6 +439,7 @@ namespace GameServer
 			answer["CLAN_INFO"] = ClanService.Info(clan);
 			answer["CLAN_SKILL_LIST"] = Json.Copy(Json.List(clan, "CLAN_SKILLS"));
 			answer["ATTEND_MEMBER_COUNT"] = Json.List(clan, "MEMBERS").Count;
+			answer["CLAN_SKILL_SLOT"] = Json.CopyObject(ClanService.SkillSlot(call.Boxer));
 			return answer;
 		}
 

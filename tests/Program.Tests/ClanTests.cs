@@ -89,5 +89,46 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J76: the clan screen's ClanSkill shows the clan's skills; the master buys one, raises its ability (the price
+        // shown first), opens a clan skill slot for spirit gold and equips the skill in it, kept over a restart.
+        [Fact]
+        public void The_master_buys_a_clan_skill_raises_it_and_equips_it_in_an_opened_slot()
+        {
+            using (Game game = Game.LobbyInClan(4002, ClanService.Master))
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["SPIRIT_GOLD"] = 150;
+                JsonArray skills = Json.List(ClanService.Find(game.State, 4002), "CLAN_SKILLS");
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Late sparring every day");
+                game.Tap("ClanSkill");
+                Assert.Contains("\"Not bought\"", game.WaitFor("Clan fury"));
+                game.Tap("Buy");
+                Assert.True(game.RunUntil(() => skills.Count == 1 && member.Gold == 4200), Game.Screen());
+                game.Tap("Upgrade");
+                Assert.Contains("\"200\"", game.WaitFor("[SkillUpgradeInfoPopup]"));
+                game.Tap("SkillUpgradeInfoPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Int(skills[0].AsObject(), "ABILITY_LEVEL_1") == 1), Game.Screen());
+                game.Tap("OpenSlot");
+                Assert.Contains("\"100\"", game.WaitFor("[SkillSlotPurchasePopup]"));
+                game.Tap("SkillSlotPurchasePopup/Open");
+                JsonObject slot = Json.Object(member.Data, "CLAN_SKILL_SLOT");
+                Assert.True(game.RunUntil(() => Json.Int(slot, "OpenSlotCount") == 1 && Game.Active("Equip")), Game.Screen());
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => Json.Int(slot, "ClanSkillSlot_1") == 301), Game.Screen());
+                Assert.Equal(4000, member.Gold);
+                Assert.Equal(50, Json.Long(member.User, "SPIRIT_GOLD"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.Tap("ClanSkill");
+                Assert.Contains("\"Lv.1\"", game.WaitFor("\"Equipped\""));
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
