@@ -1,4 +1,5 @@
 using Marlboro;
+using Marlboro.Clan;
 using Marlboro.MatchRound;
 using Marlboro.Rewards;
 using Evdebex.UI;
@@ -26,6 +27,32 @@ public class ClanFightMode : FightMode
 
     protected override void RequestGameResult()
     {
+        ClanManager cm = ClanManager.instance;
+        ClanMatchAnalytics analytics = new ClanMatchAnalytics
+        {
+            PlayerLevel = PCDataManager.instance.level,
+            EnemyLevel = GameManager.instance.searchedData.level,
+            PlayerCurrentHP = (int)GameManager.player.curHP,
+            EnemyCurrentHP = (int)GameManager.enemy.curHP,
+            PlayerMaxHP = (int)GameManager.player.maxHP,
+            EnemyMaxHP = (int)GameManager.enemy.maxHP,
+            Winner = GameManager.instance.isPlayerWin ? eWinnerType.PLAYER : eWinnerType.ENEMY,
+            PlayedRoundTime = (int)GameTime.totalRoundTime,
+            CurrentRoundCount = GameManager.instance.currentRoundCount,
+            PlayerAnalytics = GameManager.player.gameResultAttribute,
+            EnemyAnalytics = GameManager.enemy.gameResultAttribute,
+            EnemyMemberIdx = GameManager.instance.searchedData.memberIdx,
+            ReplayVideoTape = ReplayManager.instance.currentRecord,
+        };
+        cm.RequestGameResult(cm.clanWarInfo.WarIdx, cm.selectedWarStageInfo, analytics, (result, matchResult, stageInfo, acquireWinPoint, battleLogInfo, playLogList) =>
+        {
+            if (!result.isSuccess)
+            {
+                OnRequestGameResultError(result);
+                return;
+            }
+            GameManager.instance.PrepareGameResult(ModeId, acquireWinPoint, matchResult);
+        });
     }
 
     public override bool DismissMode()

@@ -14,7 +14,8 @@
 //     cash; the member is the master)
 //   Clan/RequestMyClanInfo CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST, CLAN_REWARD_INFO, CLAN_RANK_INFO
 //   Clan/RequestClanProfile CLAN_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
-//   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT, CLAN_SKILL_SLOT (the member's)
+//   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT, CLAN_SKILL_SLOT (the member's),
+//     CLAN_WAR_INFO (ClanWarService's)
 //   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
@@ -89,6 +90,7 @@ namespace GameServer
 			routes.Post("Clan/RequestUpdateClanSkillSlot", ClanService.UpdateSkillSlot, changes: true);
 			routes.Post("Clan/RequestDonateItem", ClanService.Donate, changes: true);
 			routes.Post("Clan/RequestGetSeasonReward", ClanService.SeasonReward, changes: true);
+			ClanWarService.Register(routes);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -440,6 +442,7 @@ namespace GameServer
 			answer["CLAN_SKILL_LIST"] = Json.Copy(Json.List(clan, "CLAN_SKILLS"));
 			answer["ATTEND_MEMBER_COUNT"] = Json.List(clan, "MEMBERS").Count;
 			answer["CLAN_SKILL_SLOT"] = Json.CopyObject(ClanService.SkillSlot(call.Boxer));
+			answer["CLAN_WAR_INFO"] = ClanWarService.WarInfo(call.State, Json.Long(clan, "ClanIdx"));
 			return answer;
 		}
 
@@ -893,8 +896,14 @@ namespace GameServer
 		public static int Season(GameState state)
 		{
 			JsonObject season = Json.Object(ClanService.Settings(state), "season");
+			return (int)Math.Floor((DateTime.UtcNow - ClanService.SeasonStart(state, 1)).TotalSeconds / Json.Double(season, "seconds")) + 1;
+		}
+
+		public static DateTime SeasonStart(GameState state, int number)
+		{
+			JsonObject season = Json.Object(ClanService.Settings(state), "season");
 			DateTime start = DateTime.Parse(Json.String(season, "start"), null, System.Globalization.DateTimeStyles.AdjustToUniversal);
-			return (int)Math.Floor((DateTime.UtcNow - start).TotalSeconds / Json.Double(season, "seconds")) + 1;
+			return start.AddSeconds((number - 1) * Json.Double(season, "seconds"));
 		}
 
 		private static long SeasonPoint(GameState state, JsonObject clan, int season)

@@ -130,5 +130,42 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
+
+        // J29: the clan screen's ClanWar shows the war of the member's clan: the member's attacks and the rival clan's
+        // stages; a stage's defender picked is fought in the clan fight (given up here), the result sent, and Next goes
+        // back to the clan screen; the attack and its battle log are kept over a restart.
+        [Fact]
+        public void A_member_attacks_a_rival_stage_in_the_clan_war()
+        {
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject war = Json.Object(Json.Section(game.State.Doc, "clan"), "war");
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                game.Tap("ClanWar");
+                Assert.Contains("\"Stage 1\"", game.WaitFor("Attacks 0/3"));
+                game.Tap("Stages/Row(Clone)");
+                game.WaitFor("Quick Feet");
+                game.Tap("ClanWarPopup/Fight");
+                game.GiveUpTheFight();
+                JsonArray logs = Json.List(war, "LOGS");
+                Assert.True(game.RunUntil(() => logs.Count == 1), Game.Screen());
+                Assert.Equal("Quick Feet", Json.String(logs[0].AsObject(), "TargetMemberName"));
+                Assert.False(Json.Bool(logs[0].AsObject(), "IsWin"));
+                Assert.Equal(5, Json.Long(member.User, "SPIRIT_GOLD"));
+                game.Tap("Next");
+                game.WaitFor("[ClanMainPanel]");
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.Tap("ClanWar");
+                game.WaitFor("Attacks 1/3");
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
