@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine.StandIn;
@@ -165,6 +166,34 @@ namespace Program.Tests
                 game.Tap("ClanWar");
                 game.WaitFor("Attacks 1/3");
                 Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The clan server's refusals: the equipped glove isn't donated, a season reward the clan didn't win isn't paid,
+        // a plain member buys no clan skill, an attack past the war's attacks and a result of no attack started count
+        // for nothing.
+        [Fact]
+        public void The_clan_server_refuses_what_its_rules_forbid()
+        {
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4001);
+                JsonObject war = Json.Object(Json.Section(game.State.Doc, "clan"), "war");
+                Json.Section(war, "ATTACKS")["1001"] = 3;
+                List<bool> refused = new List<bool>();
+                MaldivesUnity.ClanService.DonateItem(new List<long> { 5 }, (result, points, info) => refused.Add(!result.isSuccess));
+                MaldivesUnity.ClanService.RequestGetSeasonReward(result => refused.Add(!result.isSuccess));
+                MaldivesUnity.ClanService.RequestPurchaseClanSkill(4001, 301, (result, type, money, skill) => refused.Add(!result.isSuccess));
+                MaldivesUnity.ClanService.RequestGameStart(1, 4001, 4002, 900002, (result, matchIdx, reward, exp, logs) => refused.Add(!result.isSuccess));
+                MaldivesUnity.ClanService.RequestGameResult(1, 4002, 900002, 1, new Marlboro.Clan.ClanMatchAnalytics(), (result, matchResult, stage, point, log, logs) => refused.Add(!result.isSuccess));
+                Assert.True(game.RunUntil(() => refused.Count == 5), Game.Screen());
+                Assert.DoesNotContain(false, refused);
+                Assert.Equal(0, Json.Long(clan, "DonationPoint"));
+                Assert.Equal(5, Json.List(member.Data, "GEAR_LIST").Count);
+                Assert.Empty(Json.List(clan, "CLAN_SKILLS"));
+                Assert.Empty(Json.List(war, "LOGS"));
+                Assert.Equal(0, Json.Long(member.User, "SPIRIT_GOLD"));
             }
         }
     }
