@@ -209,7 +209,7 @@ public sealed class AiDownRecoverySystem : DownRecoverySystem
                         if (animationState2 != null)
                         {
                             motionLength = animationState2.length * recoveryTimeScale;
-                            if (queuedTime + motionLength < remainingTime)
+                            if (queuedTime + motionLength <= remainingTime)
                             {
                                 _motionQueue.Enqueue(GetRecoveryAnimName(motionName));
                                 queuedTime += motionLength;
@@ -229,7 +229,7 @@ public sealed class AiDownRecoverySystem : DownRecoverySystem
                         if (animationState3 != null)
                         {
                             motionLength = animationState3.length * recoveryTimeScale;
-                            if (queuedTime + motionLength < remainingTime)
+                            if (queuedTime + motionLength <= remainingTime)
                             {
                                 _motionQueue.Enqueue(GetRecoveryAnimName(motionName));
                                 queuedTime += motionLength;

@@ -242,7 +242,7 @@ namespace Program.Tests
         // A league fight against the opponent the search found, once its first round runs.
         // The opponent's AI is held (the agent disabled) unless the test lets it fight: the tests of the player's own
         // punches and guards meet only the opponent's moves they ask for.
-        private static Member StartLeagueFight(Game game, bool opponentFights = false)
+        internal static Member StartLeagueFight(Game game, bool opponentFights = false)
         {
             Member me = game.State.FindMember(1001);
             game.Tap("League");

@@ -127,5 +127,27 @@ namespace Program.Tests
                 Player.ResourcesPath = resources;
             }
         }
+
+        // #17: a league fight from the lobby plays the boxers' round intros (Intro_PC, then Intro_NPC: each sends the
+        // game manager its gesture by USSendGameMessageEvent) before the round runs; the player's jab that puts the
+        // opponent down plays the punches' knock-down cut-scene (Down_Punch), whose USDeviceVibrateEvent vibrates the
+        // device; the opponent gets up by its AI's get-up and the round runs on.
+        [Fact]
+        public void A_league_fight_plays_its_round_intros_and_a_knock_down_fires_its_cut_scenes_events()
+        {
+            using (Game game = Game.Lobby())
+            {
+                FightTests.StartLeagueFight(game);
+                Assert.True(SequenceManager.instance.IsExist("Intro_PC") && SequenceManager.instance.IsExist("Intro_NPC"));
+                int vibrations = Handheld.VibrationCount;
+                GameManager.enemy.curDP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => GameManager.enemy.isDown), GameManager.enemy.stateName);
+                Assert.True(SequenceManager.instance.IsExist("Down_Punch"));
+                Assert.Equal(vibrations + 1, Handheld.VibrationCount);
+                Assert.True(game.RunUntil(() => !GameManager.enemy.isDown && GameManager.rounding), GameManager.enemy.stateName);
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
