@@ -6,7 +6,8 @@
 //   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
-//     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}})
+//     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}}) and IN_GAME_EVENT_LIST (the
+//     seed's inGameEvents, the lobby's timed events)
 using System;
 using System.Text.Json.Nodes;
 
@@ -100,6 +101,7 @@ namespace GameServer
 		{
 			JsonArray stamps = Json.List(call.State.Doc, "stamps");
 			answer["STAMP_LIST"] = Json.Copy(stamps);
+			answer["IN_GAME_EVENT_LIST"] = Json.Copy(Json.List(call.State.Doc, "inGameEvents"));
 			JsonObject running = SocialService.RunningStamp(call.State);
 			answer["USER_STAMP_COUNT"] = running != null ? Json.Long(SocialService.StampRecord(call.Member, running), "COUNT") : 0;
 		}

@@ -218,6 +218,31 @@ namespace Program.Tests
             }
         }
     
+        // J65: the lobby's Events popup shows the day's event and the stamp card, stamped once at today's start; a second
+        // start the same day stamps no more (the server keeps the day).
+        [Fact]
+        public void The_events_popup_shows_the_stamp_card_stamped_once_a_day()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Seen());
+                game.Tap("Events");
+                game.WaitFor("Welcome back, Ironfist!");
+                Assert.True(game.RunUntil(() => Game.Active("Events/GameEventSlot(Clone)")), Seen());
+                game.Tap("Attend");
+                Assert.True(game.RunUntil(() => Game.Active("Days/UIStampNormalListItem(Clone)/Stamp")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Events");
+                game.Tap("Attend");
+                Assert.True(game.RunUntil(() => Game.Active("Days/UIStampNormalListItem(Clone)/Stamp")), Seen());
+                Assert.Equal(1, MaldivesUnity.MaldivesStamp.Instance.userStampCount);
+                Assert.Equal(10, Json.Long(member.User, "FRIEND_POINT"));
+            }
+        }
+
         // J61: the luxuries' vehicle tab sells a car for S-coins, still owned after a restart.
         [Fact]
         public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
