@@ -1,7 +1,7 @@
 // Stands in for the game's server: what the client asks for as it enters the lobby (besides the shop list, in
 // ShopService), each answered from the member's state and the seed's tables.
 //   SuperRich/RequestSuperRichInfo   -> SUPERRICH_INFO (the luxuries the member owns)
-//   SuperRich/RequestSuperRichSlot   -> SUPERRICH_SLOT (the ones it shows)
+//   SuperRich/RequestSuperRichSlot   -> SUPERRICH_SLOT (the ones it shows; -1 for a kind none is set up of: its dummy)
 //   DivisionLeague/RequestDivisionRanking     -> RANKING_DATA (the member's division)
 //   DivisionLeague/RequestDivisionTopRanking  -> MAX_DIVISION, MAX_RANK, MY_DATA, RANKING_DATA (the whole league)
 //   DivisionLeague/RequestPrevReward  -> USER_DATA, PREV_RANKING, PREV_REWARD, PREV_WEEK_IDX (last week's league:
@@ -60,7 +60,7 @@ namespace GameServer
 			{
 				if (!Json.Has(slot, key))
 				{
-					slot[key] = 0;
+					slot[key] = -1;
 				}
 			}
 			JsonObject answer = Json.NewObject();

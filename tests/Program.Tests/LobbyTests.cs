@@ -243,7 +243,8 @@ namespace Program.Tests
             }
         }
 
-        // J61: the luxuries' vehicle tab sells a car for S-coins, still owned after a restart.
+        // J61: the luxuries' vehicle tab shows the default car set up; a car bought for S-coins, then Back from the
+        // purchase screen to the luxuries, where the villa is too dear; the car is still owned after a restart.
         [Fact]
         public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
         {
@@ -255,11 +256,21 @@ namespace Program.Tests
 
                 game.Tap("Menu");
                 game.Tap("SuperRich");
+                // The back key closes the common menu, still open over the luxuries.
+                Player.Command("back");
                 game.Tap("Tabs/Vehicle");
+                Assert.DoesNotContain("S-coin 0", game.WaitFor("\"Equipped\""));
                 game.Tap("SuperRich_201");
                 game.Tap("Info/Buy");
                 Assert.True(game.RunUntil(() => Json.Find(Json.List(member.Data, "SUPERRICH_INFO"), "id", 201) != null), Seen());
                 Assert.Equal(20, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
+                Assert.True(game.RunUntil(() => Game.Active("SuperRichPurchasePanel/Back")), Seen());
+                game.Tap("SuperRichPurchasePanel/Back");
+                Assert.True(game.RunUntil(() => Game.Active("SuperRichPanel")), Seen());
+                game.Tap("Tabs/House");
+                game.Tap("SuperRich_101");
+                game.Tap("Info/Buy");
+                game.WaitFor("Not enough luxury coins");
 
                 game.Restart();
                 game.TouchToStart();
