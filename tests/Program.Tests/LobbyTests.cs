@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json.Nodes;
+using Champion.Game;
 using GameServer;
 using MaldivesUnity.Util;
 using UnityEngine.StandIn;
@@ -196,8 +197,7 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 StartStoryFight(game);
-                game.WaitFor("\"Round 1\"");
-                Assert.True(game.RunUntil(() => GameManager.rounding), Seen());
+                FightTests.HoldTheOpponent(game);
                 GameManager.enemy.curDP = 1;
                 GameManager.enemy.curHP = 1;
                 Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
@@ -212,6 +212,44 @@ namespace Program.Tests
             }
         }
     
+        // #15 J66: a level-1 boxer's story win that levels it up to 2 opens the group match: its notice shows on the
+        // world map the result's Next goes back to, and the content stays open after a restart.
+        [Fact]
+        public void A_level_up_from_a_fight_shows_the_notice_of_the_content_it_opens()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["LEVEL"] = 1;
+                member.User["LEVEL_EXP"] = 99;
+                SignIn(game);
+                Assert.False(ContentsUnlock.IsUnlock("GroupMatch"));
+
+                StartStoryFight(game);
+                FightTests.HoldTheOpponent(game);
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                game.WaitFor("LevelUpOK [button]");
+                game.Tap("LevelUpOK");
+                game.WaitFor("Next [button]");
+                Assert.True(Player.Tap("Next"));
+                string notice = null;
+                for (int i = 0; i < 3000 && notice == null; i++)
+                {
+                    Player.Frame();
+                    System.Threading.Thread.Sleep(Player.PendingRequests > 0 ? 1 : 0);
+                    notice = Game.Active("UINotification") ? Game.Screen() : null;
+                }
+                Assert.Contains("The group match is open", notice ?? Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(ContentsUnlock.IsUnlock("GroupMatch"));
+                Assert.Equal(2, member.Level);
+            }
+        }
+
         // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
         // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its gold.
         [Fact]
