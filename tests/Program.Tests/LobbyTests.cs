@@ -44,6 +44,16 @@ namespace Program.Tests
             game.Tap("Fight");
         }
 
+        // The story fight won by a jab on the held opponent left with a point of health.
+        private static void WinStoryFight(Game game)
+        {
+            StartStoryFight(game);
+            FightTests.HoldTheOpponent(game);
+            GameManager.enemy.curDP = 1;
+            GameManager.enemy.curHP = 1;
+            Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+        }
+
         // The box-open popup: the box touched, every reward shown at once, then closed.
         private static string OpenBox(Game game)
         {
@@ -196,11 +206,7 @@ namespace Program.Tests
         {
             using (Game game = Game.Lobby())
             {
-                StartStoryFight(game);
-                FightTests.HoldTheOpponent(game);
-                GameManager.enemy.curDP = 1;
-                GameManager.enemy.curHP = 1;
-                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                WinStoryFight(game);
                 game.WaitFor("Next [button]");
 
                 JsonArray done = Json.List(game.State.FindMember(1001).Data, "ACHIEVEMENTS");
@@ -213,7 +219,7 @@ namespace Program.Tests
         }
     
         // #15 J66: a level-1 boxer's story win that levels it up to 2 opens the group match: its notice shows on the
-        // world map the result's Next goes back to, and the content stays open after a restart.
+        // world map the result's Next goes back to; the content stays open, marked new, after a restart.
         [Fact]
         public void A_level_up_from_a_fight_shows_the_notice_of_the_content_it_opens()
         {
@@ -225,11 +231,7 @@ namespace Program.Tests
                 SignIn(game);
                 Assert.False(ContentsUnlock.IsUnlock("GroupMatch"));
 
-                StartStoryFight(game);
-                FightTests.HoldTheOpponent(game);
-                GameManager.enemy.curDP = 1;
-                GameManager.enemy.curHP = 1;
-                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                WinStoryFight(game);
                 game.WaitFor("LevelUpOK [button]");
                 game.Tap("LevelUpOK");
                 game.WaitFor("Next [button]");
@@ -243,10 +245,37 @@ namespace Program.Tests
                 }
                 Assert.Contains("The group match is open", notice ?? Seen());
 
+                // Its "new" badges: on the lobby's way to it and on its button, until that button is tapped.
                 game.Restart();
                 game.TouchToStart();
                 Assert.True(ContentsUnlock.IsUnlock("GroupMatch"));
-                Assert.Equal(2, member.Level);
+                Assert.True(Game.Active("SubMatchButton/New/Badge"), Seen());
+                Assert.False(Game.Active("Gear/New/Badge"), Seen());
+                game.Tap("SubMatchButton");
+                Assert.True(game.RunUntil(() => Game.Active("GroupMatch/New/Badge")), Seen());
+                game.Tap("GroupMatch");
+                game.Tap("Home");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("SubMatchButton/New/Badge")), Seen());
+            }
+        }
+
+        // #15 J66: the top menu's notice alarm, on and marked new while the notice service has a newer lobby list, opens
+        // the web notices.
+        [Fact]
+        public void The_notice_alarm_opens_the_web_notices()
+        {
+            using (Game game = new Game())
+            {
+                JsonObject notice = new JsonObject();
+                notice["stamp"] = 1;
+                Json.Array(Json.Section(game.State.Doc, "notices"), "list").Add(notice);
+                SignIn(game);
+                game.Tap("Menu");
+                game.Tap("Close");
+                Assert.True(game.RunUntil(() => Game.Active("Alarm/New")), Seen());
+                game.Tap("Alarm");
+                Assert.True(game.RunUntil(() => Game.Active("WebviewPopup")), Seen());
+                Assert.Contains("pelvedex_gusn=1001", UnityEngine.Object.FindObjectOfType<UIWebviewWidget>().url);
             }
         }
 
