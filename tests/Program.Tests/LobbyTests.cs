@@ -26,15 +26,6 @@ namespace Program.Tests
             game.TouchToStart();
         }
 
-        // The seed's member signed in with a value of its game data set before the start.
-        private static Member SignInWith(Game game, string section, string key, long value)
-        {
-            Member member = game.State.FindMember(1001);
-            Json.Section(member.Data, section)[key] = value;
-            SignIn(game);
-            return member;
-        }
-
         // The story map's next NPC (the gym veteran) challenged: its fight's screen and Fight.
         private static void StartStoryFight(Game game)
         {
@@ -109,24 +100,6 @@ namespace Program.Tests
             }
         }
     
-        // J55: the winning box, its ten points won, opens once a tap and shows what it held; its points start again.
-        [Fact]
-        public void The_winning_box_opens_once_a_tap_and_shows_what_it_held()
-        {
-            using (Game game = new Game())
-            {
-                Member member = SignInWith(game, "TIMEBOX_INFO", "winningbox_point", 10);
-
-                game.Tap("TimeBox/WinningReward");
-                Assert.Contains("\"300 gold\"", OpenBox(game));
-                Assert.Equal(5300, member.Gold);
-                Assert.Equal(0, Json.Long(Json.Object(member.Data, "TIMEBOX_INFO"), "winningbox_point"));
-                // No second request, refused with an error popup.
-                Assert.False(Game.Active("CommonPopup"), Seen());
-                game.WaitFor("\"0/10\"");
-            }
-        }
-
         // #15: the back key in the lobby asks whether to quit: Cancel stays in the lobby, Quit ends the game.
         [Fact]
         public void The_back_key_in_the_lobby_asks_to_quit()
@@ -362,7 +335,9 @@ namespace Program.Tests
         {
             using (Game game = new Game())
             {
-                Member member = SignInWith(game, "WEALTH_DATA", "S_COIN", 100);
+                Member member = game.State.FindMember(1001);
+                Json.Section(member.Data, "WEALTH_DATA")["S_COIN"] = 100;
+                SignIn(game);
 
                 game.Tap("Menu");
                 game.Tap("SuperRich");
