@@ -7,7 +7,7 @@
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
 //     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}}) and IN_GAME_EVENT_LIST (the
-//     seed's inGameEvents, the lobby's timed events)
+//     seed's inGameEvents, the lobby's timed events; {base} in a badge's picture URL is this server)
 using System;
 using System.Text.Json.Nodes;
 
@@ -101,7 +101,7 @@ namespace GameServer
 		{
 			JsonArray stamps = Json.List(call.State.Doc, "stamps");
 			answer["STAMP_LIST"] = Json.Copy(stamps);
-			answer["IN_GAME_EVENT_LIST"] = Json.Copy(Json.List(call.State.Doc, "inGameEvents"));
+			answer["IN_GAME_EVENT_LIST"] = JsonNode.Parse(GameState.WithBase(Json.List(call.State.Doc, "inGameEvents").ToJsonString(), call.BaseUrl));
 			JsonObject running = SocialService.RunningStamp(call.State);
 			answer["USER_STAMP_COUNT"] = running != null ? Json.Long(SocialService.StampRecord(call.Member, running), "COUNT") : 0;
 		}
