@@ -4,7 +4,7 @@
 // up), shareReward {TYPE, ID, VALUE}. The member keeps SUPERRICH_INFO [{id, update_date}] and SUPERRICH_SLOT (what
 // LobbyService answers on entering the lobby).
 //   SuperRich/RequestButSuperRichItem BUY_ITEMID -> SUPERRICH_INFO, USER_DATA, WEALTH_DATA: the price paid in
-//     S-coins; refused for an item the seed doesn't sell or the member owns.
+//     S-coins (a dummy is free); refused for an item the seed doesn't sell or the member owns.
 //   SuperRich/RequestEquipSuperRichItem EQUIP_HOUSE_ID, EQUIP_VEHICLE_ID, EQUIP_STAFF_ID -> SUPERRICH_SLOT: each
 //     an owned item of that kind, a dummy, or 0 (none).
 //   SuperRich/RequestSuperrichReward SUPERRICH_ID -> USER_DATA, WEALTH_DATA: the share reward, once for each item
@@ -65,13 +65,13 @@ namespace GameServer
 		{
 			Member member = call.Boxer;
 			long id = Json.Long(call.Body, "BUY_ITEMID");
-			JsonObject item = SuperRichService.Item(call, id);
+			JsonObject item = SuperRichService.IsDummy(call, id) ? null : SuperRichService.Item(call, id);
 			if (SuperRichService.Owns(member, id))
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "luxury " + id + " is owned already");
 			}
 			JsonObject wealth = Json.Section(member.Data, "WEALTH_DATA");
-			long price = Json.Long(item, "price");
+			long price = item == null ? 0 : Json.Long(item, "price");
 			long coins = Json.Long(wealth, "S_COIN");
 			if (coins < price)
 			{

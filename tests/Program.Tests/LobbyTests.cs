@@ -330,7 +330,8 @@ namespace Program.Tests
         }
 
         // J61: the luxuries' vehicle tab shows the default car set up; a car bought for S-coins, then Back from the
-        // purchase screen to the luxuries, where the villa is too dear; the car is still owned after a restart.
+        // purchase screen to the luxuries; the default car set up again for free; the villa is too dear; after a restart
+        // both cars are owned, the default one set up.
         [Fact]
         public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
         {
@@ -353,6 +354,12 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("SuperRichPurchasePanel/Back")), Seen());
                 game.Tap("SuperRichPurchasePanel/Back");
                 Assert.True(game.RunUntil(() => Game.Active("SuperRichPanel")), Seen());
+                // The default car, free, is set up again.
+                game.Tap("Tabs/Vehicle");
+                game.Tap("SuperRich_2");
+                game.Tap("Info/Buy");
+                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "SUPERRICH_SLOT"), "equipped_vehicle_item_id") == 2), Seen());
+                game.Tap("SuperRichPurchasePanel/Back");
                 game.Tap("Tabs/House");
                 game.Tap("SuperRich_101");
                 game.Tap("Info/Buy");
@@ -360,7 +367,8 @@ namespace Program.Tests
 
                 game.Restart();
                 game.TouchToStart();
-                Assert.Equal(1, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+                Assert.Equal(2, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+                Assert.True(MonoSingleton<PCDataManager>.instance.IsEquipSuperRich(2));
             }
         }
     
