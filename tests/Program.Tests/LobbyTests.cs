@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json.Nodes;
+using Champion.Game;
 using GameServer;
 using MaldivesUnity.Util;
 using UnityEngine.StandIn;
@@ -32,6 +33,16 @@ namespace Program.Tests
             game.WaitFor("Downtown Gym");
             game.Tap("Start");
             game.Tap("Fight");
+        }
+
+        // The story fight won by a jab on the held opponent left with a point of health.
+        private static void WinStoryFight(Game game)
+        {
+            StartStoryFight(game);
+            FightTests.HoldTheOpponent(game);
+            GameManager.enemy.curDP = 1;
+            GameManager.enemy.curHP = 1;
+            Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
         }
 
         // The box-open popup: the box touched, every reward shown at once, then closed.
@@ -89,6 +100,24 @@ namespace Program.Tests
             }
         }
     
+        // #15: the back key in the lobby asks whether to quit: Cancel stays in the lobby, Quit ends the game.
+        [Fact]
+        public void The_back_key_in_the_lobby_asks_to_quit()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Player.Command("back");
+                game.WaitFor("Quit the game?");
+                game.Tap("ExitPopup/Cancel");
+                Assert.False(Game.Active("ExitPopup"), Seen());
+                Assert.False(Player.QuitRequested);
+
+                Player.Command("back");
+                game.Tap("ExitPopup/OK");
+                Assert.True(Player.QuitRequested, Seen());
+            }
+        }
+
         // J63: the daily mission (a part-time job's pay) claimed from the mission popup's daily tab, and the
         // continuous mission of reaching level 3 from its other tab; both stay rewarded over a restart.
         [Fact]
@@ -150,12 +179,7 @@ namespace Program.Tests
         {
             using (Game game = Game.Lobby())
             {
-                StartStoryFight(game);
-                game.WaitFor("\"Round 1\"");
-                Assert.True(game.RunUntil(() => GameManager.rounding), Seen());
-                GameManager.enemy.curDP = 1;
-                GameManager.enemy.curHP = 1;
-                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                WinStoryFight(game);
                 game.WaitFor("Next [button]");
 
                 JsonArray done = Json.List(game.State.FindMember(1001).Data, "ACHIEVEMENTS");
@@ -167,6 +191,67 @@ namespace Program.Tests
             }
         }
     
+        // #15 J66: a level-1 boxer's story win that levels it up to 2 opens the group match: its notice shows on the
+        // world map the result's Next goes back to; the content stays open, marked new, after a restart.
+        [Fact]
+        public void A_level_up_from_a_fight_shows_the_notice_of_the_content_it_opens()
+        {
+            using (Game game = new Game())
+            {
+                Member member = game.State.FindMember(1001);
+                member.User["LEVEL"] = 1;
+                member.User["LEVEL_EXP"] = 99;
+                SignIn(game);
+                Assert.False(ContentsUnlock.IsUnlock("GroupMatch"));
+
+                WinStoryFight(game);
+                game.WaitFor("LevelUpOK [button]");
+                game.Tap("LevelUpOK");
+                game.WaitFor("Next [button]");
+                Assert.True(Player.Tap("Next"));
+                string notice = null;
+                for (int i = 0; i < 3000 && notice == null; i++)
+                {
+                    Player.Frame();
+                    System.Threading.Thread.Sleep(Player.PendingRequests > 0 ? 1 : 0);
+                    notice = Game.Active("UINotification") ? Game.Screen() : null;
+                }
+                Assert.Contains("The group match is open", notice ?? Seen());
+
+                // Its "new" badges: on the lobby's way to it and on its button, until that button is tapped.
+                game.Restart();
+                game.TouchToStart();
+                Assert.True(ContentsUnlock.IsUnlock("GroupMatch"));
+                Assert.True(Game.Active("SubMatchButton/New/Badge"), Seen());
+                Assert.False(Game.Active("Gear/New/Badge"), Seen());
+                game.Tap("SubMatchButton");
+                Assert.True(game.RunUntil(() => Game.Active("GroupMatch/New/Badge")), Seen());
+                game.Tap("GroupMatch");
+                game.Tap("Home");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel") && !Game.Active("SubMatchButton/New/Badge")), Seen());
+            }
+        }
+
+        // #15 J66: the top menu's notice alarm, on and marked new while the notice service has a newer lobby list, opens
+        // the web notices.
+        [Fact]
+        public void The_notice_alarm_opens_the_web_notices()
+        {
+            using (Game game = new Game())
+            {
+                JsonObject notice = new JsonObject();
+                notice["stamp"] = 1;
+                Json.Array(Json.Section(game.State.Doc, "notices"), "list").Add(notice);
+                SignIn(game);
+                game.Tap("Menu");
+                game.Tap("Close");
+                Assert.True(game.RunUntil(() => Game.Active("Alarm/New")), Seen());
+                game.Tap("Alarm");
+                Assert.True(game.RunUntil(() => Game.Active("WebviewPopup")), Seen());
+                Assert.Contains("pelvedex_gusn=1001", UnityEngine.Object.FindObjectOfType<UIWebviewWidget>().url);
+            }
+        }
+
         // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
         // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its gold.
         [Fact]
@@ -218,7 +303,35 @@ namespace Program.Tests
             }
         }
     
-        // J61: the luxuries' vehicle tab sells a car for S-coins, still owned after a restart.
+        // J65: the lobby's Events popup shows the day's event and the stamp card, stamped once at today's start; a second
+        // start the same day stamps no more (the server keeps the day).
+        [Fact]
+        public void The_events_popup_shows_the_stamp_card_stamped_once_a_day()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Seen());
+                game.Tap("Events");
+                game.WaitFor("Welcome back, Ironfist!");
+                // The event's badge with its time left (the seed's event runs to 2099).
+                Assert.True(game.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(Game.Screen(), "GameEventSlot\\(Clone\\) \\[button\\] \"\\d+d \\d+h left\"")), Seen());
+                game.Tap("Attend");
+                Assert.True(game.RunUntil(() => Game.Active("Days/UIStampNormalListItem(Clone)/Stamp")), Seen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Events");
+                game.Tap("Attend");
+                Assert.True(game.RunUntil(() => Game.Active("Days/UIStampNormalListItem(Clone)/Stamp")), Seen());
+                Assert.Equal(1, MaldivesUnity.MaldivesStamp.Instance.userStampCount);
+                Assert.Equal(10, Json.Long(member.User, "FRIEND_POINT"));
+            }
+        }
+
+        // J61: the luxuries' vehicle tab shows the default car set up; a car bought for S-coins, then Back from the
+        // purchase screen to the luxuries; the default car set up again for free; the villa is too dear; after a restart
+        // both cars are owned, the default one set up.
         [Fact]
         public void A_vehicle_is_bought_from_the_luxuries_vehicle_tab()
         {
@@ -230,15 +343,32 @@ namespace Program.Tests
 
                 game.Tap("Menu");
                 game.Tap("SuperRich");
+                // The back key closes the common menu, still open over the luxuries.
+                Player.Command("back");
                 game.Tap("Tabs/Vehicle");
+                Assert.DoesNotContain("S-coin 0", game.WaitFor("\"Equipped\""));
                 game.Tap("SuperRich_201");
                 game.Tap("Info/Buy");
                 Assert.True(game.RunUntil(() => Json.Find(Json.List(member.Data, "SUPERRICH_INFO"), "id", 201) != null), Seen());
                 Assert.Equal(20, Json.Long(Json.Object(member.Data, "WEALTH_DATA"), "S_COIN"));
+                Assert.True(game.RunUntil(() => Game.Active("SuperRichPurchasePanel/Back")), Seen());
+                game.Tap("SuperRichPurchasePanel/Back");
+                Assert.True(game.RunUntil(() => Game.Active("SuperRichPanel")), Seen());
+                // The default car, free, is set up again.
+                game.Tap("Tabs/Vehicle");
+                game.Tap("SuperRich_2");
+                game.Tap("Info/Buy");
+                Assert.True(game.RunUntil(() => Json.Long(Json.Object(member.Data, "SUPERRICH_SLOT"), "equipped_vehicle_item_id") == 2), Seen());
+                game.Tap("SuperRichPurchasePanel/Back");
+                game.Tap("Tabs/House");
+                game.Tap("SuperRich_101");
+                game.Tap("Info/Buy");
+                game.WaitFor("Not enough luxury coins");
 
                 game.Restart();
                 game.TouchToStart();
-                Assert.Equal(1, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+                Assert.Equal(2, MonoSingleton<PCDataManager>.instance.GetRetainCount(Marlboro.SuperRich.eSuperRichType.Vehicle));
+                Assert.True(MonoSingleton<PCDataManager>.instance.IsEquipSuperRich(2));
             }
         }
     
