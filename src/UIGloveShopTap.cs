@@ -45,7 +45,9 @@ public class UIGloveShopTap : UITabPanelActivity
 	{
 		base.OnEnter();
 		equipping = null;
-		SetTab(Mathf.Clamp(lastTab, 0, Mathf.Max(0, tabCount - 1)));
+		int tab = Mathf.Clamp(lastTab, 0, Mathf.Max(0, tabCount - 1));
+		// A tab the view holds no panel for opens the first tab that has one.
+		SetTab(tabCount > 0 && _tabs[tab].TabPanel == null ? Mathf.Max(0, Array.FindIndex(_tabs, t => t.TabPanel != null)) : tab);
 	}
 
 	public override void SetTab(int index, Intent it = null)

@@ -25,8 +25,8 @@ namespace Program.Tests
             return Game.Screen() + string.Join("\n", Player.Errors);
         }
 
-        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where a
-        // gold bar is bought with cash (the game shop's product), kept over a restart.
+        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where
+        // gold bars are bought with cash (the game shop's product) until one is refused for too little cash, kept over a restart.
         [Fact]
         public void Too_little_cash_leads_through_the_shortage_popup_to_a_gold_bar_bought_with_cash()
         {
@@ -57,9 +57,20 @@ namespace Program.Tests
                 Assert.Contains("\"6000\"", game.WaitFor("\"6000\""));
                 Assert.Equal(15, member.Cash);
 
+                // A second bar with 15 cash, then a third with 5: refused for too little cash, the shortage popup again.
+                for (int bar = 0; bar < 2; bar++)
+                {
+                    game.Tap("BuyGoldBar");
+                    game.Tap("CommonlllustPopup/No");
+                    game.Tap("PurchaseInAppPopup/Buy");
+                }
+                game.WaitFor("[CommonRequireResourcePopup]");
+                Assert.Equal(5, member.Cash);
+                Assert.Equal(7000, member.Gold);
+
                 game.Restart();
                 game.TouchToStart();
-                Assert.Contains("\"6000\"", game.WaitFor("\"15\""));
+                Assert.Contains("\"7000\"", game.WaitFor("\"5\""));
             }
         }
 
@@ -406,7 +417,7 @@ namespace Program.Tests
             }
         }
 
-        // J53: the gear menu's glove shop, its Boxes tab: a bronze box bought for gold and a silver box for a gacha ticket,
+        // J53: the gear menu's glove shop, opening on its Boxes tab (the one tab it has): a bronze box bought for gold and a silver box for a gacha ticket,
         // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
         [Fact]
         public void Two_glove_boxes_are_bought_and_revealed_and_the_gloves_kept()
@@ -416,7 +427,6 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("GearEnterPanel/GloveShop");
                 Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
-                game.Tap("GloveShopTabPanel/Tabs/Boxes");
                 game.WaitFor("Silver glove box");
                 Member member = game.State.FindMember(1001);
                 int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
@@ -516,7 +526,6 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("GearEnterPanel/GloveShop");
                 Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
-                game.Tap("GloveShopTabPanel/Tabs/Boxes");
                 game.Tap("Gacha_2/Buy");
                 game.WaitFor("Not enough glove tickets");
                 Player.Settle();
