@@ -99,21 +99,7 @@ namespace GameServer
 			{
 				JsonObject drawn = Rewards.Draw(items);
 				long id = Json.Long(drawn, "GameItemID");
-				if (Json.String(drawn, "GameItemType") == "I" && GearService.IsGear(call, id))
-				{
-					JsonObject gear = GearService.NewGear(call, member, id, System.Random.Shared);
-					JsonObject reward = Json.CopyObject(gear);
-					reward["TYPE"] = "I";
-					reward["ID"] = id;
-					reward["VALUE"] = 1;
-					reward["InventorySN"] = Json.Long(gear, "sn");
-					reward["PurchaseTime"] = GameState.Now;
-					rewards.Add(reward);
-				}
-				else
-				{
-					rewards.Add(Rewards.Give(member, Json.String(drawn, "GameItemType", string.Empty), id, Json.Long(drawn, "GameItemAmount")));
-				}
+				rewards.Add(GearService.Give(call, member, Json.String(drawn, "GameItemType", string.Empty), id, Json.Long(drawn, "GameItemAmount")));
 			}
 			JsonObject answer = CharacterService.UserAnswer(member);
 			answer["REWARD_LIST"] = rewards;

@@ -204,6 +204,26 @@ namespace GameServer
 			return gear;
 		}
 
+		/// <summary>
+		/// A reward given: a game item ("I") that is a gear is a new gear, answered with the gear's fields as the
+		/// client's GameItemReward reads them; any other reward as Rewards.Give.
+		/// </summary>
+		public static JsonObject Give(Call call, Member member, string type, long id, long value)
+		{
+			if (type != "I" || !GearService.IsGear(call, id))
+			{
+				return Rewards.Give(member, type, id, value);
+			}
+			JsonObject gear = GearService.NewGear(call, member, id, System.Random.Shared);
+			JsonObject reward = Json.CopyObject(gear);
+			reward["TYPE"] = type;
+			reward["ID"] = id;
+			reward["VALUE"] = 1;
+			reward["InventorySN"] = Json.Long(gear, "sn");
+			reward["PurchaseTime"] = GameState.Now;
+			return reward;
+		}
+
 		private static JsonObject Answer(Member member)
 		{
 			JsonObject answer = CharacterService.UserAnswer(member);

@@ -7,8 +7,8 @@
 //     ad unit) the member's offers of this rotation are reset (moved on by one, none bought), AD_INFO_LIST answered.
 //   Shop/RequestPurchaseShopProduct PRODUCT_ID, PRODUCT_COUNT -> PURCHASE_ITEM_INFO (what was given), USER_DATA,
 //     WEALTH_DATA, ROTATIONPRODUCT_LIST (for a rotation product): the price is paid (gold or cash; an in-app
-//     product is the store's, never sold here), the rewards given; a box product (boxId) opens the seed's box
-//     (timeBox.boxes) and answers its rewards as get_box_item_list.
+//     product is the store's, never sold here), the rewards given (a glove a new gear); a box product (boxId)
+//     opens the seed's box (timeBox.boxes) and answers its rewards as get_box_item_list.
 //     A CRM offer (list "CRM") is sold once, while the member's CRM_LIST holds it open ({crm_id, expired_date,
 //     buy, buy_count}): bought, it is marked so and CRM_LIST answered; a pack of a choice (packages {PackageID: rewards})
 //     gives the package SELECT_CRM_PACKAGE_ID names.
@@ -298,9 +298,9 @@ namespace GameServer
 			JsonArray given = new JsonArray();
 			for (int i = 0; i < count; i++)
 			{
-				foreach (JsonNode item in Rewards.Give(call.State, member, rewards))
+				foreach (JsonObject reward in Json.Objects(rewards))
 				{
-					given.Add(Json.Copy(item));
+					given.Add(GearService.Give(call, member, Json.String(reward, "TYPE", string.Empty), Json.Long(reward, "ID"), Json.Long(reward, "VALUE")));
 				}
 			}
 			JsonArray boxItems = new JsonArray();

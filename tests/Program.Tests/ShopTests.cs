@@ -271,31 +271,40 @@ namespace Program.Tests
             }
         }
 
-        // J51: the rotation shop: one of today's offers bought from its popup, then sold out until the next rotation.
+        // J51: the rotation shop: today's offers each named by its item (a glove or the drink); a glove offer bought from
+        // its popup, the glove kept, then sold out until the next rotation.
         [Fact]
-        public void A_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
+        public void A_glove_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
         {
+            // A new process holds no shop list of a game before (a test before may have left today's offers reset).
+            ShopService.ResetShopProductData();
             using (Game game = Game.Lobby())
             {
                 game.Tap("2_Asset_Money");
                 game.Tap("2_Asset_Money/Message");
                 game.WaitFor("Today's offers");
-                // The first of the offers the server rotates in today.
                 ShopService.ShopProductInfo offers = null;
                 ShopService.RequestShopProductData((result, info) => offers = info);
-                RotationProductData offer = offers.GetRotationProductList()[0];
-                // An item offer (the drink, on the days it is in the rotation) is named by its item.
-                if (offers.GetRotationProductList().Exists(shown => shown.productID == 4001))
+                foreach (RotationProductData shown in offers.GetRotationProductList())
                 {
-                    Assert.Equal("Energy drink", Player.FindTarget("ROT/Products/4001/Name").GetComponent<UILabel>().text);
+                    string name = StringTable.Instance.GetItem("Item_" + shown.itemID + "_Name");
+                    Assert.Equal(name, Player.FindTarget("ROT/Products/" + shown.productID + "/Name").GetComponent<UILabel>().text);
                 }
+                // Two of the three offers are shown a day, one of them at least a glove.
+                RotationProductData offer = offers.GetRotationProductList().First(shown => shown.itemID != 30001);
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
 
                 game.Tap("ROT/Products/" + offer.productID + "/Buy");
                 game.WaitFor("Bought 0/1");
                 game.Tap("RotationPopup/Buy");
                 Assert.Contains("Sold out", game.WaitFor("\"1/1\""));
-                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
-                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
+                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, member.Cash);
+                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, member.Gold);
+                JsonObject glove = (JsonObject)Json.Array(member.Data, "GEAR_LIST").Last();
+                Assert.Equal(gloves + 1, Json.Array(member.Data, "GEAR_LIST").Count);
+                Assert.Equal(offer.itemID, Json.Long(glove, "id"));
+                Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(Json.Long(glove, "sn")));
             }
         }
 
