@@ -25,8 +25,8 @@ namespace Program.Tests
             return Game.Screen() + string.Join("\n", Player.Errors);
         }
 
-        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where a
-        // gold bar is bought with cash (the game shop's product), kept over a restart.
+        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where
+        // gold bars are bought with cash (the game shop's product) until one is refused for too little cash, kept over a restart.
         [Fact]
         public void Too_little_cash_leads_through_the_shortage_popup_to_a_gold_bar_bought_with_cash()
         {
@@ -57,9 +57,20 @@ namespace Program.Tests
                 Assert.Contains("\"6000\"", game.WaitFor("\"6000\""));
                 Assert.Equal(15, member.Cash);
 
+                // A second bar with 15 cash, then a third with 5: refused for too little cash, the shortage popup again.
+                for (int bar = 0; bar < 2; bar++)
+                {
+                    game.Tap("BuyGoldBar");
+                    game.Tap("CommonlllustPopup/No");
+                    game.Tap("PurchaseInAppPopup/Buy");
+                }
+                game.WaitFor("[CommonRequireResourcePopup]");
+                Assert.Equal(5, member.Cash);
+                Assert.Equal(7000, member.Gold);
+
                 game.Restart();
                 game.TouchToStart();
-                Assert.Contains("\"6000\"", game.WaitFor("\"15\""));
+                Assert.Contains("\"7000\"", game.WaitFor("\"5\""));
             }
         }
 
@@ -260,31 +271,40 @@ namespace Program.Tests
             }
         }
 
-        // J51: the rotation shop: one of today's offers bought from its popup, then sold out until the next rotation.
+        // J51: the rotation shop: today's offers each named by its item (a glove or the drink); a glove offer bought from
+        // its popup, the glove kept, then sold out until the next rotation.
         [Fact]
-        public void A_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
+        public void A_glove_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
         {
+            // A new process holds no shop list of a game before (a test before may have left today's offers reset).
+            ShopService.ResetShopProductData();
             using (Game game = Game.Lobby())
             {
                 game.Tap("2_Asset_Money");
                 game.Tap("2_Asset_Money/Message");
                 game.WaitFor("Today's offers");
-                // The first of the offers the server rotates in today.
                 ShopService.ShopProductInfo offers = null;
                 ShopService.RequestShopProductData((result, info) => offers = info);
-                RotationProductData offer = offers.GetRotationProductList()[0];
-                // An item offer (the drink, on the days it is in the rotation) is named by its item.
-                if (offers.GetRotationProductList().Exists(shown => shown.productID == 4001))
+                foreach (RotationProductData shown in offers.GetRotationProductList())
                 {
-                    Assert.Equal("Energy drink", Player.FindTarget("ROT/Products/4001/Name").GetComponent<UILabel>().text);
+                    string name = StringTable.Instance.GetItem("Item_" + shown.itemID + "_Name");
+                    Assert.Equal(name, Player.FindTarget("ROT/Products/" + shown.productID + "/Name").GetComponent<UILabel>().text);
                 }
+                // Two of the three offers are shown a day, one of them at least a glove.
+                RotationProductData offer = offers.GetRotationProductList().First(shown => shown.itemID != 30001);
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
 
                 game.Tap("ROT/Products/" + offer.productID + "/Buy");
                 game.WaitFor("Bought 0/1");
                 game.Tap("RotationPopup/Buy");
                 Assert.Contains("Sold out", game.WaitFor("\"1/1\""));
-                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, game.State.FindMember(1001).Cash);
-                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, game.State.FindMember(1001).Gold);
+                Assert.Equal(offer.priceType == "C" ? 120 - offer.priceAmount : 120, member.Cash);
+                Assert.Equal(offer.priceType == "G" ? 5000 - offer.priceAmount : 5000, member.Gold);
+                JsonObject glove = (JsonObject)Json.Array(member.Data, "GEAR_LIST").Last();
+                Assert.Equal(gloves + 1, Json.Array(member.Data, "GEAR_LIST").Count);
+                Assert.Equal(offer.itemID, Json.Long(glove, "id"));
+                Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(Json.Long(glove, "sn")));
             }
         }
 
@@ -406,7 +426,7 @@ namespace Program.Tests
             }
         }
 
-        // J53: the gear menu's glove shop, its Boxes tab: a bronze box bought for gold and a silver box for a gacha ticket,
+        // J53: the gear menu's glove shop, opening on its Boxes tab (the one tab it has): a bronze box bought for gold and a silver box for a gacha ticket,
         // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
         [Fact]
         public void Two_glove_boxes_are_bought_and_revealed_and_the_gloves_kept()
@@ -416,7 +436,6 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("GearEnterPanel/GloveShop");
                 Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
-                game.Tap("GloveShopTabPanel/Tabs/Boxes");
                 game.WaitFor("Silver glove box");
                 Member member = game.State.FindMember(1001);
                 int gloves = Json.Array(member.Data, "GEAR_LIST").Count;
@@ -516,7 +535,6 @@ namespace Program.Tests
                 game.Tap("Gear");
                 game.Tap("GearEnterPanel/GloveShop");
                 Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
-                game.Tap("GloveShopTabPanel/Tabs/Boxes");
                 game.Tap("Gacha_2/Buy");
                 game.WaitFor("Not enough glove tickets");
                 Player.Settle();
