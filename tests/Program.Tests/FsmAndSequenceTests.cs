@@ -129,7 +129,8 @@ namespace Program.Tests
         }
 
         // #17: a league fight from the lobby plays the boxers' round intros (Intro_PC, then Intro_NPC: each sends the
-        // game manager its gesture by USSendGameMessageEvent) before the round runs; the player's jab that puts the
+        // game manager its gesture by USSendGameMessageEvent) before the round runs; a jab's hit plays the hit's cut-scene (Hit_Jab), whose
+        // USSpawnHitEffectEvent spawns the hit effect at the hitter's hit point; the player's jab that puts the
         // opponent down plays the punches' knock-down cut-scene (Down_Punch), whose USDeviceVibrateEvent vibrates the
         // device; the opponent gets up by its AI's get-up and the round runs on.
         [Fact]
@@ -139,6 +140,16 @@ namespace Program.Tests
             {
                 FightTests.StartLeagueFight(game);
                 Assert.True(SequenceManager.instance.IsExist("Intro_PC") && SequenceManager.instance.IsExist("Intro_NPC"));
+                USSpawnHitEffectEvent hitEffect = null;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                for (int i = 0; i < 40 && (hitEffect == null || !hitEffect.isSpawned); i++)
+                {
+                    Player.Frame();
+                    hitEffect = SequenceManager.instance.GetSequence("Hit_Jab").GetComponentInChildren<USSpawnHitEffectEvent>();
+                }
+                Assert.True(hitEffect.isSpawned, GameManager.enemy.stateName);
+                Assert.Equal(GameManager.player, hitEffect.hitter);
+                Assert.True(game.RunUntil(() => !hitEffect.isSpawned && GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
                 int vibrations = Handheld.VibrationCount;
                 GameManager.enemy.curDP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
