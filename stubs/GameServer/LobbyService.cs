@@ -1,5 +1,6 @@
 // Stands in for the game's server: what the client asks for as it enters the lobby (besides the shop list, in
-// ShopService), each answered from the member's state and the seed's tables.
+// ShopService), each answered from the member's state and the seed's tables (the loading screen asks the league's
+// before the member has a boxer: no MY_DATA then, no last week).
 //   SuperRich/RequestSuperRichInfo   -> SUPERRICH_INFO (the luxuries the member owns)
 //   SuperRich/RequestSuperRichSlot   -> SUPERRICH_SLOT (the ones it shows)
 //   DivisionLeague/RequestDivisionRanking     -> RANKING_DATA (the member's division)
@@ -78,7 +79,7 @@ namespace GameServer
 
 		private static JsonObject DivisionTopRanking(Call call)
 		{
-			Member member = call.Boxer;
+			Member member = call.Member;
 			JsonObject league = Json.Section(call.State.Doc, "league");
 			int maxRank = Json.Int(league, "maxRank", 50);
 			JsonArray top = League.TopRanking(call.State, int.MaxValue);
@@ -99,7 +100,10 @@ namespace GameServer
 			JsonObject answer = Json.NewObject();
 			answer["MAX_DIVISION"] = maxDivision;
 			answer["MAX_RANK"] = maxRank;
-			answer["MY_DATA"] = mine != null ? Json.CopyObject(mine) : null;
+			if (mine != null)
+			{
+				answer["MY_DATA"] = Json.CopyObject(mine);
+			}
 			answer["RANKING_DATA"] = shown;
 			return answer;
 		}
@@ -145,7 +149,7 @@ namespace GameServer
 		/// </summary>
 		private static JsonObject PrevReward(Call call)
 		{
-			Member member = call.Boxer;
+			Member member = call.Member;
 			int week = LobbyService.Week(call.State);
 			int leagueWeek = Json.Int(member.Record, "LEAGUE_WEEK", -1);
 			JsonArray prevRanking = new JsonArray();

@@ -194,7 +194,7 @@ namespace GameServer
 		private static JsonObject Daily(Call call)
 		{
 			JsonObject answer = Json.NewObject();
-			answer["MISSION_DATA"] = MissionService.DailyData(call, call.Boxer);
+			answer["MISSION_DATA"] = MissionService.DailyData(call, call.Member);
 			return answer;
 		}
 

@@ -206,7 +206,7 @@ namespace GameServer
 		/// </summary>
 		private static long Resets(Call call)
 		{
-			JsonObject resets = Json.Object(call.Boxer.Record, "ROTATION_RESETS");
+			JsonObject resets = Json.Object(call.Member.Record, "ROTATION_RESETS");
 			return resets != null && Json.Long(resets, "rotation") == ShopService.RotationIdx(call) ? Json.Long(resets, "count") : 0;
 		}
 
@@ -215,7 +215,7 @@ namespace GameServer
 		//--------------------------------------------------------------
 		private static JsonObject ProductList(Call call)
 		{
-			Member member = call.Boxer;
+			Member member = call.Member;
 			JsonObject answer = Json.NewObject();
 			if (Json.Has(call.Body, "AD_ID"))
 			{

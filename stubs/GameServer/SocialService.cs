@@ -129,11 +129,12 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Stamps today on the card running now (once a day, up to its last day) and gives that day's reward.
+		/// Stamps today on the card running now (once a day, up to its last day, once the member has its boxer) and gives
+		/// that day's reward.
 		/// </summary>
 		private static JsonObject StampEvent(Call call)
 		{
-			Member member = call.Boxer;
+			Member member = call.Member;
 			JsonObject stamp = SocialService.RunningStamp(call.State);
 			if (stamp == null || Json.Long(stamp, "StampIdx") != Json.Long(call.Body, "STAMP_IDX"))
 			{
@@ -145,7 +146,7 @@ namespace GameServer
 			JsonArray given = new JsonArray();
 			bool stamped = false;
 			JsonObject day = Json.Find(Json.List(stamp, "RewardInfo"), "StampDay", count + 1);
-			if (Json.String(record, "DAY", string.Empty) != today && day != null)
+			if (member.HasCharacter && Json.String(record, "DAY", string.Empty) != today && day != null)
 			{
 				count++;
 				record["COUNT"] = count;

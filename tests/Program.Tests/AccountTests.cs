@@ -362,9 +362,11 @@ namespace Program.Tests
         }
 
         // J3 and J4: Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); the
+        // loading screen's requests are answered with the new member's empty state (no error popup); the
         // intro tutorial's cut-scene plays and the player skips it; the player boxes the tutorial fight's steps, skips
         // the outro and reaches the boxer's creation; the player takes a name of its own over the suggested one
-        // (another boxer's is refused), picks a face and starts: the server keeps the boxer, the lobby shows it.
+        // (another boxer's is refused), picks a face and starts: the server keeps the boxer, the lobby shows it, and
+        // its league search, missions and shop work, also after a restart.
         [Fact]
         public void A_new_guest_skips_the_intro_names_the_boxer_picks_a_face_and_reaches_the_lobby()
         {
@@ -374,6 +376,9 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
                 game.Tap("Guest");
                 Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
+                Assert.DoesNotContain("[SystemCommonPopup]", Game.Screen());
+                // No attendance stamp before the boxer: its first comes with the boxer.
+                Assert.Equal(0, Json.Long(game.State.FindMember(1002).User, "FRIEND_POINT"));
                 game.Tap("TouchToStart");
                 Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
                 Assert.Equal(GameType.IntroTutorialMode, GameManager.instance.curGameMode.ModeId);
@@ -403,8 +408,27 @@ namespace Program.Tests
                 Member member = game.State.FindByName("Rocky");
                 Assert.NotNull(member);
                 Assert.Equal(10001, (int)Json.Long(member.Data["EQUIPPED_COSTUMES"][0]["id"]));
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Game.Screen());
+                // The lobby's requests answered (a player's touch waits for them), the new boxer searches the league.
+                Assert.True(game.RunUntil(() => MaldivesUnityController.Instance.TaskCount == 0), Game.Screen());
+                game.Tap("League");
+                game.Tap("Search");
+                Assert.True(game.RunUntil(() => Json.String(Json.Object(member.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
+                Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                game.Tap("Missions");
+                Assert.Contains("\"x10\"", game.WaitFor("\"In progress\""));
+                game.Tap("MissionPopup/Close");
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                game.WaitFor("Today's offers");
+                Assert.Empty(Player.Errors);
+
+                game.Restart();
+                game.TouchToStart();
                 game.Tap("Menu");
                 Assert.Contains("\"Rocky\"", game.WaitFor("\"Lv.1\""));
+                Assert.DoesNotContain("[SystemCommonPopup]", Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }
