@@ -1,5 +1,6 @@
 // Stand-in for NGUI: EventDelegate (a call kept as a target behaviour and a method name, so that it can be set in a
-// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does).
+// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does). Its
+// parameters, as NGUI's, are each an object of the view or a field or property of it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,6 +11,7 @@ public class EventDelegate
 {
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
 
     public bool oneShot = false;
 
@@ -19,6 +21,30 @@ public class EventDelegate
     [NonSerialized] private MethodInfo mMethod;
 
     public delegate void Callback();
+
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public object value
+        {
+            get
+            {
+                if (obj == null || string.IsNullOrEmpty(this.field))
+                    return obj;
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = obj.GetType().GetField(this.field, flags);
+                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(this.field, flags).GetValue(obj, null);
+            }
+        }
+    }
+
+    public Parameter[] parameters
+    {
+        get { return mParameters; }
+    }
 
     public EventDelegate()
     {
@@ -206,7 +232,7 @@ public class EventDelegate
         return found;
     }
 
-    // Calls the delegate; a method that takes parameters gets their defaults (no parameters are set in a view).
+    // Calls the delegate; a method that takes parameters gets the delegate's parameters, the defaults for those it lacks.
     public bool Execute()
     {
         if (!mCached)
@@ -225,7 +251,10 @@ public class EventDelegate
             for (int i = 0; i < ps.Length; i++)
             {
                 Type pt = ps[i].ParameterType;
-                args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
+                if (mParameters != null && i < mParameters.Length)
+                    args[i] = mParameters[i].value;
+                else
+                    args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
             }
             try
             {
@@ -350,6 +379,7 @@ public class EventDelegate
         }
         EventDelegate copy = ev.mRawDelegate ? new EventDelegate(ev.mCachedCallback) : new EventDelegate(ev.mTarget, ev.mMethodName);
         copy.oneShot = oneShot;
+        copy.mParameters = ev.mParameters;
         list.Add(copy);
     }
 

@@ -52,8 +52,8 @@ namespace Program.Tests
             }
         }
 
-        // J71: Create on the clan screen opens the founding popup; a name and Create found the clan for its gold price,
-        // and the screen turns to the new clan with the player its master.
+        // J71: Create on the clan screen opens the founding popup; a name, a picked emblem and Create found the clan for
+        // its gold price with one of the notices, and the screen turns to the new clan with the player its master.
         [Fact]
         public void Founding_a_clan_pays_its_price_and_makes_the_player_its_master()
         {
@@ -66,9 +66,14 @@ namespace Program.Tests
                 Assert.Contains("1000", game.WaitFor("[ClanCreatePopup]"));
 
                 Assert.True(Player.TypeText("ClanName", "Southpaws"));
+                game.Tap("ClanCreatePopup/Marks/2");
                 game.Tap("ClanCreatePopup/Create");
 
                 Assert.Contains("Ironfist", game.WaitFor("Southpaws"));
+                JsonObject clan = ClanService.Find(game.State, 5001);
+                Assert.Equal("clanmark3", Json.String(clan, "SymbolMarkId"));
+                Assert.DoesNotContain("AutoNotice", Json.String(clan, "Notice"));
+                Assert.Contains(Json.String(clan, "Notice"), Game.Screen());
                 Assert.True(Game.Active("MasterOption"));
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4000, member.Gold);
