@@ -295,6 +295,9 @@ public class UIClanMainPanel : UIPanelActivity
         var isClan = ClanIdx > 0;
         if (isClan == false)
         {
+            // A player who left: the member's loops stop (the box timer reads the clan info, which is gone).
+            StopCoroutine("UpdateChatting");
+            StopCoroutine("UpdateClanBoxTimer");
             OnRecommendTab();
             _clanRecommendTab.Init();
 

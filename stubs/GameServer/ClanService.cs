@@ -26,6 +26,9 @@
 //   Clan/RequestExpelClanMember, Clan/RequestChangeClanMaster CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
 //   Clan/RequestUpdateClanNotice CLAN_IDX, NOTICE; Clan/RequestChangeClanOption CLAN_IDX, AUTO_JOIN, SHOW_RECOMMEND,
 //     SHOW_SEARCH, JOIN_CONDITION -> CLAN_INFO
+//   Clan/RequestUpdateClanName CLAN_IDX, CLAN_NAME; Clan/RequestChangeClanMark CLAN_IDX, SYMBOL_MARK_ID -> CLAN_INFO,
+//     USER_DATA (the seed's renameCost / markCost in cash)
+//   Clan/RequestChangeMemberPosition CLAN_IDX, TARGET_MEMBER_IDX, POSITION (1 member, 2 manager) -> CLAN_MEMBER_INFO
 // Clan skills (the clan's CLAN_SKILLS, each a ClanSkillItem {SKILL_ID, ABILITY_LEVEL_1..3}; the seed's clanSkills give
 // each skill's price and the price of an ability level; a master or manager buys and raises them):
 //   Clan/RequestPurchaseClanSkill CLAN_IDX, SKILL_ID -> CLAN_SKILL, REMAIN_MONEY_TYPE, REMAIN_MONEY
@@ -78,6 +81,9 @@ namespace GameServer
 			routes.Post("Clan/RequestUpgradeClanSkill", ClanService.UpgradeSkill, changes: true);
 			routes.Post("Clan/RequestOpenClanSkillSlot", ClanService.OpenSkillSlot, changes: true);
 			routes.Post("Clan/RequestUpdateClanSkillSlot", ClanService.UpdateSkillSlot, changes: true);
+			routes.Post("Clan/RequestUpdateClanName", ClanService.UpdateName, changes: true);
+			routes.Post("Clan/RequestChangeClanMark", ClanService.ChangeMark, changes: true);
+			routes.Post("Clan/RequestChangeMemberPosition", ClanService.ChangePosition, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -345,18 +351,7 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the member has a clan already");
 			}
-			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
-			if (name.Length < 2 || name.Length > 16)
-			{
-				throw new ServerError(ClanService.ClanNameError, "clan name of " + name.Length + " characters");
-			}
-			foreach (JsonObject other in Json.Objects(ClanService.Clans(call.State)))
-			{
-				if (string.Equals(Json.String(other, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
-				{
-					throw new ServerError(ClanService.ClanNameExists, "clan name in use: " + name);
-				}
-			}
+			string name = ClanService.NewName(call);
 			JsonObject settings = ClanService.Settings(call.State);
 			bool cash = Json.Bool(call.Body, "PRICE_IS_CASH");
 			long price = Json.Long(settings, "createCost", 0);
@@ -393,6 +388,26 @@ namespace GameServer
 			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
 			answer["PLAY_LOG_LIST"] = new JsonArray();
 			return answer;
+		}
+
+		/// <summary>
+		/// The request's CLAN_NAME: 2 to 16 characters, no clan's name yet.
+		/// </summary>
+		private static string NewName(Call call)
+		{
+			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
+			if (name.Length < 2 || name.Length > 16)
+			{
+				throw new ServerError(ClanService.ClanNameError, "clan name of " + name.Length + " characters");
+			}
+			foreach (JsonObject other in Json.Objects(ClanService.Clans(call.State)))
+			{
+				if (string.Equals(Json.String(other, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new ServerError(ClanService.ClanNameExists, "clan name in use: " + name);
+				}
+			}
+			return name;
 		}
 
 		private static JsonObject MyClanInfo(Call call)
@@ -675,6 +690,55 @@ namespace GameServer
 			clan["JoinCondition"] = Math.Max(0, Json.Int(call.Body, "JOIN_CONDITION"));
 			JsonObject answer = Json.NewObject();
 			answer["CLAN_INFO"] = ClanService.Info(clan);
+			return answer;
+		}
+
+		/// <summary>
+		/// The master renames the clan for the seed's renameCost in cash.
+		/// </summary>
+		private static JsonObject UpdateName(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			return ClanService.PaidChange(call, clan, "Name", ClanService.NewName(call), "renameCost");
+		}
+
+		private static JsonObject PaidChange(Call call, JsonObject clan, string key, string value, string cost)
+		{
+			call.Boxer.Pay(Member.PriceCash, Json.Long(ClanService.Settings(call.State), cost));
+			clan[key] = value;
+			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			return answer;
+		}
+
+		/// <summary>
+		/// The master changes the clan's emblem for the seed's markCost in cash.
+		/// </summary>
+		private static JsonObject ChangeMark(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			string mark = Json.String(call.Body, "SYMBOL_MARK_ID", string.Empty);
+			if (mark.Length == 0 || mark == Json.String(clan, "SymbolMarkId"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no new emblem: " + mark);
+			}
+			return ClanService.PaidChange(call, clan, "SymbolMarkId", mark, "markCost");
+		}
+
+		/// <summary>
+		/// The master makes another member a manager or a plain member (POSITION).
+		/// </summary>
+		private static JsonObject ChangePosition(Call call)
+		{
+			JsonObject row = ClanService.OtherMember(call, ClanService.MasterClan(call));
+			short position = (short)Json.Int(call.Body, "POSITION");
+			if (position != ClanService.Normal && position != ClanService.Manager)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no position " + position);
+			}
+			row["Position"] = position;
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_MEMBER_INFO"] = Json.CopyObject(row);
 			return answer;
 		}
 

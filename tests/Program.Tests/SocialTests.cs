@@ -158,6 +158,69 @@ namespace Program.Tests
             }
         }
 
+        // J73: on the management's info tab the master types the notice and the join condition, switches auto join on,
+        // renames the clan and picks another emblem (for cash); the server keeps each.
+        [Fact]
+        public void The_master_saves_the_notice_condition_auto_join_name_and_emblem()
+        {
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                JsonObject clan = ClanService.Find(game.State, 4002);
+                Member member = game.State.FindMember(1001);
+                OpenClanManagement(game);
+
+                Assert.True(Player.TypeText("Tabs/Info/NoticeInput", "Spar at dawn"));
+                Assert.True(game.RunUntil(() => Json.String(clan, "Notice") == "Spar at dawn"), Game.Screen());
+                Assert.True(Player.TypeText("Tabs/Info/Condition", "120"));
+                Assert.True(game.RunUntil(() => Json.Int(clan, "JoinCondition") == 120), Game.Screen());
+                game.Tap("Tabs/Info/AutoJoin");
+                Assert.True(game.RunUntil(() => Json.Bool(clan, "AutoJoin")), Game.Screen());
+
+                game.Tap("Tabs/Info/Rename");
+                Assert.True(Player.TypeText("ClanNameChangePopup/NewName", "Dawn Owls"));
+                game.Tap("ClanNameChangePopup/Change");
+                Assert.True(game.RunUntil(() => Json.String(clan, "Name") == "Dawn Owls"), Game.Screen());
+                game.Tap("Tabs/Info/Emblem");
+                game.Tap("ClanMarkChangePopup/Marks/4");
+                game.Tap("ClanMarkChangePopup/Change");
+                Assert.True(game.RunUntil(() => Json.String(clan, "SymbolMarkId") == "clanmark5"), Game.Screen());
+                Assert.Equal(120 - 50 - 20, member.Cash);
+                Assert.Contains("Dawn Owls", game.WaitFor("Spar at dawn"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J73: the master tab lists the members; the master expels one, then hands the clan to another; the clan screen
+        // shows the player as a plain member, who leaves the clan.
+        [Fact]
+        public void The_master_expels_a_member_passes_the_clan_on_and_leaves()
+        {
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                JsonArray members = Json.List(ClanService.Find(game.State, 4002), "MEMBERS");
+                OpenClanManagement(game);
+                game.Tap("MasterTab");
+                game.WaitFor("Hook Master");
+
+                game.Tap("Tabs/Master/List/Member(Clone)/Buttons/Expel");
+                game.Tap("CommonPopup/Yes");
+                Assert.True(game.RunUntil(() => members.Count == 3), Game.Screen());
+                game.Tap("Tabs/Master/List/Member(Clone)/Buttons/Master");
+                game.Tap("CommonPopup/Yes");
+                Assert.True(game.RunUntil(() => Json.Long(ClanService.Find(game.State, 4002), "MasterMemberIdx") != 1001), Game.Screen());
+                Assert.True(game.RunUntil(() => Game.Active("Join/Leave")), Game.Screen());
+                Assert.Equal(ClanService.Normal, Json.Int(Json.Find(members, "MemberIdx", 1001), "Position"));
+
+                // A plain member now, the player leaves the clan: the screen turns to the clans to join.
+                game.Tap("Join/Leave");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("CreateClan")), Game.Screen());
+                game.RunUntil(() => false);
+                Assert.Equal(0, Json.Long(game.State.FindMember(1001).User, "CLAN_IDX"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J76 (no screen in src calls it): the master buys a clan skill, raises an ability of it, opens a clan skill
         // slot for spirit gold and puts the skill in it (ClanManager's requests).
         [Fact]
@@ -321,6 +384,16 @@ namespace Program.Tests
                 Assert.Equal(5300, member.Gold);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // The clan screen's master option: the clan's management.
+        private static void OpenClanManagement(Game game)
+        {
+            game.Tap("Menu");
+            game.Tap("Clan");
+            game.WaitFor("Late sparring every day");
+            game.Tap("MasterOption");
+            game.WaitFor("[ClanManagementPanel]");
         }
 
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
