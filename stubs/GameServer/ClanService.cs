@@ -17,6 +17,8 @@
 //   Clan/RequestRefreshClanInfo CLAN_IDX -> CLAN_INFO, CLAN_SKILL_LIST, ATTEND_MEMBER_COUNT
 //   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
+//   Clan/RequestClanBoxReward -> REWARD_LIST, USER_DATA (the box the clan's donations reached in the last period, once
+//     a member: see DonationPeriod; CLAN_REWARD_INFO HasDonationReward, LastDonationPoint)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
 //   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint)
 // The master's (the clan's master only):
@@ -84,6 +86,7 @@ namespace GameServer
 			routes.Post("Clan/RequestUpdateClanName", ClanService.UpdateName, changes: true);
 			routes.Post("Clan/RequestChangeClanMark", ClanService.ChangeMark, changes: true);
 			routes.Post("Clan/RequestChangeMemberPosition", ClanService.ChangePosition, changes: true);
+			routes.Post("Clan/RequestClanBoxReward", ClanService.BoxReward, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -179,13 +182,14 @@ namespace GameServer
 			return DateTime.UtcNow.ToString("yyyy-MM-dd");
 		}
 
-		private static JsonObject RewardInfo(Member member, JsonObject clan)
+		private static JsonObject RewardInfo(GameState state, Member member, JsonObject clan)
 		{
 			JsonObject info = Json.NewObject();
 			info["HasDailyReward"] = Json.String(member.Record, "CLAN_DAILY_DAY", string.Empty) != ClanService.Today();
-			info["HasDonationReward"] = false;
+			int last = ClanService.DonationPeriod(state, clan) - 1;
+			info["HasDonationReward"] = ClanService.LastBox(state, clan) != null && Json.Int(member.Record, "CLAN_BOX_PERIOD", -1) != last;
 			info["HasSeasonReward"] = false;
-			info["LastDonationPoint"] = Json.Long(clan, "DonationPoint");
+			info["LastDonationPoint"] = Json.Long(clan, "LAST_DONATION_POINT");
 			info["SeasonId"] = 0;
 			info["SeasonRank"] = 0;
 			return info;
@@ -207,7 +211,7 @@ namespace GameServer
 			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
 			answer["CLAN_INFO"] = ClanService.Info(clan);
 			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
-			answer["CLAN_REWARD_INFO"] = ClanService.RewardInfo(call.Boxer, clan);
+			answer["CLAN_REWARD_INFO"] = ClanService.RewardInfo(call.State, call.Boxer, clan);
 			answer["CLAN_RANK_INFO"] = ClanService.RankInfo(clan);
 			return answer;
 		}
@@ -480,10 +484,67 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ParameterMismatch, "the clan's daily reward was taken today");
 			}
 			member.Record["CLAN_DAILY_DAY"] = ClanService.Today();
-			JsonObject answer = CharacterService.UserAnswer(member);
-			answer["REWARD_LIST"] = Rewards.Give(call.State, member, Json.List(ClanService.Settings(call.State), "dailyReward"));
-			answer["USER_DATA"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			return ClanService.RewardAnswer(call, Json.List(ClanService.Settings(call.State), "dailyReward"));
+		}
+
+		private static JsonObject RewardAnswer(Call call, JsonArray rewards)
+		{
+			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
+			answer["REWARD_LIST"] = Rewards.Give(call.State, call.Boxer, rewards);
+			answer["USER_DATA"] = CharacterService.UserAnswer(call.Boxer)["USER_DATA"].DeepClone();
 			return answer;
+		}
+
+		/// <summary>
+		/// The clan's donation period now (the seed's donationBox {start, seconds}, as the client's
+		/// SCHEDULE_ClanDonationReward, 0 the first): at a new period the points of the one before are the clan's
+		/// LAST_DONATION_POINT and DonationPoint starts again from 0.
+		/// </summary>
+		public static int DonationPeriod(GameState state, JsonObject clan)
+		{
+			JsonObject settings = Json.Object(ClanService.Settings(state), "donationBox");
+			DateTime start = DateTime.Parse(Json.String(settings, "start"), null, System.Globalization.DateTimeStyles.AdjustToUniversal);
+			int now = (int)Math.Floor((DateTime.UtcNow - start).TotalSeconds / Json.Double(settings, "seconds"));
+			int period = Json.Int(clan, "DONATION_PERIOD", now);
+			if (period != now)
+			{
+				clan["LAST_DONATION_POINT"] = period == now - 1 ? Json.Long(clan, "DonationPoint") : 0;
+				clan["DonationPoint"] = 0;
+			}
+			clan["DONATION_PERIOD"] = now;
+			return now;
+		}
+
+		/// <summary>
+		/// The box the clan's last period reached (the seed's donationBox boxes, each from its points on), or none.
+		/// </summary>
+		private static JsonObject LastBox(GameState state, JsonObject clan)
+		{
+			JsonObject found = null;
+			foreach (JsonObject box in Json.Objects(Json.List(Json.Object(ClanService.Settings(state), "donationBox"), "boxes")))
+			{
+				if (Json.Long(box, "points") <= Json.Long(clan, "LAST_DONATION_POINT"))
+				{
+					found = box;
+				}
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The member's box of the clan's last donation period, once.
+		/// </summary>
+		private static JsonObject BoxReward(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			int last = ClanService.DonationPeriod(call.State, clan) - 1;
+			JsonObject box = ClanService.LastBox(call.State, clan);
+			if (box == null || Json.Int(call.Boxer.Record, "CLAN_BOX_PERIOD", -1) == last)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no clan box to take");
+			}
+			call.Boxer.Record["CLAN_BOX_PERIOD"] = last;
+			return ClanService.RewardAnswer(call, Json.List(box, "reward"));
 		}
 
 		private static JsonObject ChatList(Call call)

@@ -82,8 +82,8 @@ namespace Program.Tests
             }
         }
 
-        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once, and a
-        // chat message goes to the clan's chat.
+        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once (its popup after
+        // the clan character's motion), and a chat message goes to the clan's chat.
         [Fact]
         public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
         {
@@ -100,6 +100,7 @@ namespace Program.Tests
 
                 game.Tap("DailyBox");
                 Assert.True(game.RunUntil(() => member.Gold == 5200), Game.Screen());
+                OpenRewardBox(game);
 
                 game.Tap("ChatOpen");
                 game.WaitFor("Welcome to the gloves");
@@ -109,6 +110,47 @@ namespace Program.Tests
                 Assert.Equal(2, Json.List(ClanService.Find(game.State, 4001), "CHAT").Count);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J72: the clan's donations of the last period reached a box: the clan screen shows it, and a tap opens it (once),
+        // kept over a restart.
+        [Fact]
+        public void A_member_takes_the_box_of_the_clan_donations()
+        {
+            using (Game game = LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4001);
+                clan["DONATION_PERIOD"] = ClanService.DonationPeriod(game.State, clan) - 1;
+                clan["DonationPoint"] = 150;
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                Assert.True(game.RunUntil(() => Game.Active("Join/ClanBox")), Game.Screen());
+                game.Tap("Join/ClanBox");
+                Assert.True(game.RunUntil(() => member.Gold == 5300), Game.Screen());
+                OpenRewardBox(game);
+                Assert.False(Game.Active("Join/ClanBox"));
+                Assert.Equal(0, Json.Long(clan, "DonationPoint"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                Assert.False(Game.Active("Join/ClanBox"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The reward's box popup, after the clan character's motion: opened, all shown, closed.
+        private static void OpenRewardBox(Game game)
+        {
+            Assert.True(game.RunUntil(() => Game.Active("RewardBoxOpenPopup/BoxOpen")), Game.Screen());
+            game.Tap("RewardBoxOpenPopup/BoxOpen");
+            game.Tap("RewardBoxOpenPopup/Skip");
+            game.Tap("RewardBoxOpenPopup/All/OK");
+            Assert.True(game.RunUntil(() => !Game.Active("RewardBoxOpenPopup")), Game.Screen());
         }
 
         // J75: the clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
