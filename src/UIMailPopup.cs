@@ -316,8 +316,19 @@ public class UIMailPopup : UIPopupActivity
         StartCoroutine(RefreshMailList());
 	}
 
+	/// <summary>
+	/// The clan tab: the requests to join that the player's clan received, one note each (the nothing message when none).
+	/// </summary>
 	public void RefreshClanJoinRecvList()
 	{
+		ClanManager.instance.GetClanJoinRecvList(delegate (MaldivesResult result, List<Marlboro.Clan.ClanJoinHistoryInfo> joinList)
+		{
+			_clanMailNothingMsg.SetActive(joinList.Count == 0);
+			_clanMailScrollView.Initialization(joinList.Count, delegate (UIRecyclingListItem item, int index)
+			{
+				item.GetComponent<UIClanManagementWaitItem>().Init(joinList[index], null);
+			});
+		});
 	}
 
 	public void OnClanMailTab()

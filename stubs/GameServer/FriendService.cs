@@ -18,6 +18,10 @@
 // The friend-point roulette: the seed's "friendGacha" {id, price, perDay, items [GachaItemSaleInfo {GameItemType,
 // GameItemID, GameItemAmount, weight}]} (GameCustomTable FRIEND_POINT_GACHA_ID / _AVAILABLE_COUNT, ConstantTable
 // FRIEND_POINT_GACHA_PRICE); the game data's GACHA_ITEM_LIST carries its items under its id.
+//   Friend/RequestSendPoint TARGET_MEMBER_IDX, IS_REST_USER, WITH_MAIL -> LAST_GAME_FRIEND_GIFT_AP_TIME, NEXT_GIFT_TIME,
+//     REST_FRIEND_REWARD, USER_DATA: the seed's sendPoint (sendPointWithMail, mailed to a friend who is a member) friend
+//     points, once in giftHours a friend (SOCIAL POINT_TIMES), restReward for a friend away restDays; the game data's
+//     FRIEND_LIST holds the friends (FriendProfileData).
 //   Friend/RequestFriendGacha -> REWARD_LIST [GameItemReward], USER_DATA: one item drawn by weight for price friend
 //     points, perDay a day (USER_DATA FRIEND_POINT_GACHA_COUNT, started again on the member's social DAY)
 using System;
@@ -39,6 +43,7 @@ namespace GameServer
 			routes.Post("Social/SearchByNickname", FriendService.Search);
 			routes.Post("Social/InviteFriend", FriendService.Invite, changes: true);
 			routes.Post("Friend/RequestFriendGacha", FriendService.FriendGacha, changes: true);
+			routes.Post("Friend/RequestSendPoint", FriendService.SendPoint, changes: true);
 		}
 
 		private static JsonObject Settings(Call call)
@@ -223,15 +228,25 @@ namespace GameServer
 			return answer;
 		}
 
-		private static JsonObject SendGift(Call call)
+		/// <summary>
+		/// The member's friend TARGET_MEMBER_IDX.
+		/// </summary>
+		private static JsonObject FriendOf(Call call, Member member)
 		{
-			Member member = call.Boxer;
 			long target = Json.Long(call.Body, "TARGET_MEMBER_IDX");
 			if (!FriendService.Holds(FriendService.Friends(member), target))
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "member " + target + " is no friend");
 			}
-			long score = Json.Long(FriendService.Other(call, target), "score");
+			return FriendService.Other(call, target);
+		}
+
+		private static JsonObject SendGift(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject other = FriendService.FriendOf(call, member);
+			long target = Json.Long(other, "idx");
+			long score = Json.Long(other, "score");
 			JsonObject social = FriendService.Record(member);
 			if (Json.Long(social, "GIFT_COUNT") >= Json.Long(FriendService.Settings(call), "giftLimit", 10) || FriendService.GiftRemainSeconds(call, member, target) > 0)
 			{
@@ -337,6 +352,11 @@ namespace GameServer
 		/// </summary>
 		private static void MailInviteReward(Member member, JsonObject inviter, JsonObject reward)
 		{
+			FriendService.Mail(member, inviter, reward, "Friends with " + Json.String(inviter, "name"));
+		}
+
+		private static void Mail(Member member, JsonObject inviter, JsonObject reward, string content)
+		{
 			JsonObject mail = Json.NewObject();
 			JsonArray mails = Json.List(member.Record, "MAIL");
 			long mailIdx = 1;
@@ -349,7 +369,7 @@ namespace GameServer
 			mail["FromMemberIdx"] = Json.Long(inviter, "idx");
 			mail["SenderName"] = Json.String(inviter, "name");
 			mail["SenderProfileImgUrl"] = Json.String(inviter, "img");
-			mail["MailContent"] = "Friends with " + Json.String(inviter, "name");
+			mail["MailContent"] = content;
 			mail["MailReward"] = Json.CopyObject(reward);
 			mail["RewardItemType"] = Json.String(reward, "TYPE", string.Empty);
 			mail["RewardItemID"] = Json.Long(reward, "ID");
@@ -427,11 +447,84 @@ namespace GameServer
 		/// </summary>
 		public static void GameData(Call call, JsonObject answer)
 		{
+			JsonArray list = new JsonArray();
+			foreach (JsonNode node in FriendService.Friends(call.Member))
+			{
+				JsonObject friend = FriendService.Player(call, Json.Long(node));
+				if (friend != null)
+				{
+					list.Add(FriendService.Profile(call, call.Member, friend));
+				}
+			}
+			answer["FRIEND_LIST"] = list;
 			JsonObject gacha = Json.Object(call.State.Doc, "friendGacha");
 			if (gacha != null)
 			{
 				Json.Section(answer, "GACHA_ITEM_LIST")[Json.Long(gacha, "id").ToString()] = Json.Copy(Json.List(gacha, "items"));
 			}
+		}
+
+		/// <summary>
+		/// A friend as the friends' popup shows it (FriendProfileData): its last login (a member's own, an opponent's in
+		/// the seed's opponentLogins), resting when that is restDays old; when the next friend point may go; the last spar.
+		/// </summary>
+		private static JsonObject Profile(Call call, Member member, JsonObject friend)
+		{
+			string idx = Json.Long(friend, "idx").ToString();
+			Member other = call.State.FindMember(Json.Long(friend, "idx"));
+			long login = other != null ? Json.Long(other.Record, "LAST_LOGIN") : Json.Long(Json.Object(FriendService.Settings(call), "opponentLogins"), idx, GameState.Now);
+			JsonObject row = Json.NewObject();
+			row["MemberIdx"] = Json.Long(friend, "idx");
+			row["UserName"] = Json.String(friend, "name");
+			row["ProfileImageUrl"] = Json.String(friend, "img");
+			row["Country"] = Json.String(friend, "nation");
+			row["IntroMessage"] = string.Empty;
+			row["LastLoginTime"] = login;
+			row["IsRestUser"] = GameState.Now - login > TimeSpan.FromDays(Json.Double(FriendService.Settings(call), "restDays", 7)).Ticks;
+			row["NextGiftTime"] = Json.Long(Json.Section(FriendService.Record(member), "POINT_TIMES"), idx, DateTime.MinValue.Ticks);
+			row["LastSocialMatchDate"] = Json.Long(Json.Section(member.Record, "SOCIAL_MATCH_DATES"), idx, DateTime.MinValue.Ticks);
+			return row;
+		}
+
+		/// <summary>
+		/// A friend point to a friend, once in giftHours: the member's friend points (sendPointWithMail with a mail to a
+		/// friend who is a member, else sendPoint), a resting friend's restReward besides.
+		/// </summary>
+		private static JsonObject SendPoint(Call call)
+		{
+			Member member = call.Boxer;
+			JsonObject settings = FriendService.Settings(call);
+			JsonObject friend = FriendService.Profile(call, member, FriendService.FriendOf(call, member));
+			long target = Json.Long(friend, "MemberIdx");
+			JsonObject times = Json.Section(FriendService.Record(member), "POINT_TIMES");
+			if (Json.Long(friend, "NextGiftTime") > GameState.Now)
+			{
+				throw new ServerError(3100, "a friend point went to " + target + " already");
+			}
+			bool withMail = Json.Bool(call.Body, "WITH_MAIL");
+			long points = Json.Long(settings, withMail ? "sendPointWithMail" : "sendPoint");
+			member.User["FRIEND_POINT"] = Json.Long(member.User, "FRIEND_POINT") + points;
+			Member other = call.State.FindMember(target);
+			if (withMail && other != null)
+			{
+				JsonObject point = Json.NewObject();
+				point["TYPE"] = "Z";
+				point["ID"] = 0;
+				point["VALUE"] = points;
+				FriendService.Mail(other, FriendService.Player(call, member.Idx), point, "A friend point from " + member.UserName);
+			}
+			long next = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "giftHours", 24)).Ticks;
+			times[target.ToString()] = next;
+			JsonObject answer = CharacterService.UserAnswer(member);
+			answer["LAST_GAME_FRIEND_GIFT_AP_TIME"] = GameState.Now;
+			answer["NEXT_GIFT_TIME"] = next;
+			if (Json.Bool(friend, "IsRestUser"))
+			{
+				JsonObject reward = Json.Object(settings, "restReward");
+				answer["REST_FRIEND_REWARD"] = Rewards.Give(member, Json.String(reward, "TYPE"), Json.Long(reward, "ID"), Json.Long(reward, "VALUE"));
+				answer["USER_DATA"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			}
+			return answer;
 		}
 
 		private static JsonObject FriendGacha(Call call)

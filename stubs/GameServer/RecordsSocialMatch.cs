@@ -1,8 +1,8 @@
-// Stands in for the game's server: the friend match, a spar with another member, once per friend in the seed's
+// Stands in for the game's server: the friend match, a spar with another player, once per friend in the seed's
 // socialMatch.termMinutes (the last spar with each is kept in the record's SOCIAL_MATCH_DATES); it brings friend
 // points (USER_DATA FRIEND_POINT: the seed's winPoints or losePoints), no score.
-//   SocialMatch/requestPickPlayer NPC_MEMBER_IDX -> PICKED_NPC_DATA: another member with a character; it becomes the
-//     picked spar.
+//   SocialMatch/requestPickPlayer NPC_MEMBER_IDX -> PICKED_NPC_DATA: another player (a member with a character or an
+//     opponent of the seed); it becomes the picked spar.
 //   SocialMatch/requestMatchStart NPC_MEMBER_IDX -> LAST_SOCIAL_MATCH_DATE (ticks), USER_DATA: the member picked, its
 //     cool-down over.
 //   SocialMatch/requestMatchGameResult MATCH_ANALYTICS{EnemyMemberIdx, Winner} -> MATCH_RESULT, CHANGE_WEEKIDX (false),
@@ -30,16 +30,15 @@ namespace GameServer
 		{
 			Member me = call.Boxer;
 			long target = Json.Long(call.Body, "NPC_MEMBER_IDX");
-			Member friend = call.State.FindMember(target);
-			if (friend == null || friend == me || !friend.HasCharacter)
-			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no member " + target + " to spar with");
-			}
 			JsonObject enemy = RecordsService.Opponent(call, target);
+			if (enemy == null || target == me.Idx)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no player " + target + " to spar with");
+			}
 			JsonObject picked = Json.NewObject();
 			picked["STATE"] = "spar picked";
 			picked["ENEMY_MEMBER_IDX"] = target;
-			picked["ENEMY_LEVEL"] = friend.Level;
+			picked["ENEMY_LEVEL"] = Json.Int(enemy, "UserLevel", 1);
 			me.Record["MATCH"] = picked;
 
 			JsonObject answer = Json.NewObject();

@@ -371,6 +371,49 @@ namespace Program.Tests
             }
         }
 
+        // J67/J68: the friends' popup lists the friends; Send gives a friend a friend point (the points come to the
+        // player, with a mail), and a friend away a week gets a gift besides, from its own popup; each once a day.
+        [Fact]
+        public void Friend_points_go_to_a_friend_and_a_gift_to_a_resting_one()
+        {
+            using (Game game = LobbyOf((GameState state) => Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002, 900003)))
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.WaitFor("Low Guard");
+                long points = Json.Long(member.User, "FRIEND_POINT");
+                game.Tap("List/Friends/Friend(Clone)/Send");
+                game.Tap("CommonSendPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 20), Game.Screen());
+
+                game.Tap("List/RestOnly");
+                game.Tap("List/Friends/Friend(Clone)/Send");
+                Assert.Contains("Low Guard", game.WaitFor("[UIRestFriendSendPopup]"));
+                game.Tap("UIRestFriendSendPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 70), Game.Screen());
+                Assert.Equal(2, Json.Object(Json.Object(member.Record, "SOCIAL"), "POINT_TIMES").Count);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J68: the mailbox's clan tab shows the requests to join the master's clan.
+        [Fact]
+        public void The_mailbox_clan_tab_shows_the_requests_to_join_the_clan()
+        {
+            using (Game game = LobbyInClan(4002, ClanService.Master))
+            {
+                game.Tap("Menu");
+                game.Tap("Mail");
+                game.WaitFor("Welcome to the gym");
+                game.Tap("MailPopup/ClanTab");
+                Assert.True(game.RunUntil(() => Game.Active("ClanMails/List/Note(Clone)")), Game.Screen());
+                Assert.Contains("Low Guard", Game.Screen());
+                Assert.False(Game.Active("ClanMails/Nothing"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J56: the common menu's Friends button opens the friends' popup; its roulette button opens the friend-point
         // roulette, which spins for friend points as many times as the day allows (2), then refuses; kept over a restart.
         [Fact]
@@ -441,14 +484,23 @@ namespace Program.Tests
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         private static Game LobbyInClan(long clanIdx, short position)
         {
-            Game game = new Game();
-            game.State.FindMember(1001).User["CLAN_IDX"] = clanIdx;
-            JsonObject clan = ClanService.Find(game.State, clanIdx);
-            if (position == ClanService.Master)
+            return LobbyOf((GameState state) =>
             {
-                clan["MasterMemberIdx"] = 1001;
-            }
-            Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+                state.FindMember(1001).User["CLAN_IDX"] = clanIdx;
+                JsonObject clan = ClanService.Find(state, clanIdx);
+                if (position == ClanService.Master)
+                {
+                    clan["MasterMemberIdx"] = 1001;
+                }
+                Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+            });
+        }
+
+        // The lobby of the seed member, its state set before the start.
+        private static Game LobbyOf(System.Action<GameState> before)
+        {
+            Game game = new Game();
+            before(game.State);
             CommonUtil.SetGuestUserId("seed-guest-1001");
             game.Start();
             Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
