@@ -50,6 +50,7 @@ public class SocialmatchWaitMode : GameMode
         Initialization();
         base.OnEnterMode();
         MonoSingleton<UIPanelManager>.instance.RefreshCurPanel();
+        MonoSingleton<GameManager>.instance.SetMatchType(MatchType.SocialMatch);
     }
 
     public override void OnLeaveMode()

@@ -397,6 +397,37 @@ namespace Program.Tests
             }
         }
 
+        // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match, given up it is a
+        // loss that brings the lose friend points; the friend's Match stays off until the term is over.
+        [Fact]
+        public void A_friend_match_is_fought_to_its_result_then_waits_its_term()
+        {
+            using (Game game = LobbyOf((GameState state) => Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002)))
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.WaitFor("Quick Feet");
+                game.Tap("List/Friends/Friend(Clone)/Match");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.SocialMatchWaitMode)), Game.Screen());
+                long points = Json.Long(member.User, "FRIEND_POINT");
+                game.Tap("Fight");
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                Assert.Equal(points + 5, Json.Long(member.User, "FRIEND_POINT"));
+
+                game.Tap("Next");
+                game.WaitFor("[OpponentSearchPanel]");
+                game.Tap("Home");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                game.Tap("Menu");
+                game.Tap("Friends");
+                Assert.Contains("Match [button, disabled]", game.WaitFor("Quick Feet"));
+                game.Tap("List/Friends/Friend(Clone)/Match");
+                Assert.False(MonoSingleton<GameManager>.instance.CheckGameMode(GameType.SocialMatchWaitMode));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J68: the mailbox's clan tab shows the requests to join the master's clan.
         [Fact]
         public void The_mailbox_clan_tab_shows_the_requests_to_join_the_clan()
