@@ -199,6 +199,24 @@ namespace GameServer
 			return gear;
 		}
 
+		/// <summary>
+		/// A new glove of the seed's items for the member, as the reward the client adds (GameItemReward "I" with the
+		/// gear's serial and options).
+		/// </summary>
+		public static JsonObject GiveGlove(Call call, Member member, long id)
+		{
+			if (Json.String(GearService.Item(call, id), "type") != "Glove")
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "gear " + id + " is no glove");
+			}
+			JsonObject reward = Json.CopyObject(GearService.NewGear(call, member, id, new Random()));
+			reward["TYPE"] = "I";
+			reward["ID"] = id;
+			reward["VALUE"] = 1;
+			reward["InventorySN"] = Json.Long(reward, "sn");
+			return reward;
+		}
+
 		private static JsonObject Answer(Member member)
 		{
 			JsonObject answer = CharacterService.UserAnswer(member);

@@ -2,6 +2,8 @@
 // achievements and the stamp card are added below as they are served), each answered from the member's state.
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
 //   Mail/ReadAllMail MAIL_IDX_LIST -> DATA {mails, rewards, profile} (each as Mail/ReadMail)
+//   Mail/ReadGloveSelectMail MAIL_IDX, GEAR_ID -> MAIL_IDX, REWARD_INFO: a glove-select mail (RewardItemType W) claimed
+//     for a new glove of the member's pick
 //   UserData/ChangeUserIntro USER_INTRO_MSG -> USER_DATA (the member's introduction, at most 60 characters)
 //   Stamp/Event STAMP_IDX -> USER_STAMP_COUNT, IS_NEW_STAMP, REWARD_LIST, USER_DATA (a stamp a day on the seed's card
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
@@ -18,6 +20,7 @@ namespace GameServer
 		{
 			routes.Post("Mail/ReadMail", SocialService.ReadMail, changes: true);
 			routes.Post("Mail/ReadAllMail", SocialService.ReadAllMail, changes: true);
+			routes.Post("Mail/ReadGloveSelectMail", SocialService.ReadGloveSelectMail, changes: true);
 			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
 			routes.Post("UserData/ChangeUserIntro", SocialService.ChangeIntro, changes: true);
 		}
@@ -60,6 +63,22 @@ namespace GameServer
 			data["profile"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
 			JsonObject answer = Json.NewObject();
 			answer["DATA"] = data;
+			return answer;
+		}
+
+		private static JsonObject ReadGloveSelectMail(Call call)
+		{
+			Member member = call.Boxer;
+			long mailIdx = Json.Long(call.Body, "MAIL_IDX");
+			JsonObject mail = Json.Find(Json.List(member.Record, "MAIL"), "MailIdx", mailIdx);
+			if (mail == null || Json.String(mail, "RewardItemType") != "W")
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no glove-select mail " + mailIdx);
+			}
+			JsonObject answer = Json.NewObject();
+			answer["REWARD_INFO"] = GearService.GiveGlove(call, member, Json.Long(call.Body, "GEAR_ID"));
+			Json.List(member.Record, "MAIL").Remove(mail);
+			answer["MAIL_IDX"] = mailIdx;
 			return answer;
 		}
 

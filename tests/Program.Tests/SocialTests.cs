@@ -428,6 +428,26 @@ namespace Program.Tests
             }
         }
 
+        // J68 (no screen in src picks the glove: GloveSelectPopup has no class): a glove-select mail claimed for the glove
+        // picked (MailService's request) gives that glove and leaves the mailbox.
+        [Fact]
+        public void A_glove_select_mail_gives_the_glove_picked()
+        {
+            JsonObject select = new JsonObject { ["MailIdx"] = 2, ["MailSubType"] = 0, ["SenderName"] = "Promoter", ["MailContent"] = "Pick a glove", ["MailReward"] = new JsonObject { ["TYPE"] = "W", ["ID"] = 0, ["VALUE"] = 1 }, ["RewardItemType"] = "W", ["RewardItemID"] = 0 };
+            using (Game game = LobbyOf((GameState state) => Json.List(state.FindMember(1001).Record, "MAIL").Add(select)))
+            {
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.List(member.Data, "GEAR_LIST").Count;
+                long given = 0;
+                MailService.ReadGloveSelectMail(2, 20003, (result, mailIdx, reward) => given = result.isSuccess && mailIdx == 2 ? reward.InventorySN : -1);
+                Assert.True(game.RunUntil(() => given != 0), Game.Screen());
+                Assert.Equal(gloves + 1, Json.List(member.Data, "GEAR_LIST").Count);
+                Assert.Contains(MaldivesUnity.MaldivesInventory.Instance.GetOwnedGears(20003), (Marlboro.GameItem.GearItem gear) => gear.sn == given);
+                Assert.Single(Json.List(member.Record, "MAIL"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J68: the mailbox's clan tab shows the requests to join the master's clan.
         [Fact]
         public void The_mailbox_clan_tab_shows_the_requests_to_join_the_clan()
