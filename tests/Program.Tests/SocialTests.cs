@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesStamp = MaldivesUnity.MaldivesStamp;
@@ -519,6 +520,46 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("MailPopup/Nothing")), Game.Screen());
                 Assert.Equal(5300, member.Gold);
                 Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The rules the server keeps: a clan can't take another clan's name (nothing paid); a friend gets one friend point
+        // in giftHours; a clan box of the last period is taken once, and none is there without donations.
+        [Fact]
+        public void A_taken_clan_name_a_second_friend_point_and_a_second_clan_box_are_refused()
+        {
+            using (Game game = LobbyOf((GameState state) =>
+            {
+                state.FindMember(1001).User["CLAN_IDX"] = 4002;
+                JsonObject clan = ClanService.Find(state, 4002);
+                clan["MasterMemberIdx"] = 1001;
+                Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = ClanService.Master });
+                Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002);
+            }))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4002);
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Late sparring every day");
+
+                List<bool> answers = new List<bool>();
+                ClanManager.instance.UpdateClanName("iron gloves", () => answers.Add(true));
+                MaldivesUnity.ClanService.RequestClanBoxReward((result, rewards) => answers.Add(result.isSuccess));
+                Assert.True(game.RunUntil(() => answers.Count == 1), Game.Screen());
+                Assert.Equal("Night Owls", Json.String(clan, "Name"));
+                Assert.Equal(120, member.Cash);
+
+                clan["DONATION_PERIOD"] = ClanService.DonationPeriod(game.State, clan) - 1;
+                clan["DonationPoint"] = 300;
+                for (int i = 0; i < 2; i++)
+                {
+                    MaldivesUnity.ClanService.RequestClanBoxReward((result, rewards) => answers.Add(result.isSuccess));
+                    MaldivesUnity.MaldivesFriend.OnRequestSendPoint(900002, false, false, (result, time, reward) => answers.Add(result.isSuccess));
+                    Assert.True(game.RunUntil(() => answers.Count == 3 + 2 * i), Game.Screen());
+                }
+                Assert.Equal(new[] { false, true, true, false, false }, answers);
+                Assert.Equal(5600, member.Gold);
             }
         }
 
