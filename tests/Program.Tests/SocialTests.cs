@@ -202,7 +202,7 @@ namespace Program.Tests
         }
 
         // J73: on the management's info tab the master types the notice and the join condition, switches auto join on,
-        // renames the clan and picks another emblem (for cash); the server keeps each.
+        // renames the clan and picks another emblem (for cash); the server keeps each over a restart.
         [Fact]
         public void The_master_saves_the_notice_condition_auto_join_name_and_emblem()
         {
@@ -230,6 +230,12 @@ namespace Program.Tests
                 Assert.Equal(120 - 50 - 20, member.Cash);
                 Assert.Contains("Dawn Owls", game.WaitFor("Spar at dawn"));
                 Assert.Empty(Player.Errors);
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                Assert.Contains("Dawn Owls", game.WaitFor("Spar at dawn"));
             }
         }
 
