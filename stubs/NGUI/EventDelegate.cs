@@ -1,6 +1,6 @@
 // Stand-in for NGUI: EventDelegate (a call kept as a target behaviour and a method name, so that it can be set in a
-// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does). Its
-// parameters, as NGUI's, are each an object of the view or a field or property of it.
+// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does), with
+// the parameters a view gives it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,28 +22,11 @@ public class EventDelegate
 
     public delegate void Callback();
 
+    // A parameter of the call, as NGUI's: an object of the view.
     [Serializable]
     public class Parameter
     {
         public UnityEngine.Object obj;
-        public string field;
-
-        public object value
-        {
-            get
-            {
-                if (obj == null || string.IsNullOrEmpty(this.field))
-                    return obj;
-                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                FieldInfo f = obj.GetType().GetField(this.field, flags);
-                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(this.field, flags).GetValue(obj, null);
-            }
-        }
-    }
-
-    public Parameter[] parameters
-    {
-        get { return mParameters; }
     }
 
     public EventDelegate()
@@ -252,7 +235,7 @@ public class EventDelegate
             {
                 Type pt = ps[i].ParameterType;
                 if (mParameters != null && i < mParameters.Length)
-                    args[i] = mParameters[i].value;
+                    args[i] = mParameters[i].obj;
                 else
                     args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (pt.IsValueType ? Activator.CreateInstance(pt) : null);
             }
