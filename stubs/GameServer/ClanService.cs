@@ -18,6 +18,8 @@
 //     CLAN_WAR_INFO (ClanWarService's)
 //   Clan/RequestLeaveClan CLAN_IDX -> USER_DATA
 //   Clan/RequestClanDailyReward -> REWARD_LIST, USER_DATA (the seed's daily reward, once a day)
+//   Clan/RequestClanBoxReward -> REWARD_LIST, USER_DATA (the box the clan's donations reached in the last period, once
+//     a member: see DonationPeriod; CLAN_REWARD_INFO HasDonationReward, LastDonationPoint)
 //   Clan/RequestGetClanChatList -> CHAT_LIST; Clan/RequestSendClanChat MESSAGE -> CHAT_LIST
 //   Clan/RequestClanLeaderBoard, Clan/RequestClanSeasonLeaderBoard START_RANK, RANK_COUNT -> CLAN_LIST (by ClanPoint;
 //     the season's by the season's points, in ClanPoint)
@@ -28,6 +30,9 @@
 //   Clan/RequestExpelClanMember, Clan/RequestChangeClanMaster CLAN_IDX, TARGET_MEMBER_IDX -> CLAN_INFO, CLAN_MEMBER_LIST
 //   Clan/RequestUpdateClanNotice CLAN_IDX, NOTICE; Clan/RequestChangeClanOption CLAN_IDX, AUTO_JOIN, SHOW_RECOMMEND,
 //     SHOW_SEARCH, JOIN_CONDITION -> CLAN_INFO
+//   Clan/RequestUpdateClanName CLAN_IDX, CLAN_NAME; Clan/RequestChangeClanMark CLAN_IDX, SYMBOL_MARK_ID -> CLAN_INFO,
+//     USER_DATA (the seed's renameCost / markCost in cash)
+//   Clan/RequestChangeMemberPosition CLAN_IDX, TARGET_MEMBER_IDX, POSITION (1 member, 2 manager) -> CLAN_MEMBER_INFO
 // Clan skills (the clan's CLAN_SKILLS, each a ClanSkillItem {SKILL_ID, ABILITY_LEVEL_1..3}; the seed's clanSkills give
 // each skill's price and the price of an ability level; a master or manager buys and raises them):
 //   Clan/RequestPurchaseClanSkill CLAN_IDX, SKILL_ID -> CLAN_SKILL, REMAIN_MONEY_TYPE, REMAIN_MONEY
@@ -91,6 +96,10 @@ namespace GameServer
 			routes.Post("Clan/RequestDonateItem", ClanService.Donate, changes: true);
 			routes.Post("Clan/RequestGetSeasonReward", ClanService.SeasonReward, changes: true);
 			ClanWarService.Register(routes);
+			routes.Post("Clan/RequestUpdateClanName", ClanService.UpdateName, changes: true);
+			routes.Post("Clan/RequestChangeClanMark", ClanService.ChangeMark, changes: true);
+			routes.Post("Clan/RequestChangeMemberPosition", ClanService.ChangePosition, changes: true);
+			routes.Post("Clan/RequestClanBoxReward", ClanService.BoxReward, changes: true);
 		}
 
 		private static JsonObject Settings(GameState state)
@@ -190,11 +199,12 @@ namespace GameServer
 		{
 			JsonObject info = Json.NewObject();
 			info["HasDailyReward"] = Json.String(member.Record, "CLAN_DAILY_DAY", string.Empty) != ClanService.Today();
-			info["HasDonationReward"] = false;
+			int lastPeriod = ClanService.DonationPeriod(state, clan) - 1;
+			info["HasDonationReward"] = ClanService.LastBox(state, clan) != null && Json.Int(member.Record, "CLAN_BOX_PERIOD", -1) != lastPeriod;
 			int last = ClanService.Season(state) - 1;
 			int rank = ClanService.SeasonRank(state, clan, last);
 			info["HasSeasonReward"] = ClanService.SeasonBand(state, rank) != null && Json.Int(member.Record, "CLAN_SEASON_CLAIMED", -1) != last;
-			info["LastDonationPoint"] = Json.Long(clan, "DonationPoint");
+			info["LastDonationPoint"] = Json.Long(clan, "LAST_DONATION_POINT");
 			info["SeasonId"] = last;
 			info["SeasonRank"] = rank;
 			return info;
@@ -361,18 +371,7 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the member has a clan already");
 			}
-			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
-			if (name.Length < 2 || name.Length > 16)
-			{
-				throw new ServerError(ClanService.ClanNameError, "clan name of " + name.Length + " characters");
-			}
-			foreach (JsonObject other in Json.Objects(ClanService.Clans(call.State)))
-			{
-				if (string.Equals(Json.String(other, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
-				{
-					throw new ServerError(ClanService.ClanNameExists, "clan name in use: " + name);
-				}
-			}
+			string name = ClanService.NewName(call);
 			JsonObject settings = ClanService.Settings(call.State);
 			bool cash = Json.Bool(call.Body, "PRICE_IS_CASH");
 			long price = Json.Long(settings, "createCost", 0);
@@ -409,6 +408,26 @@ namespace GameServer
 			answer["CLAN_MEMBER_LIST"] = ClanService.Members(call.State, clan);
 			answer["PLAY_LOG_LIST"] = new JsonArray();
 			return answer;
+		}
+
+		/// <summary>
+		/// The request's CLAN_NAME: 2 to 16 characters, no clan's name yet.
+		/// </summary>
+		private static string NewName(Call call)
+		{
+			string name = Json.String(call.Body, "CLAN_NAME", string.Empty).Trim();
+			if (name.Length < 2 || name.Length > 16)
+			{
+				throw new ServerError(ClanService.ClanNameError, "clan name of " + name.Length + " characters");
+			}
+			foreach (JsonObject other in Json.Objects(ClanService.Clans(call.State)))
+			{
+				if (string.Equals(Json.String(other, "Name", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new ServerError(ClanService.ClanNameExists, "clan name in use: " + name);
+				}
+			}
+			return name;
 		}
 
 		private static JsonObject MyClanInfo(Call call)
@@ -483,10 +502,67 @@ namespace GameServer
 				throw new ServerError(ErrorCode.ParameterMismatch, "the clan's daily reward was taken today");
 			}
 			member.Record["CLAN_DAILY_DAY"] = ClanService.Today();
-			JsonObject answer = CharacterService.UserAnswer(member);
-			answer["REWARD_LIST"] = Rewards.Give(call.State, member, Json.List(ClanService.Settings(call.State), "dailyReward"));
-			answer["USER_DATA"] = CharacterService.UserAnswer(member)["USER_DATA"].DeepClone();
+			return ClanService.RewardAnswer(call, Json.List(ClanService.Settings(call.State), "dailyReward"));
+		}
+
+		private static JsonObject RewardAnswer(Call call, JsonArray rewards)
+		{
+			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
+			answer["REWARD_LIST"] = Rewards.Give(call.State, call.Boxer, rewards);
+			answer["USER_DATA"] = CharacterService.UserAnswer(call.Boxer)["USER_DATA"].DeepClone();
 			return answer;
+		}
+
+		/// <summary>
+		/// The clan's donation period now (the seed's donationBox {start, seconds}, as the client's
+		/// SCHEDULE_ClanDonationReward, 0 the first): at a new period the points of the one before are the clan's
+		/// LAST_DONATION_POINT and DonationPoint starts again from 0.
+		/// </summary>
+		public static int DonationPeriod(GameState state, JsonObject clan)
+		{
+			JsonObject settings = Json.Object(ClanService.Settings(state), "donationBox");
+			DateTime start = DateTime.Parse(Json.String(settings, "start"), null, System.Globalization.DateTimeStyles.AdjustToUniversal);
+			int now = (int)Math.Floor((DateTime.UtcNow - start).TotalSeconds / Json.Double(settings, "seconds"));
+			int period = Json.Int(clan, "DONATION_PERIOD", now);
+			if (period != now)
+			{
+				clan["LAST_DONATION_POINT"] = period == now - 1 ? Json.Long(clan, "DonationPoint") : 0;
+				clan["DonationPoint"] = 0;
+			}
+			clan["DONATION_PERIOD"] = now;
+			return now;
+		}
+
+		/// <summary>
+		/// The box the clan's last period reached (the seed's donationBox boxes, each from its points on), or none.
+		/// </summary>
+		private static JsonObject LastBox(GameState state, JsonObject clan)
+		{
+			JsonObject found = null;
+			foreach (JsonObject box in Json.Objects(Json.List(Json.Object(ClanService.Settings(state), "donationBox"), "boxes")))
+			{
+				if (Json.Long(box, "points") <= Json.Long(clan, "LAST_DONATION_POINT"))
+				{
+					found = box;
+				}
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The member's box of the clan's last donation period, once.
+		/// </summary>
+		private static JsonObject BoxReward(Call call)
+		{
+			JsonObject clan = ClanService.MyClan(call);
+			int last = ClanService.DonationPeriod(call.State, clan) - 1;
+			JsonObject box = ClanService.LastBox(call.State, clan);
+			if (box == null || Json.Int(call.Boxer.Record, "CLAN_BOX_PERIOD", -1) == last)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no clan box to take");
+			}
+			call.Boxer.Record["CLAN_BOX_PERIOD"] = last;
+			return ClanService.RewardAnswer(call, Json.List(box, "reward"));
 		}
 
 		private static JsonObject ChatList(Call call)
@@ -709,6 +785,55 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The master renames the clan for the seed's renameCost in cash.
+		/// </summary>
+		private static JsonObject UpdateName(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			return ClanService.PaidChange(call, clan, "Name", ClanService.NewName(call), "renameCost");
+		}
+
+		private static JsonObject PaidChange(Call call, JsonObject clan, string key, string value, string cost)
+		{
+			call.Boxer.Pay(Member.PriceCash, Json.Long(ClanService.Settings(call.State), cost));
+			clan[key] = value;
+			JsonObject answer = CharacterService.UserAnswer(call.Boxer);
+			answer["CLAN_INFO"] = ClanService.Info(clan);
+			return answer;
+		}
+
+		/// <summary>
+		/// The master changes the clan's emblem for the seed's markCost in cash.
+		/// </summary>
+		private static JsonObject ChangeMark(Call call)
+		{
+			JsonObject clan = ClanService.MasterClan(call);
+			string mark = Json.String(call.Body, "SYMBOL_MARK_ID", string.Empty);
+			if (mark.Length == 0 || mark == Json.String(clan, "SymbolMarkId"))
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no new emblem: " + mark);
+			}
+			return ClanService.PaidChange(call, clan, "SymbolMarkId", mark, "markCost");
+		}
+
+		/// <summary>
+		/// The master makes another member a manager or a plain member (POSITION).
+		/// </summary>
+		private static JsonObject ChangePosition(Call call)
+		{
+			JsonObject row = ClanService.OtherMember(call, ClanService.MasterClan(call));
+			short position = (short)Json.Int(call.Body, "POSITION");
+			if (position != ClanService.Normal && position != ClanService.Manager)
+			{
+				throw new ServerError(ErrorCode.ParameterMismatch, "no position " + position);
+			}
+			row["Position"] = position;
+			JsonObject answer = Json.NewObject();
+			answer["CLAN_MEMBER_INFO"] = Json.CopyObject(row);
+			return answer;
+		}
+
+		/// <summary>
 		/// The member's clan, in which it must be a manager or the master.
 		/// </summary>
 		private static JsonObject ManagedClan(Call call)
@@ -877,6 +1002,7 @@ namespace GameServer
 			{
 				GearService.Remove(member, gear);
 			}
+			ClanService.DonationPeriod(call.State, clan);
 			clan["DonationPoint"] = Json.Long(clan, "DonationPoint") + points;
 			JsonObject row = Json.Find(Json.List(clan, "MEMBERS"), "MemberIdx", member.Idx);
 			if (row != null)

@@ -109,7 +109,7 @@ namespace GameServer
 		/// <summary>
 		/// The seed's row of a gear id: {id, rarity, maxLevel, gradeUpId, type, options[group ids]}.
 		/// </summary>
-		private static JsonObject Item(Call call, long id)
+		internal static JsonObject Item(Call call, long id)
 		{
 			JsonObject item = Json.Find(Json.Array(GearService.Rules(call), "items"), "id", id);
 			if (item == null)

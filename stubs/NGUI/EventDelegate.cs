@@ -1,5 +1,6 @@
 // Stand-in for NGUI: EventDelegate (a call kept as a target behaviour and a method name, so that it can be set in a
-// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does).
+// view and survives Instantiate, or as a plain delegate; Add, Set, Remove, Execute over lists, as NGUI does), with
+// the parameters a view gives it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -361,6 +362,7 @@ public class EventDelegate
         }
         EventDelegate copy = ev.mRawDelegate ? new EventDelegate(ev.mCachedCallback) : new EventDelegate(ev.mTarget, ev.mMethodName);
         copy.oneShot = oneShot;
+        copy.mParameters = ev.mParameters;
         list.Add(copy);
     }
 

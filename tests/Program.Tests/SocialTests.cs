@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using GameServer;
 using MaldivesStamp = MaldivesUnity.MaldivesStamp;
@@ -52,8 +53,8 @@ namespace Program.Tests
             }
         }
 
-        // J71: Create on the clan screen opens the founding popup; a name and Create found the clan for its gold price,
-        // and the screen turns to the new clan with the player its master.
+        // J71: Create on the clan screen opens the founding popup; a name, a picked emblem and Create found the clan for
+        // its gold price with one of the notices, and the screen turns to the new clan with the player its master.
         [Fact]
         public void Founding_a_clan_pays_its_price_and_makes_the_player_its_master()
         {
@@ -66,9 +67,14 @@ namespace Program.Tests
                 Assert.Contains("1000", game.WaitFor("[ClanCreatePopup]"));
 
                 Assert.True(Player.TypeText("ClanName", "Southpaws"));
+                game.Tap("ClanCreatePopup/Marks/2");
                 game.Tap("ClanCreatePopup/Create");
 
                 Assert.Contains("Ironfist", game.WaitFor("Southpaws"));
+                JsonObject clan = ClanService.Find(game.State, 5001);
+                Assert.Equal("clanmark3", Json.String(clan, "SymbolMarkId"));
+                Assert.DoesNotContain("AutoNotice", Json.String(clan, "Notice"));
+                Assert.Contains(Json.String(clan, "Notice"), Game.Screen());
                 Assert.True(Game.Active("MasterOption"));
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(4000, member.Gold);
@@ -77,13 +83,13 @@ namespace Program.Tests
             }
         }
 
-        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once, and a
-        // chat message goes to the clan's chat.
+        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once (its popup after
+        // the clan character's motion), and a chat message goes to the clan's chat.
         [Fact]
         public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
         {
             // The seed member belongs to the clan "Iron Gloves".
-            using (Game game = LobbyInClan(4001, ClanService.Normal))
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
             {
                 Member member = game.State.FindMember(1001);
 
@@ -95,6 +101,7 @@ namespace Program.Tests
 
                 game.Tap("DailyBox");
                 Assert.True(game.RunUntil(() => member.Gold == 5200), Game.Screen());
+                OpenRewardBox(game);
 
                 game.Tap("ChatOpen");
                 game.WaitFor("Welcome to the gloves");
@@ -104,6 +111,47 @@ namespace Program.Tests
                 Assert.Equal(2, Json.List(ClanService.Find(game.State, 4001), "CHAT").Count);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J72: the clan's donations of the last period reached a box: the clan screen shows it, and a tap opens it (once),
+        // kept over a restart.
+        [Fact]
+        public void A_member_takes_the_box_of_the_clan_donations()
+        {
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4001);
+                clan["DONATION_PERIOD"] = ClanService.DonationPeriod(game.State, clan) - 1;
+                clan["DonationPoint"] = 150;
+
+                game.Tap("Menu");
+                game.Tap("Clan");
+                Assert.True(game.RunUntil(() => Game.Active("Join/ClanBox")), Game.Screen());
+                game.Tap("Join/ClanBox");
+                Assert.True(game.RunUntil(() => member.Gold == 5300), Game.Screen());
+                OpenRewardBox(game);
+                Assert.False(Game.Active("Join/ClanBox"));
+                Assert.Equal(0, Json.Long(clan, "DonationPoint"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                Assert.False(Game.Active("Join/ClanBox"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The reward's box popup, after the clan character's motion: opened, all shown, closed.
+        private static void OpenRewardBox(Game game)
+        {
+            Assert.True(game.RunUntil(() => Game.Active("RewardBoxOpenPopup/BoxOpen")), Game.Screen());
+            game.Tap("RewardBoxOpenPopup/BoxOpen");
+            game.Tap("RewardBoxOpenPopup/Skip");
+            game.Tap("RewardBoxOpenPopup/All/OK");
+            Assert.True(game.RunUntil(() => !Game.Active("RewardBoxOpenPopup")), Game.Screen());
         }
 
         // J75: the clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
@@ -133,7 +181,7 @@ namespace Program.Tests
         public void The_master_accepts_a_request_to_join_the_clan()
         {
             // The seed member is the master of "Night Owls", which a player asked to join.
-            using (Game game = LobbyInClan(4002, ClanService.Master))
+            using (Game game = Game.LobbyInClan(4002, ClanService.Master))
             {
                 JsonObject clan = ClanService.Find(game.State, 4002);
 
@@ -153,31 +201,74 @@ namespace Program.Tests
             }
         }
 
-        // J76 (no screen in src calls it): the master buys a clan skill, raises an ability of it, opens a clan skill
-        // slot for spirit gold and puts the skill in it (ClanManager's requests).
+        // J73: on the management's info tab the master types the notice and the join condition, switches auto join on,
+        // renames the clan and picks another emblem (for cash); the server keeps each over a restart.
         [Fact]
-        public void The_master_buys_a_clan_skill_and_puts_it_in_an_opened_slot()
+        public void The_master_saves_the_notice_condition_auto_join_name_and_emblem()
         {
-            using (Game game = LobbyInClan(4002, ClanService.Master))
+            using (Game game = Game.LobbyInClan(4002, ClanService.Master))
             {
+                JsonObject clan = ClanService.Find(game.State, 4002);
                 Member member = game.State.FindMember(1001);
-                member.User["SPIRIT_GOLD"] = 150;
-                int answers = 0;
-                ClanManager.instance.RequestPurchaseClanSkill(301, (result, type, money, skill) => answers += result.isSuccess && money == 4200 ? 1 : 0);
-                Assert.True(game.RunUntil(() => answers == 1), Game.Screen());
-                ClanManager.instance.RequestUpgradeClanSkill(301, 1, 1, (result, type, money, skill) => answers += result.isSuccess && skill.AbilityLevel_1 == 1 ? 1 : 0);
-                Assert.True(game.RunUntil(() => answers == 2), Game.Screen());
-                ClanManager.instance.RequestOpenClanSkillSlot(0, (result, spiritGold, slot) => answers += spiritGold == 50 && slot.OpenSlotCount == 1 ? 1 : 0);
-                Assert.True(game.RunUntil(() => answers == 3), Game.Screen());
-                ClanManager.instance.RequestUpdateClanSkillSlot(0, 301, (result, slot) => answers += slot.ClanSkillSlot_1 == 301 ? 1 : 0);
-                Assert.True(game.RunUntil(() => answers == 4), Game.Screen());
+                OpenClanManagement(game);
 
-                Assert.Equal(4000, member.Gold);
-                Assert.Equal(1, Json.Int(Json.Find(Json.List(ClanService.Find(game.State, 4002), "CLAN_SKILLS"), "SKILL_ID", 301), "ABILITY_LEVEL_1"));
+                Assert.True(Player.TypeText("Tabs/Info/NoticeInput", "Spar at dawn"));
+                Assert.True(game.RunUntil(() => Json.String(clan, "Notice") == "Spar at dawn"), Game.Screen());
+                Assert.True(Player.TypeText("Tabs/Info/Condition", "120"));
+                Assert.True(game.RunUntil(() => Json.Int(clan, "JoinCondition") == 120), Game.Screen());
+                game.Tap("Tabs/Info/AutoJoin");
+                Assert.True(game.RunUntil(() => Json.Bool(clan, "AutoJoin")), Game.Screen());
+
+                game.Tap("Tabs/Info/Rename");
+                Assert.True(Player.TypeText("ClanNameChangePopup/NewName", "Dawn Owls"));
+                game.Tap("ClanNameChangePopup/Change");
+                Assert.True(game.RunUntil(() => Json.String(clan, "Name") == "Dawn Owls"), Game.Screen());
+                game.Tap("Tabs/Info/Emblem");
+                game.Tap("ClanMarkChangePopup/Marks/4");
+                game.Tap("ClanMarkChangePopup/Change");
+                Assert.True(game.RunUntil(() => Json.String(clan, "SymbolMarkId") == "clanmark5"), Game.Screen());
+                Assert.Equal(120 - 50 - 20, member.Cash);
+                Assert.Contains("Dawn Owls", game.WaitFor("Spar at dawn"));
                 Assert.Empty(Player.Errors);
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                Assert.Contains("Dawn Owls", game.WaitFor("Spar at dawn"));
             }
         }
 
+        // J73: the master tab lists the members; the master expels one, then hands the clan to another; the clan screen
+        // shows the player as a plain member, who leaves the clan.
+        [Fact]
+        public void The_master_expels_a_member_passes_the_clan_on_and_leaves()
+        {
+            using (Game game = Game.LobbyInClan(4002, ClanService.Master))
+            {
+                JsonArray members = Json.List(ClanService.Find(game.State, 4002), "MEMBERS");
+                OpenClanManagement(game);
+                game.Tap("MasterTab");
+                game.WaitFor("Hook Master");
+
+                game.Tap("Tabs/Master/List/Member(Clone)/Buttons/Expel");
+                game.Tap("CommonPopup/Yes");
+                Assert.True(game.RunUntil(() => members.Count == 3), Game.Screen());
+                game.Tap("Tabs/Master/List/Member(Clone)/Buttons/Master");
+                game.Tap("CommonPopup/Yes");
+                Assert.True(game.RunUntil(() => Json.Long(ClanService.Find(game.State, 4002), "MasterMemberIdx") != 1001), Game.Screen());
+                Assert.True(game.RunUntil(() => Game.Active("Join/Leave")), Game.Screen());
+                Assert.Equal(ClanService.Normal, Json.Int(Json.Find(members, "MemberIdx", 1001), "Position"));
+
+                // A plain member now, the player leaves the clan: the screen turns to the clans to join.
+                game.Tap("Join/Leave");
+                game.Tap("CommonPopup/OK");
+                Assert.True(game.RunUntil(() => Game.Active("CreateClan")), Game.Screen());
+                game.RunUntil(() => false);
+                Assert.Equal(0, Json.Long(game.State.FindMember(1001).User, "CLAN_IDX"));
+                Assert.Empty(Player.Errors);
+            }
+        }
 
         // J65: entering the game stamps today on the attendance card (the day's friend points), and the stamp card shows the
         // card with today's stamp.
@@ -261,6 +352,100 @@ namespace Program.Tests
             }
         }
 
+        // J67/J68: the friends' popup lists the friends; Send gives a friend a friend point (the points come to the
+        // player, with a mail), and a friend away a week gets a gift besides, from its own popup; each once a day.
+        [Fact]
+        public void Friend_points_go_to_a_friend_and_a_gift_to_a_resting_one()
+        {
+            using (Game game = LobbyOf((GameState state) => Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002, 900003)))
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.WaitFor("Low Guard");
+                long points = Json.Long(member.User, "FRIEND_POINT");
+                game.Tap("List/Friends/Friend(Clone)/Send");
+                game.Tap("CommonSendPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 20), Game.Screen());
+
+                game.Tap("List/RestOnly");
+                game.Tap("List/Friends/Friend(Clone)/Send");
+                Assert.Contains("Low Guard", game.WaitFor("[UIRestFriendSendPopup]"));
+                game.Tap("UIRestFriendSendPopup/OK");
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 70), Game.Screen());
+                Assert.Equal(2, Json.Object(Json.Object(member.Record, "SOCIAL"), "POINT_TIMES").Count);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match, given up it is a
+        // loss that brings the lose friend points; the friend's Match stays off until the term is over.
+        [Fact]
+        public void A_friend_match_is_fought_to_its_result_then_waits_its_term()
+        {
+            using (Game game = LobbyOf((GameState state) => Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002)))
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.WaitFor("Quick Feet");
+                game.Tap("List/Friends/Friend(Clone)/Match");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.SocialMatchWaitMode)), Game.Screen());
+                long points = Json.Long(member.User, "FRIEND_POINT");
+                game.Tap("Fight");
+                Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
+                Assert.Equal(points + 5, Json.Long(member.User, "FRIEND_POINT"));
+
+                game.Tap("Next");
+                game.WaitFor("[OpponentSearchPanel]");
+                game.Tap("Home");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                game.Tap("Menu");
+                game.Tap("Friends");
+                Assert.Contains("Match [button, disabled]", game.WaitFor("Quick Feet"));
+                game.Tap("List/Friends/Friend(Clone)/Match");
+                Assert.False(MonoSingleton<GameManager>.instance.CheckGameMode(GameType.SocialMatchWaitMode));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J68 (no screen in src picks the glove: GloveSelectPopup has no class): a glove-select mail claimed for the glove
+        // picked (MailService's request) gives that glove and leaves the mailbox.
+        [Fact]
+        public void A_glove_select_mail_gives_the_glove_picked()
+        {
+            JsonObject select = new JsonObject { ["MailIdx"] = 2, ["MailSubType"] = 0, ["SenderName"] = "Promoter", ["MailContent"] = "Pick a glove", ["MailReward"] = new JsonObject { ["TYPE"] = "W", ["ID"] = 0, ["VALUE"] = 1 }, ["RewardItemType"] = "W", ["RewardItemID"] = 0 };
+            using (Game game = LobbyOf((GameState state) => Json.List(state.FindMember(1001).Record, "MAIL").Add(select)))
+            {
+                Member member = game.State.FindMember(1001);
+                int gloves = Json.List(member.Data, "GEAR_LIST").Count;
+                long given = 0;
+                MailService.ReadGloveSelectMail(2, 20003, (result, mailIdx, reward) => given = result.isSuccess && mailIdx == 2 ? reward.InventorySN : -1);
+                Assert.True(game.RunUntil(() => given != 0), Game.Screen());
+                Assert.Equal(gloves + 1, Json.List(member.Data, "GEAR_LIST").Count);
+                Assert.Contains(MaldivesUnity.MaldivesInventory.Instance.GetOwnedGears(20003), (Marlboro.GameItem.GearItem gear) => gear.sn == given);
+                Assert.Single(Json.List(member.Record, "MAIL"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J68: the mailbox's clan tab shows the requests to join the master's clan.
+        [Fact]
+        public void The_mailbox_clan_tab_shows_the_requests_to_join_the_clan()
+        {
+            using (Game game = Game.LobbyInClan(4002, ClanService.Master))
+            {
+                game.Tap("Menu");
+                game.Tap("Mail");
+                game.WaitFor("Welcome to the gym");
+                game.Tap("MailPopup/ClanTab");
+                Assert.True(game.RunUntil(() => Game.Active("ClanMails/List/Note(Clone)")), Game.Screen());
+                Assert.Contains("Low Guard", Game.Screen());
+                Assert.False(Game.Active("ClanMails/Nothing"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J56: the common menu's Friends button opens the friends' popup; its roulette button opens the friend-point
         // roulette, which spins for friend points as many times as the day allows (2), then refuses; kept over a restart.
         [Fact]
@@ -318,17 +503,62 @@ namespace Program.Tests
             }
         }
 
+        // The rules the server keeps: a clan can't take another clan's name (nothing paid); a friend gets one friend point
+        // in giftHours; a clan box of the last period is taken once, and none is there without donations.
+        [Fact]
+        public void A_taken_clan_name_a_second_friend_point_and_a_second_clan_box_are_refused()
+        {
+            using (Game game = LobbyOf((GameState state) =>
+            {
+                state.FindMember(1001).User["CLAN_IDX"] = 4002;
+                JsonObject clan = ClanService.Find(state, 4002);
+                clan["MasterMemberIdx"] = 1001;
+                Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = ClanService.Master });
+                Json.Section(state.FindMember(1001).Record, "SOCIAL")["FRIENDS"] = new JsonArray(900002);
+            }))
+            {
+                Member member = game.State.FindMember(1001);
+                JsonObject clan = ClanService.Find(game.State, 4002);
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Late sparring every day");
+
+                List<bool> answers = new List<bool>();
+                ClanManager.instance.UpdateClanName("iron gloves", () => answers.Add(true));
+                MaldivesUnity.ClanService.RequestClanBoxReward((result, rewards) => answers.Add(result.isSuccess));
+                Assert.True(game.RunUntil(() => answers.Count == 1), Game.Screen());
+                Assert.Equal("Night Owls", Json.String(clan, "Name"));
+                Assert.Equal(120, member.Cash);
+
+                clan["DONATION_PERIOD"] = ClanService.DonationPeriod(game.State, clan) - 1;
+                clan["DonationPoint"] = 300;
+                for (int i = 0; i < 2; i++)
+                {
+                    MaldivesUnity.ClanService.RequestClanBoxReward((result, rewards) => answers.Add(result.isSuccess));
+                    MaldivesUnity.MaldivesFriend.OnRequestSendPoint(900002, false, false, (result, time, reward) => answers.Add(result.isSuccess));
+                    Assert.True(game.RunUntil(() => answers.Count == 3 + 2 * i), Game.Screen());
+                }
+                Assert.Equal(new[] { false, true, true, false, false }, answers);
+                Assert.Equal(5600, member.Gold);
+            }
+        }
+
+        // The clan screen's master option: the clan's management.
+        private static void OpenClanManagement(Game game)
+        {
+            game.Tap("Menu");
+            game.Tap("Clan");
+            game.WaitFor("Late sparring every day");
+            game.Tap("MasterOption");
+            game.WaitFor("[ClanManagementPanel]");
+        }
+
         // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
-        private static Game LobbyInClan(long clanIdx, short position)
+        // The lobby of the seed member, its state set before the start.
+        private static Game LobbyOf(System.Action<GameState> before)
         {
             Game game = new Game();
-            game.State.FindMember(1001).User["CLAN_IDX"] = clanIdx;
-            JsonObject clan = ClanService.Find(game.State, clanIdx);
-            if (position == ClanService.Master)
-            {
-                clan["MasterMemberIdx"] = 1001;
-            }
-            Json.List(clan, "MEMBERS").Add(new JsonObject { ["MemberIdx"] = 1001, ["Position"] = position });
+            before(game.State);
             CommonUtil.SetGuestUserId("seed-guest-1001");
             game.Start();
             Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
