@@ -10,7 +10,8 @@
 //   PromoterMatch/RequestGameResult MATCH_ANALYTICS{EnemyMemberIdx, Winner}, IS_WIN -> USER_DATA, WEALTH_DATA,
 //     PROMOTERMATCH_REWARD (a win: the match's reward, given), PROMOTERMATCH_INFO: the offer is spent and the next made.
 //   PromoterMatch/RequestAdBonus AD_ID -> USER_DATA, AD_INFO_LIST: a view of the member's ad unit raises the reward of
-//     the set match by the unit's VALUE times (before the fight; the raise is given with a win).
+//     the set match by the match's adTimes (before the fight, once; the raise is given with a win); the unit's VALUE is
+//     the raise in force (1 until the view, back to 1 with the next offer), the poster's multiplier.
 using System;
 using System.Text.Json.Nodes;
 
@@ -84,6 +85,11 @@ namespace GameServer
 			offer["MATCH_SCHEDULED"] = false;
 			offer["LEFT_MATCH_COUNT"] = Json.Int(match, "fightsBefore");
 			me.Data["PROMOTERMATCH_INFO"] = offer;
+			JsonObject raised = Json.Find(Json.Array(me.Data, "AD_INFO_LIST"), "AD_ID", Json.Long(Json.Object(me.Record, "PROMOTER"), "AD_ID"));
+			if (raised != null)
+			{
+				raised["VALUE"] = 1;
+			}
 			JsonObject promoter = Json.NewObject();
 			promoter["FIGHTS_AT_OFFER"] = RecordsPromoterMatch.LeagueFights(me);
 			me.Record["PROMOTER"] = promoter;
@@ -221,14 +227,16 @@ namespace GameServer
 		private static JsonObject AdBonus(Call call)
 		{
 			Member me = call.Boxer;
-			RecordsPromoterMatch.SetMatch(call, me);
+			JsonObject match = RecordsPromoterMatch.SetMatch(call, me);
 			JsonObject promoter = Json.Section(me.Record, "PROMOTER");
 			if (Json.Int(promoter, "BONUS_TIMES", 1) > 1)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "the bonus was raised already");
 			}
 			JsonObject unit = me.UseAdView(Json.Long(call.Body, "AD_ID"));
-			promoter["BONUS_TIMES"] = Math.Max(1, Json.Int(unit, "VALUE", 1));
+			promoter["BONUS_TIMES"] = Math.Max(1, Json.Int(match, "adTimes", 1));
+			promoter["AD_ID"] = Json.Long(call.Body, "AD_ID");
+			unit["VALUE"] = Json.Int(promoter, "BONUS_TIMES");
 
 			JsonObject answer = CharacterService.UserAnswer(me);
 			answer["AD_INFO_LIST"] = Json.Copy(Json.List(me.Data, "AD_INFO_LIST"));

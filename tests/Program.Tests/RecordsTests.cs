@@ -352,5 +352,30 @@ namespace Program.Tests
             log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
             game.State.FindMember(1001).User["CRACKER_REPORT_COUNT"] = 3;
         }
+
+        // J27: the set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
+        // raises the reward shown, once; the bout won pays the raised reward, kept over a restart.
+        [Fact]
+        public void A_promoter_match_with_its_ad_bonus_won_pays_the_raised_reward_once()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
+            {
+                Member me = game.State.FindMember(1001);
+                game.Tap("Poster");
+                game.WaitFor("\"Reward 1000\"");
+                game.Tap("Buttons/Ad");
+                game.WaitFor("\"Reward 2000\"");
+                Assert.Equal(0, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 3), "REMAIN_COUNT"));
+                game.Tap("Buttons/Ad");
+                Assert.Equal(2, Json.Int(Json.Object(me.Record, "PROMOTER"), "BONUS_TIMES"));
+
+                game.Tap("Play");
+                ArcadeTests.WinByKnockOut(game);
+                Assert.Equal(5000 + 2000, me.Gold);
+                game.Restart();
+                Assert.Equal(7000, game.State.FindMember(1001).Gold);
+                Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
+            }
+        }
     }
 }
