@@ -249,6 +249,29 @@ namespace Program.Tests
             }
         }
 
+        // J16: with the four reward box slots full, League first tells that a fight's box finds no slot; its OK goes on
+        // to the search.
+        [Fact]
+        public void With_the_box_slots_full_league_tells_of_it_and_goes_on_to_the_search()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) =>
+            {
+                foreach (JsonNode slot in Json.List(Json.Section(g.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list"))
+                {
+                    slot["box_id"] = 11;
+                }
+            }))
+            {
+                game.Tap("League");
+                string popup = game.WaitFor("[RewardMessegePopup]");
+                Assert.Contains("\"Box slots full\"", popup);
+                Assert.Contains("OK [button] \"Open boxes\"", popup);
+                game.Tap("OK");
+                game.WaitFor("Search [button]");
+                Assert.DoesNotContain("[RewardMessegePopup]", Game.Screen());
+            }
+        }
+
         private static string RoundTime()
         {
             return Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text;

@@ -277,7 +277,7 @@ namespace Program.Tests
         }
 
         // The seed member's game at the lobby, the server's state set before it signs in.
-        private static Game Lobby(Action<Game> before)
+        internal static Game Lobby(Action<Game> before)
         {
             Game game = new Game();
             before(game);
