@@ -204,15 +204,7 @@ namespace Program.Tests
         [Fact]
         public void Used_up_group_fights_are_given_back_for_an_ad()
         {
-            using (Game game = RecordsTests.Lobby((Game g) =>
-            {
-                JsonObject day = new JsonObject();
-                day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
-                day["MATCH_COUNT"] = 5;
-                day["RECHARGE_COUNT"] = 0;
-                day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
-                g.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
-            }))
+            using (Game game = RecordsTests.Lobby(RecordsTests.GroupFightsUsedUp))
             {
                 game.Tap("SubMatchButton");
                 game.Tap("GroupMatch");
@@ -376,6 +368,35 @@ namespace Program.Tests
                 Assert.Equal(7000, game.State.FindMember(1001).Gold);
                 Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
             }
+        }
+
+        // J26: the used-up group fights recharged for cash: the label's price (ShopTable 5001, 5 cash) is paid and the
+        // day's fights come back, kept over a restart.
+        [Fact]
+        public void Used_up_group_fights_are_recharged_for_the_cash_price_shown()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.GroupFightsUsedUp))
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                Assert.Contains("Cash [button] \"Recharge\" \"5\"", game.WaitFor("\"Fights left 0/5\""));
+                game.Tap("Recharge/Cash");
+                game.WaitFor("\"Fights left 5/5\"");
+                game.Restart();
+                Assert.Equal(115, game.State.FindMember(1001).Cash);
+                Assert.Equal(0, Json.Int(Json.Object(game.State.FindMember(1001).Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
+            }
+        }
+
+        // The day's five group fights fought, none recharged.
+        private static void GroupFightsUsedUp(Game game)
+        {
+            JsonObject day = new JsonObject();
+            day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
+            day["MATCH_COUNT"] = 5;
+            day["RECHARGE_COUNT"] = 0;
+            day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+            game.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
         }
     }
 }
