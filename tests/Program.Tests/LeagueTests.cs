@@ -118,6 +118,8 @@ namespace Program.Tests
                 Assert.DoesNotContain("[CommonPopup]", Game.Screen());
                 Assert.Equal(shield, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
                 Assert.Equal("picked", Json.String(Json.Object(me.Record, "MATCH"), "STATE"));
+                game.Restart();
+                Assert.Equal(shield, Json.Long(game.State.FindMember(1001).User, "GOLD_PROTECT_EXPIRE_TIME"));
             }
         }
 
@@ -269,6 +271,7 @@ namespace Program.Tests
                 game.Tap("OK");
                 game.WaitFor("Search [button]");
                 Assert.DoesNotContain("[RewardMessegePopup]", Game.Screen());
+                Assert.Empty(Player.Errors);
             }
         }
 

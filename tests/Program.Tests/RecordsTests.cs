@@ -366,6 +366,7 @@ namespace Program.Tests
                 Assert.Equal(5000 + 2000, me.Gold);
                 game.Restart();
                 Assert.Equal(7000, game.State.FindMember(1001).Gold);
+                Assert.Empty(Player.Errors);
                 Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
             }
         }
