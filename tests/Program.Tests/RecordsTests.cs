@@ -346,7 +346,8 @@ namespace Program.Tests
         }
 
         // J27: the set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
-        // raises the reward shown, once; the bout won pays the raised reward, kept over a restart.
+        // raises the reward shown, once (the poster shows it raised again); the bout won pays the raised reward, kept over a
+        // restart.
         [Fact]
         public void A_promoter_match_with_its_ad_bonus_won_pays_the_raised_reward_once()
         {
@@ -360,6 +361,9 @@ namespace Program.Tests
                 Assert.Equal(0, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 3), "REMAIN_COUNT"));
                 game.Tap("Buttons/Ad");
                 Assert.Equal(2, Json.Int(Json.Object(me.Record, "PROMOTER"), "BONUS_TIMES"));
+                game.Tap("Buttons/Close");
+                game.Tap("Poster");
+                Assert.DoesNotContain("Ad [button]", game.WaitFor("\"Reward 2000\""));
 
                 game.Tap("Play");
                 ArcadeTests.WinByKnockOut(game);
