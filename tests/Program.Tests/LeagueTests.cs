@@ -118,6 +118,8 @@ namespace Program.Tests
                 Assert.DoesNotContain("[CommonPopup]", Game.Screen());
                 Assert.Equal(shield, Json.Long(me.User, "GOLD_PROTECT_EXPIRE_TIME"));
                 Assert.Equal("picked", Json.String(Json.Object(me.Record, "MATCH"), "STATE"));
+                game.Restart();
+                Assert.Equal(shield, Json.Long(game.State.FindMember(1001).User, "GOLD_PROTECT_EXPIRE_TIME"));
             }
         }
 
@@ -246,6 +248,30 @@ namespace Program.Tests
                 Assert.Equal(1, GameManager.player.gameResultAttribute.BreakTimeHpRecoverCount);
                 float recovered = System.Math.Min(GameManager.player.maxHP, health + GameManager.player.maxHP * 0.2f);
                 Assert.True(GameManager.player.curHP >= recovered, GameManager.player.curHP + " of " + health + " recovered");
+            }
+        }
+
+        // J16: with the four reward box slots full, League first tells that a fight's box finds no slot; its OK goes on
+        // to the search.
+        [Fact]
+        public void With_the_box_slots_full_league_tells_of_it_and_goes_on_to_the_search()
+        {
+            using (Game game = RecordsTests.Lobby((Game g) =>
+            {
+                foreach (JsonNode slot in Json.List(Json.Section(g.State.FindMember(1001).Data, "TIMEBOX_INFO"), "slot_list"))
+                {
+                    slot["box_id"] = 11;
+                }
+            }))
+            {
+                game.Tap("League");
+                string popup = game.WaitFor("[RewardMessegePopup]");
+                Assert.Contains("\"Box slots full\"", popup);
+                Assert.Contains("OK [button] \"Open boxes\"", popup);
+                game.Tap("OK");
+                game.WaitFor("Search [button]");
+                Assert.DoesNotContain("[RewardMessegePopup]", Game.Screen());
+                Assert.Empty(Player.Errors);
             }
         }
 

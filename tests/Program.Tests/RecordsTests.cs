@@ -204,15 +204,7 @@ namespace Program.Tests
         [Fact]
         public void Used_up_group_fights_are_given_back_for_an_ad()
         {
-            using (Game game = RecordsTests.Lobby((Game g) =>
-            {
-                JsonObject day = new JsonObject();
-                day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
-                day["MATCH_COUNT"] = 5;
-                day["RECHARGE_COUNT"] = 0;
-                day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
-                g.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
-            }))
+            using (Game game = RecordsTests.Lobby(RecordsTests.GroupFightsUsedUp))
             {
                 game.Tap("SubMatchButton");
                 game.Tap("GroupMatch");
@@ -277,7 +269,7 @@ namespace Program.Tests
         }
 
         // The seed member's game at the lobby, the server's state set before it signs in.
-        private static Game Lobby(Action<Game> before)
+        internal static Game Lobby(Action<Game> before)
         {
             Game game = new Game();
             before(game);
@@ -351,6 +343,65 @@ namespace Program.Tests
             JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
             log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
             game.State.FindMember(1001).User["CRACKER_REPORT_COUNT"] = 3;
+        }
+
+        // J27: the set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
+        // raises the reward shown, once (the poster shows it raised again); the bout won pays the raised reward, kept over a
+        // restart.
+        [Fact]
+        public void A_promoter_match_with_its_ad_bonus_won_pays_the_raised_reward_once()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.PromoterMatchSet))
+            {
+                Member me = game.State.FindMember(1001);
+                game.Tap("Poster");
+                game.WaitFor("\"Reward 1000\"");
+                game.Tap("Buttons/Ad");
+                game.WaitFor("\"Reward 2000\"");
+                Assert.Equal(0, Json.Int(Json.Find(Json.List(me.Data, "AD_INFO_LIST"), "AD_ID", 3), "REMAIN_COUNT"));
+                game.Tap("Buttons/Ad");
+                Assert.Equal(2, Json.Int(Json.Object(me.Record, "PROMOTER"), "BONUS_TIMES"));
+                game.Tap("Buttons/Close");
+                game.Tap("Poster");
+                Assert.DoesNotContain("Ad [button]", game.WaitFor("\"Reward 2000\""));
+
+                game.Tap("Play");
+                ArcadeTests.WinByKnockOut(game);
+                Assert.Equal(5000 + 2000, me.Gold);
+                game.Restart();
+                Assert.Equal(7000, game.State.FindMember(1001).Gold);
+                Assert.Empty(Player.Errors);
+                Assert.False(Json.Bool(Json.Object(game.State.FindMember(1001).Data, "PROMOTERMATCH_INFO"), "MATCH_SCHEDULED"));
+            }
+        }
+
+        // J26: the used-up group fights recharged for cash: the label's price (ShopTable 5001, 5 cash) is paid and the
+        // day's fights come back, kept over a restart.
+        [Fact]
+        public void Used_up_group_fights_are_recharged_for_the_cash_price_shown()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.GroupFightsUsedUp))
+            {
+                game.Tap("SubMatchButton");
+                game.Tap("GroupMatch");
+                Assert.Contains("Cash [button] \"Recharge\" \"5\"", game.WaitFor("\"Fights left 0/5\""));
+                game.Tap("Recharge/Cash");
+                game.WaitFor("\"Fights left 5/5\"");
+                game.Restart();
+                Assert.Equal(115, game.State.FindMember(1001).Cash);
+                Assert.Equal(0, Json.Int(Json.Object(game.State.FindMember(1001).Data, "GROUPMATCHINFO"), "MATCH_COUNT"));
+            }
+        }
+
+        // The day's five group fights fought, none recharged.
+        private static void GroupFightsUsedUp(Game game)
+        {
+            JsonObject day = new JsonObject();
+            day["TARGET_MEMBER_IDX_LIST"] = new JsonArray(900001, 900002, 900003);
+            day["MATCH_COUNT"] = 5;
+            day["RECHARGE_COUNT"] = 0;
+            day["RESET_TIME"] = DateTime.UtcNow.AddHours(20).Ticks;
+            game.State.FindMember(1001).Data["GROUPMATCHINFO"] = day;
         }
     }
 }
