@@ -562,6 +562,9 @@ public class UIRoundPanel : UIPanelActivity
 
         SetProfileImage(true, MonoSingleton<PCDataManager>.instance.ThumbnailUrl);
         SetFlagImage(true, MonoSingleton<PCDataManager>.instance.Country);
+        // Each boxer's name and flag on its info, as the match's opponent cards take them (OpponentInfoPlayer, OpponentInfoTarget).
+        _PlayerUI.info.SendMessage("InitUserData", MonoSingleton<GameManager>.instance.matchType, SendMessageOptions.DontRequireReceiver);
+        _EnemyUI.info.SendMessage("InitUserData", MonoSingleton<GameManager>.instance.matchType, SendMessageOptions.DontRequireReceiver);
 
         // Entering during break time shows the break panel and hides the timer and round buttons;
         // otherwise the opposite applies.

@@ -147,6 +147,9 @@ namespace Program.Tests
                 }
                 Assert.Equal(3, moves.Count);
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
+                // The round panel names both boxers.
+                Assert.Equal("Ironfist", Player.FindTarget("RoundPanel/Player/Info/Name").GetComponent<UILabel>().text);
+                Assert.Equal(MonoSingleton<GameManager>.instance.searchedData.name, Player.FindTarget("RoundPanel/Enemy/Info/Name").GetComponent<UILabel>().text);
                 Assert.Empty(Player.Errors);
             }
         }
@@ -226,6 +229,64 @@ namespace Program.Tests
                 game.Tap("BreakTime/Rage");
                 Assert.True(game.RunUntil(() => Game.Active("Ringgirl/Prefabs/ringgirl_lv06/ringgirl_lv06")), Game.Screen());
                 Assert.False(Game.Active("Ringgirl/Default"));
+            }
+        }
+
+        // J31: where the recovery is paid in cash (the client's INSTANT_HP_RECOVERY_PAY_ID, the server's payType C),
+        // Recovery asks first (CommonReaffirmedPopup: the cost, the recoveries used); OK pays the cash on the server
+        // and the boxer gets up.
+        [Fact]
+        public void A_cash_recovery_is_confirmed_in_the_reaffirmed_popup_and_paid_in_cash()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Json.Object(Json.Section(game.State.Doc, "match"), "instantRecovery")["payType"] = "C";
+                Marlboro.Constants.ConstantTable.Items[Marlboro.Constants.ConstantsType.INSTANT_HP_RECOVERY_PAY_ID] = 1;
+                try
+                {
+                    Member me = StartLeagueFight(game);
+                    long cash = me.Cash;
+                    KnockDown(game);
+                    game.Tap("Recovery");
+                    Assert.Contains("\"Used 0/1\"", game.WaitFor("[CommonReaffirmedPopup]"));
+                    game.Tap("CommonReaffirmedPopup/OK");
+                    Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                    Assert.False(GameManager.player.isDown);
+                    Assert.Equal(cash - 100, me.Cash);
+                    Assert.Empty(Player.Errors);
+                }
+                finally
+                {
+                    Marlboro.Constants.ConstantTable.Items[Marlboro.Constants.ConstantsType.INSTANT_HP_RECOVERY_PAY_ID] = 0;
+                }
+            }
+        }
+
+        // J30: jabs taken fill the player's groggy meter; in the groggy warning the clinch button shows, and the clinch
+        // holds the opponent until it runs out; then both box on. The opponent knocked down, Provoke taunts it while
+        // it gets up.
+        [Fact]
+        public void A_groggy_player_clinches_and_provokes_an_opponent_who_is_down()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                for (int i = 0; i < 20 && !Game.Active("Clinch"); i++)
+                {
+                    GameManager.enemy.Command(CommandID.Jab_L);
+                    Player.RunFor(0.7f);
+                }
+                game.Tap("Clinch");
+                Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Clinch"), GameManager.enemy.stateName);
+                Assert.True(GameManager.player.isClinching);
+                Assert.True(game.RunUntil(() => !GameManager.player.isClinching && GameManager.player.stateName == "Idle"), GameManager.player.stateName);
+
+                GameManager.enemy.curDP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Recovery"), GameManager.enemy.stateName);
+                game.Tap("Provoke");
+                Assert.Equal("provoke_01", GameManager.player.fsm.FsmVariables.GetFsmString("animName").Value);
+                Assert.Empty(Player.Errors);
             }
         }
 
