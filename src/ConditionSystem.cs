@@ -73,6 +73,9 @@ public class ConditionSystem : GameComponent
 
             case MatchType.TUTORIAL:
                 return true;	// 튜토리얼은 그냥 항상 된다
+
+            case MatchType.REPLAY:
+                return true;	// a replay of a fight kept asks nothing
                 
             case MatchType.SOCIAL:
                 return currentConditionValue >= MonoSingleton<Constants>.instance.SocialMatchRequireAp;

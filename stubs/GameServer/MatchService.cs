@@ -8,11 +8,11 @@
 //   ChallengerMatch/requestGameStart ENEMY_MEMBER_IDX -> USER_DATA, DIVISION_LEAGUE_SCORE, GAME_PLAY_DATA (none),
 //     UNEXPECTED_MISSION_KEY {DIFFICULT_GROUP, NPC_MISSION_IDX} (a lucky mission, one of match.luckyMissions, at the
 //     chance match.luckyMissionRate): the opponent must be the one picked; the fight costs the seed's AP.
-//   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner} -> CHANGE_WEEKIDX (true, and nothing else, when the
+//   ChallengerMatch/requestGameResult MATCH_ANALYTICS{Winner, ReplayVideoTape} -> CHANGE_WEEKIDX (true, and nothing else, when the
 //     league's week turned during the fight: it doesn't count), MATCH_RESULT (experience, gold,
 //     level-up), LOOTED_GOLDS, MISSION_LOOTED_GOLDS (a lucky mission done: a won fight whose player analytics meet
 //     it, Guard: BlockCount, LOCK_JAB/HOOK/UPPERCUT: no such hit; lootRate more of the lootable gold), ADD_TROPHY_COUNT, DIVISION_LEAGUE_SCORE, STAR_POINT_CURRENT, PLAY_LOG_LIST (the
-//     counters, PlayLogs),
+//     counters, PlayLogs; the fight's tape kept, both sides' match logs naming it),
 //     USER_DATA, WEALTH_DATA, RANKING_DATA, LOSING_STREAK, TIMEBOX_INFO (a win brings its grade's winning points,
 //     GradePoints), GET_TIMEBOX_ID (a win's box in an empty slot, FightBox), MATCH_RESULT.WINNING_BONUS_* (a win's
 //     bonus while WINNING_BONUS_COUNT lasts, WinningBonus): a win takes the lootable gold and adds the score, a loss takes score
@@ -396,7 +396,9 @@ namespace GameServer
 			Member enemyMember = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
 			long matchSn = me.NextSerial();
 			int roundTime = Json.Int(analytics, "PlayedRoundTime");
-			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, gold, roundTime);
+			JsonObject tape = Json.Object(analytics, "ReplayVideoTape");
+			string replay = tape != null ? RecordsService.KeepReplay(call, tape) : string.Empty;
+			MatchService.AddMatchLog(me, matchSn, Json.Long(match, "ENEMY_MEMBER_IDX"), enemyMember, true, won, trophies, gold, roundTime, replay);
 			if (enemyMember != null)
 			{
 				// Another member loses what the attacker won, gold and score, and gains the score the attacker
@@ -407,7 +409,7 @@ namespace GameServer
 				{
 					enemyMember.User["GOLD_PROTECT_EXPIRE_TIME"] = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "goldShieldHours", 4)).Ticks;
 				}
-				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, gold, roundTime);
+				MatchService.AddMatchLog(enemyMember, matchSn, me.Idx, me, false, !won, -trophies, gold, roundTime, replay);
 			}
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			me.User["WINNING_STREAK_COUNT"] = won ? Json.Int(me.User, "WINNING_STREAK_COUNT") + 1 : 0;
@@ -714,7 +716,7 @@ namespace GameServer
 		/// A fight in a member's match log (the client's MatchLogItem), the other side named by its member
 		/// record or, for a seed opponent, by nothing more than its number.
 		/// </summary>
-		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, long gold, int roundTime)
+		private static void AddMatchLog(Member owner, long matchSn, long otherIdx, Member other, bool attacker, bool win, long score, long gold, int roundTime, string replay)
 		{
 			JsonObject item = Json.NewObject();
 			item["MATCH_SN"] = matchSn;
@@ -730,7 +732,7 @@ namespace GameServer
 			item["MEMBER_NAME"] = other != null ? other.UserName : string.Empty;
 			item["COUNTRY"] = other != null ? Json.String(other.User, "COUNTRY", string.Empty) : string.Empty;
 			item["PROFILE_IMG_URL"] = other != null ? Json.String(other.User, "PROFILE_IMG_URL", string.Empty) : string.Empty;
-			item["REPLAY_URL"] = string.Empty;
+			item["REPLAY_URL"] = replay;
 			JsonArray log = Json.List(owner.Record, "MATCH_LOG");
 			log.Insert(0, item);
 			while (log.Count > MatchService.MaxMatchLog)

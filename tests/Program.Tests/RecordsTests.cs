@@ -131,44 +131,6 @@ namespace Program.Tests
             }
         }
 
-        // J24: the defence record's replay button loads the fight's replay from the server (the attacker's tape, kept
-        // under the log's REPLAY_URL) and opens the replay with the attacker as the opponent.
-        [Fact]
-        public void The_replay_button_of_a_defence_loads_its_tape_and_opens_the_replay()
-        {
-            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
-            {
-                Assert.Contains("Replay [button] \"Replay\"", RecordsTests.DefenceRecord(game));
-                game.Tap("Replay");
-
-                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
-                Assert.Equal("Iron Jaw", ReplayService.matchTargetProfile.UserName);
-                Assert.Equal("Ironfist", ReplayService.matchPlayerProfile.UserName);
-            }
-        }
-
-        // J25: watching a defence's replay, the replay's report button (UIMatchReplayPanel.OnReportClick) asks to
-        // report the attacker; Report sends it: the server marks the fight reported and counts one report off today's.
-        [Fact]
-        public void A_cheater_seen_in_a_replay_is_reported_and_counted_off_the_days_reports()
-        {
-            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
-            {
-                RecordsTests.DefenceRecord(game);
-                game.Tap("Replay");
-                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
-
-                MonoSingleton<ReplayManager>.instance.CheckCrackUserReport(false);
-                Assert.Contains("\"Report this opponent for cheating?\"", game.WaitFor("[CrackUserReportPopup]"));
-                game.Tap("Report");
-                Assert.Contains("\"Report received\"", game.WaitFor("[CommonPopup]"));
-
-                Member me = game.State.FindMember(1001);
-                Assert.True(Json.Bool(Json.Find(Json.List(me.Record, "MATCH_LOG"), "MATCH_SN", 77), "IS_REPORTED"));
-                Assert.Equal(2, Json.Int(me.User, "CRACKER_REPORT_COUNT"));
-            }
-        }
-
         // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
         // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server;
         // given up, it is a loss that counts one of the day's fights, kept over a restart.
@@ -273,6 +235,52 @@ namespace Program.Tests
                 Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
                 game.Restart();
                 Assert.True(game.State.FindMember(1001).LeagueScore < 100);
+            }
+        }
+
+        // J24, J25: a league fight's tape goes to the server with its result and is kept under the fight's match log.
+        // A defence's tape is loaded by the defence record's Replay; Watch plays it back (ReplayFightMode, the
+        // attacker as the opponent) at x1, the speed button takes it to x1.5, and the replay's report button reports the
+        // attacker: the server marks the fight reported and counts one report off today's.
+        [Fact]
+        public void A_fights_tape_is_kept_and_a_defence_replay_is_watched_at_two_speeds_and_reported()
+        {
+            JsonObject tape;
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                game.Tap("Fight");
+                game.GiveUpTheFight();
+                string url = Json.String((JsonObject)Json.List(game.State.FindMember(1001).Record, "MATCH_LOG")[0], "REPLAY_URL");
+                tape = Json.Object(Json.Section(game.State.Doc, "replays"), url.Substring(url.IndexOf("id=") + 3));
+                Assert.Equal("Ironfist", Json.String(Json.Object(tape, "Player1"), "UserName"));
+                Assert.NotEmpty(Json.List(tape, "ActionList"));
+            }
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedByIronJawOnTape))
+            {
+                RecordsTests.DefenceRecord(game);
+                game.Tap("Replay");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+                game.Tap("Watch");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayFightMode) && GameManager.rounding), Game.Screen());
+                Assert.Equal("Iron Jaw", ReplayService.matchTargetProfile.UserName);
+                Assert.Contains("\"x1\"", game.WaitFor("Speed [button]"));
+                game.Tap("Speed");
+                game.WaitFor("\"x1.5\"");
+
+                game.Tap("ReportCheater");
+                game.WaitFor("[CrackUserReportPopup]");
+                game.Tap("Report");
+                Assert.Contains("\"Report received\"", game.WaitFor("[CommonPopup]"));
+                Member me = game.State.FindMember(1001);
+                Assert.True(Json.Bool(Json.Find(Json.List(me.Record, "MATCH_LOG"), "MATCH_SN", 77), "IS_REPORTED"));
+                Assert.Equal(2, Json.Int(me.User, "CRACKER_REPORT_COUNT"));
+                // The replay goes on after the resume's count (two seconds of real time).
+                game.Tap("OK");
+                System.Threading.Thread.Sleep(2100);
+                Assert.True(game.RunUntil(() => !GameManager.paused), Game.Screen());
+                Assert.Empty(Player.Errors);
             }
         }
 

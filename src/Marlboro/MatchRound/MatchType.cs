@@ -60,6 +60,8 @@ namespace Marlboro.MatchRound
 		REPLAYING = REPLAY,
 		// The opponent cards show the replay's recorded boxers.
 		PVP_RVG = REPLAY,
+		// The round panel's replay controls (speed, capture, report, replay again) and its replay opponent.
+		MatchHack = REPLAY,
 
 		PHOTO = 11,
 		Photo = PHOTO,
@@ -71,7 +73,6 @@ namespace Marlboro.MatchRound
 		InGameTutorialSelect = 13,
 		Mission = 14,
 		CHALLENGE = 15,
-		MatchHack = 16,
 		DAILY = 17,
 		DEFENSE = 18,
 		EXHIBITION = 19,
