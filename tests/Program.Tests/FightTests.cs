@@ -290,6 +290,33 @@ namespace Program.Tests
             }
         }
 
+        // J19: a staff mission taken before the league fight (go down at most 2 times) shows on the round screen with
+        // its count; a knock-down (got up from at once) counts on it.
+        [Fact]
+        public void The_staff_mission_taken_shows_on_the_round_screen_and_counts_the_downs()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = game.State.FindMember(1001);
+                Json.Object(Json.Section(game.State.Doc, "match"), "staffMission")["rate"] = 1.0;
+                Json.Section(me.Data, "SUPERRICH_SLOT")["equipped_staff_item_id"] = 3;
+                game.Tap("League");
+                game.Tap("Search");
+                Assert.True(game.RunUntil(() => Json.String(Json.Object(me.Record, "MATCH"), "STATE") == "picked"), Game.Screen());
+                game.Tap("Fight");
+                game.WaitFor("\"Last 2 rounds\"");
+                game.Tap("Mission2");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.Contains("\"Go down at most 2 times\"\n  \"0/2\"", game.WaitFor("\"Go down at most 2 times\""));
+                HoldTheOpponent(game);
+                KnockDown(game);
+                game.Tap("Recovery");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                game.WaitFor("\"1/2\"");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the
         // recovery.
         private static void KnockDown(Game game)
