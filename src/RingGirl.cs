@@ -22,7 +22,7 @@ public static class RingGirl
 		{
 			return;
 		}
-		if (current != null && currentName == prefabName)
+		if (current != null && currentName == prefabName && current.transform.parent == root.transform)
 		{
 			return;
 		}
