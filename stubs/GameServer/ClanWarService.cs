@@ -14,6 +14,8 @@
 //   ClanWar/requestGameResult WAR_IDX, CLAN_IDX (the target's), TARGET_MEMBER_IDX, MATCH_IDX, MATCH_ANALYTICS{Winner} ->
 //     MATCH_RESULT, STAGE_INFO (the target's), ACQUIRE_WIN_POINT (a win's winPoint, added to the clan's points and
 //     season points), BATTLE_LOG_INFO, PLAY_LOG_LIST
+//   Gameitem/ConsumeClanitem GOODS_TYPE -> CONSUME_RESULT: one of the recovery drinks of the member's clan (the
+//     war's drinks by clan, the INVENTORY_1/2 answered) used, false when none is left
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -27,6 +29,7 @@ namespace GameServer
 			routes.Post("ClanWar/RequestTargetUserInfo", ClanWarService.TargetUserInfo);
 			routes.Post("ClanWar/requestGameStart", ClanWarService.GameStart, changes: true);
 			routes.Post("ClanWar/requestGameResult", ClanWarService.GameResult, changes: true);
+			routes.Post("Gameitem/ConsumeClanitem", ClanWarService.ConsumeDrink, changes: true);
 		}
 
 		private static JsonObject Seed(GameState state)
@@ -104,12 +107,26 @@ namespace GameServer
 			return stage;
 		}
 
-		private static JsonObject Inventory(long clanIdx)
+		private static JsonObject Inventory(JsonObject war, long clanIdx)
 		{
 			JsonObject inventory = Json.NewObject();
 			inventory["ClanIdx"] = clanIdx;
-			inventory["OffenceRecoveryDrink"] = 0;
+			inventory["OffenceRecoveryDrink"] = Json.Int(Json.Section(war, "drinks"), clanIdx.ToString());
 			return inventory;
+		}
+
+		private static JsonObject ConsumeDrink(Call call)
+		{
+			JsonObject drinks = Json.Section(ClanWarService.Seed(call.State), "drinks");
+			string clan = Json.Long(call.Boxer.User, "CLAN_IDX").ToString();
+			int left = Json.Int(drinks, clan);
+			if (left > 0)
+			{
+				drinks[clan] = left - 1;
+			}
+			JsonObject answer = Json.NewObject();
+			answer["CONSUME_RESULT"] = left > 0;
+			return answer;
 		}
 
 		private static JsonObject Info(Call call)
@@ -121,8 +138,8 @@ namespace GameServer
 			answer["STAGE_LIST_1"] = ClanWarService.Stages(call, war, Json.Long(war, "ClanIdx1"));
 			answer["STAGE_LIST_2"] = ClanWarService.Stages(call, war, Json.Long(war, "ClanIdx2"));
 			answer["ATTACK_TARGET_LIST"] = Json.Copy(Json.List(Json.Section(war, "TARGETS"), call.Boxer.Idx.ToString()));
-			answer["INVENTORY_1"] = ClanWarService.Inventory(Json.Long(war, "ClanIdx1"));
-			answer["INVENTORY_2"] = ClanWarService.Inventory(Json.Long(war, "ClanIdx2"));
+			answer["INVENTORY_1"] = ClanWarService.Inventory(war, Json.Long(war, "ClanIdx1"));
+			answer["INVENTORY_2"] = ClanWarService.Inventory(war, Json.Long(war, "ClanIdx2"));
 			answer["BATTLE_LOG_LIST"] = Json.Copy(Json.List(war, "LOGS"));
 			return answer;
 		}

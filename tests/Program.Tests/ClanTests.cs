@@ -196,5 +196,41 @@ namespace Program.Tests
                 Assert.Equal(0, Json.Long(member.User, "SPIRIT_GOLD"));
             }
         }
+
+        // J31 in the clan war: knocked down, the round panel's Recovery asks for one of the clan's drinks
+        // (CommonReaffirmedPopup); OK uses it on the server and the boxer gets up, the clan one drink fewer, kept.
+        [Fact]
+        public void A_member_down_in_the_clan_war_gets_up_on_a_clan_drink()
+        {
+            using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
+            {
+                JsonObject drinks = Json.Section(Json.Object(Json.Section(game.State.Doc, "clan"), "war"), "drinks");
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Train hard, fight fair");
+                game.Tap("ClanWar");
+                game.Tap("Stages/Row(Clone)");
+                game.Tap("ClanWarPopup/Fight");
+                FightTests.HoldTheOpponent(game);
+                GameManager.player.curDP = 1;
+                GameManager.enemy.Command(CommandID.Jab_L);
+                Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
+                game.Tap("Recovery");
+                game.WaitFor("[CommonReaffirmedPopup]");
+                game.Tap("CommonReaffirmedPopup/OK");
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.False(GameManager.player.isDown);
+                Assert.Equal(2, Json.Int(drinks, "4001"));
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.Tap("ClanWar");
+                game.Tap("Stages/Row(Clone)");
+                game.WaitFor("Quick Feet");
+                Assert.Equal(2, MonoSingleton<ClanManager>.instance.myClanInventory.OffenceRecoveryDrink);
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
