@@ -46,5 +46,36 @@ namespace Program.Tests
             Assert.Same(button, receiver.calls[0]);
             Assert.Empty(Player.Errors);
         }
+
+        // Issue 17: the intro tutorial fight's steps run their tutorial actions: the jab step's guide text on the round
+        // panel's slot, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
+        // on the evade button until the player evades.
+        [Fact]
+        public void The_tutorial_fight_guides_the_jab_refills_a_beaten_boxer_and_pauses_for_the_evade()
+        {
+            using (Game game = new Game())
+            {
+                game.Start();
+                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                game.Tap("Guest");
+                Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
+                game.Tap("TouchToStart");
+                Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
+                game.Tap("Skip");
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Game.Screen());
+                Assert.Equal("Tap the ring to punch!", GameObject.Find("TutorialText(Clone)").GetComponentInChildren<UILabel>().text);
+                GameManager.player.curDP = GameManager.player.maxHP * 0.2f;
+                Assert.True(game.RunUntil(() => GameManager.player.normalizeDP > 0.9f), "dp " + GameManager.player.normalizeDP);
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => IntroTutorialManager.instance.currentinGameTutorial.name == "Evade"), Game.Screen());
+                Assert.True(game.RunUntil(() => GameObject.Find("TutorialGuide(Clone)") != null), Game.Screen());
+                Assert.True(GameManager.paused);
+                Assert.Null(GameObject.Find("TutorialText(Clone)"));
+                game.Tap("EvadeRight");
+                Assert.True(game.RunUntil(() => !GameManager.paused && GameObject.Find("TutorialGuide(Clone)") == null), Game.Screen());
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
     }
 }
