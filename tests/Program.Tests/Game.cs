@@ -160,5 +160,18 @@ namespace Program.Tests
             listener.Stop();
             return port;
         }
+
+        // A new device signs in as a new guest, skips the intro's cut-scene and stands in the tutorial fight's first round.
+        public void TutorialFight()
+        {
+            Start();
+            Assert.True(RunUntil(() => Active("Guest")), Screen());
+            Tap("Guest");
+            Assert.True(RunUntil(() => Active("TouchToStart")), Screen());
+            Tap("TouchToStart");
+            Assert.True(RunUntil(() => Active("TutorialPanel")), Screen());
+            Tap("Skip");
+            Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Screen());
+        }
     }
 }

@@ -55,14 +55,7 @@ namespace Program.Tests
         {
             using (Game game = new Game())
             {
-                game.Start();
-                Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
-                game.Tap("Guest");
-                Assert.True(game.RunUntil(() => Game.Active("TouchToStart")), Game.Screen());
-                game.Tap("TouchToStart");
-                Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
-                game.Tap("Skip");
-                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Game.Screen());
+                game.TutorialFight();
                 Assert.Equal("Tap the ring to punch!", GameObject.Find("TutorialText(Clone)").GetComponentInChildren<UILabel>().text);
                 GameManager.player.curDP = GameManager.player.maxHP * 0.2f;
                 Assert.True(game.RunUntil(() => GameManager.player.normalizeDP > 0.9f), "dp " + GameManager.player.normalizeDP);
