@@ -64,6 +64,7 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => GameObject.Find("TutorialGuide(Clone)") != null), Game.Screen());
                 Assert.True(GameManager.paused);
                 Assert.Null(GameObject.Find("TutorialText(Clone)"));
+                Assert.False(InputManager.instance.IsBackInputActivation);
                 game.Tap("EvadeRight");
                 Assert.True(game.RunUntil(() => !GameManager.paused && GameObject.Find("TutorialGuide(Clone)") == null), Game.Screen());
                 Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
