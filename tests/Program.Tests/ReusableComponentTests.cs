@@ -48,7 +48,7 @@ namespace Program.Tests
         }
 
         // Issue 17: the intro tutorial fight's steps run their tutorial actions: the jab step's guide text on the round
-        // panel's slot, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
+        // panel's slot, the jab logged, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
         // on the evade button until the player evades.
         [Fact]
         public void The_tutorial_fight_guides_the_jab_refills_a_beaten_boxer_and_pauses_for_the_evade()
@@ -61,6 +61,7 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => GameManager.player.normalizeDP > 0.9f), "dp " + GameManager.player.normalizeDP);
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => IntroTutorialManager.instance.currentinGameTutorial.name == "Evade"), Game.Screen());
+                Assert.Contains(Firebase.Analytics.FirebaseAnalytics.Events, e => e.Key == "funnel_tutorial_control_jab");
                 Assert.True(game.RunUntil(() => GameObject.Find("TutorialGuide(Clone)") != null), Game.Screen());
                 Assert.True(GameManager.paused);
                 Assert.Null(GameObject.Find("TutorialText(Clone)"));
