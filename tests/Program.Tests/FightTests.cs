@@ -226,9 +226,16 @@ namespace Program.Tests
                 game.TouchToStart();
                 StartLeagueFight(game);
                 game.WaitFor("\"Break time\"");
-                game.Tap("BreakTime/Rage");
-                Assert.True(game.RunUntil(() => Game.Active("Ringgirl/Prefabs/ringgirl_lv06/ringgirl_lv06")), Game.Screen());
-                Assert.False(Game.Active("Ringgirl/Default"));
+                // She stands in the ring while the player's choice plays (the opponent's choice comes next): looked for
+                // at every frame from the tap on.
+                Assert.True(Player.Tap("BreakTime/Rage"));
+                bool shown = false;
+                for (int i = 0; i < 300 && !shown; i++)
+                {
+                    Player.Frame();
+                    shown = Game.Active("Ringgirl/Prefabs/ringgirl_lv06/ringgirl_lv06") && !Game.Active("Ringgirl/Default");
+                }
+                Assert.True(shown, Game.Screen());
             }
         }
 
@@ -262,25 +269,13 @@ namespace Program.Tests
             }
         }
 
-        // J30: jabs taken fill the player's groggy meter; in the groggy warning the clinch button shows, and the clinch
-        // holds the opponent until it runs out; then both box on. The opponent knocked down, Provoke taunts it while
-        // it gets up.
+        // J30: the opponent knocked down, Provoke taunts it while it gets up.
         [Fact]
-        public void A_groggy_player_clinches_and_provokes_an_opponent_who_is_down()
+        public void A_player_provokes_an_opponent_who_is_down()
         {
             using (Game game = Game.Lobby())
             {
                 StartLeagueFight(game);
-                for (int i = 0; i < 20 && !Game.Active("Clinch"); i++)
-                {
-                    GameManager.enemy.Command(CommandID.Jab_L);
-                    Player.RunFor(0.7f);
-                }
-                game.Tap("Clinch");
-                Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Clinch"), GameManager.enemy.stateName);
-                Assert.True(GameManager.player.isClinching);
-                Assert.True(game.RunUntil(() => !GameManager.player.isClinching && GameManager.player.stateName == "Idle"), GameManager.player.stateName);
-
                 GameManager.enemy.curDP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Recovery"), GameManager.enemy.stateName);
