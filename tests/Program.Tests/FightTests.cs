@@ -281,6 +281,9 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Recovery"), GameManager.enemy.stateName);
                 game.Tap("Provoke");
                 Assert.Equal("provoke_01", GameManager.player.fsm.FsmVariables.GetFsmString("animName").Value);
+                // The count's number on the round panel; each goes back to its pool after its second.
+                Assert.True(CountShown());
+                Assert.True(game.RunUntil(() => !CountShown()));
                 Assert.Empty(Player.Errors);
             }
         }
@@ -310,6 +313,12 @@ namespace Program.Tests
                 game.WaitFor("\"1/2\"");
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // A number of the down's count (GameManager.CountDown's round effects) on the round panel.
+        private static bool CountShown()
+        {
+            return UnityEngine.Object.FindObjectsOfType<AutoDestroy>().Any(a => a.name.StartsWith("CountDown_"));
         }
 
         // A jab that takes the last of the player's points: the player's boxer is down and the round panel offers the

@@ -145,6 +145,9 @@ namespace Program.Tests
                 Assert.Contains("[toggle on] \"Iron Jaw\" \"0\" \"#1\" \"420 pts\"", rivals);
                 Assert.Contains("\"Quick Feet\" \"0\" \"#2\" \"180 pts\"", rivals);
                 Assert.Contains("\"Fights left 5/5\"", rivals);
+                // Each card shows its rival's boxer, as the rival's camera renders it.
+                Assert.All(UnityEngine.Object.FindObjectsOfType<Champion.UI.UIGroupMatchTarget>(),
+                    card => Assert.IsType<RenderTexture>(card.transform.Find("Boxer").GetComponent<UITexture>().mainTexture));
 
                 game.Tap("GroupMatchTarget(Clone)");
                 Assert.Contains("[toggle on] \"Low Guard\"", game.WaitFor("\"A win brings 14\""));
