@@ -51,6 +51,9 @@ namespace Program.Tests
                 game.Tap("SkillButton");
                 game.Tap("Skill_102");
                 Assert.Contains("\"Unlocks at skill Lv.2\"", game.WaitFor("\"[Attack] Double Jab\""));
+                // The touched skill, off the tree's clipped row, scrolls into it (UIScrollButton).
+                UnityEngine.Transform tree = UnityEngine.GameObject.Find("SkillTreePanel/Tree").transform;
+                Assert.True(game.RunUntil(() => tree.localPosition.x + 400 < 200), "tree at " + tree.localPosition.x);
                 game.Tap("Skill_101");
                 game.Tap("Plus1");
                 game.Tap("Plus1");
