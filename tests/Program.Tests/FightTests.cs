@@ -150,6 +150,9 @@ namespace Program.Tests
                 // The round panel names both boxers.
                 Assert.Equal("Ironfist", Player.FindTarget("RoundPanel/Player/Info/Name").GetComponent<UILabel>().text);
                 Assert.Equal(MonoSingleton<GameManager>.instance.searchedData.name, Player.FindTarget("RoundPanel/Enemy/Info/Name").GetComponent<UILabel>().text);
+                // The round's time left in number sprites (UINumberSpriteUpdater), one a digit, as its label has it.
+                Assert.Equal(Player.FindTarget("RoundPanel/Time").GetComponent<UILabel>().text,
+                    string.Concat(Player.FindTarget("RoundPanel/Time/Number").GetComponentsInChildren<UISprite>().Skip(1).Select(d => d.spriteName)));
                 Assert.Empty(Player.Errors);
             }
         }
