@@ -174,7 +174,15 @@ namespace Program.Tests
                 StartLeagueFight(game);
 
                 game.WaitFor("\"Break time\"");
-                game.Tap("BreakTime/Rage");
+                // The rage gauge's fill flash (RageIn) shows as the rage comes and goes by itself (UIGageEffectItem).
+                Assert.True(Player.Tap("BreakTime/Rage"));
+                bool flashed = false;
+                for (int i = 0; i < 300 && !flashed; i++)
+                {
+                    Player.Frame();
+                    flashed = Game.Active("RoundPanel/Player/RageIn");
+                }
+                Assert.True(flashed, Game.Screen());
                 game.WaitFor("\"Round 2\"");
                 // The rage lasts a few seconds of the round: the mega punch is thrown as soon as the round runs.
                 for (int i = 0; i < 600 && !GameManager.rounding; i++)
@@ -182,6 +190,7 @@ namespace Program.Tests
                     Player.Frame();
                 }
                 Assert.True(GameManager.player.canUseMegaPunch, "rage " + GameManager.player.rageGauge);
+                Assert.False(Game.Active("RoundPanel/Player/RageIn"));
                 float health = GameManager.enemy.curHP;
                 game.Tap("MegaPunch");
                 Assert.True(game.RunUntil(() => GameManager.player.gameResultAttribute.megaPunchSuccessfulCount == 1), Game.Screen());
