@@ -59,6 +59,9 @@ namespace Program.Tests
                 long gold = me.Gold;
                 KnockDown(game);
                 Assert.False(GameManager.rounding);
+                // The get-up clip is sampled on the player's boxer at its recovery point (DownRecovery_PC_Sample).
+                USSampleAnimEvent getUp = SequenceManager.instance.GetSequence("DownRecovery_PC_Sample").GetComponentInChildren<USSampleAnimEvent>();
+                Assert.True(GameManager.player.GetComponent<Animation>()[getUp.animClip.name].time > 0f, getUp.animClip.name);
 
                 game.Tap(button);
                 Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
@@ -85,6 +88,8 @@ namespace Program.Tests
                 GameManager.enemy.curHP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 game.WaitFor("LevelUpOK [button]");
+                // Victory_KO: the winner's clip on the player's boxer.
+                Assert.Equal("Victory", GameManager.player.curAnimName);
                 Assert.Equal(4, me.Level);
                 game.Tap("LevelUpOK");
                 string result = game.WaitFor("Next [button]");
