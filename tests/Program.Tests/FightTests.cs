@@ -70,7 +70,8 @@ namespace Program.Tests
             }
         }
 
-        // J33: a league win by knock-out in the first round is graded SS; the result screen takes the league's branch:
+        // J33: a league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
+        // by USSendUiMessageEvent); the result screen takes the league's branch:
         // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
         // computed and keeps them over a restart; the win that levels up shows the level-up popup, then Next.
         [Fact]
@@ -85,6 +86,7 @@ namespace Program.Tests
                 GameManager.enemy.curHP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 game.WaitFor("LevelUpOK [button]");
+                Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "prefabs/effects/UI_Victory"));
                 Assert.Equal(4, me.Level);
                 game.Tap("LevelUpOK");
                 string result = game.WaitFor("Next [button]");
@@ -155,7 +157,8 @@ namespace Program.Tests
         }
 
         // J30, J32: a player who has the mega punch (skill 601, bought and in the preset's slot) takes Rage at the
-        // break: the second round starts with the rage gauge full, the mega punch button throws it and it lands.
+        // break: the second round starts with the rage gauge full, the mega punch button throws it (its cut-in,
+        // MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
         [Fact]
         public void Rage_at_the_break_lets_the_mega_punch_land_in_the_next_round()
         {
@@ -183,6 +186,7 @@ namespace Program.Tests
                 game.Tap("MegaPunch");
                 Assert.True(game.RunUntil(() => GameManager.player.gameResultAttribute.megaPunchSuccessfulCount == 1), Game.Screen());
                 Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "prefabs/effects/SkillEffect_601"));
                 Assert.Empty(Player.Errors);
             }
         }

@@ -130,9 +130,10 @@ namespace Program.Tests
 
         // #17: a league fight from the lobby plays the boxers' round intros (Intro_PC, then Intro_NPC: each sends the
         // game manager its gesture by USSendGameMessageEvent) before the round runs; a jab's hit plays the hit's cut-scene (Hit_Jab), whose
-        // USSpawnHitEffectEvent spawns the hit effect at the hitter's hit point; the player's jab that puts the
-        // opponent down plays the punches' knock-down cut-scene (Down_Punch), whose USDeviceVibrateEvent vibrates the
-        // device; the opponent gets up by its AI's get-up and the round runs on.
+        // USSpawnHitEffectEvent spawns the hit effect at the hitter's hit point and USSpawnParticleEvent the target's
+        // particles; the player's jab that puts the opponent down plays the punches' knock-down cut-scene (Down_Punch),
+        // whose USDeviceVibrateEvent vibrates the device and USSpawnEffectEvent spawns the down's effect; the opponent
+        // gets up by its AI's get-up and the round runs on.
         [Fact]
         public void A_league_fight_plays_its_round_intros_and_a_knock_down_fires_its_cut_scenes_events()
         {
@@ -149,6 +150,7 @@ namespace Program.Tests
                 }
                 Assert.True(hitEffect.isSpawned, GameManager.enemy.stateName);
                 Assert.Equal(GameManager.player, hitEffect.hitter);
+                Assert.True(hitEffect.Sequence.GetComponentInChildren<USSpawnParticleEvent>().isSpawned);
                 Assert.True(game.RunUntil(() => !hitEffect.isSpawned && GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
                 int vibrations = Handheld.VibrationCount;
                 GameManager.enemy.curDP = 1;
@@ -156,6 +158,7 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => GameManager.enemy.isDown), GameManager.enemy.stateName);
                 Assert.True(SequenceManager.instance.IsExist("Down_Punch"));
                 Assert.Equal(vibrations + 1, Handheld.VibrationCount);
+                Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "DownEffect_Punch"));
                 Assert.True(game.RunUntil(() => !GameManager.enemy.isDown && GameManager.rounding), GameManager.enemy.stateName);
                 Assert.Empty(Player.Errors);
             }
