@@ -73,7 +73,8 @@ namespace Program.Tests
             }
         }
 
-        // J33: a league win by knock-out in the first round is graded SS; the result screen takes the league's branch:
+        // J33: a league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
+        // by USSendUiMessageEvent); the result screen takes the league's branch:
         // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
         // computed and keeps them over a restart; the win that levels up shows the level-up popup, then Next.
         [Fact]
@@ -90,6 +91,7 @@ namespace Program.Tests
                 game.WaitFor("LevelUpOK [button]");
                 // Victory_KO: the winner's clip on the player's boxer.
                 Assert.Equal("Victory", GameManager.player.curAnimName);
+                Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "prefabs/effects/UI_Victory"));
                 Assert.Equal(4, me.Level);
                 game.Tap("LevelUpOK");
                 string result = game.WaitFor("Next [button]");
@@ -160,7 +162,8 @@ namespace Program.Tests
         }
 
         // J30, J32: a player who has the mega punch (skill 601, bought and in the preset's slot) takes Rage at the
-        // break: the second round starts with the rage gauge full, the mega punch button throws it and it lands.
+        // break: the second round starts with the rage gauge full, the mega punch button throws it (its cut-in,
+        // MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
         [Fact]
         public void Rage_at_the_break_lets_the_mega_punch_land_in_the_next_round()
         {
@@ -188,6 +191,7 @@ namespace Program.Tests
                 game.Tap("MegaPunch");
                 Assert.True(game.RunUntil(() => GameManager.player.gameResultAttribute.megaPunchSuccessfulCount == 1), Game.Screen());
                 Assert.True(GameManager.enemy.curHP < health, "the opponent's health stayed at " + health);
+                Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "prefabs/effects/SkillEffect_601"));
                 Assert.Empty(Player.Errors);
             }
         }
