@@ -1,6 +1,6 @@
 // Stand-in for WellFired uSequencer: WellFired.USTimelineContainer (the part of a sequence's timeline that acts on one
-// object: the object, and its path in the scene by which a sequence loaded apart finds it again; the events under it
-// act on that object).
+// object: the object, and its path in the scene by which a sequence loaded apart finds it again (unset, the object is
+// looked up by that path); the events under it act on that object).
 using UnityEngine;
 
 namespace WellFired
@@ -14,7 +14,16 @@ namespace WellFired
 
         public Transform AffectedObject
         {
-            get { return affectedObject; }
+            get
+            {
+                if (affectedObject == null && !string.IsNullOrEmpty(affectedObjectPath))
+                {
+                    GameObject found = GameObject.Find(affectedObjectPath);
+                    if (found != null)
+                        affectedObject = found.transform;
+                }
+                return affectedObject;
+            }
             set
             {
                 affectedObject = value;

@@ -132,7 +132,9 @@ namespace Program.Tests
         // game manager its gesture by USSendGameMessageEvent) before the round runs; a jab's hit plays the hit's cut-scene (Hit_Jab), whose
         // USSpawnHitEffectEvent spawns the hit effect at the hitter's hit point; the player's jab that puts the
         // opponent down plays the punches' knock-down cut-scene (Down_Punch), whose USDeviceVibrateEvent vibrates the
-        // device; the opponent gets up by its AI's get-up and the round runs on.
+        // device, USTimeScaleEvent2 slows the time, USAudioToolkitPlay plays the crowd and USEnableObjectEvent2 and
+        // USAttachToParentEvent2 put its effect on the boxer's root bone; the opponent gets up by its AI's get-up, the
+        // time back to normal, and the round runs on.
         [Fact]
         public void A_league_fight_plays_its_round_intros_and_a_knock_down_fires_its_cut_scenes_events()
         {
@@ -153,10 +155,17 @@ namespace Program.Tests
                 int vibrations = Handheld.VibrationCount;
                 GameManager.enemy.curDP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                for (int i = 0; i < 40 && !GameManager.enemy.isDown; i++)
+                {
+                    Player.Frame();
+                }
+                // The knock-down's cut-scene: slow motion, the crowd, its effect on the downed boxer's root bone.
+                Assert.True(Time.timeScale < 1f && AudioController.IsPlaying("Boxer_Audience") && GameObject.Find("/Enemy/Bip001/DownEffect") != null, "time scale " + Time.timeScale);
                 Assert.True(game.RunUntil(() => GameManager.enemy.isDown), GameManager.enemy.stateName);
                 Assert.True(SequenceManager.instance.IsExist("Down_Punch"));
                 Assert.Equal(vibrations + 1, Handheld.VibrationCount);
                 Assert.True(game.RunUntil(() => !GameManager.enemy.isDown && GameManager.rounding), GameManager.enemy.stateName);
+                Assert.Equal(1f, Time.timeScale);
                 Assert.Empty(Player.Errors);
             }
         }
