@@ -300,10 +300,10 @@ namespace Program.Tests
                 GameManager.enemy.curDP = 1;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Recovery"), GameManager.enemy.stateName);
-                game.Tap("Provoke");
-                Assert.Equal("provoke_01", GameManager.player.fsm.FsmVariables.GetFsmString("animName").Value);
                 // The count's number on the round panel; each goes back to its pool after its second.
                 Assert.True(CountShown());
+                game.Tap("Provoke");
+                Assert.Equal("provoke_01", GameManager.player.fsm.FsmVariables.GetFsmString("animName").Value);
                 Assert.True(game.RunUntil(() => !CountShown()));
                 Assert.Empty(Player.Errors);
             }
