@@ -383,12 +383,12 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Game.Active("TutorialPanel")), Game.Screen());
                 Assert.Equal(GameType.IntroTutorialMode, GameManager.instance.curGameMode.ModeId);
                 game.Tap("Skip");
-                // The tutorial fight: a jab on the ring, then an evade, each step waiting for its move; then the outro,
-                // skipped.
+                // The tutorial fight: a jab on the ring, then an evade and a punch out of it, each step waiting for its
+                // move; then the outro, skipped.
                 Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Game.Screen());
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => IntroTutorialManager.instance.currentinGameTutorial.name == "Evade"), Game.Screen());
-                game.Tap("EvadeRight");
+                game.EvadeAndCounter();
                 Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
                 game.Tap("Skip");
 

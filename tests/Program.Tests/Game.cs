@@ -192,5 +192,20 @@ namespace Program.Tests
             Tap("Skip");
             Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Screen());
         }
+
+        // The tutorial fight's evade step: the player evades the opponent's jab (the fight resumes after its count-down
+        // in real seconds, the guide on the evade button gone) and punches out of the evade.
+        public void EvadeAndCounter()
+        {
+            Tap("EvadeRight");
+            for (int i = 0; i < 1000 && !GameManager.player.isSuccessEvade; i++)
+            {
+                Player.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.True(GameManager.player.isSuccessEvade, Screen());
+            Assert.Null(GameObject.Find("TutorialGuide(Clone)"));
+            Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+        }
     }
 }

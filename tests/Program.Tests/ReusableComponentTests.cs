@@ -48,8 +48,8 @@ namespace Program.Tests
         }
 
         // Issue 17: the intro tutorial fight's steps run their tutorial actions: the jab step's guide text on the round
-        // panel's slot, the jab logged, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
-        // on the evade button until the player evades.
+        // panel's slot, the jab's hit logged, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
+        // on the evade button until the player evades; the guide goes and the step waits for a punch out of the evade.
         [Fact]
         public void The_tutorial_fight_guides_the_jab_refills_a_beaten_boxer_and_pauses_for_the_evade()
         {
@@ -66,8 +66,7 @@ namespace Program.Tests
                 Assert.True(GameManager.paused);
                 Assert.Null(GameObject.Find("TutorialText(Clone)"));
                 Assert.False(InputManager.instance.IsBackInputActivation);
-                game.Tap("EvadeRight");
-                Assert.True(game.RunUntil(() => !GameManager.paused && GameObject.Find("TutorialGuide(Clone)") == null), Game.Screen());
+                game.EvadeAndCounter();
                 Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
