@@ -128,7 +128,8 @@ namespace Program.Tests
         }
 
         // J17, J30: the opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
-        // punches, guards and evades, and its punches take health off the player's boxer.
+        // punches, fakes (the fake time), guards and evades, and its punches take health off the player's boxer; behind
+        // on points under the player's jabs it evades them (the evade chance).
         [Fact]
         public void The_league_opponent_fights_back_and_its_punches_take_health_off_the_player()
         {
@@ -136,8 +137,13 @@ namespace Program.Tests
             {
                 StartLeagueFight(game, true);
                 float health = GameManager.player.curHP;
+                System.Collections.Generic.Dictionary<string, HutongGames.PlayMaker.FsmVariables> modules = new System.Collections.Generic.Dictionary<string, HutongGames.PlayMaker.FsmVariables>();
+                foreach (PlayMakerFSM fsm in AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>())
+                {
+                    modules[fsm.FsmName] = fsm.FsmVariables;
+                }
                 System.Collections.Generic.HashSet<string> moves = new System.Collections.Generic.HashSet<string>();
-                for (int i = 0; i < 1800 && !(moves.Count == 3 && GameManager.player.curHP < health); i++)
+                for (int i = 0; i < 1800 && !(moves.Count == 3 && GameManager.player.curHP < health && modules["RandomAction"].GetFsmFloat("fakeTime").Value > 0); i++)
                 {
                     Player.Frame();
                     if (GameManager.enemy.stateName == "Attack" || GameManager.enemy.stateName == "Block" || GameManager.enemy.stateName == "Evade")
@@ -146,6 +152,16 @@ namespace Program.Tests
                     }
                 }
                 Assert.Equal(3, moves.Count);
+                Assert.True(modules["RandomAction"].GetFsmFloat("fakeTime").Value > 0, "no fake");
+                for (int i = 0; i < 1800 && modules["EvadeAttack"].GetFsmFloat("evadeChance").Value == 0; i++)
+                {
+                    Player.Frame();
+                    if (i % 15 == 0)
+                    {
+                        Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                    }
+                }
+                Assert.True(modules["EvadeAttack"].GetFsmFloat("evadeChance").Value > 0, "no evade against a jab");
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
                 // The round panel names both boxers.
                 Assert.Equal("Ironfist", Player.FindTarget("RoundPanel/Player/Info/Name").GetComponent<UILabel>().text);
