@@ -194,7 +194,7 @@ namespace Program.Tests
         }
 
         // The tutorial fight's evade step: the player evades the opponent's jab (the fight resumes after its count-down
-        // in real seconds, the guide on the evade button gone) and punches out of the evade.
+        // in real seconds, the guide on the evade button gone) and punches out of the evade, which ends the step at once.
         public void EvadeAndCounter()
         {
             Tap("EvadeRight");
@@ -206,6 +206,8 @@ namespace Program.Tests
             Assert.True(GameManager.player.isSuccessEvade, Screen());
             Assert.Null(GameObject.Find("TutorialGuide(Clone)"));
             Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+            Player.RunFor(0.5f);
+            Assert.False(IntroTutorialManager.instance.use, Screen());
         }
     }
 }
