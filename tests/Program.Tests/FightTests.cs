@@ -73,6 +73,36 @@ namespace Program.Tests
             }
         }
 
+        // A boxer knocked down gets up by taps on the screen (the round panel's touch to get up, shown while down): each tap
+        // adds to the recovery point, the get-up clip is sampled at it (DownRecovery_PC_Sample), and at its top the boxer
+        // stands and the round runs on, with no gold paid.
+        [Fact]
+        public void A_boxer_knocked_down_gets_up_by_taps()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = StartLeagueFight(game);
+                long gold = me.Gold;
+                KnockDown(game);
+                Assert.True(game.RunUntil(() => Game.Active("RecoveryTouch")), Game.Screen());
+                USSampleAnimEvent getUp = SequenceManager.instance.GetSequence("DownRecovery_PC_Sample").GetComponentInChildren<USSampleAnimEvent>();
+                AnimationState clip = GameManager.player.GetComponent<Animation>()[getUp.animClip.name];
+                float sampled = clip.time;
+                float furthest = sampled;
+                for (int i = 0; i < 200 && GameManager.player.isDown; i++)
+                {
+                    Player.Tap("RecoveryTouch");
+                    Player.Frames(5);
+                    furthest = Mathf.Max(furthest, clip.time);
+                }
+                Assert.False(GameManager.player.isDown, Game.Screen());
+                Assert.True(furthest > sampled, getUp.animClip.name);
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.Equal(gold, me.Gold);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J33: a league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
         // by USSendUiMessageEvent); the result screen takes the league's branch:
         // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
