@@ -1,8 +1,8 @@
 // Stand-in for WellFired uSequencer: WellFired.USSequencer (a sequence: a timeline of events (USEventBase components
 // under it, grouped by USTimelineContainer) played over time. Each frame of play advances RunningTime by the frame's
 // time times PlaybackRate and fires (the log tells of each), processes and ends the events it reaches; at the end
-// PlaybackFinished is called and the sequence stops, or starts over if it loops. Skipping fires the events skipped over; setting the time back
-// undoes the events after it; Stop stops every event that fired and rewinds.)
+// PlaybackFinished is called and the sequence stops, or starts over if it loops. Skipping fires the events skipped
+// over; setting the time back undoes the events after it; Stop stops every event that fired and rewinds.)
 using System.Collections.Generic;
 using UnityEngine;
 
