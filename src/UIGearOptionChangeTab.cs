@@ -102,7 +102,7 @@ public class UIGearOptionChangeTab : UITabActivity
         _btnOptionHardChange.isEnabled = (myOCoinCount >= dismantleOCoinCount);
 
         _priceHardLabel.text = string.Format(
-            StringTable.Instance.GetItem("Common_RewardExpressWay_Gold"),
+            StringTable.Instance.GetItem("Common_RewardExpressWay_Diamond"),
             CommonLogicFunc.GetGearOptionChangePrice(true, gear, gearData));
 
         if (_styleMaxLevel != null)

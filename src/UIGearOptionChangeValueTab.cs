@@ -91,7 +91,7 @@ public class UIGearOptionChangeValueTab : UITabActivity
         _btnOptionChange.isEnabled = (myOCoinCount >= dismantleOCoinCount);
 
         _priceLabel.text = string.Format(
-            StringTable.Instance.GetItem("Common_RewardExpressWay_Gold"),
+            StringTable.Instance.GetItem("Common_RewardExpressWay_Diamond"),
             CommonLogicFunc.GetGearOptionChangePrice(true, gear, gearData));
 
         if (_styleMaxLevel != null)

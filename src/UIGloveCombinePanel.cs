@@ -341,7 +341,7 @@ public class UIGloveCombinePanel : UITabActivity
 
 		int rate = 0;
 		//スタッフに選択したグローブのレアリティUP確率をセットする
-		rate = CommonLogicFunc.GetGloveCombineRarityUpRate(CurStuff);
+		rate = CommonLogicFunc.GetGloveCombineRarityUpRate(curItem, CurStuff);
 
 		//合成価格計算
 		price = CommonLogicFunc.CalcGearCombinePrice(curItem, CurStuff);

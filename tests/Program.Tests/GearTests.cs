@@ -73,7 +73,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void The_player_swaps_two_gloves_in_turn_as_main_glove_and_locks_one()
+        public void The_player_swaps_gloves_as_main_glove_wears_the_starting_one_again_and_locks_one()
         {
             // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip as main glove, lock as non-material)
             using (Game game = Lobby())
@@ -82,12 +82,15 @@ namespace Program.Tests
                 game.Tap("Manage");
                 string list = game.WaitFor("Iron knuckles");
                 Assert.Contains("Quick mitts", list);
+                Assert.Contains("Training gloves", list);
 
                 TapGear(6);
                 string detail = game.WaitFor("\"Lv.10/10\"");
                 Assert.Contains("Iron knuckles", detail);
-                // The main option at the gear's level (10: the option's tenth value, 10 jab levels).
+                // The main option at the gear's level (10: the option's tenth value, 10 jab levels); the extra health
+                // at its first value (1 level: 2% of the base 1,000, as the fight's CalcHealth).
                 Assert.Contains("\"+10\"", detail);
+                Assert.Contains("\"+20\"", detail);
                 game.Tap("Equip");
                 Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6));
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
@@ -96,11 +99,12 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
 
                 RestartToMyGear(game);
-                TapGear(6);
+                TapGear(5);
                 game.Tap("Equip");
-                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6), Game.Screen());
-                Assert.Equal(6, MonoSingleton<GameItemManager>.instance.GetMainGlove().sn);
+                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 5), Game.Screen());
+                Assert.Equal(5, MonoSingleton<GameItemManager>.instance.GetMainGlove().sn);
 
+                TapGear(6);
                 game.Tap("Lock");
                 Assert.True(game.RunUntil(() => Json.Bool(ServerGear(game, 6), "NotMaterial")));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
@@ -249,7 +253,7 @@ namespace Program.Tests
                 game.Tap("OptionChange");
                 string panel = game.WaitFor("O-coins 14/6");
                 Assert.Contains("600", panel);
-                Assert.Contains("\"20", panel);
+                Assert.Contains("\"20 cash\"", panel);
 
                 game.Tap("Change");
                 Assert.Contains("Iron knuckles", game.WaitFor("New options"));
@@ -293,6 +297,7 @@ namespace Program.Tests
                 Assert.Contains("Steel knuckles", popup);
                 Assert.Contains("Padded robe", popup);
                 Assert.Contains("Set mega punch power", popup);
+                Assert.Contains("\"+15%\"", popup);
                 Assert.Contains("Preview [button]", popup);
 
                 // A piece held down shows its tooltip (the piece and where it is obtained).
@@ -308,6 +313,7 @@ namespace Program.Tests
                 int hits = 0;
                 GameManager.player.onAttackResult += hitter => hits++;
                 Assert.True(game.RunUntil(() => hits > 0), Game.Screen());
+                Assert.False(Game.Active("Omega"));
                 UnityEngine.StandIn.Player.Command("back");
                 Assert.True(game.RunUntil(() => Game.Active("Omega")), Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
@@ -360,7 +366,8 @@ namespace Program.Tests
                 game.Tap("Combine");
                 game.WaitFor("Combine two gloves into one");
                 TapShopRow(8);
-                Assert.Contains("\"400\"", game.WaitFor("\"80\""));
+                // No grade up chance: Quick mitts has no grade-up glove, and the server never grades it up.
+                Assert.Contains("\"0\"", game.WaitFor("\"400\""));
                 game.Tap("Try");
 
                 Assert.Contains("Quick mitts", game.WaitFor("Combined"));

@@ -92,15 +92,16 @@ namespace Marlboro.Common
 			return stat != null && stat.STAT_LEVEL >= GetMaxStatLevel(stat.STAT_ID) && playerLevel > 0;
 		}
 
-		// A stat's value at a level: health grows from ORIGNAL_HEALTH by HEALTH_INCREASE_RATE a level, speeds by
-		// SPEED_INCREASE_RATE a level, the others one point a level; times the scale.
+		// A stat's value at a level: health grows from ORIGNAL_HEALTH by HEALTH_INCREASE_RATE of it a level (as the
+		// fight's GameLogicFunc.CalcHealth), speeds by SPEED_INCREASE_RATE a level, the others one point a level;
+		// times the scale.
 		public static float GetStatLevelToValue(StatType type, int level, float scale = 1f)
 		{
 			float value;
 			switch (type)
 			{
 				case StatType.HEALTH:
-					value = (float)(Constant(ConstantsType.ORIGNAL_HEALTH) + Constant(ConstantsType.HEALTH_INCREASE_RATE) * level);
+					value = global::GameLogicFunc.CalcHealth(level, level);
 					break;
 				case StatType.SPEED_JAB:
 				case StatType.SPEED_HOOK:
@@ -119,7 +120,7 @@ namespace Marlboro.Common
 		{
 			if (type == StatType.HEALTH)
 			{
-				return (float)(Constant(ConstantsType.HEALTH_INCREASE_RATE) * level) * scale;
+				return (global::GameLogicFunc.CalcHealth(level, level) - global::GameLogicFunc.CalcHealth(0, 0)) * scale;
 			}
 			return GetStatLevelToValue(type, level, scale);
 		}
@@ -216,11 +217,13 @@ namespace Marlboro.Common
 			return Mathf.RoundToInt(Custom("GEAR_COMBINE_PRICE") * grades);
 		}
 
-		// The chance (percent) that a combine raises the grade: GLOVE_COMBINE_RARITY_UP_RATE less per grade.
-		public static int GetGloveCombineRarityUpRate(GearItem material)
+		// The chance (percent) that a combine raises the grade: GLOVE_COMBINE_RARITY_UP_RATE less per grade of the
+		// material; none for a target that has no grade-up glove (GradeUpID 0).
+		public static int GetGloveCombineRarityUpRate(GearItem target, GearItem material)
 		{
 			GearItemData data = GearData(material);
-			if (data == null)
+			GearItemData targetData = GearData(target);
+			if (data == null || targetData == null || targetData.GradeUpID == 0)
 			{
 				return 0;
 			}
