@@ -9,7 +9,7 @@ namespace Champion
 	/// <summary>
 	/// The sign-in platforms of this device (an Android one): the guest account always; the device's own
 	/// (Google Play) when its sign-in service is there, which it isn't here; Facebook through its SDK, whose
-	/// sign-in waits for the player in the Facebook app. The login panel shows the platforms supported; a
+	/// sign-in asks the player in its dialog. The login panel shows the platforms supported; a
 	/// platform not available can't be signed in with.
 	/// </summary>
 	public static class CustomSocial
@@ -80,17 +80,14 @@ namespace Champion
 		}
 
 		/// <summary>
-		/// The game came back in front (or went behind): a platform sign-in that went to another app ends.
+		/// The game came back in front (or went behind): back in front, Facebook counts the app's activation, as
+		/// its SDK asks on every resume.
 		/// </summary>
 		public static void OnApplicationFocus(bool focus)
 		{
-			foreach (ISocialPlatform social in CustomSocial.platforms.Values)
+			if (focus && FB.IsInitialized)
 			{
-				FacebookPlatform facebook = social as FacebookPlatform;
-				if (facebook != null)
-				{
-					facebook.OnApplicationFocus(focus);
-				}
+				FB.ActivateApp();
 			}
 		}
 	}

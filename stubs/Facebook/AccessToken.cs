@@ -1,5 +1,5 @@
-// Stand-in for the Facebook SDK: Facebook.Unity.AccessToken (the signed-in user's token; there is none, since
-// nothing here signs in).
+// Stand-in for the Facebook SDK: Facebook.Unity.AccessToken (the signed-in user's token: none until the player signs
+// in by the SDK's dialog).
 namespace Facebook.Unity
 {
     public class AccessToken

@@ -1,6 +1,7 @@
-// Stand-in for the Facebook SDK: Facebook.Unity.FB (initializes at once and keeps every app event; nobody is signed
-// in, since nothing here signs in by itself, so Graph calls and app requests answer with the SDK's not-signed-in
-// error).
+// Stand-in for the Facebook SDK: Facebook.Unity.FB (initializes at once and keeps every app event; the sign-in shows
+// the SDK's dialog on the screen, where the player signs in as a Facebook user or cancels (FacebookLoginDialog);
+// nothing signs in by itself. There is no Graph server here, so Graph calls and app requests answer with the SDK's
+// not-signed-in error).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,6 +31,12 @@ namespace Facebook.Unity
             IsInitialized = true;
             if (onInitComplete != null)
                 onInitComplete();
+        }
+
+        // The SDK's sign-in: its dialog asks the player, and callback gets the token or the cancel.
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            FacebookLoginDialog.Show(callback);
         }
 
         public static void ActivateApp()

@@ -113,7 +113,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Link and log out: the player links a Facebook account (signing in to it in Facebook's app), which the
+        // J5: Link and log out: the player links a Facebook account (signing in to it in Facebook's dialog), which the
         // server keeps with the account; Log out (the popup's other answer links Google Play first) returns to the
         // sign-in panel, and the guest signs in to the same account again.
         [Fact]
@@ -127,7 +127,7 @@ namespace Program.Tests
                     game.Tap("Option");
                     Assert.False(GameObject.Find("Account/Logout").GetComponent<UIButton>().isEnabled);
                     game.Tap("Facebook/Link");
-                    SignInToFacebookApp("fb-ironfist");
+                    SignInToFacebook("fb-ironfist");
                     game.WaitFor("\"Link Google Play too, to keep your account safe.\"");
                     game.Tap("CommonPopup/Cancel");
                     Assert.Contains(Json.Objects(game.State.FindMember(1001).Platforms), link => (int)link["PLATFORM_TYPE"] == 2 && (string)link["PLATFORM_ID"] == "fb-ironfist");
@@ -146,7 +146,7 @@ namespace Program.Tests
                 }
                 finally
                 {
-                    SignInToFacebookApp(null);
+                    SignOutOfFacebook();
                 }
             }
         }
@@ -169,7 +169,7 @@ namespace Program.Tests
                     game.Tap("Menu");
                     game.Tap("Option");
                     game.Tap("Facebook/Link");
-                    SignInToFacebookApp("fb-southpaw");
+                    SignInToFacebook("fb-southpaw");
                     game.WaitFor("\"This account already holds a boxer: Lv.7 Southpaw. Switch to it?\"");
                     game.Tap("GameHistoryFoundPopup/OK");
 
@@ -182,25 +182,57 @@ namespace Program.Tests
                 }
                 finally
                 {
-                    SignInToFacebookApp(null);
+                    SignOutOfFacebook();
                 }
             }
         }
 
-        // The game hands the sign-in to Facebook's app, where the player signs in as that Facebook user (null: signs
-        // out), and comes back. The Facebook stand-in signs in no one by itself: the test acts as the player's account.
-        private static void SignInToFacebookApp(string userId)
+        // J5: Sign in by Facebook on a new device: the Facebook account holds the player's boxer (linked on another
+        // device). The sign-in panel's Facebook shows Facebook's sign-in dialog; back cancels it (still at the panel),
+        // and the player signs in there as that Facebook user and reaches the boxer.
+        [Fact]
+        public void The_player_signs_in_by_facebook_on_a_new_device_and_reaches_the_linked_boxer()
         {
-            Player.Focus(false);
-            AccessToken token = null;
-            if (userId != null)
+            using (Game game = new Game())
             {
-                token = new AccessToken();
-                typeof(AccessToken).GetProperty("UserId").SetValue(token, userId);
+                game.State.FindMember(1001).Link(2, "fb-ironfist");
+                try
+                {
+                    game.Start();
+                    Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
+                    game.Tap("LoginPanel/Platforms/Facebook");
+                    Assert.True(Game.Active("FacebookLogin/SignIn"));
+                    Player.Command("back");
+                    Assert.False(Game.Active("FacebookLogin"));
+                    Assert.True(Game.Active("Guest"), Game.Screen());
+                    Assert.False(GameService.isLogin);
+
+                    game.Tap("LoginPanel/Platforms/Facebook");
+                    SignInToFacebook("fb-ironfist");
+                    game.TouchToStart();
+                    Assert.Equal(1001, GameService.memberIdx);
+                    Assert.Equal(Marlboro.GameAuth.PlatformType.Facebook, GameService.loginPlatform);
+                    Assert.Empty(Player.Errors);
+                }
+                finally
+                {
+                    SignOutOfFacebook();
+                }
             }
-            typeof(AccessToken).GetProperty("CurrentAccessToken").SetValue(null, token);
-            Player.Focus(true);
-            Player.Settle();
+        }
+
+        // Facebook's sign-in dialog is on the screen: the player types the Facebook user's id and taps Sign in.
+        private static void SignInToFacebook(string userId)
+        {
+            Player.Command("type FacebookLogin/UserId " + userId);
+            Player.Command("tap FacebookLogin/SignIn");
+            Assert.False(Game.Active("FacebookLogin"));
+        }
+
+        // The Facebook SDK keeps its sign-in for the process: a test's sign-in is not left to the next test.
+        private static void SignOutOfFacebook()
+        {
+            typeof(AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
         }
 
         // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support

@@ -9,15 +9,14 @@ using Marlboro.Friend;
 namespace Champion.SocialPlatforms
 {
 	/// <summary>
-	/// Facebook as a social platform, through the Facebook SDK. Signing in hands over to the Facebook app; the
-	/// sign-in ends when the game gets the focus back (OnApplicationFocus), signed in or not. Friends, invites
-	/// and shares go through the SDK's Graph calls and app requests, which need the player signed in.
+	/// Facebook as a social platform, through the Facebook SDK. Signing in is the SDK's login, which asks the
+	/// player and answers signed in or cancelled. Friends, invites and shares go through the SDK's Graph calls
+	/// and app requests, which need the player signed in.
 	/// </summary>
 	public class FacebookPlatform : ISocialPlatform
 	{
 		private const string LoginHistoryKey = "Facebook/LoginHistory";
 
-		private Action<bool, string> pendingSignIn;
 		private bool signedOut;
 		private IUserProfile[] loadedFriends = new IUserProfile[0];
 
@@ -61,36 +60,24 @@ namespace Champion.SocialPlatforms
 				}
 				return;
 			}
-			// The Facebook app asks the player; the answer comes when the game is back in front.
-			this.pendingSignIn = callback;
-		}
-
-		/// <summary>
-		/// The game is back in front: a sign-in in progress ends, signed in when the player allowed it.
-		/// </summary>
-		public void OnApplicationFocus(bool focus)
-		{
-			if (!focus || this.pendingSignIn == null)
+			// The SDK asks the player (its sign-in dialog) and answers with the token, or cancelled.
+			FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends" }, (ILoginResult result) =>
 			{
-				return;
-			}
-			Action<bool, string> callback = this.pendingSignIn;
-			this.pendingSignIn = null;
-			if (FB.IsLoggedIn)
-			{
-				FacebookPlatform.SetLoginHistory();
-				callback(true, null);
-			}
-			else
-			{
-				callback(false, "cancelled");
-			}
+				bool success = FB.IsLoggedIn && result.AccessToken != null;
+				if (success)
+				{
+					FacebookPlatform.SetLoginHistory();
+				}
+				if (callback != null)
+				{
+					callback(success, success ? null : (result.Cancelled ? "cancelled" : result.Error));
+				}
+			});
 		}
 
 		public void SignOut()
 		{
 			this.signedOut = true;
-			this.pendingSignIn = null;
 			this.loadedFriends = new IUserProfile[0];
 		}
 
