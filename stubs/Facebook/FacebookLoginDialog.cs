@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace Facebook.Unity
 {
-    internal sealed class FacebookLoginDialog : MonoBehaviour
+    internal sealed class FacebookLoginDialog : NativeDialog
     {
         private FacebookDelegate<ILoginResult> callback;
         private UIInput userId;
@@ -53,10 +53,9 @@ namespace Facebook.Unity
                 callback(result);
         }
 
-        private void Update()
+        protected override void OnBackKey()
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
-                Answer(new LoginResult(null, true));
+            Answer(new LoginResult(null, true));
         }
     }
 }

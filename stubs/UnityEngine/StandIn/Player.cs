@@ -2,7 +2,7 @@
 // Between frames it reads commands from standard input:
 //   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does)
 //   type <name> <text>          the text of an input field
-//   back                        the back key
+//   back                        the back key (to a plugin's native dialog when one is over the game)
 //   wait <seconds>              let the game run
 //   screen                      print what is on the screen
 //   quit
@@ -189,7 +189,8 @@ namespace UnityEngine.StandIn
                     Settle();
                     break;
                 case "back":
-                    Input.PressKey(KeyCode.Escape);
+                    if (!NativeDialog.Back())
+                        Input.PressKey(KeyCode.Escape);
                     Settle();
                     break;
                 case "wait":
