@@ -39,7 +39,9 @@ public class UIArcadeWorldMap : UIPanelActivity
 		npcList.Init(this);
 
 		PCDataManager pc = MonoSingleton<PCDataManager>.instance;
-		int npcID = pc.currentOpponent != null ? pc.currentOpponent.NpcID : 0;
+		// A new boxer has no current opponent yet: the ladder's first.
+		ArcadeNpcData current = pc.currentOpponent ?? ArcadeNpcTable.Instance.GetOpponent(0);
+		int npcID = current != null ? current.NpcID : 0;
 		if (pc.firstClearOpponent != null)
 		{
 			// Back from a won fight: show the group of the NPC beaten and mark it cleared.
