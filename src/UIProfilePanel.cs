@@ -9,12 +9,12 @@ public static class UIProfilePanel
 {
 	/// <summary>
 	/// Fills the experience bar and its label for a boxer of level lv with exp points into that
-	/// level (the level table's requireExp is the level's length; a level without a row shows the
-	/// bar full).
+	/// level (the next level's requireExp is the level's length, as the match result reads it; the
+	/// top level, without a next row, shows the bar full).
 	/// </summary>
 	public static void SetBoxerLevelInfo(Int16 lv, long exp, UISlider expSlider, UILabel expLabel)
 	{
-		LevelData data = MaldivesLevelTable.GetItem(lv);
+		LevelData data = MaldivesLevelTable.GetItem((Int16)(lv + 1));
 		long require = data != null ? (long)data.requireExp : 0L;
 
 		if (expSlider != null)
