@@ -6,5 +6,6 @@ namespace Marlboro.StringTable
 	{
 		ko,
 		ko_KR,
+		English,
 	}
 }
