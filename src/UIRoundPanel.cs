@@ -565,6 +565,11 @@ public class UIRoundPanel : UIPanelActivity
         // Each boxer's name and flag on its info, as the match's opponent cards take them (OpponentInfoPlayer, OpponentInfoTarget).
         _PlayerUI.info.SendMessage("InitUserData", MonoSingleton<GameManager>.instance.matchType, SendMessageOptions.DontRequireReceiver);
         _EnemyUI.info.SendMessage("InitUserData", MonoSingleton<GameManager>.instance.matchType, SendMessageOptions.DontRequireReceiver);
+        // A photo match's corner is the player's own boxer or the house boxer: named as its result names it.
+        if (MonoSingleton<GameManager>.instance.matchType == MatchType.PHOTO)
+        {
+            _PlayerUI.info.SendMessage("SetName", MonoSingleton<PhotoMatchManager>.instance.GetPlayerName(), SendMessageOptions.DontRequireReceiver);
+        }
 
         // Entering during break time shows the break panel and hides the timer and round buttons;
         // otherwise the opposite applies.

@@ -26,6 +26,18 @@ namespace Champion.UI.Boxer
 			get { return _opponentData; }
 		}
 
+		/// <summary>
+		/// Names the boxer otherwise than its data (the photo match's house boxer).
+		/// </summary>
+		public void SetName(string name)
+		{
+			_opponentData.name = name;
+			if (nameLabel != null)
+			{
+				nameLabel.text = name ?? string.Empty;
+			}
+		}
+
 		protected virtual void InitPreview()
 		{
 			if (nameLabel != null)
