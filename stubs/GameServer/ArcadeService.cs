@@ -1,7 +1,8 @@
 // Stands in for the game's server: the story (arcade) rewards besides the fight itself (MatchService).
 //   ArcadeMatch/RequestArcadeReward NPC_ID -> USER_DATA: the reward for sharing a story win (the seed's
 //     arcade.shareReward, a {TYPE, ID, VALUE} reward), once for each NPC the member has beaten (ARCADE_PROGRESS);
-//     the NPCs so rewarded are kept in the member's data (ARCADE_SHARE_REWARDED).
+//     the NPCs so rewarded are kept in the member's data (ARCADE_SHARE_REWARDED). A share of an NPC rewarded already
+//     gives nothing and answers without USER_DATA (the client then just hides its share button).
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -26,7 +27,7 @@ namespace GameServer
 			{
 				if (Json.Long(id) == npcId)
 				{
-					throw new ServerError(ErrorCode.ParameterMismatch, "share reward for " + npcId + " already given");
+					return Json.NewObject();
 				}
 			}
 			JsonObject reward = Json.Object(Json.Section(call.State.Doc, "arcade"), "shareReward");
