@@ -49,12 +49,16 @@ public static class MaldivesLocale
 	}
 
 	/// <summary>
-	/// The service's language code of a string-table language, matched by name; the first code when
-	/// none matches.
+	/// The service's language code of a string-table language, matched by name (English is en); the first
+	/// code when none matches.
 	/// </summary>
 	public static Lang ConvertToLang(LangId lang)
 	{
 		Lang code;
+		if (lang == LangId.English)
+		{
+			return Lang.en;
+		}
 		if (Enum.TryParse<Lang>(lang.ToString(), true, out code))
 		{
 			return code;
