@@ -1,7 +1,8 @@
 /*
  * The VIP screen's panel: the sponsor (its mark, grade and level, UIBoxerInfoSponsor; its bonus in a tooltip while
  * pressed), Achieve for its lowest grade whose unlocking achievement is reached (Vip/RequestAchieveVip) and Equip
- * (Vip/RequestEquipVip). The answers' VIP list replaces the player's.
+ * (Vip/RequestEquipVip), its Equipped mark while it is the equipped VIP. The answers' VIP list replaces the player's;
+ * a refused request says why.
  */
 using System.Collections.Generic;
 using Champion.UI.Boxer;
@@ -20,6 +21,9 @@ public class UIVipUpgradePanel : UIPanelActivity
 	[SerializeField]
 	private GameObject tooltipTarget;
 
+	[SerializeField]
+	private GameObject equippedMark;
+
 	public override void OnEnter()
 	{
 		base.OnEnter();
@@ -33,6 +37,7 @@ public class UIVipUpgradePanel : UIPanelActivity
 		{
 			sponsor.Set(GetVipInfo(), true);
 		}
+		equippedMark.SetActive(GetVipInfo().IsEquip);
 	}
 
 	/// <summary>
@@ -88,6 +93,10 @@ public class UIVipUpgradePanel : UIPanelActivity
 		{
 			MonoSingleton<VipManager>.instance.Refresh(vipInfo);
 			Refresh();
+		}
+		else
+		{
+			UIPopupShortcut.CreateServerRequestFailed(result);
 		}
 	}
 }

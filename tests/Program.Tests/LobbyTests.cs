@@ -253,7 +253,7 @@ namespace Program.Tests
         }
 
         // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
-        // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its gold.
+        // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its cash.
         [Fact]
         public void Out_of_stamina_a_held_energy_drink_is_used_and_then_one_is_bought_and_used()
         {
@@ -277,7 +277,7 @@ namespace Program.Tests
                 StartStoryFight(game);
                 game.Tap("CommonPopup/OK");
                 Assert.True(game.RunUntil(() => Json.Long(member.User, "AP") == 1), Seen());
-                Assert.Equal(4800, member.Gold);
+                Assert.Equal(115, member.Cash);
                 Assert.Equal(0, Json.Long(drinks, "ItemValue"));
             }
         }
