@@ -18,6 +18,11 @@ namespace GameServer
 		public Func<Call, string> Page;
 
 		/// <summary>
+		/// A picture (image/png bytes) instead of a JSON answer.
+		/// </summary>
+		public Func<Call, byte[]> Picture;
+
+		/// <summary>
 		/// The packet must carry a live session (SESSION_KEY, MEMBER_IDX).
 		/// </summary>
 		public bool NeedsSession;

@@ -88,6 +88,15 @@ namespace GameServer
 			this.routes[key] = new Route { Page = page, IsGet = true };
 		}
 
+		/// <summary>
+		/// A picture; a folder ("Event/") serves every picture under it.
+		/// </summary>
+		public void GetPicture(string path, Func<Call, byte[]> picture)
+		{
+			string key = path.EndsWith("/") ? path.TrimStart('/') : Routes.Normalize(path);
+			this.routes[key] = new Route { Picture = picture, IsGet = true };
+		}
+
 		private static string Normalize(string path)
 		{
 			return path.Trim('/');

@@ -102,6 +102,20 @@ namespace GameServer
 				}
 				return;
 			}
+			if (route != null && route.Picture != null)
+			{
+				try
+				{
+					this.Send(context, 200, "image/png", route.Picture(call));
+					Console.WriteLine("GET  " + path + " -> picture");
+				}
+				catch (ServerError e)
+				{
+					this.Send(context, 404, "text/plain; charset=utf-8", e.Message);
+					Console.WriteLine("GET  " + path + " -> 404 " + e.Message);
+				}
+				return;
+			}
 			if (route != null && route.IsGet)
 			{
 				try
@@ -183,7 +197,11 @@ namespace GameServer
 
 		private void Send(HttpListenerContext context, int status, string contentType, string text)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			this.Send(context, status, contentType, Encoding.UTF8.GetBytes(text));
+		}
+
+		private void Send(HttpListenerContext context, int status, string contentType, byte[] bytes)
+		{
 			HttpListenerResponse response = context.Response;
 			response.StatusCode = status;
 			response.ContentType = contentType;

@@ -11,7 +11,9 @@
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
 //     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}}) and IN_GAME_EVENT_LIST (the
 //     seed's inGameEvents, the lobby's timed events; {base} in a badge's picture URL is this server)
+//   GET Event/<name>.png -> the event badge's picture of that name (pictures/Event/ beside the seed)
 using System;
+using System.IO;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -24,6 +26,7 @@ namespace GameServer
 			routes.Post("Mail/ReadAllMail", SocialService.ReadAllMail, changes: true);
 			routes.Post("Mail/ReadGloveSelectMail", SocialService.ReadGloveSelectMail, changes: true);
 			routes.Post("Stamp/Event", SocialService.StampEvent, changes: true);
+			routes.GetPicture("Event/", SocialService.EventPicture);
 			routes.Post("UserData/ChangeUserIntro", SocialService.ChangeIntro, changes: true);
 			routes.Post("UserData/ChangeUserProfileVisible", (Call call) =>
 			{
@@ -36,6 +39,16 @@ namespace GameServer
 		/// Claims a mail: its reward goes to the member, the mail leaves the mailbox, and the answer carries the
 		/// mail, what was given and the profile after it.
 		/// </summary>
+		private static byte[] EventPicture(Call call)
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "pictures", "Event", Path.GetFileName(call.Path));
+			if (!File.Exists(file))
+			{
+				throw new ServerError(ErrorCode.NotServed, "no picture " + call.Path);
+			}
+			return File.ReadAllBytes(file);
+		}
+
 		private static JsonObject ReadMail(Call call)
 		{
 			Member member = call.Boxer;

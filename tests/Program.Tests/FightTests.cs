@@ -306,6 +306,37 @@ namespace Program.Tests
             }
         }
 
+        // J59, J60: with the sponsor hired on the staff screen and the VIP equipped on the VIP screen, a league fight
+        // runs (the VIP's trigger rate takes the sponsor's bonus) and is fought to its end: the knock-out win the
+        // server keeps.
+        [Fact]
+        public void A_league_fight_with_a_sponsor_hired_and_a_vip_equipped_is_fought_to_its_end()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("StaffButton");
+                game.Tap("Staff1/Hire");
+                Assert.True(game.RunUntil(() => StaffManager.instance.IsPlayerStaffOfTypeActive(Marlboro.Shop.StaffOptionType.ONAIR_SPONSER)), Game.Screen());
+                game.Tap("Back");
+                game.Tap("Gear");
+                game.Tap("Sponsor");
+                game.Tap("VipUpgradePanel/Achieve");
+                game.Tap("VipUpgradePanel/Equip");
+                game.WaitFor("\"Equipped\"");
+                game.Tap("Back");
+                game.Tap("Back");
+
+                Member me = StartLeagueFight(game);
+                Assert.Equal(8f, VipManager.instance.GetTriggerRate(true));
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.Contains("\"WIN\"", game.WaitFor("Next [button]"));
+                Assert.True(Json.Bool(Json.Objects(Json.List(me.Record, "MATCH_LOG")).First(), "WIN"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J31: where the recovery is paid in cash (the client's INSTANT_HP_RECOVERY_PAY_ID, the server's payType C),
         // Recovery asks first (CommonReaffirmedPopup: the cost, the recoveries used); OK pays the cash on the server
         // and the boxer gets up.
