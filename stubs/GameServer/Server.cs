@@ -88,26 +88,19 @@ namespace GameServer
 				Body = Json.NewObject(),
 			};
 
-			if (route != null && route.Page != null)
+			if (route != null && (route.Page != null || route.Picture != null))
 			{
 				try
 				{
-					this.Send(context, 200, "text/html; charset=utf-8", route.Page(call));
-					Console.WriteLine("GET  " + path + " -> page");
-				}
-				catch (ServerError e)
-				{
-					this.Send(context, 404, "text/plain; charset=utf-8", e.Message);
-					Console.WriteLine("GET  " + path + " -> 404 " + e.Message);
-				}
-				return;
-			}
-			if (route != null && route.Picture != null)
-			{
-				try
-				{
-					this.Send(context, 200, "image/png", route.Picture(call));
-					Console.WriteLine("GET  " + path + " -> picture");
+					if (route.Page != null)
+					{
+						this.Send(context, 200, "text/html; charset=utf-8", route.Page(call));
+					}
+					else
+					{
+						this.Send(context, 200, "image/png", route.Picture(call));
+					}
+					Console.WriteLine("GET  " + path + " -> " + (route.Page != null ? "page" : "picture"));
 				}
 				catch (ServerError e)
 				{
