@@ -88,12 +88,19 @@ namespace GameServer
 				Body = Json.NewObject(),
 			};
 
-			if (route != null && route.Page != null)
+			if (route != null && (route.Page != null || route.Picture != null))
 			{
 				try
 				{
-					this.Send(context, 200, "text/html; charset=utf-8", route.Page(call));
-					Console.WriteLine("GET  " + path + " -> page");
+					if (route.Page != null)
+					{
+						this.Send(context, 200, "text/html; charset=utf-8", route.Page(call));
+					}
+					else
+					{
+						this.Send(context, 200, "image/png", route.Picture(call));
+					}
+					Console.WriteLine("GET  " + path + " -> " + (route.Page != null ? "page" : "picture"));
 				}
 				catch (ServerError e)
 				{
@@ -183,7 +190,11 @@ namespace GameServer
 
 		private void Send(HttpListenerContext context, int status, string contentType, string text)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			this.Send(context, status, contentType, Encoding.UTF8.GetBytes(text));
+		}
+
+		private void Send(HttpListenerContext context, int status, string contentType, byte[] bytes)
+		{
 			HttpListenerResponse response = context.Response;
 			response.StatusCode = status;
 			response.ContentType = contentType;
