@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Marlboro.Clan;
 using Marlboro.Xml;
 
-public class UIClanManagementPanel : UIPanelActivity
+public class UIClanManagementPanel : UIPanelActivity, Champion.IBackable
 {
 	[SerializeField]
 	private UITabPanelActivity tabPanelActivity;
@@ -103,6 +103,13 @@ public class UIClanManagementPanel : UIPanelActivity
 		Intent bufferIntent = new Intent();
 		bufferIntent["BEFORE_MEMBER"] = _beforeMember;
 		this.tabPanelActivity.SetTabEnterRefresh(2, bufferIntent);
+	}
+
+	// The clan screen opened this panel in its own scene (UIClanMainPanel.OnBtnClanMasterMenu): back returns to it.
+	public bool Back()
+	{
+		Champion.UI.UIManager.instance.ChangePanel("ClanMainPanel");
+		return true;
 	}
 
 	private class BackupData : Champion.IBackup

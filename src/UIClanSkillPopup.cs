@@ -86,7 +86,10 @@ public class UIClanSkillPopup : UIPopupActivity
         intent.AddIntentData<bool>("IS_CLAN_SKILL_SLOT", true);
         intent.AddIntentData<OnClickAction>("ON_OK", () => cm.RequestOpenClanSkillSlot((byte)(cm.clanSkillSlotInfo != null ? cm.clanSkillSlotInfo.OpenSlotCount : 0), (result, spiritGold, slot) =>
         {
-            MonoSingleton<UIPopupManager>.instance.ClosePopup();
+            if (result.isSuccess)
+            {
+                MonoSingleton<UIPopupManager>.instance.ClosePopup();
+            }
             Refresh();
         }));
         UIPopupUtil.ShowPopup("SkillSlotPurchasePopup", intent, true);

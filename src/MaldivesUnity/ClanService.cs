@@ -278,7 +278,12 @@ namespace MaldivesUnity
 			packet["SYMBOL_MARK_ID"] = symbolMarkId;
 			ClanService.Send("Clan/RequestChangeClanMark", packet, (MaldivesResult result, JsonData ack) =>
 			{
-				ClanInfo info = result.isSuccess ? ClanService.Read<ClanInfo>(ack, "CLAN_INFO") : null;
+				ClanInfo info = null;
+				if (result.isSuccess)
+				{
+					info = ClanService.Read<ClanInfo>(ack, "CLAN_INFO");
+					ClanService.RefreshProfile(ack);
+				}
 				if (callback != null) callback(result, info);
 			});
 		}
@@ -836,6 +841,7 @@ namespace MaldivesUnity
 			moneyType = ack.ContainsKey("REMAIN_MONEY_TYPE") ? (string)ack["REMAIN_MONEY_TYPE"] : null;
 			amount = ack.ContainsKey("REMAIN_MONEY") ? (long)ack["REMAIN_MONEY"] : 0L;
 			skill = ClanService.Read<ClanSkillItem>(ack, "CLAN_SKILL");
+			ClanService.RefreshProfile(ack);
 		}
 
 		private static void SendMembers(string url, long clanIdx, long targetMemberIdx, OnExpelClanMember callback)

@@ -86,6 +86,19 @@ namespace MaldivesUnity
 			return MaldivesFriend.Instance.friends.Find(friend => friend.MemberIdx == memberIdx);
 		}
 
+		/// <summary>
+		/// A new friend (an invitation accepted) joins the list in its order.
+		/// </summary>
+		public static void Add(FriendProfileData friend)
+		{
+			if (!MaldivesFriend.Available || friend == null || MaldivesFriend.IsExist(friend.MemberIdx))
+			{
+				return;
+			}
+			MaldivesFriend.Instance.friends.Add(friend);
+			MaldivesFriend.Instance.friends.Sort(FBManager.Sort);
+		}
+
 		public static bool IsExist(long memberIdx)
 		{
 			return MaldivesFriend.Find(memberIdx) != null;

@@ -75,7 +75,7 @@ namespace GameServer
 			routes.Post("Clan/RequestCreateClan", ClanService.Create, changes: true);
 			routes.Post("Clan/RequestMyClanInfo", ClanService.MyClanInfo);
 			routes.Post("Clan/RequestClanProfile", ClanService.Profile);
-			routes.Post("Clan/RequestRefreshClanInfo", ClanService.RefreshInfo);
+			routes.Post("Clan/RequestRefreshClanInfo", ClanService.RefreshInfo, changes: true);
 			routes.Post("Clan/RequestLeaveClan", ClanService.Leave, changes: true);
 			routes.Post("Clan/RequestClanDailyReward", ClanService.DailyReward, changes: true);
 			routes.Post("Clan/RequestGetClanChatList", ClanService.ChatList);
@@ -107,7 +107,7 @@ namespace GameServer
 			return Json.Section(state.Doc, "clan");
 		}
 
-		private static JsonArray Clans(GameState state)
+		public static JsonArray Clans(GameState state)
 		{
 			return Json.List(state.Doc, "clans");
 		}

@@ -1,9 +1,12 @@
-// Stands in for the game's server: the clan war ("ClanWar/<action>", the client's ClanService). The seed's clan.war
-// {WarIdx, ClanIdx1, ClanIdx2, maxAttackCount, winPoint, attackSpiritGold} runs through the season running now (its
-// StartDate and EndDate, as Clan/RequestRefreshClanInfo's CLAN_WAR_INFO tells a member of either clan). Each member of
-// the two clans is a stage (ClanWarStageInfo: its clan, its place in the clan's members, its attacks of the war out of
-// maxAttackCount); the war keeps the attacks by member (ATTACKS), whom each member attacked (TARGETS) and the battle
-// logs (LOGS), and a member's attack started in its record's CLAN_WAR_MATCH.
+// Stands in for the game's server: the clan wars ("ClanWar/<action>", the client's ClanService). The seed's clan.war
+// {start, seconds, maxAttackCount, winPoint, attackSpiritGold, drinks} runs one war after another, each its seconds long
+// from start (its number No, its StartDate and EndDate, as Clan/RequestRefreshClanInfo's CLAN_WAR_INFO tells a member).
+// A clan in no war of the war running now is matched when it is first asked for (WARS, a new WarIdx from nextWarIdx):
+// against the clan nearest in ClanPoint that is in no war yet, else the one nearest of all (which then defends in two
+// wars); the wars of an earlier number are gone, so each war's attacks come again. Each member of the two clans is a
+// stage (ClanWarStageInfo: its clan, its place in the clan's members, its attacks of the war out of maxAttackCount);
+// the war keeps the attacks by member (ATTACKS), whom each member attacked (TARGETS) and the battle logs (LOGS), and a
+// member's attack started in its record's CLAN_WAR_MATCH.
 //   ClanWar/RequestClanWarInfo WAR_IDX, CLAN_IDX -> IS_WAR_END, CLAN_WAR_INFO, STAGE_LIST_1, STAGE_LIST_2,
 //     ATTACK_TARGET_LIST (the member's), INVENTORY_1, INVENTORY_2, BATTLE_LOG_LIST
 //   ClanWar/RequestClanWarStageList WAR_IDX, CLAN_IDX -> STAGE_LIST (that clan's)
@@ -15,7 +18,8 @@
 //     MATCH_RESULT, STAGE_INFO (the target's), ACQUIRE_WIN_POINT (a win's winPoint, added to the clan's points and
 //     season points), BATTLE_LOG_INFO, PLAY_LOG_LIST
 //   Gameitem/ConsumeClanitem GOODS_TYPE -> CONSUME_RESULT: one of the recovery drinks of the member's clan (the
-//     war's drinks by clan, the INVENTORY_1/2 answered) used, false when none is left
+//     seed's drinks by clan, the INVENTORY_1/2 answered) used, false when none is left
+using System;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -37,10 +41,96 @@ namespace GameServer
 			return Json.Object(Json.Section(state.Doc, "clan"), "war");
 		}
 
+		/// <summary>
+		/// The number of the war running now (1 the first from start).
+		/// </summary>
+		private static int Number(JsonObject settings)
+		{
+			return (int)Math.Floor((DateTime.UtcNow - ClanWarService.Start(settings, 1)).TotalSeconds / Json.Double(settings, "seconds")) + 1;
+		}
+
+		private static DateTime Start(JsonObject settings, int number)
+		{
+			DateTime start = DateTime.Parse(Json.String(settings, "start"), null, System.Globalization.DateTimeStyles.AdjustToUniversal);
+			return start.AddSeconds((number - 1) * Json.Double(settings, "seconds"));
+		}
+
+		/// <summary>
+		/// The wars running now; those of an earlier number, or of a clan that is gone, are dropped.
+		/// </summary>
+		private static JsonArray Wars(GameState state, JsonObject settings)
+		{
+			JsonArray wars = Json.List(settings, "WARS");
+			int number = ClanWarService.Number(settings);
+			for (int i = wars.Count - 1; i >= 0; i--)
+			{
+				JsonObject war = wars[i].AsObject();
+				if (Json.Int(war, "No") != number || ClanService.Find(state, Json.Long(war, "ClanIdx1")) == null || ClanService.Find(state, Json.Long(war, "ClanIdx2")) == null)
+				{
+					wars.RemoveAt(i);
+				}
+			}
+			return wars;
+		}
+
+		/// <summary>
+		/// The war the clan takes part in now, matched when it has none; null without a seed war or another clan.
+		/// </summary>
+		public static JsonObject Current(GameState state, long clanIdx)
+		{
+			JsonObject settings = ClanWarService.Seed(state);
+			JsonObject clan = ClanService.Find(state, clanIdx);
+			if (settings == null || clan == null)
+			{
+				return null;
+			}
+			JsonArray wars = ClanWarService.Wars(state, settings);
+			foreach (JsonObject war in Json.Objects(wars))
+			{
+				if (ClanWarService.InWar(war, clanIdx))
+				{
+					return war;
+				}
+			}
+			JsonObject rival = null;
+			bool rivalFree = false;
+			foreach (JsonObject other in Json.Objects(ClanService.Clans(state)))
+			{
+				long otherIdx = Json.Long(other, "ClanIdx");
+				if (otherIdx == clanIdx)
+				{
+					continue;
+				}
+				bool free = true;
+				foreach (JsonObject war in Json.Objects(wars))
+				{
+					free &= !ClanWarService.InWar(war, otherIdx);
+				}
+				long distance = Math.Abs(Json.Long(other, "ClanPoint") - Json.Long(clan, "ClanPoint"));
+				if (rival == null || (free && !rivalFree) || (free == rivalFree && distance < Math.Abs(Json.Long(rival, "ClanPoint") - Json.Long(clan, "ClanPoint"))))
+				{
+					rival = other;
+					rivalFree = free;
+				}
+			}
+			if (rival == null)
+			{
+				return null;
+			}
+			JsonObject match = Json.NewObject();
+			match["WarIdx"] = Json.Long(settings, "nextWarIdx", 1);
+			match["No"] = ClanWarService.Number(settings);
+			match["ClanIdx1"] = clanIdx;
+			match["ClanIdx2"] = Json.Long(rival, "ClanIdx");
+			settings["nextWarIdx"] = Json.Long(match, "WarIdx") + 1;
+			wars.Add(match);
+			return match;
+		}
+
 		private static JsonObject War(Call call)
 		{
-			JsonObject war = ClanWarService.Seed(call.State);
-			if (war == null || Json.Long(call.Body, "WAR_IDX") != Json.Long(war, "WarIdx"))
+			JsonObject war = Json.Find(ClanWarService.Wars(call.State, ClanWarService.Seed(call.State)), "WarIdx", Json.Long(call.Body, "WAR_IDX"));
+			if (war == null)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no clan war " + Json.Long(call.Body, "WAR_IDX"));
 			}
@@ -57,18 +147,18 @@ namespace GameServer
 		/// </summary>
 		public static JsonObject WarInfo(GameState state, long clanIdx)
 		{
-			JsonObject war = ClanWarService.Seed(state);
-			if (war == null || !ClanWarService.InWar(war, clanIdx))
-			{
-				return null;
-			}
-			int season = ClanService.Season(state);
+			JsonObject war = ClanWarService.Current(state, clanIdx);
+			return war == null ? null : ClanWarService.Info(state, war);
+		}
+
+		private static JsonObject Info(GameState state, JsonObject war)
+		{
 			JsonObject info = Json.NewObject();
 			info["WarIdx"] = Json.Long(war, "WarIdx");
 			info["ClanIdx1"] = Json.Long(war, "ClanIdx1");
 			info["ClanIdx2"] = Json.Long(war, "ClanIdx2");
-			info["StartDate"] = ClanService.SeasonStart(state, season).Ticks;
-			info["EndDate"] = ClanService.SeasonStart(state, season + 1).Ticks;
+			info["StartDate"] = ClanWarService.Start(ClanWarService.Seed(state), Json.Int(war, "No")).Ticks;
+			info["EndDate"] = ClanWarService.Start(ClanWarService.Seed(state), Json.Int(war, "No") + 1).Ticks;
 			return info;
 		}
 
@@ -91,7 +181,7 @@ namespace GameServer
 				stage["MemberIdx"] = memberIdx;
 				stage["OrderNo"] = stages.Count + 1;
 				stage["AttackCount"] = Json.Int(Json.Section(war, "ATTACKS"), memberIdx.ToString());
-				stage["MaxAttackCount"] = Json.Int(war, "maxAttackCount", 3);
+				stage["MaxAttackCount"] = Json.Int(ClanWarService.Seed(call.State), "maxAttackCount", 3);
 				stages.Add(stage);
 			}
 			return stages;
@@ -107,11 +197,11 @@ namespace GameServer
 			return stage;
 		}
 
-		private static JsonObject Inventory(JsonObject war, long clanIdx)
+		private static JsonObject Inventory(JsonObject settings, long clanIdx)
 		{
 			JsonObject inventory = Json.NewObject();
 			inventory["ClanIdx"] = clanIdx;
-			inventory["OffenceRecoveryDrink"] = Json.Int(Json.Section(war, "drinks"), clanIdx.ToString());
+			inventory["OffenceRecoveryDrink"] = Json.Int(Json.Section(settings, "drinks"), clanIdx.ToString());
 			return inventory;
 		}
 
@@ -134,12 +224,12 @@ namespace GameServer
 			JsonObject war = ClanWarService.War(call);
 			JsonObject answer = Json.NewObject();
 			answer["IS_WAR_END"] = false;
-			answer["CLAN_WAR_INFO"] = ClanWarService.WarInfo(call.State, Json.Long(call.Body, "CLAN_IDX"));
+			answer["CLAN_WAR_INFO"] = ClanWarService.Info(call.State, war);
 			answer["STAGE_LIST_1"] = ClanWarService.Stages(call, war, Json.Long(war, "ClanIdx1"));
 			answer["STAGE_LIST_2"] = ClanWarService.Stages(call, war, Json.Long(war, "ClanIdx2"));
 			answer["ATTACK_TARGET_LIST"] = Json.Copy(Json.List(Json.Section(war, "TARGETS"), call.Boxer.Idx.ToString()));
-			answer["INVENTORY_1"] = ClanWarService.Inventory(war, Json.Long(war, "ClanIdx1"));
-			answer["INVENTORY_2"] = ClanWarService.Inventory(war, Json.Long(war, "ClanIdx2"));
+			answer["INVENTORY_1"] = ClanWarService.Inventory(ClanWarService.Seed(call.State), Json.Long(war, "ClanIdx1"));
+			answer["INVENTORY_2"] = ClanWarService.Inventory(ClanWarService.Seed(call.State), Json.Long(war, "ClanIdx2"));
 			answer["BATTLE_LOG_LIST"] = Json.Copy(Json.List(war, "LOGS"));
 			return answer;
 		}
@@ -195,7 +285,7 @@ namespace GameServer
 			{
 				targets.Add(target);
 			}
-			long spiritGold = Json.Long(me.User, "SPIRIT_GOLD") + Json.Long(war, "attackSpiritGold");
+			long spiritGold = Json.Long(me.User, "SPIRIT_GOLD") + Json.Long(ClanWarService.Seed(call.State), "attackSpiritGold");
 			me.User["SPIRIT_GOLD"] = spiritGold;
 			JsonObject match = Json.NewObject();
 			match["MATCH_IDX"] = me.NextSerial();
@@ -220,7 +310,7 @@ namespace GameServer
 			}
 			bool won = MatchService.PlayerWon(call, Json.Object(call.Body, "MATCH_ANALYTICS"));
 			me.Record.Remove("CLAN_WAR_MATCH");
-			long winPoint = won ? Json.Long(war, "winPoint") : 0;
+			long winPoint = won ? Json.Long(ClanWarService.Seed(call.State), "winPoint") : 0;
 			JsonObject clan = ClanService.Find(call.State, Json.Long(me.User, "CLAN_IDX"));
 			clan["ClanPoint"] = Json.Long(clan, "ClanPoint") + winPoint;
 			ClanService.AddSeasonPoint(call.State, clan, winPoint);

@@ -9,9 +9,9 @@
 //   Social/SendGift TARGET_MEMBER_IDX -> TIME_INFO, SOCIAL_STATUS, WEALTH_DATA, USER_DATA: the friend's league score in
 //     S_COIN for the member, once in giftHours a friend, giftLimit a day (3100), nothing from a friend of score 0 (3104)
 //   Social/DeleteFriend TARGET_MEMBER_IDX -> SOCIAL_STATUS: breakUpLimit a day
-//   Social/GetInviteFriendList -> INVITE_LIST; Social/AcceptInvite TARGET_MEMBER_IDX -> GAME_FRIEND_INFO: the two are
-//     friends, the member who accepts gets inviteReward by mail (3020 the invite is gone or the list full, 3026 the
-//     inviter's list is full)
+//   Social/GetInviteFriendList -> INVITE_LIST; Social/AcceptInvite TARGET_MEMBER_IDX -> GAME_FRIEND_INFO, FRIEND_INFO (the
+//     friends' popup's FriendProfileData): the two are friends, the member who accepts gets inviteReward by mail (3020
+//     the invite is gone or the list full, 3026 the inviter's list is full)
 //   Social/GetRecommendFriendList -> RECOMMEND_LIST: players who are not friends nor invited yet
 //   Social/SearchByNickname NICKNAME -> SEARCH_RESULT (3025 none, 3024 a friend already, 3027 the member itself)
 //   Social/InviteFriend TARGET_MEMBER_IDX: the target in the member's INVITED, the member in a member target's INVITES
@@ -19,9 +19,10 @@
 // GameItemID, GameItemAmount, weight}]} (GameCustomTable FRIEND_POINT_GACHA_ID / _AVAILABLE_COUNT, ConstantTable
 // FRIEND_POINT_GACHA_PRICE); the game data's GACHA_ITEM_LIST carries its items under its id.
 //   Friend/RequestSendPoint TARGET_MEMBER_IDX, IS_REST_USER, WITH_MAIL -> LAST_GAME_FRIEND_GIFT_AP_TIME, NEXT_GIFT_TIME,
-//     REST_FRIEND_REWARD, USER_DATA: the seed's sendPoint (sendPointWithMail, mailed to a friend who is a member) friend
-//     points, once in giftHours a friend (SOCIAL POINT_TIMES), restReward for a friend away restDays; the game data's
-//     FRIEND_LIST holds the friends (FriendProfileData).
+//     REST_FRIEND_REWARD, USER_DATA: the seed's sendPoint (sendPointWithMail with a mail when the two are linked to
+//     Facebook, the friend profile's FacebookId; a mail goes to a friend who is a member) friend points, once in
+//     giftHours a friend (SOCIAL POINT_TIMES), restReward for a friend away restDays; the game data's FRIEND_LIST holds
+//     the friends (FriendProfileData).
 //   Friend/RequestFriendGacha -> REWARD_LIST [GameItemReward], USER_DATA: one item drawn by weight for price friend
 //     points, perDay a day (USER_DATA FRIEND_POINT_GACHA_COUNT, started again on the member's social DAY)
 using System;
@@ -32,6 +33,9 @@ namespace GameServer
 {
 	public static class FriendService
 	{
+		// The client's PlatformType.Facebook.
+		private const int PlatformFacebook = 2;
+
 		public static void Register(Routes routes)
 		{
 			routes.Post("Social/EnterFriend", FriendService.Enter, changes: true);
@@ -344,6 +348,7 @@ namespace GameServer
 			}
 			JsonObject answer = Json.NewObject();
 			answer["GAME_FRIEND_INFO"] = FriendService.FriendInfo(inviter);
+			answer["FRIEND_INFO"] = FriendService.Profile(call, member, inviter);
 			return answer;
 		}
 
@@ -486,12 +491,32 @@ namespace GameServer
 			row["IsRestUser"] = GameState.Now - login > TimeSpan.FromDays(Json.Double(FriendService.Settings(call), "restDays", 7)).Ticks;
 			row["NextGiftTime"] = Json.Long(Json.Section(FriendService.Record(member), "POINT_TIMES"), idx, DateTime.MinValue.Ticks);
 			row["LastSocialMatchDate"] = Json.Long(Json.Section(member.Record, "SOCIAL_MATCH_DATES"), idx, DateTime.MinValue.Ticks);
+			row["FacebookId"] = FriendService.FacebookId(other);
 			return row;
 		}
 
 		/// <summary>
-		/// A friend point to a friend, once in giftHours: the member's friend points (sendPointWithMail with a mail to a
-		/// friend who is a member, else sendPoint), a resting friend's restReward besides.
+		/// The Facebook account a member linked (the client's PlatformType.Facebook), empty for none or a seed opponent.
+		/// </summary>
+		private static string FacebookId(Member member)
+		{
+			if (member != null)
+			{
+				foreach (JsonObject link in Json.Objects(member.Platforms))
+				{
+					if (Json.Int(link, "PLATFORM_TYPE") == FriendService.PlatformFacebook)
+					{
+						return Json.String(link, "PLATFORM_ID", string.Empty);
+					}
+				}
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// A friend point to a friend, once in giftHours: the member's friend points (sendPointWithMail with a mail
+		/// between two players linked to Facebook, else sendPoint; a mail goes to a friend who is a member), a resting
+		/// friend's restReward besides.
 		/// </summary>
 		private static JsonObject SendPoint(Call call)
 		{
@@ -505,7 +530,9 @@ namespace GameServer
 				throw new ServerError(3100, "a friend point went to " + target + " already");
 			}
 			bool withMail = Json.Bool(call.Body, "WITH_MAIL");
-			long points = Json.Long(settings, withMail ? "sendPointWithMail" : "sendPoint");
+			// The point with a mail is worth more between two players linked to Facebook (as the client's send popup shows it).
+			bool linked = FriendService.FacebookId(member).Length > 0 && Json.String(friend, "FacebookId").Length > 0;
+			long points = Json.Long(settings, withMail && linked ? "sendPointWithMail" : "sendPoint");
 			member.User["FRIEND_POINT"] = Json.Long(member.User, "FRIEND_POINT") + points;
 			Member other = call.State.FindMember(target);
 			if (withMail && other != null)

@@ -141,7 +141,7 @@ namespace Program.Tests
             using (Game game = Game.LobbyInClan(4001, ClanService.Normal))
             {
                 Member member = game.State.FindMember(1001);
-                JsonObject war = Json.Object(Json.Section(game.State.Doc, "clan"), "war");
+                JsonObject war = ClanWarService.Current(game.State, 4001);
                 game.Tap("Menu");
                 game.Tap("Clan");
                 game.WaitFor("Train hard, fight fair");
@@ -155,7 +155,7 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => logs.Count == 1), Game.Screen());
                 Assert.Equal("Quick Feet", Json.String(logs[0].AsObject(), "TargetMemberName"));
                 Assert.False(Json.Bool(logs[0].AsObject(), "IsWin"));
-                Assert.Equal(5, Json.Long(member.User, "SPIRIT_GOLD"));
+                Assert.Equal(50, Json.Long(member.User, "SPIRIT_GOLD"));
                 game.Tap("Next");
                 game.WaitFor("[ClanMainPanel]");
 
@@ -179,7 +179,7 @@ namespace Program.Tests
             {
                 Member member = game.State.FindMember(1001);
                 JsonObject clan = ClanService.Find(game.State, 4001);
-                JsonObject war = Json.Object(Json.Section(game.State.Doc, "clan"), "war");
+                JsonObject war = ClanWarService.Current(game.State, 4001);
                 Json.Section(war, "ATTACKS")["1001"] = 3;
                 List<bool> refused = new List<bool>();
                 MaldivesUnity.ClanService.DonateItem(new List<long> { 5 }, (result, points, info) => refused.Add(!result.isSuccess));

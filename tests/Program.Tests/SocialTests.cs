@@ -365,14 +365,15 @@ namespace Program.Tests
                 game.WaitFor("Low Guard");
                 long points = Json.Long(member.User, "FRIEND_POINT");
                 game.Tap("List/Friends/Friend(Clone)/Send");
+                Assert.Contains("\"10\"", game.WaitFor("[CommonSendPopup]"));
                 game.Tap("CommonSendPopup/OK");
-                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 20), Game.Screen());
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 10), Game.Screen());
 
                 game.Tap("List/RestOnly");
                 game.Tap("List/Friends/Friend(Clone)/Send");
                 Assert.Contains("Low Guard", game.WaitFor("[UIRestFriendSendPopup]"));
                 game.Tap("UIRestFriendSendPopup/OK");
-                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 70), Game.Screen());
+                Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == points + 50), Game.Screen());
                 Assert.Equal(2, Json.Object(Json.Object(member.Record, "SOCIAL"), "POINT_TIMES").Count);
                 Assert.Empty(Player.Errors);
             }
@@ -497,7 +498,7 @@ namespace Program.Tests
                 game.TouchToStart();
                 game.Tap("Menu");
                 game.Tap("Mail");
-                Assert.True(game.RunUntil(() => Game.Active("MailPopup/Nothing")), Game.Screen());
+                Assert.True(game.RunUntil(() => Game.Active("MailPopup/Mails/Nothing")), Game.Screen());
                 Assert.Equal(5300, member.Gold);
                 Assert.Empty(Player.Errors);
             }

@@ -4,7 +4,8 @@
  *   FacebookFriendSync    FACEBOOK_ID_LIST -> SOCIAL_FRIEND_LIST, TIME_LIST
  *   SendGift              TARGET_MEMBER_IDX, IS_SOCIAL_FRIEND -> TIME_INFO, SOCIAL_STATUS, WEALTH_DATA
  *   DeleteFriend          TARGET_MEMBER_IDX -> SOCIAL_STATUS
- *   GetInviteFriendList   -> INVITE_LIST;  AcceptInvite  TARGET_MEMBER_IDX -> GAME_FRIEND_INFO
+ *   GetInviteFriendList   -> INVITE_LIST;  AcceptInvite  TARGET_MEMBER_IDX -> GAME_FRIEND_INFO, FRIEND_INFO (joins
+ *                         MaldivesFriend's list)
  *   GetRecommendFriendList -> RECOMMEND_LIST;  SearchByNickname  NICKNAME -> SEARCH_RESULT
  *   InviteFriend          TARGET_MEMBER_IDX
  */
@@ -13,6 +14,7 @@ using System.Collections.Generic;
 
 using MaldivesUnity;
 using MaldivesUnity.LitJson;
+using Marlboro.Friend;
 using Marlboro.UserData;
 
 namespace Marlboro.Social
@@ -117,7 +119,12 @@ namespace Marlboro.Social
 			packet["TARGET_MEMBER_IDX"] = selected.inviteInfo.member_idx;
 			SocialService.Send("Social/AcceptInvite", packet, (MaldivesResult result, JsonData ack) =>
 			{
-				GameFriendInfo friend = result.isSuccess ? SocialService.Read<GameFriendInfo>(ack, "GAME_FRIEND_INFO") : null;
+				GameFriendInfo friend = null;
+				if (result.isSuccess)
+				{
+					friend = SocialService.Read<GameFriendInfo>(ack, "GAME_FRIEND_INFO");
+					MaldivesFriend.Add(SocialService.Read<FriendProfileData>(ack, "FRIEND_INFO"));
+				}
 				if (callback != null) callback(result, friend);
 			});
 		}
