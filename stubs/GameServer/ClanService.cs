@@ -942,7 +942,7 @@ namespace GameServer
 			long spiritGold = Json.Long(member.User, "SPIRIT_GOLD");
 			if (spiritGold < price)
 			{
-				throw new ServerError(ErrorCode.NotEnoughGold, "not enough spirit gold: " + spiritGold + " < " + price);
+				throw new ServerError(ErrorCode.NotEnoughSpiritGold, "not enough spirit gold: " + spiritGold + " < " + price);
 			}
 			member.User["SPIRIT_GOLD"] = spiritGold - price;
 			slot["OpenSlotCount"] = open + 1;

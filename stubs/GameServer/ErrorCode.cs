@@ -59,5 +59,10 @@ namespace GameServer
 		/// The request needs a character and the member has none yet.
 		/// </summary>
 		public const int NoCharacter = 2008;
+
+		/// <summary>
+		/// The member's spirit gold (the clan war's pay) doesn't reach the price of a clan skill slot.
+		/// </summary>
+		public const int NotEnoughSpiritGold = 2009;
 	}
 }

@@ -91,15 +91,14 @@ namespace Program.Tests
             }
         }
 
-        // J76: the clan screen's ClanSkill shows the clan's skills; the master buys one, raises its ability (the price
-        // shown first), opens a clan skill slot for spirit gold and equips the skill in it, kept over a restart.
+        // J76: the clan screen's ClanSkill shows the clan's skills; the master buys one and raises its ability (the price
+        // shown first), the top menu's gold following each price; kept over a restart.
         [Fact]
-        public void The_master_buys_a_clan_skill_raises_it_and_equips_it_in_an_opened_slot()
+        public void The_master_buys_a_clan_skill_and_raises_it()
         {
             using (Game game = Game.LobbyInClan(4002, ClanService.Master))
             {
                 Member member = game.State.FindMember(1001);
-                member.User["SPIRIT_GOLD"] = 150;
                 JsonArray skills = Json.List(ClanService.Find(game.State, 4002), "CLAN_SKILLS");
                 game.Tap("Menu");
                 game.Tap("Clan");
@@ -108,26 +107,76 @@ namespace Program.Tests
                 Assert.Contains("\"Not bought\"", game.WaitFor("Clan fury"));
                 game.Tap("Buy");
                 Assert.True(game.RunUntil(() => skills.Count == 1 && member.Gold == 4200), Game.Screen());
+                Assert.Contains("\"4200\"", game.WaitFor("\"Lv.0\""));
                 game.Tap("Upgrade");
                 Assert.Contains("\"200\"", game.WaitFor("[SkillUpgradeInfoPopup]"));
                 game.Tap("SkillUpgradeInfoPopup/OK");
                 Assert.True(game.RunUntil(() => Json.Int(skills[0].AsObject(), "ABILITY_LEVEL_1") == 1), Game.Screen());
-                game.Tap("OpenSlot");
-                Assert.Contains("\"100\"", game.WaitFor("[SkillSlotPurchasePopup]"));
-                game.Tap("SkillSlotPurchasePopup/Open");
-                JsonObject slot = Json.Object(member.Data, "CLAN_SKILL_SLOT");
-                Assert.True(game.RunUntil(() => Json.Int(slot, "OpenSlotCount") == 1 && Game.Active("Equip")), Game.Screen());
-                game.Tap("Equip");
-                Assert.True(game.RunUntil(() => Json.Int(slot, "ClanSkillSlot_1") == 301), Game.Screen());
+                Assert.Contains("\"4000\"", game.WaitFor("\"Lv.1\""));
                 Assert.Equal(4000, member.Gold);
-                Assert.Equal(50, Json.Long(member.User, "SPIRIT_GOLD"));
 
                 game.Restart();
                 game.TouchToStart();
                 game.Tap("Menu");
                 game.Tap("Clan");
                 game.Tap("ClanSkill");
-                Assert.Contains("\"Lv.1\"", game.WaitFor("\"Equipped\""));
+                Assert.Contains("\"Lv.1\"", game.WaitFor("Clan fury"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // J76 by play: the player founds a clan, which the server matches in the clan war running now; the master buys
+        // the clan skill, the slot's refusal without spirit gold is told, two attacks (given up) pay the spirit gold
+        // that opens a clan skill slot, and the skill is equipped in it, kept over a restart.
+        [Fact]
+        public void A_founded_clan_fights_its_war_for_spirit_gold_and_equips_a_clan_skill()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.WaitFor("Iron Gloves");
+                game.Tap("CreateClan");
+                Assert.True(Player.TypeText("ClanName", "Southpaws"));
+                game.Tap("ClanCreatePopup/Create");
+                game.WaitFor("Southpaws");
+                game.Tap("ClanSkill");
+                game.WaitFor("Clan fury");
+                game.Tap("Buy");
+                game.Tap("OpenSlot");
+                game.Tap("SkillSlotPurchasePopup/Open");
+                Assert.Contains("\"Not enough spirit gold.\"", game.WaitFor("[CommonPopup]"));
+                game.Tap("CommonPopup/OK");
+                game.Tap("SkillSlotPurchasePopup/CancelSlot");
+                game.Tap("ClanSkillPopup/Close");
+                for (int attack = 0; attack < 2; attack++)
+                {
+                    game.Tap("ClanWar");
+                    game.WaitFor("Attacks " + attack + "/3");
+                    game.Tap("Stages/Row(Clone)");
+                    game.WaitFor("Quick Feet");
+                    game.Tap("ClanWarPopup/Fight");
+                    game.GiveUpTheFight();
+                    game.Tap("Next");
+                    game.WaitFor("[ClanMainPanel]");
+                }
+                Assert.Equal(100, Json.Long(member.User, "SPIRIT_GOLD"));
+                game.Tap("ClanSkill");
+                game.Tap("OpenSlot");
+                game.Tap("SkillSlotPurchasePopup/Open");
+                JsonObject slot = Json.Object(member.Data, "CLAN_SKILL_SLOT");
+                Assert.True(game.RunUntil(() => Json.Int(slot, "OpenSlotCount") == 1 && Game.Active("Equip")), Game.Screen());
+                game.Tap("Equip");
+                Assert.True(game.RunUntil(() => Json.Int(slot, "ClanSkillSlot_1") == 301), Game.Screen());
+                Assert.Equal(0, Json.Long(member.User, "SPIRIT_GOLD"));
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Clan");
+                game.Tap("ClanSkill");
+                game.WaitFor("\"Equipped\"");
                 Assert.Empty(Player.Errors);
             }
         }
