@@ -11,8 +11,7 @@ public class AddTutorialUIPosition : MonoBehaviour
     public int defaultDepth = 0;
     void Awake()
     {
-        // Names must be unique, because the manager stores them with Dictionary.Add, which throws
-        // on a duplicate key.
+        // The manager keeps one object a name: the latest registered (a panel built again replaces the old one's).
         MonoSingleton<IntroTutorialManager>.instance.AddTutorialUIPosition(gameObject.name, this);
 
         UIButton button = gameObject.GetComponent<UIButton>();

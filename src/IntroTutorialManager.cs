@@ -167,8 +167,9 @@ public class IntroTutorialManager : MonoSingleton<IntroTutorialManager>
 
     public void AddTutorialUIPosition(string name, AddTutorialUIPosition position)
     {
-        // Dictionary.Add throws if two registered objects share a GameObject name.
-        _dicTutorialUIPosition.Add(name, position);
+        // A name is looked up on the latest panel that carries it: a round panel built again for the next fight
+        // (the old one is destroyed only at the frame's end) takes the names over from the one it replaces.
+        _dicTutorialUIPosition[name] = position;
     }
 
     public AddTutorialUIPosition GetAttachPositionGameObject(string name)
