@@ -103,6 +103,31 @@ namespace Program.Tests
             }
         }
 
+        // J31: a punch takes twice as many down points as health points, so the opponent the player's jabs put down
+        // has health left: no knock-out, the count runs, and it gets up with that health and the round runs on.
+        [Fact]
+        public void A_boxer_put_down_by_punches_has_health_left_and_gets_up()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                Character enemy = GameManager.enemy;
+                for (int i = 0; i < 200 && !enemy.isDown; i++)
+                {
+                    Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                    Player.RunFor(0.6f);
+                }
+                Assert.True(enemy.isDown, "the opponent's points: " + enemy.curDP);
+                float health = enemy.curHP;
+                Assert.True(health > enemy.maxHP / 3, "health left at the down: " + health);
+                Assert.True(game.RunUntil(CountShown), Game.Screen());
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.False(enemy.isDown);
+                Assert.True(enemy.curHP > 0 && enemy.curDP > 0, enemy.curHP + "/" + enemy.curDP);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J33: a league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
         // by USSendUiMessageEvent); the result screen takes the league's branch:
         // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
@@ -210,21 +235,23 @@ namespace Program.Tests
             }
         }
 
-        // J30, J32: a player who has the mega punch (skill 601, bought and in the preset's slot) takes Rage at the
-        // break: the second round starts with the rage gauge full, the mega punch button throws it (its cut-in,
-        // MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
+        // J30, J32: a player who has bought the mega punch (skill 601, the skill tree's Special tab) and put it in the
+        // preset's slot takes Rage at the break: the second round starts with the rage gauge full, the mega punch
+        // button throws it (its cut-in, MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
         [Fact]
         public void Rage_at_the_break_lets_the_mega_punch_land_in_the_next_round()
         {
             using (Game game = Game.Lobby())
             {
-                Member me = game.State.FindMember(1001);
-                JsonObject megaPunch = Json.NewObject();
-                megaPunch["SKILL_ID"] = 601;
-                Json.List(me.Data, "PURCHASED_SKILLS").Add(megaPunch);
-                Json.Find(Json.List(me.Data, "SKILL_SLOTS"), "SLOT_IDX", 3)["SKILL_ID"] = 601;
-                game.Restart();
-                game.TouchToStart();
+                game.Tap("SkillButton");
+                game.Tap("SpecialTab");
+                game.Tap("Skill_601");
+                game.Tap("PurchasePopup/Buy");
+                game.WaitFor("Equip [button] \"Equip\"");
+                game.Tap("DetailPopup/Equip");
+                game.WaitFor("Equip [button] \"Unequip\"");
+                Player.Command("back");
+                Player.Command("back");
                 StartLeagueFight(game);
 
                 game.WaitFor("\"Break time\"");
