@@ -316,22 +316,22 @@ public class OpponentCompare : MonoBehaviour
         {
             case StatCategory.Total:
                 return new StatType[]{
-                    StatType.PUNCH_SPEED, StatType.PUNCH_POWER, StatType.PUNCH_GUARD, StatType.PUNCH_CRITICAL,
-                    StatType.HOOK_SPEED, StatType.HOOK_POWER, StatType.HOOK_GUARD, StatType.HOOK_CRITICAL,
-                    StatType.UPPER_SPEED, StatType.UPPER_POWER, StatType.UPPER_GUARD, StatType.UPPER_CRITICAL,
-                    StatType.HEALTH, StatType.ENERGY, StatType.PUNCH_RESIST, StatType.HOOK_RESIST, StatType.UPPER_RESIST
+                    StatType.SPEED_JAB, StatType.POWER_JAB, StatType.PUNCH_GUARD, StatType.CRITICAL_JAB,
+                    StatType.SPEED_HOOK, StatType.POWER_HOOK, StatType.HOOK_GUARD, StatType.CRITICAL_HOOK,
+                    StatType.SPEED_UPPERCUT, StatType.POWER_UPPERCUT, StatType.UPPER_GUARD, StatType.CRITICAL_UPPERCUT,
+                    StatType.HEALTH, StatType.ENERGY, StatType.RESIST_JAB, StatType.RESIST_HOOK, StatType.RESIST_UPPERCUT
                 };
             case StatCategory.Jab:
                 return new StatType[]{
-                    StatType.PUNCH_SPEED, StatType.PUNCH_POWER, StatType.PUNCH_GUARD, StatType.PUNCH_CRITICAL,
+                    StatType.SPEED_JAB, StatType.POWER_JAB, StatType.PUNCH_GUARD, StatType.CRITICAL_JAB,
                 };
             case StatCategory.Hook:
                 return new StatType[]{
-                    StatType.HOOK_SPEED, StatType.HOOK_POWER, StatType.HOOK_GUARD, StatType.HOOK_CRITICAL
+                    StatType.SPEED_HOOK, StatType.POWER_HOOK, StatType.HOOK_GUARD, StatType.CRITICAL_HOOK
                 };
             case StatCategory.Uppercut:
                 return new StatType[]{
-                    StatType.UPPER_SPEED, StatType.UPPER_POWER, StatType.UPPER_GUARD, StatType.UPPER_CRITICAL
+                    StatType.SPEED_UPPERCUT, StatType.POWER_UPPERCUT, StatType.UPPER_GUARD, StatType.CRITICAL_UPPERCUT
                 };
             case StatCategory.Defense:
                 return new StatType[]{
@@ -339,15 +339,15 @@ public class OpponentCompare : MonoBehaviour
                 };
             case StatCategory.JabResist:
                 return new StatType[]{
-                    StatType.PUNCH_RESIST
+                    StatType.RESIST_JAB
                 };
             case StatCategory.HookResist:
                 return new StatType[]{
-                    StatType.HOOK_RESIST
+                    StatType.RESIST_HOOK
                 };
             case StatCategory.UppercutResist:
                 return new StatType[]{
-                    StatType.UPPER_RESIST
+                    StatType.RESIST_UPPERCUT
                 };
             default:
                 return null;

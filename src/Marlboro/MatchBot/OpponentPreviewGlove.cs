@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Marlboro.MatchBot
 {
 	/// <summary>
-	/// A boxer's main glove on a match preview: the glove's slot with its look and level, or the
-	/// empty slot when the boxer has no main glove.
+	/// A boxer's main glove on a match preview: the glove's slot with its look and level, hidden
+	/// while the boxer has no main glove (before the league's search finds one).
 	/// </summary>
 	public class OpponentPreviewGlove : MonoBehaviour
 	{
@@ -21,7 +21,11 @@ namespace Marlboro.MatchBot
 			}
 			GearItem glove = data != null ? data.mainGlove : null;
 			GearItemData gloveData = glove != null ? glove.GetItemData<GearItemData>() : null;
-			mainGlove.Init(gloveData, glove, null);
+			mainGlove.gameObject.SetActive(gloveData != null);
+			if (gloveData != null)
+			{
+				mainGlove.Init(gloveData, glove, null);
+			}
 		}
 	}
 }

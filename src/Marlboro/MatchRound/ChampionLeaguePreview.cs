@@ -58,6 +58,10 @@ namespace Marlboro.MatchRound
 
 			PcCharacterData opponent = MonoSingleton<GameManager>.instance.searchedData;
 			bool found = searchState == OpponentSearchState.SearchEnd && opponent != null;
+			if (found && _opponentCompare != null)
+			{
+				_opponentCompare.UpdateUI();
+			}
 			ShowReward(_trophy, found ? opponent.acquirableLeaderScore : 0);
 			ShowReward(_gold, found ? opponent.lootableGold : 0);
 		}
