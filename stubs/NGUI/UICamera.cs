@@ -7,7 +7,8 @@
 //   type   a UIInput gets the text (selected, value set, submitted, deselected); a UIPopupList picks the item;
 //   screen each visible panel in depth order, its visible labels' text and its buttons (UIButton, UIToggle,
 //          UIInput, UIPopupList, UIEventListener, UIEventTrigger, or a collider with an OnClick or OnPress
-//          handler), indented by the buttons they are in.
+//          handler), indented by the buttons they are in; `<name>#<n>` in a command is the n-th button of that
+//          name in this order.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -244,6 +245,7 @@ public class UICamera : MonoBehaviour
         Player.TapHandler = Tap;
         Player.TypeHandler = TypeText;
         Player.ScreenPrinter = PrintScreen;
+        Player.ShownObjects = ShownButtons;
     }
 
     protected virtual void Awake()
@@ -388,17 +390,11 @@ public class UICamera : MonoBehaviour
 
     internal static void PrintScreen(TextWriter writer)
     {
-        List<UIPanel> panels = new List<UIPanel>();
-        foreach (UIPanel p in UIPanel.list)
-        {
-            if (p != null && p.enabled && NGUITools.GetActive(p.gameObject) && p.CalculateFinalAlpha() > 0.001f)
-                panels.Add(p);
-        }
         bool any = false;
-        foreach (UIPanel p in panels)
+        foreach (UIPanel p in VisiblePanels())
         {
             List<string> lines = new List<string>();
-            Walk(p, p.transform, 1, lines);
+            Walk(p, p.transform, 1, lines, null);
             if (lines.Count == 0)
                 continue;
             any = true;
@@ -410,7 +406,27 @@ public class UICamera : MonoBehaviour
             writer.WriteLine("(nothing on the screen)");
     }
 
-    private static void Walk(UIPanel panel, Transform t, int indent, List<string> lines)
+    // The buttons the screen lists, in its order (what `tap <name>#<n>` counts).
+    internal static List<GameObject> ShownButtons()
+    {
+        List<GameObject> shown = new List<GameObject>();
+        foreach (UIPanel p in VisiblePanels())
+            Walk(p, p.transform, 1, new List<string>(), shown);
+        return shown;
+    }
+
+    private static List<UIPanel> VisiblePanels()
+    {
+        List<UIPanel> panels = new List<UIPanel>();
+        foreach (UIPanel p in UIPanel.list)
+        {
+            if (p != null && p.enabled && NGUITools.GetActive(p.gameObject) && p.CalculateFinalAlpha() > 0.001f)
+                panels.Add(p);
+        }
+        return panels;
+    }
+
+    private static void Walk(UIPanel panel, Transform t, int indent, List<string> lines, List<GameObject> shown)
     {
         GameObject go = t.gameObject;
         if (!go.activeInHierarchy)
@@ -430,8 +446,10 @@ public class UICamera : MonoBehaviour
                 sb.Append(' ', indent * 2).Append(go.name).Append(" [").Append(kind).Append(']');
                 CollectTexts(panel, t, true, sb);
                 lines.Add(sb.ToString());
+                if (shown != null)
+                    shown.Add(go);
                 foreach (Transform child in ChildrenOf(t))
-                    WalkButtons(panel, child, indent + 1, lines);
+                    WalkButtons(panel, child, indent + 1, lines, shown);
             }
             return;
         }
@@ -439,11 +457,11 @@ public class UICamera : MonoBehaviour
         if (text != null)
             lines.Add(new string(' ', indent * 2) + text);
         foreach (Transform child in ChildrenOf(t))
-            Walk(panel, child, indent, lines);
+            Walk(panel, child, indent, lines, shown);
     }
 
     // Inside a button: only the buttons nested in it (its labels are on its line).
-    private static void WalkButtons(UIPanel panel, Transform t, int indent, List<string> lines)
+    private static void WalkButtons(UIPanel panel, Transform t, int indent, List<string> lines, List<GameObject> shown)
     {
         GameObject go = t.gameObject;
         if (!go.activeInHierarchy)
@@ -453,11 +471,11 @@ public class UICamera : MonoBehaviour
             return;
         if (ButtonKind(go) != null)
         {
-            Walk(panel, t, indent, lines);
+            Walk(panel, t, indent, lines, shown);
             return;
         }
         foreach (Transform child in ChildrenOf(t))
-            WalkButtons(panel, child, indent, lines);
+            WalkButtons(panel, child, indent, lines, shown);
     }
 
     private static void CollectTexts(UIPanel panel, Transform t, bool isButton, StringBuilder sb)

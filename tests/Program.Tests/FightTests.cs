@@ -446,6 +446,27 @@ namespace Program.Tests
             }
         }
 
+        // The host: a stroke takes the time of its own frames, not the second and a half a tap settles for, so the
+        // player's jabs follow each other as fast as the boxer throws them: two land within 1.5 s of game time.
+        [Fact]
+        public void Strokes_from_the_host_follow_each_other_faster_than_a_second_and_a_half()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                float start = Time.unscaledTime;
+                for (int jab = 1; jab <= 2; jab++)
+                {
+                    float health = GameManager.enemy.curHP;
+                    Player.Command("touch 900 360");
+                    Player.RunFor(0.6f);
+                    Assert.True(GameManager.enemy.curHP < health, "jab " + jab + " did not land");
+                }
+                Assert.True(Time.unscaledTime - start < 1.5f, (Time.unscaledTime - start) + " s");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The health the player's boxer loses to the opponent's left jab, met with the player's move.
         private static float DamageOfAJab(System.Action move)
         {

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: the player's frame loop, and the screen and the finger of the device it runs on.
 // Between frames it reads commands from standard input:
-//   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does)
+//   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does);
+//                               <name>#<n> is the n-th shown of that name (1-based), as `screen` lists them
 //   type <name> <text>          the text of an input field
+//   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels), or a stroke; it takes only its frames
 //   back                        the back key
 //   wait <seconds>              let the game run
 //   screen                      print what is on the screen
@@ -30,6 +32,8 @@ namespace UnityEngine.StandIn
         public static Func<GameObject, bool> TapHandler;
         public static Func<GameObject, string, bool> TypeHandler;
         public static Action<TextWriter> ScreenPrinter;
+        // The objects the screen shows, in the order it lists them (without it: the active objects as they were made).
+        public static Func<List<GameObject>> ShownObjects;
 
         // Seconds of game time a frame takes.
         public static float FrameStep
@@ -133,6 +137,13 @@ namespace UnityEngine.StandIn
         public static void Settle(float timeoutSeconds = 30f)
         {
             RunFor(1f);
+            RunWhilePending(timeoutSeconds);
+            RunFor(0.5f);
+        }
+
+        // Lets the game run while web requests or scene loads are pending (up to timeoutSeconds of real time).
+        public static void RunWhilePending(float timeoutSeconds = 30f)
+        {
             float deadline = Time.realtimeSinceStartup + timeoutSeconds;
             while ((PendingRequests > 0 || Scenes.Busy) && Time.realtimeSinceStartup < deadline && !quitRequested)
             {
@@ -140,7 +151,6 @@ namespace UnityEngine.StandIn
                 if (PendingRequests > 0)
                     Thread.Sleep(1);
             }
-            RunFor(0.5f);
         }
 
         // Runs the loop on the commands of a reader until quit or the end of input.
@@ -185,8 +195,10 @@ namespace UnityEngine.StandIn
                     float[] v = new float[4];
                     for (int i = 0; i < v.Length; i++)
                         v[i] = i < xy.Length ? float.Parse(xy[i], CultureInfo.InvariantCulture) : v[i - 2];
+                    // A stroke takes its own frames and the requests it waits for: strokes follow each other as fast
+                    // as a finger makes them.
                     Touch(new Vector2(v[0], v[1]), new Vector2(v[2], v[3]));
-                    Settle();
+                    RunWhilePending();
                     break;
                 case "back":
                     Input.PressKey(KeyCode.Escape);
@@ -212,9 +224,14 @@ namespace UnityEngine.StandIn
             Output.Flush();
         }
 
-        // The object a command names: an active object by path or name; the one made last wins a tie of names.
+        // The object a command names: an active object by path or name; the one made last wins a tie of names;
+        // "<name or path>#<n>" is the n-th of that name among the objects the screen shows.
         public static GameObject FindTarget(string nameOrPath)
         {
+            int hash = nameOrPath.LastIndexOf('#');
+            int nth;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth))
+                return FindShown(nameOrPath.Substring(0, hash), nth);
             GameObject go = World.Find(nameOrPath);
             if (go != null && nameOrPath.IndexOf('/') >= 0)
                 return go;
@@ -225,6 +242,21 @@ namespace UnityEngine.StandIn
                     best = o;
             }
             return best ?? go;
+        }
+
+        private static GameObject FindShown(string nameOrPath, int nth)
+        {
+            IEnumerable<GameObject> shown = ShownObjects != null ? ShownObjects() : World.LiveObjects();
+            foreach (GameObject o in shown)
+            {
+                if (o.destroyed || !o.activeInHierarchy)
+                    continue;
+                string path = World.PathOf(o);
+                if ((string.Equals(path, nameOrPath, StringComparison.OrdinalIgnoreCase)
+                    || path.EndsWith("/" + nameOrPath, StringComparison.OrdinalIgnoreCase)) && --nth == 0)
+                    return o;
+            }
+            return null;
         }
 
         public static bool Tap(string nameOrPath)
