@@ -3,7 +3,8 @@
 //   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does);
 //                               <name>#<n> is the n-th shown of that name (1-based), as `screen` lists them
 //   type <name> <text>          the text of an input field
-//   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels), or a stroke; it takes only its frames
+//   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels), or a stroke; it takes only its frames and
+//                               the requests it waits for (the other commands let the game run 1.5 s at least)
 //   back                        the back key
 //   wait <seconds>              let the game run
 //   screen                      print what is on the screen
