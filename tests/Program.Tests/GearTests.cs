@@ -412,17 +412,17 @@ namespace Program.Tests
         }
 
         // The host: the rows of a list share a name; `tap <name>#<n>` reaches the n-th of them the screen shows: the
-        // third glove of My gear (the second Quick mitts) is the one equipped.
+        // fourth glove of My gear (the second Quick mitts) is the one equipped.
         [Fact]
-        public void The_player_taps_the_third_glove_row_by_its_place_on_the_screen_and_equips_it()
+        public void The_player_taps_the_fourth_glove_row_by_its_place_on_the_screen_and_equips_it()
         {
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
                 game.Tap("Manage");
                 string[] rows = System.Array.FindAll(game.WaitFor("Quick mitts").Split('\n'), line => line.Contains("Item(Clone) [button]"));
-                Assert.Contains("Quick mitts", rows[2]);
-                game.Tap("Item(Clone)#3");
+                Assert.Contains("Quick mitts", rows[3]);
+                game.Tap("Item(Clone)#4");
                 game.Tap("Equip");
                 Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
