@@ -86,7 +86,7 @@ public class UICoachPanel : UIPanelActivity
 		{
 			StatType stat = coach.TrainableStats[i].Stats_ID;
 			text.Append(i == 0 ? " " : ", ");
-			text.Append(stat.ToString()).Append(" Lv.").Append(stats != null ? stats.GetStatLevel(stat) : 0);
+			text.Append(StringTable.Instance.GetStatName(stat)).Append(" Lv.").Append(stats != null ? stats.GetStatLevel(stat) : 0);
 		}
 		return text.ToString();
 	}

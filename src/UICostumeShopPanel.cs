@@ -167,6 +167,7 @@ public class UICostumeShopPanel : UIPanelActivity
 			return;
 		}
 		List<KeyValuePair<long, short>> pieces = new List<KeyValuePair<long, short>>();
+		List<InventoryItem> owneds = new List<InventoryItem>();
 		foreach (CostumeItemData piece in set)
 		{
 			InventoryItem owned = Owned(piece);
@@ -175,8 +176,17 @@ public class UICostumeShopPanel : UIPanelActivity
 				return;
 			}
 			pieces.Add(new KeyValuePair<long, short>(owned.sn, (short)piece.costumeType));
+			owneds.Add(owned);
 		}
-		MonoSingleton<GameItemManager>.instance.RequestItemEquipAll(pieces, RefreshSelected);
+		// The manager only puts its worn list on again: each piece is marked worn, as Wear marks one (EquipItem).
+		MonoSingleton<GameItemManager>.instance.RequestItemEquipAll(pieces, () =>
+		{
+			for (int i = 0; i < owneds.Count; i++)
+			{
+				MonoSingleton<GameItemManager>.instance.EquipItem(owneds[i], pieces[i].Value);
+			}
+			RefreshSelected();
+		});
 	}
 
 	void TryPurchase()
@@ -188,6 +198,14 @@ public class UICostumeShopPanel : UIPanelActivity
 		ShopData product = GameItemManager.GetPurchaseData(selected);
 		if (product == null)
 		{
+			return;
+		}
+		// Too little gold or cash: the shortage popup, as a shop product's Buy (UIShopProductBase.BuyItem) shows it, on
+		// to the shop.
+		bool isCash = product.priceType == "C";
+		if (!UIPopupShortcut.CheckMoney(product.priceAmount, isCash, false, true))
+		{
+			UIPopupShortcut.ShowNotEnoughResource(isCash, () => UIPanelManager.ShowInAppPurchase());
 			return;
 		}
 		MonoSingleton<GameItemManager>.instance.RequestBuyCostumeItem(product.id, RefreshSelected);

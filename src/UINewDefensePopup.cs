@@ -41,7 +41,7 @@ public class UINewDefensePopup : UIPopupActivity
             totalTrophy += logItems[i].LEADER_SCORE;
         }
 
-        _totalScore.text = string.Format(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_GoodsPurchaseGuide_Title"), winCnt, loseCnt);
+        _totalScore.text = string.Format(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_NewDefenseRecordGuide_ScoreColor"), winCnt, loseCnt);
         _trophy.text = string.Format(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_NewDefenseRecordGuide_TrophyColor"), totalTrophy);       
         _coin.text = string.Format(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_NewDefenseRecordGuide_CoinColor"), coin);
     }

@@ -628,6 +628,7 @@ public class UIPurchaseCostume : MonoBehaviour
 			isCompleteSet = MonoSingleton<GameItemManager>.instance.IsCompleteSetCostume(costumeSet);
 		}
 
+		productData = null;
 		CostumeProductData costumeProductData = BaseTable<int, CostumeProductData, CostumeProductContainer, CostumeProductTable>.Instance.Get(item.itemID);
 		if (costumeProductData != null)
 		{

@@ -85,7 +85,7 @@ public class UITrainingPanel : UIPanelActivity
 			trainButtons[i].SetActive(shown);
 			if (shown && coach != null)
 			{
-				trainButtons[i].transform.Find("Label").GetComponent<UILabel>().text = coach.TrainableStats[i].Stats_ID.ToString();
+				trainButtons[i].transform.Find("Label").GetComponent<UILabel>().text = StringTable.Instance.GetStatName(coach.TrainableStats[i].Stats_ID);
 			}
 		}
 		speedUpButton.SetActive(state == TrainingManager.CoachScriptState.Training);

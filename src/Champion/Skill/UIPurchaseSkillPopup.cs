@@ -73,7 +73,10 @@ namespace Champion.Skill
 				_unlockLevel.gameObject.SetActive(!unlocked);
 				if (!unlocked && skill != null)
 				{
-					_unlockLevel.DoRefresh(skill.Unlock_LV);
+					// A child skill unlocks at its parent's total level Unlock_LV, which the parent shows as one more
+					// (GetDisplaySkillLevel); a skill without a parent at the player's level Unlock_LV.
+					bool hasParent = BaseTable<int, SkillItemData, SkillContainer, SkillTable>.Instance.Exists(skill.Parent_Skill_ID);
+					_unlockLevel.DoRefresh(hasParent ? skill.Unlock_LV + 1 : skill.Unlock_LV);
 				}
 			}
 			if (buttonPurchase != null)
