@@ -1,6 +1,6 @@
 /*
  * Slot for CRM offers. A CRM sale shows an image, texts and a countdown, while a schedule-sale
- * package entry is drawn through a CRM slot widget. Sold-out comes from the condition info's buy
+ * package entry and the sale popups' slots (DC, CRMProduct) are drawn through a CRM slot widget. Sold-out comes from the condition info's buy
  * flag, and that check also records the CRM type, which decides whether buying opens a package
  * popup or runs the base buy flow. RefreshSlotUI stores the expiry that UpdateTime counts down to;
  * once the expiry passes, the slot is marked sold out.
@@ -62,7 +62,7 @@ public class UIShopProductCRM : UIShopProductBase
 			{
 				this.SetCRMUI(crmproductData);
 			}
-			else if (this.type == ShopCategory.SCHEDULE_SALE_PACKAGE)
+			else
 			{
 				this.SetCRMEventUI(crmproductData);
 			}

@@ -5,6 +5,7 @@
 //       -> SESSION_KEY, MEMBER_IDX, GAME_TOKEN, NEW_GUEST_ID?, USER_NAME, SERVER_TIME, REVIEW_SERVER, PLATFORM_LIST
 //       A game token names its member (an unknown one: INVALID_TOKEN). Else the platform's id names it; a new
 //       guest (no id) or an id no member holds gets a new member, a new guest also a new guest id (NEW_GUEST_ID).
+//       A member with a boxer is offered the shop's CRM offers it has not had yet (ShopService.GrantOffers).
 //   GameAuth/UpdateSession                    -> SERVER_TIME (the session stays alive)
 //   GameAuth/Link   PLATFORM_TYPE, PLATFORM_ID -> LINK_RESULT {PLATFORM_LINK_TYPE, LEVEL, USER_NAME}, PLATFORM_LIST
 //   GameAuth/Withdraw                         -> the account is marked withdrawn; its sessions end
@@ -52,6 +53,7 @@ namespace GameServer
 			long lastLogin = Json.Long(member.Record, "LAST_LOGIN", now);
 			member.Record["LAST_LOGIN_TERM"] = (int)TimeSpan.FromTicks(Math.Max(0, now - lastLogin)).TotalDays;
 			member.Record["LAST_LOGIN"] = now;
+			ShopService.GrantOffers(call, member);
 			string country = Json.String(call.Body, "COUNTRY_CODE");
 			if (!string.IsNullOrEmpty(country))
 			{

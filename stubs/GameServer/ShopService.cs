@@ -12,6 +12,8 @@
 //     A CRM offer (list "CRM") is sold once, while the member's CRM_LIST holds it open ({crm_id, expired_date,
 //     buy, buy_count}): bought, it is marked so and CRM_LIST answered; a pack of a choice (packages {PackageID: rewards})
 //     gives the package SELECT_CRM_PACKAGE_ID names.
+//     A member with a boxer who signs in is offered each CRM product it has not been offered yet (the seed's
+//     member had its offers before), open for the product's offerHours from then (GrantOffers).
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -25,6 +27,7 @@
 //     COMMISSION_POINT.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -96,6 +99,30 @@ namespace GameServer
 			}
 			answer["WEALTH_DATA"] = Json.CopyObject(Json.Object(member.Data, "WEALTH_DATA"));
 			return answer;
+		}
+
+		/// <summary>
+		/// A member with a boxer is offered each CRM product (list "CRM") it has not been offered yet (its record's
+		/// CRM_OFFERED): an open offer {crm_id, expired_date (now and the product's offerHours), buy false, buy_count 0}
+		/// in its CRM_LIST.
+		/// </summary>
+		public static void GrantOffers(Call call, Member member)
+		{
+			if (!member.HasCharacter)
+			{
+				return;
+			}
+			JsonArray offered = Json.List(member.Record, "CRM_OFFERED");
+			foreach (JsonObject product in ShopService.Products(call))
+			{
+				long productId = Json.Long(product, "productId");
+				if (Json.String(product, "list") == "CRM" && !offered.Any(id => (long)id == productId))
+				{
+					long expires = GameState.Now + Json.Long(product, "offerHours") * TimeSpan.TicksPerHour;
+					Json.List(member.Data, "CRM_LIST").Add(new JsonObject { ["crm_id"] = productId, ["expired_date"] = expires, ["buy"] = false, ["buy_count"] = 0 });
+					offered.Add(productId);
+				}
+			}
 		}
 
 		private static JsonObject StaffInfo(Call call)

@@ -50,7 +50,7 @@ namespace Program.Tests
             {
                 game.Tap("SkillButton");
                 game.Tap("Skill_102");
-                Assert.Contains("\"Unlocks at skill Lv.2\"", game.WaitFor("\"[Attack] Double Jab\""));
+                Assert.Contains("\"Unlocks at skill Lv.3\"", game.WaitFor("\"[Attack] Double Jab\""));
                 // The touched skill, off the tree's clipped row, scrolls into it (UIScrollButton).
                 UnityEngine.Transform tree = UnityEngine.GameObject.Find("SkillTreePanel/Tree").transform;
                 Assert.True(game.RunUntil(() => tree.localPosition.x + 400 < 200), "tree at " + tree.localPosition.x);
@@ -118,10 +118,10 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 game.Tap("CoachButton");
-                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2\"");
+                game.WaitFor("\"Coach Mickey: Jab power Lv.3, Hook power Lv.2\"");
 
                 game.Tap("Coach1/Reset");
-                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.1, POWER_HOOK Lv.1\"");
+                game.WaitFor("\"Coach Mickey: Jab power Lv.1, Hook power Lv.1\"");
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(100, member.Cash);
                 string stats = Json.Object(member.Data, "PLAYER_STAT").ToJsonString();
@@ -142,16 +142,16 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 game.Tap("CoachButton");
-                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2\"");
+                game.WaitFor("\"Coach Mickey: Jab power Lv.3, Hook power Lv.2\"");
                 game.Tap("Coach1/Train");
-                Assert.Contains("Stat2 [button] \"POWER_HOOK\"", game.WaitFor("Tab1 [button] \"Coach Mickey\""));
+                Assert.Contains("Stat2 [button] \"Hook power\"", game.WaitFor("Tab1 [button] \"Coach Mickey\""));
                 game.Tap("Stat1");
-                Assert.DoesNotContain("Stat1", game.WaitFor("\"Coach Mickey: POWER_JAB Lv.3, POWER_HOOK Lv.2 (training, "));
+                Assert.DoesNotContain("Stat1", game.WaitFor("\"Coach Mickey: Jab power Lv.3, Hook power Lv.2 (training, "));
 
                 game.Tap("SpeedUp");
                 game.WaitFor("[AdSkillTrainingPopup]");
                 game.Tap("Watch");
-                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.4, POWER_HOOK Lv.2\"");
+                game.WaitFor("\"Coach Mickey: Jab power Lv.4, Hook power Lv.2\"");
                 Member member = game.State.FindMember(1001);
                 Assert.Contains("{\"STAT_ID\":\"POWER_JAB\",\"STAT_LEVEL\":4}", Json.Object(member.Data, "PLAYER_STAT").ToJsonString());
                 Assert.Equal(2, Json.Int(Json.Find(Json.List(member.Data, "AD_INFO_LIST"), "AD_ID", 9), "REMAIN_COUNT"));
@@ -159,7 +159,7 @@ namespace Program.Tests
                 game.Restart();
                 game.TouchToStart();
                 game.Tap("CoachButton");
-                game.WaitFor("\"Coach Mickey: POWER_JAB Lv.4, POWER_HOOK Lv.2\"");
+                game.WaitFor("\"Coach Mickey: Jab power Lv.4, Hook power Lv.2\"");
                 Assert.Empty(Player.Errors);
             }
         }

@@ -107,6 +107,24 @@ namespace Program.Tests
             }
         }
 
+        // J43: a costume bought with too little gold is refused once with the shortage popup: nothing taken or given.
+        [Fact]
+        public void A_costume_is_refused_for_too_little_gold_with_the_shortage_popup()
+        {
+            using (Game game = Lobby(member => member.Gold = 800))
+            {
+                game.Tap("CostumeButton");
+                game.Tap("Tab_FaceBase");
+                game.Tap("Costume_10002");
+                game.WaitFor("Buy [button] \"Buy\" \"1000\"");
+                game.Tap("Detail/PurchaseButtons/Buy");
+                game.WaitFor("\"You do not have enough gold. Go to the shop to get more?\"");
+                Member member = game.State.FindMember(1001);
+                Assert.Equal(800, member.Gold);
+                Assert.False(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10002));
+            }
+        }
+
         // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
         // its costume owned; kept over a restart.
         [Fact]
@@ -464,21 +482,25 @@ namespace Program.Tests
             }
         }
 
-        // J52: a CRM offer the member holds (a cash pack): shown by the sale popup on entering the lobby and by the lobby's
-        // shop alarm, then on entering the shop in its Special offers, bought there; kept bought over a restart (no popup,
-        // no alarm, the slot sold out).
+        // J52: a member never offered signs in and is offered the CRM products (the server's rule at sign-in): the sale
+        // popup on entering the lobby shows the alarm offers with name and price, then the ending-soon popup the one in
+        // its last hour; the cash pack bought in the shop's Special offers; kept over a restart (no offer granted again,
+        // no sale popup, the slot sold out).
         [Fact]
-        public void A_crm_offer_is_shown_on_login_and_in_the_shop_and_bought_there()
+        public void Crm_offers_are_granted_at_sign_in_shown_with_name_and_price_and_one_bought_in_the_shop()
         {
-            JsonObject offer = new JsonObject { ["crm_id"] = 9101, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
-            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            using (Game game = Lobby(member => member.Record.Remove("CRM_OFFERED")))
             {
                 Member member = game.State.FindMember(1001);
+                Assert.Equal(3, Json.Array(member.Data, "CRM_LIST").Count);
 
                 Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
-                Assert.Contains("New packages in the shop!", game.WaitFor("left"));
+                string popup = game.WaitFor("\"Last-call pack\"");
+                Assert.Contains("\"Comeback pack\"\n  \"3000 gold for 20 cash\"", popup);
+                Assert.Contains("Buy [button] \"20\"", popup);
                 game.Tap("ShopAlarmPopup/Close");
-                Assert.True(Game.Active("ShopAlarm"), Seen());
+                Assert.True(game.RunUntil(() => Game.Active("CountDownShopAlarmPopup")), Seen());
+                game.Tap("CountDownShopAlarmPopup/Close");
 
                 game.Tap("1_Asset_Cash");
                 game.Tap("1_Asset_Cash/Message");
@@ -486,39 +508,38 @@ namespace Program.Tests
                 game.Tap("SCHEDULE_SALE_PACKAGE/Products/9101/Buy");
                 Assert.True(game.RunUntil(() => member.Cash == 100), Seen());
                 Assert.Equal(8000, member.Gold);
-                Assert.True(Json.Bool(offer, "buy"));
                 Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
 
                 game.Restart();
                 game.TouchToStart();
                 Player.Settle();
                 Assert.False(Game.Active("ShopAlarmPopup"));
-                Assert.False(Game.Active("ShopAlarm"));
+                Assert.Equal(3, Json.Array(member.Data, "CRM_LIST").Count);
+                Assert.True(Json.Bool(Json.Find(Json.Array(member.Data, "CRM_LIST"), "crm_id", 9101), "buy"));
                 game.Tap("1_Asset_Cash");
                 game.Tap("1_Asset_Cash/Message");
                 Assert.True(game.RunUntil(() => Game.Active("SCHEDULE_SALE_PACKAGE/Products/9101/SoldOut")), Seen());
             }
         }
 
-        // J52: an offer in its last hour (9102, CountDown 60 minutes): after the sale popup, the lobby brings the ending-soon
-        // popup with the time left, and the offer is bought from it for gold.
+        // J52: the offer granted for an hour (9102, CountDown 60 minutes) is in its last hour: after the sale popup, the
+        // lobby brings the ending-soon popup with the time left, and the offer is bought from it for gold.
         [Fact]
         public void An_offer_in_its_last_hour_comes_in_the_ending_soon_popup_and_is_bought_there()
         {
-            JsonObject offer = new JsonObject { ["crm_id"] = 9102, ["expired_date"] = GameState.Now + TimeSpan.FromMinutes(30).Ticks, ["buy"] = false, ["buy_count"] = 0 };
-            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            using (Game game = Lobby(member => member.Record.Remove("CRM_OFFERED")))
             {
                 Member member = game.State.FindMember(1001);
 
                 Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
                 game.Tap("ShopAlarmPopup/Close");
                 Assert.True(game.RunUntil(() => Game.Active("CountDownShopAlarmPopup")), Seen());
-                Assert.Contains("A package offer ends soon!", game.WaitFor("s left"));
+                Assert.Contains("A package offer ends soon!", game.WaitFor("m "));
                 UIShopProductCRM slot = Player.FindTarget("CountDownShopAlarmPopup").GetComponentInChildren<UIShopProductCRM>();
                 game.Tap(slot.name + "/Buy");
                 Assert.True(game.RunUntil(() => member.Gold == 4000), Seen());
                 Assert.Equal(4, MaldivesInventory.GetItemCount(30001));
-                Assert.True(Json.Bool(offer, "buy"));
+                Assert.True(Json.Bool(Json.Find(Json.Array(member.Data, "CRM_LIST"), "crm_id", 9102), "buy"));
                 Assert.True(game.RunUntil(() => Game.Active(slot.name + "/SoldOut")), Seen());
             }
         }
@@ -548,9 +569,12 @@ namespace Program.Tests
         [Fact]
         public void A_crm_pack_of_a_choice_is_bought_with_the_package_chosen()
         {
-            JsonObject offer = new JsonObject { ["crm_id"] = 9103, ["expired_date"] = GameState.Now + TimeSpan.FromDays(3).Ticks, ["buy"] = false, ["buy_count"] = 0 };
-            using (Game game = Lobby(member => Json.List(member.Data, "CRM_LIST").Add(offer)))
+            using (Game game = Lobby(member => member.Record.Remove("CRM_OFFERED")))
             {
+                Assert.True(game.RunUntil(() => Game.Active("ShopAlarmPopup")), Seen());
+                game.Tap("ShopAlarmPopup/Close");
+                Assert.True(game.RunUntil(() => Game.Active("CountDownShopAlarmPopup")), Seen());
+                game.Tap("CountDownShopAlarmPopup/Close");
                 game.Tap("1_Asset_Cash");
                 game.Tap("1_Asset_Cash/Message");
                 Assert.Contains("Pick-a-pack", game.WaitFor("Your packs"));
