@@ -74,14 +74,27 @@ namespace Program.Tests
             }
         }
 
-        // J43: two costumes bought in the costume shop (a face for gold, an outfit for cash) and worn, kept over a restart
-        // with the parts the face is worn with.
+        // J43: two costumes bought in the costume shop (an outfit for cash, a face for gold) and worn, kept over a restart
+        // with the parts the face is worn with; the face (its price shown) is first refused with 800 gold: the shortage
+        // popup, nothing taken, on to the shop, where gold is bought for cash.
         [Fact]
         public void Two_costumes_bought_in_the_costume_shop_are_worn_and_kept()
         {
-            using (Game game = Game.Lobby())
+            using (Game game = Lobby(member => member.Gold = 800))
             {
+                Member member = game.State.FindMember(1001);
                 game.Tap("CostumeButton");
+                game.Tap("Tab_FaceBase");
+                game.Tap("Costume_10002");
+                game.WaitFor("Buy [button] \"Buy\" \"1000\"");
+                game.Tap("Detail/PurchaseButtons/Buy");
+                game.WaitFor("\"You do not have enough gold. Go to the shop to get more?\"");
+                Assert.False(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10002));
+                game.Tap("CommonPopup/OK");
+                game.Tap("1001/Buy");
+                Assert.True(game.RunUntil(() => member.Gold == 1800), Seen());
+                Player.Command("back");
+
                 foreach (string costume in new[] { "Tab_Clothes/Costume_11003", "Tab_FaceBase/Costume_10002" })
                 {
                     game.Tap(costume.Split('/')[0]);
@@ -91,9 +104,8 @@ namespace Program.Tests
                     game.Tap("Wear");
                     game.WaitFor("Wear [button, disabled] \"Worn\"");
                 }
-                Member member = game.State.FindMember(1001);
-                Assert.Equal(100, member.Cash);
-                Assert.Equal(4000, member.Gold);
+                Assert.Equal(90, member.Cash);
+                Assert.Equal(800, member.Gold);
 
                 game.Restart();
                 game.TouchToStart();
@@ -104,24 +116,6 @@ namespace Program.Tests
                 Assert.True(MonoSingleton<GameItemManager>.instance.IsEquipCostume(10002));
                 // The face's parts, kept by the server when it was worn.
                 Assert.NotNull(MonoSingleton<GameItemManager>.instance.GetFaceDependencyInfo(10002));
-            }
-        }
-
-        // J43: a costume bought with too little gold is refused once with the shortage popup: nothing taken or given.
-        [Fact]
-        public void A_costume_is_refused_for_too_little_gold_with_the_shortage_popup()
-        {
-            using (Game game = Lobby(member => member.Gold = 800))
-            {
-                game.Tap("CostumeButton");
-                game.Tap("Tab_FaceBase");
-                game.Tap("Costume_10002");
-                game.WaitFor("Buy [button] \"Buy\" \"1000\"");
-                game.Tap("Detail/PurchaseButtons/Buy");
-                game.WaitFor("\"You do not have enough gold. Go to the shop to get more?\"");
-                Member member = game.State.FindMember(1001);
-                Assert.Equal(800, member.Gold);
-                Assert.False(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10002));
             }
         }
 
