@@ -94,6 +94,7 @@ namespace Program.Tests
                 game.Tap("1001/Buy");
                 Assert.True(game.RunUntil(() => member.Gold == 1800), Seen());
                 Player.Command("back");
+                Assert.True(game.RunUntil(() => Game.Active("Tab_Clothes")), Seen());
 
                 foreach (string costume in new[] { "Tab_Clothes/Costume_11003", "Tab_FaceBase/Costume_10002" })
                 {
