@@ -1,7 +1,7 @@
 // Stand-in for NGUI: UICamera (the UI's event system: the touch being handled, the hovered and selected objects,
 // the UI camera, a raycast into the UI's colliders, and the notifications NGUI sends). It is the device's finger,
 // keyboard and screen too: Awake (and UIRoot's) sets the player's hooks:
-//   tap    OnPress(true), OnSelect, OnPress(false), OnClick (OnDoubleClick on a quick second tap) to the tapped
+//   tap    (a name, or a touch lifted where it was put down on a collider) OnPress(true), OnSelect, OnPress(false), OnClick (OnDoubleClick on a quick second tap) to the tapped
 //          object itself, with currentTouch, current, hoveredObject and selectedObject set as NGUI sets them; an
 //          object whose collider is off (a disabled button) gets nothing, as NGUI's raycast would not reach it;
 //   type   a UIInput gets the text (selected, value set, submitted, deselected); a UIPopupList picks the item;
@@ -243,6 +243,7 @@ public class UICamera : MonoBehaviour
     public static void InstallDevice()
     {
         Player.TapHandler = Tap;
+        Player.HitHandler = delegate(Vector2 pos) { return Raycast(pos) ? hoveredObject : null; };
         Player.TypeHandler = TypeText;
         Player.ScreenPrinter = PrintScreen;
         Player.ShownObjects = ShownButtons;

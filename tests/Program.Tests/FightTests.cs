@@ -73,7 +73,7 @@ namespace Program.Tests
             }
         }
 
-        // A boxer knocked down gets up by taps on the screen (the round panel's touch to get up, shown while down): each tap
+        // A boxer knocked down gets up by touches on the screen (the round panel's touch to get up, shown while down): each touch
         // adds to the recovery point, the get-up clip is sampled at it (DownRecovery_PC_Sample), and at its top the boxer
         // stands and the round runs on, with no gold paid.
         [Fact]
@@ -91,8 +91,8 @@ namespace Program.Tests
                 float furthest = sampled;
                 for (int i = 0; i < 200 && GameManager.player.isDown; i++)
                 {
-                    Player.Tap("RecoveryTouch");
-                    Player.Frames(5);
+                    Player.Touch(new Vector2(640, 360), new Vector2(640, 360));
+                    Player.Frames(3);
                     furthest = Mathf.Max(furthest, clip.time);
                 }
                 Assert.False(GameManager.player.isDown, Game.Screen());

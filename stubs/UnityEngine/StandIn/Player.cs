@@ -3,10 +3,11 @@
 //   tap <object name or path>   a touch on that object (OnPress(true), OnPress(false), OnClick, as NGUI's camera does);
 //                               <name>#<n> is the n-th shown of that name (1-based), as `screen` lists them
 //   type <name> <text>          the text of an input field
-//   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels), or a stroke; it takes only its frames and
-//                               the requests it waits for (the other commands let the game run 1.5 s at least)
+//   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels; a tap on the button under it too), or a
+//                               stroke; it takes only its frames and the requests it waits for (tap, type and back
+//                               let the game run 1.5 s at least)
 //   back                        the back key (to a plugin's native dialog when one is over the game)
-//   wait <seconds>              let the game run
+//   wait <seconds>              let the game run that long (and on while requests are pending)
 //   screen                      print what is on the screen
 //   quit
 using System;
@@ -31,6 +32,8 @@ namespace UnityEngine.StandIn
 
         // The UI library's part of the device: a touch, typed text, and what the screen shows.
         public static Func<GameObject, bool> TapHandler;
+        // The UI's collider drawn on top under a screen position (null: none).
+        public static Func<Vector2, GameObject> HitHandler;
         public static Func<GameObject, string, bool> TypeHandler;
         public static Action<TextWriter> ScreenPrinter;
         // The objects the screen shows, in the order it lists them (without it: the active objects as they were made).
@@ -211,7 +214,7 @@ namespace UnityEngine.StandIn
                     if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                         seconds = 1f;
                     RunFor(seconds);
-                    Settle();
+                    RunWhilePending();
                     break;
                 case "screen":
                     PrintScreen();
@@ -279,10 +282,14 @@ namespace UnityEngine.StandIn
         }
 
         // A finger on the screen (pixels, from the bottom left) put down at from and lifted at to: the touch begins
-        // in the next frame and ends in the one after, which this runs.
+        // in the next frame and ends in the one after, which this runs. A finger lifted where it was put down is a tap
+        // on the UI's collider under it too (e.g. the round panel's touch to get up).
         public static void Touch(Vector2 from, Vector2 to)
         {
             Output.WriteLine("touch " + from.x + " " + from.y + " " + to.x + " " + to.y);
+            GameObject hit = from == to && HitHandler != null ? HitHandler(from) : null;
+            if (hit != null && TapHandler != null)
+                TapHandler(hit);
             Input.Stroke(from, to);
             Frames(2);
         }
