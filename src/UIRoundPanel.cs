@@ -1904,6 +1904,9 @@ public class UIRoundPanel : UIPanelActivity
         MonoSingleton<GameManager>.instance.ReplayQuitGame();
        MonoSingleton<ReplayManager>.instance.Init();  
         MonoSingleton<ReplayManager>.instance.OnStartReplay(MatchType.MatchHack);
+        SwitchReplayUI(false);
+        MonoSingleton<GameManager>.instance.ResetCharacter();
+        MonoSingleton<GameManager>.instance.curGameMode.StartCoroutine("OnReplayStart");
     }
 
     /// <summary>

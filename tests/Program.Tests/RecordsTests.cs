@@ -279,6 +279,43 @@ namespace Program.Tests
             }
         }
 
+        // J24: a league fight boxed to its decision (three rounds, two breaks) leaves its tape; its log made a defence (as
+        // the opponent's record lists it), the defence record's replay plays the rounds and breaks to the end, which
+        // offers Replay again (the replay from its first round) and Exit (the replay's screen).
+        [Fact]
+        public void A_fights_replay_plays_its_rounds_to_the_end_and_offers_replay_again_and_exit()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("League");
+                game.Tap("Search");
+                game.Tap("Fight");
+                Player.RunFor(600);
+                game.WaitFor("Next [button]");
+                ((JsonObject)Json.List(game.State.FindMember(1001).Record, "MATCH_LOG")[0])["IS_ATTACKER"] = false;
+                game.Restart();
+                game.TouchToStart();
+                game.WaitFor("[NewDefensePopup]");
+                game.Tap("OK");
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                game.Tap("Replay");
+                game.Tap("Watch");
+                Player.RunFor(600);
+                Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Again") && Game.Active("ReplayEnd/Exit")), Game.Screen());
+                Assert.Contains("\"Round 3\"", Game.Screen());
+
+                game.Tap("ReplayEnd/Again");
+                Assert.True(game.RunUntil(() => GameManager.rounding && !Game.Active("ReplayEnd")), Game.Screen());
+                Assert.Contains("\"Round 1\"", Game.Screen());
+                Player.RunFor(600);
+                Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Exit")), Game.Screen());
+                game.Tap("ReplayEnd/Exit");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The seed member's game at the lobby, the server's state set before it signs in.
         internal static Game Lobby(Action<Game> before)
         {

@@ -7,9 +7,12 @@ namespace Marlboro.Replay
 {
 	// Plays a replay's events on the boxers (the replay manager calls it with each event at its time):
 	// the boxer of the event repeats its command (an attack, a custom attack, an evade, a block, a
-	// clinch, a skill, a mega punch) and takes its recorded HP, DP and rage. The results of hits and the
-	// round, down and break-time events are the sync system's. An event reached both by its time and
-	// by the sync system is played once.
+	// clinch, a skill, a mega punch) and takes its recorded HP, DP and rage; a round ends, a break's
+	// choices are made and the fight's result comes where the tape has them. A stat update (the
+	// target of a recovery's roll-up, stale for a rage rise) is the replayed choice's or getting up's
+	// own. The results of hits and the down events are the sync system's, which also plays a break's
+	// events when the break starts. An event reached both by its time and by the sync system is
+	// played once.
 	public class ReplayCommand : MonoBehaviour
 	{
 		private readonly HashSet<ReplayEvent> played = new HashSet<ReplayEvent>();
@@ -36,6 +39,8 @@ namespace Marlboro.Replay
 				return;
 			}
 			string[] args = Split(eventData.ActionParam);
+			GameManager game = MonoSingleton<GameManager>.instance;
+			played.Add(eventData);
 
 			switch (eventData.ActionType)
 			{
@@ -74,15 +79,46 @@ namespace Marlboro.Replay
 				case ACTION_TYPE.MEGAPUNCH_START:
 					boxer.Command(CommandID.MegaPunch, Arg(args, 0));
 					break;
-				case ACTION_TYPE.STAT_UPDATE:
 				case ACTION_TYPE.WAKE_UP:
 					// "<hp>,<dp>,<rage>[,...]"
 					ApplyStats(boxer, args, 0);
 					break;
-				default:
-					return;
+				case ACTION_TYPE.END_ROUND:
+					// The round ends where the tape ended it (a replay's clock ends none), after this frame's event.
+					game.Invoke("RoundEnd", 0f);
+					break;
+				case ACTION_TYPE.BreakTimeUIuISelect:
+				{
+					// "<choice>": the boxer's break-time choice
+					BreakTimeSelectionEnum choice;
+					if (Enum.TryParse(Arg(args, 0), out choice))
+					{
+						if (GameManager.IsPlayer(boxer))
+						{
+							game.breakTimeSystem.pcSelectedIndex = choice;
+						}
+						else
+						{
+							game.breakTimeSystem.npcSelectedIndex = choice;
+						}
+					}
+					break;
+				}
+				case ACTION_TYPE.BreakTimeUIEnd:
+					// Both choices made: they take effect and the next round follows.
+					game.breakTimeSystem.ApplyBreakTimeSelected(GameManager.player, game.breakTimeSystem.pcSelectedIndex);
+					game.breakTimeSystem.ApplyBreakTimeSelected(GameManager.enemy, game.breakTimeSystem.npcSelectedIndex);
+					game.breakTimeSystem.End();
+					game.Invoke("ContinueRound", 0f);
+					break;
+				case ACTION_TYPE.ROUND_RESULT:
+					// The fight's result, where no KO and no last round's end has brought it (a fight given up).
+					if (!game.isKO && !game.roundSystem.IsLastRound())
+					{
+						game.GameResult();
+					}
+					break;
 			}
-			played.Add(eventData);
 		}
 
 		private static void Command(Character boxer, string commandName, string param)
