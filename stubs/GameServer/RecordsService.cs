@@ -280,14 +280,7 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "match " + Json.Long(call.Body, "MATCH_ID") + " was not against " + Json.Long(call.Body, "ENEMY_MEMBER_IDX"));
 			}
-			int perDay = Json.Int(Json.Section(call.State.Doc, "records"), "reportsPerDay", 3);
-			long today = DateTime.UtcNow.Date.Ticks;
-			if (Json.Long(me.Record, "REPORT_DAY") != today)
-			{
-				me.Record["REPORT_DAY"] = today;
-				me.User["CRACKER_REPORT_COUNT"] = perDay;
-			}
-			int left = Json.Int(me.User, "CRACKER_REPORT_COUNT", perDay);
+			int left = RecordsService.ReportsToday(call.State, me);
 			if (!Json.Bool(entry, "IS_REPORTED"))
 			{
 				if (left <= 0)
@@ -301,6 +294,22 @@ namespace GameServer
 			JsonObject answer = Json.NewObject();
 			answer["REMAIN_COUNT"] = left;
 			return answer;
+		}
+
+		/// <summary>
+		/// The member's reports left today (USER_DATA CRACKER_REPORT_COUNT): the seed's records.reportsPerDay again on a
+		/// new day.
+		/// </summary>
+		public static int ReportsToday(GameState state, Member me)
+		{
+			int perDay = Json.Int(Json.Section(state.Doc, "records"), "reportsPerDay", 3);
+			long today = DateTime.UtcNow.Date.Ticks;
+			if (Json.Long(me.Record, "REPORT_DAY") != today)
+			{
+				me.Record["REPORT_DAY"] = today;
+				me.User["CRACKER_REPORT_COUNT"] = perDay;
+			}
+			return Json.Int(me.User, "CRACKER_REPORT_COUNT", perDay);
 		}
 	}
 }

@@ -375,7 +375,7 @@ namespace Program.Tests
         }
 
         // The same fight with its tape kept on the server (Iron Jaw's recording: Player1 the attacker, Player2 the
-        // member) under the log's REPLAY_URL; the member has today's reports.
+        // member) under the log's REPLAY_URL.
         private static void AttackedByIronJawOnTape(Game game)
         {
             RecordsTests.AttackedByIronJaw(game);
@@ -390,7 +390,6 @@ namespace Program.Tests
             Json.Section(game.State.Doc, "replays")["replay-77"] = tape;
             JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
             log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
-            game.State.FindMember(1001).User["CRACKER_REPORT_COUNT"] = 3;
         }
 
         // J27: the set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
