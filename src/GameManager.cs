@@ -2527,7 +2527,7 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
     private void OnPauseReplayPopup(string title_id, string desc_id)
     {
         UIPopupUtil.ShowPausedPopup(Marlboro.Xml.BaseTable<Marlboro.StringTable.LangId, Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Popup_Quit_Button_Quit"),
-                                    ForceQuitReplay,
+                                    () => { ForceQuitReplay(); sceneManager.Back(); },
                                     Resume);
     }
 
