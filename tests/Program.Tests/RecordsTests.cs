@@ -280,7 +280,8 @@ namespace Program.Tests
         }
 
         // J24: a league fight boxed to its decision (three rounds, two breaks) leaves its tape; its log made a defence (as
-        // the opponent's record lists it), the defence record's replay plays the rounds and breaks to the end, which
+        // the opponent's record lists it), the defence record's replay plays the rounds, their hits and breaks to the
+        // end (each boxer's health as the fight left it), which
         // offers Replay again (the replay from its first round) and Exit (the replay's screen).
         [Fact]
         public void A_fights_replay_plays_its_rounds_to_the_end_and_offers_replay_again_and_exit()
@@ -292,6 +293,7 @@ namespace Program.Tests
                 game.Tap("Fight");
                 Player.RunFor(600);
                 game.WaitFor("Next [button]");
+                float[] health = { GameManager.player.curHP, GameManager.enemy.curHP };
                 ((JsonObject)Json.List(game.State.FindMember(1001).Record, "MATCH_LOG")[0])["IS_ATTACKER"] = false;
                 game.Restart();
                 game.TouchToStart();
@@ -304,6 +306,9 @@ namespace Program.Tests
                 Player.RunFor(600);
                 Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Again") && Game.Active("ReplayEnd/Exit")), Game.Screen());
                 Assert.Contains("\"Round 3\"", Game.Screen());
+                // The hits took the health they took in the fight (the attacker is the replay's opponent).
+                Assert.Equal(health[0], GameManager.enemy.curHP, 0.5f);
+                Assert.Equal(health[1], GameManager.player.curHP, 0.5f);
 
                 game.Tap("ReplayEnd/Again");
                 Assert.True(game.RunUntil(() => GameManager.rounding && !Game.Active("ReplayEnd")), Game.Screen());

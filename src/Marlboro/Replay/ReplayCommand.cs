@@ -10,8 +10,9 @@ namespace Marlboro.Replay
 	// clinch, a skill, a mega punch) and takes its recorded HP, DP and rage; a round ends, a break's
 	// choices are made and the fight's result comes where the tape has them. A stat update (the
 	// target of a recovery's roll-up, stale for a rage rise) is the replayed choice's or getting up's
-	// own. The results of hits and the down events are the sync system's, which also plays a break's
-	// events when the break starts. An event reached both by its time and by the sync system is
+	// own. A hit's recorded result takes effect on its target (a replay turns the live fight's hit
+	// handling off); a mega punch's results and the down events are the sync system's, which also plays
+	// a break's events when the break starts. An event reached both by its time and by the sync system is
 	// played once.
 	public class ReplayCommand : MonoBehaviour
 	{
@@ -79,6 +80,21 @@ namespace Marlboro.Replay
 				case ACTION_TYPE.MEGAPUNCH_START:
 					boxer.Command(CommandID.MegaPunch, Arg(args, 0));
 					break;
+				case ACTION_TYPE.RESULT_STATE:
+				{
+					// "<result>,<damage HP>,<damage DP>,<rage>": the hit as the fight resolved it, on the opponent (a
+					// mega punch's and the sync system's own results aside).
+					AttackResultType type;
+					float damageHP;
+					float damageDP;
+					Character target = GameManager.GetOpponent(boxer);
+					if (target != null && Enum.TryParse(Arg(args, 0), out type) && TryFloat(Arg(args, 1), out damageHP)
+						&& TryFloat(Arg(args, 2), out damageDP) && !MonoSingleton<ReplayManager>.instance.CheckEventException(eventData, type))
+					{
+						game.FakeAttackResult(boxer, target, new AttackResult(boxer, target, type, damageHP, damageDP, false, false, target.curDP <= damageDP));
+					}
+					break;
+				}
 				case ACTION_TYPE.WAKE_UP:
 					// "<hp>,<dp>,<rage>[,...]"
 					ApplyStats(boxer, args, 0);
