@@ -2,7 +2,7 @@
  * The clan war ("ClanWarPopup", from the clan screen): the war of the member's clan (ClanManager.GetClanWarInfo, once
  * the clan's refresh tells of one) and the member's attacks in it; the rival clan's stages as rows
  * (GetClanWarStageList; a touch picks the stage's defender, GetClanWarTargetUserInfo, and shows its name); Fight starts
- * the attack (RequestGameStart) and the defender is fought in ClanFightMode.
+ * the attack (RequestGameStart; with no attack left it says so) and the defender is fought in ClanFightMode.
  */
 using System.Collections.Generic;
 using Marlboro.Clan;
@@ -62,6 +62,11 @@ public class UIClanWarPopup : UIPopupActivity
 
     public void OnFight()
     {
+        if (!cm.GetMyClanWarStageInfo().IsAvailableAttack())
+        {
+            UIPopupUtil.ShowCommonPopup(StringTable.Instance.GetItem("Popup_Error_Title"), StringTable.Instance.GetItem("Scene_ClanWar_NoAttacks"));
+            return;
+        }
         cm.RequestGameStart(cm.clanWarInfo.WarIdx, cm.selectedWarStageInfo, (result, matchIdx, reward, expInfo, enemyLogs) =>
         {
             if (!result.isSuccess)

@@ -141,9 +141,10 @@ namespace Program.Tests
             {
                 game.Tap("SubMatchButton");
                 game.Tap("GroupMatch");
-                string rivals = game.WaitFor("\"A win brings 40\"");
-                Assert.Contains("[toggle on] \"Iron Jaw\" \"0\" \"#1\" \"420 pts\"", rivals);
-                Assert.Contains("\"Quick Feet\" \"0\" \"#2\" \"180 pts\"", rivals);
+                string rivals = game.WaitFor("\"A win brings 22\"");
+                Assert.Contains("[toggle on] \"Hook Master\" \"0\" \"#-\" \"- pts\"", rivals);
+                Assert.Contains("\"Steady Hands\" \"0\" \"#-\" \"- pts\"", rivals);
+                Assert.Contains("\"Low Guard\" \"0\" \"#4\" \"40 pts\"", rivals);
                 Assert.Contains("\"Fights left 5/5\"", rivals);
                 // Each card shows its rival's boxer, as the rival's camera renders it.
                 Assert.All(UnityEngine.Object.FindObjectsOfType<Champion.UI.UIGroupMatchTarget>(),
