@@ -264,6 +264,23 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The AP a charge fills up to at the level: the maxAp of the level's row, else of the nearest row below it
+		/// (the client keeps the last level's).
+		/// </summary>
+		public long MaxAp(int level)
+		{
+			JsonObject best = null;
+			foreach (JsonObject row in Json.Objects(this.Levels))
+			{
+				if (Json.Int(row, "level") <= level && (best == null || Json.Int(row, "level") > Json.Int(best, "level")))
+				{
+					best = row;
+				}
+			}
+			return best == null ? 0 : Json.Long(best, "maxAp");
+		}
+
+		/// <summary>
 		/// A seed text with the server's own address put in for "{base}".
 		/// </summary>
 		public static string WithBase(string text, string baseUrl)

@@ -17,7 +17,8 @@
 //     (each {MESSAGE_LIST, UPDATE_TIME})
 //   Achievement/RequestAchievementList -> ACHIEVEMENT_LIST
 //   TimeBox/RequestTimeBoxInfo -> TIMEBOX_INFO (the member's reward box slots: {slot_list, winningbox_point,
-//     vehicle_use_cnt}, empty for a member that never won a box)
+//     vehicle_use_cnt}, empty for a member that never won a box), USER_DATA (its AP charged: the winning box asks
+//     when its countdown to the next charge ends)
 using System;
 using System.Globalization;
 using System.Text.Json.Nodes;
@@ -280,7 +281,7 @@ namespace GameServer
 				boxes["winningbox_point"] = 0;
 				boxes["vehicle_use_cnt"] = 0;
 			}
-			JsonObject answer = Json.NewObject();
+			JsonObject answer = CharacterService.UserAnswer(call.Member);
 			answer["TIMEBOX_INFO"] = Json.Copy(TimeBoxService.Boxes(call.State, call.Member));
 			return answer;
 		}

@@ -165,6 +165,31 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Charges AP as the client counts it (PCDataManager.ChargeRemain): one each term (the seed's
+		/// match.apChargeSeconds, the client's GameCustomTable AP_CHARGE_TERM) since LAST_AP_CHARGE_TIME, up to the
+		/// level's maxAp. While AP is at the maximum or above it, or no charge time is kept yet, the term starts now.
+		/// </summary>
+		public void ChargeAp(GameState state)
+		{
+			long term = TimeSpan.FromSeconds(Json.Double(Json.Section(state.Doc, "match"), "apChargeSeconds")).Ticks;
+			long now = GameState.Now;
+			long last = Json.Long(this.User, "LAST_AP_CHARGE_TIME");
+			long ap = Json.Long(this.User, "AP");
+			long max = state.MaxAp(this.Level);
+			if (ap >= max || last <= 0)
+			{
+				this.User["LAST_AP_CHARGE_TIME"] = now;
+				return;
+			}
+			long charges = Math.Min((now - last) / term, max - ap);
+			if (charges > 0)
+			{
+				this.User["AP"] = ap + charges;
+				this.User["LAST_AP_CHARGE_TIME"] = ap + charges >= max ? now : last + charges * term;
+			}
+		}
+
+		/// <summary>
 		/// Adds experience within the level (LEVEL_EXP) and goes up a level each time it reaches the next level's
 		/// requireExp of the level table. Gives the LEVELUP_RESULT the client shows.
 		/// </summary>

@@ -148,6 +148,7 @@ namespace GameServer
 				if (route.NeedsSession)
 				{
 					call.Member = this.state.CheckSession(Json.String(call.Body, "SESSION_KEY"), Json.Long(call.Body, "MEMBER_IDX"));
+					call.Member.ChargeAp(this.state);
 				}
 				answer = route.Answer(call) ?? Json.NewObject();
 				JsonObject framed = Json.NewObject();
