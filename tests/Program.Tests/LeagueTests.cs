@@ -56,6 +56,24 @@ namespace Program.Tests
             }
         }
 
+        // The AP a fight spent comes back a term (the client's AP_CHARGE_TERM) after it was spent, as the lobby counts it
+        // down: the server charges it by the charge time it keeps.
+        [Fact]
+        public void The_ap_a_fight_spent_comes_back_after_its_term()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = FightTests.StartLeagueFight(game);
+                Assert.Equal(9, Json.Long(me.User, "AP"));
+                Assert.InRange(PCDataManager.instance.ChargeRemain.TotalSeconds, 590, 600);
+                // The term goes by on the server's clock (the real one): the charge time it kept is a term older.
+                me.User["LAST_AP_CHARGE_TIME"] = Json.Long(me.User, "LAST_AP_CHARGE_TIME") - System.TimeSpan.FromSeconds(600).Ticks;
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(10, Json.Long(me.User, "AP"));
+            }
+        }
+
         // J16: with no AP left for the fight, the search is refused and costs nothing.
         [Fact]
         public void Without_the_fights_AP_the_search_is_refused_and_costs_no_gold()
