@@ -380,7 +380,8 @@ namespace Program.Tests
         }
 
         // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match, given up it is a
-        // loss that brings the lose friend points; the friend's Match stays off until the term is over.
+        // loss that brings the lose friend points; Next goes back to the lobby, where the friend's Match stays off until
+        // the term is over.
         [Fact]
         public void A_friend_match_is_fought_to_its_result_then_waits_its_term()
         {
@@ -398,8 +399,6 @@ namespace Program.Tests
                 Assert.Equal(points + 5, Json.Long(member.User, "FRIEND_POINT"));
 
                 game.Tap("Next");
-                game.WaitFor("[OpponentSearchPanel]");
-                game.Tap("Home");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
                 game.Tap("Menu");
                 game.Tap("Friends");

@@ -13,7 +13,7 @@ namespace Champion.SceneManagement
 	/// mode and the UI, so that Back returns to it and restores them. A change runs over frames: the
 	/// fade, the handlers (the game mode, the UI, the background), then waiting for the background;
 	/// isDone is false meanwhile, and a Goto asked for during a change runs once it has ended. Back never
-	/// returns into a fight (a fight scene left is passed over).
+	/// returns into a fight (a fight scene left is passed over, its mode dismissed).
 	/// </summary>
 	public class GameSceneManager : MonoBehaviour
 	{
@@ -175,10 +175,18 @@ namespace Champion.SceneManagement
 				return false;
 			}
 
-			// A fight that has ended is not entered again: Back passes over the scenes of fights.
+			// A fight that has ended is not entered again: Back passes over the scenes of fights and
+			// dismisses their modes; a mode that goes elsewhere on its dismissal (RankerMatchFightMode:
+			// the Menu) ends the Back there.
 			while (history.Count > 0 && IsFight(history[history.Count - 1].scene))
 			{
+				GameSceneData fight = history[history.Count - 1].scene;
 				history.RemoveAt(history.Count - 1);
+				MonoSingleton<GameModeManager>.instance.Get(fight.gameMode).DismissMode();
+				if (!isDone)
+				{
+					return true;
+				}
 			}
 			if (history.Count == 0)
 			{
