@@ -1,6 +1,6 @@
 // Stands in for the game's server: the error codes it answers with (RESULT_CODE). The client compares them with
 // its ExceptionCodes list (src/Marlboro/ExceptionCode/ExceptionCodes.cs), which gives the same numbers to the
-// ones it names: 37, 1001, 1004 and 2006; the others it shows as a plain error.
+// ones it names: 37, 1001, 1004, 2006 and 90003; the others it shows as a plain error.
 namespace GameServer
 {
 	public static class ErrorCode
@@ -64,5 +64,10 @@ namespace GameServer
 		/// The member's spirit gold (the clan war's pay) doesn't reach the price of a clan skill slot.
 		/// </summary>
 		public const int NotEnoughSpiritGold = 2009;
+
+		/// <summary>
+		/// No ranker match point left today (CLIENT_ERROR_RANKER_GACHA_NO_CHANCE: the ranker match popup).
+		/// </summary>
+		public const int RankerMatchNoChance = 90003;
 	}
 }

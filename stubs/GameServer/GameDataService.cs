@@ -1,7 +1,8 @@
 // Stands in for the game's server: the member's game data, which the client's GameService.LoadGameData turns into
 // the Intent its managers start from.
 //   Game/requestGameData -> SERVER_TIME and every key below: the member's own sections as its state holds them
-//     (a section it lacks goes out empty; the optional ones only when it has them), the level table and
+//     (a section it lacks goes out empty; the optional ones only when it has them; USER_DATA with the day's ranker
+//     match points), the level table and
 //     resources of the seed, the league ranking of the member's division, LAST_LOGIN_TERM from its logins.
 //   UserData/DownloadUserData, CheatLog/DownloadGameData -> USER_DATA, WEALTH_DATA (and PLAYER_STAT as TRAINING_DATA)
 //   CheatLog/WriteMemoryCheat MSG_LIST -> kept in the member's record
@@ -69,6 +70,10 @@ namespace GameServer
 		{
 			Member member = call.Member;
 			JsonObject data = member.Data;
+			if (member.HasCharacter)
+			{
+				RecordsRankerMatch.Points(call, member);
+			}
 			JsonObject answer = Json.NewObject();
 			answer["SERVER_TIME"] = GameState.Now;
 			foreach (KeyValuePair<string, string> section in GameDataService.Sections)

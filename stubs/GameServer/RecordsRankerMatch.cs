@@ -1,6 +1,7 @@
 // Stands in for the game's server: the ranker match, a challenge of a ranker of the member's own division within the
 // seed's rankerMatch.rangeUp ranks above and rangeDown below, paid with a ranker match point (USER_DATA
-// RANKER_MATCH_POINT, the seed's rankerMatch.pointsPerDay each day; RANKER_MATCH_USE_COUNT counts the day's).
+// RANKER_MATCH_POINT, the seed's rankerMatch.pointsPerDay each day, in the game data too; RANKER_MATCH_USE_COUNT
+// counts the day's; none left: RankerMatchNoChance).
 //   RankerMatch/requestPickPlayer NPC_MEMBER_IDX -> PICKED_NPC_DATA, USER_DATA: the ranker, if within reach; it
 //     becomes the picked challenge.
 //   RankerMatch/requestRankerMatchGameStart NPC_MEMBER_IDX -> USER_DATA: the ranker picked; a point and the seed's AP.
@@ -27,9 +28,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The member's ranker match points of today (a new day gives the seed's pointsPerDay).
+		/// The member's ranker match points of today (a new day gives the seed's pointsPerDay); the game data's
+		/// USER_DATA carries them too.
 		/// </summary>
-		private static int Points(Call call, Member me)
+		public static int Points(Call call, Member me)
 		{
 			long today = DateTime.UtcNow.Date.Ticks;
 			if (Json.Long(me.Record, "RANKER_MATCH_DAY") != today)
@@ -60,7 +62,7 @@ namespace GameServer
 			}
 			if (RecordsRankerMatch.Points(call, me) <= 0)
 			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no ranker match point left today");
+				throw new ServerError(ErrorCode.RankerMatchNoChance, "no ranker match point left today");
 			}
 			JsonObject enemy = RecordsService.Opponent(call, target);
 			if (enemy == null)
@@ -96,7 +98,7 @@ namespace GameServer
 			int points = RecordsRankerMatch.Points(call, me);
 			if (points <= 0)
 			{
-				throw new ServerError(ErrorCode.ParameterMismatch, "no ranker match point left today");
+				throw new ServerError(ErrorCode.RankerMatchNoChance, "no ranker match point left today");
 			}
 			RecordsService.PayAp(call, me);
 			me.User["RANKER_MATCH_POINT"] = points - 1;
