@@ -3,7 +3,7 @@
 //   Game/requestGameData -> SERVER_TIME and every key below: the member's own sections as its state holds them
 //     (a section it lacks goes out empty; the optional ones only when it has them), the level table and
 //     resources of the seed, the league ranking of the member's division, LAST_LOGIN_TERM from its logins; USER_DATA
-//     with the day's reports left (RecordsService.ReportsToday).
+//     with the day's reports left (RecordsService.ReportsToday) and the day's ranker match points.
 //   UserData/DownloadUserData, CheatLog/DownloadGameData -> USER_DATA, WEALTH_DATA (and PLAYER_STAT as TRAINING_DATA)
 //   CheatLog/WriteMemoryCheat MSG_LIST -> kept in the member's record
 using System;
@@ -71,6 +71,10 @@ namespace GameServer
 			Member member = call.Member;
 			JsonObject data = member.Data;
 			RecordsService.ReportsToday(call.State, member);
+			if (member.HasCharacter)
+			{
+				RecordsRankerMatch.Points(call, member);
+			}
 			JsonObject answer = Json.NewObject();
 			answer["SERVER_TIME"] = GameState.Now;
 			foreach (KeyValuePair<string, string> section in GameDataService.Sections)

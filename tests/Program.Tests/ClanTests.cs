@@ -154,6 +154,7 @@ namespace Program.Tests
                 {
                     game.Tap("ClanWar");
                     game.WaitFor("Attacks " + attack + "/3");
+                    game.WaitFor("\"Stage 1\"");
                     game.Tap("Stages/Row(Clone)");
                     game.WaitFor("Quick Feet");
                     game.Tap("ClanWarPopup/Fight");
@@ -258,6 +259,7 @@ namespace Program.Tests
                 game.Tap("Clan");
                 game.WaitFor("Train hard, fight fair");
                 game.Tap("ClanWar");
+                game.WaitFor("\"Stage 1\"");
                 game.Tap("Stages/Row(Clone)");
                 game.Tap("ClanWarPopup/Fight");
                 FightTests.HoldTheOpponent(game);
@@ -275,6 +277,7 @@ namespace Program.Tests
                 game.Tap("Menu");
                 game.Tap("Clan");
                 game.Tap("ClanWar");
+                game.WaitFor("\"Stage 1\"");
                 game.Tap("Stages/Row(Clone)");
                 game.WaitFor("Quick Feet");
                 Assert.Equal(2, MonoSingleton<ClanManager>.instance.myClanInventory.OffenceRecoveryDrink);
