@@ -134,7 +134,7 @@ namespace Program.Tests
                     Assert.True(Game.Active("Facebook/Linked"));
 
                     game.Tap("Account/Logout");
-                    game.WaitFor("\"A guest account that no platform holds is lost when you log out. Link it first?\"");
+                    game.WaitFor("\"Google Play is not linked to this account. Link it before you log out?\"");
                     game.WaitFor("No [button] \"Log out\"");
                     game.Tap("CommonPopup/No");
                     Assert.True(game.RunUntil(() => Game.Active("Guest")), Game.Screen());
