@@ -2072,6 +2072,8 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
     public void CountDownStop()
     {
         StopCoroutine("CountDown");
+        // A count stopped (the boxer up) is over: a replay's events wait for no count's end until the next down's.
+        downCount = 1.0f;
     }
 
     IEnumerator CountDown()

@@ -11,7 +11,8 @@ namespace Marlboro.Replay
 	// choices are made and the fight's result comes where the tape has them. A stat update (the
 	// target of a recovery's roll-up, stale for a rage rise) is the replayed choice's or getting up's
 	// own. A hit's recorded result takes effect on its target (a replay turns the live fight's hit
-	// handling off); a mega punch's results and the down events are the sync system's, which also plays
+	// handling off); a boxer down gets up where the tape has it get up (WAKE_UP, which the replay reaches
+	// at its count's end); a mega punch's results and the down events are the sync system's, which also plays
 	// a break's events when the break starts. An event reached both by its time and by the sync system is
 	// played once.
 	public class ReplayCommand : MonoBehaviour
@@ -96,8 +97,12 @@ namespace Marlboro.Replay
 					break;
 				}
 				case ACTION_TYPE.WAKE_UP:
-					// "<hp>,<dp>,<rage>[,...]"
+					// "<hp>,<dp>,<rage>,<immediately>,<vipExecute>": the boxer down gets up with the health it got up with
 					ApplyStats(boxer, args, 0);
+					if (boxer.isDown)
+					{
+						boxer.downRecoverySystem.RecoveryCompleted(Arg(args, 4) == "vipExecute");
+					}
 					break;
 				case ACTION_TYPE.END_ROUND:
 					// The round ends where the tape ended it (a replay's clock ends none), after this frame's event.
