@@ -295,15 +295,7 @@ namespace Program.Tests
                 Player.RunFor(600);
                 game.WaitFor("Next [button]");
                 float[] health = { GameManager.player.curHP, GameManager.enemy.curHP };
-                ((JsonObject)Json.List(game.State.FindMember(1001).Record, "MATCH_LOG")[0])["IS_ATTACKER"] = false;
-                game.Restart();
-                game.TouchToStart();
-                game.WaitFor("[NewDefensePopup]");
-                game.Tap("OK");
-                game.Tap("SubMatchButton");
-                game.Tap("Record");
-                game.Tap("Replay");
-                game.Tap("Watch");
+                WatchAsADefence(game);
                 Player.RunFor(600);
                 Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Again") && Game.Active("ReplayEnd/Exit")), Game.Screen());
                 Assert.Contains("\"Round 3\"", Game.Screen());
@@ -320,6 +312,60 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode)), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J24: a fight won by knock-out (the opponent's downs, its get-ups, the KO) made a defence: its replay shows each
+        // down where the fight had it and ends in the KO, the winner as in the fight.
+        [Fact]
+        public void A_knock_out_fights_replay_shows_its_downs_and_the_knock_out()
+        {
+            using (Game game = Game.Lobby())
+            {
+                FightTests.StartLeagueFight(game);
+                int downs = 0;
+                bool down = false;
+                for (int i = 0; i < 8000 && !Game.Active("Next"); i++)
+                {
+                    if (i % 20 == 0)
+                    {
+                        Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                    }
+                    Player.Frame();
+                    downs += !down && GameManager.enemy.isDown ? 1 : 0;
+                    down = GameManager.enemy.isDown;
+                }
+                game.WaitFor("Next [button]");
+                Assert.True(downs > 0, "downs " + downs);
+                WatchAsADefence(game);
+                int replayed = 0;
+                down = false;
+                for (int i = 0; i < 20000 && !Game.Active("ReplayEnd/Exit"); i++)
+                {
+                    Player.Frame();
+                    replayed += !down && GameManager.player.isDown ? 1 : 0;
+                    down = GameManager.player.isDown;
+                }
+                Assert.True(Game.Active("ReplayEnd/Exit"), Game.Screen());
+                Assert.Equal(downs, replayed);
+                Assert.Equal(0f, GameManager.player.curHP);
+                Assert.True(GameManager.enemy.curHP > 0);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The fight just fought made a defence (its log as the opponent's record lists it): after a restart, the defence
+        // record's replay is watched.
+        private static void WatchAsADefence(Game game)
+        {
+            ((JsonObject)Json.List(game.State.FindMember(1001).Record, "MATCH_LOG")[0])["IS_ATTACKER"] = false;
+            game.Restart();
+            game.TouchToStart();
+            game.WaitFor("[NewDefensePopup]");
+            game.Tap("OK");
+            game.Tap("SubMatchButton");
+            game.Tap("Record");
+            game.Tap("Replay");
+            game.Tap("Watch");
         }
 
         // The seed member's game at the lobby, the server's state set before it signs in.
