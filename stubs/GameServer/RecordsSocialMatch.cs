@@ -4,7 +4,7 @@
 //   SocialMatch/requestPickPlayer NPC_MEMBER_IDX -> PICKED_NPC_DATA: another player (a member with a character or an
 //     opponent of the seed); it becomes the picked spar.
 //   SocialMatch/requestMatchStart NPC_MEMBER_IDX -> LAST_SOCIAL_MATCH_DATE (ticks), USER_DATA: the member picked, its
-//     cool-down over.
+//     cool-down over; the seed's AP (the client's Match_SocialAp).
 //   SocialMatch/requestMatchGameResult MATCH_ANALYTICS{EnemyMemberIdx, Winner} -> MATCH_RESULT, CHANGE_WEEKIDX (false),
 //     USER_DATA, PLAY_LOG_LIST.
 using System;
@@ -62,6 +62,7 @@ namespace GameServer
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "sparred with " + target + " less than " + term + " minutes ago");
 			}
+			RecordsService.PayAp(call, me);
 			long now = DateTime.UtcNow.Ticks;
 			dates[target.ToString()] = now;
 			picked["STATE"] = "spar fighting";

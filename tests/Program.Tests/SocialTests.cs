@@ -379,8 +379,8 @@ namespace Program.Tests
             }
         }
 
-        // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match, given up it is a
-        // loss that brings the lose friend points; Next goes back to the lobby, where the friend's Match stays off until
+        // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match for the AP the screen
+        // shows, given up it is a loss that brings the lose friend points; Next goes back to the lobby, where the friend's Match stays off until
         // the term is over.
         [Fact]
         public void A_friend_match_is_fought_to_its_result_then_waits_its_term()
@@ -394,9 +394,11 @@ namespace Program.Tests
                 game.Tap("List/Friends/Friend(Clone)/Match");
                 Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.SocialMatchWaitMode)), Game.Screen());
                 long points = Json.Long(member.User, "FRIEND_POINT");
+                long ap = Json.Long(member.User, "AP");
                 game.Tap("Fight");
                 Assert.Contains("\"LOSE\"", game.GiveUpTheFight());
                 Assert.Equal(points + 5, Json.Long(member.User, "FRIEND_POINT"));
+                Assert.Equal(ap - 1, Json.Long(member.User, "AP"));
 
                 game.Tap("Next");
                 Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
