@@ -63,10 +63,15 @@ public class InputManager : MonoSingleton<InputManager>
 		Give(CommandID.MegaPunch);
 	}
 
-	// A command of the player to its boxer, when the player may command it.
+	// A command of the player to its boxer, when the player may command it: while a tutorial restricts the keys, only
+	// the restricted command.
 	private static void Give(CommandID command)
 	{
 		if (!available || !instance.IsCharControlInputActivation)
+		{
+			return;
+		}
+		if (GameManager.keyRestrictions != CommandID.None && GameManager.keyRestrictions != command)
 		{
 			return;
 		}

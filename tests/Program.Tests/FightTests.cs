@@ -29,6 +29,24 @@ namespace Program.Tests
             }
         }
 
+        // J3: on the intro fight's evade step only the right evade counts: a left evade tapped first is dropped (the
+        // boxer stays paused), the right one then evades and the intro goes on to its outro.
+        [Fact]
+        public void The_intro_evade_step_drops_a_left_evade_and_goes_on_with_the_right_one()
+        {
+            using (Game game = new Game())
+            {
+                game.TutorialFight();
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.True(game.RunUntil(() => GameObject.Find("TutorialGuide(Clone)") != null), Game.Screen());
+                game.Tap("EvadeLeft");
+                Assert.NotEqual(CommandID.Evade_L, GameManager.player.lastCommand);
+                Assert.True(GameManager.paused);
+                game.EvadeAndCounter();
+                Assert.True(game.RunUntil(() => GameManager.instance.curSceneName == "TutorialOutro"), Game.Screen());
+            }
+        }
+
         // The stroke throws the punch; the opponent takes its hit and loses health.
         private static void Punch(Vector2 from, Vector2 to, CommandID punch)
         {
