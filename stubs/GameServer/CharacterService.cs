@@ -1,7 +1,7 @@
 // Stands in for the game's server: the member's character (its boxer) and its name.
 //   Character/RequestCreateCharacter NAME, COUNTRY, REPLY, FACE{id} -> USER_DATA: the member's character is made:
 //     its name and country, the chosen face in its inventory and worn (a member has one character; a name in use
-//     by another is refused)
+//     by another is refused); FACE id -1 (none picked) is the seed's "defaultFace", ConstantTable's Defaut_Costume_Face
 //   Character/RequestRecommendNickname -> NICKNAME: one of the seed's nicknames not in use, numbered if need be
 //   Character/requestCheckValidateNickname USER_NAME -> success, or the name is in use
 //   UserData/ChangeUserName USER_NAME -> USER_DATA
@@ -32,6 +32,10 @@ namespace GameServer
 			string name = CharacterService.CheckName(call, Json.String(call.Body, "NAME", string.Empty));
 			JsonObject face = Json.Object(call.Body, "FACE");
 			long faceId = Json.Long(face, "id");
+			if (faceId < 0)
+			{
+				faceId = Json.Long(call.State.Doc, "defaultFace");
+			}
 			if (faceId == 0)
 			{
 				throw new ServerError(ErrorCode.ParameterMismatch, "no FACE id");
