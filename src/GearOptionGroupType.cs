@@ -1,6 +1,7 @@
-// The groups of a gear's options.
+// The groups of a gear's options (DEFAULT, a gear's main option, first: the detail view lists the groups in this order).
 public enum GearOptionGroupType
 {
+	DEFAULT,
 	Fix,
 	arrangement,
 	Main,
@@ -10,7 +11,6 @@ public enum GearOptionGroupType
 	Random,
 	RANDOM,
 	FIXED,
-	DEFAULT,
 	Hard,
 	Normal,
 	BaseCreateAttach,

@@ -230,12 +230,32 @@ namespace Program.Tests
             Marlboro.GameItem.GearItem gear = MonoSingleton<GameItemManager>.instance.GetGearItemFromSn(sn);
             foreach (Marlboro.GameItem.GearOption option in gear.Options)
             {
-                if (option != null && option.GroupType != GearOptionGroupType.Main)
+                if (option != null && option.GroupType != GearOptionGroupType.DEFAULT)
                 {
                     string value = global::GearOptionTable.GetOptionValueString(option.Type, option.Param, option.GetOptionValue(gear.GetOptionLevelIndex(option)));
                     Assert.False(string.IsNullOrEmpty(value));
                     Assert.Contains("\"" + value + "\"", Game.Screen());
                 }
+            }
+        }
+
+        [Fact]
+        public void The_max_level_preview_shows_the_main_option_at_the_top_level()
+        {
+            // J42: the detail view's max-level preview: the main option (DEFAULT group) at the gear's top level, the
+            // other options at the level indexes the gear holds.
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                string detail = game.WaitFor("\"Lv.1/10\"");
+                Assert.Contains("\"Jab power\"\n  \"+1\"", detail);
+                game.Tap("ShowMaxLevel");
+                Assert.Contains("\"Jab power\"\n  \"+5\"", Game.Screen());
+                Assert.Contains("\"Extra jab power\"\n  \"+2\"", Game.Screen());
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
 

@@ -34,7 +34,7 @@ namespace Program.Tests
         {
             Player.Reset();
             GearOptionContainer options = new GearOptionContainer();
-            options.items.Add(new GearOption { ID = 1, GroupID = 10, GroupType = GearOptionGroupType.Main, Type = GearOptionType.Stat, Param = "0", _Values = "5,7,9" });
+            options.items.Add(new GearOption { ID = 1, GroupID = 10, GroupType = GearOptionGroupType.DEFAULT, Type = GearOptionType.Stat, Param = "0", _Values = "5,7,9" });
             options.items.Add(new GearOption { ID = 2, GroupID = 20, GroupType = GearOptionGroupType.FIXED, Type = GearOptionType.GoldBoost, _Values = "1,2" });
             GearOptionTable.Instance.Load(options);
 

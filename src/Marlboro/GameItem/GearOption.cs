@@ -7,7 +7,7 @@ namespace Marlboro.GameItem
 {
 	// A gear option: what it does (Type, Param), the group it is drawn from, its grade, and its value at each
 	// level index, counted from 1 as the level (Values = "v1,v2,..."; an index past the last reads the last).
-	// <Data ID="101" GroupID="10" GroupType="Main" Type="Stat" Param="0" Rarity="1" StringID="..." Weight="100" Values="1,2,3"/>
+	// <Data ID="101" GroupID="10" GroupType="DEFAULT" Type="Stat" Param="0" Rarity="1" StringID="..." Weight="100" Values="1,2,3"/>
 	public class GearOption
 	{
 		// What applying the option does to a target (a boxer) at a level index.
