@@ -191,11 +191,12 @@ public class TrainingManager : MonoSingleton<TrainingManager>
 				return CoachScriptState.Complete;
 		}
 
+		// Past its level's last training the skill coach levels up; at its top level (no next level) it trains on.
 		if (trainingType == SkillTrainingType)
 		{
 			SkillTrainingCoachItemData data = null;
 			SkillTrainingCoachTable.Items.TryGetValue(status.CurrentLevel, out data);
-			if (data != null && status.currentTrainingID >= data.MaxTrainingID)
+			if (data != null && status.currentTrainingID >= data.MaxTrainingID && SkillTrainingCoachTable.Items.ContainsKey(status.CurrentLevel + 1))
 			{
 				return CoachScriptState.LevelUp;
 			}

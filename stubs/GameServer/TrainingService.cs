@@ -4,7 +4,8 @@
 // (statSeconds), the skill coach's trainings [{id, useTime, skillPoint}] and levels [{level, maxTrainingId}] (as the
 // client's SkillTrainingTable and SkillTrainingCoachTable have them).
 //   Coach/RequestStartTraining TRAINING_TYPE, STAT_ID (a stat coach's) -> COACH_STATUS_LIST: the skill coach's next
-//     training (up to its level's last) or the stat (one the coach trains) started; refused while one runs.
+//     training (up to its level's last; at the top level, past it, the last again) or the stat (one the coach trains)
+//     started; refused while one runs.
 //   Coach/RequestCompleteTraining TRAINING_TYPE, AD_ID? -> COACH_STATUS_LIST, USER_DATA, WEALTH_DATA, CURRENT_STAT,
 //     AD_INFO_LIST: the running training taken once its time is up, or at once for a view of the ad unit: the stat
 //     one level up, or the skill coach's training's skill points paid.
@@ -74,6 +75,10 @@ namespace GameServer
 			{
 				int next = Json.Int(status, "CURRENT_TRAINING_ID") + 1;
 				JsonObject level = Json.Find(Json.Array(TrainingService.Settings(call), "levels"), "level", Json.Long(status, "CURRENT_LEVEL"));
+				if (level != null && next > Json.Int(level, "maxTrainingId") && Json.Find(Json.Array(TrainingService.Settings(call), "levels"), "level", Json.Long(status, "CURRENT_LEVEL") + 1) == null)
+				{
+					next = Json.Int(level, "maxTrainingId");
+				}
 				JsonObject training = Json.Find(Json.Array(TrainingService.Settings(call), "trainings"), "id", next);
 				if (level == null || training == null || next > Json.Int(level, "maxTrainingId"))
 				{
