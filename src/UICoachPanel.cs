@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The coaches' screen (scene Coach, CoachMode loads the coaches before it shows): a row per coach the player has,
 /// with the coach's name and the stats it trains at the boxer's levels of them, and the
-/// row's reset, which buys the stat reset product for that coach (GameItemService.PurchaseStatReset) and shows the
+/// row's reset, which asks first with the stat reset product's price (CommonNewCostPopup), checks the cash (the cash
+/// shortage popup) and buys the product for that coach (GameItemService.PurchaseStatReset), then shows the
 /// stats the server gives back; the row's Train goes to the coach's trainings (UITrainingPanel).
 /// </summary>
 public class UICoachPanel : UIPanelActivity
@@ -92,6 +93,26 @@ public class UICoachPanel : UIPanelActivity
 	}
 
 	private void ResetStats(int coachId)
+	{
+		Marlboro.Shop.ShopData product = Marlboro.Shop.ShopTable.Instance.Get(resetProductId);
+		Coach coach = MonoSingleton<TrainingManager>.instance.GetCoach(coachId);
+		if (product == null || coach == null)
+		{
+			return;
+		}
+		UIPopupUtil.ShowCommonCostPopup(StringTable.Instance.GetItem("Popup_StatReset_Title"),
+			StringTable.Instance.Format("Popup_StatReset_Desc", StringTable.Instance.GetItem(coach.Name)),
+			product.priceAmount.ToString(), product.priceType, StringTable.Instance.GetItem("Scene_Skill_Management_Btn_Reset"), () =>
+			{
+				ResourceShortage.CheckHardCurrency(product.priceAmount, () =>
+				{
+					MonoSingleton<UIPopupManager>.instance.ClosePopup();
+					RequestReset(coachId);
+				});
+			}, false, null);
+	}
+
+	private void RequestReset(int coachId)
 	{
 		if (requesting)
 		{

@@ -88,7 +88,8 @@ public class UITrainingPanel : UIPanelActivity
 				trainButtons[i].transform.Find("Label").GetComponent<UILabel>().text = StringTable.Instance.GetStatName(coach.TrainableStats[i].Stats_ID);
 			}
 		}
-		speedUpButton.SetActive(state == TrainingManager.CoachScriptState.Training);
+		// Speed up only while the ad unit has a view left today.
+		speedUpButton.SetActive(state == TrainingManager.CoachScriptState.Training && MonoSingleton<Champion.Advertisement.AdManager>.instance.IsReady(AdTable.Instance.Get(adName).ID));
 		completeButton.SetActive(state == TrainingManager.CoachScriptState.Complete);
 		if (levelUpButton != null)
 		{

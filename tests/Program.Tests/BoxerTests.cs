@@ -111,7 +111,8 @@ namespace Program.Tests
             }
         }
 
-        // J48: the coaches: a coach's stats reset with the stat reset product; at the base level a reset charges nothing.
+        // J48: the coaches: a coach's stats reset with the stat reset product, its price asked first; at the base level a
+        // reset charges nothing.
         [Fact]
         public void A_player_resets_the_stats_a_coach_trained()
         {
@@ -121,6 +122,8 @@ namespace Program.Tests
                 game.WaitFor("\"Coach Mickey: Jab power Lv.3, Hook power Lv.2\"");
 
                 game.Tap("Coach1/Reset");
+                Assert.Contains("Confirm [button] \"Reset\" \"20\"", game.WaitFor("\"Take back the stat levels Coach Mickey trained?\""));
+                game.Tap("Confirm");
                 game.WaitFor("\"Coach Mickey: Jab power Lv.1, Hook power Lv.1\"");
                 Member member = game.State.FindMember(1001);
                 Assert.Equal(100, member.Cash);
@@ -130,6 +133,7 @@ namespace Program.Tests
 
                 // Reset again at the base level: refused, nothing charged.
                 game.Tap("Coach1/Reset");
+                game.Tap("Confirm");
                 Assert.False(game.RunUntil(() => member.Cash != 100));
             }
         }
