@@ -554,10 +554,16 @@ public class UIGearModifyPanel : UIPanelActivity {
         return null;
     }
 
-    // The gear goes into the slot of the same kind of gear it replaces, else into the first free slot of the
-    // tab's slots (sub-gloves or armour), else into the first of them.
+    // A slot that holds the same kind of gear asks first whether the gear takes its place (GloveSlotChangePopup);
+    // else the gear goes into the first free slot of the tab's slots (sub-gloves or armour), else into the first.
     private void OnEquipGear( GearItem glove, bool gloveMenu, GearSlotItem sameItem )
     {
+        if( sameItem != null )
+        {
+            ShowSameTypeInfoPopup( glove, sameItem );
+            return;
+        }
+
         GearSlotItem slot = sameItem;
         if( slot == null )
         {
