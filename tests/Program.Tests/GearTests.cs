@@ -380,6 +380,51 @@ namespace Program.Tests
             }
         }
 
+        // A finger held on the object: the screen while it is down, then let go.
+        private static string Hold(string name)
+        {
+            GameObject target = UnityEngine.StandIn.Player.FindTarget(name);
+            target.SendMessage("OnPress", true);
+            UnityEngine.StandIn.Player.Settle();
+            string shown = Game.Screen();
+            target.SendMessage("OnPress", false);
+            UnityEngine.StandIn.Player.Settle();
+            return shown;
+        }
+
+        [Fact]
+        public void The_picked_glove_shows_its_details_and_held_options_their_tooltips()
+        {
+            // J42 (J39): the combine's Detail shows the picked glove (UIGloveDetailPopup), an option held down its tooltip
+            // (UIGloveOptionTooltip: the option's text); a set piece's set option held down the set's tooltip
+            // (UIGearSetTooltip: the set and its pieces); each goes when let go.
+            using (Game game = Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(7);
+                game.Tap("Combine");
+                game.WaitFor("Combine two gloves into one");
+                TapShopRow(8);
+                game.Tap("Combine/Detail");
+                Assert.Contains("\"Jab\"", game.WaitFor("[UIGloveDetailPopup]"));
+                Assert.Contains("Extra health", Hold("SubOptions/Option1/Normal"));
+                Assert.DoesNotContain("Extra health", Game.Screen());
+
+                game.Tap("UIGloveDetailPopup/OK");
+                game.Tap("Back");
+                game.Tap("ArmourTab");
+                game.WaitFor("Padded robe");
+                TapGear(9);
+                string tooltip = Hold("GearSet/Option");
+                Assert.Contains("Steel set", tooltip);
+                Assert.Contains("Steel knuckles", tooltip);
+                Assert.DoesNotContain("Steel set", Game.Screen());
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
         [Fact]
         public void The_player_trades_a_spare_glove_of_its_grade_for_a_new_one()
         {
