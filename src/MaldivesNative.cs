@@ -12,12 +12,17 @@ public static class MaldivesNative
 	public const string UnknownCountryCode = "ZZ";
 
 	/// <summary>
+	/// The country of the game's home market (the service's zone, ZoneCode.Korea).
+	/// </summary>
+	private const string HomeCountryCode = "KR";
+
+	/// <summary>
 	/// Whether the device is in the game's home market (which shows the home market's terms and
-	/// night-notification rules). This build serves the global market.
+	/// night-notification rules): a device whose country is the home market's.
 	/// </summary>
 	public static bool IsDomestic()
 	{
-		return false;
+		return MaldivesNative.GetCountryCode() == MaldivesNative.HomeCountryCode;
 	}
 
 	/// <summary>
