@@ -66,6 +66,12 @@ namespace GameServer
 		public const int NotEnoughSpiritGold = 2009;
 
 		/// <summary>
+		/// The opponent of a revenge is under a gold shield (the client's RevengeWaitMode shows the shielded opponent's
+		/// notice).
+		/// </summary>
+		public const int OpponentGoldShield = 90001;
+
+		/// <summary>
 		/// No ranker match point left today (CLIENT_ERROR_RANKER_GACHA_NO_CHANCE: the ranker match popup).
 		/// </summary>
 		public const int RankerMatchNoChance = 90003;

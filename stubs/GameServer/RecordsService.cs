@@ -5,6 +5,7 @@
 //   RevengeMatch/requestRevengePlayer MATCH_SN -> PICKED_NPC_DATA: the attacker of a defence not yet revenged (a
 //     member as it is now, or the seed's opponent); it becomes the picked revenge.
 //   RevengeMatch/requestGameStart MATCH_SN -> USER_DATA, GAME_PLAY_DATA (none): the revenge picked; costs the seed's AP.
+//     An attacker under a gold shield (a member whose gold was looted) is refused (OpponentGoldShield).
 //   RevengeMatch/requestGameResult MATCH_ANALYTICS{MatchSN, Winner, PlayedRoundTime} -> CHANGE_WEEK,
 //     CHANGED_DIVISION_SCORE, MATCH_RESULT, PLAY_LOG_LIST, CURRENT_DIVISION_RANKING, USER_DATA, WEALTH_DATA: the
 //     defence is revenged (once, win or lose); a win takes back the trophies and gold that defence lost (at least the
@@ -166,6 +167,12 @@ namespace GameServer
 			long matchSn = Json.Long(call.Body, "MATCH_SN");
 			JsonObject match = RecordsService.RevengeMatch(me, "revenge picked", matchSn);
 			RecordsService.Revengeable(me, matchSn);
+			// An attacker whose gold was looted since (a member's gold shield) can't be fought while its shield lasts.
+			Member enemy = call.State.FindMember(Json.Long(match, "ENEMY_MEMBER_IDX"));
+			if (enemy != null && Json.Long(enemy.User, "GOLD_PROTECT_EXPIRE_TIME") > GameState.Now)
+			{
+				throw new ServerError(ErrorCode.OpponentGoldShield, "the attacker " + enemy.Idx + " is under a gold shield");
+			}
 			RecordsService.PayAp(call, me);
 			match["STATE"] = "revenge fighting";
 			match["WEEK"] = LobbyService.Week(call.State);

@@ -131,6 +131,36 @@ namespace Program.Tests
             }
         }
 
+        // J23: the attacker of a defence is a member whose gold the player took since in a league fight, so the server
+        // has shielded it: the revenge's Fight does not start it (no AP paid), and the shielded opponent's notice says why.
+        [Fact]
+        public void A_revenge_on_an_attacker_the_server_has_shielded_since_tells_the_player_why_it_did_not_start()
+        {
+            using (Game game = RecordsTests.Lobby(RecordsTests.AttackedBySouthpaw))
+            {
+                game.WaitFor("[NewDefensePopup]");
+                game.Tap("OK");
+                FightTests.StartLeagueFight(game);
+                Assert.Equal("Southpaw", MonoSingleton<GameManager>.instance.searchedData.name);
+                ArcadeTests.WinByKnockOut(game);
+                game.Tap("Next");
+                game.Tap("Back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
+                long ap = Json.Long(game.State.FindMember(1001).User, "AP");
+
+                game.Tap("SubMatchButton");
+                game.Tap("Record");
+                game.WaitFor("\"Southpaw\"");
+                game.Tap("Revenge");
+                Assert.True(game.RunUntil(() => MonoSingleton<GameManager>.instance.CheckGameMode(GameType.RevengeWaitMode)), Game.Screen());
+                game.Tap("Fight");
+                string notice = game.WaitFor("[CommonImagePopup]");
+                Assert.Contains("\"This boxer is shielded and cannot be challenged for now.\"", notice);
+                Assert.Equal(ap, Json.Long(game.State.FindMember(1001).User, "AP"));
+                Assert.Equal("revenge picked", Json.String(Json.Object(game.State.FindMember(1001).Record, "MATCH"), "STATE"));
+            }
+        }
+
         // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
         // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server;
         // given up, it is a loss that counts one of the day's fights, kept over a restart.
@@ -412,6 +442,20 @@ namespace Program.Tests
             log["PROFILE_IMG_URL"] = "";
             log["REPLAY_URL"] = "";
             state.FindMember(1001).Record["MATCH_LOG"] = new JsonArray(log);
+        }
+
+        // Another member, Southpaw (a boxer like the member's, as many trophies), beat the member's boxer half an hour
+        // ago: the member's match log keeps the defence.
+        private static void AttackedBySouthpaw(Game game)
+        {
+            Member southpaw = game.State.CreateMember();
+            southpaw.Record["DATA"] = Json.CopyObject(game.State.FindMember(1001).Data);
+            southpaw.User["MEMBER_IDX"] = southpaw.Idx;
+            southpaw.User["USER_NAME"] = "Southpaw";
+            RecordsTests.AttackedByIronJaw(game);
+            JsonObject log = Json.Find(Json.List(game.State.FindMember(1001).Record, "MATCH_LOG"), "MATCH_SN", 77);
+            log["TARGET_MEMBER_IDX"] = southpaw.Idx;
+            log["MEMBER_NAME"] = "Southpaw";
         }
 
         // The promoter has set the seed's first promoter match for the member (after its league fights), to be
