@@ -294,6 +294,7 @@ public class UIMailListItem : MonoBehaviour
             {
                 if (result.isSuccess)
                 {
+                    MaldivesMailPost.Instance.Invalidate();
                     if (onRead != null)
                     {
                         onRead();

@@ -505,6 +505,31 @@ namespace Program.Tests
             }
         }
 
+        // J68: Delete takes a mail out of the mailbox at once, and the next one deleted after it too; kept over a restart.
+        [Fact]
+        public void Two_mails_deleted_one_after_the_other_leave_the_mailbox()
+        {
+            using (Game game = LobbyOf((GameState state) => FriendService.Mail(state.FindMember(1001), 900002, "Quick Feet", string.Empty, "Friends with Quick Feet", new JsonObject { ["TYPE"] = "G", ["ID"] = 0, ["VALUE"] = 200 })))
+            {
+                game.Tap("Menu");
+                game.Tap("Mail");
+                game.WaitFor("Friends with Quick Feet");
+                game.Tap("MailPopup/Mails/List/Mail(Clone)/Delete");
+                Assert.True(game.RunUntil(() => !Game.Screen().Contains("Friends with Quick Feet")), Game.Screen());
+                game.Tap("MailPopup/Mails/List/Mail(Clone)/Delete");
+                Assert.True(game.RunUntil(() => Game.Active("MailPopup/Mails/Nothing")), Game.Screen());
+                Assert.DoesNotContain("Welcome to the gym", Game.Screen());
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Menu");
+                game.Tap("Mail");
+                Assert.True(game.RunUntil(() => Game.Active("MailPopup/Mails/Nothing")), Game.Screen());
+                Assert.Empty(Json.List(game.State.FindMember(1001).Record, "MAIL"));
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The rules the server keeps: a clan can't take another clan's name (nothing paid); a friend gets one friend point
         // in giftHours; a clan box of the last period is taken once, and none is there without donations.
         [Fact]
