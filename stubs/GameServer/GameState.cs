@@ -23,6 +23,15 @@ namespace GameServer
 			foreach (JsonObject record in Json.Objects(Json.List(doc, "members")))
 			{
 				this.Members.Add(new Member(record));
+				// A seed's mail gives the days it has left (ExpireDays): it expires that long after the state is seeded.
+				foreach (JsonObject mail in Json.Objects(Json.Array(record, "MAIL")))
+				{
+					if (Json.Has(mail, "ExpireDays"))
+					{
+						mail["ExpireDate"] = GameState.Now + TimeSpan.FromDays(Json.Double(mail, "ExpireDays")).Ticks;
+						mail.Remove("ExpireDays");
+					}
+				}
 			}
 		}
 
