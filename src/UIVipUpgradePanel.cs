@@ -2,11 +2,12 @@
  * The VIP screen's panel: the sponsor (its mark, grade and level, UIBoxerInfoSponsor; its bonus in a tooltip while
  * pressed), Achieve for its lowest grade whose unlocking achievement is reached (Vip/RequestAchieveVip) and Equip
  * (Vip/RequestEquipVip), its Equipped mark while it is the equipped VIP. The answers' VIP list replaces the player's;
- * a refused request says why.
+ * a refusal says why (no grade yet to equip; no grade in reach: the next grade's achievement, or the top grade reached).
  */
 using System.Collections.Generic;
 using Champion.UI.Boxer;
 using MaldivesUnity;
+using Marlboro.StringTable;
 using Marlboro.Vip;
 using UnityEngine;
 
@@ -62,6 +63,7 @@ public class UIVipUpgradePanel : UIPanelActivity
 			return;
 		}
 
+		VipOptionData next = null;
 		foreach (VipOptionData option in info.data.options)
 		{
 			if (info.CanComplete(option.grade))
@@ -69,12 +71,35 @@ public class UIVipUpgradePanel : UIPanelActivity
 				VipService.RequestComplete(vipId, option.unlockId, OnVipResult);
 				return;
 			}
+			if (next == null && !info.IsUnlock(option.grade))
+			{
+				next = option;
+			}
+		}
+		// No grade in reach: the next grade's achievement comes first (none left: the top grade is reached).
+		if (next != null)
+		{
+			ShowRefusal(StringTable.Instance.Format("Popup_VipAchieve_NotReached_Desc", AchievementManager.GetTitleText(next.unlockId)));
+		}
+		else
+		{
+			ShowRefusal(StringTable.Instance.GetItem("Popup_VipAchieve_TopGrade_Desc"));
 		}
 	}
 
 	public void OnClickEquip()
 	{
+		if (GetVipInfo().type == VipGradeType.VIP_GRADE_NONE)
+		{
+			ShowRefusal(StringTable.Instance.GetItem("Popup_VipEquip_NoGrade_Desc"));
+			return;
+		}
 		VipService.RequestEquip(vipId, OnVipResult);
+	}
+
+	private void ShowRefusal(string message)
+	{
+		UIPopupUtil.ShowCommonPopup(StringTable.Instance.GetItem("Scene_Title_Vip"), message);
 	}
 
 	public void OnSponsorPress()
