@@ -5,7 +5,7 @@
  *   SendGift              TARGET_MEMBER_IDX, IS_SOCIAL_FRIEND -> TIME_INFO, SOCIAL_STATUS, WEALTH_DATA
  *   DeleteFriend          TARGET_MEMBER_IDX -> SOCIAL_STATUS
  *   GetInviteFriendList   -> INVITE_LIST;  AcceptInvite  TARGET_MEMBER_IDX -> GAME_FRIEND_INFO, FRIEND_INFO (joins
- *                         MaldivesFriend's list)
+ *                         MaldivesFriend's list; the reward comes by mail)
  *   GetRecommendFriendList -> RECOMMEND_LIST;  SearchByNickname  NICKNAME -> SEARCH_RESULT
  *   InviteFriend          TARGET_MEMBER_IDX
  */
@@ -124,6 +124,8 @@ namespace Marlboro.Social
 				{
 					friend = SocialService.Read<GameFriendInfo>(ack, "GAME_FRIEND_INFO");
 					MaldivesFriend.Add(SocialService.Read<FriendProfileData>(ack, "FRIEND_INFO"));
+					// The invitation's reward comes by mail.
+					MaldivesMailPost.Instance.Invalidate();
 				}
 				if (callback != null) callback(result, friend);
 			});
