@@ -2,6 +2,7 @@ using System;
 using System.Text.Json.Nodes;
 using Champion.Game;
 using GameServer;
+using MaldivesUnity;
 using MaldivesUnity.Util;
 using UnityEngine.StandIn;
 using Xunit;
@@ -100,6 +101,33 @@ namespace Program.Tests
             }
         }
     
+        // J55: the winning box bought in the shop holds two items besides its gold: opened, each shows in turn in the
+        // table's order (the drink before the face), and both are the player's over a restart.
+        [Fact]
+        public void A_box_with_two_item_rewards_shows_each_and_gives_both()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("2_Asset_Money");
+                game.Tap("2_Asset_Money/Message");
+                Assert.True(game.RunUntil(() => Game.Active("BOX/Products/7101/Buy")), Seen());
+                game.Tap("BOX/Products/7101/Buy");
+                game.Tap("RewardBoxOpenPopup/BoxOpen");
+                game.WaitFor("\"300 gold\"");
+                game.Tap("RewardBoxOpenPopup/Result");
+                game.WaitFor("\"Energy drink\"");
+                // A touch ends the drink's show, the next shows the face.
+                game.Tap("RewardBoxOpenPopup/Result");
+                game.Tap("RewardBoxOpenPopup/Result");
+                game.WaitFor("\"Face C\"");
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(3, MaldivesInventory.GetItemCount(30001));
+                Assert.True(MonoSingleton<GameItemManager>.instance.IsOwnCostume(10003));
+            }
+        }
+
         // #15: the back key in the lobby asks whether to quit: Cancel stays in the lobby, Quit ends the game.
         [Fact]
         public void The_back_key_in_the_lobby_asks_to_quit()
