@@ -9,8 +9,8 @@ namespace Program.Tests
     // The clan's donation, ranking and season reward, skills and war, from the clan screen.
     public class ClanTests
     {
-        // J74: the clan screen's Donate opens the donation screen; two spare gloves picked and donated leave the player
-        // and raise the clan's donation points to its first box, kept over a restart.
+        // J74: the clan screen's Donate opens the donation screen; two spare gloves picked, one of them exclusive, asked
+        // about and donated leave the player and raise the clan's donation points to its first box, kept over a restart.
         [Fact]
         public void Two_gloves_donated_raise_the_clan_to_its_donation_box()
         {
@@ -27,6 +27,8 @@ namespace Program.Tests
                 game.Tap("Item(Clone)");
                 Assert.Contains("\"+100\"", game.WaitFor("Picked"));
                 game.Tap("ClanDonationPanel/Donate");
+                Assert.Contains("\"Exclusive gloves: 1\"", game.WaitFor("[PremiumGearCheckPopup]"));
+                game.Tap("PremiumGearCheckPopup/OK");
 
                 JsonObject clan = ClanService.Find(game.State, 4001);
                 Assert.True(game.RunUntil(() => Json.Long(clan, "DonationPoint") == 100), Game.Screen());
