@@ -235,6 +235,44 @@ namespace Program.Tests
             }
         }
 
+        // J17, J30: the league opponent's AI plays the attack patterns its row names (AiTable Patterns, AiPatternTable): by
+        // its chance every few seconds it takes one and plays its steps in order, each for its time, punching as the step
+        // says (pattern 1: a left jab, a right jab, a hook; pattern 2: a jab, an uppercut, a step aside).
+        [Fact]
+        public void The_league_opponent_plays_an_attack_pattern_of_its_ai_row()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game, true);
+                PlayMakerFSM module = AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>().Single(f => f.FsmName == "PatternPlay");
+                System.Collections.Generic.List<float> steps = new System.Collections.Generic.List<float>();
+                System.Collections.Generic.HashSet<AttackType> punches = new System.Collections.Generic.HashSet<AttackType>();
+                for (int i = 0; i < 3600 && !(steps.Count == 3 && !module.enabled); i++)
+                {
+                    Player.Frame();
+                    if (!module.enabled || module.ActiveStateName != "Hold")
+                    {
+                        continue;
+                    }
+                    float step = module.FsmVariables.GetFsmFloat("duration").Value;
+                    if (steps.Count == 0 || steps[steps.Count - 1] != step)
+                    {
+                        steps.Add(step);
+                    }
+                    if (steps.Count == 3 && GameManager.enemy.stateName == "Attack")
+                    {
+                        punches.Add(GameManager.enemy.curAttack.type);
+                    }
+                }
+                Assert.True(steps.SequenceEqual(new[] { 0.4f, 0.5f, 0.8f }) || steps.SequenceEqual(new[] { 0.45f, 0.9f, 0.6f }), string.Join(", ", steps));
+                if (steps[0] == 0.4f)
+                {
+                    Assert.Contains(AttackType.Hook, punches);
+                }
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J30, J32: a player who has bought the mega punch (skill 601, the skill tree's Special tab) and put it in the
         // preset's slot takes Rage at the break: the second round starts with the rage gauge full, the mega punch
         // button throws it (its cut-in, MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
