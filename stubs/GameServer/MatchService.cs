@@ -1,6 +1,7 @@
 // Stands in for the game's server: fights, their start and result, computed from the state.
 //   ChallengerMatch/requestMatchPlayer SEARCH_MEMBER_IDX, PRICE_IS_CASH, AD_ID? -> PICKED_NPC_DATA, SEARCH_MATCHINFOLIST,
-//     LOG_LIST, USER_DATA, AD_INFO_LIST: a search costs the seed's search price (the free search a view of the ad
+//     LOG_LIST, USER_DATA, AD_INFO_LIST: a search costs the seed's search price (gold: its searchCosts row
+//     by the member's league score, as the client's MatchCostTable; the free search a view of the ad
 //     unit AD_ID instead), none while the member lacks the fight's AP; the opponent is the one asked for, else the
 //     candidate (seed opponents and other members with a character) nearest the member's league score, not the
 //     last one met. What the fight may win is fixed here: LootableGolds (a share of the opponent's gold) and
@@ -20,7 +21,8 @@
 //     opponent's level).
 //   ArcadeMatch/requestGameStart NPC_ID, MISSION_LEVEL -> USER_DATA (the seed's arcade opponent must exist)
 //   ArcadeMatch/requestGameResult MATCH_ANALYTICS{NpcID, PlayedMissionLevel, Winner} -> MATCH_RESULT, CLEAR_NPC,
-//     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS) and gives the opponent's reward.
+//     PLAY_LOG_LIST, USER_DATA: a win clears the mission level (ARCADE_PROGRESS), gives the opponent's reward
+//     and raises the best grade won against it (the play log ArcadeWinHighLevelNpc, GradeIndex).
 //   ChallengerMatch/requestStaffMission STAFF_MISSION_ID, PRICE_IS_CASH | cancel -> USER_DATA, WEALTH_DATA: the player
 //     takes one of the staff missions the fight's start offered (SUPER_STAFF_MISSION_ID: match.staffMission, at its
 //     rate, to a member whose super rich staff is placed), paying its bet (gold, or cash at the shop's gold a cash),
@@ -172,6 +174,28 @@ namespace GameServer
 		//--------------------------------------------------------------
 		// League fight
 		//--------------------------------------------------------------
+		/// <summary>
+		/// A search's gold: the searchCosts row of the highest Score not above the member's leader score (the lowest row
+		/// below them all), as the client's MatchCostTable has it.
+		/// </summary>
+		private static long SearchCost(JsonObject settings, long leaderScore)
+		{
+			JsonObject best = null;
+			JsonObject lowest = null;
+			foreach (JsonObject row in Json.Objects(Json.Array(settings, "searchCosts")))
+			{
+				if (Json.Long(row, "Score") <= leaderScore && (best == null || Json.Long(row, "Score") > Json.Long(best, "Score")))
+				{
+					best = row;
+				}
+				if (lowest == null || Json.Long(row, "Score") < Json.Long(lowest, "Score"))
+				{
+					lowest = row;
+				}
+			}
+			return Json.Long(best ?? lowest, "SearchCost");
+		}
+
 		private static JsonObject MatchPlayer(Call call)
 		{
 			Member me = call.Boxer;
@@ -192,7 +216,7 @@ namespace GameServer
 			}
 			else
 			{
-				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : Json.Long(settings, "searchGold") * me.Level);
+				me.Pay(withCash ? Member.PriceCash : Member.PriceGold, withCash ? Json.Long(settings, "searchCash") : MatchService.SearchCost(settings, me.LeagueScore));
 			}
 
 			long enemyGold = Json.Long(enemy, "Gold");
@@ -660,6 +684,10 @@ namespace GameServer
 			me.Gold += gold;
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			PlayLogs.Add(me, won ? PlayLogs.ArcadeWinCount : PlayLogs.ArcadeLoseCount, Json.Long(match, "NPC_ID"), 1);
+			if (won)
+			{
+				PlayLogs.Raise(me, PlayLogs.ArcadeWinHighLevelNpc, Json.Long(match, "NPC_ID"), MatchService.GradeIndex(call, analytics));
+			}
 			PlayLogs.Add(me, PlayLogs.GoldAcquireCount, 0, gold);
 			me.Record.Remove("MATCH");
 
@@ -685,6 +713,27 @@ namespace GameServer
 			answer["PLAY_LOG_LIST"] = Json.Copy(PlayLogs.List(me));
 			answer["USER_DATA"] = CharacterService.UserAnswer(me)["USER_DATA"].DeepClone();
 			return answer;
+		}
+
+		/// <summary>
+		/// A story win's grade as the client grades it, by its index in the client's MatchResultGradeTable (1 B, 2 A, 3 S,
+		/// 4 SS): a win by knock-out within the seed's arcade gradeRounds (SS, S, A) is graded by its round, any other B.
+		/// </summary>
+		private static long GradeIndex(Call call, JsonObject analytics)
+		{
+			int round = Json.Int(analytics, "CurrentRoundCount");
+			JsonArray rounds = Json.Array(Json.Section(call.State.Doc, "arcade"), "gradeRounds");
+			if (Json.Bool(Json.Object(analytics, "EnemyAnalytics") ?? Json.NewObject(), "isKoDown"))
+			{
+				for (int i = 0; i < rounds.Count; i++)
+				{
+					if (round <= (int)rounds[i])
+					{
+						return 4 - i;
+					}
+				}
+			}
+			return 1;
 		}
 
 		private static JsonObject Profile(Call call)

@@ -1,5 +1,6 @@
 // Stands in for the game's server: the member's achievements and missions. The seed's achievements [{id, log (the
-// PlayLogType it counts, "LEVEL": the member's level, "ARCADE": 1 once the story NPC npc is beaten, or "PHOTO": the
+// PlayLogType it counts, "LEVEL": the member's level, "ARCADE": 1 once the story NPC npc is beaten, "GRADE": 1 once it is
+// beaten with the grade grade or better (the play log's best grade index, PlayLogs.ArcadeWinHighLevelNpc), or "PHOTO": the
 // photo matches played to their end), value (the count that completes it), kind ("daily":
 // counted from the game day's start, "repeat": counted since its last reward, else an achievement done once),
 // rewards}] and dailyMissions (the ids of the day's missions) decide them; the member's ACHIEVEMENTS
@@ -91,6 +92,17 @@ namespace GameServer
 			if (log == "ARCADE")
 			{
 				return Json.Find(Json.List(member.Data, "ARCADE_PROGRESS"), "NPC_ID", Json.Long(achievement, "npc")) != null ? 1 : 0;
+			}
+			if (log == "GRADE")
+			{
+				foreach (JsonObject best in Json.Objects(PlayLogs.List(member)))
+				{
+					if (Json.Int(best, "LOG_TYPE") == PlayLogs.ArcadeWinHighLevelNpc && Json.Long(best, "SUB_TYPE") == Json.Long(achievement, "npc"))
+					{
+						return Json.Long(best, "LOG_VALUE") >= Json.Long(achievement, "grade") ? 1 : 0;
+					}
+				}
+				return 0;
 			}
 			if (log == "PHOTO")
 			{

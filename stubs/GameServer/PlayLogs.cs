@@ -8,6 +8,7 @@ namespace GameServer
 	{
 		public const int ArcadeLoseCount = 1;
 		public const int ArcadeWinCount = 2;
+		public const int ArcadeWinHighLevelNpc = 3;
 		public const int ChallengerLoseMatchTypeCount = 7;
 		public const int ChallengerMatchWinStreakCount = 8;
 		public const int ChallengerWinMatchTypeCount = 9;

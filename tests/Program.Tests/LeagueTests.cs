@@ -12,7 +12,7 @@ namespace Program.Tests
     // shield the attack ends, the fight and its result.
     public class LeagueTests
     {
-        // J16: the League button opens the opponent search; Search pays the search (10 gold a level) and shows the
+        // J16: the League button opens the opponent search; Search pays the search (30 gold at its leader score, MatchCostTable) and shows the
         // opponent the server picked, with the trophies and the gold a win over it brings.
         [Fact]
         public void Search_in_the_champion_league_finds_an_opponent_and_shows_what_a_win_brings()
