@@ -121,6 +121,14 @@ public class UIRewardPointPanel : UITabActivity {
 		if (!_allRewardButton.isEnabled) {
 			return;
 		}
+
+		_allRewardButton.isEnabled = false;
+		MaldivesMailPost.Instance.ReadAllMail(_mails, (result, readList, rewardList, profile) => {
+			if (!result.isSuccess) {
+				UIPopupShortcut.CreateServerRequestFailed(result);
+			}
+			Refresh();
+		});
     }
 
 	public void OnBuyFriendGacha() {

@@ -7,8 +7,8 @@ using Marlboro.Rewards;
 namespace MaldivesUnity
 {
 	/// <summary>
-	/// The player's mailbox: the mail and friend-point mail lists fetched through MailService and kept
-	/// until something that sends mail (a reward, a purchase, a link) invalidates them.
+	/// The player's mailbox: the mail list fetched through MailService and kept until something that sends
+	/// mail (a reward, a purchase, a link) invalidates it; the friend-point mail list as last fetched.
 	/// </summary>
 	public class MaldivesMailPost : MaldivesBase<MaldivesMailPost>
 	{
@@ -16,7 +16,6 @@ namespace MaldivesUnity
 		private const string MailAdName = "Mail";
 
 		private bool mailInvalid = true;
-		private bool friendPointMailInvalid = true;
 
 		public List<MailData> MailList { get; private set; }
 
@@ -44,7 +43,6 @@ namespace MaldivesUnity
 		public void Invalidate()
 		{
 			this.mailInvalid = true;
-			this.friendPointMailInvalid = true;
 		}
 
 		public void LoadMail(MaldivesBase<MaldivesMailPost>.OnActionResult callback)
@@ -67,13 +65,11 @@ namespace MaldivesUnity
 			});
 		}
 
+		/// <summary>
+		/// Fetches the friend-point mails each time (the gift-point tab asks on each entry and clears the list it had).
+		/// </summary>
 		public void LoadFriendPointMail(MaldivesBase<MaldivesMailPost>.OnActionResult callback)
 		{
-			if (!this.friendPointMailInvalid && this.FriendPointMailList != null)
-			{
-				MaldivesMailPost.Answer(callback, MaldivesResult.CreateSuccess());
-				return;
-			}
 			this.isBusy = true;
 			MailService.LoadFriendPointMailList((MaldivesResult result, List<MailData> mails) =>
 			{
@@ -81,7 +77,6 @@ namespace MaldivesUnity
 				if (result.isSuccess)
 				{
 					this.FriendPointMailList = mails ?? new List<MailData>();
-					this.friendPointMailInvalid = false;
 				}
 				MaldivesMailPost.Answer(callback, result);
 			});

@@ -20,7 +20,7 @@
 // FRIEND_POINT_GACHA_PRICE); the game data's GACHA_ITEM_LIST carries its items under its id.
 //   Friend/RequestSendPoint TARGET_MEMBER_IDX, IS_REST_USER, WITH_MAIL -> LAST_GAME_FRIEND_GIFT_AP_TIME, NEXT_GIFT_TIME,
 //     REST_FRIEND_REWARD, USER_DATA: the seed's sendPoint (sendPointWithMail with a mail when the two are linked to
-//     Facebook, the friend profile's FacebookId; a mail goes to a friend who is a member) friend points, once in
+//     Facebook, the friend profile's FacebookId; a friend-point mail goes to a friend who is a member) friend points, once in
 //     giftHours a friend (SOCIAL POINT_TIMES), restReward for a friend away restDays; the game data's FRIEND_LIST holds
 //     the friends (FriendProfileData).
 //   Friend/RequestFriendGacha -> REWARD_LIST [GameItemReward], USER_DATA: one item drawn by weight for price friend
@@ -361,9 +361,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A mail with a reward in the member's mailbox, claimed as any mail.
+		/// A mail with a reward in the member's mailbox, claimed as any mail; the mail made.
 		/// </summary>
-		public static void Mail(Member member, long from, string sender, string img, string content, JsonObject reward)
+		public static JsonObject Mail(Member member, long from, string sender, string img, string content, JsonObject reward)
 		{
 			JsonObject mail = Json.NewObject();
 			JsonArray mails = Json.List(member.Record, "MAIL");
@@ -384,6 +384,7 @@ namespace GameServer
 			mail["IsAdvertisement"] = false;
 			mail["ExpireDate"] = GameState.Now + TimeSpan.FromDays(30).Ticks;
 			mails.Add(mail);
+			return mail;
 		}
 
 		private static JsonObject Recommend(Call call)
@@ -541,7 +542,10 @@ namespace GameServer
 				point["TYPE"] = "Z";
 				point["ID"] = 0;
 				point["VALUE"] = points;
-				FriendService.Mail(other, member.Idx, member.UserName, Json.String(FriendService.Player(call, member.Idx), "img"), "A friend point from " + member.UserName, point);
+				// A friend-point mail (the client's MailSubType GIFT_AP_FROM_FRIEND): in the friend-point list, not the mailbox.
+				JsonObject mail = FriendService.Mail(other, member.Idx, member.UserName, Json.String(FriendService.Player(call, member.Idx), "img"), "A friend point from " + member.UserName, point);
+				mail["MailSubType"] = 1;
+				mail["FRIEND_POINT"] = true;
 			}
 			long next = GameState.Now + TimeSpan.FromHours(Json.Double(settings, "giftHours", 24)).Ticks;
 			times[target.ToString()] = next;
