@@ -1,6 +1,7 @@
 // Stands in for the game's server: the member's achievements and missions. The seed's achievements [{id, log (the
-// PlayLogType it counts, "LEVEL": the member's level, "ARCADE": 1 once the story NPC npc is beaten, or "PHOTO": the
-// photo matches played to their end), value (the count that completes it), kind ("daily":
+// PlayLogType it counts, "LEVEL": the member's level, "ARCADE": 1 once the story NPC npc is beaten, "PHOTO": the
+// photo matches played to their end, or "COLLECT": how many of its items (gear ids) the member holds), value (the
+// count that completes it), kind ("daily":
 // counted from the game day's start, "repeat": counted since its last reward, else an achievement done once),
 // rewards}] and dailyMissions (the ids of the day's missions) decide them; the member's ACHIEVEMENTS
 // [{ACHIEVEMENT_ID, IS_REWARDED}] keeps the achievements rewarded, its record DAILY_MISSION {DAY, COUNTS
@@ -95,6 +96,15 @@ namespace GameServer
 			if (log == "PHOTO")
 			{
 				return Json.Long(member.Data, "PHOTO_MATCH_COUNT");
+			}
+			if (log == "COLLECT")
+			{
+				long held = 0;
+				foreach (JsonNode id in Json.List(achievement, "items"))
+				{
+					held += Json.Find(Json.List(member.Data, "GEAR_LIST"), "id", (long)id) != null ? 1 : 0;
+				}
+				return held;
 			}
 			int type = int.Parse(log);
 			switch (Json.String(achievement, "kind", string.Empty))
