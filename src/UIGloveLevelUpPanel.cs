@@ -43,7 +43,7 @@ public class UIGloveLevelUpPanel : UITabActivity
     [SerializeField] private UILabel _gloveSelectCount;
     [SerializeField] private UIScoringNaturalNumber scoringExp;
 
-    private GearItem targetGlove;
+    protected GearItem targetGlove;
     /// <summary>
     /// Chosen materials in click order; clicking an entry already here removes it, so a glove
     /// appears at most once, and additions stop at maxSelectCount.
@@ -55,7 +55,7 @@ public class UIGloveLevelUpPanel : UITabActivity
     /// </summary>
     private GearItem selectedMaterial;
 
-    private List<GearItem> gloveItems;
+    protected List<GearItem> gloveItems;
 
     [SerializeField] private UILabelHelper _defaultGuideText;
     /// <summary>

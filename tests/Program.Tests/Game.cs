@@ -171,7 +171,7 @@ namespace Program.Tests
         }
 
         // The start as the seed member's device, to the lobby.
-        private Game SignIn()
+        public Game SignIn()
         {
             // The device played before as the seed member's guest: it keeps that guest's id.
             CommonUtil.SetGuestUserId("seed-guest-1001");

@@ -11,12 +11,17 @@ namespace Program.Tests
     public class GearTests
     {
         // The lobby, with the gear options of the build's table (a test of the table's rules loads its own rows into
-        // it, and tables outlive a game in the process).
-        private static Game Lobby()
+        // it, and tables outlive a game in the process); prepare sets the seed member up before the sign-in.
+        private static Game Lobby(System.Action<Member> prepare = null)
         {
             Marlboro.Xml.TableFiles.Load(Marlboro.GameItem.GearOptionTable.Instance, Marlboro.Xml.TableFiles.IsLocalBuild);
             global::GearOptionTable.Load();
-            return Game.Lobby();
+            Game game = new Game();
+            if (prepare != null)
+            {
+                prepare(game.State.FindMember(1001));
+            }
+            return game.SignIn();
         }
 
         // Taps the row of the gear list that shows the gear of that serial.
@@ -343,7 +348,8 @@ namespace Program.Tests
         [Fact]
         public void The_player_levels_up_a_glove_by_spending_two_spare_gear()
         {
-            // J37: level up glove (the detail view's Level up -> GearUpgradeMode: pick materials, pay gold)
+            // J37: level up glove (the detail view's Level up -> GearUpgradeMode, the glove level-up UIGloveLevelUpPanel:
+            // pick materials, the expected level and the gold price, pay gold, the completion popup)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -352,23 +358,24 @@ namespace Program.Tests
                 TapGear(8);
                 game.Tap("Upgrade");
                 game.WaitFor("Padded robe");
-                // A top-level glove as material gives its level's experience (grade 2, level 10: 100 x 10), picked and dropped.
-                TapGear(6);
-                Assert.Contains("\"1,000\"", Game.Screen());
-                TapGear(6);
-                TapGear(7);
-                TapGear(9);
-                Assert.Contains("\"200\"", Game.Screen());
-                Assert.Contains("\"150\"", Game.Screen());
+                // A top-level glove as material gives its level's experience (grade 2, level 10: 100 x 10), to the top
+                // level at most; picked and dropped.
+                TapShopRow(6);
+                Assert.Contains("\"Expected level: 10\"", Game.Screen());
+                TapShopRow(6);
+                TapShopRow(7);
+                TapShopRow(9);
+                Assert.Contains("\"Expected level: 2\"", Game.Screen());
+                Assert.Contains("LevelUp [button] \"Level up\" \"200\"", Game.Screen());
                 game.Tap("LevelUp");
 
                 Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null));
                 Assert.Equal(2, Json.Long(ServerGear(game, 8), "level"));
                 Assert.Equal(70, Json.Long(ServerGear(game, 8), "Exp"));
                 Assert.Equal(4800, game.State.FindMember(1001).Gold);
-                string screen = game.WaitFor("\"Lv.2\"");
-                Assert.Contains("Quick mitts", screen);
-                Assert.DoesNotContain("Padded robe", screen);
+                Assert.Contains("Quick mitts", game.WaitFor("\"Lv.1 to Lv.2\""));
+                game.Tap("GearUpgradeCompletePopup/OK");
+                Assert.DoesNotContain("Padded robe", game.WaitFor("Material selected 0/5"));
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }

@@ -336,8 +336,12 @@ namespace Champion.UI.Gear
     private void ChangeGloveAction(GameType mode)
     {
       // The popup closes before the mode change, and the new mode receives the item under the key
-      // TARGET_GEAR.
+      // TARGET_GEAR; the glove level-up (UIGloveLevelUpPanel) takes it as GloveUpgradeMode.targetItem.
       MonoSingleton<UIPopupManager>.instance.ClosePopup();
+      if (mode == GameType.GearUpgradeMode)
+      {
+        GloveUpgradeMode.targetItem = glove;
+      }
 
       Intent intent = new Intent();
       intent.AddIntentData<GearItem>("TARGET_GEAR", glove);
