@@ -1,5 +1,6 @@
 using System;
 using Marlboro.Common;
+using Marlboro.StringTable;
 
 // Checks that the player can pay (or store) before an action runs, and shows the matching shortage popup when not.
 public static class ResourceShortage
@@ -16,8 +17,10 @@ public static class ResourceShortage
 		}
 	}
 
-	// Soft currency (gold): runs onGold when the gold covers price. Otherwise the player is offered to pay with
-	// cash instead; on yes, onCash runs if the cash covers the gold's exchange cost (else the cash shortage popup).
+	// Soft currency (gold): runs onGold when the gold covers price. Otherwise the player is offered the price in gold
+	// for the cash it takes (GameItemManager's currency exchange), and may say no; bought (SendExchangeBuyItem: the cash
+	// shortage popup when the cash falls short), the check runs again and the gold pays (onGold). onCash, the price
+	// paid in cash by the action itself, is not offered.
 	public static void CheckSoftCurrency(long price, Action onGold, Action onCash)
 	{
 		if (UIPopupShortcut.CheckMoney(price, false, false, true))
@@ -29,13 +32,12 @@ public static class ResourceShortage
 			return;
 		}
 
-		UIPopupShortcut.ShowNotEnoughResource(false, delegate()
-		{
-			if (UIPopupShortcut.CheckMoney(CommonLogicFunc.GetCurrencyExchangeDiaCost(price), true) && onCash != null)
-			{
-				onCash();
-			}
-		});
+		GameItemManager items = MonoSingleton<GameItemManager>.instance;
+		items.SetCurrencyExchange((int)price, () => CheckSoftCurrency(price, onGold, onCash));
+		long cash = CommonLogicFunc.GetCurrencyExchangeDiaCost(price);
+		UIPopupUtil.ShowCommonCostPopup(StringTable.Instance.GetItem("Popup_GoldWant_Title"),
+			StringTable.Instance.Format("Popup_GoldExchange_Desc", price.ToString("n0"), cash.ToString("n0")),
+			cash.ToString("n0"), "C", StringTable.Instance.GetItem("Popup_GoldExchange_Buy"), items.SendExchangeBuyItem, false, null);
 	}
 
 	// Gear inventory: runs onRoom when count more gears fit; otherwise the inventory expansion popup shows.

@@ -381,6 +381,39 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void With_too_little_gold_the_level_up_offers_the_gold_for_cash_and_sends_nothing_when_refused()
+        {
+            // J37/J54: the glove level-up's money check (ResourceShortage.CheckSoftCurrency): 150 gold for a 200 gold
+            // level-up: the price in gold offered for its cash; refused, nothing sent; bought, the gold pays the level-up.
+            using (Game game = Lobby(member => member.Gold = 150))
+            {
+                Member member = game.State.FindMember(1001);
+                game.Tap("Gear");
+                game.Tap("Manage");
+                game.WaitFor("Quick mitts");
+                TapGear(8);
+                game.Tap("Upgrade");
+                game.WaitFor("Padded robe");
+                TapShopRow(7);
+                TapShopRow(9);
+                game.Tap("LevelUp");
+                Assert.Contains("Confirm [button] \"Buy gold\" \"2\"", game.WaitFor("\"Buy the 200 gold it costs for 2 cash?\""));
+                game.Tap("CancelCost");
+                Assert.False(game.RunUntil(() => ServerGear(game, 7) == null || member.Cash != 120));
+                Assert.Equal(150, member.Gold);
+
+                game.Tap("LevelUp");
+                game.Tap("Confirm");
+                Assert.True(game.RunUntil(() => ServerGear(game, 7) == null && ServerGear(game, 9) == null), Game.Screen());
+                Assert.Equal(2, Json.Long(ServerGear(game, 8), "level"));
+                Assert.Equal(150, member.Gold);
+                Assert.Equal(118, member.Cash);
+                game.WaitFor("\"Lv.1 to Lv.2\"");
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        [Fact]
         public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
         {
             // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
