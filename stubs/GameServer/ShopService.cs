@@ -13,7 +13,8 @@
 //     buy, buy_count}): bought, it is marked so and CRM_LIST answered; a pack of a choice (packages {PackageID: rewards})
 //     gives the package SELECT_CRM_PACKAGE_ID names.
 //     A member with a boxer who signs in is offered each CRM product it has not been offered yet (the seed's
-//     member had its offers before), open for the product's offerHours from then (GrantOffers).
+//     member had its offers before), open for the product's offerHours from then, and the shop's sale popups
+//     (salePopups) of a type it has none of (GrantOffers).
 //   Gameitem/ExchangeGoldByCash EXCHANGE_GOLD -> USER_DATA: gold bought with cash at the seed's rate.
 //   Gameitem/DownloadGameshopProduct PRODUCT_GROUP (0 every group) -> SHOP_PRODUCT: the seed's game shop products
 //     (shop.gameshop: [{ProductID, ProductGroup, PriceType, PriceAmount, rewards?}]) of the group.
@@ -104,7 +105,8 @@ namespace GameServer
 		/// <summary>
 		/// A member with a boxer is offered each CRM product (list "CRM") it has not been offered yet (its record's
 		/// CRM_OFFERED): an open offer {crm_id, expired_date (now and the product's offerHours), buy false, buy_count 0}
-		/// in its CRM_LIST.
+		/// in its CRM_LIST; and each of the shop's sale popups (salePopups, one of a type) it has none of that type of, in
+		/// its UNEXPECTEDPOPUP_DATA_LIST.
 		/// </summary>
 		public static void GrantOffers(Call call, Member member)
 		{
@@ -121,6 +123,14 @@ namespace GameServer
 					long expires = GameState.Now + Json.Long(product, "offerHours") * TimeSpan.TicksPerHour;
 					Json.List(member.Data, "CRM_LIST").Add(new JsonObject { ["crm_id"] = productId, ["expired_date"] = expires, ["buy"] = false, ["buy_count"] = 0 });
 					offered.Add(productId);
+				}
+			}
+			JsonArray salePopups = Json.List(member.Data, "UNEXPECTEDPOPUP_DATA_LIST");
+			foreach (JsonObject popup in Json.Objects(Json.Array(ShopService.Shop(call), "salePopups")))
+			{
+				if (Json.Find(salePopups, "UNEXPECTED_POPUP_TYPE", Json.Long(popup, "UNEXPECTED_POPUP_TYPE")) == null)
+				{
+					salePopups.Add(Json.CopyObject(popup));
 				}
 			}
 		}
