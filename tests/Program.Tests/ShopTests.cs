@@ -84,6 +84,8 @@ namespace Program.Tests
             {
                 Member member = game.State.FindMember(1001);
                 game.Tap("CostumeButton");
+                // The costume sale offered on entering the shop, closed.
+                game.Tap("SaleCustomEventPopup/Close");
                 game.Tap("Tab_FaceBase");
                 game.Tap("Costume_10002");
                 game.WaitFor("Buy [button] \"Buy\" \"1000\"");
