@@ -205,7 +205,7 @@ public class UIGloveDetailPopup : UIPopupActivity
 			return;
 
 		GearOption mainOptionInfo 	= null;
-		GearOptionGroupType mainOptionType = GearOptionGroupType.MAIN;
+		GearOptionGroupType mainOptionType = GearOptionGroupType.Main;
 		int mainOptionLevel = 0;
 		int mainOptionValue = 0;
 

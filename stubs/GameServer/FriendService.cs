@@ -474,7 +474,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A friend as the friends' popup shows it (FriendProfileData): its last login (a member's own, an opponent's in
-		/// the seed's opponentLogins), resting when that is restDays old; when the next friend point may go; the last spar.
+		/// the seed's opponentLogins), resting when that is restDays old; when the next friend point may go; the last spar;
+		/// the glove it wears (the first of its boxer's gear, as a fight has it).
 		/// </summary>
 		private static JsonObject Profile(Call call, Member member, JsonObject friend)
 		{
@@ -492,6 +493,9 @@ namespace GameServer
 			row["NextGiftTime"] = Json.Long(Json.Section(FriendService.Record(member), "POINT_TIMES"), idx, DateTime.MinValue.Ticks);
 			row["LastSocialMatchDate"] = Json.Long(Json.Section(member.Record, "SOCIAL_MATCH_DATES"), idx, DateTime.MinValue.Ticks);
 			row["FacebookId"] = FriendService.FacebookId(other);
+			JsonObject boxer = RecordsService.Opponent(call, Json.Long(friend, "idx"));
+			JsonArray gear = boxer == null ? null : Json.Array(boxer, "GearItems");
+			row["EquippedGlove"] = gear == null || gear.Count == 0 ? null : gear[0].DeepClone();
 			return row;
 		}
 

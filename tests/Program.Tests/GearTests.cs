@@ -353,19 +353,25 @@ namespace Program.Tests
             }
         }
 
+        // The combine screen of a Quick mitts (7), the other (8) picked to fuse into it.
+        private static void CombineTheQuickMitts(Game game)
+        {
+            game.Tap("Gear");
+            game.Tap("Manage");
+            game.WaitFor("Quick mitts");
+            TapGear(7);
+            game.Tap("Combine");
+            game.WaitFor("Combine two gloves into one");
+            TapShopRow(8);
+        }
+
         [Fact]
         public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
         {
             // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
             using (Game game = Lobby())
             {
-                game.Tap("Gear");
-                game.Tap("Manage");
-                game.WaitFor("Quick mitts");
-                TapGear(7);
-                game.Tap("Combine");
-                game.WaitFor("Combine two gloves into one");
-                TapShopRow(8);
+                CombineTheQuickMitts(game);
                 // No grade up chance: Quick mitts has no grade-up glove, and the server never grades it up.
                 Assert.Contains("\"0\"", game.WaitFor("\"400\""));
                 game.Tap("Try");
@@ -376,6 +382,45 @@ namespace Program.Tests
                 Assert.Null(ServerGear(game, 8));
                 Assert.Single(Json.Array(member.Data, "GEAR_LIST"), g => Json.Long((JsonObject)g, "id") == 20003);
                 Assert.Equal(4600, member.Gold);
+                Assert.Empty(UnityEngine.StandIn.Player.Errors);
+            }
+        }
+
+        // A finger held on the object: the screen while it is down, then let go.
+        private static string Hold(string name)
+        {
+            GameObject target = UnityEngine.StandIn.Player.FindTarget(name);
+            target.SendMessage("OnPress", true);
+            UnityEngine.StandIn.Player.Settle();
+            string shown = Game.Screen();
+            target.SendMessage("OnPress", false);
+            UnityEngine.StandIn.Player.Settle();
+            return shown;
+        }
+
+        [Fact]
+        public void The_picked_glove_shows_its_details_and_held_options_their_tooltips()
+        {
+            // J42 (J39): the combine's Detail shows the picked glove (UIGloveDetailPopup), an option held down its tooltip
+            // (UIGloveOptionTooltip: the option's text); a set piece's set option held down the set's tooltip
+            // (UIGearSetTooltip: the set and its pieces); each goes when let go.
+            using (Game game = Lobby())
+            {
+                CombineTheQuickMitts(game);
+                game.Tap("Combine/Detail");
+                Assert.Contains("\"Jab\"", game.WaitFor("[UIGloveDetailPopup]"));
+                Assert.Contains("Extra health", Hold("SubOptions/Option1/Normal"));
+                Assert.DoesNotContain("Extra health", Game.Screen());
+
+                game.Tap("UIGloveDetailPopup/OK");
+                game.Tap("Back");
+                game.Tap("ArmourTab");
+                game.WaitFor("Padded robe");
+                TapGear(9);
+                string tooltip = Hold("GearSet/Option");
+                Assert.Contains("Steel set", tooltip);
+                Assert.Contains("Steel knuckles", tooltip);
+                Assert.DoesNotContain("Steel set", Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
