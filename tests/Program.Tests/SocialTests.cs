@@ -411,8 +411,8 @@ namespace Program.Tests
             }
         }
 
-        // J68 (no screen in src picks the glove: GloveSelectPopup has no class): a glove-select mail claimed for the glove
-        // picked (MailService's request) gives that glove and leaves the mailbox.
+        // J68: a glove-select mail's Receive opens the glove choice (GloveSelectPopup); OK with a glove picked gives that
+        // glove, and the mail leaves the mailbox.
         [Fact]
         public void A_glove_select_mail_gives_the_glove_picked()
         {
@@ -421,11 +421,17 @@ namespace Program.Tests
             {
                 Member member = game.State.FindMember(1001);
                 int gloves = Json.List(member.Data, "GEAR_LIST").Count;
-                long given = 0;
-                MailService.ReadGloveSelectMail(2, 20003, (result, mailIdx, reward) => given = result.isSuccess && mailIdx == 2 ? reward.InventorySN : -1);
-                Assert.True(game.RunUntil(() => given != 0), Game.Screen());
-                Assert.Equal(gloves + 1, Json.List(member.Data, "GEAR_LIST").Count);
-                Assert.Contains(MaldivesUnity.MaldivesInventory.Instance.GetOwnedGears(20003), (Marlboro.GameItem.GearItem gear) => gear.sn == given);
+                game.Tap("Menu");
+                game.Tap("Mail");
+                game.WaitFor("Pick a glove");
+                game.Tap("Receive#1");
+                Assert.Contains("OK [button, disabled]", game.WaitFor("[GloveSelectPopup]"));
+                UIGloveShopListItem mitts = System.Array.Find(UnityEngine.Object.FindObjectsOfType<UIGloveShopListItem>(), row => row.ItemData.itemID == 20003);
+                mitts.gameObject.SendMessage("OnClick");
+                game.Tap("GloveSelectPopup/OK");
+                Assert.True(game.RunUntil(() => Json.List(member.Data, "GEAR_LIST").Count == gloves + 1), Game.Screen());
+                Assert.Equal(20003, Json.Long((JsonObject)Json.List(member.Data, "GEAR_LIST")[gloves], "id"));
+                Assert.True(game.RunUntil(() => !Game.Screen().Contains("Pick a glove")), Game.Screen());
                 Assert.Single(Json.List(member.Record, "MAIL"));
                 Assert.Empty(Player.Errors);
             }
