@@ -413,19 +413,25 @@ namespace Program.Tests
             }
         }
 
+        // The combine screen of a Quick mitts (7), the other (8) picked to fuse into it.
+        private static void CombineTheQuickMitts(Game game)
+        {
+            game.Tap("Gear");
+            game.Tap("Manage");
+            game.WaitFor("Quick mitts");
+            TapGear(7);
+            game.Tap("Combine");
+            game.WaitFor("Combine two gloves into one");
+            TapShopRow(8);
+        }
+
         [Fact]
         public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
         {
             // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
             using (Game game = Lobby())
             {
-                game.Tap("Gear");
-                game.Tap("Manage");
-                game.WaitFor("Quick mitts");
-                TapGear(7);
-                game.Tap("Combine");
-                game.WaitFor("Combine two gloves into one");
-                TapShopRow(8);
+                CombineTheQuickMitts(game);
                 // No grade up chance: Quick mitts has no grade-up glove, and the server never grades it up.
                 Assert.Contains("\"0\"", game.WaitFor("\"400\""));
                 game.Tap("Try");
@@ -460,13 +466,7 @@ namespace Program.Tests
             // (UIGearSetTooltip: the set and its pieces); each goes when let go.
             using (Game game = Lobby())
             {
-                game.Tap("Gear");
-                game.Tap("Manage");
-                game.WaitFor("Quick mitts");
-                TapGear(7);
-                game.Tap("Combine");
-                game.WaitFor("Combine two gloves into one");
-                TapShopRow(8);
+                CombineTheQuickMitts(game);
                 game.Tap("Combine/Detail");
                 Assert.Contains("\"Jab\"", game.WaitFor("[UIGloveDetailPopup]"));
                 Assert.Contains("Extra health", Hold("SubOptions/Option1/Normal"));
