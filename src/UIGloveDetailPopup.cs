@@ -205,7 +205,7 @@ public class UIGloveDetailPopup : UIPopupActivity
 			return;
 
 		GearOption mainOptionInfo 	= null;
-		GearOptionGroupType mainOptionType = GearOptionGroupType.Main;
+		GearOptionGroupType mainOptionType = GearOptionGroupType.DEFAULT;
 		int mainOptionLevel = 0;
 		int mainOptionValue = 0;
 
