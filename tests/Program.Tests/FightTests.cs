@@ -244,24 +244,33 @@ namespace Program.Tests
             using (Game game = Game.Lobby())
             {
                 StartLeagueFight(game, true);
-                PlayMakerFSM module = AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>().Single(f => f.FsmName == "PatternPlay");
+                AiAgent agent = AiManager.instance.FindAgent(GameManager.enemy);
+                PlayMakerFSM module = agent.GetComponents<PlayMakerFSM>().Single(f => f.FsmName == "PatternPlay");
                 System.Collections.Generic.List<float> steps = new System.Collections.Generic.List<float>();
                 System.Collections.Generic.HashSet<AttackType> punches = new System.Collections.Generic.HashSet<AttackType>();
-                for (int i = 0; i < 3600 && !(steps.Count == 3 && !module.enabled); i++)
+                bool played = false;
+                for (int i = 0; i < 3600 && !played; i++)
                 {
                     Player.Frame();
-                    if (!module.enabled || module.ActiveStateName != "Hold")
+                    string state = module.enabled ? module.ActiveStateName : null;
+                    if (state == "Hold")
                     {
-                        continue;
+                        float step = module.FsmVariables.GetFsmFloat("duration").Value;
+                        if (steps.Count == 0 || steps[steps.Count - 1] != step)
+                        {
+                            steps.Add(step);
+                        }
+                        if (steps.Count == 3 && GameManager.enemy.stateName == "Attack")
+                        {
+                            punches.Add(GameManager.enemy.curAttack.type);
+                        }
                     }
-                    float step = module.FsmVariables.GetFsmFloat("duration").Value;
-                    if (steps.Count == 0 || steps[steps.Count - 1] != step)
+                    // A pattern played to its end, the agent back to its fuzzy module; one cut short by a down starts again.
+                    played = steps.Count == 3 && state == null && agent.activeAgent;
+                    if (state == "Select" || !agent.activeAgent)
                     {
-                        steps.Add(step);
-                    }
-                    if (steps.Count == 3 && GameManager.enemy.stateName == "Attack")
-                    {
-                        punches.Add(GameManager.enemy.curAttack.type);
+                        steps.Clear();
+                        punches.Clear();
                     }
                 }
                 Assert.True(steps.SequenceEqual(new[] { 0.4f, 0.5f, 0.8f }) || steps.SequenceEqual(new[] { 0.45f, 0.9f, 0.6f }), string.Join(", ", steps));
