@@ -53,6 +53,8 @@ namespace Program.Tests
             global::GameService.OnReset();
             // Nor the auto mode a fight before switched (a new process reads it from the device again).
             typeof(GameManager).GetField("_AutoMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // Nor a fight a game before closed while it ran (GameManager.playing: the shop from a shortage opens over a fight).
+            typeof(GameManager).GetField("_playing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             // Nor the time scales a game closed mid-fight or mid-replay left (a replay's speed).
             TimeEx.Reset();
             global::Start.Prepare();
