@@ -273,8 +273,8 @@ namespace Program.Tests
                         punches.Clear();
                     }
                 }
-                Assert.True(steps.SequenceEqual(new[] { 0.4f, 0.5f, 0.8f }) || steps.SequenceEqual(new[] { 0.45f, 0.9f, 0.6f }), string.Join(", ", steps));
-                if (steps[0] == 0.4f)
+                Assert.True(steps.SequenceEqual(new[] { 0.8f, 0.9f, 1f }) || steps.SequenceEqual(new[] { 0.85f, 1.1f, 0.7f }), string.Join(", ", steps));
+                if (steps[0] == 0.8f)
                 {
                     Assert.Contains(AttackType.Hook, punches);
                 }
