@@ -525,6 +525,31 @@ namespace Program.Tests
             }
         }
 
+        // J30: out of breath (the stamina warning: its punches take the hit delay's penalty) the player's boxer still
+        // throws a whole jab: the hit lasts a finite positive time, the jab lands and the boxer is back at idle.
+        [Fact]
+        public void A_jab_on_low_stamina_has_a_finite_hit_delay_lands_and_ends()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                Character player = GameManager.player;
+                // An evade takes the breath out of the boxer, who punches out of it.
+                Assert.True(Player.Tap("EvadeRight"));
+                Player.Frames(3);
+                Assert.True(player.lowStamina, player.stateName + ", stamina " + player.staminaGauge);
+                float health = GameManager.enemy.curHP;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Assert.Equal("Attack", player.stateName);
+                float hitDelay = player.hitEndDelay - player.hitBeginDelay;
+                Assert.True(hitDelay > 0f && !float.IsInfinity(hitDelay), "hit delay " + hitDelay);
+                Player.RunFor(1f);
+                Assert.True(GameManager.enemy.curHP < health, "the jab did not land");
+                Assert.Equal("Idle", player.stateName);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The health the player's boxer loses to the opponent's left jab, met with the player's move.
         private static float DamageOfAJab(System.Action move)
         {
