@@ -133,7 +133,11 @@ public abstract class MegaPunchHandler
 
         //	강제로 멈춘 경우에만 종료.
         if (MonoSingleton<SequenceManager>.instance.IsPlaying(playingSequenceName))
+        {
             MonoSingleton<SequenceManager>.instance.Stop();
+            // The stopped cut-in never reaches its end, which resumes the round it paused (OnPreSeqStart).
+            MonoSingleton<GameManager>.instance.OnMegaPunchSeqEnd(target, true);
+        }
 
         playingSequenceName = string.Empty;
 

@@ -243,15 +243,7 @@ namespace Program.Tests
         {
             using (Game game = Game.Lobby())
             {
-                game.Tap("SkillButton");
-                game.Tap("SpecialTab");
-                game.Tap("Skill_601");
-                game.Tap("PurchasePopup/Buy");
-                game.WaitFor("Equip [button] \"Equip\"");
-                game.Tap("DetailPopup/Equip");
-                game.WaitFor("Equip [button] \"Unequip\"");
-                Player.Command("back");
-                Player.Command("back");
+                EquipTheMegaPunch(game);
                 StartLeagueFight(game);
 
                 game.WaitFor("\"Break time\"");
@@ -279,6 +271,49 @@ namespace Program.Tests
                 Assert.True(PoolExtension.IsSpawnPrefab(PoolExtension.PoolName.SkillEffect, "prefabs/effects/SkillEffect_601"));
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J30: a mega punch that the opponent's jab stops during its cut-in (which pauses the round) resumes the round:
+        // the clock runs on and the player's next jab lands.
+        [Fact]
+        public void A_mega_punch_stopped_by_the_opponents_hit_resumes_the_round()
+        {
+            using (Game game = Game.Lobby())
+            {
+                EquipTheMegaPunch(game);
+                StartLeagueFight(game);
+                // The rage the break's Rage gives.
+                GameManager.player.RageGauseRise();
+                Assert.True(game.RunUntil(() => GameManager.player.canUseMegaPunch), "rage " + GameManager.player.rageGauge);
+                float playerHealth = GameManager.player.curHP;
+                GameManager.enemy.Command(CommandID.Jab_L);
+                Assert.True(Player.Tap("MegaPunch"));
+                Assert.True(game.RunUntil(() => !GameManager.player.isPlayingMegaPunch), Game.Screen());
+                Assert.True(GameManager.player.curHP < playerHealth, "the opponent's jab did not land");
+                Assert.Equal(0, GameManager.player.gameResultAttribute.megaPunchSuccessfulCount);
+                Assert.True(GameManager.rounding, Game.Screen());
+                float left = GameTime.leftRoundTime;
+                float health = GameManager.enemy.curHP;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Player.RunFor(1f);
+                Assert.True(GameTime.leftRoundTime < left, "the clock stayed at " + left);
+                Assert.True(GameManager.enemy.curHP < health, "the jab did not land");
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The mega punch (skill 601, the skill tree's Special tab) bought and put in the preset's slot, back to the lobby.
+        private static void EquipTheMegaPunch(Game game)
+        {
+            game.Tap("SkillButton");
+            game.Tap("SpecialTab");
+            game.Tap("Skill_601");
+            game.Tap("PurchasePopup/Buy");
+            game.WaitFor("Equip [button] \"Equip\"");
+            game.Tap("DetailPopup/Equip");
+            game.WaitFor("Equip [button] \"Unequip\"");
+            Player.Command("back");
+            Player.Command("back");
         }
 
         // J15, J30: auto mode: in a photo match the player's boxer fights through the same AI agent as its opponent;
