@@ -91,11 +91,12 @@ public class ReplayFightMode : FightMode
     /// the replay is force quit and the scene goes back. If the rounds are over but the end has not
     /// been reached, a "not now" toast is shown and the press is consumed. Between rounds while not
     /// paused, the same toast is shown. Otherwise, while rounding or paused, the replay is force
-    /// quit and the scene goes back.
+    /// quit and the scene goes back. At the replay's end a popup's pause (its resume count) holds none of this.
     /// </summary>
     public override bool Back()
     {
-        if (IsBackButtonDisabled())
+        bool pausedAtEnd = GameManager.paused && MonoSingleton<ReplayManager>.instance.isEndGame;
+        if (!pausedAtEnd && IsBackButtonDisabled())
             return false;
 
         if (GameManager.roundEnd &&
