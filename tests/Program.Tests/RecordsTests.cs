@@ -298,7 +298,7 @@ namespace Program.Tests
                 WatchAsADefence(game);
                 Player.RunFor(600);
                 Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Again") && Game.Active("ReplayEnd/Exit")), Game.Screen());
-                Assert.Contains("\"Round 3\"", Game.Screen());
+                Assert.Equal(3, MonoSingleton<GameManager>.instance.currentRoundCount);
                 // The hits took the health they took in the fight (the attacker is the replay's opponent).
                 Assert.Equal(health[0], GameManager.enemy.curHP, 0.5f);
                 Assert.Equal(health[1], GameManager.player.curHP, 0.5f);
