@@ -56,7 +56,7 @@ namespace Program.Tests
             using (Game game = new Game())
             {
                 game.TutorialFight();
-                Assert.Equal("Tap the ring to punch!", GameObject.Find("TutorialText(Clone)").GetComponentInChildren<UILabel>().text);
+                Assert.Equal("Tap the ring!", GameObject.Find("TutorialText(Clone)").GetComponentInChildren<UILabel>().text);
                 GameManager.player.curDP = GameManager.player.maxHP * 0.2f;
                 Assert.True(game.RunUntil(() => GameManager.player.normalizeDP > 0.9f), "dp " + GameManager.player.normalizeDP);
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
