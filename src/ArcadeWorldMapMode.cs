@@ -289,7 +289,7 @@ public class InGameTutorialMode : FightMode
 
             GameManager.instance.ResetCharacter();
             GameManager.instance.PracticeModeEnd();
-            
+            GameManager.instance.QuitGame();
         }
 
         GameManager.instance.CountDownStop();

@@ -126,6 +126,27 @@ namespace Program.Tests
             }
         }
 
+        // J12: a second training bout in one session practises as the first did, not stuck on a break (the first's
+        // game ended on leaving it), and it too is given up back to the list.
+        [Fact]
+        public void A_second_training_bout_practises_as_the_first_and_ends()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Training");
+                for (int bout = 0; bout < 2; bout++)
+                {
+                    game.Tap("Npc2");
+                    game.Tap("Start");
+                    Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                    Assert.DoesNotContain("Break time", Game.Screen());
+                    game.Tap("GiveUp");
+                    game.WaitFor("\"Training gym\"");
+                }
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J10: the map's fight button opens the story fight's screen (the player, the spot, the AP it takes);
         // its fight button has the server start the fight against that NPC for its AP, and the fight begins.
         [Fact]
