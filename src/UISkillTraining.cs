@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public class UISkillTraining : UIPanelActivity {
+public class UISkillTraining : UIPanelActivity, Champion.IBackable {
     public GameObject[] roundButtons
 	{
 		get { return _roundButtons; }
@@ -131,6 +131,17 @@ public class UISkillTraining : UIPanelActivity {
 		base.OnExit();
 	}
 
+
+	// The back key asks as the Exit button does, and the ring stays; once Yes quits, the scene goes back.
+	public bool Back()
+	{
+		if (quitting)
+		{
+			return false;
+		}
+		OnExit();
+		return true;
+	}
 
 	public void ForceQuitGame()
 	{
