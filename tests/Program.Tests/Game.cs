@@ -57,6 +57,15 @@ namespace Program.Tests
             typeof(GameManager).GetField("_playing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             // Nor the time scales a game closed mid-fight or mid-replay left (a replay's speed).
             TimeEx.Reset();
+            // Nor the platform layer's singletons (a request a game before left unanswered keeps one busy: the stamp).
+            foreach (Type type in typeof(MaldivesUnity.MaldivesStamp).Assembly.GetTypes())
+            {
+                Type platform = type.BaseType;
+                if (platform != null && platform.IsGenericType && platform.GetGenericTypeDefinition() == typeof(MaldivesUnity.MaldivesBase<>))
+                {
+                    platform.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                }
+            }
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
