@@ -4,8 +4,9 @@
  * (training type 0) trains the skills, step by step (currentTrainingID) up to its level's last step;
  * the other coaches train the stats, one per training type. The game data brings the coaches the
  * player holds (COACH_LIST) and their states (COACH_STATUS_LIST); LoadCoachList asks the server for
- * them again ("Coach/RequestCoachList") after a coach was won or a training changed. StartTraining,
- * CompleteTraining (at its end, or at once for an ad) and LevelUpSkillCoach send the trainings' requests.
+ * them again ("Coach/RequestCoachList") as the coach screen is entered (CoachMode.PreProcessor) and
+ * after a coach was won or a training changed. StartTraining, CompleteTraining (at its end, or at once
+ * for an ad) and LevelUpSkillCoach send the trainings' requests.
  */
 using System;
 using System.Collections.Generic;

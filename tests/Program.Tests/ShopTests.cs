@@ -122,6 +122,27 @@ namespace Program.Tests
             }
         }
 
+        // J52: the glove sale is offered on entering the glove shop, once: not again after a restart.
+        [Fact]
+        public void The_glove_shop_offers_its_sale_on_entering_it_once()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.Contains("\"Glove sale\"", game.WaitFor("[DiscountPackageGuidPopup]"));
+                game.Tap("DiscountPackageGuidPopup/Close");
+
+                game.Restart();
+                game.TouchToStart();
+                game.Tap("Gear");
+                game.Tap("GearEnterPanel/GloveShop");
+                Assert.True(game.RunUntil(() => Game.Active("GloveShopTabPanel")), Seen());
+                Player.Settle();
+                Assert.False(Game.Active("DiscountPackageGuidPopup"), Seen());
+            }
+        }
+
         // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
         // its costume owned; kept over a restart.
         [Fact]

@@ -351,6 +351,12 @@ namespace Champion.SceneManagement
 			GameModeManager modes = MonoSingleton<GameModeManager>.instance;
 			if (modes != null)
 			{
+				// The next mode prepares before it is entered (GameMode.PreProcessor).
+				GameMode nextMode = modes.Get(next.gameMode);
+				if (nextMode != null && nextMode != modes.curGameMode)
+				{
+					nextMode.PreProcessor();
+				}
 				((IGameSceneHandler)modes).Change(next);
 				// The mode may show another background than the row's (MenuMode: the player's house).
 				if (modes.curGameMode != null)
