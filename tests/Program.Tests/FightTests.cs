@@ -634,10 +634,7 @@ namespace Program.Tests
             {
                 StartLeagueFight(game);
                 Character player = GameManager.player;
-                // An evade takes the breath out of the boxer, who punches out of it.
-                Assert.True(Player.Tap("EvadeRight"));
-                Player.Frames(3);
-                Assert.True(player.lowStamina, player.stateName + ", stamina " + player.staminaGauge);
+                JabUntilOutOfBreath();
                 float health = GameManager.enemy.curHP;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.Equal("Attack", player.stateName);
@@ -648,6 +645,48 @@ namespace Program.Tests
                 Assert.Equal("Idle", player.stateName);
                 Assert.Empty(Player.Errors);
             }
+        }
+
+        // J30: each jab spends a share of the stamina the round panel shows, a landed one wins a little of it back, so
+        // jabs in a row bring it down step by step to the warning; rested, it comes back.
+        [Fact]
+        public void Jabs_in_a_row_drain_the_stamina_step_by_step_and_it_comes_back_at_rest()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                Assert.True(JabUntilOutOfBreath() > 5);
+                float low = GameManager.player.staminaGauge;
+                Assert.Contains(string.Format("\"{0:P0}\"", low), Game.Screen());
+                Player.RunFor(3f);
+                Assert.False(GameManager.player.lowStamina, "stamina " + GameManager.player.staminaGauge);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
+        // The player's jabs, as fast as the boxer throws them, till its stamina is low: the first lands and takes the
+        // jab's cost less what a landed jab wins back off the gauge; the opponent evades the others, each of which
+        // takes the jab's cost and a miss's. Answers how many it took.
+        private static int JabUntilOutOfBreath()
+        {
+            var constants = Marlboro.Constants.ConstantTable.Items;
+            float jab = (float)constants[Marlboro.Constants.ConstantsType.ST_REDUCTION_RATE_OF_JAB];
+            float landed = (float)constants[Marlboro.Constants.ConstantsType.ST_RECOVERY_RATE_OF_JAB];
+            float miss = (float)constants[Marlboro.Constants.ConstantsType.ST_REDUCTION_RATE_OF_MISS];
+            int jabs = 0;
+            while (!GameManager.player.lowStamina)
+            {
+                float stamina = GameManager.player.staminaGauge, health = GameManager.enemy.curHP;
+                if (jabs++ > 0)
+                {
+                    GameManager.enemy.Command(CommandID.Evade_L);
+                }
+                Player.Command("touch 900 360");
+                Player.RunFor(0.6f);
+                Assert.Equal(jabs == 1, GameManager.enemy.curHP < health);
+                Assert.Equal(stamina - jab + (jabs == 1 ? landed : -miss), GameManager.player.staminaGauge, 3);
+            }
+            return jabs;
         }
 
         // The health the player's boxer loses to the opponent's left jab, met with the player's move.
