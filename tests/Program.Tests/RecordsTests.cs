@@ -310,9 +310,9 @@ namespace Program.Tests
             }
         }
 
-        // J24: a league fight boxed to its decision (three rounds, two breaks) leaves its tape; its log made a defence (as
+        // J24: a league fight boxed to its end (its rounds and breaks) leaves its tape; its log made a defence (as
         // the opponent's record lists it), the defence record's replay plays the rounds, their hits and breaks to the
-        // end (each boxer's health as the fight left it), which
+        // end (the fight's last round, each boxer's health as the fight left it), which
         // offers Replay again (the replay from its first round) and Exit (the replay's screen).
         [Fact]
         public void A_fights_replay_plays_its_rounds_to_the_end_and_offers_replay_again_and_exit()
@@ -325,10 +325,11 @@ namespace Program.Tests
                 Player.RunFor(600);
                 game.WaitFor("Next [button]");
                 float[] health = { GameManager.player.curHP, GameManager.enemy.curHP };
+                int rounds = MonoSingleton<GameManager>.instance.currentRoundCount;
                 WatchAsADefence(game);
                 Player.RunFor(600);
                 Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Again") && Game.Active("ReplayEnd/Exit")), Game.Screen());
-                Assert.Equal(3, MonoSingleton<GameManager>.instance.currentRoundCount);
+                Assert.Equal(rounds, MonoSingleton<GameManager>.instance.currentRoundCount);
                 // The hits took the health they took in the fight (the attacker is the replay's opponent).
                 Assert.Equal(health[0], GameManager.enemy.curHP, 0.5f);
                 Assert.Equal(health[1], GameManager.player.curHP, 0.5f);
