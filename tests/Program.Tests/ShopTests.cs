@@ -441,6 +441,40 @@ namespace Program.Tests
             }
         }
 
+        // J59: the sponsor's second grade: its achievement (level 5) reached by a league win, Achieve takes Bronze, then
+        // VIP_25 (the grade after Bronze); Equip equips it, kept over a restart with both grades' bonus.
+        [Fact]
+        public void A_vip_reaches_its_second_grade_once_its_achievement_is_done()
+        {
+            using (Game game = Game.Lobby())
+            {
+                Member me = FightTests.StartLeagueFight(game);
+                me.User["LEVEL"] = 4;
+                me.User["LEVEL_EXP"] = 490;
+                GameManager.enemy.curDP = 1;
+                GameManager.enemy.curHP = 1;
+                Player.Touch(new UnityEngine.Vector2(900, 360), new UnityEngine.Vector2(900, 360));
+                game.WaitFor("LevelUpOK [button]");
+                game.Tap("LevelUpOK");
+                game.WaitFor("Next [button]");
+                game.Tap("Next");
+                game.Tap("Back");
+                game.Tap("Gear");
+                game.Tap("Sponsor");
+                VipManager vips = MonoSingleton<VipManager>.instance;
+                game.Tap("VipUpgradePanel/Achieve");
+                Assert.True(game.RunUntil(() => vips.GetVipLevel(1) == 1), Seen());
+                game.Tap("VipUpgradePanel/Achieve");
+                Assert.True(game.RunUntil(() => vips.GetVipLevel(1) == 2), Seen());
+                game.Tap("VipUpgradePanel/Equip");
+
+                game.Restart();
+                game.TouchToStart();
+                Assert.Equal(VipGradeType.VIP_25, vips.GetCurrentEquip().type);
+                Assert.Equal(15f, vips.GetTotalChance(vips.GetCurrentEquip()));
+            }
+        }
+
         // J53: the gear menu's glove shop, opening on its Boxes tab (the one tab it has): a bronze box bought for gold and a silver box for a gacha ticket,
         // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
         [Fact]

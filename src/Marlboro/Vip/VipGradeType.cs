@@ -5,6 +5,6 @@ namespace Marlboro.Vip
 	{
 		VIP_GRADE_NONE = 0,
 		Bronze = 1,
-		VIP_25 = 25,
+		VIP_25 = 2,
 	}
 }
