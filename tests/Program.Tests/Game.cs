@@ -57,6 +57,8 @@ namespace Program.Tests
             typeof(GameManager).GetField("_playing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             // Nor the time scales a game closed mid-fight or mid-replay left (a replay's speed).
             TimeEx.Reset();
+            // Nor the opponents a league search of a game before left to be asked for next (for 100 real seconds).
+            global::MatchService.ResetSearchUserListData();
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
