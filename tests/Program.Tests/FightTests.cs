@@ -590,6 +590,24 @@ namespace Program.Tests
             }
         }
 
+        // A stroke made while the punch before it flies is the combo's next punch: the boxer's state machine takes it once
+        // that punch is over (invoked, after its end), so it lands too and the boxer stands idle again.
+        [Fact]
+        public void A_hook_stroked_while_a_jab_flies_follows_it_and_lands()
+        {
+            using (Game game = Game.Lobby())
+            {
+                StartLeagueFight(game);
+                Player.Settle();
+                float health = GameManager.enemy.curHP;
+                Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
+                Player.Touch(new Vector2(800, 360), new Vector2(1000, 360));
+                Assert.True(game.RunUntil(() => GameManager.enemy.curHP < health && GameManager.player.stateName == "Idle"), GameManager.player.stateName);
+                Assert.Equal(1, GameManager.player.gameResultAttribute.hookHitCount);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The health the player's boxer loses to the opponent's left jab, met with the player's move.
         private static float DamageOfAJab(System.Action move)
         {
