@@ -211,6 +211,11 @@ namespace Program.Tests
                 Assert.True(PhotoMatchManager.instance.isPlayerUseMyCharacter);
 
                 FightTests.HoldTheOpponent(game);
+                // The player takes its boxer from its AI as a touch does (the auto mode off; a jab touched while the AI's own
+                // right jab ends would be lost: a punch doesn't follow itself), and jabs once it stands idle or in the guard
+                // the AI left up.
+                GameManager.OnPlayerInput();
+                Assert.True(game.RunUntil(() => GameManager.player.stateName == "Idle" || GameManager.player.stateName == "Block"), GameManager.player.stateName);
                 float health = GameManager.enemy.curHP;
                 Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                 Assert.True(game.RunUntil(() => GameManager.enemy.curHP < health), "the opponent's health stayed at " + health);
