@@ -208,8 +208,8 @@ namespace Program.Tests
         }
 
         // J17, J30: the opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
-        // punches, fakes (the fake time), guards and evades, and its punches take health off the player's boxer; behind
-        // on points under the player's jabs it evades them (the evade chance).
+        // punches, fakes (the fake time), guards and evades, and its punches take health off the player's boxer; well
+        // behind on points it turns to evading the player's jab (the evade chance).
         [Fact]
         public void The_league_opponent_fights_back_and_its_punches_take_health_off_the_player()
         {
@@ -217,13 +217,10 @@ namespace Program.Tests
             {
                 StartLeagueFight(game, true);
                 float health = GameManager.player.curHP;
-                System.Collections.Generic.Dictionary<string, HutongGames.PlayMaker.FsmVariables> modules = new System.Collections.Generic.Dictionary<string, HutongGames.PlayMaker.FsmVariables>();
-                foreach (PlayMakerFSM fsm in AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>())
-                {
-                    modules[fsm.FsmName] = fsm.FsmVariables;
-                }
+                System.Collections.Generic.Dictionary<string, PlayMakerFSM> modules = AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>().ToDictionary(fsm => fsm.FsmName);
                 System.Collections.Generic.HashSet<string> moves = new System.Collections.Generic.HashSet<string>();
-                for (int i = 0; i < 1800 && !(moves.Count == 3 && GameManager.player.curHP < health && modules["RandomAction"].GetFsmFloat("fakeTime").Value > 0); i++)
+                // Its moves are drawn at random: the whole fight (three rounds and their breaks) may pass before all show.
+                for (int i = 0; i < 5400 && !(moves.Count == 3 && GameManager.player.curHP < health && modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0); i++)
                 {
                     Player.Frame();
                     if (GameManager.enemy.stateName == "Attack" || GameManager.enemy.stateName == "Block" || GameManager.enemy.stateName == "Evade")
@@ -232,17 +229,24 @@ namespace Program.Tests
                     }
                 }
                 Assert.Equal(3, moves.Count);
-                Assert.True(modules["RandomAction"].GetFsmFloat("fakeTime").Value > 0, "no fake");
-                for (int i = 0; i < 1800 && modules["EvadeAttack"].GetFsmFloat("evadeChance").Value == 0; i++)
+                Assert.True(modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0, "no fake");
+                Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
+                // Its points cut to a quarter of the player's, the fuzzy rule turns it to EvadeAttack: each time it
+                // watches for the player's attack, the player jabs, until it evades one.
+                GameManager.enemy.curDP = GameManager.enemy.maxHP * GameManager.player.normalizeDP / 4;
+                PlayMakerFSM evading = modules["EvadeAttack"];
+                string watched = null;
+                for (int i = 0; i < 1800 && evading.FsmVariables.GetFsmFloat("evadeChance").Value == 0; i++)
                 {
                     Player.Frame();
-                    if (i % 15 == 0)
+                    string state = evading.enabled ? evading.ActiveStateName : null;
+                    if (state == "Watch" && watched != "Watch")
                     {
                         Player.Touch(new Vector2(900, 360), new Vector2(900, 360));
                     }
+                    watched = state;
                 }
-                Assert.True(modules["EvadeAttack"].GetFsmFloat("evadeChance").Value > 0, "no evade against a jab");
-                Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
+                Assert.True(evading.FsmVariables.GetFsmFloat("evadeChance").Value > 0, "no evade against a jab");
                 // The round panel names both boxers.
                 Assert.Equal("Ironfist", Player.FindTarget("RoundPanel/Player/Info/Name").GetComponent<UILabel>().text);
                 Assert.Equal(MonoSingleton<GameManager>.instance.searchedData.name, Player.FindTarget("RoundPanel/Enemy/Info/Name").GetComponent<UILabel>().text);
