@@ -59,6 +59,15 @@ namespace Program.Tests
             TimeEx.Reset();
             // Nor the opponents a league search of a game before left to be asked for next (for 100 real seconds).
             global::MatchService.ResetSearchUserListData();
+            // Nor the platform layer's singletons (MaldivesBase): one whose request a game before closed unanswered stays
+            // busy (the day's attendance stamp was never sent again).
+            foreach (Type type in typeof(MaldivesUnity.MaldivesStamp).Assembly.GetTypes())
+            {
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(MaldivesUnity.MaldivesBase<>))
+                {
+                    type.BaseType.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                }
+            }
             global::Start.Prepare();
             foreach (string host in new List<string>(Player.Hosts.Keys))
             {
