@@ -231,9 +231,9 @@ namespace Program.Tests
                 Assert.Equal(3, moves.Count);
                 Assert.True(modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0, "no fake");
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
-                // Its points cut to a quarter of the player's, the fuzzy rule turns it to EvadeAttack: each time it
+                // Its points cut to a tenth of the player's, the fuzzy rule turns it to EvadeAttack: each time it
                 // watches for the player's attack, the player jabs, until it evades one.
-                GameManager.enemy.curDP = GameManager.enemy.maxHP * GameManager.player.normalizeDP / 4;
+                GameManager.enemy.curDP = GameManager.enemy.maxHP * GameManager.player.normalizeDP / 10;
                 PlayMakerFSM evading = modules["EvadeAttack"];
                 string watched = null;
                 for (int i = 0; i < 1800 && evading.FsmVariables.GetFsmFloat("evadeChance").Value == 0; i++)
