@@ -195,7 +195,8 @@ namespace Program.Tests
             return this;
         }
 
-        // A new device signs in as a new guest, skips the intro's cut-scene and stands in the tutorial fight's first round.
+        // A new device signs in as a new guest, skips the intro's cut-scene and stands in the tutorial fight's first round,
+        // its first step's state machine started (the frame after the round's start: its guide is up).
         public void TutorialFight()
         {
             Start();
@@ -205,7 +206,8 @@ namespace Program.Tests
             Tap("TouchToStart");
             Assert.True(RunUntil(() => Active("TutorialPanel")), Screen());
             Tap("Skip");
-            Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Screen());
+            Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding
+                && IntroTutorialManager.instance.currentinGameTutorial.GetComponent<PlayMakerFSM>().ActiveStateName != ""), Screen());
         }
 
         // The tutorial fight's evade step: the player evades the opponent's jab (the fight resumes after its count-down
