@@ -198,7 +198,8 @@ namespace Program.Tests
                 game.Tap("Clan");
                 game.WaitFor("Train hard, fight fair");
                 game.Tap("ClanWar");
-                Assert.Contains("\"Stage 1\"", game.WaitFor("Attacks 0/3"));
+                // The attacks come with the war, the rival's stages with a request after it.
+                Assert.Contains("Attacks 0/3", game.WaitFor("\"Stage 1\""));
                 game.Tap("Stages/Row(Clone)");
                 game.WaitFor("Quick Feet");
                 game.Tap("ClanWarPopup/Fight");

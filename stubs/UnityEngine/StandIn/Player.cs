@@ -140,9 +140,15 @@ namespace UnityEngine.StandIn
         // (up to timeoutSeconds of real time).
         public static void Settle(float timeoutSeconds = 30f)
         {
+            float deadline = Time.realtimeSinceStartup + timeoutSeconds;
             RunFor(1f);
-            RunWhilePending(timeoutSeconds);
-            RunFor(0.5f);
+            // A request the answer of one before sends starts a frame later: the half second after is waited out again.
+            do
+            {
+                RunWhilePending(deadline - Time.realtimeSinceStartup);
+                RunFor(0.5f);
+            }
+            while ((PendingRequests > 0 || Scenes.Busy) && Time.realtimeSinceStartup < deadline && !quitRequested);
         }
 
         // Lets the game run while web requests or scene loads are pending (up to timeoutSeconds of real time).
