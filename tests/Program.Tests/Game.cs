@@ -59,6 +59,9 @@ namespace Program.Tests
             TimeEx.Reset();
             // Nor the opponents a league search of a game before left to be asked for next (for 100 real seconds).
             global::MatchService.ResetSearchUserListData();
+            // Nor the skill levels a game before chose to buy when it went to training for the points (the skill's detail
+            // popup hands them back on its next opening).
+            Champion.UI.UISkillDetailPopup._abilityIncrease01 = Champion.UI.UISkillDetailPopup._abilityIncrease02 = Champion.UI.UISkillDetailPopup._abilityIncrease03 = 0;
             // Nor the platform layer's singletons (MaldivesBase): one whose request a game before closed unanswered stays
             // busy (the day's attendance stamp was never sent again).
             foreach (Type type in typeof(MaldivesUnity.MaldivesStamp).Assembly.GetTypes())
