@@ -57,13 +57,18 @@ namespace Program.Tests
             typeof(GameManager).GetField("_playing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             // Nor the time scales a game closed mid-fight or mid-replay left (a replay's speed).
             TimeEx.Reset();
-            // Nor the platform layer's singletons (a request a game before left unanswered keeps one busy: the stamp).
+            // Nor the opponents a league search of a game before left to be asked for next (for 100 real seconds).
+            global::MatchService.ResetSearchUserListData();
+            // Nor the skill levels a game before chose to buy when it went to training for the points (the skill's detail
+            // popup hands them back on its next opening).
+            Champion.UI.UISkillDetailPopup._abilityIncrease01 = Champion.UI.UISkillDetailPopup._abilityIncrease02 = Champion.UI.UISkillDetailPopup._abilityIncrease03 = 0;
+            // Nor the platform layer's singletons (MaldivesBase): one whose request a game before closed unanswered stays
+            // busy (the day's attendance stamp was never sent again).
             foreach (Type type in typeof(MaldivesUnity.MaldivesStamp).Assembly.GetTypes())
             {
-                Type platform = type.BaseType;
-                if (platform != null && platform.IsGenericType && platform.GetGenericTypeDefinition() == typeof(MaldivesUnity.MaldivesBase<>))
+                if (type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(MaldivesUnity.MaldivesBase<>))
                 {
-                    platform.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                    type.BaseType.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
                 }
             }
             global::Start.Prepare();
@@ -193,7 +198,8 @@ namespace Program.Tests
             return this;
         }
 
-        // A new device signs in as a new guest, skips the intro's cut-scene and stands in the tutorial fight's first round.
+        // A new device signs in as a new guest, skips the intro's cut-scene and stands in the tutorial fight's first round,
+        // its first step's state machine started (the frame after the round's start: its guide is up).
         public void TutorialFight()
         {
             Start();
@@ -203,7 +209,8 @@ namespace Program.Tests
             Tap("TouchToStart");
             Assert.True(RunUntil(() => Active("TutorialPanel")), Screen());
             Tap("Skip");
-            Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding), Screen());
+            Assert.True(RunUntil(() => GameManager.instance.curSceneName == "TutorialFightMode" && GameManager.rounding
+                && IntroTutorialManager.instance.currentinGameTutorial.GetComponent<PlayMakerFSM>().ActiveStateName != ""), Screen());
         }
 
         // The tutorial fight's evade step: the player evades the opponent's jab (the fight resumes after its count-down
