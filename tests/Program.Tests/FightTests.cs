@@ -232,13 +232,19 @@ namespace Program.Tests
                 Assert.True(modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0, "no fake");
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
                 // Its points cut to a tenth of the player's, the fuzzy rule turns it to EvadeAttack: each time it
-                // watches for the player's attack, the player jabs, until it evades one.
-                GameManager.enemy.curDP = GameManager.enemy.maxHP * GameManager.player.normalizeDP / 10;
+                // watches for the player's attack, the player jabs, until it evades one (a player's boxer knocked down
+                // by the watch's end gets up by taps first).
                 PlayMakerFSM evading = modules["EvadeAttack"];
                 string watched = null;
                 for (int i = 0; i < 1800 && evading.FsmVariables.GetFsmFloat("evadeChance").Value == 0; i++)
                 {
                     Player.Frame();
+                    if (GameManager.player.isDown)
+                    {
+                        Player.Touch(new Vector2(640, 360), new Vector2(640, 360));
+                        continue;
+                    }
+                    GameManager.enemy.curDP = Mathf.Min(GameManager.enemy.curDP, GameManager.enemy.maxHP * GameManager.player.normalizeDP / 10);
                     string state = evading.enabled ? evading.ActiveStateName : null;
                     if (state == "Watch" && watched != "Watch")
                     {
