@@ -6,6 +6,8 @@
 //   touch <x> <y> [<x2> <y2>]   a finger put down and lifted (pixels; a tap on the button under it too), or a
 //                               stroke; it takes only its frames and the requests it waits for (tap, type and back
 //                               let the game run 1.5 s at least)
+//   press <object>              a finger put down on that object and held there (OnPress(true): a tooltip shows)
+//   release                     the held finger lifted (OnPress(false) to the object it was put down on)
 //   back                        the back key (to a plugin's native dialog when one is over the game)
 //   wait <seconds>              let the game run that long (and on while requests are pending)
 //   screen                      print what is on the screen
@@ -210,6 +212,14 @@ namespace UnityEngine.StandIn
                     Touch(new Vector2(v[0], v[1]), new Vector2(v[2], v[3]));
                     RunWhilePending();
                     break;
+                case "press":
+                    Press(rest);
+                    Settle();
+                    break;
+                case "release":
+                    Release();
+                    Settle();
+                    break;
                 case "back":
                     if (!NativeDialog.Back())
                         Input.PressKey(KeyCode.Escape);
@@ -229,7 +239,7 @@ namespace UnityEngine.StandIn
                     quitRequested = true;
                     break;
                 default:
-                    Output.WriteLine("unknown command: " + verb + " (tap, type, touch, back, wait, screen, quit)");
+                    Output.WriteLine("unknown command: " + verb + " (tap, type, touch, press, release, back, wait, screen, quit)");
                     break;
             }
             Output.Flush();
@@ -285,6 +295,35 @@ namespace UnityEngine.StandIn
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return true;
+        }
+
+        // The object a finger is held on (press), until release lifts it.
+        private static GameObject pressed;
+
+        public static bool Press(string nameOrPath)
+        {
+            GameObject go = FindTarget(nameOrPath);
+            if (go == null)
+            {
+                Output.WriteLine("no such object on the screen: " + nameOrPath);
+                return false;
+            }
+            Release();
+            Output.WriteLine("press " + World.PathOf(go));
+            pressed = go;
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        public static void Release()
+        {
+            if (pressed == null)
+                return;
+            GameObject go = pressed;
+            pressed = null;
+            Output.WriteLine("release " + World.PathOf(go));
+            if (!go.destroyed)
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         }
 
         // A finger on the screen (pixels, from the bottom left) put down at from and lifted at to: the touch begins
