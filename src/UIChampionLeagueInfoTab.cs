@@ -1,6 +1,6 @@
 /*
  * Picks a league guide image address from the common resources, using the clan address when the
- * opening intent carries the clan help flag and the champion address otherwise, and downloads it
+ * opening intent's clan help flag is set and the champion address otherwise, and downloads it
  * into the texture. If the download fails, a pooled network notice is spawned under the texture.
  * When the tab is disabled, that notice goes back to the pool.
  */
@@ -23,7 +23,7 @@ public class UIChampionLeagueInfoTab : UITabPanel
 
     protected override void OnEnterPanel(Intent intent)
     {
-	if (intent.Contains("IS_CLAN_HELP_POPUP"))
+	if (intent.GetValue<bool>("IS_CLAN_HELP_POPUP"))
 	{
 	    cachedUrl = CommonResource.Instance.Resources["TC_CLAN_LEAGUE_INFO_URL"];
 	}
