@@ -10,7 +10,7 @@ namespace Champion
 	{
 		public static void Share(string body, string filePath, string url, string subject, string mimeType, bool chooser, string chooserText)
 		{
-			Debug.Log(string.Format("Share{0} ({1}): {2} | {3} | {4} | {5} | {6}",
+			UnityEngine.Debug.Log(string.Format("Share{0} ({1}): {2} | {3} | {4} | {5} | {6}",
 				chooser ? " via chooser" : string.Empty, mimeType, subject, body, chooserText, url, filePath));
 		}
 	}
