@@ -127,7 +127,7 @@ namespace Program.Tests
         }
 
         // J12: a second training bout in one session practises as the first did, not stuck on a break (the first's
-        // game ended on leaving it), and it too is given up back to the list.
+        // game ended on leaving it), and it too is given up back to the list; the list's back goes to the lobby.
         [Fact]
         public void A_second_training_bout_practises_as_the_first_and_ends()
         {
@@ -143,6 +143,8 @@ namespace Program.Tests
                     game.Tap("GiveUp");
                     game.WaitFor("\"Training gym\"");
                 }
+                game.Tap("Back");
+                Assert.True(game.RunUntil(() => Game.Active("MainPanel")), Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }

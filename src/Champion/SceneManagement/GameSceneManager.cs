@@ -177,12 +177,17 @@ namespace Champion.SceneManagement
 
 			// A fight that has ended is not entered again: Back passes over the scenes of fights and
 			// dismisses their modes; a mode that goes elsewhere on its dismissal (RankerMatchFightMode:
-			// the Menu) ends the Back there.
-			while (history.Count > 0 && IsFight(history[history.Count - 1].scene))
+			// the Menu) ends the Back there. It passes over the scene it stands in too (the list a fight
+			// left to and came back to: InGameTutorialSelectMode after a practice).
+			while (history.Count > 0 && (IsFight(history[history.Count - 1].scene) || IsCurrent(history[history.Count - 1].scene)))
 			{
-				GameSceneData fight = history[history.Count - 1].scene;
+				GameSceneData passed = history[history.Count - 1].scene;
 				history.RemoveAt(history.Count - 1);
-				MonoSingleton<GameModeManager>.instance.Get(fight.gameMode).DismissMode();
+				if (IsCurrent(passed))
+				{
+					continue;
+				}
+				MonoSingleton<GameModeManager>.instance.Get(passed.gameMode).DismissMode();
 				if (!isDone)
 				{
 					return true;
@@ -197,6 +202,11 @@ namespace Champion.SceneManagement
 			history.RemoveAt(history.Count - 1);
 			StartCoroutine(Change(last.scene, ctx ?? last.context, last));
 			return true;
+		}
+
+		private bool IsCurrent(GameSceneData scene)
+		{
+			return current != null && string.Equals(current.name, scene.name, StringComparison.OrdinalIgnoreCase);
 		}
 
 		private static bool IsFight(GameSceneData scene)
