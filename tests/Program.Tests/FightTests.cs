@@ -378,7 +378,7 @@ namespace Program.Tests
         }
 
         // The mega punch (skill 601, the skill tree's Special tab) bought and put in the preset's slot, back to the lobby.
-        private static void EquipTheMegaPunch(Game game)
+        internal static void EquipTheMegaPunch(Game game)
         {
             game.Tap("SkillButton");
             game.Tap("SpecialTab");

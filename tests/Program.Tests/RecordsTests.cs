@@ -384,6 +384,30 @@ namespace Program.Tests
             }
         }
 
+        // J24, J30: a mega punch that the opponent's jab stopped is replayed (the sync system plays its events, the mega
+        // punch's end lets the replay's clock go on) and the replay goes on to its end.
+        [Fact]
+        public void A_stopped_mega_punchs_replay_goes_on_to_the_fights_end()
+        {
+            using (Game game = Game.Lobby())
+            {
+                FightTests.EquipTheMegaPunch(game);
+                FightTests.StartLeagueFight(game);
+                GameManager.player.RageGauseRise();
+                Assert.True(game.RunUntil(() => GameManager.player.canUseMegaPunch), "rage " + GameManager.player.rageGauge);
+                GameManager.enemy.Command(CommandID.Jab_L);
+                Assert.True(Player.Tap("MegaPunch"));
+                Assert.True(game.RunUntil(() => !GameManager.player.isPlayingMegaPunch), Game.Screen());
+                Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
+                game.Tap("GiveUp");
+                game.WaitFor("Next [button]");
+                WatchAsADefence(game);
+                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Exit")), Game.Screen());
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // The fight just fought made a defence (its log as the opponent's record lists it): after a restart, the defence
         // record's replay is watched.
         private static void WatchAsADefence(Game game)

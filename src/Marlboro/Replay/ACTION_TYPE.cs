@@ -25,7 +25,8 @@ namespace Marlboro.Replay
 		IN_OUT_CLINCH_STATE,
 		MEGAPUNCH_END,
 		MEGAPUNCH_START,
-		MEGA_PUNCH,
+		// What the sync system plays a mega punch's events up to: its end, the fight records it for the one that threw it.
+		MEGA_PUNCH = MEGAPUNCH_END,
 		RESULT_GAME = ROUND_RESULT,
 		RESULT_STATE = 22,
 		ROUND_RESULT,

@@ -79,17 +79,25 @@ namespace Marlboro.Replay
 					break;
 				}
 				case ACTION_TYPE.MEGAPUNCH_START:
+					// The replay's clock waits while the sync system plays the mega punch's events, up to its end.
 					boxer.Command(CommandID.MegaPunch, Arg(args, 0));
+					MonoSingleton<ReplayManager>.instance.OnSyncMegaPunch();
+					break;
+				case ACTION_TYPE.MEGAPUNCH_END:
+					// Where the tape's mega punch ended (stopped by a hit, in the fight), the replayed one ends too.
+					boxer.skillSystem.EndMegaPunch();
+					MonoSingleton<ReplayManager>.instance.OnSyncMegaPunchEnd();
 					break;
 				case ACTION_TYPE.RESULT_STATE:
 				{
 					// "<result>,<damage HP>,<damage DP>,<rage>": the hit as the fight resolved it, on the opponent (a
-					// mega punch's and the sync system's own results aside).
+					// mega punch's and the sync system's own results aside, and a hit whose punch the replay has already ended: the
+					// sync system plays a mega punch's events after its cut-in's wait).
 					AttackResultType type;
 					float damageHP;
 					float damageDP;
 					Character target = GameManager.GetOpponent(boxer);
-					if (target != null && Enum.TryParse(Arg(args, 0), out type) && TryFloat(Arg(args, 1), out damageHP)
+					if (target != null && boxer.curAttack != null && Enum.TryParse(Arg(args, 0), out type) && TryFloat(Arg(args, 1), out damageHP)
 						&& TryFloat(Arg(args, 2), out damageDP) && !MonoSingleton<ReplayManager>.instance.CheckEventException(eventData, type))
 					{
 						game.FakeAttackResult(boxer, target, new AttackResult(boxer, target, type, damageHP, damageDP, false, false, target.curDP <= damageDP));
