@@ -384,10 +384,13 @@ namespace Program.Tests
             }
         }
 
-        // J24, J30: a mega punch that the opponent's jab stopped is replayed (the sync system plays its events, the mega
-        // punch's end lets the replay's clock go on) and the replay goes on to its end.
-        [Fact]
-        public void A_stopped_mega_punchs_replay_goes_on_to_the_fights_end()
+        // J24, J30: a fight's mega punch is replayed by the sync system (the replay's clock waits on it, its end lets the
+        // clock go on): one that lands takes the health it took in the fight, one that the opponent's jab stopped takes
+        // none, and the replay goes on to its end.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void A_mega_punchs_replay_takes_the_health_the_fights_took_and_goes_on_to_the_end(bool stopped)
         {
             using (Game game = Game.Lobby())
             {
@@ -395,15 +398,21 @@ namespace Program.Tests
                 FightTests.StartLeagueFight(game);
                 GameManager.player.RageGauseRise();
                 Assert.True(game.RunUntil(() => GameManager.player.canUseMegaPunch), "rage " + GameManager.player.rageGauge);
-                GameManager.enemy.Command(CommandID.Jab_L);
+                if (stopped)
+                {
+                    GameManager.enemy.Command(CommandID.Jab_L);
+                }
                 Assert.True(Player.Tap("MegaPunch"));
                 Assert.True(game.RunUntil(() => !GameManager.player.isPlayingMegaPunch), Game.Screen());
+                float health = GameManager.enemy.curHP;
+                Assert.Equal(stopped, health == GameManager.enemy.maxHP);
                 Assert.True(game.RunUntil(() => Player.Tap("Pause") && Game.Active("GiveUp")), Game.Screen());
                 game.Tap("GiveUp");
                 game.WaitFor("Next [button]");
+                // The defence's replay: the fight's opponent is the player's side.
                 WatchAsADefence(game);
-                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
                 Assert.True(game.RunUntil(() => Game.Active("ReplayEnd/Exit")), Game.Screen());
+                Assert.Equal(health, GameManager.player.curHP);
                 Assert.Empty(Player.Errors);
             }
         }

@@ -11,8 +11,9 @@ namespace Marlboro.Replay
 		Boxer_Down,
 		BreakTimeUIEnd,
 		BreakTimeUIuISelect,
-		COUNTER_ATTACK,
-		CUSTOM_ATTACK,
+		// What the sync system takes a mega punch's hits from: the hit results the fight records (RESULT_STATE).
+		COUNTER_ATTACK = RESULT_STATE,
+		CUSTOM_ATTACK = 9,
 		END_ROUND,
 		EVADE,
 		EVADE_GUARD,

@@ -84,15 +84,14 @@ namespace Marlboro.Replay
 					MonoSingleton<ReplayManager>.instance.OnSyncMegaPunch();
 					break;
 				case ACTION_TYPE.MEGAPUNCH_END:
-					// Where the tape's mega punch ended (stopped by a hit, in the fight), the replayed one ends too.
-					boxer.skillSystem.EndMegaPunch();
+					// The replay's clock goes on once the replayed mega punch is over.
 					MonoSingleton<ReplayManager>.instance.OnSyncMegaPunchEnd();
 					break;
 				case ACTION_TYPE.RESULT_STATE:
 				{
 					// "<result>,<damage HP>,<damage DP>,<rage>": the hit as the fight resolved it, on the opponent (a
-					// mega punch's and the sync system's own results aside, and a hit whose punch the replay has already ended: the
-					// sync system plays a mega punch's events after its cut-in's wait).
+					// mega punch's and the sync system's own results aside, and a hit whose punch the replay has already
+					// ended: the sync system plays a mega punch's events after its cut-in's wait).
 					AttackResultType type;
 					float damageHP;
 					float damageDP;
