@@ -228,7 +228,7 @@ namespace Program.Tests
                         moves.Add(GameManager.enemy.stateName);
                     }
                 }
-                Assert.Equal(3, moves.Count);
+                Assert.True(moves.Count == 3, string.Join(",", moves) + " " + GameManager.player.stateName + " " + Game.Screen());
                 Assert.True(modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0, "no fake");
                 Assert.True(GameManager.player.curHP < health, "the player's health stayed at " + health);
                 // Its points cut to a tenth of the player's, the fuzzy rule turns it to EvadeAttack: each time it
