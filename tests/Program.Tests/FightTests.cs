@@ -139,9 +139,15 @@ namespace Program.Tests
                 float health = enemy.curHP;
                 Assert.True(health > enemy.maxHP / 3, "health left at the down: " + health);
                 Assert.True(game.RunUntil(CountShown), Game.Screen());
-                Assert.True(game.RunUntil(() => GameManager.rounding), Game.Screen());
+                for (int i = 0; i < 3600 && !GameManager.rounding; i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(GameManager.rounding, Game.Screen());
                 Assert.False(enemy.isDown);
-                Assert.True(enemy.curHP > 0 && enemy.curDP > 0, enemy.curHP + "/" + enemy.curDP);
+                // Its down points rolled back up to its health as it stood: a punch that puts it down again as soon
+                // as the round runs takes them to 0 for good, and that down is counted.
+                Assert.True(enemy.curHP > 0 && enemy.curDP >= enemy.curHP, enemy.curHP + "/" + enemy.curDP);
                 Assert.Empty(Player.Errors);
             }
         }
