@@ -58,8 +58,8 @@ namespace MaldivesUnity
 		}
 
 		/// <summary>
-		/// Selects the platform's channel and runs its init, login and my-data steps, stopping at the
-		/// first that fails.
+		/// Selects the platform's channel and runs its init, login, my-data and friend-data steps (the
+		/// platform friends the invite tab lists), stopping at the first that fails.
 		/// </summary>
 		public static void Connect(PlatformType platform, MaldivesChannelComponent.OnActionResult result)
 		{
@@ -83,7 +83,15 @@ namespace MaldivesUnity
 					MaldivesChannelManager.ChannelingState = State.Channeling_RequestMyData;
 					channel.RequestMyData((MaldivesResult myDataResult) =>
 					{
-						MaldivesChannelManager.Finish(myDataResult.isSuccess ? State.Channeling_Ready : State.None, myDataResult, result);
+						if (!myDataResult.isSuccess)
+						{
+							MaldivesChannelManager.Finish(State.None, myDataResult, result);
+							return;
+						}
+						channel.RequestFriendData((MaldivesResult friendDataResult) =>
+						{
+							MaldivesChannelManager.Finish(friendDataResult.isSuccess ? State.Channeling_Ready : State.None, friendDataResult, result);
+						});
 					});
 				});
 			});

@@ -4,7 +4,9 @@
 // it], INVITED [idx of the players it invited], GIFT_COUNT, RELEASE_COUNT,
 // DAY (the ticks of the day the counts are of), GIFT_TIMES {"<idx>": ticks of the last gift}}. The limits are the seed's
 // "social" {friendsLimit, giftLimit, breakUpLimit, giftHours, inviteReward (a GameItemReward)}, as ConstantTable's
-// Social_Friends_Limit, Social_Gift_Send_Limit and Social_Friends_Breakup_Limit.
+// Social_Friends_Limit, Social_Gift_Send_Limit and Social_Friends_Breakup_Limit; its inviteRewards [FriendInviteData
+// {InviteReachingPoint, Rewards [RewardItem]}], five, are the game data's INVITE_REWARD_LIST: the invite tab's milestones
+// for the member's USER_DATA FRIEND_INVITE_COUNT.
 //   Social/EnterFriend -> IS_SOCIAL_SYNC (false), SOCIAL_STATUS, GAME_FRIEND_LIST, SOCIAL_FRIEND_LIST ([]), TIME_LIST
 //   Social/SendGift TARGET_MEMBER_IDX -> TIME_INFO, SOCIAL_STATUS, WEALTH_DATA, USER_DATA: the friend's league score in
 //     S_COIN for the member, once in giftHours a friend, giftLimit a day (3100), nothing from a friend of score 0 (3104)
@@ -466,6 +468,7 @@ namespace GameServer
 				}
 			}
 			answer["FRIEND_LIST"] = list;
+			answer["INVITE_REWARD_LIST"] = Json.Copy(Json.List(FriendService.Settings(call), "inviteRewards"));
 			JsonObject gacha = Json.Object(call.State.Doc, "friendGacha");
 			if (gacha != null)
 			{

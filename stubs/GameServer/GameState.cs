@@ -33,6 +33,15 @@ namespace GameServer
 					}
 				}
 			}
+			// So does an in-game event (EndDays): it ends that long after the state is seeded.
+			foreach (JsonObject gameEvent in Json.Objects(Json.Array(doc, "inGameEvents")))
+			{
+				if (Json.Has(gameEvent, "EndDays"))
+				{
+					gameEvent["EndTime"] = GameState.Now + TimeSpan.FromDays(Json.Double(gameEvent, "EndDays")).Ticks;
+					gameEvent.Remove("EndDays");
+				}
+			}
 		}
 
 		public JsonObject Doc { get; private set; }

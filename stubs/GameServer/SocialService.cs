@@ -10,7 +10,8 @@
 //     running now, the day's reward given); the game data carries STAMP_LIST (the seed's stamps, each {StampIdx,
 //     StampTitle, StartTime, EndTime, RewardInfo [{StampDay, Reward}]}) and USER_STAMP_COUNT (the member's stamps on
 //     the card running now, kept in its record's STAMPS {"<StampIdx>": {COUNT, DAY}}) and IN_GAME_EVENT_LIST (the
-//     seed's inGameEvents, the lobby's timed events; {base} in a badge's picture URL is this server)
+//     seed's inGameEvents, the lobby's timed events, each ending EndDays after the state is seeded; {base} in a
+//     badge's picture URL is this server)
 //   GET Event/<name>.png -> the event badge's picture of that name (pictures/Event/ beside the seed)
 using System;
 using System.IO;

@@ -468,7 +468,11 @@ namespace Program.Tests
             {
                 CombineTheQuickMitts(game);
                 game.Tap("Combine/Detail");
-                Assert.Contains("\"Jab\"", game.WaitFor("[UIGloveDetailPopup]"));
+                string popup = game.WaitFor("[UIGloveDetailPopup]");
+                Assert.Contains("\"Jab\"", popup);
+                // Each option row names the stat it raises (the option type's name formatted with its stat).
+                Assert.Contains("Normal [button] \"Jab power\"", popup);
+                Assert.Contains("Normal [button] \"Health\"", popup);
                 Assert.Contains("Extra health", Hold("SubOptions/Option1/Normal"));
                 Assert.DoesNotContain("Extra health", Game.Screen());
 

@@ -342,8 +342,8 @@ namespace Program.Tests
                 Assert.True(game.RunUntil(() => Json.Long(member.User, "FRIEND_POINT") == 10), Seen());
                 game.Tap("Events");
                 game.WaitFor("Welcome back, Ironfist!");
-                // The event's badge with its time left (the seed's event runs to 2099; the hours go unsaid in the hour it ends).
-                Assert.True(game.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(Game.Screen(), "GameEventSlot\\(Clone\\) \\[button\\] \"\\d+d( \\d+h left)?\"")), Seen());
+                // The event's badge with its time left (the seed's event ends 14 days after the state is seeded).
+                Assert.True(game.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(Game.Screen(), "GameEventSlot\\(Clone\\) \\[button\\] \"1[34]d( \\d+h)? left\"")), Seen());
                 game.Tap("Attend");
                 Assert.True(game.RunUntil(() => Game.Active("Days/UIStampNormalListItem(Clone)/Stamp")), Seen());
 

@@ -379,6 +379,24 @@ namespace Program.Tests
             }
         }
 
+        // J67: the friends' popup's invite tab shows the server's invite milestones past the first (the count each needs,
+        // its reward) for the player's invite count and, with no platform friend to invite, its no-friends text.
+        [Fact]
+        public void The_invite_tab_shows_the_milestone_rewards_and_no_friends_to_invite()
+        {
+            using (Game game = Game.Lobby())
+            {
+                game.Tap("Menu");
+                game.Tap("Friends");
+                game.WaitFor("[FriendListPopup]");
+                game.Tap("EventTab");
+                string tab = game.WaitFor("No friends to invite.");
+                Assert.Contains("\"Invite 5 friends for a reward.\"\n  \"x500\"", tab);
+                Assert.Contains("\"Invite 30 friends for a reward.\"\n  \"x50\"", tab);
+                Assert.Empty(Player.Errors);
+            }
+        }
+
         // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match for the AP the screen
         // shows, given up it is a loss that brings the lose friend points; Next goes back to the lobby, where the friend's Match stays off until
         // the term is over.
