@@ -225,8 +225,8 @@ namespace Program.Tests
                 float health = GameManager.player.curHP;
                 System.Collections.Generic.Dictionary<string, PlayMakerFSM> modules = AiManager.instance.FindAgent(GameManager.enemy).GetComponents<PlayMakerFSM>().ToDictionary(fsm => fsm.FsmName);
                 System.Collections.Generic.HashSet<string> moves = new System.Collections.Generic.HashSet<string>();
-                // Its moves are drawn at random: the whole fight (three rounds and their breaks) may pass before all show.
-                for (int i = 0; i < 5400 && !(moves.Count == 3 && GameManager.player.curHP < health && modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0); i++)
+                // Its moves are drawn at random: the whole fight may pass before all show.
+                for (int i = 0; i < WholeFight && GameManager.playing && !(moves.Count == 3 && GameManager.player.curHP < health && modules["RandomAction"].FsmVariables.GetFsmFloat("fakeTime").Value > 0); i++)
                 {
                     Player.Frame();
                     if (GameManager.enemy.stateName == "Attack" || GameManager.enemy.stateName == "Block" || GameManager.enemy.stateName == "Evade")
@@ -242,7 +242,7 @@ namespace Program.Tests
                 // by the watch's end gets up by taps first).
                 PlayMakerFSM evading = modules["EvadeAttack"];
                 string watched = null;
-                for (int i = 0; i < 1800 && evading.FsmVariables.GetFsmFloat("evadeChance").Value == 0; i++)
+                for (int i = 0; i < WholeFight && GameManager.playing && evading.FsmVariables.GetFsmFloat("evadeChance").Value == 0; i++)
                 {
                     Player.Frame();
                     if (GameManager.player.isDown)
@@ -283,7 +283,7 @@ namespace Program.Tests
                 System.Collections.Generic.List<float> steps = new System.Collections.Generic.List<float>();
                 System.Collections.Generic.HashSet<AttackType> punches = new System.Collections.Generic.HashSet<AttackType>();
                 bool played = false;
-                for (int i = 0; i < 3600 && !played; i++)
+                for (int i = 0; i < WholeFight && GameManager.playing && !played; i++)
                 {
                     Player.Frame();
                     string state = module.enabled ? module.ActiveStateName : null;
@@ -410,11 +410,11 @@ namespace Program.Tests
                 Assert.True(GameManager.autoMode);
                 float playerHealth = GameManager.player.curHP;
                 float enemyHealth = GameManager.enemy.curHP;
-                for (int i = 0; i < 1800 && (GameManager.player.curHP >= playerHealth || GameManager.enemy.curHP >= enemyHealth); i++)
+                for (int i = 0; i < WholeFight && GameManager.playing && (GameManager.player.curHP >= playerHealth || GameManager.enemy.curHP >= enemyHealth); i++)
                 {
                     Player.Frame();
                 }
-                Assert.True(GameManager.player.curHP < playerHealth && GameManager.enemy.curHP < enemyHealth);
+                Assert.True(GameManager.player.curHP < playerHealth && GameManager.enemy.curHP < enemyHealth, GameManager.player.curHP + "/" + playerHealth + " " + GameManager.enemy.curHP + "/" + enemyHealth + " " + Game.Screen());
                 Assert.Empty(Player.Errors);
             }
         }
@@ -571,6 +571,10 @@ namespace Program.Tests
             Assert.True(game.RunUntil(() => Game.Active("Recovery")), Game.Screen());
             Assert.True(GameManager.player.isDown);
         }
+
+        // Frames enough for a whole fight (three rounds of 180 s at 30 frames a second, and their breaks): a test that
+        // waits on what the AI draws at random waits while the fight goes on (GameManager.playing), at most this long.
+        private const int WholeFight = 20000;
 
         // A league fight against the opponent the search found, once its first round runs.
         // The opponent's AI is held (the agent disabled) unless the test lets it fight: the tests of the player's own
