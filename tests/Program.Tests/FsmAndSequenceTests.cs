@@ -161,8 +161,14 @@ namespace Program.Tests
                 {
                     Player.Frame();
                 }
-                // The knock-down's cut-scene: slow motion, the crowd, its effect on the downed boxer's root bone.
-                Assert.True(Time.timeScale < 1f && AudioController.IsPlaying("Boxer_Audience") && GameObject.Find("/Enemy/Bip001/DownEffect") != null, "time scale " + Time.timeScale);
+                // The knock-down's cut-scene: slow motion, the crowd, its effect on the downed boxer's root bone (its first
+                // events, fired as it starts: within a few frames of the down).
+                System.Func<bool> cutScene = () => Time.timeScale < 1f && AudioController.IsPlaying("Boxer_Audience") && GameObject.Find("/Enemy/Bip001/DownEffect") != null;
+                for (int i = 0; i < 5 && !cutScene(); i++)
+                {
+                    Player.Frame();
+                }
+                Assert.True(cutScene(), "time scale " + Time.timeScale + ", the crowd " + (AudioController.GetAudioItem("Boxer_Audience") == null ? "not loaded" : AudioController.IsPlaying("Boxer_Audience") ? "playing" : "silent") + ", the effect " + (GameObject.Find("/Enemy/Bip001/DownEffect") != null ? "on the root bone" : "missing"));
                 Assert.True(game.RunUntil(() => GameManager.enemy.isDown), GameManager.enemy.stateName);
                 Assert.True(SequenceManager.instance.IsExist("Down_Punch"));
                 Assert.Equal(vibrations + 1, Handheld.VibrationCount);
