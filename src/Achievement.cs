@@ -561,6 +561,7 @@ public class Achievement {
          case AchievementType.AT_EFFECT_EVENTGACHA_LOTTERY_COUNT:
          case AchievementType.AT_EFFECT_ENERGYINJECTION_COMPENSATION_COUNT:
          case AchievementType.AT_EFFECT_LEVEL_UP:
+         case AchievementType.AT_EFFECT_USE_ACHIEVEMENT_RANDOM_SELECT:
             result = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.Format("Common_ShortAchievementRate", currentCount, completeCount);
             break;
          case AchievementType.AT_NPC_RELATION:
