@@ -1251,7 +1251,7 @@ public class AchievementManager : MonoSingleton<AchievementManager>
 
     void InitContinuous()
     {
-        foreach (var completeId in completes)
+        foreach (var completeId in completes.ToList())
         {
             InitContinous(completeId);
         }
@@ -1486,7 +1486,7 @@ public class AchievementManager : MonoSingleton<AchievementManager>
                     Completed(complete.AchievementID);
             }
 
-            AchievementData d = AchievementTable.Instance.GetUnlockedItem(complete.AchievementID);
+            AchievementData d = complete != null ? AchievementTable.Instance.GetUnlockedItem(complete.AchievementID) : null;
             if (d != null)
             {
                 AddWorking(d.AchievementID);
@@ -1593,7 +1593,7 @@ public class AchievementManager : MonoSingleton<AchievementManager>
             for (int j = 0; j < uncompleted.Count; j++) {
                 AchievementData achv = uncompleted[j];
                 if (CanComplete(achv.AchievementID)) {
-                    AchievementService.CompleteAchievement(achv.AchievementID, null);
+                    AchievementService.CompleteAchievement(achv.AchievementID, OnCompleteAchievement);
                 }
             }
         }

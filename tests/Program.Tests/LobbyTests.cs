@@ -235,6 +235,8 @@ namespace Program.Tests
                 WinStoryFight(game);
                 game.WaitFor("LevelUpOK [button]");
                 game.Tap("LevelUpOK");
+                // The level's achievement (2001, level 2) is claimed with the level-up.
+                Assert.True(game.RunUntil(() => MonoSingleton<AchievementManager>.instance.IsRewarded(2001)), Seen());
                 game.WaitFor("Next [button]");
                 Assert.True(Player.Tap("Next"));
                 string notice = null;
