@@ -100,6 +100,11 @@ public class AdjustRenderQueue : MonoBehaviour {
         // is the highest queue of any panel.
         drawCalls.Sort(delegate(UIDrawCall o1, UIDrawCall o2) { return o2.finalRenderQueue.CompareTo(o1.finalRenderQueue); });
 		
+		if (drawCalls.size == 0)
+		{
+			Invoke("InitDrawcall",0.01f);
+			return;
+		}
 		drawCall = drawCalls[0];	
 	}
 }
