@@ -633,6 +633,9 @@ public class AiManager : MonoSingleton<AiManager>
 
 	public static void OnClinchDisabled(Character target)
 	{
+		if (!available || !instance.enabled)
+			return;
+
 		foreach (AiAgent agent in instance.usings)
 			agent.OnClinchDisabled(target);
 	}
