@@ -21,6 +21,13 @@ public class AnimationHelper : MonoBehaviour, IPreload
 		get { return _current; }
 		private set
 		{
+			if (value == null)
+			{
+				_current = null;
+				anim = null;
+				return;
+			}
+
 			anim = target[value];
 
 			if(anim != null)
@@ -142,7 +149,7 @@ public class AnimationHelper : MonoBehaviour, IPreload
 		loadings.Remove(path);
 
 		AnimationClip clip = asset as AnimationClip;
-		if (clip == null && !unavailables.Contains(animName))
+		if (clip == null)
 		{
 			unavailables.Add(animName);
 			return;
