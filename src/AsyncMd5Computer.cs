@@ -51,8 +51,11 @@ public class AsyncMd5Computer : IDisposable
     {
         try
         {
-            var md5CryptoServiceProvider = new MD5CryptoServiceProvider();
-            var hashBytes = md5CryptoServiceProvider.ComputeHash(this._inputStream);
+            byte[] hashBytes;
+            using (var md5CryptoServiceProvider = new MD5CryptoServiceProvider())
+            {
+                hashBytes = md5CryptoServiceProvider.ComputeHash(this._inputStream);
+            }
 
             var sb = new StringBuilder(hashBytes.Length);
             for (int i = 0; i < hashBytes.Length; ++i)

@@ -538,8 +538,11 @@ public class ResourceManager : MonoSingleton<ResourceManager>, IMemoryHandler
     {
         UTF8Encoding utf8 = new UTF8Encoding();
         byte[] srcBytes = utf8.GetBytes(src);
-        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-        byte[] destBytes = md5.ComputeHash(srcBytes);
+        byte[] destBytes;
+        using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
+        {
+            destBytes = md5.ComputeHash(srcBytes);
+        }
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < destBytes.Length; ++i)
         {
