@@ -78,7 +78,10 @@ public class AttachToParent : EffectElement {
     }
 
     void Revert() {
-        Attach(originalParent);
+        if (originalParent == null)
+            transform.SetParent(null, false);
+        else
+            Attach(originalParent);
         attached = false;
     }
 
