@@ -204,6 +204,13 @@ public class Authenticate : MonoBehaviour, Champion.IResponse, Champion.IBackabl
 									OnDownloadResources(_check_result, _check_data.resourcesData);
 								}
 							}
+							else
+							{
+								string title   = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("NEED_RESOURCES_DOWNLOAD_TITLE");
+								string message = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("TC_LOADING_DOWNLOAD_FAIL");
+
+								UIPopupUtil.ShowSystemError(title, message, true);
+							}
 						});
 					});
 				}
