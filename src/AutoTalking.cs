@@ -100,6 +100,8 @@ public class AutoTalking : MonoBehaviour
                     _currentIndex++;
                 }
                 isChanged = false;
+                if (_fullCharArray.Length <= _currentIndex)
+                    break;
             }
 
             // Color & Tag Check
