@@ -49,16 +49,13 @@ public class BodyShapeTest : MonoBehaviour
 		set
 		{
 			float v = 0.0f;
-			// A shape's first assignment only records the value. Animation states are updated only
-			// when an entry already exists and the new value differs.
-			if (weights.TryGetValue(curShape, out v))
+			// Animation states are updated on a shape's first assignment and whenever the new
+			// value differs.
+			if (!weights.TryGetValue(curShape, out v) || v != value)
 			{
-				if (v != value)
+				foreach (var anim in targetAnimations)
 				{
-					foreach (var anim in targetAnimations)
-					{
-						anim[curShape].weight = value;
-					}
+					anim[curShape].weight = value;
 				}
 			}
 
