@@ -165,7 +165,7 @@ public class BoxerStats
 
     protected bool IsAracdeNpc ()
     {
-        return (MonoSingleton<GameManager>.available && MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeWorldMap) || MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeExhibitionMode) || MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeFightMode)) && !GameManager.IsPlayer(target);
+        return (MonoSingleton<GameManager>.available && (MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeWorldMap) || MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeExhibitionMode) || MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ArcadeFightMode))) && !GameManager.IsPlayer(target);
     }
 
     public int GetTotalMaxStatLevel(StatType type)
@@ -267,6 +267,7 @@ public class BoxerStats
         ev_int value = MIN_LEVEL;
         for (int i = 0; i < type.Length; i++)
         {
+            value = MIN_LEVEL;
             if (statDownLevels.ContainsKey(type[i]))
             {
                 statDownLevels.TryGetValue(type[i], out value);
