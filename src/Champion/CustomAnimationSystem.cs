@@ -15,7 +15,7 @@ namespace Champion
 				public string current {
 					get {
 						if (0 <= (animations.Count - 1) && (animations.Count - 1) < animations.Count) {
-							return animations [animations.Count - 1];
+							return animations.Values [animations.Count - 1];
 						}
 						return null;
 					}
