@@ -204,7 +204,8 @@ namespace Champion.Game.Mode
             SideType[] sides = EnumUtil<SideType>.Instance.EnumValues;
 
             // preloadAttack
-            handler.megapunch.Compile(boxer.gameObject, data);
+            if (handler.megapunch != null)
+                handler.megapunch.Compile(boxer.gameObject, data);
 
             // Action productions compile one named attack. RandomAction productions compile one
             // variant per side, named from the production name, an underscore and the side name,
