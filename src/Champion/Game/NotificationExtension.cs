@@ -439,7 +439,10 @@ namespace Champion.Game
         public static void SetAchievement(int achievementId, bool set)
         {
             AchievementData data;
-            AchievementTable.Items.TryGetValue(achievementId, out data);
+            if (!AchievementTable.Items.TryGetValue(achievementId, out data) || data == null)
+            {
+                return;
+            }
 
             string keyName = string.Format(KeyName.Achievement, data.Tab, data.AchievementID);
             if (set)
@@ -461,7 +464,10 @@ namespace Champion.Game
         public static bool HasAchievement(int achievementId)
         {
             AchievementData data;
-            AchievementTable.Items.TryGetValue(achievementId, out data);
+            if (!AchievementTable.Items.TryGetValue(achievementId, out data) || data == null)
+            {
+                return false;
+            }
 
             string keyName = string.Format(KeyName.Achievement, data.Tab, data.AchievementID);
             return Exist(keyName);
