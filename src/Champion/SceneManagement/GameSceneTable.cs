@@ -118,9 +118,27 @@ namespace Champion.SceneManagement
 	        }
 	        catch(Exception ex)
 	        {
+		        Debug.LogException(ex);
+		        table.sceneTable = BuildTable(table.scenes, p => p.name);
+		        table.cameraModeTable = BuildTable(table.cameraModes, p => p.name);
+		        table.backgroundTable = BuildTable(table.backgrounds, p => p.name);
 	        }
 			
 			return table;
+		}
+		
+		private static Dictionary<string, T> BuildTable<T>(List<T> list, Func<T, string> key) where T : class
+		{
+			Dictionary<string, T> dict = new Dictionary<string, T>();
+			if(list != null) {
+				foreach(T item in list) {
+					string k = item != null ? key(item) : null;
+					if(k != null) {
+						dict[k] = item;
+					}
+				}
+			}
+			return dict;
 		}
 		
 		//------------------------------------------------------------------
