@@ -21,7 +21,7 @@ namespace Champion.Skill
 
         public SkillPreset(List<SkillSlotItem> slots, bool replay = false)
         {
-            if (replay && slots == null || slots.Count == 0)
+            if ((replay && slots == null) || (slots != null && slots.Count == 0))
             {
                 return;
             }
