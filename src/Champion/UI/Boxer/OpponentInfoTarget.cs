@@ -55,6 +55,10 @@ namespace Champion.UI.Boxer
                     _opponentData.skillPreset = npcData.skillPreset;
                     _opponentData.picture = null;
                     _opponentData.vipInfo = npcData.vipInfo;
+                    _opponentData.clanSkills = null;
+                    _opponentData.clanSkillSlot = default;
+                    _opponentData.armor = null;
+                    _opponentData.trophy = default;
                     opActive = true;
                     break;
                 case MatchType.PVE_REGULAR:
