@@ -141,7 +141,7 @@ namespace Champion.UI.Gear
 					// Default-group options use the gear level clamped to 1..MaxLevel, so with
 					// MaxLevel 10 a level of 0 becomes 1 and 15 becomes 10. Options in other
 					// groups use the level the item stores for that option.
-					int level = Mathf.Clamp(gearLevel, 1, gearItem.MaxLevel);
+					int level = (gearItem != null) ? Mathf.Clamp(gearLevel, 1, gearItem.MaxLevel) : 0;
 					if ((options != null) && (index < options.Count))
 					{
 						option = options[index];
