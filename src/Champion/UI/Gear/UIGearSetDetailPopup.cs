@@ -70,6 +70,7 @@ namespace Champion.UI.Gear
 		{
 			data = null;
 			targetGear = null;
+			optionRepresent = null;
 
 			if (context != null)
 			{
@@ -127,6 +128,11 @@ namespace Champion.UI.Gear
 				}
 			}
 
+			if (data == null)
+			{
+				return;
+			}
+
 			for (int i = 0; i < amount; i++)
 			{
 				TargetCategory category = (TargetCategory)(1 + i);
@@ -166,7 +172,7 @@ namespace Champion.UI.Gear
 		/// </summary>
 		private void InitOption()
 		{
-			if (setOption == null)
+			if (setOption == null || data == null)
 			{
 				return;
 			}
@@ -218,7 +224,7 @@ namespace Champion.UI.Gear
 		{
 			shop = null;
 			ShopCategory category = 0;
-			int[] items = data.GetTargetItems();
+			int[] items = data != null ? data.GetTargetItems() : null;
 			if (items != null)
 			{
 				foreach (int itemId in items)
