@@ -20,16 +20,20 @@ namespace Champion.UI.InGame
             set;
         }
 
+        Character groggySource;
+
         
         
         public void SetTarget(Character target)
         {
+            Unsubscribe();
             Target = target;
 
             target.onStaminaChange -= OnStaminaChange;
             target.onStaminaChange += OnStaminaChange;
 
             var opponent = GameManager.GetOpponent(target);
+            groggySource = opponent;
             if (opponent != null)
             {
                 opponent.OnGroggyStateChange -= OnGroggyChange;
@@ -40,6 +44,20 @@ namespace Champion.UI.InGame
         void OnEnable()
         {
             Refresh();
+        }
+
+        void OnDestroy()
+        {
+            Unsubscribe();
+        }
+
+        void Unsubscribe()
+        {
+            if (Target != null)
+                Target.onStaminaChange -= OnStaminaChange;
+            if (groggySource != null)
+                groggySource.OnGroggyStateChange -= OnGroggyChange;
+            groggySource = null;
         }
 
         void OnStaminaChange(Character target, float gauge)
