@@ -31,6 +31,10 @@ namespace Champion.UI
         public void SetRewardType(string rewardType)
         {
             this.rewardType = rewardType;
+            _tooltipData = null;
+
+            if (isActiveAndEnabled)
+                RefreshButtonStatus();
         }
 
         protected override void OnEnable()
