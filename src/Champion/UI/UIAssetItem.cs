@@ -188,7 +188,9 @@ namespace Champion.UI
 
             if (updated == true)
             {
-                numScoring.Play(Int64.Parse(amountText), speed);
+                long amount;
+                if (Int64.TryParse(amountText, out amount))
+                    numScoring.Play(amount, speed);
 
                 if(alarm != null)
                 {
