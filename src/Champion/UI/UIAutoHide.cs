@@ -24,6 +24,7 @@ namespace Champion.UI
         float lastInputTime = 0f;
         bool show = true;
         bool started;
+        Tween fadeTween;
 
 
         float time { get { return Time.realtimeSinceStartup; } }
@@ -89,7 +90,9 @@ namespace Champion.UI
             {
                 float endValue = show ? 1f : 0f;
                 float distance = Mathf.Abs(endValue - panel.alpha);
-                panel.DOFade(endValue, distance * duration);
+                if (fadeTween != null)
+                    fadeTween.Kill();
+                fadeTween = panel.DOFade(endValue, distance * duration);
             }
         }
     }
