@@ -73,7 +73,8 @@ namespace Champion.UI
             var c = color;
             c.a = 1.0f;
             tweener = TweenColor.Begin(target.gameObject, duration, c);
-            tweener.SetOnFinished(OnFadeOut);
+            tweener.onFinished.Clear();
+            EventDelegate.Add(tweener.onFinished, OnFadeOut, true);
         }
 
         public void FadeIn()
@@ -86,7 +87,8 @@ namespace Champion.UI
             var c = color;
             c.a = 0.0f;
             tweener = TweenColor.Begin(target.gameObject, duration, c);
-            tweener.SetOnFinished(OnFadeIn);
+            tweener.onFinished.Clear();
+            EventDelegate.Add(tweener.onFinished, OnFadeIn, true);
         }
 
         //===========================================================================
@@ -144,7 +146,8 @@ namespace Champion.UI
             }
 
             // 페이드 인 완료된 경우 비활성화처리
-            gameObject.SetActive(false);
+            if (!isPlaying)
+                gameObject.SetActive(false);
         }
     }
 }
