@@ -46,7 +46,7 @@ namespace Champion.UI
     			opponentInfo.Init(profile);
     		}
 
-    		if(opponentRanking != null)
+    		if(opponentRanking != null && prevRanking != null && ranking != null)
     		{
     			opponentRanking.Set(prevRanking.Tierrank, ranking.Tierrank);
     		}
