@@ -134,7 +134,7 @@ namespace Champion.UI
 		void InitCommon()
 		{
 			// Creates static object's parent
-			staticObjects = uiCamera.transform.Find( "Statics" );
+			staticObjects = uiCamera.transform.Find( "Static" );
 			// When no container is found, a new one is made on the camera's layer so that the UI
 			// camera renders its children.
 			if( staticObjects == null )
@@ -147,7 +147,10 @@ namespace Champion.UI
 			
 			if( fadeScreen == null )
 			{
-				fadeScreen = UIFadeScreen.Create( staticObjects, "prefabs/ui/common/fadescreen" );
+				// A container found above keeps the fade screen an earlier manager made.
+				fadeScreen = staticObjects.GetComponentInChildren<UIFadeScreen>( true );
+				if( fadeScreen == null )
+					fadeScreen = UIFadeScreen.Create( staticObjects, "prefabs/ui/common/fadescreen" );
 			}
 			
 			if( toastManager == null )
