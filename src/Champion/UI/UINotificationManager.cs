@@ -70,7 +70,7 @@ namespace Champion.UI
                 return;
 
             Notification item = null;
-            if (isEmpty == false)
+            if (rewind == false && isEmpty == false)
             {
                 int priorityMax = int.MaxValue;
                 string priorityKey = string.Empty;
@@ -111,7 +111,7 @@ namespace Champion.UI
 
             if(current != null)
             {
-                // With no new item, as after Rewind on an empty queue, the widget replays what it
+                // With no new item, as after Rewind, the widget replays what it
                 // already holds.
                 if (item != null)
                     current.Set(item);
