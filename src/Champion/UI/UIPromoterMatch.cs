@@ -75,10 +75,15 @@ namespace Champion.UI
 			if (remainTime != null)
 				remainTime.Finished -= OnMatchLimitExpired;
 
+			// A wait for opponent data that no longer ends in OnOpponentChanged ends here.
+			if (UIWaitResponse.available)
+				UIWaitResponse.instance.Remove(this);
+
 			if (!MonoSingleton<PromoterMatchManager>.available)
 				return;
 
 			MonoSingleton<PromoterMatchManager>.instance.StateChanged -= Refresh;
+			MonoSingleton<PromoterMatchManager>.instance.OpponentChanged -= OnOpponentChanged;
 		}
 
 		private void OnOpponentChanged()
