@@ -1,5 +1,5 @@
 // Stand-in for DOTween: DG.Tweening.ShortcutExtensions (tweens made from a Transform: its local x, its scale; and
-// pausing the tweens of a target).
+// pausing or killing the tweens of a target).
 using UnityEngine;
 
 namespace DG.Tweening
@@ -29,6 +29,11 @@ namespace DG.Tweening
         public static int DOPause(this Component target)
         {
             return DOTween.Pause(target);
+        }
+
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
         }
     }
 }

@@ -170,9 +170,10 @@ namespace Champion.UI
             addValue = 1;
 
             currentPos = targetPos = Vector3.zero;
-            // Pausing any running move before snapping back to zero keeps a tween from pulling the
+            // Killing any running move before snapping back to zero keeps a tween from pulling the
             // strip away again afterward.
-            transform.DOPause();
+            transform.DOKill(false);
+            playingTween = null;
             transform.localPosition = Vector3.zero;
 
             if (coroutine != null)
