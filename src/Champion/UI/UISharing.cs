@@ -115,7 +115,7 @@ namespace Champion.UI
             MonoSingleton<ScreenShotManager>.instance.ShotForSharing(path, watermark, (bool success)=>
             {
                 showBlink = false;
-                showBlink = true;
+                showBlink = success;
 
                 SetButtonEnable(true);
             });
@@ -168,8 +168,9 @@ namespace Champion.UI
             {
                 NativeShare.Share(message, path, url, title, mimeType, true, desc_message);
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                Debug.LogException(e);
             }
         }
 
