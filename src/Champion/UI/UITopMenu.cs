@@ -155,6 +155,13 @@ namespace Champion.UI
                 UIManager.instance.Add(this);
         }
 
+        private void OnEnable()
+        {
+            // Deactivation stops the pending pass, so a refresh still flagged resumes here.
+            if (dirtyFlag != DirtyFlag.None)
+                StartCoroutine("UpdateDirties");
+        }
+
         private void OnDestroy()
         {
             if (Application.isPlaying == true)
