@@ -517,8 +517,10 @@ public class Character : MonoBehaviour ,Champion.IPreload, Champion.IPreloadable
 		BoxerState oldState = curState;
 		curState = newState;
 
-		if ( onStateChange != null && oldState != curState ) {
-			onStateChange( this, oldState, curState );
+		if ( oldState != curState ) {
+			if ( onStateChange != null ) {
+				onStateChange( this, oldState, curState );
+			}
 			ResetStateTimeInfo();
 		}
 
@@ -1887,7 +1889,7 @@ public class Character : MonoBehaviour ,Champion.IPreload, Champion.IPreloadable
 			return;
 		}
 		
-		float elapsedTime = _IsShakeRealTime ? Time.fixedDeltaTime : Time.deltaTime;
+		float elapsedTime = _IsShakeRealTime ? Time.unscaledDeltaTime : Time.deltaTime;
 
 		_ShakeTime = Mathf.Max( 0.0f, _ShakeTime.Value - elapsedTime );
 
