@@ -60,13 +60,14 @@ public class CharacterSilhouette
 		{
 			Renderer[] rds = tr.GetComponentsInChildren<Renderer>();
 			
+			int index = 0;
 			for(int i=0 ; i < rds.Length ; i++)
 			{
 				if( rds[i].CompareTag("Shadow") == true)
 				{
 					continue;
 				}
-				rds[i].material = childMaterialList[i];
+				rds[i].material = childMaterialList[index++];
 			}
 
 			isSilhouetteMaterial = false;
