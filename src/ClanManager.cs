@@ -771,6 +771,7 @@ public class ClanManager : MonoSingleton<ClanManager>
         {
             if (result.isSuccess)
             {
+                clanInfo = changed_clanInfo;
                 UpdateClanExpChangeInfo(clanExpChangeInfo);
                 MonoSingleton<PlayLogManager>.instance.RefreshPlayLog(playLogList);
                 AchievementManager.OnRefreshClan();
@@ -799,6 +800,11 @@ public class ClanManager : MonoSingleton<ClanManager>
             if (result.isSuccess)
             {
                 clanDivisionInfo = divisionInfo;
+                _prevDivisionInfo = prevDivisionInfo;
+                _prevRankingList = rankingList;
+                _prevInnerRankingList = pointRankingList;
+                _prevAwardDataList = awardUserList;
+                _prevRewardList = rewardList;
             }
             else
             {
@@ -1001,8 +1007,9 @@ public class ClanManager : MonoSingleton<ClanManager>
     //클랜 배틀 정보를 한번에 가져옴.
     public void GetClanWarInfo(long warIdx, long clanIdx, ClanService.OnGetClanWarInfo resultCallback)
     {
+        bool isRefresh = isRequiredRefreshClanWarInfo;
         isRequiredRefreshClanWarInfo = false;
-        ClanService.GetClanWarInfo(warIdx, clanIdx, isRequiredRefreshClanWarInfo, (result, isWarEnd, warInfo, stageList1, stageList2, defenceInfo, attackTargetList, inventory1, inventory2, clanWarBattleLogs) =>
+        ClanService.GetClanWarInfo(warIdx, clanIdx, isRefresh, (result, isWarEnd, warInfo, stageList1, stageList2, defenceInfo, attackTargetList, inventory1, inventory2, clanWarBattleLogs) =>
         {
             if (result.isSuccess)
             {
@@ -1081,7 +1088,8 @@ public class ClanManager : MonoSingleton<ClanManager>
     //클랜전 게임 시작
     public void RequestGameStart(long warIdx, ClanWarStageInfo targetWarStageInfo, ClanService.OnRequestGameStart resultCallback)
     {
-        if (!GetMyClanWarStageInfo().IsAvailableAttack())
+        ClanWarStageInfo myStageInfo = GetMyClanWarStageInfo();
+        if (myStageInfo == null || !myStageInfo.IsAvailableAttack())
         {
             return;
         }
@@ -2092,7 +2100,7 @@ public class ClanManager : MonoSingleton<ClanManager>
             {
                 MonoSingleton<PCDataManager>.instance.SpiritGold = spiritGold;
 
-                if (clanSkillSlotInfo != null)
+                if (skillSlotInfo != null)
                 {
                     clanSkillSlotInfo = skillSlotInfo;
                 }
@@ -2118,7 +2126,7 @@ public class ClanManager : MonoSingleton<ClanManager>
         {
             if (result.isSuccess)
             {
-                if (clanSkillSlotInfo != null)
+                if (skillSlotInfo != null)
                 {
                     clanSkillSlotInfo = skillSlotInfo;
                 }
@@ -2265,11 +2273,11 @@ public class ClanManager : MonoSingleton<ClanManager>
         if (isDefenseClanSkill)
         {
             int openSlotCount = clanSkillSlotInfo != null ? clanSkillSlotInfo.OpenSlotCount : 0;
-            if ((openSlotCount >= 1 && clanWarDefenceInfo.DefenseClanSkillSlot_1 <= 0) || clanWarDefenceInfo.DefenseClanSkillSlot_1 == SkillExtension.defaultSkillId)
+            if (openSlotCount >= 1 && (clanWarDefenceInfo.DefenseClanSkillSlot_1 <= 0 || clanWarDefenceInfo.DefenseClanSkillSlot_1 == SkillExtension.defaultSkillId))
                 return 1;
-            else if ((openSlotCount >= 2 && clanWarDefenceInfo.DefenseClanSkillSlot_2 <= 0) || clanWarDefenceInfo.DefenseClanSkillSlot_2 == SkillExtension.defaultSkillId)
+            else if (openSlotCount >= 2 && (clanWarDefenceInfo.DefenseClanSkillSlot_2 <= 0 || clanWarDefenceInfo.DefenseClanSkillSlot_2 == SkillExtension.defaultSkillId))
                 return 2;
-            else if ((openSlotCount >= 3 && clanWarDefenceInfo.DefenseClanSkillSlot_3 <= 0) || clanWarDefenceInfo.DefenseClanSkillSlot_3 == SkillExtension.defaultSkillId)
+            else if (openSlotCount >= 3 && (clanWarDefenceInfo.DefenseClanSkillSlot_3 <= 0 || clanWarDefenceInfo.DefenseClanSkillSlot_3 == SkillExtension.defaultSkillId))
                 return 3;
         }
 

@@ -62,7 +62,8 @@ public class UIClanWarPopup : UIPopupActivity
 
     public void OnFight()
     {
-        if (!cm.GetMyClanWarStageInfo().IsAvailableAttack())
+        ClanWarStageInfo myStageInfo = cm.GetMyClanWarStageInfo();
+        if (myStageInfo == null || !myStageInfo.IsAvailableAttack())
         {
             UIPopupUtil.ShowCommonPopup(StringTable.Instance.GetItem("Popup_Error_Title"), StringTable.Instance.GetItem("Scene_ClanWar_NoAttacks"));
             return;
