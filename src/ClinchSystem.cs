@@ -287,6 +287,8 @@ public class ClinchSystem : CharacterComponent, RoundEventHandler, MatchEventHan
         clinchTime = 0.0f;
         animSpeed = 1.0f;
         isHitter = false;
+        isReservationClinchBlock = false;
+        reservationDeltaTime = 0;
         SetEnable (false);
 
         if (OnEnd != null) {
