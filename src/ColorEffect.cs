@@ -69,7 +69,7 @@ public class ColorEffect : MonoBehaviour
 
     void Start()
     {
-        enabled = false;
+        enabled = isPlaying;
     }
     void Awake()
     {
@@ -81,7 +81,7 @@ public class ColorEffect : MonoBehaviour
         if (!isPlaying)
             return;
 
-        animTime += isRealTime ? Time.fixedDeltaTime : Time.deltaTime;
+        animTime += isRealTime ? Time.unscaledDeltaTime : Time.deltaTime;
 
         float percent = Mathf.Clamp01(animTime.Value / animLength.Value);
 
