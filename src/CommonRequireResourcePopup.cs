@@ -24,7 +24,7 @@ public class CommonRequireResourcePopup : UIPopupActivity
             string s = it["PriceType"] as string;
 
             string iconName = MarlboroExtension.GetPriceIconName(s);
-            _priceType.name = iconName;
+            _priceType.spriteName = iconName;
             
             ret = true;
         }
