@@ -123,6 +123,10 @@ public class CommonReward
 				}
 				
 				var itemData = GameItemTable.Instance.GetItemData(_rewardID);
+				if (itemData == null)
+				{
+					break;
+				}
 				if (itemData.category == GameItemCategory.GEAR)
 				{
 					nameId = string.Format("{0}{1}", nameId, "Gloves");
