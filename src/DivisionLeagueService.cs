@@ -117,7 +117,10 @@ public class DivisionLeagueService
             if (download_result.isSuccess == true)
             {
 				if( ack["USER_DATA"] == null )
+				{
+					result.Invoke(download_result, rewardList, prevRankList, awardList, prevWeek);
 					return;
+				}
 				
 				PCDataManager.instance.RefreshProfile(ack, true);
 				
