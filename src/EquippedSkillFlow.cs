@@ -53,6 +53,11 @@ public class EquippedSkillFlow : TutorialBase
     {
         // Maps the chosen skill's control to an FSM event; control types other than jab, hook and
         // uppercut send no event and leave the FSM where it is.
+        if (selectedSkillItemData == null)
+        {
+            return;
+        }
+
         switch (selectedSkillItemData.Control)
         {
             case Evdebex.Skill.SkillControlType.Skill_Jab:
