@@ -117,10 +117,7 @@ public class EventDelegateManager : MonoSingleton<EventDelegateManager>
 		if (eventDelegateMgr.ContainsKey(executeId))
 		{
 			List<GameObject> lists = eventDelegateMgr[executeId];
-			if (lists == null || lists.Count <= 0)
-				return;
-
-			for (int i = 0; i < lists.Count; ++i)
+			for (int i = 0; lists != null && i < lists.Count; ++i)
 			{
 				//각 경우에서 만들엉아판 IEventSystemHandler를 상속받은 인터페이스의 소유자(GameObject)인지 체크.
 				if (ExecuteEvents.CanHandleEvent<T>(lists[i]))
@@ -140,8 +137,9 @@ public class EventDelegateManager : MonoSingleton<EventDelegateManager>
 					T target = (T)listeners[i];
 					functor(target, eventData);
 				}
-				catch (System.Exception)
+				catch (System.Exception e)
 				{
+					Debug.LogException(e);
 				}
 			} 
 		}
