@@ -248,7 +248,7 @@ public class EventLeagueManager : MonoSingleton<EventLeagueManager>
 
 			// 이벤트 npc id 세팅
 			// 최초 노출 npc는 가장 마지막 Npc로 세팅
-			if (selectedDiffcultyNpcs.Count > 1)
+			if (selectedDiffcultyNpcs.Count > 0)
 			{
 				// The default focus is the last opponent, which stays selected when every opponent
 				// is already cleared: with 11, 12 and 13 all cleared, the loop below finds no gap
