@@ -94,6 +94,8 @@ public static class FBGraph
                 return;
 
             List<object> friendList = GraphUtil.DeserializeJSONFriends(result.RawResult);
+            if (friendList == null)
+                friendList = new List<object>();
             // A page shorter than the limit is the last one; for a limit of 25 with 10 friends
             // returned, IsLimitation becomes true.
             FBManager.IsLimitation = _limit > friendList.Count;
