@@ -180,6 +180,8 @@ public abstract class FightMode : GameMode
         float loadingTime = Time.realtimeSinceStartup + MonoSingleton<Constants>.instance._InGameLoadingTimeMin;
 
         PreloadOnLoading();
+        yield return null;
+
         DestroyPreloadEffects();
 
         MonoSingleton<PoolExtension>.instance.InitPools();
