@@ -95,10 +95,19 @@ public class FilteredRandomWeight<T>
     }
     public bool SubtractWeight(T key, int weight)
     {
+        if (weight <= 0)
+        {
+            return false;
+        }
         int index = keys.IndexOf(key);
         if (index < 0)
         {
             return false;
+        }
+        if (weight >= weights[index])
+        {
+            Remove(key);
+            return true;
         }
         totalWeight -= weight;
         weights[index] -= weight;
