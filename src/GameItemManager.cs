@@ -333,8 +333,9 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
 
             List<CostumeItemData> equippedDatas = GetMyCostumeItemToItemData();
             bool replaced = false;
-            for (int i = 0; i < equippedDatas.Count; i++) {
-                if ((int)equippedDatas[i].costumeType == costumeType) {
+            for (int i = 0; i < _myEquipCostumeList.Count; i++) {
+                CostumeItemData equippedData = GameItemTable.Instance.GetItemData(_myEquipCostumeList[i].id) as CostumeItemData;
+                if (equippedData != null && (int)equippedData.costumeType == costumeType) {
                     _myEquipCostumeList[i] = costume;
                     replaced = true;
                     break;
@@ -1111,7 +1112,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
             if (item != null) return item;
         } else if (GameManager.instance.curGameMode != null && GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchWaitMode) {
             if (PhotoMatchManager.instance.isPlayerUseMyCharacter == false) {
-                GearItem item = GetGearItem(_ConanGearItemId.Value);
+                GearItem item = GetGearItem(conanGearItemId);
                 if (item != null) return item;
             }
         } else if (GameManager.instance.curGameMode != null && GameManager.instance.curGameMode.ModeId == GameType.PhotoMatchFightMode) {
@@ -2295,7 +2296,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
             for (int i = 0; i < equipedGlove.Options.Count; ++i) {
                 GearOption option = equipedGlove.Options[i];
 
-                if (type == GearOptionGroupType.Sub && option == null || option.GroupType == GearOptionGroupType.Main) {
+                if (option == null || option.GroupType == GearOptionGroupType.Main) {
                     continue;
                 }
 
@@ -2307,7 +2308,7 @@ public class GameItemManager : MonoSingleton<GameItemManager> {
         for (int i = 0; i < targetGlove.Options.Count; ++i) {
             GearOption gloveOption = targetGlove.Options[i];
 
-            if (type == GearOptionGroupType.Sub && gloveOption == null || gloveOption.GroupType == GearOptionGroupType.Main) {
+            if (gloveOption == null || gloveOption.GroupType == GearOptionGroupType.Main) {
                 continue;
             }
 
