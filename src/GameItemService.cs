@@ -202,15 +202,17 @@ public class GameItemService
         MaldivesUnityController.Instance.SendPacket("GameItem/requestItemEquip", request,
             (MaldivesResult update_result, JsonData req, JsonData ack) =>
             {
-                // The callback is invoked only inside the success branch, so a failed request
-                // produces no call at all.
+                // The callback is invoked on success and on failure; a failed request passes a
+                // null item.
+                GameItem equipItem = null;
                 if (update_result.isSuccess)
                 {
-                    GameItem equipItem = JsonMapper.ToObject<GameItem>(ack["RESULT_ITEM"].ToJson());
-                    if (result != null)
-                    {
-                        result(update_result, equipItem);
-                    }
+                    equipItem = JsonMapper.ToObject<GameItem>(ack["RESULT_ITEM"].ToJson());
+                }
+
+                if (result != null)
+                {
+                    result(update_result, equipItem);
                 }
             });
     }
