@@ -346,7 +346,8 @@ public static partial class GameLogicFunc
 	    }
 	    else
 	    {
-	        if (MonoSingleton<GameManager>.instance.currentRoundCount == MonoSingleton<Constants>.instance.roundCount)
+	        if (MonoSingleton<GameManager>.instance.currentRoundCount == MonoSingleton<Constants>.instance.roundCount
+	            && MonoSingleton<Constants>.instance.gameResultScoreAdjustmentHandler.Length > 3)
 	        {
 	            score = MonoSingleton<Constants>.instance.gameResultScoreAdjustmentHandler[3];
 	        }
