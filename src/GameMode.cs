@@ -148,9 +148,9 @@ public class GameMode : MonoBehaviour, Champion.IBackable, Champion.IBackupable
         ResetWaitMotion(target);
 
 		float idle_duration = MonoSingleton<Constants>.instance._ExhibitionIdleDuration;
-		if (GameManager.player != null && (target & BoxerTargetType.PC) == target)
+		if (GameManager.player != null && (target & BoxerTargetType.PC) != 0)
 			playerCoroutine = StartCoroutine(OnExhibitionMotion(GameManager.player, idle_duration));
-		if (GameManager.enemy != null && (target & BoxerTargetType.NPC) == target)
+		if (GameManager.enemy != null && (target & BoxerTargetType.NPC) != 0)
 			enemyCoroutine = StartCoroutine(OnExhibitionMotion(GameManager.enemy, idle_duration));
     }
 
