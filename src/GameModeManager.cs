@@ -42,7 +42,8 @@ public class GameModeManager : MonoSingleton<GameModeManager>, Champion.IBackabl
     public GameMode GetGameModeOfType(GameType type)
     {
         GameMode gameMode = null;
-        _modeTable.TryGetValue(type, out gameMode);
+        if (_modeTable != null)
+            _modeTable.TryGetValue(type, out gameMode);
         return gameMode;
     }
 
@@ -175,6 +176,8 @@ public class GameModeManager : MonoSingleton<GameModeManager>, Champion.IBackabl
         {
           mode = curGameMode;
         }
+        if (mode == null)
+            return null;
         return mode.GetBackgroundName(scene);
     }
     #endregion
