@@ -122,6 +122,9 @@ public static class GearOptionTable
 		if (options == null)
 			Load();
 
+		if (options == null)
+			return null;
+
 		GearOption option = null;
 		options.TryGetValue(optionID, out option);
 		return option;
