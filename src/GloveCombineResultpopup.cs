@@ -58,6 +58,7 @@ public class GloveCombineResultpopup : GloveActionResult
     /// </summary>
     public int[] starInterval;
     private GameObject victoryObj;
+    private bool starRevealStarted;
 
 
     private GearItem resultGlove;
@@ -111,6 +112,7 @@ public class GloveCombineResultpopup : GloveActionResult
 		
         // Kept hidden until StartTCGachaIn shows it.
         result.SetActive(false);
+        starRevealStarted = false;
         Play();
     }
 
@@ -151,6 +153,9 @@ public class GloveCombineResultpopup : GloveActionResult
 
     protected override void OnNextAnimation()
     {
+        if (starRevealStarted)
+            return;
+        starRevealStarted = true;
         StartCoroutine(StartTCGachaIn());
     }
 
