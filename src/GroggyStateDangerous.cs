@@ -52,6 +52,7 @@ public class GroggyStateDangerous : GroggyStateBase {
 		stateActiveTime = stateActiveTime - GameTime.deltaTime - reduceTime;
 		if (stateActiveTime <= 0) {
 			stateActiveTime = 0;
+			reduceTime = 0f;
 			return GroggyState.Normal;
 		}
 
