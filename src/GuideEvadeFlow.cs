@@ -35,7 +35,10 @@ public class GuideEvadeFlow : TutorialBase
     {
         // Runs before the guards below, so evadeSuccess stays current even before the tutorial
         // starts and when the enemy has no attack.
-        _evadeSuccess.Value = GameManager.player.isSuccessEvade;
+        if (_evadeSuccess != null)
+        {
+            _evadeSuccess.Value = GameManager.player.isSuccessEvade;
+        }
 
         if (GameManager.enemy == null || GameManager.enemy.curAttack == null || _fsm == null || !_tutorialStart)
         {
