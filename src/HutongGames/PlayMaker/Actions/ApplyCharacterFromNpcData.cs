@@ -151,6 +151,8 @@ namespace HutongGames.PlayMaker.Actions
 
             }
 
+            Finish();
+
         }
 
 
