@@ -94,6 +94,7 @@ namespace HutongGames.PlayMaker.Actions
 
             {
 
+                Finish();
                 return;
 
             }
@@ -126,6 +127,7 @@ namespace HutongGames.PlayMaker.Actions
 
                     {
 
+                        Finish();
                         return;
 
                     }
