@@ -164,7 +164,7 @@ namespace HutongGames.PlayMaker.Actions {
 		}
 
 		private void OnAnimFinished(string animName) {
-			if (!curAnimName.Equals(animName)) {
+			if (curAnimName == null || !curAnimName.Equals(animName)) {
 				return;
 			}
 
@@ -172,7 +172,7 @@ namespace HutongGames.PlayMaker.Actions {
 		}
 
 		private void OnAnimLooped(string animName) {
-			if (!curAnimName.Equals(animName)) {
+			if (curAnimName == null || !curAnimName.Equals(animName)) {
 				return;
 			}
 
