@@ -42,6 +42,7 @@ namespace HutongGames.PlayMaker.Actions
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             if (go == null)
             {
+                agent = null;
                 return;
             }
 

@@ -43,7 +43,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private void DoInvokeMethod(GameObject go)
 		{
-			if (go == null) { return; }
+			if (go == null) { component = null; return; }
 			
 			component = go.GetComponent<AiAgent>();
 			if (component == null) {
