@@ -22,7 +22,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            if (Application.isPlaying && MonoSingleton<AchievementManager>.available)
+            if (Application.isPlaying && MonoSingleton<TutorialManager>.available)
             {
                 if (MonoSingleton<TutorialManager>.instance.IsTutorialClear(id))
                 {
