@@ -33,6 +33,11 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 Finish();
             }
+            else
+            {
+                Fsm.Event(failureEvent);
+                Finish();
+            }
         }
     }
 }
