@@ -38,7 +38,7 @@ public class Intent
 
 	public void ChangeValue<T>(string key, T value)
 	{
-		if (_intentData.ContainsKey(key) && !(_intentData[key].GetType() != typeof(T)))
+		if (_intentData.ContainsKey(key) && _intentData[key] != null && !(_intentData[key].GetType() != typeof(T)))
 		{
 			_intentData[key] = value;
 		}
