@@ -122,7 +122,14 @@ namespace MaldivesUnity.Channel
 			TimeSpan timespan = utcOffset + Marlboro.Xml.BaseTable<int, Marlboro.GameCustomData.GameCustomData, Marlboro.GameCustomData.GameCustomContainer, Marlboro.GameCustomData.GameCustomTable>.Instance.GetDataResetTerm();
 			time = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, 0, 0, 0);
 			time = time.Add(timespan);
-			time = time.AddDays(-1.0);
+			while (dateTime < time)
+			{
+				time = time.AddDays(-1.0);
+			}
+			while (time.AddDays(1.0) <= dateTime)
+			{
+				time = time.AddDays(1.0);
+			}
 			int num = 0;
 			using (Dictionary<string, ChannelUserData>.Enumerator enumerator = this._channelData.friendList.GetEnumerator())
 			{
