@@ -108,7 +108,7 @@ namespace MaldivesUnity.Util
 
         public static void SetVector3(string key, Vector3 value)
         {
-            SetString(key, value.ToString());
+            SetString(key, value.ToString("G9"));
         }
 
         public static Vector3 GetVector3(string key)
@@ -292,8 +292,8 @@ namespace MaldivesUnity.Util
 
         public static int GetTimezone(bool ignoreSummerTime)
         {
-            // Takes local time minus UTC from two separate clock reads, then adds 0.5 and
-            // truncates; a positive offset of 539.99 minutes gives 540.
+            // Takes local time minus UTC from two separate clock reads, then rounds to the
+            // nearest minute; an offset of 539.99 minutes gives 540.
             TimeSpan offset = DateTime.Now - DateTime.UtcNow;
 
             if (ignoreSummerTime && TimeZone.CurrentTimeZone.IsDaylightSavingTime(DateTime.Now))
@@ -302,7 +302,7 @@ namespace MaldivesUnity.Util
                 offset -= new TimeSpan(1, 0, 0);
             }
 
-            return (int)(offset.TotalMinutes + 0.5);
+            return (int)Math.Round(offset.TotalMinutes, MidpointRounding.AwayFromZero);
         }
 
         public static DateTime GetLocalTimeFromUtc(DateTime utc)
