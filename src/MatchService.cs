@@ -315,7 +315,7 @@ public class MatchService
                 if( change_week == false )
                 {
                     winItem = JsonMapper.ToObject<MatchResult>( ack["MATCH_RESULT"].ToJson() );
-                    winItem.PlayedRoundTime = ( long )GameTime.leftRoundTime;
+                    winItem.PlayedRoundTime = ( long )analytics.PlayedRoundTime;
 
                     PCDataManager.Instance.RefreshProfile( ack );
                     if( ack.ContainsKey( "MISSION_LOOTED_GOLDS" ) == true )
@@ -640,7 +640,7 @@ public class MatchService
         {
             string templateID = Constants.instance._BotGreetingStringId;
             botMemos = new List<string>( Constants.instance._BotGreetingStringCount );
-            for( int i = 0; i < Constants.instance._ProvokeStringCount; i++ )
+            for( int i = 0; i < Constants.instance._BotGreetingStringCount; i++ )
             {
                 string provokeId = string.Format( "{0}{1}", templateID, ( i + 1 ).ToString( "000" ) );
                 if( StringTable.Instance.IsExist( provokeId ) == true )

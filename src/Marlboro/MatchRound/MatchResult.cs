@@ -49,7 +49,7 @@ namespace Marlboro.MatchRound
 
 		public RewardItem MISSION_CLEAR_REWARD;
 
-		// Not the server's: the round time the fight had left, kept with the result by the client
+		// Not the server's: the round time the fight was played, kept with the result by the client
 		// (MatchService.RequestGameResult).
 		public long PlayedRoundTime;
 	}
