@@ -4,7 +4,7 @@ public class MathfX
 {
     public static float Round(float value, int point)
     {
-        if (point == 1) return Mathf.Round(value);
+        if (point == 0) return Mathf.Round(value);
         float scale = Mathf.Pow(10, point);
         return Mathf.Round(value * scale) / scale;
     }
