@@ -54,6 +54,8 @@ public class MegaPunchNonControl : MegaPunchHandler
                 Stop();
                 return;
             }
+
+            return;
         }
 
         isAttacking = false;
