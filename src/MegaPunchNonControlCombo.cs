@@ -34,7 +34,7 @@ public class MegaPunchNonControlCombo : MegaPunchHandler
     {
         get
         {
-            return _IsSuperArmor;
+            return _IsSuperArmor && isPlaying;
         }
     }
 
