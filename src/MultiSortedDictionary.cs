@@ -43,7 +43,8 @@ public class MultiSortedDictionary<Key, Value>
 
     public bool Remove(Key key, Value value)
     {
-        List<Value> valueList = this[key];
+        List<Value> valueList = null;
+        _dic.TryGetValue(key, out valueList);
 
         if (valueList != null)
         {
@@ -59,7 +60,8 @@ public class MultiSortedDictionary<Key, Value>
 
     public bool ContainsValue(Key key, Value value)
     {
-        List<Value> valueList = this[key];
+        List<Value> valueList = null;
+        _dic.TryGetValue(key, out valueList);
         if (valueList != null && valueList.Count > 0)
         {
             return valueList.Any(s => s.Equals(value));
