@@ -28,7 +28,7 @@ namespace NGUIExtension
             if (AttatchHorizontalScrollBar(panel) == null) return;
 
             targetValue = Mathf.Clamp01(targetValue);
-            runtime.StartCoroutine(Scroll(panel, targetValue));
+            runtime.StartCoroutine(Scroll(panel.horizontalScrollBar, targetValue));
         }
 
         public static void AutoVerticalScroll(this UIScrollView panel, MonoBehaviour runtime, int targetIdx, int totalCount)
@@ -43,12 +43,21 @@ namespace NGUIExtension
 
         private static float CalcDelta(int targetIdx, int totalCount)
         {
-            return (float)targetIdx / (float)totalCount;
+            return totalCount > 0 ? (float)targetIdx / (float)totalCount : 0f;
         }
 
         private static IEnumerator Scroll(UIScrollView panel, float targetValue)
         {
             var scrollBar = (panel.verticalScrollBar != null) ? panel.verticalScrollBar : panel.horizontalScrollBar;
+            while (((double)scrollBar.value).RoundTo(round_position) != ((double)targetValue).RoundTo(round_position))
+            {
+                scrollBar.value = Mathf.Lerp(scrollBar.value, targetValue, Time.fixedDeltaTime * ScrollSpeed);
+                yield return null;
+            }
+        }
+
+        private static IEnumerator Scroll(UIProgressBar scrollBar, float targetValue)
+        {
             while (((double)scrollBar.value).RoundTo(round_position) != ((double)targetValue).RoundTo(round_position))
             {
                 scrollBar.value = Mathf.Lerp(scrollBar.value, targetValue, Time.fixedDeltaTime * ScrollSpeed);
@@ -117,9 +126,10 @@ namespace NGUIExtension
         public static void NaturalHorizontalScroll(this UIScrollView scrollView, Transform endtItemTM, float strength)
         {
             scrollView.ResetPosition();
+            var startPos = scrollView.transform.localPosition;
             NaturalHorizontalMove(scrollView, endtItemTM);
             var endPos = scrollView.transform.localPosition;
-            scrollView.transform.localPosition = endPos;
+            scrollView.MoveRelative(startPos - endPos);
             SpringPanel.Begin(scrollView.gameObject, endPos, strength);
         }
 
