@@ -28,7 +28,7 @@ namespace NorveVan
                     NorveVanRequest.UseOrigin = true;
                     RequestGameStatus(successCallback, failedCallback);
                 }
-            }), e => { });
+            }), e => failedCallback?.Invoke(e?.ToString()));
         }
 
         public void RequestNoticeUrl()
