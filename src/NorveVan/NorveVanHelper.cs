@@ -152,6 +152,11 @@ namespace NorveVan
         static Queue<NoticeParam> _notices = new Queue<NoticeParam>();
         public static int LoadNotices(bool ignoreDontShow = false)
         {
+            foreach (NoticeParam notice in _notices)
+            {
+                if (notice != null && notice.www != null)
+                    notice.www.Dispose();
+            }
             _notices.Clear();
             for (int i = 0; i < EventNoticeCount; i++)
             {
@@ -183,6 +188,8 @@ namespace NorveVan
                 currNotice = _notices.Dequeue();
                 if (currNotice != null && !currNotice.error)
                     break;
+                if (currNotice != null && currNotice.www != null)
+                    currNotice.www.Dispose();
                 currNotice = null;
             }
 
