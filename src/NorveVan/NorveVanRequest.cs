@@ -202,13 +202,14 @@ namespace NorveVan
                 return;
 
             this._retryCount--;
+            string retryUrl = this.url;
             if (this.www != null)
             {
                 this.www.Dispose();
                 this.www = null;
             }
 
-            this.www = new UnityEngine.WWW(this.url);
+            this.www = new UnityEngine.WWW(retryUrl);
         }
     }
 
