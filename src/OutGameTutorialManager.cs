@@ -217,6 +217,10 @@ public class OutGameTutorialManager : MonoSingleton<OutGameTutorialManager>
                 var tt = TutorialTable.Instance;
                 var completeSetData = tt.GetIndicatorSetData(completeID);
                 var beginSetData = tt.GetIndicatorSetData(currentIndicatorState.indicator_ID);
+                if (beginSetData == null)
+                {
+                    return;
+                }
                 for (int i = 0; i < beginSetData.BeginCheckTimingList.Count; i++)
                 {
                     for (int j = 0; j < completeSetData.EndCheckTimingList.Count; j++)
