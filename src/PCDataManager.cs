@@ -331,7 +331,7 @@ public class PCDataManager : MonoSingleton<PCDataManager>
 		preset.Set(slot);
 
 		var defaultPreset = preset.presetIdx == SkillManager.DefaultPresetId;
-		if(defaultPreset)
+		if(defaultPreset && GameManager.player != null)
 		{
 			var skillSystem = GameManager.player.skillSystem;
 
@@ -600,7 +600,7 @@ public class PCDataManager : MonoSingleton<PCDataManager>
 		}
 
 		var data = BaseTable<int, SuperRichData, SuperRichContainer, SuperRichTable>.Instance.GetSuperRichData(slot.equipped_house_item_id);
-		return data.SceneHouse;
+		return data != null ? data.SceneHouse : GetHouseScene(null);
 	}
 
 	/// <summary>
