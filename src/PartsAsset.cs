@@ -149,7 +149,11 @@ public class PartsAsset : MonoBehaviour {
 			return;
 		}
 		go.transform.SetParent (null);
-		Destroy (go);
+		if (Application.isEditor && !Application.isPlaying) {
+			DestroyImmediate (go);
+		} else {
+			Destroy (go);
+		}
 	}
 
 	private static SkinnedMeshRenderer GetSkinnedMeshRenderer(GameObject go){
@@ -386,7 +390,10 @@ public class PartsAsset : MonoBehaviour {
 		if (smr == null) {
 			smr = root.AddComponent<SkinnedMeshRenderer> ();
 		}
-		smr.sharedMesh = new Mesh ();
+		if (smr.sharedMesh == null) {
+			smr.sharedMesh = new Mesh ();
+		}
+		smr.sharedMesh.Clear ();
 		smr.sharedMesh.CombineMeshes (combineInstances.ToArray (), false, false);
 		smr.bones = bones.ToArray ();
 		smr.materials = materials.ToArray ();
@@ -549,7 +556,8 @@ public class PartsAsset : MonoBehaviour {
         Dictionary<string, Material[]> materials = null;
         if ( materialParts.TryGetValue(root, out materials) )
         {
-            materials.TryGetValue(partsName, out val);
+            if ( !materials.TryGetValue(partsName, out val) )
+                val = new Material[0];
         }
         return val;
     }
