@@ -25,6 +25,9 @@ public class PreloadTexture : MonoBehaviour {
             }
 
             foreach (var material in renderer.sharedMaterials) {
+                if (material == null) {
+                    continue;
+                }
                 var mainTexture = material.mainTexture;
             }
         }
