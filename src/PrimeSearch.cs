@@ -46,6 +46,26 @@ public class PrimeSearch {
                 _skip++;
             }
         }
+        else
+        {
+            _currentPrime = NextPrime(_maxElements);
+
+            if (_skip % _currentPrime == 0) {
+                _skip++;
+            }
+        }
+    }
+
+    private static uint NextPrime(uint n) {
+        for (uint p = n; ; p++) {
+            bool prime = p > 1;
+            for (uint d = 2; prime && (ulong)d * d <= p; d++) {
+                prime = p % d != 0;
+            }
+            if (prime) {
+                return p;
+            }
+        }
     }
 
     public void SkipUpdate() {
