@@ -7,6 +7,8 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class RenderTextureHelper : MonoBehaviour {
 
+    private RenderTexture createdTexture;
+
     //Cached Instances
     public Texture Texture {
         get;
@@ -47,7 +49,8 @@ public class RenderTextureHelper : MonoBehaviour {
             return;
         }
         if (targetCamera.targetTexture == null) {
-            targetCamera.targetTexture = CreateTexture();
+            createdTexture = CreateTexture();
+            targetCamera.targetTexture = createdTexture;
         }
 
         Texture = targetCamera.targetTexture;
@@ -58,6 +61,14 @@ public class RenderTextureHelper : MonoBehaviour {
 
     void OnDestroy() {
         instances.Remove(ID);
+        if (createdTexture != null) {
+            if (targetCamera != null && targetCamera.targetTexture == createdTexture) {
+                targetCamera.targetTexture = null;
+            }
+            createdTexture.Release();
+            Destroy(createdTexture);
+            createdTexture = null;
+        }
     }
 
     #region Texture Builder

@@ -25,5 +25,10 @@ namespace UnityEngine
         {
             return true;
         }
+
+        // Frees the texture on the graphics device: there is none to free.
+        public void Release()
+        {
+        }
     }
 }
