@@ -2326,14 +2326,14 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
     public void OnStatListener(Character target, float[] stats)
     {
         StringBuilder param = new StringBuilder();
-        param.AppendFormat("{0},{1},{2}", stats[0].ToString(), stats[1].ToString(), stats[2].ToString());
+        param.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", stats[0], stats[1], stats[2]);
         OnReplayListener(target, ACTION_TYPE.STAT_UPDATE, param.ToString());
     }
 
     public void OnStatListener(Character target)
     {
         StringBuilder param = new StringBuilder();
-        param.AppendFormat("{0},{1},{2}", target.curHP.ToString(), target.curDP.ToString(), target.rageGauge.ToString());
+        param.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", target.curHP, target.curDP, target.rageGauge);
         OnReplayListener(target, ACTION_TYPE.STAT_UPDATE, param.ToString());
     }
 
@@ -2349,14 +2349,14 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
             return;
 		
 		StringBuilder param = new StringBuilder();
-		param.AppendFormat("{0},{1},{2},{3}", result.type.ToString(), result.damageHP.ToString(), result.damageDP.ToString(), target.rageGauge.ToString());
+		param.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", result.type.ToString(), result.damageHP, result.damageDP, target.rageGauge);
         OnReplayListener(hitter, ACTION_TYPE.RESULT_STATE, param.ToString());
     }
 
     public void OnMegaPunchListener(Character target, AttackResult result)
     {
         StringBuilder param = new StringBuilder();
-		param.AppendFormat("{0},{1},{2},{3}", AttackResultType.MegaPunch.ToString(), result.damageHP.ToString(), result.damageDP.ToString(), target.rageGauge.ToString());
+		param.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", AttackResultType.MegaPunch.ToString(), result.damageHP, result.damageDP, target.rageGauge);
         OnReplayListener(target, ACTION_TYPE.RESULT_STATE, param.ToString());
     }
 
@@ -2391,7 +2391,7 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
         string strVipExecute = vipExecute ? "vipExecute" : string.Empty;
 
         StringBuilder param = new StringBuilder();
-        param.AppendFormat("{0},{1},{2},{3},{4}", target.curHP.ToString(), target.curDP.ToString(), target.rageGauge.ToString(), strImmediately, strVipExecute);
+        param.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4}", target.curHP, target.curDP, target.rageGauge, strImmediately, strVipExecute);
 
         ReplayManager.instance.AddEventListener(target, ACTION_TYPE.WAKE_UP, param.ToString());
     }
@@ -2402,7 +2402,7 @@ public class GameManager : MonoSingleton<GameManager>, IBackable
             return;
 
         StringBuilder newParam = new StringBuilder();
-		newParam.AppendFormat("{0},{1},{2},{3}", param, target.curHP.ToString(), target.curDP.ToString(), target.rageGauge.ToString());
+		newParam.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", param, target.curHP, target.curDP, target.rageGauge);
 
         ReplayManager.instance.AddEventListener(target, ACTION_TYPE.BEGIN_ATTACK, newParam.ToString());
     }

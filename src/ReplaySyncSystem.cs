@@ -390,8 +390,8 @@ public class ReplaySyncSystem : MonoBehaviour
 
         AttackResultType resultType = (AttackResultType)System.Enum.Parse
             (typeof(AttackResultType), stringParse[0]);
-        float inflictionAmount = System.Convert.ToSingle(stringParse[1]);
-        float targetCurDP = System.Convert.ToSingle(stringParse[2]);
+        float inflictionAmount = System.Convert.ToSingle(stringParse[1], System.Globalization.CultureInfo.InvariantCulture);
+        float targetCurDP = System.Convert.ToSingle(stringParse[2], System.Globalization.CultureInfo.InvariantCulture);
 
         AttackResult calcResult = GameLogicFunc.CalcAttackResult(hitter, target);
 
