@@ -69,6 +69,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>, IMemoryHandler
                         yield return assetRequest;
 
                         asset = assetRequest.asset;
+                        bundle.Unload(false);
                     }
                 }
             }
@@ -399,6 +400,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>, IMemoryHandler
                 var fullPath = Path.Combine(assetBundlesPath, assetNameMD5);
 
                 var ab = LoadAssetBundle(fullPath);
+                if (null == ab)
+                {
+                    return null;
+                }
                 T ret = ab.mainAsset as T;
                 ab.Unload(false);
                 
@@ -465,7 +470,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>, IMemoryHandler
         public void UnloadUnusedAssets()
         {
             foreach (var value in _packingAssetBundle)
-                value.Value.Unload(false);
+            {
+                if (null != value.Value)
+                    value.Value.Unload(false);
+            }
             _packingAssetBundle.Clear();
         }
 
@@ -488,6 +496,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>, IMemoryHandler
                             File.Delete(fullPath);
                         }
                     }
+                }
+                else
+                {
+                    Debug.LogError(www.error);
                 }
             }
         }
