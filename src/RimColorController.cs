@@ -76,6 +76,7 @@ public class RimColorController : MonoBehaviour {
 				if (usingSet.Contains(item))
 				{
 					block = item;
+					usingStack.Push(item);
 					break;
 				}
 			}
