@@ -440,7 +440,7 @@ public class ShopService
     public static bool CanShowCountDownAlarmPopup()
     {
         var dataList = GetDeadlineAlarmItems(MonoSingleton<PCDataManager>.instance.crmList, true);
-        if (dataList.Count == 0)
+        if (dataList == null || dataList.Count == 0)
         {
             return false;
         }
@@ -649,6 +649,10 @@ public class ShopService
         if (ack.ContainsKey("ROTATIONPRODUCT_LIST"))
         {
             var info = JsonMapper.ToObject<ShopRotationInfoData>(ack["ROTATIONPRODUCT_LIST"].ToJson());
+            if (_cachedProductInfo == null)
+            {
+                _cachedProductInfo = new ShopProductInfo();
+            }
             _cachedProductInfo.SetRotationInfo(info);
             if (info != null)
             {
@@ -772,6 +776,11 @@ public class ShopService
 
     public static float GetAdExpireTimeSecs()
     {
+        if (_cachedProductInfo == null)
+        {
+            return 0;
+        }
+
         var expireDate = _cachedProductInfo.GetExpireDateTime(ShopCategory.ROT);
 
         if (expireDate == DateTime.MinValue)

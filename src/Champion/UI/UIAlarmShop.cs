@@ -70,7 +70,7 @@ namespace Champion.UI
 
         private void Refresh()
         {
-            alarmItems.Clear();
+            alarmItems?.Clear();
             expireItem = null;
             alarmItems = ShopService.GetAlarmItems(MonoSingleton<PCDataManager>.instance.crmList, false);
 
