@@ -16,12 +16,14 @@ public class SimpleRenderTexture : MonoBehaviour
     private int restoreCullingMask;
     private bool restoreActive;
     private GameObject target;
+    private GameObject spawnedModel;
 
     public void Attach()
     {
-        if (targetModel != null && actorParent.transform.childCount == 0)
+        if (targetModel != null && actorParent != null && actorParent.transform.childCount == 0)
         {
             GameObject go = Instantiate(targetModel) as GameObject;
+            spawnedModel = go;
             Attach(go);
         }
     }
@@ -66,8 +68,15 @@ public class SimpleRenderTexture : MonoBehaviour
         target.transform.localRotation = restoreRot;
         target.transform.localScale = restoreScale;
         target.SetActive(restoreActive);
+        camera.cullingMask = restoreCullingMask;
 
         ChangeObjectLayers();
+
+        if (target == spawnedModel)
+        {
+            Destroy(target);
+            spawnedModel = null;
+        }
     }
 
     public void ChangeCullingMask()
