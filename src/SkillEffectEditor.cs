@@ -148,6 +148,7 @@ public class SkillEffectEditor : MonoBehaviour
         {
             // If no sequencer has this name, selectedSequencer becomes null and the following Stop
             // and Play do nothing.
+            Stop();
             sequencers.TryGetValue(skillName, out selectedSequencer);
             Stop();
             Play();
