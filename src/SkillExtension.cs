@@ -110,7 +110,7 @@ public static class SkillExtension
                     {
                         for (int idx = 0; idx < strFactorNum; idx++)
                         {
-                            formatParam.Add(GetValueString(GetAbilityValue(abilityList[idx])));
+                            formatParam.Add(GetValueString(GetAbilityValue(abilityList[idx]), colorCode));
                         }
                     }
                 }
