@@ -185,7 +185,7 @@ public sealed class SkillManager : MonoSingleton<SkillManager>
         int empty = 0;
         for (int i = 0; i < sp.ToList().Count; i++)
         {
-            if (sp.ToList()[i].IsEquipped)
+            if (!sp.ToList()[i].IsEquipped)
             {
                 empty++;
             }
