@@ -100,6 +100,7 @@ public class SkillPreviewMode : GameMode
     this.SetActiveWandering(true);
     GameManager.player.onAttackResult -= new System.Action<Character>(this.OnPreviewAttackResult);
     this.StopAllCoroutines();
+    this.CancelInvoke();
   }
 
   private IEnumerator Preload()
@@ -142,6 +143,12 @@ public class SkillPreviewMode : GameMode
   private void RandomPlay()
   {
     this.curAttack = this.GetRandomAttack();
+    if (this.curAttack == null)
+    {
+      // The chosen side has no attack, so pick again after a short wait.
+      this.Invoke("RandomPlay", Random.Range(0.5f, 1f));
+      return;
+    }
     this.sequenceName = this.curAttack.GetSequenceName(this.fakeResult);
     // The sequence loads during the random delay before the attack it belongs to.
     MonoSingleton<SequenceManager>.instance.Preload(this.sequenceName);
