@@ -122,9 +122,10 @@ public class AsyncStreamCopier : IDisposable
                 if (length > 0)
                 {
                     _outputStream.Write(buff, 0, length);
+                    ProgressInSize += length;
                 }
             }
-            while (length == _blockSize);
+            while (length > 0);
         }
         catch (Exception ex)
         {
