@@ -179,6 +179,12 @@ public class TestFeatures : MonoSingleton<TestFeatures>
     /// </summary>
     private void OnSaveGachaLog()
     {
+        if (GachaItemIdList == null)
+        {
+            isGachaProbabilityTest = false;
+            return;
+        }
+
         StringBuilder str = new StringBuilder();
 
         str.AppendFormat("서버 가챠 ID : {0}", testFeaturesData.gachaIDX);
