@@ -68,7 +68,7 @@ public static class TextureDownloader
 			{
 				if (target != null)
 				{
-					target.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+					TextureExtensions.ApplyUnlitMaterial(target);
 					target.mainTexture = TextureExtensions.defaultTexture;
 				}
 				Report(result, false, null);

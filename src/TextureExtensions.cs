@@ -128,7 +128,7 @@ public static class TextureExtensions
         // The stream opened here is closed only in the write callback below, so it stays open
         // until the asynchronous write ends. FileShare.ReadWrite lets LoadFromCache open the same
         // file in the meantime.
-        FileStream fileStream = File.Open(file, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+        FileStream fileStream = File.Open(file, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
         if (encrypt)
         {
             var cryptoStream = MaldiveSymmetricAlgorithm.CreateEncryptStream(KeyPairAlgorithmType.Rijndael, EncryptKey, EncryptIv, fileStream);
@@ -238,7 +238,7 @@ public static class TextureExtensions
         {
             // An empty URL shows the default texture at once, with the same unlit transparent
             // material used after a success, and never reaches TextureDownloader.
-            texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            ApplyUnlitMaterial(texture);
             texture.mainTexture = _defaultTexture;
             return;
         }
@@ -261,7 +261,7 @@ public static class TextureExtensions
     {
         if (string.IsNullOrEmpty(url))
         {
-            texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            ApplyUnlitMaterial(texture);
             texture.mainTexture = _defaultTexture;
             return;
         }
@@ -284,7 +284,7 @@ public static class TextureExtensions
     {
         if (string.IsNullOrEmpty(url))
         {
-            texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            ApplyUnlitMaterial(texture);
             texture.mainTexture = _defaultTexture;
             return;
         }
@@ -311,7 +311,7 @@ public static class TextureExtensions
     {
         if (string.IsNullOrEmpty(url))
         {
-            texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            ApplyUnlitMaterial(texture);
             texture.mainTexture = _defaultTexture;
             return;
         }
@@ -350,9 +350,9 @@ public static class TextureExtensions
     /// <param name="download">Download.</param>
     public static void OnDownloadSuccess(UITexture target,  Texture2D download)
     {
-            // A new material is made on every success, so the widget always draws with the unlit
-            // transparent shader, whatever material it had before.
-            target.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            // An unlit material is made only when the widget lacks one and then reused, so the widget
+            // always draws with the unlit transparent shader, whatever material it had before.
+            ApplyUnlitMaterial(target);
             target.mainTexture = download;
 
             if (target.gameObject != null)
@@ -388,6 +388,13 @@ public static class TextureExtensions
     }
 
     #region Util
+    internal static void ApplyUnlitMaterial(UITexture target)
+    {
+        Shader shader = Shader.Find("Unlit/Transparent Colored");
+        if (target.material == null || target.material.shader != shader)
+            target.material = new Material(shader);
+    }
+
     private static void TweenAlphaTexture(GameObject target)
     {
         // The zero-duration tween sets alpha to 0 at once. The second fades it to 1 over half a
@@ -411,7 +418,7 @@ public static class TextureExtensions
             // "a?id=" plus the escaped "x&y", so the '&' becomes %26 instead of starting a new
             // parameter. With no '=', or a null url, the code throws, and the catch returns the
             // input unchanged.
-            string[] strarr = url.Split(new char[] { '=' });
+            string[] strarr = url.Split(new char[] { '=' }, 2);
             string t2 = WWW.EscapeURL(strarr[1], System.Text.Encoding.ASCII);
             return strarr[0] + "=" + t2;
         }
