@@ -195,6 +195,7 @@ public class TutorialFightMode : FightMode
     public override void OnLeaveMode()
     {
         MonoSingleton<IntroTutorialManager>.instance.use = false;
+        MonoSingleton<IntroTutorialManager>.instance.Finished -= OnTutorialFinished;
         base.OnLeaveMode();
     }
 
