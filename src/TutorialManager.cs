@@ -394,6 +394,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 				StartCoroutine("WaitReservationTutorial");
 				return false;
 			}
+			return false;
 		}
 
 		if (!ignoreReservation &&
@@ -574,14 +575,14 @@ public class TutorialManager : MonoSingleton<TutorialManager>
 		GameTime.isInfiniteTime = false;
 
 		// 스킬 튜토리얼 비활성화시 활성화 시키기
-		GameManager.player.isSkillActive = true;
-		GameManager.enemy.isSkillActive = true;
+		if (GameManager.player != null) GameManager.player.isSkillActive = true;
+		if (GameManager.enemy != null) GameManager.enemy.isSkillActive = true;
 
 		// AI 활성화
 		AiManager.SetActive (true);
 
 		GameManager.keyRestrictions = CommandID.Invalid;
-		MonoSingleton<InputManager>.instance.IsCharControlInputActivation = MonoSingleton<GameManager>.instance.roundSystem.roundState == RoundState.Rounding ? true : false;
+		MonoSingleton<InputManager>.instance.IsCharControlInputActivation = MonoSingleton<GameManager>.instance != null && MonoSingleton<GameManager>.instance.roundSystem.roundState == RoundState.Rounding ? true : false;
 	}
 
 	// 해당 튜토리얼을 클리어 했는가?
