@@ -455,7 +455,7 @@ public class TutorialUI : MonoBehaviour
         }
 
 
-        return true;
+        return false;
     }
 
     // 튜토리얼 Item Tool Tip
@@ -1104,7 +1104,12 @@ public class TutorialUI : MonoBehaviour
         if (playMultiSequences != null && playMultiSequences.Count > 0)
         {
             for (int i = 0; i < playMultiSequences.Count; i++)
+            {
                 playMultiSequences[i].gameObject.SetActive(false);
+                GameObjectUtils.SafeDestroy(playMultiSequences[i].gameObject);
+            }
+
+            playMultiSequences.Clear();
         }
 
         if (string.IsNullOrEmpty(stopSeq))
@@ -1500,7 +1505,7 @@ public class TutorialUI : MonoBehaviour
             GameObject subParent = GetChildObj(parent, string.Empty, target);
 
             if (subParent != null)
-                return GetChildObj(subParent, string.Empty, widget);
+                return string.IsNullOrEmpty(widget) ? subParent : GetChildObj(subParent, string.Empty, widget);
         }
 
         var childList = parent.GetComponentsInChildren<Transform>(true);
