@@ -52,7 +52,6 @@ public abstract class UI3dWidget : UIWidget
         }
 
         Rect outerUV = new Rect(0f, 0f, mainTex.width, mainTex.height);
-        outerUV = NGUIMath.ConvertToTexCoords(outerUV, mainTex.width, mainTex.height);
         float x0 = 1f / mainTex.width;
         float y0 = 1f / mainTex.height;
         outerUV.xMin *= x0;
