@@ -55,7 +55,7 @@ public class UIAutoColorConversion : MonoBehaviour
 
         int ignoreCount = ignoreWidgets != null ? ignoreWidgets.Length : 0;
 
-        if (widgets.Length != colorsBackup.Count + lableColorsBackup.Count - ignoreCount)
+        if (widgets.Length != colorsBackup.Count + lableColorsBackup.Count + ignoreCount)
         {
             RefreshColorBackup();
         }
