@@ -329,6 +329,7 @@ public abstract class UIBoxOpenPopupBase : UIPopupActivity
         skip.SetActive(true);
         boxOpen.SetActive(false);
         boxResult.SetActive(true);
+        _playing = true;
         DoPlayReward(_currentRewardIndex);
     }
 

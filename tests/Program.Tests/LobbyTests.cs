@@ -114,9 +114,11 @@ namespace Program.Tests
                 game.Tap("BOX/Products/7101/Buy");
                 game.Tap("RewardBoxOpenPopup/BoxOpen");
                 game.WaitFor("\"300 gold\"");
+                // A touch ends a reward's show, the next shows the next reward.
+                game.Tap("RewardBoxOpenPopup/Result");
+                Assert.Contains("\"300 gold\"", Game.Screen());
                 game.Tap("RewardBoxOpenPopup/Result");
                 game.WaitFor("\"Energy drink\"");
-                // A touch ends the drink's show, the next shows the face.
                 game.Tap("RewardBoxOpenPopup/Result");
                 game.Tap("RewardBoxOpenPopup/Result");
                 game.WaitFor("\"Face C\"");
