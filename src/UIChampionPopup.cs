@@ -138,8 +138,11 @@ public class UIChampionPopup : UITabPopup
 	intent["TAB"] = curTabIdx;
 	// The stored value is one less than the panel's index, e.g. a SelectTabIndex of 1 is saved as
 	// 0.
-	intent["SUB_TAB"] = currentTab.TabPanel.SelectTabIndex - 1;
-	intent["SELECT_INDEX"] = currentTab.TabPanel.SelectItemIndex;
+	if (currentTab != null)
+	{
+	    intent["SUB_TAB"] = currentTab.TabPanel.SelectTabIndex - 1;
+	    intent["SELECT_INDEX"] = currentTab.TabPanel.SelectItemIndex;
+	}
 	return intent;
     }
 }

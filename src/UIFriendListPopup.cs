@@ -51,7 +51,8 @@ public class UIFriendListPopup : UITabPopupActivity
         it["TAB"] = curTabIdx;
         // Saved under the key that UIFriendListPanel.OnEnterPanel reads back to scroll to the same
         // row.
-        it["SELECT_INDEX"] = currentTab.TabPanel.SelectItemIndex;
+        if (currentTab != null)
+            it["SELECT_INDEX"] = currentTab.TabPanel.SelectItemIndex;
         return it;
     }
 }
