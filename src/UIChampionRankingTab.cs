@@ -155,6 +155,10 @@ public class UIChampionRankingTab : UITabPanel
 					{
 						myRankListItem = component;
 					}
+					else if (myRankListItem == component)
+					{
+						myRankListItem = null;
+					}
 					cachedList.Add(component);
 				}
 			});
@@ -311,10 +315,9 @@ public class UIChampionRankingTab : UITabPanel
 						DivisionRankingProfileData profileData = CurRanking.Get(listItem.rankData.MemberIdx);
 						if (profileData != null)
 						{
-							// Puts the last session time that many minutes ahead; with 10
-							// protection minutes the row-binding check then treats the member as
-							// protected for 20 minutes.
-							profileData.LastSessionUpdateTime = DateTime.UtcNow.AddMinutes(BaseTable<ConstantsType, double, ConstantContainer, ConstantTable>.Instance[ConstantsType.RankerMatch_Protection_Time]);
+							// Sets the last session time to now; with 10 protection minutes the
+							// row-binding check then treats the member as protected for 10 minutes.
+							profileData.LastSessionUpdateTime = DateTime.UtcNow;
 						}
 					}
 					UIPopupShortcut.CanNotStartRankerMatchPopup(result.errorCode);
