@@ -151,6 +151,7 @@ public class UIClanDonationPanel : UIPanelActivity
     /// </summary>
     private IEnumerator UpdateClanBoxTimer()
     {
+        long prevRemainTime = 0;
         while (true)
         {
             long remainTime = 0;
@@ -161,12 +162,13 @@ public class UIClanDonationPanel : UIPanelActivity
             _clanBoxTimer.DoRefresh(elapsedTime.ToString(2));
 
             yield return new WaitForSeconds(1);
-            // This reads the value fetched before the one-second wait, so the reset branch runs on
-            // the tick after the display showed one second left.
-            if(remainTime == 1)
+            // This compares the value fetched before the one-second wait with the previous tick's,
+            // so the reset branch runs once the count reaches one second or less or wraps past the reset.
+            if(prevRemainTime > 1 && (remainTime <= 1 || remainTime > prevRemainTime))
             {
                 _isRewardCheck = true;
             }
+            prevRemainTime = remainTime;
 
             if (_isRewardCheck == true)
             {
@@ -557,8 +559,8 @@ public class UIClanDonationPanel : UIPanelActivity
     private UICustomButton _donationBtn;
 
     /// <summary>
-    /// Set by the countdown when one second remains; read and cleared on the next tick to reset the
-    /// shown points.
+    /// Set by the countdown when one second or less remains or the reset has passed; read and
+    /// cleared to reset the shown points.
     /// </summary>
     bool _isRewardCheck = false;
     int _beforeLevel = 0;
