@@ -410,9 +410,9 @@ public class UIClanMainPanel : UIPanelActivity
             int packageIdReward = BaseTable<int, DailyClanRewardData, ClanRewardContainer, ClanRewardTable>.Instance.GetDonationLevelReward(donationLevelReward, DivisionLeagueManager.instance.myTierGrade);
             var listRewardReward = BaseTable<int, List<RewardItem>, RewardContainer, RewardTable>.Instance.GetPackageItem(packageIdReward);
 
-            // With no package the callback returns before any state changes, so input is never
-            // blocked and the reward stays flagged.
-            if (listRewardReward == null)
+            // With no package, or when the request fails, the callback returns before any state
+            // changes, so input is never blocked and the reward stays flagged.
+            if (listRewardReward == null || result.isSuccess == false)
             {
                 return;
             }
@@ -457,8 +457,9 @@ public class UIClanMainPanel : UIPanelActivity
     }
 
     /// <summary>
-    /// Set when the countdown was at 1 second before the last wait, meaning the donation period
-    /// ended. It is consumed on the same tick to roll the period over locally.
+    /// Set when the countdown reached 1 second or less, or wrapped to the next period, before the
+    /// last wait, meaning the donation period ended. It is consumed on the same tick to roll the
+    /// period over locally.
     /// </summary>
     bool _isRewardCheck = false;
 
@@ -469,6 +470,7 @@ public class UIClanMainPanel : UIPanelActivity
     /// </summary>
     IEnumerator UpdateClanBoxTimer()
     {
+        long prevRemainTime = 0;
         while (true)
         {
             eScheduleState sState = eScheduleState.Starting;
@@ -578,12 +580,13 @@ public class UIClanMainPanel : UIPanelActivity
 
             yield return new WaitForSeconds(1f);
 
-            // remainTime was read before the wait, so a value of 1 means the period ended during
-            // this second.
-            if(remainTime == 1)
+            // remainTime was read before the wait, so reaching 1 or less from above, or wrapping
+            // up to the next period, means the period ended during this second.
+            if(prevRemainTime > 1 && (remainTime <= 1 || remainTime > prevRemainTime))
             {
                 _isRewardCheck = true;
             }
+            prevRemainTime = remainTime;
 
 
             // The rollover happens only when no donation reward is pending. The manager's data is
@@ -730,7 +733,7 @@ public class UIClanMainPanel : UIPanelActivity
                 var dailyPackageId = BaseTable<int, DailyClanRewardData, ClanRewardContainer, ClanRewardTable>.Instance.GetDailyClanReward(DivisionLeagueManager.instance.myTierGrade);
                 var dailyListReward = BaseTable<int, List<RewardItem>, RewardContainer, RewardTable>.Instance.GetPackageItem(dailyPackageId);
 
-                if (dailyListReward == null)
+                if (dailyListReward == null || result.isSuccess == false)
                 {
                     return;
                 }
