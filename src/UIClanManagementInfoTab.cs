@@ -198,6 +198,12 @@ public class UIClanManagementInfoTab : UITabActivity
 			{
 				if (!gameObject.activeSelf)
 				{
+					if (waitSubmitGreeting != null)
+					{
+						waitSubmitGreeting.Dispose();
+						waitSubmitGreeting = null;
+					}
+
 					return;
 				}
 
@@ -220,7 +226,9 @@ public class UIClanManagementInfoTab : UITabActivity
 			return;
 		}
 
-		_noticeLabel.text = clanMemo;
+		_noticeLabel.text = string.Format(BaseTable<LangId, Dictionary<string, string>, StringTable.StringContainer, StringTable.StringTable>.Instance.GetItem("Scene_ClanManagement_ClanNotice")
+			, clanMemo
+		);
 	}
 
 	private void RefreshConditionText()
