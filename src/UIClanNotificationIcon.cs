@@ -14,6 +14,11 @@ public class UIClanNotificationIcon : MonoBehaviour
         Refresh();
     }
 
+    void OnDestroy()
+    {
+        list.Remove(this);
+    }
+
     public static void Refresh()
     {
         ClanManager clanManager = MonoSingleton<ClanManager>.instance;
