@@ -58,8 +58,8 @@ public class UIClanRankTab : UITabActivity
 
     private void ShowNoClan()
     {
-        _scrollView.gameObject.SetActive(true);
-        _searchResultLabel.gameObject.SetActive(false);
+        _scrollView.gameObject.SetActive(false);
+        _searchResultLabel.gameObject.SetActive(true);
     }
 
     public override void OnClose()
