@@ -28,6 +28,7 @@ public class UIClanRewardScrollItem : MonoBehaviour
 
     public void SetContentUI(BoxData boxData)
     {
+        if (boxData == null) return;
         _labelTier.DoRefresh(boxData.BoxTier);
         _labelName.DoRefresh(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem(boxData.BoxName));
         _labelItemCount.DoRefresh(BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem(boxData.Info_B_Value));
