@@ -17,9 +17,11 @@ public class UIColorUpdater : MonoBehaviour
 
     private Color current = Color.white;
 
+    private bool applied;
+
     void Update()
     {
-        if (current == _color)
+        if (applied && current == _color)
         {
             return;
         }
@@ -62,5 +64,8 @@ public class UIColorUpdater : MonoBehaviour
                 _labels[i].color = _color;
             }
         }
+
+        current = _color;
+        applied = true;
     }
 }
