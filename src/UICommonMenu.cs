@@ -382,6 +382,10 @@ public class UICommonMenu : MonoBehaviour
 
 			MonoSingleton<OutGameTutorialManager>.instance.PlayIndicator();
 		}
+		else
+		{
+			CancelInvoke( "UpdateTime" );
+		}
 
 		openButton.gameObject.SetActive( !open );
 		homeButton.gameObject.SetActive( !open );
