@@ -93,7 +93,7 @@ public class UICommonRewardIcon : MonoBehaviour
         // Hide
         HideAll();
 
-        SetCommon(reward);
+        Set(reward);
     }
 
     public void Init(GameItemReward reward, bool showNew, bool showPremiumFx)
