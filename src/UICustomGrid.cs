@@ -174,7 +174,7 @@ public class UICustomGrid : UIWidgetContainer
 
 					dx += ( arrangement == Arrangement.Horizontal ) ? customInfo.cellWidth : customInfo.cellHeight; 
 					--x;
-					pos = arrangement == Arrangement.Horizontal ? new Vector3(customInfo.cellWidth * x + dx, -customInfo.cellHeight * y, depth) : new Vector3(customInfo.cellWidth * y, -customInfo.cellHeight * x - dx, depth);
+					pos = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x + dx, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x - dx, depth);
 				}
 				else
 				{
@@ -191,6 +191,8 @@ public class UICustomGrid : UIWidgetContainer
                 if (++x >= maxPerLine && maxPerLine > 0)
                 {
                     x = 0;
+                    dx = 0f;
+                    isValid = false;
                     ++y;
                 }
 
@@ -221,7 +223,7 @@ public class UICustomGrid : UIWidgetContainer
 
 					dx += ( arrangement == Arrangement.Horizontal ) ? customInfo.cellWidth : customInfo.cellHeight; 
 					--x;
-					pos = arrangement == Arrangement.Horizontal ? new Vector3(customInfo.cellWidth * x + dx, -customInfo.cellHeight * y, depth) : new Vector3(customInfo.cellWidth * y, -customInfo.cellHeight * x - dx, depth);
+					pos = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x + dx, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x - dx, depth);
 				}
 				else
 				{
@@ -238,6 +240,8 @@ public class UICustomGrid : UIWidgetContainer
                 if (++x >= maxPerLine && maxPerLine > 0)
                 {
                     x = 0;
+                    dx = 0f;
+                    isValid = false;
                     ++y;
                 }
 
