@@ -123,6 +123,7 @@ public class UICustomSlider : MonoBehaviour
             return;
 
         slider.SetValue(GetCurrentValue(slider), Value);
+        slider.currentTime = 0;
 
         // 진행중인 슬라이드바 개수 증가
         if (slider.IsDone)
