@@ -164,6 +164,7 @@ public class UIFacebookSharePopup : UIPopupActivity, Champion.IResponse
         if (!rewardRequested)
         {
             rewardRequested = true;
+            published = true;
             SetWait(false);
 
             RequestReward();

@@ -185,6 +185,7 @@ public class UISuperRichPurchasePanel : UIPanelActivity, IResponse
 		}
 
 		rewardRequested = true;
+		published = true;
 
 		SetWait(false);
 		RequestReward();
