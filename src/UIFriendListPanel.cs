@@ -75,6 +75,10 @@ public class UIFriendListPanel : UITabActivity
         // With the rest filter on but no rest list, the panel counts as built and shows no rows.
         if (RestUserList == null && _checkBtn.IsChecked)
         {
+            if (_scrollView != null)
+            {
+                _scrollView.Initialization(0, OnScrolling);
+            }
             friendListInited = true;
             return;
         }
