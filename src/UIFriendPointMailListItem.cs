@@ -30,7 +30,7 @@ public class UIFriendPointMailListItem : MonoBehaviour {
     private bool _createListItem = false;
     public void CreateMailItem(MailData mailData, UIRecyclingScrollView scrollView) {
 		Mail = mailData;
-		if (Mail == null || _createListItem) {
+		if (Mail == null) {
             return;
         }
 
