@@ -61,8 +61,13 @@ public class UIGameEventSlot : MonoBehaviour
 
   private void SetUIData()
   {
-    if (this._eventInfo == null || (UnityEngine.Object) this._icon == (UnityEngine.Object) null || string.IsNullOrEmpty(this._eventInfo.EventImageUrl))
+    if (this._eventInfo == null || (UnityEngine.Object) this._icon == (UnityEngine.Object) null)
       return;
+    if (string.IsNullOrEmpty(this._eventInfo.EventImageUrl))
+    {
+      this.OnRemainTimerStart();
+      return;
+    }
     TextureExtensions.DownloadTextureEncrypt(this._icon, (MonoBehaviour) this, this._eventInfo.EventImageUrl, new TextureDownloader.OnActionResult(this.OnTextureComplete));
   }
 
