@@ -133,7 +133,7 @@ public class UIGearExchangePanel : UIPanelActivity
 			}
 			Intent intent = new Intent();
 			intent["MAIN_GLOVE"] = curItem;
-			intent["SUB_GLOVE"] = curItem;
+			intent["SUB_GLOVE"] = curMaterial;
 			intent["RESULT_GEAR"] = gearItem;
 			intent["EQUIP"] = flag;
 			UIPopupUtil.ShowPopup("ExchangeResultPopup", intent, true);
@@ -141,6 +141,10 @@ public class UIGearExchangePanel : UIPanelActivity
 			// stays off until another material is picked.
 			curItem = gearItem;
 			_tryBtn.isEnabled = false;
+			_exchangeTarget.init(curItem, base.gameObject, false, 1m, true);
+			curMaterial = null;
+			_exchangeMaterial.gameObject.SetActive(false);
+			RefreshMaterialGearsData();
 		}
 	}
 
