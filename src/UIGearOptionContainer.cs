@@ -187,7 +187,14 @@ public static class GearOptionExtension
             catch
             {
                 // for UI preview
-                options[index].Set(CommonLogicFunc.GetGearCurMaxUpgradeLevel(glove));
+                if (curCount < maxCount)
+                {
+                    options[index].SetLockExceed(++curCount);
+                }
+                else
+                {
+                    options[index].Set(CommonLogicFunc.GetGearCurMaxUpgradeLevel(glove));
+                }
             }
         }
     }
