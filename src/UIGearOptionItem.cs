@@ -106,7 +106,8 @@ public class UIGearOptionItem : MonoBehaviour
             optionName += BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Common_GlovesOptionName_Fix");
 
         string formatId = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Common_GlovesStatsValue_ExpressWay_Unknown");
-        SetOptionValue(formatId, nameId);
+        SetOptionName(optionName, nameId);
+        SetOptionValue(formatId);
 
         // Searches this object and its children for an appear-info widget and hands it the option.
         UIOptionAppearInfo infoObj = GetComponentInChildren<UIOptionAppearInfo>();
