@@ -57,7 +57,7 @@ public class UIGearOptionReferenceItem : MonoBehaviour
             return 0;
         });
 
-        for (int i = 0; i < rarity.Count; i++)
+        for (int i = 0; i < rarity.Count && i < _rariry.Length; i++)
         {
             if (_rariry[i] != null)
             {
