@@ -41,7 +41,7 @@ public class UIGearSlotData
 			this._background.SetBackground((Rarity)itemData.rarity);
 			this.SetMainOptionType(itemData);
 		}
-		if (item == null)
+		if (item == null && itemData != null)
 		{
 			item = GameItemManager.instance.GetGearItem(itemData.itemID);
 		}
