@@ -51,8 +51,8 @@ public class UIGloveCombinePanel : UITabActivity
 	private UILabelHelper 		_defaultGuideText;
 
 	/// <summary>
-	/// The chosen material; it stays null until a row is clicked and is not cleared when the panel
-	/// is re-entered or a combine finishes.
+	/// The chosen material; it stays null until a row is clicked, is not cleared when the panel
+	/// is re-entered, and is cleared when a combine finishes.
 	/// </summary>
 	private GearItem 			CurStuff;
 	private GearItem 			_CurItem;
@@ -461,12 +461,17 @@ public class UIGloveCombinePanel : UITabActivity
 		intent["SUB_GLOVE"] 	= CurStuff;
 		intent["RESULT_GEAR"] = resultGear;
 		intent["EQUIP"] 			= bEquip;
-		// After the popup, curItem becomes the result; the setter refreshes curItemData, but the
-		// list is not rebuilt here.
+		// After the popup, curItem becomes the result; the setter refreshes curItemData, and the
+		// list is rebuilt for the new glove.
 		UIPopupUtil.ShowPopup("CombineResultpopup" , intent , true);
 
 		//result update to showing to main glove , presentation order has to be change 
 		curItem = resultGear;
+		CurStuff = null;
+		CombineStuff.gameObject.SetActive(false);
+		RefreshStuffGlovesData();
+		RefreshStuffList();
+		_defaultGuideText.gameObject.SetActive(_stuffGloves.Count <= 0);
 			
 		//reset
 		tryBtn.isEnabled = false;
