@@ -252,15 +252,15 @@ public class UIGloveLevelUpPanel : UITabActivity
     private readonly int maxSelectCount = 5;
 
     /// <summary>
-    /// Writes the simulated level and experience into the clone as bytes, then updates the preview
-    /// item, the option comparison against the real glove, and the level, cost and selected-count
-    /// labels.
+    /// Writes the simulated level (as a byte) and experience into the clone, then updates the
+    /// preview item, the option comparison against the real glove, and the level, cost and
+    /// selected-count labels.
     /// </summary>
     private void ApplySimulateResult(int price, int exp, int level)
     {
         var simulateItem = targetGlove.Clone();
         simulateItem.level = (byte)level;
-        simulateItem.Exp = (byte)exp;
+        simulateItem.Exp = exp;
 
         LevelupTarget.init(simulateItem, this.gameObject, true);
         GearOptionExtension.OptionUICompareSetting(_options, targetGlove, simulateItem);
