@@ -78,7 +78,7 @@ public class UIGloveListItem : MonoBehaviour
 
         // The "as" cast gives null when the table entry is not a GearItemData; Init then returns
         // with target and item already stored but no widget changed.
-        itemData = GameItemTable.Instance.GetItemData(itemInfo.id) as GearItemData;
+        itemData = itemInfo == null ? null : GameItemTable.Instance.GetItemData(itemInfo.id) as GearItemData;
         
         if (_target == null || item == null || itemData == null)
             return;
