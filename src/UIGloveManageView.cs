@@ -97,7 +97,7 @@ public class UIGloveManageView : MonoBehaviour
             }
             _gloveIcon.init(gearItem, base.gameObject, noPreEquip: false);
             _gloveIcon.SetForceLimit(2, _showMaxLevel.value);
-            _gloveLevel.text = StringTable.Instance.Format("Popup_GlovesInfo_LevelGuide", gearItem.level, _showMaxLevel.value ? CommonLogicFunc.GetGearCurMaxUpgradeLevel(gearItem) : CommonLogicFunc.GetGearCurMaxUpgradeLevel(glove));
+            _gloveLevel.text = StringTable.Instance.Format("Popup_GlovesInfo_LevelGuide", gearItem.level, CommonLogicFunc.GetGearCurMaxUpgradeLevel(gearItem));
             if (isShowDictionary)
             {
                 GameItemManager.instance.ApplyGlove(GameManager.player, gearItem);
@@ -361,6 +361,8 @@ public class UIGloveManageView : MonoBehaviour
         gloveSn = glove_sn;
         if (gloveSn != -1)
         {
+            isShowDictionary = false;
+            isShowGloveSelct = false;
             _rootPanel = Object.FindObjectOfType<UIGloveShopTap>();
             _showMaxLevel.value = false;
             OnRefresh();
@@ -394,7 +396,7 @@ public class UIGloveManageView : MonoBehaviour
 
     private void RefreshButtonState()
     {
-        if (glove == null)
+        if (glove == null && !isShowDictionary && !isShowGloveSelct)
         {
             return;
         }
