@@ -123,9 +123,10 @@ public class UIGloveOptionItem : MonoBehaviour
         }
 
         string value_format = BaseTable<LangId, Dictionary<string, string>, Marlboro.StringTable.StringContainer, Marlboro.StringTable.StringTable>.Instance.GetItem("Common_GlovesStatsValue_ExpressWay_Unknown");
-        // The value label gets the unknown-value text, formatted through the unknown-option string
-        // id.
-        SetOptionValue(value_format, name_format);
+        // The name label gets the option name, formatted through the unknown-option string id, and
+        // the value label gets the unknown-value text.
+        SetOptionName(name_text, name_format);
+        SetOptionValue(value_format);
 
         // An appear-info component in the children, if there is one, is given the option to
         // display.
