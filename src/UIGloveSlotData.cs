@@ -104,7 +104,7 @@ public class UIGloveSlotData
 			this.SetMainOptionType(itemData);
 			this.SetGloveName(itemData);
 		}
-		if (item == null)
+		if (item == null && itemData != null)
 		{
 			item = GameItemManager.instance.GetGearItem(itemData.itemID);
 		}
@@ -144,6 +144,10 @@ public class UIGloveSlotData
 		if (this._limit != null)
 		{
 			this._limit.cachedGameObject.SetActive(false);
+		}
+		if (this._limitEffect != null)
+		{
+			this._limitEffect.cachedGameObject.SetActive(false);
 		}
 		if (this._disable != null)
 		{
