@@ -47,7 +47,7 @@ public class UIIndicatorBtn : MonoBehaviour
                 _obj.SetActive(active);
             }
         }
-        else if (customButton != null)
+        else if (customButton != null && _obj != null)
         {
             if (customButton.isEnabled)
             {
@@ -66,7 +66,7 @@ public class UIIndicatorBtn : MonoBehaviour
 
     public void OnClick()
     {
-        if (isClickDisable)
+        if (isClickDisable && _obj != null)
         {
             _obj.SetActive(false);
         }
