@@ -42,7 +42,7 @@ public class UIIntroPlayer : UIPanelActivity, IBackable
 	{
 		base.OnEnter();
 		canSkip = true;
-		_skipButton.isEnabled = true;
+		if (_skipButton != null) _skipButton.isEnabled = true;
 	}
 
 	public void OnSkipClick()
