@@ -73,12 +73,14 @@ public class UILabelEllipsis : MonoBehaviour
 
 	private void Awake()
 	{
-		targetLabel.onRender += OnRender;
+		if (targetLabel != null)
+			targetLabel.onRender += OnRender;
 	}
 
 	private void OnDestroy()
 	{
-		targetLabel.onRender -= OnRender;
+		if (targetLabel != null)
+			targetLabel.onRender -= OnRender;
 	}
 
 	private void OnRender(Material mat)
