@@ -92,7 +92,8 @@ public class UILabelHelper : MonoBehaviour, CustomInspectorHelper
 			
 			_isManualText = true;
 		}
-		catch(System.Exception) {
+		catch(System.Exception e) {
+			Debug.LogException(e, this);
 		}
 	}
 	
