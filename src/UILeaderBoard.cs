@@ -34,7 +34,7 @@ public class UILeaderBoard : UIPanelActivity
 	{
 		get
 		{
-			return topRanking != null && topRanking.Count > 0;
+			return topRanking != null && topRanking.Count > 0 && topRanking.ContainsKey(TOTAL_RANK);
 		}
 	}
 	private int rankerMatchMaxUp;
@@ -152,8 +152,8 @@ public class UILeaderBoard : UIPanelActivity
                 OnClickTabButton(divisionTabButton.gameObject);
             }
 
-			DivisionTopRanking dTopRanking = topRanking[TOTAL_RANK];
-			if(dTopRanking.Count > 0)
+			DivisionTopRanking dTopRanking;
+			if(topRanking != null && topRanking.TryGetValue(TOTAL_RANK, out dTopRanking) && dTopRanking != null && dTopRanking.Count > 0)
 			{
 				var topRankerId = dTopRanking[0].MEMBER_IDX;
 				DivisionLeagueService.GetTopRankerProfile(topRankerId, (UserProfileData profile) => 
@@ -257,7 +257,7 @@ public class UILeaderBoard : UIPanelActivity
 			divisionScrollView.Initialization(curRanking.Count, OnChangeIndexDivisionRanking);
 		}
 
-		if(TotalScrollView != null && topRanking != null)
+		if(TotalScrollView != null && isTotalRankingData)
 		{
 			DivisionTopRanking dTopRanking = topRanking[TOTAL_RANK];
 			TotalScrollView.Initialization(dTopRanking.Count, OnChangeIndexTotalRanking);
