@@ -36,6 +36,7 @@ public class UILeaderBoardListItem : MonoBehaviour
 
     TCRankingProfile rankData;
     long memberIdx;
+    long tierScore;
     [Header( "[ScrollItem Info]" )]
     [SerializeField] private UISprite myRankingSprite;
     [SerializeField] private UILabelHelper myRankingLabel;
@@ -121,6 +122,7 @@ public class UILeaderBoardListItem : MonoBehaviour
 
         SetRankingSprite( ranking );
         SetTrophyScore( score );
+        tierScore = score;
         SetTierImage();
     }
 
@@ -131,15 +133,16 @@ public class UILeaderBoardListItem : MonoBehaviour
     /// </summary>
     private void SetRankingSprite( long ranking )
     {
-        if (myRankingLabel == null || myRankingSprite == null || ranking <= 0)
-        {
-            myRankingLabel.DoRefresh( string.Empty );
-            return;
-        }
-
         for (int i = 0; i < listRank.Count; i++)
         {
             listRank[i].gameObject.SetActive( false );
+        }
+
+        if (myRankingLabel == null || myRankingSprite == null || ranking <= 0)
+        {
+            myRankingLabel.gameObject.SetActive( true );
+            myRankingLabel.DoRefresh( string.Empty );
+            return;
         }
 
         if (ranking <= 3 && ranking <= listRank.Count)
@@ -193,8 +196,8 @@ public class UILeaderBoardListItem : MonoBehaviour
     {
         if (tierTexture != null)
         {
-            // The tier image is chosen from the tier table by the stored ranking profile's score.
-            var boxData = BaseTable<int, TierData, TierContainer, TierTable>.Instance.GetBoxData( (int)rankData.Score, 0 );
+            // The tier image is chosen from the tier table by the score shown in this row.
+            var boxData = BaseTable<int, TierData, TierContainer, TierTable>.Instance.GetBoxData( (int)tierScore, 0 );
             tierTexture.SetTexture( boxData.TierImage );
         }
     }
@@ -278,7 +281,7 @@ public class UILeaderBoardListItem : MonoBehaviour
             changeTxt = string.Format( BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem( "Scene_LeaderBoard_TotalRankDown_Color" ), changeRank );
             changeSprite = (int)eChangeRank.down;
 
-            if (changeRank <= doubleDown_Value)
+            if (changeRank >= -doubleDown_Value)
             {
                 changeSprite = (int)eChangeRank.doubleDown;
             }
