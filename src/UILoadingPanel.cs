@@ -149,6 +149,7 @@ public class UILoadingPanel : UIPanelActivity, IBackable
                 showProgress = false;
                 showReady = false;
 
+                StopCoroutine("UpdateLoadingText");
                 StartCoroutine("UpdateLoadingText");
                 break;
             case State.Ready:
@@ -241,7 +242,7 @@ public class UILoadingPanel : UIPanelActivity, IBackable
                 DOTween.To(
                     () =>
                     {
-                        return to;
+                        return lastProgress ?? 0.0f;
                     },
                     (x) =>
                     {
@@ -250,7 +251,7 @@ public class UILoadingPanel : UIPanelActivity, IBackable
                     to,
                     duration
                 ).
-                SetOptions(true);
+                SetOptions(false);
         }
     }
 
