@@ -393,8 +393,9 @@ public class UIMailListItem : MonoBehaviour
 
             MonoSingleton<GameItemManager>.instance.RefreshTimeLimitedStack();
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
         finally
         {
