@@ -190,8 +190,10 @@ public class UIMailPopup : UIPopupActivity
 
 
 		}
-		catch (System.Exception)
+		catch (System.Exception e)
 		{
+			Debug.LogException(e);
+			ShowNothingMessage();
 		}
 	}
 
@@ -348,7 +350,7 @@ public class UIMailPopup : UIPopupActivity
 	public void OnMailTab()
 	{
 		_btnReadAll.gameObject.SetActive(true);
-		_btnReadAll.isEnabled = true;
+		_btnReadAll.isEnabled = null != cachedMailList && cachedMailList.Count > 0;
 
 		_clanPostTabBtn.isChecked = false;
 		_presentPostTabBtn.isChecked = true;
