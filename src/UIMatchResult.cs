@@ -432,7 +432,7 @@ public class UIMatchResult : UIPanelActivity, Champion.IBackable
 			List<RewardItem> npcReward = ArcadeRewardData.GetRewardPackageData(npcData.npcID, (int)type);
 			if (npcReward == null)
 			{
-				return;
+				continue;
 			}
 
 			rewardItems.AddRange(npcReward);
@@ -472,10 +472,10 @@ public class UIMatchResult : UIPanelActivity, Champion.IBackable
 			return;
 		}
 
-		UpdateLevelLabel(matchResult.LEVELUP_RESULT.PREV_LEVEL);
-
 		if (matchResult.LEVELUP_RESULT != null)
 		{
+			UpdateLevelLabel(matchResult.LEVELUP_RESULT.PREV_LEVEL);
+
 			var prevLevel = matchResult.LEVELUP_RESULT.PREV_LEVEL;
 			var prevExp = matchResult.LEVELUP_RESULT.PREV_CEXP;
 
