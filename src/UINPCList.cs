@@ -49,6 +49,7 @@ public class UINPCList : MonoBehaviour
 	public void Init(UIArcadeWorldMap worldmap)
 	{
 		_worldMap = worldmap;
+		navigating = false;
 		SetOpponentInfo(null);
 		ResetMission();
 	}
@@ -83,6 +84,7 @@ public class UINPCList : MonoBehaviour
 				_worldMap.LockInputs(true);
 			}
 
+			navigating = true;
 			UIPanelExtension.FadeOut(_groupPanel, ChangeGroup);
 			AudioController.Play(_FadeOutSfxName);
 		}
