@@ -81,6 +81,10 @@ public class UINpcGroup : MonoBehaviour
         {
             int npcId = groupData.NpcIdxList[i];
             NpcCharacterData npcData = Npc.instance.GetNpcData(npcId);
+            if (_npcs[i] == null)
+            {
+                continue;
+            }
             _npcs[i].Init(this, npcData, (i + 1 == groupData.NpcIdxList.Length));
         }
 
