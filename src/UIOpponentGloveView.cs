@@ -61,7 +61,7 @@ public class UIOpponentGloveView : MonoBehaviour
 			_gloveType.text = BaseTable<LangId, StringContainer, StringTable>.Instance.GetItem(_itemData.mainOptionTypeString);
 		}
 
-		if (scoringExp != null)
+		if (scoringExp != null && _item != null)
 		{
 			long maxExp = (long)BaseTable<ConstantsType, ConstantContainer, ConstantTable>.Items[ConstantsType.GLOVES_SECOND_MAX_EXP];
 			long exp = (_item.level >= CommonLogicFunc.GetGearCurMaxUpgradeLevel(_item) ? maxExp : _item.Exp);
