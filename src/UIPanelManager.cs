@@ -69,6 +69,8 @@ public class UIPanelManager : MonoSingleton<UIPanelManager>, IMemoryHandler, Cha
 	public override void Init() {
 		base.Init();
 		InitPanels();
+		if (preserves == null)
+			preserves = new HashSet<UIPanelActivity>();
 
 		GameObject obj = GameObject.FindGameObjectWithTag("PanelRoot");
 		if (obj != null)
@@ -206,6 +208,7 @@ public class UIPanelManager : MonoSingleton<UIPanelManager>, IMemoryHandler, Cha
 			GameObject prefab = asset as GameObject;
 
 			UIPanelActivity newPanel = LoadPanel(panelName, prefab);
+			loadings.Remove(panelName);
 			if (newPanel != null && preserve) {
 				this.preserves.Add(newPanel);
 			}
@@ -226,7 +229,8 @@ public class UIPanelManager : MonoSingleton<UIPanelManager>, IMemoryHandler, Cha
 			return null;
 		}
 
-		return LoadPanel(panelName).gameObject;
+		UIPanelActivity loaded = LoadPanel(panelName);
+		return loaded != null ? loaded.gameObject : null;
 	}
 
 	private void Show(string panelName) {
