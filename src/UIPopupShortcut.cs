@@ -453,7 +453,7 @@ public class UIPopupShortcut
             UIPopupUtil.ShowCommonPopup(title, contents);
             break;
         case Marlboro.ExceptionCode.ExceptionCodes.CLIENT_ERROR_RANKER_GACHA_NOT_ENOUGH_LEADER_SCORE:
-            string format = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_RankerMatchLocked_TargetNotEnoughLeaderScore_Desc");
+            contents = BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.GetItem("Popup_RankerMatchLocked_TargetNotEnoughLeaderScore_Desc");
             UIPopupUtil.ShowCommonPopup(title, contents);
             break;
         case Marlboro.ExceptionCode.ExceptionCodes.CLIENT_ERROR_RANKER_GACHA_ALREADY_FIGHT:
