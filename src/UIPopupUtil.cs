@@ -364,11 +364,11 @@ public static class UIPopupUtil
 	{
 		if (isYesNo)
 		{
-			ShowCommonPopup(title, message, CommonPopupType.YES_NO, OnOK, OnCancel, yesColorID, null);
+			ShowCommonPopup(title, message, CommonPopupType.YES_NO, OnOK, OnCancel, yesColorID, noColorID);
 		}
 		else
 		{
-			ShowCommonPopup(title, message, CommonPopupType.OK_CANCEL, OnOK, OnCancel, noColorID, null);
+			ShowCommonPopup(title, message, CommonPopupType.OK_CANCEL, OnOK, OnCancel, yesColorID, noColorID);
 		}
 	}
 
@@ -392,11 +392,11 @@ public static class UIPopupUtil
 	{
 		if (isYesNo)
 		{
-			InsertShowPopup(title, message, CommonPopupType.YES_NO, OnOK, OnCancel, yesColorID, "Common_Popup_Button_No_Color");
+			InsertShowPopup(title, message, CommonPopupType.YES_NO, OnOK, OnCancel, yesColorID, noColorID);
 		}
 		else
 		{
-			InsertShowPopup(title, message, CommonPopupType.OK_CANCEL, OnOK, OnCancel, noColorID, "Common_Popup_Button_No_Color");
+			InsertShowPopup(title, message, CommonPopupType.OK_CANCEL, OnOK, OnCancel, yesColorID, noColorID);
 		}
 	}
 
