@@ -51,6 +51,7 @@ public class UIProfileCostumeTabPanel : UITabActivity
 
     public override void OnEnterPanel()
     {
+        myCostumeItemDataList = null;
         if (Parcel.Contains("COSTUMES"))
         {
             var costumeItemList = (List<InventoryItem>)Parcel["COSTUMES"];
@@ -140,7 +141,8 @@ public class UIProfileCostumeTabPanel : UITabActivity
             // Looked up by the row's type, which equals the item's type because rows are matched
             // by type. The stored double is truncated to int before comparing, e.g. 2001.0 becomes
             // 2001.
-            return (int)defaultCostumeIds[uiData.type] == itemData.itemID;
+            double defaultId;
+            return defaultCostumeIds.TryGetValue(uiData.type, out defaultId) && (int)defaultId == itemData.itemID;
         }
         
         return false;
