@@ -158,8 +158,11 @@ public class UIPromoterMatchPopup : UIPopupActivity
         // the match row.
         playerRenderTexture.Attach(GameManager.player.gameObject);
         enemyRenderTexture.Attach(GameManager.enemy.gameObject);
-        SetAnimation(GameManager.player, MatchData.PosClip_PC);
-        SetAnimation(GameManager.enemy, MatchData.PoseClip_NPC);
+        if (MatchData != null)
+        {
+            SetAnimation(GameManager.player, MatchData.PosClip_PC);
+            SetAnimation(GameManager.enemy, MatchData.PoseClip_NPC);
+        }
     }
 
     private void SetAnimation(Character character, string animName)
