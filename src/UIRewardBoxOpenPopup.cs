@@ -135,7 +135,7 @@ public class UIRewardBoxOpenPopup : UIBoxOpenPopupBase
         {
             return true;
         }
-        if (lastSessionDate.Year > now.Year || lastSessionDate.Month > now.Month || lastSessionDate.Day > now.Day)
+        if (lastSessionDate.Date < now.Date)
         {
             return true;
         }
