@@ -1296,7 +1296,10 @@ public class UIRoundPanel : UIPanelActivity
     public void OnGuardRelease()
     {
         if (GameManager.rounding == false)
+        {
+            guardPressCount = guardPressCount - 1 < 0 ? 0 : guardPressCount - 1;
             return;
+        }
 
         // The decrement stops at zero, so extra releases cannot make the count negative. With one
         // press still held the player keeps blocking.
@@ -1613,6 +1616,9 @@ public class UIRoundPanel : UIPanelActivity
         if (UIPopupShortcut.CheckMoney(value, isCash)) {
             showRecoeryButton = false;
             RequestInstantRecovery(false);
+        }
+        else {
+            MonoSingleton<GameManager>.instance.Resume(false);
         }
     }
 

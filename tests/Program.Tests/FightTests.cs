@@ -91,6 +91,26 @@ namespace Program.Tests
             }
         }
 
+        // J31: a recovery the member can't pay (gold under its price) takes nothing, leaves the boxer down and lets the
+        // round, paused for the payment, run on.
+        [Fact]
+        public void A_recovery_the_member_cannot_pay_takes_nothing_and_the_round_runs_on()
+        {
+            Game game = new Game();
+            Member me = game.State.FindMember(1001);
+            me.Gold = 50;
+            using (game.SignIn())
+            {
+                StartLeagueFight(game);
+                long gold = me.Gold;
+                KnockDown(game);
+                game.Tap("Recovery");
+                Assert.True(game.RunUntil(() => !GameManager.paused), Game.Screen());
+                Assert.True(GameManager.player.isDown);
+                Assert.Equal(gold, me.Gold);
+            }
+        }
+
         // A boxer knocked down gets up by touches on the screen (the round panel's touch to get up, shown while down): each touch
         // adds to the recovery point, the get-up clip is sampled at it (DownRecovery_PC_Sample), and at its top the boxer
         // stands and the round runs on, with no gold paid.
