@@ -61,6 +61,7 @@ public abstract class UIScoringBase<T> : UIScoringBase
 	}
 	public void Stop()
 	{
+		currentTime = duration;
 		OnFinished();
 	}
 	public void UpdateLabels()
