@@ -26,6 +26,8 @@ public class UIScrollButton : UIButton
 
     private static bool isEnable;
 
+    private static UIScrollButton activeButton;
+
     private UIScrollView scrollView;
 
     protected override void OnClick()
@@ -63,6 +65,11 @@ public class UIScrollButton : UIButton
             }
             UIScrollButton.startRatio = this.CalculateRatioX(vector2);
             UIScrollButton.isEnable = true;
+            if (UIScrollButton.activeButton != null)
+            {
+                UIScrollButton.activeButton.StopCoroutine("UpdateScrollView");
+            }
+            UIScrollButton.activeButton = this;
             // A string name is used so that StopScroll can stop the coroutine by the same name.
             base.StartCoroutine("UpdateScrollView");
         }
