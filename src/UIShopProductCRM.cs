@@ -67,6 +67,10 @@ public class UIShopProductCRM : UIShopProductBase
 				this.SetCRMEventUI(crmproductData);
 			}
 		}
+		if (crmproductData == null || crmconditionInfo == null)
+		{
+			return;
+		}
 		// Example: with AddSaleCount 3 and 1 bought, the counter is refreshed with 1 and 3. It
 		// never appears on the review server.
 		bool flag = !GameService.IsReviewServer && crmproductData.AddSaleCount > 1;
