@@ -271,7 +271,7 @@ public class UISkillTreePanel : UIPanelActivity
 			MonoSingleton<UIPopupManager>.instance.ClosePopup();
 			
 			SkillService.PurchaseSlot ((byte)purchaseSlot.SlotIdx, (result) => {
-				if (result.isSuccess == true && this.gameObject != null) {
+				if (result.isSuccess == true && this != null) {
 					NewSkillSlotEffect (purchaseSlot.SlotIdx, false);
 					MonoSingleton<UIPopupManager>.instance.ClosePopup ();
 				}
