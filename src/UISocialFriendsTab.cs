@@ -298,6 +298,13 @@ public class UISocialFriendsTab : UITabActivity
 		ISocialPlatform platform = CustomSocial.Get(Marlboro.GameAuth.PlatformType.FACEBOOK);
 		List<string> idList = new List<string>();
 
+		if (!success || platform.friends == null)
+		{
+			SetFriendList(new List<SocialFriendInfo>(), true);
+			this.list.SetActive(true);
+			return;
+		}
+
 		
 		//id리스트를 만들어서 서버에 친구리스트 참조요청 + ios대응으로 더 많은 리스트 전송
 		for (int i = 0; i < platform.friends.Length && i < MonoSingleton<Constants>.instance.GetSocialFacebookListCount() * 2 ; i++)
