@@ -84,7 +84,8 @@ public class UISocialFriendsTab : UITabActivity
 				else
 					this.giftTimeList.Add(targetMemberIndex, time);
 
-				selected.SetGiftRemainTime(this.giftTimeList[targetMemberIndex]);
+				if (selected.socialFriendInfo.friend_memberidx == targetMemberIndex)
+					selected.SetGiftRemainTime(this.giftTimeList[targetMemberIndex]);
 			}
 		});
 	}

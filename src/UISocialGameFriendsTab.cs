@@ -103,7 +103,10 @@ public class UISocialGameFriendsTab : UITabActivity
 				{
 					giftTimeList.Add(friendMemberIdx, remainTime);
 				}
-				selected.SetGiftRemainTime(giftTimeList[friendMemberIdx]);
+				if (selected.gameFriendInfo.friend_member_idx == friendMemberIdx)
+				{
+					selected.SetGiftRemainTime(giftTimeList[friendMemberIdx]);
+				}
 			}
 		});
 	}
@@ -132,6 +135,7 @@ public class UISocialGameFriendsTab : UITabActivity
 				true,
 				() =>
 				{
+					GameFriendInfo deletedInfo = selected.gameFriendInfo;
 					SocialService.DeleteFriend(selected, (MaldivesResult result, SocialStatus socialStatus) =>
 					{
 						if (result.isSuccess)
@@ -139,7 +143,7 @@ public class UISocialGameFriendsTab : UITabActivity
 							// The local list drops the entry and the view is rebuilt without
 							// refetching; the returned status replaces the shared one so the next
 							// limit check sees the new count.
-							friendList.Remove(selected.gameFriendInfo);
+							friendList.Remove(deletedInfo);
 							UpdateFriendList();
 							if (socialStatus != null)
 							{
