@@ -52,7 +52,7 @@ public class UISubstringCollider : MonoBehaviour
             startIndex = charIndices.IndexOf(targetStartIndex);
             ++targetStartIndex;
 
-            if (targetStartIndex >= originalText.Length)
+            if (startIndex < 0 && targetStartIndex >= originalText.Length)
             {
                 return false;
             }
@@ -62,9 +62,9 @@ public class UISubstringCollider : MonoBehaviour
         while (endIndex < 0)
         {
             endIndex = charIndices.IndexOf(targetEndIndex);
-            ++targetEndIndex;
+            --targetEndIndex;
 
-            if (targetEndIndex >= originalText.Length)
+            if (endIndex < 0 && targetEndIndex < targetStartIndex - 1)
             {
                 return false;
             }
