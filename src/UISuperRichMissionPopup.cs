@@ -564,6 +564,7 @@ public class UISuperRichMissionPopup : UIPopupActivity, Champion.IResponse
             if (isSameTypePrefab(id, actorPrefab) == true)
             {
                 actorPrefab.ActorGameObject.transform.SetParent(_actorParents.transform, false);
+                actorPool.Remove(actorPrefab);
                 return actorPrefab;
             }
         }
