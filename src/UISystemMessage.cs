@@ -49,7 +49,7 @@ public class UISystemMessage : MonoBehaviour
 	{
 		get
 		{
-			return base.transform.localScale == this.hideScale;
+			return base.transform.localScale != this.hideScale;
 		}
 		set
 		{
@@ -82,7 +82,10 @@ public class UISystemMessage : MonoBehaviour
 
 	private void OnDisable()
 	{
-		UISystemMessage._instance = null;
+		if (UISystemMessage._instance == this)
+		{
+			UISystemMessage._instance = null;
+		}
 	}
 
 	public void Write(string msg, float time, UISystemMessage.EndEventHandler endEvent = null)
@@ -101,6 +104,10 @@ public class UISystemMessage : MonoBehaviour
 
 	public void Write(string msg, float time, float size, UISystemMessage.EndEventHandler endEvent = null)
 	{
+		if (MonoSingleton<GameManager>.instance.matchType == MatchType.PlayGround)
+		{
+			return;
+		}
 		this.Write(msg, time, endEvent);
 		// Applied after Write, so this size replaces the original scale; Z is always 1.
 		base.transform.localScale = new Vector3(size, size, 1f);
@@ -113,7 +120,9 @@ public class UISystemMessage : MonoBehaviour
 			this.show = false;
 			if (this._endEventHandler != null)
 			{
-				this._endEventHandler();
+				UISystemMessage.EndEventHandler handler = this._endEventHandler;
+				this._endEventHandler = null;
+				handler();
 			}
 		}
 	}
