@@ -117,7 +117,7 @@ public class UITabPopupActivity : UIPopupActivity
     public override void OnClose()
     {
         // tab fail ok
-        if (currentTab == null || currentTab.TabPanel == null) return;
+        if (curTabIdx < 0 || currentTab == null || currentTab.TabPanel == null) return;
 
         currentTab.TabPanel.SendMessage("OnClose");
     }
