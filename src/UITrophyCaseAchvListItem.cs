@@ -124,7 +124,7 @@ public class UITrophyCaseAchvListItem : MonoBehaviour
 		if( Marlboro.Achievement.AchievementTable.Items.ContainsKey( ID ) )
 			data = Marlboro.Achievement.AchievementTable.Items[ID];
 
-		_desc.text = Achievement.GetDescText( data );
+		_desc.text = AchievementManager.GetDescText( ID );
 
 		// pCount is the number shown as progress; it stays 0 when the manager has no such
 		// achievement.
@@ -167,7 +167,10 @@ public class UITrophyCaseAchvListItem : MonoBehaviour
 		{
 			// When the achievement is not being worked on, it is shown as finished, with the
 			// table's target value on both sides and a full slider.
-			_progress.text = StringTable.Instance.Format( "Popup_MissionGuide_MissionList_Progress_Color", data.AchievementValue, data.AchievementValue );
+			if( data != null )
+				_progress.text = StringTable.Instance.Format( "Popup_MissionGuide_MissionList_Progress_Color", data.AchievementValue, data.AchievementValue );
+			else
+				_progress.text = string.Empty;
 			_slider.value = 1;
 		}
 
