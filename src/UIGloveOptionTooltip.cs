@@ -107,6 +107,7 @@ public class UIGloveOptionTooltip : MonoBehaviour
         if (_instance != null)
         {
             _instance.gameObject.SetActive(false);
+            _instance = null;
         }
     }
 
@@ -115,6 +116,10 @@ public class UIGloveOptionTooltip : MonoBehaviour
     /// </summary>
     public void OnDestroy()
     {        
+        if (_instance != null && _instance != this)
+        {
+            return;
+        }
         _instance = null;
         _panelCache = null;
         _gloveOption = null;            

@@ -86,11 +86,16 @@ public class UISkillTooltip : MonoBehaviour
     static public void OnTooltipEnd()
     {
 		if (_instance != null)
+		{
 			_instance.gameObject.SetActive(false);
+			_instance = null;
+		}
     }
 
     public void OnDestroy()
     {
+        if (_instance != null && _instance != this)
+            return;
         _instance = null;
 		_panelCache = null;
 		_curSkillId = -1;

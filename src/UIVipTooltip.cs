@@ -105,14 +105,19 @@ public class UIVipTooltip : MonoBehaviour
 	{
 		if(_instance != null)
 		{
-			// Deactivating triggers OnDisable, which destroys the object; OnDestroy then nulls the
-			// static references.
+			// Deactivating triggers OnDisable, which destroys the object at the end of the frame;
+			// the instance reference is cleared now so a hover starting in the same frame builds a fresh one.
 			_instance.gameObject.SetActive(false);
+			_instance = null;
 		}
 	}
 
 	public void OnDestroy()
 	{
+        if (_instance != null && _instance != this)
+        {
+            return;
+        }
         _instance = null;
         _panelCache = null;
         _vipInfo = null;

@@ -475,6 +475,11 @@ namespace Program.Tests
                 Assert.Contains("Normal [button] \"Health\"", popup);
                 Assert.Contains("Extra health", Hold("SubOptions/Option1/Normal"));
                 Assert.DoesNotContain("Extra health", Game.Screen());
+                // A finger put straight from one option on the next shows the next one's tooltip.
+                UnityEngine.StandIn.Player.Command("press SubOptions/Option1/Normal");
+                UnityEngine.StandIn.Player.Command("press MainOption/Normal");
+                Assert.Contains("[UIGloveOptionTooltip(Clone)]\n  \"Jab power\"", Game.Screen());
+                UnityEngine.StandIn.Player.Command("release");
 
                 game.Tap("UIGloveDetailPopup/OK");
                 game.Tap("Back");

@@ -127,10 +127,14 @@ namespace Evdebex.UI.Tooltip {
             // reuse.
             if(_instance != null) {
                 _instance.gameObject.SetActive(false);
+                _instance = null;
             }
         }
 
         public void OnDestroy() {
+            if(_instance != null && _instance != this) {
+                return;
+            }
             _instance = null;
             // After this, the next OnTooltipStart loads and attaches a fresh prefab.
             _panelCache = null;
