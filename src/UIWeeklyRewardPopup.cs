@@ -75,10 +75,10 @@ public class UIWeeklyRewardPopup : UIPopupActivity
                 int maxNumber = reward.RewardRange;
                 string text = Marlboro.Xml.BaseTable<LangId, System.Collections.Generic.Dictionary<string, string>, StringContainer, StringTable>.Instance.GetRankingString(maxNumber.ToString());
 
-                // A range is written as "min ~ max" only when the gap is more than one. For
+                // A range is written as "min ~ max" only when it spans more than one rank. For
                 // example, temp 1 with max 1 shows "1", temp 2 with max 10 shows "2 ~ 10", and
-                // temp 11 with max 12 shows just "12".
-                if(maxNumber - temp > 1)
+                // temp 11 with max 12 shows "11 ~ 12".
+                if(maxNumber - temp > 0)
                 {
                     string minText = Marlboro.Xml.BaseTable<LangId, System.Collections.Generic.Dictionary<string, string>, StringContainer, StringTable>.Instance.GetRankingString(temp.ToString());
                     string maxText = Marlboro.Xml.BaseTable<LangId, System.Collections.Generic.Dictionary<string, string>, StringContainer, StringTable>.Instance.GetRankingString(maxNumber.ToString());
