@@ -102,7 +102,7 @@ public abstract class USAnimEventBase : USEventBase
     {
         Animation anim = GetAnimation();
 
-        if (anim == null)
+        if (anim == null || clip == null)
             return null;
 
         AnimationState state = anim[clip.name];
