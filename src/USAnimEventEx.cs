@@ -57,7 +57,7 @@ public class USBlendAnimEvent2 : USAnimEventBase
         if(bDest)
         {
             var anim = GetAnimation();
-            if (anim != null)
+            if (anim != null && animationClipDest != null)
             {
                 anim.CrossFade(animationClipDest.name);
 
@@ -132,7 +132,7 @@ public class USBlendAnimNoScrubEvent2 : USAnimEventBase
     {
         Animation anim = GetAnimation();
 
-        if (anim != null)
+        if (anim != null && blendedAnimation != null)
             anim.CrossFade(blendedAnimation.name);
     }
 
