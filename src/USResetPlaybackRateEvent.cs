@@ -44,9 +44,11 @@ public class USResetPlaybackRateEvent : USEventBase
         if ( !Application.isPlaying )
             return;
 
-        if ( sequence )
+        USSequencer seq = (sequence != null) ? sequence : Sequence;
+
+        if ( seq )
         {
-            sequence.PlaybackRate = _prevPlaybackRate;
+            seq.PlaybackRate = _prevPlaybackRate;
         }
 
         _fired = false;
