@@ -67,6 +67,7 @@ public class USSpawnSkillEffectEvent : USEventBase
     protected void Spawn() {
         if (IsSpawned || !Options.hitEffect) return;
 
+        if (spawnTarget == null) return;
         var character = spawnTarget.GetComponent<Character>();
         if (character == null) return;
 
