@@ -92,6 +92,7 @@ namespace WellFired
 				{
 					var ccd = AffectedObject.GetComponentInChildren<Character>();
 				
+					if(ccd != null)
 					if(ccd.normalizeDP > facialMid)
 					{
 						_animationName = animationNameNormal;
