@@ -15,7 +15,7 @@ namespace Program.Tests
     // game, notification and support tabs.
     public class AccountTests
     {
-        // J6: Settings: the effects' volume, vibration and a push notification, kept on the device.
+        // Settings: the effects' volume, vibration and a push notification, kept on the device.
         [Fact]
         public void The_player_turns_the_effects_down_vibration_off_and_a_push_notification_off()
         {
@@ -41,7 +41,7 @@ namespace Program.Tests
             }
         }
 
-        // J6: Language: the language line opens the list of the languages the game ships; the player picks one (the
+        // Language: the language line opens the list of the languages the game ships; the player picks one (the
         // one in use: the list closes and the game goes on in it).
         [Fact]
         public void The_player_opens_the_language_list_and_picks_a_language()
@@ -63,7 +63,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Withdraw: the player deletes the account from the options; the server marks it, the game signs out
+        // Withdraw: the player deletes the account from the options; the server marks it, the game signs out
         // and restarts at the sign-in panel; the next sign-in offers to keep the account, and the player does.
         [Fact]
         public void The_player_deletes_the_account_returns_to_the_sign_in_panel_and_keeps_it_on_signing_in_again()
@@ -93,7 +93,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Withdraw cancelled: Cancel on the withdrawal's question keeps the account, signed in.
+        // Withdraw cancelled: Cancel on the withdrawal's question keeps the account, signed in.
         [Fact]
         public void The_player_cancels_the_withdrawal_and_keeps_the_account()
         {
@@ -113,7 +113,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Link and log out: the player links a Facebook account (signing in to it in Facebook's dialog), which the
+        // Link and log out: the player links a Facebook account (signing in to it in Facebook's dialog), which the
         // server keeps with the account; Log out (the popup's other answer links Google Play first) returns to the
         // sign-in panel, and the guest signs in to the same account again.
         [Fact]
@@ -151,7 +151,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Switch: the Facebook account the player links already holds another boxer (played on another device);
+        // Switch: the Facebook account the player links already holds another boxer (played on another device);
         // the game offers it, and Switch restarts signed in to that account through Facebook.
         [Fact]
         public void The_player_links_a_facebook_account_holding_another_boxer_and_switches_to_it()
@@ -187,7 +187,7 @@ namespace Program.Tests
             }
         }
 
-        // J5: Sign in by Facebook on a new device: the Facebook account holds the player's boxer (linked on another
+        // Sign in by Facebook on a new device: the Facebook account holds the player's boxer (linked on another
         // device). The sign-in panel's Facebook shows Facebook's sign-in dialog; back cancels it (still at the panel),
         // and the player signs in there as that Facebook user and reaches the boxer.
         [Fact]
@@ -235,7 +235,7 @@ namespace Program.Tests
             typeof(AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
         }
 
-        // J7: Support and notices: the common menu's notice button opens the web notices for the player; the support
+        // Support and notices: the common menu's notice button opens the web notices for the player; the support
         // tab shows the player's account id, and its customer support button opens the support page for that account.
         [Fact]
         public void The_player_reads_the_web_notices_and_opens_the_customer_support_page_from_the_support_tab()
@@ -263,7 +263,7 @@ namespace Program.Tests
             }
         }
 
-        // J7: Community and coupon: the support tab's Community opens the community page that the settings name; Coupon
+        // Community and coupon: the support tab's Community opens the community page that the settings name; Coupon
         // opens its box, where the player types a code, and closes it.
         [Fact]
         public void The_player_opens_the_community_page_and_types_a_coupon_code()
@@ -289,7 +289,7 @@ namespace Program.Tests
             }
         }
 
-        // J7: Terms: the support tab's terms button opens the terms of service and the privacy policy; OK is on once
+        // Terms: the support tab's terms button opens the terms of service and the privacy policy; OK is on once
         // both pages have loaded; Close leaves them.
         [Fact]
         public void The_player_rereads_the_terms_from_the_support_tab()
@@ -310,7 +310,7 @@ namespace Program.Tests
             }
         }
 
-        // J7: Review: with every time-box slot full, the lobby asks for a review as the player comes back to it (here
+        // Review: with every time-box slot full, the lobby asks for a review as the player comes back to it (here
         // from the ranking); the player sends feedback (its page for the player's member), and the lobby never asks
         // again, over a restart.
         [Fact]
@@ -354,7 +354,7 @@ namespace Program.Tests
             }
         }
 
-        // J8: Credits: the support tab's credits button closes the options and rolls the credits; the back key
+        // Credits: the support tab's credits button closes the options and rolls the credits; the back key
         // returns to the lobby.
         [Fact]
         public void The_player_watches_the_credits_roll_and_goes_back_to_the_lobby()
@@ -377,7 +377,7 @@ namespace Program.Tests
             }
         }
 
-        // J66: Lobby guidance: the guide indicator set the player is on begins as the player enters the lobby: the
+        // Lobby guidance: the guide indicator set the player is on begins as the player enters the lobby: the
         // server shows it, and the ranking button's indicator lights (not the champion league's, the next set's).
         [Fact]
         public void The_lobby_lights_the_guide_indicator_on_the_ranking_button()
@@ -393,7 +393,7 @@ namespace Program.Tests
             }
         }
 
-        // J3 and J4: Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); the
+        // Create boxer: a new device signs in as a new guest (the server's new member, without a boxer); the
         // loading screen's requests are answered with the new member's empty state (no error popup); the
         // intro tutorial's cut-scene plays and the player skips it; the player boxes the tutorial fight's steps, skips
         // the outro and reaches the boxer's creation; the player takes a name of its own over the suggested one

@@ -9,11 +9,11 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // J9-J15: the story (arcade) world map and its fights, the training bouts, the skill practice ring, the event
+    // The story (arcade) world map and its fights, the training bouts, the skill practice ring, the event
     // league and the photo match, as a player goes through them from the lobby.
     public class ArcadeTests
     {
-        // J9: the lobby's story button opens the world map: the group the player is at, its NPCs as the member's
+        // The lobby's story button opens the world map: the group the player is at, its NPCs as the member's
         // progress has them (the first cleared, the next open, the boss locked); a locked NPC can't be fought.
         [Fact]
         public void The_story_map_shows_the_group_with_cleared_open_and_locked_npcs()
@@ -35,7 +35,7 @@ namespace Program.Tests
             }
         }
 
-        // J9: the group's boss beaten, the map tells the story of the next NPC, in the hard difficulty's group; the
+        // The group's boss beaten, the map tells the story of the next NPC, in the hard difficulty's group; the
         // difficulties show either group (the cleared one marked), and the map opens at the hard one after a restart.
         [Fact]
         public void Beating_the_groups_boss_tells_the_story_and_opens_the_hard_difficultys_group()
@@ -71,7 +71,7 @@ namespace Program.Tests
             }
         }
 
-        // J13: the lobby's practice button opens the skill practice ring: the evade and guard buttons move the
+        // The lobby's practice button opens the skill practice ring: the evade and guard buttons move the
         // player's boxer, no match runs; the exit button asks to quit, and yes goes back to the lobby.
         [Fact]
         public void The_practice_ring_takes_guard_and_evade_and_its_exit_asks_then_returns_to_the_lobby()
@@ -95,7 +95,7 @@ namespace Program.Tests
             }
         }
 
-        // J12: the lobby's training button lists the training group's opponents with their missions; the one picked
+        // The lobby's training button lists the training group's opponents with their missions; the one picked
         // is fought in a training bout: the server starts the bout against it and the game practises until the
         // bout's countdown; the practice given up is sent as the bout's end and the list shows again.
         [Fact]
@@ -126,7 +126,7 @@ namespace Program.Tests
             }
         }
 
-        // J12: a second training bout in one session practises as the first did, not stuck on a break (the first's
+        // A second training bout in one session practises as the first did, not stuck on a break (the first's
         // game ended on leaving it), and it too is given up back to the list; the list's back goes to the lobby.
         [Fact]
         public void A_second_training_bout_practises_as_the_first_and_ends()
@@ -149,7 +149,7 @@ namespace Program.Tests
             }
         }
 
-        // J10: the map's fight button opens the story fight's screen (the player, the spot, the AP it takes);
+        // The map's fight button opens the story fight's screen (the player, the spot, the AP it takes);
         // its fight button has the server start the fight against that NPC for its AP, and the fight begins.
         [Fact]
         public void A_story_npc_is_challenged_from_the_map_and_its_fight_starts_for_its_ap()
@@ -174,7 +174,7 @@ namespace Program.Tests
             }
         }
 
-        // J10, J11: the open NPC beaten opens the boss; the boss beaten by a knock-out in the second round (grade S)
+        // The open NPC beaten opens the boss; the boss beaten by a knock-out in the second round (grade S)
         // takes the fight's picture and the result offers to share it: the share (the Facebook stand-in, never signed
         // in, lets it pass) claims the reward once, kept over a restart; the popup's Next goes back to the world map.
         [Fact]
@@ -212,7 +212,7 @@ namespace Program.Tests
             }
         }
 
-        // J15: the lobby's photo match button: the player takes its own boxer's corner, the server picks the other
+        // The lobby's photo match button: the player takes its own boxer's corner, the server picks the other
         // (a boxer it keeps as the member's match), and the AI-vs-AI bout begins against that boxer; its hits land
         // (the photo match's damage buff). Given up, the fight's end takes the picture: the result's Next opens the
         // share popup with it and the first share's reward; the share pays it once (kept); the server has ended the match.
@@ -266,7 +266,7 @@ namespace Program.Tests
             }
         }
 
-        // J14: the event league button shows the running league's difficulties; a difficulty shows its opponents in
+        // The event league button shows the running league's difficulties; a difficulty shows its opponents in
         // order (the first open, the next locked until it is beaten); the one chosen shows on the fight's screen
         // (no league search there) and is fought for its tickets: the server takes them and keeps the fight; a win by
         // KO ends in the result with the level and the EXP it brings, and the next opponent opens, kept over a restart.

@@ -8,7 +8,7 @@ namespace Program.Tests
     // The boxer's skills, training and looks, as a player goes to them from the lobby.
     public class BoxerTests
     {
-        // J44: the skill tree: a bought skill put into the preset's open slot, one more slot bought with cash, the
+        // The skill tree: a bought skill put into the preset's open slot, one more slot bought with cash, the
         // hook skills' points reset (the skill given back for its point, out of its slot).
         [Fact]
         public void A_player_equips_a_skill_buys_a_slot_and_resets_the_skill_points()
@@ -42,7 +42,7 @@ namespace Program.Tests
             }
         }
 
-        // J45: a skill's ability raised two levels with skill points; its child skill unlocks.
+        // A skill's ability raised two levels with skill points; its child skill unlocks.
         [Fact]
         public void A_player_spends_skill_points_on_an_ability_and_the_next_skill_unlocks()
         {
@@ -69,7 +69,7 @@ namespace Program.Tests
             }
         }
 
-        // J43: the wardrobe: an owned outfit worn in place of the worn one.
+        // The wardrobe: an owned outfit worn in place of the worn one.
         [Fact]
         public void A_player_wears_an_owned_outfit_from_the_costume_shop()
         {
@@ -89,7 +89,7 @@ namespace Program.Tests
             }
         }
 
-        // J47: the skill preview: the boxer throws the skill at the dummy again and again, then back to the tree.
+        // The skill preview: the boxer throws the skill at the dummy again and again, then back to the tree.
         [Fact]
         public void A_player_previews_a_skill_thrown_again_and_again_at_the_dummy()
         {
@@ -111,7 +111,7 @@ namespace Program.Tests
             }
         }
 
-        // J48: the coaches: a coach's stats reset with the stat reset product, its price asked first; at the base level a
+        // The coaches: a coach's stats reset with the stat reset product, its price asked first; at the base level a
         // reset charges nothing.
         [Fact]
         public void A_player_resets_the_stats_a_coach_trained()
@@ -138,7 +138,7 @@ namespace Program.Tests
             }
         }
 
-        // J48: stat training: a coach's Train opens its trainings (TrainingMode, a tab a coach); a stat's hour-long
+        // Stat training: a coach's Train opens its trainings (TrainingMode, a tab a coach); a stat's hour-long
         // training finished at once by the ad (UIAdSkillTrainingPopup): the stat one level up, kept over a restart.
         [Fact]
         public void A_player_trains_a_stat_with_a_coach_and_speeds_it_up_by_an_ad()
@@ -168,7 +168,7 @@ namespace Program.Tests
             }
         }
 
-        // J46: the skill coach: "Train with the skill coach?" on too few skill points goes to the coach (SkillCoachMode);
+        // The skill coach: "Train with the skill coach?" on too few skill points goes to the coach (SkillCoachMode);
         // its level's last training, finished by the ad, pays its skill points, then the coach levels up (the scene
         // SkillCoachLevelUpMode, its popup, OK back to the coach), kept over a restart.
         [Fact]
@@ -206,7 +206,7 @@ namespace Program.Tests
             }
         }
 
-        // J43: the wardrobe's outfits (OutfitMode): an owned set worn whole, an owned outfit's next colour
+        // The wardrobe's outfits (OutfitMode): an owned set worn whole, an owned outfit's next colour
         // (GameItem/requestItemColorUpdate) kept over a restart; makeup (MakeupMode) shows the faces, the pose
         // (CharacterMode) the wardrobe.
         [Fact]

@@ -9,7 +9,7 @@ namespace Program.Tests
     // The clan's donation, ranking and season reward, skills and war, from the clan screen.
     public class ClanTests
     {
-        // J74: the clan screen's Donate opens the donation screen; two spare gloves picked, one of them exclusive, asked
+        // The clan screen's Donate opens the donation screen; two spare gloves picked, one of them exclusive, asked
         // about and donated leave the player and raise the clan's donation points to its first box, kept over a restart.
         [Fact]
         public void Two_gloves_donated_raise_the_clan_to_its_donation_box()
@@ -50,7 +50,7 @@ namespace Program.Tests
             }
         }
 
-        // J75: a member's clan screen has the ranking tabs, the clans by all-time points and by the season's; the clan
+        // A member's clan screen has the ranking tabs, the clans by all-time points and by the season's; the clan
         // ranked first in the season before: the season tab offers its reward, and Get mails it, once (kept).
         [Fact]
         public void A_member_sees_the_season_ranking_and_claims_the_season_reward()
@@ -93,7 +93,7 @@ namespace Program.Tests
             }
         }
 
-        // J76: the clan screen's ClanSkill shows the clan's skills; the master buys one and raises its ability (the price
+        // The clan screen's ClanSkill shows the clan's skills; the master buys one and raises its ability (the price
         // shown first), the top menu's gold following each price; kept over a restart.
         [Fact]
         public void The_master_buys_a_clan_skill_and_raises_it()
@@ -127,7 +127,7 @@ namespace Program.Tests
             }
         }
 
-        // J76 by play: the player founds a clan, which the server matches in the clan war running now; the master buys
+        // By play: the player founds a clan, which the server matches in the clan war running now; the master buys
         // the clan skill, the slot's refusal without spirit gold is told, two attacks (given up) pay the spirit gold
         // that opens a clan skill slot, and the skill is equipped in it, kept over a restart.
         [Fact]
@@ -184,7 +184,7 @@ namespace Program.Tests
             }
         }
 
-        // J29: the clan screen's ClanWar shows the war of the member's clan: the member's attacks and the rival clan's
+        // The clan screen's ClanWar shows the war of the member's clan: the member's attacks and the rival clan's
         // stages; a stage's defender picked is fought in the clan fight (given up here), the result sent, and Next goes
         // back to the clan screen; the attack and its battle log are kept over a restart.
         [Fact]
@@ -250,7 +250,7 @@ namespace Program.Tests
             }
         }
 
-        // J31 in the clan war: knocked down, the round panel's Recovery asks for one of the clan's drinks
+        // In the clan war: knocked down, the round panel's Recovery asks for one of the clan's drinks
         // (CommonReaffirmedPopup); OK uses it on the server and the boxer gets up, the clan one drink fewer, kept.
         [Fact]
         public void A_member_down_in_the_clan_war_gets_up_on_a_clan_drink()

@@ -13,7 +13,7 @@ namespace Program.Tests
     // panel's controls reaching the boxer, the punches landing.
     public class FightTests
     {
-        // J30: a tap on the ring (the right half: a right jab), a sideways stroke (a hook, with the hand against the
+        // A tap on the ring (the right half: a right jab), a sideways stroke (a hook, with the hand against the
         // stroke's way) and an upward stroke (an uppercut) make the player's boxer punch; each punch lands on the
         // opponent, who takes the hit, and takes health off it.
         [Fact]
@@ -29,7 +29,7 @@ namespace Program.Tests
             }
         }
 
-        // J3: on the intro fight's evade step only the right evade counts: a left evade tapped first is dropped (the
+        // On the intro fight's evade step only the right evade counts: a left evade tapped first is dropped (the
         // boxer stays paused), the right one then evades and the intro goes on to its outro.
         [Fact]
         public void The_intro_evade_step_drops_a_left_evade_and_goes_on_with_the_right_one()
@@ -62,7 +62,7 @@ namespace Program.Tests
             Assert.True(GameManager.enemy.curHP < health, punch + ": the opponent's health stayed at " + health);
         }
 
-        // J31: a jab that takes the last of the player's points puts the player's boxer down; the round stops and the
+        // A jab that takes the last of the player's points puts the player's boxer down; the round stops and the
         // round panel offers the instant recovery: paid on the server (100 gold, the first of the fight), or, for a
         // player behind on health, by a rewarded video (the AdTable's InstantRecovery: one view of the member's ad
         // unit used, no gold); either gets the boxer up and the round runs on.
@@ -91,7 +91,7 @@ namespace Program.Tests
             }
         }
 
-        // J31: a recovery the member can't pay (gold under its price) takes nothing, leaves the boxer down and lets the
+        // A recovery the member can't pay (gold under its price) takes nothing, leaves the boxer down and lets the
         // round, paused for the payment, run on.
         [Fact]
         public void A_recovery_the_member_cannot_pay_takes_nothing_and_the_round_runs_on()
@@ -141,7 +141,7 @@ namespace Program.Tests
             }
         }
 
-        // J31: a punch takes twice as many down points as health points, so the opponent the player's jabs put down
+        // A punch takes twice as many down points as health points, so the opponent the player's jabs put down
         // has health left: no knock-out, the count runs, and it gets up with that health and the round runs on.
         [Fact]
         public void A_boxer_put_down_by_punches_has_health_left_and_gets_up()
@@ -172,7 +172,7 @@ namespace Program.Tests
             }
         }
 
-        // J33: a league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
+        // A league win by knock-out in the first round is graded SS (its cut-scene Victory_KO shows the victory's effect
         // by USSendUiMessageEvent); the result screen takes the league's branch:
         // the gold looted, the trophies, the box won into an empty slot and the grade's winning point, as the server
         // computed and keeps them over a restart; the win that levels up shows the level-up popup, then Next.
@@ -209,7 +209,7 @@ namespace Program.Tests
             }
         }
 
-        // J33: a story win takes the story's branch of the result screen (no league trophies or box) and Next goes
+        // A story win takes the story's branch of the result screen (no league trophies or box) and Next goes
         // back to the world map.
         [Fact]
         public void A_story_win_shows_the_story_result_and_next_goes_back_to_the_map()
@@ -233,7 +233,7 @@ namespace Program.Tests
             }
         }
 
-        // J17, J30: the opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
+        // The opponent of a league fight fights back by its AI (the agent's modules, the AI table's row): it
         // punches, fakes (the fake time), guards and evades, and its punches take health off the player's boxer; well
         // behind on points it turns to evading the player's jab (the evade chance).
         [Fact]
@@ -289,7 +289,7 @@ namespace Program.Tests
             }
         }
 
-        // J17, J30: the league opponent's AI plays the attack patterns its row names (AiTable Patterns, AiPatternTable): by
+        // The league opponent's AI plays the attack patterns its row names (AiTable Patterns, AiPatternTable): by
         // its chance every few seconds it takes one and plays its steps in order, each for its time, punching as the step
         // says (pattern 1: a left jab, a right jab, a hook; pattern 2: a jab, an uppercut, a step aside).
         [Fact]
@@ -336,7 +336,7 @@ namespace Program.Tests
             }
         }
 
-        // J30, J32: a player who has bought the mega punch (skill 601, the skill tree's Special tab) and put it in the
+        // A player who has bought the mega punch (skill 601, the skill tree's Special tab) and put it in the
         // preset's slot takes Rage at the break: the second round starts with the rage gauge full, the mega punch
         // button throws it (its cut-in, MegaPunch_601, spawns the skill's effect by USSpawnSkillEffectEvent) and it lands.
         [Fact]
@@ -374,7 +374,7 @@ namespace Program.Tests
             }
         }
 
-        // J30: a mega punch that the opponent's jab stops during its cut-in (which pauses the round) resumes the round:
+        // A mega punch that the opponent's jab stops during its cut-in (which pauses the round) resumes the round:
         // the clock runs on and the player's next jab lands.
         [Fact]
         public void A_mega_punch_stopped_by_the_opponents_hit_resumes_the_round()
@@ -417,7 +417,7 @@ namespace Program.Tests
             Player.Command("back");
         }
 
-        // J15, J30: auto mode: in a photo match the player's boxer fights through the same AI agent as its opponent;
+        // Auto mode: in a photo match the player's boxer fights through the same AI agent as its opponent;
         // both punch, and each takes health off the other.
         [Fact]
         public void In_a_photo_match_both_boxers_fight_by_their_ai()
@@ -439,7 +439,7 @@ namespace Program.Tests
             }
         }
 
-        // J32, J60: a member whose staff raises the rage (the hype man, HYPER_BOOST, hired) takes Rage at the break:
+        // A member whose staff raises the rage (the hype man, HYPER_BOOST, hired) takes Rage at the break:
         // the staff's ring girl takes the arena's one's place.
         [Fact]
         public void At_the_break_a_hired_staffs_ring_girl_comes_with_the_rage()
@@ -469,7 +469,7 @@ namespace Program.Tests
             }
         }
 
-        // J59, J60: with the sponsor hired on the staff screen and the VIP equipped on the VIP screen, a league fight
+        // With the sponsor hired on the staff screen and the VIP equipped on the VIP screen, a league fight
         // runs (the VIP's trigger rate takes the sponsor's bonus) and is fought to its end: the knock-out win the
         // server keeps.
         [Fact]
@@ -500,7 +500,7 @@ namespace Program.Tests
             }
         }
 
-        // J31: where the recovery is paid in cash (the client's INSTANT_HP_RECOVERY_PAY_ID, the server's payType C),
+        // Where the recovery is paid in cash (the client's INSTANT_HP_RECOVERY_PAY_ID, the server's payType C),
         // Recovery asks first (CommonReaffirmedPopup: the cost, the recoveries used); OK pays the cash on the server
         // and the boxer gets up.
         [Fact]
@@ -530,7 +530,7 @@ namespace Program.Tests
             }
         }
 
-        // J30: the opponent knocked down, Provoke taunts it while it gets up.
+        // The opponent knocked down, Provoke taunts it while it gets up.
         [Fact]
         public void A_player_provokes_an_opponent_who_is_down()
         {
@@ -549,7 +549,7 @@ namespace Program.Tests
             }
         }
 
-        // J19: a staff mission taken before the league fight (go down at most 2 times) shows on the round screen with
+        // A staff mission taken before the league fight (go down at most 2 times) shows on the round screen with
         // its count; a knock-down (got up from at once) counts on it.
         [Fact]
         public void The_staff_mission_taken_shows_on_the_round_screen_and_counts_the_downs()
@@ -624,7 +624,7 @@ namespace Program.Tests
             Assert.True(game.RunUntil(() => GameManager.enemy.stateName == "Idle"), GameManager.enemy.stateName);
         }
 
-        // J30: held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade
+        // Held guard takes most of the opponent's jab; an evade away from the jab's hand makes it miss, an evade
         // towards it is hit.
         [Fact]
         public void Guard_takes_most_of_a_jab_and_an_evade_the_right_way_makes_it_miss()
@@ -665,7 +665,7 @@ namespace Program.Tests
             }
         }
 
-        // J30: out of breath (the stamina warning: its punches take the hit delay's penalty) the player's boxer still
+        // Out of breath (the stamina warning: its punches take the hit delay's penalty) the player's boxer still
         // throws a whole jab: the hit lasts a finite positive time, the jab lands and the boxer is back at idle.
         [Fact]
         public void A_jab_on_low_stamina_has_a_finite_hit_delay_lands_and_ends()
@@ -687,7 +687,7 @@ namespace Program.Tests
             }
         }
 
-        // J30: each jab spends a share of the stamina the round panel shows, a landed one wins a little of it back, so
+        // Each jab spends a share of the stamina the round panel shows, a landed one wins a little of it back, so
         // jabs in a row bring it down step by step to the warning; rested, it comes back.
         [Fact]
         public void Jabs_in_a_row_drain_the_stamina_step_by_step_and_it_comes_back_at_rest()

@@ -128,7 +128,7 @@ namespace Program.Tests
             }
         }
 
-        // #17: a league fight from the lobby plays the boxers' round intros (Intro_PC, then Intro_NPC: each sends the
+        // A league fight from the lobby plays the boxers' round intros (Intro_PC, then Intro_NPC: each sends the
         // game manager its gesture by USSendGameMessageEvent) before the round runs; a jab's hit plays the hit's cut-scene (Hit_Jab), whose
         // USSpawnHitEffectEvent spawns the hit effect at the hitter's hit point and USSpawnParticleEvent the target's
         // particles; the player's jab that puts the opponent down plays the punches' knock-down cut-scene (Down_Punch),

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // The gear jobs (J36 to J42) from the lobby's Gear button: the gear menu, the list of the player's gear, the gear's
+    // The gear jobs from the lobby's Gear button: the gear menu, the list of the player's gear, the gear's
     // detail view and the screens it leads to.
     public class GearTests
     {
@@ -80,7 +80,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_swaps_gloves_as_main_glove_wears_the_starting_one_again_and_locks_one()
         {
-            // J36: gear inventory & equip (GearEnter -> GearManagement: browse, equip as main glove, lock as non-material)
+            // Gear inventory & equip (GearEnter -> GearManagement: browse, equip as main glove, lock as non-material)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -119,7 +119,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_equips_an_armour_in_the_equipment_screen_and_takes_it_off_in_my_gear()
         {
-            // J36: armour (GearModifyMode's armour tab: equip into a free armour slot; GearManagement's armour tab: release)
+            // Armour (GearModifyMode's armour tab: equip into a free armour slot; GearManagement's armour tab: release)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -147,7 +147,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_expands_the_gear_inventory_once_for_its_cash_price()
         {
-            // J36: expand inventory (the row past the gear in My gear -> CommonCostPopup -> GameItem/PurchaseInventory)
+            // Expand inventory (the row past the gear in My gear -> CommonCostPopup -> GameItem/PurchaseInventory)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -172,7 +172,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_picks_a_spare_glove_and_sells_it_for_gold()
         {
-            // J41: sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
+            // Sell / dismantle gear (GearSellMode: the gear that may go, picked for the gold shown, sold)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -192,7 +192,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_grades_up_a_top_level_glove_with_gold_and_materials()
         {
-            // J38: grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
+            // Grade up gear (GearGradeUpMode -> GearGradeUpEffectMode -> the result popup)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");
@@ -247,7 +247,7 @@ namespace Program.Tests
         [Fact]
         public void The_max_level_preview_shows_the_main_option_at_the_top_level()
         {
-            // J42: the detail view's max-level preview: the main option (DEFAULT group) at the gear's top level, the
+            // The detail view's max-level preview: the main option (DEFAULT group) at the gear's top level, the
             // other options at the level indexes the gear holds.
             using (Game game = Lobby())
             {
@@ -267,7 +267,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_rerolls_the_options_of_a_glove_for_gold_then_its_values_for_cash()
         {
-            // J40: re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode: new options for gold, new
+            // Re-roll gear options (GearModifyMode detail view -> GearOptionChangeMode: new options for gold, new
             // values for cash, each spending the gear's O-coins -> the result popup)
             using (Game game = Lobby())
             {
@@ -311,7 +311,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_opens_the_season_set_and_sees_its_pieces_and_bonus()
         {
-            // J42: gear info (the season set's detail popup from the gear menu: pieces, a piece's tooltip, set bonus, preview
+            // Gear info (the season set's detail popup from the gear menu: pieces, a piece's tooltip, set bonus, preview
             // button: the set's mega punch played on the player, then back)
             using (Game game = Lobby())
             {
@@ -348,7 +348,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_levels_up_a_glove_by_spending_two_spare_gear()
         {
-            // J37: level up glove (the detail view's Level up -> GearUpgradeMode, the glove level-up UIGloveLevelUpPanel:
+            // Level up glove (the detail view's Level up -> GearUpgradeMode, the glove level-up UIGloveLevelUpPanel:
             // pick materials, the expected level and the gold price, pay gold, the completion popup)
             using (Game game = Lobby())
             {
@@ -383,7 +383,7 @@ namespace Program.Tests
         [Fact]
         public void With_too_little_gold_the_level_up_offers_the_gold_for_cash_and_sends_nothing_when_refused()
         {
-            // J37/J54: the glove level-up's money check (ResourceShortage.CheckSoftCurrency): 150 gold for a 200 gold
+            // The glove level-up's money check (ResourceShortage.CheckSoftCurrency): 150 gold for a 200 gold
             // level-up: the price in gold offered for its cash; refused, nothing sent; bought, the gold pays the level-up.
             using (Game game = Lobby(member => member.Gold = 150))
             {
@@ -428,7 +428,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_combines_two_gloves_of_a_grade_into_a_new_one()
         {
-            // J39: combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
+            // Combine gloves (the gear management's Combine -> GloveCombine: pick the material, combine, result)
             using (Game game = Lobby())
             {
                 CombineTheQuickMitts(game);
@@ -461,7 +461,7 @@ namespace Program.Tests
         [Fact]
         public void The_picked_glove_shows_its_details_and_held_options_their_tooltips()
         {
-            // J42 (J39): the combine's Detail shows the picked glove (UIGloveDetailPopup), an option held down its tooltip
+            // The combine's Detail shows the picked glove (UIGloveDetailPopup), an option held down its tooltip
             // (UIGloveOptionTooltip: the option's text); a set piece's set option held down the set's tooltip
             // (UIGearSetTooltip: the set and its pieces); each goes when let go.
             using (Game game = Lobby())
@@ -497,7 +497,7 @@ namespace Program.Tests
         [Fact]
         public void The_player_trades_a_spare_glove_of_its_grade_for_a_new_one()
         {
-            // J39: trade gloves (the gear management's Trade -> GearExchangeMode: pick the glove to give, trade, result)
+            // Trade gloves (the gear management's Trade -> GearExchangeMode: pick the glove to give, trade, result)
             using (Game game = Lobby())
             {
                 game.Tap("Gear");

@@ -12,7 +12,7 @@ namespace Program.Tests
     // shield the attack ends, the fight and its result.
     public class LeagueTests
     {
-        // J16: the League button opens the opponent search; Search pays the search (30 gold at its leader score, MatchCostTable) and shows the
+        // The League button opens the opponent search; Search pays the search (30 gold at its leader score, MatchCostTable) and shows the
         // opponent the server picked, with the trophies and the gold a win over it brings.
         [Fact]
         public void Search_in_the_champion_league_finds_an_opponent_and_shows_what_a_win_brings()
@@ -28,7 +28,7 @@ namespace Program.Tests
             }
         }
 
-        // J16: the search panel's blind match: a blind search pays the search and starts the fight with the opponent
+        // The search panel's blind match: a blind search pays the search and starts the fight with the opponent
         // it finds, unseen; the free search (the popup's ad) finds an opponent without gold, for a view of the
         // member's ad unit. Both stay on the server over a restart.
         [Fact]
@@ -74,7 +74,7 @@ namespace Program.Tests
             }
         }
 
-        // J16: with no AP left for the fight, the search is refused and costs nothing.
+        // With no AP left for the fight, the search is refused and costs nothing.
         [Fact]
         public void Without_the_fights_AP_the_search_is_refused_and_costs_no_gold()
         {
@@ -98,7 +98,7 @@ namespace Program.Tests
             return Json.Object(me.Record, "MATCH");
         }
 
-        // J18: a player under a gold shield who attacks is warned that the attack ends the shield; OK breaks it on
+        // A player under a gold shield who attacks is warned that the attack ends the shield; OK breaks it on
         // the server and the fight starts.
         [Fact]
         public void Attacking_under_a_gold_shield_asks_first_and_breaks_the_shield()
@@ -118,7 +118,7 @@ namespace Program.Tests
             }
         }
 
-        // J18: Cancel on the shield's warning keeps the shield: no fight starts.
+        // Cancel on the shield's warning keeps the shield: no fight starts.
         [Fact]
         public void Cancel_on_the_shield_warning_keeps_the_shield()
         {
@@ -141,7 +141,7 @@ namespace Program.Tests
             }
         }
 
-        // J17, J33: the fight against the opponent found runs (the round screen: round, both boxers' points); giving
+        // The fight against the opponent found runs (the round screen: round, both boxers' points); giving
         // it up from the pause popup ends it as a loss: the server keeps the result (the score lost, the fight in the
         // match log) and the result screen shows the loss and the experience; Next goes back to the search.
         [Fact]
@@ -169,7 +169,7 @@ namespace Program.Tests
             }
         }
 
-        // J30: the pause button stops the fight: the round's clock stands while the pause popup is up; Resume lets
+        // The pause button stops the fight: the round's clock stands while the pause popup is up; Resume lets
         // it run again.
         [Fact]
         public void Pause_stops_the_round_clock_and_resume_lets_it_run_again()
@@ -192,7 +192,7 @@ namespace Program.Tests
             }
         }
 
-        // J20: a league fight may come with a lucky mission (the server's chance, here always): a popup tells of it
+        // A league fight may come with a lucky mission (the server's chance, here always): a popup tells of it
         // before the fight, and the round screen shows what it asks for the bonus gold.
         [Fact]
         public void A_lucky_mission_of_the_league_fight_shows_on_the_round_screen()
@@ -211,7 +211,7 @@ namespace Program.Tests
             }
         }
 
-        // J19: a member whose super rich staff is placed may be offered the staff's missions at the fight's start
+        // A member whose super rich staff is placed may be offered the staff's missions at the fight's start
         // (the server's chance, here always); the player takes one (go down at most 2 times, its bet paid) and the
         // fight starts with it; won, it pays the mission's reward, and the result screen's Ad, watched, pays it once
         // more (the ad unit MissionBonus), once, kept over a restart.
@@ -246,7 +246,7 @@ namespace Program.Tests
             }
         }
 
-        // J32: when the first round's time runs out the break comes with its choices; the player takes recovery: the
+        // When the first round's time runs out the break comes with its choices; the player takes recovery: the
         // health the opponent's punches took comes back (a share of the full health), and the second round starts.
         [Fact]
         public void At_the_break_the_player_takes_recovery_and_the_second_round_starts()
@@ -269,7 +269,7 @@ namespace Program.Tests
             }
         }
 
-        // J16: with the four reward box slots full, League first tells that a fight's box finds no slot; its OK goes on
+        // With the four reward box slots full, League first tells that a fight's box finds no slot; its OK goes on
         // to the search.
         [Fact]
         public void With_the_box_slots_full_league_tells_of_it_and_goes_on_to_the_search()

@@ -56,7 +56,7 @@ namespace Program.Tests
             return shown;
         }
 
-        // J55: three fight boxes in the lobby's slots: the one whose time ran out opens, one still opening opens now
+        // Three fight boxes in the lobby's slots: the one whose time ran out opens, one still opening opens now
         // for cash, one opens for an ad; each shows what it held, and the slots stay empty over a restart.
         [Fact]
         public void Slot_boxes_open_by_time_for_cash_and_for_an_ad()
@@ -101,7 +101,7 @@ namespace Program.Tests
             }
         }
     
-        // J55: the winning box bought in the shop holds two items besides its gold: opened, each shows in turn in the
+        // The winning box bought in the shop holds two items besides its gold: opened, each shows in turn in the
         // table's order (the drink before the face), and both are the player's over a restart.
         [Fact]
         public void A_box_with_two_item_rewards_shows_each_and_gives_both()
@@ -130,7 +130,7 @@ namespace Program.Tests
             }
         }
 
-        // #15: the back key in the lobby asks whether to quit: Cancel stays in the lobby, Quit ends the game.
+        // The back key in the lobby asks whether to quit: Cancel stays in the lobby, Quit ends the game.
         [Fact]
         public void The_back_key_in_the_lobby_asks_to_quit()
         {
@@ -148,7 +148,7 @@ namespace Program.Tests
             }
         }
 
-        // J63: the daily mission (a part-time job's pay) claimed from the mission popup's daily tab, and the
+        // The daily mission (a part-time job's pay) claimed from the mission popup's daily tab, and the
         // continuous mission of reaching level 3 from its other tab; both stay rewarded over a restart.
         [Fact]
         public void A_daily_mission_and_a_continuous_mission_are_claimed_from_the_mission_popup()
@@ -179,7 +179,7 @@ namespace Program.Tests
             }
         }
     
-        // J64: the lobby's achievement alarm leads to the trophy case; the trophy's achievement of level 2 claimed
+        // The lobby's achievement alarm leads to the trophy case; the trophy's achievement of level 2 claimed
         // from its popup shows done there, also after a restart.
         [Fact]
         public void An_achievement_is_claimed_in_the_trophy_case_the_lobby_alarm_leads_to()
@@ -203,7 +203,7 @@ namespace Program.Tests
             }
         }
     
-        // #18 J10: a story win over the gym veteran claims its win achievement by itself: its gold given once.
+        // A story win over the gym veteran claims its win achievement by itself: its gold given once.
         [Fact]
         public void A_story_win_claims_its_arcade_achievement()
         {
@@ -221,7 +221,7 @@ namespace Program.Tests
             }
         }
     
-        // #15 J66: a level-1 boxer's story win that levels it up to 2 opens the group match: its notice shows on the
+        // A level-1 boxer's story win that levels it up to 2 opens the group match: its notice shows on the
         // world map the result's Next goes back to; the content stays open, marked new, after a restart.
         [Fact]
         public void A_level_up_from_a_fight_shows_the_notice_of_the_content_it_opens()
@@ -264,7 +264,7 @@ namespace Program.Tests
             }
         }
 
-        // #15 J66: the top menu's notice alarm, on and marked new while the notice service has a newer lobby list, opens
+        // The top menu's notice alarm, on and marked new while the notice service has a newer lobby list, opens
         // the web notices.
         [Fact]
         public void The_notice_alarm_opens_the_web_notices()
@@ -284,7 +284,7 @@ namespace Program.Tests
             }
         }
 
-        // J58: out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
+        // Out of stamina at a story fight's start, the energy drink held is offered and used: a point of stamina,
         // one drink fewer; with none left the game shop's drink is offered, bought and used at once for its cash.
         [Fact]
         public void Out_of_stamina_a_held_energy_drink_is_used_and_then_one_is_bought_and_used()
@@ -314,7 +314,7 @@ namespace Program.Tests
             }
         }
     
-        // J65: the event league ends while the player is in the lobby: its button tells so and goes to the match hub
+        // The event league ends while the player is in the lobby: its button tells so and goes to the match hub
         // (SelectMatchMode), which shows the day's stamp card, stamped once today.
         [Fact]
         public void The_match_hub_shows_the_days_stamp_card()
@@ -335,7 +335,7 @@ namespace Program.Tests
             }
         }
     
-        // J65: the lobby's Events popup shows the day's event and the stamp card, stamped once at today's start; a second
+        // The lobby's Events popup shows the day's event and the stamp card, stamped once at today's start; a second
         // start the same day stamps no more (the server keeps the day).
         [Fact]
         public void The_events_popup_shows_the_stamp_card_stamped_once_a_day()
@@ -361,7 +361,7 @@ namespace Program.Tests
             }
         }
 
-        // J61: the luxuries' vehicle tab shows the default car set up; a car bought for S-coins, then Back from the
+        // The luxuries' vehicle tab shows the default car set up; a car bought for S-coins, then Back from the
         // purchase screen to the luxuries; the default car set up again for free; the villa is too dear; after a restart
         // both cars are owned, the default one set up.
         [Fact]
@@ -404,7 +404,7 @@ namespace Program.Tests
             }
         }
     
-        // J60: the lobby's staff screen hires the sponsor for cash (a 72-hour contract), then an ad watched adds an
+        // The lobby's staff screen hires the sponsor for cash (a 72-hour contract), then an ad watched adds an
         // hour; the contract is still running after a restart.
         [Fact]
         public void A_sponsor_is_hired_for_cash_and_by_an_ad_on_the_staff_screen()

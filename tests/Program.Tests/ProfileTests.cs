@@ -8,7 +8,7 @@ namespace Program.Tests
     // The player's profile and the top menu's common menu that leads to it.
     public class ProfileTests
     {
-        // J69: Another player's profile: a row of the leaderboard opens that boxer's profile (its title, name, level and
+        // Another player's profile: a row of the leaderboard opens that boxer's profile (its title, name, level and
         // score) on its stats; the gloves tab counts the gloves worn beside the main one and a sub glove's slot names
         // it; the costumes tab names the face worn; the play record counts the boxer's fights.
         [Fact]
@@ -44,7 +44,7 @@ namespace Program.Tests
             }
         }
 
-        // J69: Save without typing keeps no introduction; the visibility toggle hides the picture; the profile is left by the common menu's Close (it closes once
+        // Save without typing keeps no introduction; the visibility toggle hides the picture; the profile is left by the common menu's Close (it closes once
         // its tween ends) and Home (the lobby).
         [Fact]
         public void The_player_leaves_the_profile_by_closing_the_menu_and_going_home()

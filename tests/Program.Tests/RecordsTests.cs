@@ -12,7 +12,7 @@ namespace Program.Tests
     // them.
     public class RecordsTests
     {
-        // J34: the lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
+        // The lobby's ranking button opens the leader board: my rank in my division, the division's ranking by
         // score (the seed's rankers and me), the reward of my rank and the week's rewards, and the whole league's
         // ranking on the total tab; the back key returns to the lobby.
         [Fact]
@@ -42,7 +42,7 @@ namespace Program.Tests
             }
         }
 
-        // J35: a member who fought in a league week that has ended gets, on entering the lobby, last week's league
+        // A member who fought in a league week that has ended gets, on entering the lobby, last week's league
         // popup (the division's ranking with my row among its members, the reward) and the reward.
         [Fact]
         public void After_a_league_week_the_lobby_shows_last_weeks_ranking_and_pays_its_reward()
@@ -62,7 +62,7 @@ namespace Program.Tests
             }
         }
 
-        // J35: a league fight lost that takes the score under its tier's (Tier2 from 200) tells, back in the lobby,
+        // A league fight lost that takes the score under its tier's (Tier2 from 200) tells, back in the lobby,
         // of the tier change (the boxes' grade with it); the score stays lowered over a restart.
         [Fact]
         public void A_fight_that_drops_the_tier_tells_of_it_in_the_lobby()
@@ -82,7 +82,7 @@ namespace Program.Tests
             }
         }
 
-        // J22: a member attacked while away is told of it in the lobby (wins, losses, trophies and gold), and the
+        // A member attacked while away is told of it in the lobby (wins, losses, trophies and gold), and the
         // sub-match menu's defence record lists the fight: the attacker, the result, the round, revenge.
         [Fact]
         public void An_attack_while_away_is_told_in_the_lobby_and_listed_in_the_defence_record()
@@ -104,7 +104,7 @@ namespace Program.Tests
             }
         }
 
-        // J23: the defence record's revenge button asks for the attacker's boxer and opens the revenge match; Fight
+        // The defence record's revenge button asks for the attacker's boxer and opens the revenge match; Fight
         // starts it on the server with the AP paid; the fight given up is a loss the result screen shows, and the
         // defence stays revenged over a restart.
         [Fact]
@@ -131,7 +131,7 @@ namespace Program.Tests
             }
         }
 
-        // J23: the attacker of a defence is a member whose gold the player took since in a league fight, so the server
+        // The attacker of a defence is a member whose gold the player took since in a league fight, so the server
         // has shielded it: the revenge's Fight does not start it (no AP paid), and the shielded opponent's notice says why.
         [Fact]
         public void A_revenge_on_an_attacker_the_server_has_shielded_since_tells_the_player_why_it_did_not_start()
@@ -161,7 +161,7 @@ namespace Program.Tests
             }
         }
 
-        // J26: the sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
+        // The sub-match menu's group match shows the day's rivals (nearest my score, best first) with what a win
         // over the selected one brings and the fights left; choosing a rival and Fight starts the fight on the server;
         // given up, it is a loss that counts one of the day's fights, kept over a restart.
         [Fact]
@@ -195,7 +195,7 @@ namespace Program.Tests
             }
         }
 
-        // J26: the day's group fights used up, the panel offers the recharge (its cash price) and, for an ad, gives the
+        // The day's group fights used up, the panel offers the recharge (its cash price) and, for an ad, gives the
         // fights back: the ad view and the recharge stay on the server over a restart.
         [Fact]
         public void Used_up_group_fights_are_given_back_for_an_ad()
@@ -215,7 +215,7 @@ namespace Program.Tests
             }
         }
 
-        // J27: a promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
+        // A promoter match the promoter has set shows its poster in the lobby; the poster opens the bout (both
         // boxers, the reward) and Play starts it on the server; given up, the offer is spent (the next one made, not set yet), kept
         // over a restart.
         [Fact]
@@ -242,7 +242,7 @@ namespace Program.Tests
             }
         }
 
-        // J21: the league card's rank info opens the champion popup: my rank's reward, the division's ranking, a
+        // The league card's rank info opens the champion popup: my rank's reward, the division's ranking, a
         // Challenge on each ranker within reach; the challenge picks the ranker (the first), its wait screen's Fight starts it
         // (a ranker point and the AP paid), and the fight given up is a loss kept over a restart.
         [Fact]
@@ -264,7 +264,7 @@ namespace Program.Tests
             }
         }
 
-        // J24, J25: a league fight's tape goes to the server with its result and is kept under the fight's match log.
+        // A league fight's tape goes to the server with its result and is kept under the fight's match log.
         // A defence's tape is loaded by the defence record's Replay; Watch plays it back (ReplayFightMode, the
         // attacker as the opponent) at x1, the speed button takes it to x1.5, and the replay's report button reports the
         // attacker: the server marks the fight reported and counts one report off today's.
@@ -310,7 +310,7 @@ namespace Program.Tests
             }
         }
 
-        // J24: a league fight boxed to its end (its rounds and breaks) leaves its tape; its log made a defence (as
+        // A league fight boxed to its end (its rounds and breaks) leaves its tape; its log made a defence (as
         // the opponent's record lists it), the defence record's replay plays the rounds, their hits and breaks to the
         // end (the fight's last round, each boxer's health as the fight left it), which
         // offers Replay again (the replay from its first round) and Exit (the replay's screen).
@@ -345,7 +345,7 @@ namespace Program.Tests
             }
         }
 
-        // J24: a fight won by knock-out (the opponent's downs, its get-ups, the KO) made a defence: its replay shows each
+        // A fight won by knock-out (the opponent's downs, its get-ups, the KO) made a defence: its replay shows each
         // down where the fight had it and ends in the KO, the winner as in the fight.
         [Fact]
         public void A_knock_out_fights_replay_shows_its_downs_and_the_knock_out()
@@ -384,7 +384,7 @@ namespace Program.Tests
             }
         }
 
-        // J24, J30: a fight's mega punch is replayed by the sync system (the replay's clock waits on it, its end lets the
+        // A fight's mega punch is replayed by the sync system (the replay's clock waits on it, its end lets the
         // clock go on): one that lands takes the health it took in the fight, one that the opponent's jab stopped takes
         // none, and the replay goes on to its end.
         [Theory]
@@ -522,7 +522,7 @@ namespace Program.Tests
             log["REPLAY_URL"] = "http://127.0.0.1:" + game.Port + "/Replay/Video?id=replay-77";
         }
 
-        // J27: the set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
+        // The set promoter match's poster offers its ad: the video watched (the member's PromoterBonus unit, twice)
         // raises the reward shown, once (the poster shows it raised again); the bout won pays the raised reward, kept over a
         // restart.
         [Fact]
@@ -552,7 +552,7 @@ namespace Program.Tests
             }
         }
 
-        // J26: the used-up group fights recharged for cash: the label's price (ShopTable 5001, 5 cash) is paid and the
+        // The used-up group fights recharged for cash: the label's price (ShopTable 5001, 5 cash) is paid and the
         // day's fights come back, kept over a restart.
         [Fact]
         public void Used_up_group_fights_are_recharged_for_the_cash_price_shown()

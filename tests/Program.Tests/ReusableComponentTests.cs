@@ -47,7 +47,7 @@ namespace Program.Tests
             Assert.Empty(Player.Errors);
         }
 
-        // Issue 17: the intro tutorial fight's steps run their tutorial actions: the jab step's guide text on the round
+        // The intro tutorial fight's steps run their tutorial actions: the jab step's guide text on the round
         // panel's slot, the jab's hit logged, a boxer beaten down to a third of its DP refilled; the opponent's jab stops the fight with a guide
         // on the evade button until the player evades; the guide goes and the step waits for a punch out of the evade.
         [Fact]

@@ -25,7 +25,7 @@ namespace Program.Tests
             return Game.Screen() + string.Join("\n", Player.Errors);
         }
 
-        // J54: a skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where
+        // A skill slot refused for too little cash opens the shortage popup; on from it to the gold bar shop, where
         // gold bars are bought with cash (the game shop's product) until one is refused for too little cash, kept over a restart.
         [Fact]
         public void Too_little_cash_leads_through_the_shortage_popup_to_a_gold_bar_bought_with_cash()
@@ -74,7 +74,7 @@ namespace Program.Tests
             }
         }
 
-        // J43: two costumes bought in the costume shop (an outfit for cash, a face for gold) and worn, kept over a restart
+        // Two costumes bought in the costume shop (an outfit for cash, a face for gold) and worn, kept over a restart
         // with the parts the face is worn with; the face (its price shown) is first refused with 800 gold: the shortage
         // popup, nothing taken, on to the shop, where gold is bought for cash.
         [Fact]
@@ -122,7 +122,7 @@ namespace Program.Tests
             }
         }
 
-        // J52: the glove sale is offered on entering the glove shop, once: not again after a restart.
+        // The glove sale is offered on entering the glove shop, once: not again after a restart.
         [Fact]
         public void The_glove_shop_offers_its_sale_on_entering_it_once()
         {
@@ -143,7 +143,7 @@ namespace Program.Tests
             }
         }
 
-        // J49: a reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
+        // A reward box bought in the shop for gold: the box opened, its gold and drink given; a costume box for cash:
         // its costume owned; kept over a restart.
         [Fact]
         public void A_box_bought_in_the_shop_gives_what_it_holds()
@@ -168,7 +168,7 @@ namespace Program.Tests
             }
         }
 
-        // J49: the monthly subscription is a real-money product: the unpaid store refuses it and nothing is given, kept so.
+        // The monthly subscription is a real-money product: the unpaid store refuses it and nothing is given, kept so.
         [Fact]
         public void A_subscription_is_refused_by_the_unpaid_store()
         {
@@ -190,7 +190,7 @@ namespace Program.Tests
             }
         }
 
-        // J58: an energy drink used from the inventory gives a point of stamina and leaves one drink fewer.
+        // An energy drink used from the inventory gives a point of stamina and leaves one drink fewer.
         [Fact]
         public void An_energy_drink_used_gives_stamina_and_one_drink_fewer()
         {
@@ -207,7 +207,7 @@ namespace Program.Tests
             }
         }
 
-        // J57: the part-time job's pay, collected from the common menu: the pay popup, then the gold counted.
+        // The part-time job's pay, collected from the common menu: the pay popup, then the gold counted.
         [Fact]
         public void The_part_time_pay_is_collected_from_the_menu_once_a_period()
         {
@@ -227,7 +227,7 @@ namespace Program.Tests
             }
         }
 
-        // J49: from the top menu's gold to the shop, gold bought with cash and an energy drink with gold.
+        // From the top menu's gold to the shop, gold bought with cash and an energy drink with gold.
         [Fact]
         public void The_shop_opens_from_the_gold_in_the_top_menu_and_sells_gold_for_cash_and_a_drink_for_gold()
         {
@@ -247,7 +247,7 @@ namespace Program.Tests
             }
         }
 
-        // J50: cash for money: the store takes no payment, so the purchase ends at its refusal and nothing is given;
+        // Cash for money: the store takes no payment, so the purchase ends at its refusal and nothing is given;
         // a store that took it (the test's own receipt for the open order) gets the cash from the receipt check.
         [Fact]
         public void Cash_for_money_is_refused_by_the_store_and_given_only_for_the_stores_receipt()
@@ -275,7 +275,7 @@ namespace Program.Tests
             }
         }
 
-        // J61, J62: a luxury bought with S-coins from the common menu and set up as the house; then its share reward.
+        // A luxury bought with S-coins from the common menu and set up as the house; then its share reward.
         [Fact]
         public void A_villa_bought_with_s_coins_becomes_the_house_and_its_share_pays_cash()
         {
@@ -307,7 +307,7 @@ namespace Program.Tests
             }
         }
 
-        // J51: the rotation shop: today's offers each named by its item (a glove or the drink); a glove offer bought from
+        // The rotation shop: today's offers each named by its item (a glove or the drink); a glove offer bought from
         // its popup, the glove kept, then sold out until the next rotation.
         [Fact]
         public void A_glove_rotation_offer_is_bought_from_its_popup_and_then_shows_sold_out()
@@ -344,7 +344,7 @@ namespace Program.Tests
             }
         }
 
-        // J51: the rotation shop reset by its ad: today's offers move on, the ad's one view used; kept over a restart.
+        // The rotation shop reset by its ad: today's offers move on, the ad's one view used; kept over a restart.
         [Fact]
         public void The_rotation_shop_is_reset_by_its_ad()
         {
@@ -394,7 +394,7 @@ namespace Program.Tests
             return string.Join(",", Enumerable.Range(0, products.transform.childCount).Select(i => products.transform.GetChild(i).name));
         }
 
-        // J60: a sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
+        // A sponsor hired for cash (the staff manager's purchase): working for the contract's 72 hours.
         [Fact]
         public void A_sponsor_hired_for_cash_works_for_the_contracts_time()
         {
@@ -413,7 +413,7 @@ namespace Program.Tests
             }
         }
 
-        // J55: the lobby's winning box, full after ten winning points, opened: its gold given and the gauge back to 0.
+        // The lobby's winning box, full after ten winning points, opened: its gold given and the gauge back to 0.
         [Fact]
         public void The_full_winning_box_opens_from_the_lobby_and_gives_its_rewards()
         {
@@ -438,7 +438,7 @@ namespace Program.Tests
             }
         }
 
-        // J59: the gear menu's Sponsor button opens the VIP screen; Achieve takes the sponsor's Bronze (its unlocking
+        // The gear menu's Sponsor button opens the VIP screen; Achieve takes the sponsor's Bronze (its unlocking
         // achievement, level 2, is reached), Equip equips it; after a restart it is still equipped, with its bonus.
         [Fact]
         public void A_vip_is_achieved_and_equipped_on_the_vip_screen()
@@ -462,7 +462,7 @@ namespace Program.Tests
             }
         }
 
-        // J59: the sponsor's second grade: its achievement (level 5) reached by a league win, Achieve takes Bronze, then
+        // The sponsor's second grade: its achievement (level 5) reached by a league win, Achieve takes Bronze, then
         // VIP_25 (the grade after Bronze); Equip equips it, kept over a restart with both grades' bonus.
         [Fact]
         public void A_vip_reaches_its_second_grade_once_its_achievement_is_done()
@@ -496,7 +496,7 @@ namespace Program.Tests
             }
         }
 
-        // J53: the gear menu's glove shop, opening on its Boxes tab (the one tab it has): a bronze box bought for gold and a silver box for a gacha ticket,
+        // The gear menu's glove shop, opening on its Boxes tab (the one tab it has): a bronze box bought for gold and a silver box for a gacha ticket,
         // each opened in its result popup (the box touched: the glove drawn shown); both gloves kept over a restart.
         [Fact]
         public void Two_glove_boxes_are_bought_and_revealed_and_the_gloves_kept()
@@ -534,7 +534,7 @@ namespace Program.Tests
             }
         }
 
-        // J52: a member never offered signs in and is offered the CRM products (the server's rule at sign-in): the sale
+        // A member never offered signs in and is offered the CRM products (the server's rule at sign-in): the sale
         // popup on entering the lobby shows the alarm offers with name and price, then the ending-soon popup the one in
         // its last hour; the cash pack bought in the shop's Special offers; kept over a restart (no offer granted again,
         // no sale popup, the slot sold out).
@@ -574,7 +574,7 @@ namespace Program.Tests
             }
         }
 
-        // J52: the offer granted for an hour (9102, CountDown 60 minutes) is in its last hour: after the sale popup, the
+        // The offer granted for an hour (9102, CountDown 60 minutes) is in its last hour: after the sale popup, the
         // lobby brings the ending-soon popup with the time left, and the offer is bought from it for gold.
         [Fact]
         public void An_offer_in_its_last_hour_comes_in_the_ending_soon_popup_and_is_bought_there()
@@ -596,7 +596,7 @@ namespace Program.Tests
             }
         }
 
-        // J53: a glove box sold for a gacha ticket is refused while the player holds none: the ticket popup, nothing drawn.
+        // A glove box sold for a gacha ticket is refused while the player holds none: the ticket popup, nothing drawn.
         [Fact]
         public void A_glove_box_for_a_ticket_is_refused_without_tickets()
         {
@@ -616,7 +616,7 @@ namespace Program.Tests
             }
         }
 
-        // J52: a pack of a choice (CRM 9103) in the shop's CRM section: Buy opens the pack popup with its two packages; the
+        // A pack of a choice (CRM 9103) in the shop's CRM section: Buy opens the pack popup with its two packages; the
         // drink package bought for cash gives its drinks, the offer sold out.
         [Fact]
         public void A_crm_pack_of_a_choice_is_bought_with_the_package_chosen()

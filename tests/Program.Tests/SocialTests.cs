@@ -11,7 +11,7 @@ namespace Program.Tests
     // The social side of the lobby: mail, missions, achievements, the stamp card, profiles, friends and clans.
     public class SocialTests
     {
-        // J68: the mailbox lists the member's mail; Receive claims its reward and the mail leaves the box.
+        // The mailbox lists the member's mail; Receive claims its reward and the mail leaves the box.
         [Fact]
         public void Receiving_a_mail_gives_its_gold_and_empties_the_mailbox()
         {
@@ -30,7 +30,7 @@ namespace Program.Tests
             }
         }
 
-        // J70: the clan screen of a player without a clan lists the recommended clans; a search by name opens the
+        // The clan screen of a player without a clan lists the recommended clans; a search by name opens the
         // clan's info, and Join (a clan that takes anyone) makes the player a member at once.
         [Fact]
         public void Searching_a_clan_by_name_and_joining_it_shows_its_member_view()
@@ -53,7 +53,7 @@ namespace Program.Tests
             }
         }
 
-        // J71: Create on the clan screen opens the founding popup; a name, a picked emblem and Create found the clan for
+        // Create on the clan screen opens the founding popup; a name, a picked emblem and Create found the clan for
         // its gold price with one of the notices, and the screen turns to the new clan with the player its master.
         [Fact]
         public void Founding_a_clan_pays_its_price_and_makes_the_player_its_master()
@@ -83,7 +83,7 @@ namespace Program.Tests
             }
         }
 
-        // J72: a member's clan screen shows the clan and its members; the daily box gives its reward once (its popup after
+        // A member's clan screen shows the clan and its members; the daily box gives its reward once (its popup after
         // the clan character's motion), and a chat message goes to the clan's chat.
         [Fact]
         public void A_member_claims_the_clan_daily_box_and_chats_with_the_clan()
@@ -113,7 +113,7 @@ namespace Program.Tests
             }
         }
 
-        // J72: the clan's donations of the last period reached a box: the clan screen shows it, and a tap opens it (once),
+        // The clan's donations of the last period reached a box: the clan screen shows it, and a tap opens it (once),
         // kept over a restart.
         [Fact]
         public void A_member_takes_the_box_of_the_clan_donations()
@@ -154,7 +154,7 @@ namespace Program.Tests
             Assert.True(game.RunUntil(() => !Game.Active("RewardBoxOpenPopup")), Game.Screen());
         }
 
-        // J75: the clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
+        // The clan screen's ranking tab lists the clans by their points, and the season tab the season's ranking
         // under the season's number.
         [Fact]
         public void The_clan_ranking_tabs_list_the_clans_by_points()
@@ -175,7 +175,7 @@ namespace Program.Tests
             }
         }
 
-        // J73: the master opens the clan's management from the clan screen; the wait tab lists the requests to join,
+        // The master opens the clan's management from the clan screen; the wait tab lists the requests to join,
         // and Accept makes the player a member.
         [Fact]
         public void The_master_accepts_a_request_to_join_the_clan()
@@ -201,7 +201,7 @@ namespace Program.Tests
             }
         }
 
-        // J73: on the management's info tab the master types the notice and the join condition, switches auto join on,
+        // On the management's info tab the master types the notice and the join condition, switches auto join on,
         // renames the clan and picks another emblem (for cash); the server keeps each over a restart.
         [Fact]
         public void The_master_saves_the_notice_condition_auto_join_name_and_emblem()
@@ -239,7 +239,7 @@ namespace Program.Tests
             }
         }
 
-        // J73: the master tab lists the members; the master expels one, then hands the clan to another; the clan screen
+        // The master tab lists the members; the master expels one, then hands the clan to another; the clan screen
         // shows the player as a plain member, who leaves the clan.
         [Fact]
         public void The_master_expels_a_member_passes_the_clan_on_and_leaves()
@@ -270,7 +270,7 @@ namespace Program.Tests
             }
         }
 
-        // J65: entering the game stamps today on the attendance card (the day's friend points), and the stamp card shows the
+        // Entering the game stamps today on the attendance card (the day's friend points), and the stamp card shows the
         // card with today's stamp.
         [Fact]
         public void The_first_entry_of_the_day_stamps_the_attendance_card()
@@ -290,7 +290,7 @@ namespace Program.Tests
             }
         }
 
-        // J69: the common menu's profile button shows the player's profile; a typed introduction, saved, is the
+        // The common menu's profile button shows the player's profile; a typed introduction, saved, is the
         // member's on the server and shows on the profile.
         [Fact]
         public void The_player_views_the_own_profile_and_edits_the_introduction()
@@ -310,7 +310,7 @@ namespace Program.Tests
                 Assert.Empty(Player.Errors);
             }
         }
-        // J67: the common menu's Social button opens the friends screen: an invitation accepted (the invite reward
+        // The common menu's Social button opens the friends screen: an invitation accepted (the invite reward
         // mailed), a player found by nickname and invited, a gift taken from the new friend (the friend's score in
         // coins); after a restart the friend is still there, and Delete ends the friendship.
         [Fact]
@@ -352,7 +352,7 @@ namespace Program.Tests
             }
         }
 
-        // J67/J68: the friends' popup lists the friends; Send gives a friend a friend point (the points come to the
+        // The friends' popup lists the friends; Send gives a friend a friend point (the points come to the
         // player, with a mail), and a friend away a week gets a gift besides, from its own popup; each once a day.
         [Fact]
         public void Friend_points_go_to_a_friend_and_a_gift_to_a_resting_one()
@@ -379,7 +379,7 @@ namespace Program.Tests
             }
         }
 
-        // J67: the friends' popup's invite tab shows the server's invite milestones past the first (the count each needs,
+        // The friends' popup's invite tab shows the server's invite milestones past the first (the count each needs,
         // its reward) for the player's invite count and, with no platform friend to invite, its no-friends text.
         [Fact]
         public void The_invite_tab_shows_the_milestone_rewards_and_no_friends_to_invite()
@@ -397,7 +397,7 @@ namespace Program.Tests
             }
         }
 
-        // J28: a friend row's Match picks the friend, its wait screen's Fight starts the friend match for the AP the screen
+        // A friend row's Match picks the friend, its wait screen's Fight starts the friend match for the AP the screen
         // shows, given up it is a loss that brings the lose friend points; Next goes back to the lobby, where the friend's Match stays off until
         // the term is over.
         [Fact]
@@ -429,7 +429,7 @@ namespace Program.Tests
             }
         }
 
-        // J68: a glove-select mail's Receive opens the glove choice (GloveSelectPopup); OK with a glove picked gives that
+        // A glove-select mail's Receive opens the glove choice (GloveSelectPopup); OK with a glove picked gives that
         // glove, and the mail leaves the mailbox.
         [Fact]
         public void A_glove_select_mail_gives_the_glove_picked()
@@ -455,7 +455,7 @@ namespace Program.Tests
             }
         }
 
-        // J68: the mailbox's clan tab shows the requests to join the master's clan.
+        // The mailbox's clan tab shows the requests to join the master's clan.
         [Fact]
         public void The_mailbox_clan_tab_shows_the_requests_to_join_the_clan()
         {
@@ -472,7 +472,7 @@ namespace Program.Tests
             }
         }
 
-        // J56: the common menu's Friends button opens the friends' popup; its roulette button opens the friend-point
+        // The common menu's Friends button opens the friends' popup; its roulette button opens the friend-point
         // roulette, which spins for friend points as many times as the day allows (2), then refuses; kept over a restart.
         [Fact]
         public void The_friend_point_roulette_spins_twice_a_day()
@@ -505,7 +505,7 @@ namespace Program.Tests
             }
         }
 
-        // J68: the common menu's Mail button opens the mailbox; Read all claims every mail at once, kept over a restart.
+        // The common menu's Mail button opens the mailbox; Read all claims every mail at once, kept over a restart.
         [Fact]
         public void Read_all_claims_the_whole_mailbox()
         {
@@ -529,7 +529,7 @@ namespace Program.Tests
             }
         }
 
-        // J68: Delete takes a mail out of the mailbox at once, and the next one deleted after it too; kept over a restart.
+        // Delete takes a mail out of the mailbox at once, and the next one deleted after it too; kept over a restart.
         [Fact]
         public void Two_mails_deleted_one_after_the_other_leave_the_mailbox()
         {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // J1, J2: the start as a player goes through it (host/): the Authenticate scene, a guest's sign-in, the main
+    // The start as a player goes through it (host/): the Authenticate scene, a guest's sign-in, the main
     // scene's loading screen, and a touch to the lobby.
     public class StartTests
     {
