@@ -211,9 +211,9 @@ namespace Marlboro.Common
 		// Combining two gloves: GEAR_COMBINE_PRICE times the sum of their grades.
 		public static int CalcGearCombinePrice(GearItem gear, GearItem material)
 		{
-			GearItemData a = GearData(gear);
-			GearItemData b = GearData(material);
-			int grades = (a != null ? a.rarity : 0) + (b != null ? b.rarity : 0);
+			GearItemData gearData = GearData(gear);
+			GearItemData materialData = GearData(material);
+			int grades = (gearData != null ? gearData.rarity : 0) + (materialData != null ? materialData.rarity : 0);
 			return Mathf.RoundToInt(Custom("GEAR_COMBINE_PRICE") * grades);
 		}
 
