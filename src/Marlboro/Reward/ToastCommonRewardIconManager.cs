@@ -25,8 +25,7 @@ namespace Marlboro.Reward
 		/// </summary>
 		public ToastCommonRewardIconManager(Transform parent)
 		{
-			string path = "prefabs/ui/common/toastcommonrewardicon";
-			GameObject prefab = ResourceManager.LoadPrefab(path);
+			GameObject prefab = ResourceManager.LoadPrefab("prefabs/ui/common/toastcommonrewardicon");
 			GameObject obj = GameObjectUtils.AttatchObject(parent, prefab);
 			if (obj == null)
 			{
