@@ -33,8 +33,7 @@ public static class Start
         string folder = Folder;
         foreach (string file in Directory.GetFiles(Path.Combine(folder, "Scenes"), "*.xml"))
         {
-            string path = file;
-            Player.RegisterScene(Path.GetFileNameWithoutExtension(file), () => Player.LoadSceneObjects(path));
+            Player.RegisterScene(Path.GetFileNameWithoutExtension(file), () => Player.LoadSceneObjects(file));
         }
         string hosts = Path.Combine(folder, "hosts");
         if (File.Exists(hosts))
