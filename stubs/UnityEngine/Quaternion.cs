@@ -125,7 +125,7 @@ namespace UnityEngine
             {
                 q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
             }
-            double halfAngle = Math.Acos(Math.Min(1.0, (double)q.w));
+            double halfAngle = Math.Acos(Math.Min(1.0, q.w));
             angle = (float)(2.0 * halfAngle * (180.0 / Math.PI));
             double s = Math.Sqrt(Math.Max(0.0, 1.0 - (double)q.w * q.w));
             if (s < 0.00001)
