@@ -176,7 +176,7 @@ namespace GameServer
 		private static JsonObject Result(Call call)
 		{
 			Member me = call.Boxer;
-			JsonObject settings = Json.Section(call.State.Doc, "match");
+			JsonObject matchSettings = Json.Section(call.State.Doc, "match");
 			JsonObject match = Json.Object(me.Record, "MATCH");
 			JsonObject analytics = Json.Object(call.Body, "MATCH_ANALYTICS");
 			if (match == null || Json.String(match, "STATE") != "group fighting")
@@ -189,7 +189,7 @@ namespace GameServer
 			}
 			string winner = Json.String(analytics, "Winner", string.Empty);
 			long number;
-			bool won = long.TryParse(winner, out number) ? number == Json.Long(settings, "winnerPlayer", 0) : string.Equals(winner, "Player", StringComparison.OrdinalIgnoreCase);
+			bool won = long.TryParse(winner, out number) ? number == Json.Long(matchSettings, "winnerPlayer", 0) : string.Equals(winner, "Player", StringComparison.OrdinalIgnoreCase);
 			me.Record.Remove("MATCH");
 			if (Json.Int(match, "WEEK") != LobbyService.Week(call.State))
 			{
@@ -201,9 +201,9 @@ namespace GameServer
 			JsonObject day = RecordsGroupMatch.Day(call, me);
 			day["MATCH_COUNT"] = Json.Int(day, "MATCH_COUNT") + 1;
 			day["TARGET_MEMBER_IDX_LIST"] = RecordsGroupMatch.Draw(call, me, Json.Long(match, "ENEMY_MEMBER_IDX"));
-			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
+			long trophies = won ? Json.Long(match, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(matchSettings, "loseScore", 10));
 			me.LeagueScore += trophies;
-			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
+			long exp = Json.Long(matchSettings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(match, "ENEMY_LEVEL", 1));
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			LobbyService.MarkLeagueWeek(call.State, me);
 

@@ -111,7 +111,7 @@ namespace GameServer
 		private static JsonObject Result(Call call)
 		{
 			Member me = call.Boxer;
-			JsonObject settings = Json.Section(call.State.Doc, "match");
+			JsonObject matchSettings = Json.Section(call.State.Doc, "match");
 			JsonObject picked = Json.Object(me.Record, "MATCH");
 			JsonObject analytics = Json.Object(call.Body, "MATCH_ANALYTICS");
 			if (picked == null || Json.String(picked, "STATE") != "ranker fighting")
@@ -134,14 +134,14 @@ namespace GameServer
 				turned["DIVISION_LEAGUE_SCORE"] = GameDataService.LeagueData(me);
 				return turned;
 			}
-			long score = won ? Json.Long(picked, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(settings, "loseScore", 10));
+			long score = won ? Json.Long(picked, "ACQUIRABLE_SCORE") : -Math.Min(me.LeagueScore, Json.Long(matchSettings, "loseScore", 10));
 			me.LeagueScore += score;
 			Member ranker = call.State.FindMember(Json.Long(picked, "ENEMY_MEMBER_IDX"));
 			if (ranker != null)
 			{
 				ranker.LeagueScore -= score;
 			}
-			long exp = Json.Long(settings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(picked, "ENEMY_LEVEL", 1));
+			long exp = Json.Long(matchSettings, won ? "winExp" : "loseExp", won ? 10 : 3) * Math.Max(1, Json.Int(picked, "ENEMY_LEVEL", 1));
 			JsonObject levelUp = me.AddExp(exp, call.State);
 			LobbyService.MarkLeagueWeek(call.State, me);
 
