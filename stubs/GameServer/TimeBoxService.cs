@@ -44,10 +44,10 @@ namespace GameServer
 		{
 			JsonObject boxes = Json.Section(member.Data, "TIMEBOX_INFO");
 			JsonObject unit = Json.Find(Json.List(member.Data, "AD_INFO_LIST"), "AD_ID", Json.Long(Json.Section(state.Doc, "timeBox"), "adUnitId"));
-			bool views = unit != null && Json.Int(unit, "REMAIN_COUNT") > 0;
+			bool viewsLeft = unit != null && Json.Int(unit, "REMAIN_COUNT") > 0;
 			foreach (JsonObject slot in Json.Objects(Json.List(boxes, "slot_list")))
 			{
-				slot["ad_box"] = views && Json.Long(slot, "box_id") != 0 && Json.Int(slot, "box_state") != TimeBoxService.Ready && Json.Long(slot, "box_time") > GameState.Now;
+				slot["ad_box"] = viewsLeft && Json.Long(slot, "box_id") != 0 && Json.Int(slot, "box_state") != TimeBoxService.Ready && Json.Long(slot, "box_time") > GameState.Now;
 			}
 			return boxes;
 		}
