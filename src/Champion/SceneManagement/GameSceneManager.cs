@@ -367,7 +367,7 @@ namespace Champion.SceneManagement
 				{
 					nextMode.PreProcessor();
 				}
-				((IGameSceneHandler)modes).Change(next);
+				modes.Change(next);
 				// The mode may show another background than the row's (MenuMode: the player's house).
 				if (modes.curGameMode != null)
 				{
@@ -378,7 +378,7 @@ namespace Champion.SceneManagement
 			UIManager ui = UIManager.instance;
 			if (ui != null)
 			{
-				((IGameSceneHandler)ui).Change(next);
+				ui.Change(next);
 			}
 
 			ILoadable loading = null;
@@ -389,7 +389,7 @@ namespace Champion.SceneManagement
 				{
 					loading = bg;
 				}
-				((IGameSceneHandler)bg).Change(next);
+				bg.Change(next);
 			}
 
 			if (restore != null && restore.backups != null)
