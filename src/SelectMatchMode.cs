@@ -27,7 +27,7 @@ public class SelectMatchMode : GameMode
     // The searched opponent is cleared so an earlier search doesn't carry into the next match; the
     // available check avoids touching a GameManager that isn't there.
     if (MonoSingleton<GameManager>.available)
-      MonoSingleton<GameManager>.instance.searchedData = (PcCharacterData) null;
+      MonoSingleton<GameManager>.instance.searchedData = null;
     this.ShowStampPopup();
   }
 
@@ -37,7 +37,7 @@ public class SelectMatchMode : GameMode
     // popup is queued to run immediately at stamp popup priority.
     if (MonoSingleton<TutorialManager>.instance.isTutorial || !MaldivesBase<MaldivesStamp>.Instance.IsStampPopup())
       return;
-    PopupTask task = new PopupTask(new ImmediateTrigger(), SerialTaskPriority.StampPopup, new PopupInfo("UIStampPopup", (Intent) null, true));
+    PopupTask task = new PopupTask(new ImmediateTrigger(), SerialTaskPriority.StampPopup, new PopupInfo("UIStampPopup", null, true));
     MonoSingleton<SerialTaskManager>.instance.AddSerialTask(task);
   }
 }

@@ -15,7 +15,7 @@ public static class UIProfilePanel
 	public static void SetBoxerLevelInfo(Int16 lv, long exp, UISlider expSlider, UILabel expLabel)
 	{
 		LevelData data = MaldivesLevelTable.GetItem((Int16)(lv + 1));
-		long require = data != null ? (long)data.requireExp : 0L;
+		long require = data != null ? data.requireExp : 0L;
 
 		if (expSlider != null)
 		{

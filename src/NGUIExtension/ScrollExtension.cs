@@ -43,7 +43,7 @@ namespace NGUIExtension
 
         private static float CalcDelta(int targetIdx, int totalCount)
         {
-            return totalCount > 0 ? (float)targetIdx / (float)totalCount : 0f;
+            return totalCount > 0 ? (float)targetIdx / totalCount : 0f;
         }
 
         private static IEnumerator Scroll(UIScrollView panel, float targetValue)

@@ -93,7 +93,7 @@ namespace Champion.Skill
 				SkillAbilityItemData data = SkillTable.Instance.GetSkillAbilityItemData(get_ability_id, current + k);
 				if (data != null)
 				{
-					price += (int)data.UpgradePriceValue;
+					price += data.UpgradePriceValue;
 				}
 			}
 			return price;
