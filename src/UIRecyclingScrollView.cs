@@ -304,8 +304,7 @@ public class UIRecyclingScrollView : UIScrollView
 			}
 			Vector3 min = Vector3.Min(first, last) - half;
 			Vector3 max = Vector3.Max(first, last) + half;
-			Bounds b = new Bounds((min + max) * 0.5f, max - min);
-			return b;
+			return new Bounds((min + max) * 0.5f, max - min);
 		}
 	}
 
