@@ -91,12 +91,12 @@ public class UIBreakTimeButtonEvent : MonoBehaviour
 		{
 			return;
 		}
-		int chosen = (int)MonoSingleton<GameManager>.instance.breakTimeSystem.pcSelectedIndex;
+		int selected = (int)MonoSingleton<GameManager>.instance.breakTimeSystem.pcSelectedIndex;
 		for (int i = 0; i < choiceMarks.Length; ++i)
 		{
 			if (choiceMarks[i] != null)
 			{
-				choiceMarks[i].SetActive(i == chosen);
+				choiceMarks[i].SetActive(i == selected);
 			}
 		}
 	}
