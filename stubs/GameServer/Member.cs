@@ -119,9 +119,6 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Takes a price in gold ("G") or cash ("C"); a member who hasn't enough is refused.
-		/// </summary>
-		/// <summary>
 		/// One view of the member's ad unit (AD_INFO_LIST) used for the ad just watched: the unit, with a view fewer.
 		/// </summary>
 		public JsonObject UseAdView(long adId)
@@ -136,6 +133,9 @@ namespace GameServer
 			return unit;
 		}
 
+		/// <summary>
+		/// Takes a price in gold ("G") or cash ("C"); a member who hasn't enough is refused.
+		/// </summary>
 		public void Pay(string priceType, long amount)
 		{
 			if (amount <= 0)

@@ -1,5 +1,5 @@
-// Stands in for the game's server: the social side of the lobby (the mailbox's claims; friends, clans, missions,
-// achievements and the stamp card are added below as they are served), each answered from the member's state.
+// Stands in for the game's server: the social side of the lobby (the mailbox's claims, the member's introduction and
+// profile picture's visibility, the stamp card, the event badges), each answered from the member's state.
 //   Mail/ReadMail MAIL_IDX, AD_ID? -> DATA {mail, rewards, profile} (the mail's MailReward given, the mail gone)
 //   Mail/ReadAllMail MAIL_IDX_LIST -> DATA {mails, rewards, profile} (each as Mail/ReadMail)
 //   Mail/ReadGloveSelectMail MAIL_IDX, GEAR_ID -> MAIL_IDX, REWARD_INFO: a glove-select mail (RewardItemType W) claimed
@@ -36,10 +36,6 @@ namespace GameServer
 			}, changes: true);
 		}
 
-		/// <summary>
-		/// Claims a mail: its reward goes to the member, the mail leaves the mailbox, and the answer carries the
-		/// mail, what was given and the profile after it.
-		/// </summary>
 		private static byte[] EventPicture(Call call)
 		{
 			string file = Path.Combine(AppContext.BaseDirectory, "pictures", "Event", Path.GetFileName(call.Path));
@@ -50,6 +46,10 @@ namespace GameServer
 			return File.ReadAllBytes(file);
 		}
 
+		/// <summary>
+		/// Claims a mail: its reward goes to the member, the mail leaves the mailbox, and the answer carries the
+		/// mail, what was given and the profile after it.
+		/// </summary>
 		private static JsonObject ReadMail(Call call)
 		{
 			Member member = call.Boxer;
