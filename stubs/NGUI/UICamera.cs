@@ -165,7 +165,7 @@ public class UICamera : MonoBehaviour
             Vector3 vp = c.ScreenToViewportPoint(inPos);
             if (vp.x < 0f || vp.x > 1f || vp.y < 0f || vp.y > 1f)
                 continue;
-            int mask = c.cullingMask & (int)cam.eventReceiverMask;
+            int mask = c.cullingMask & cam.eventReceiverMask;
             GameObject best = null;
             int bestDepth = int.MinValue;
             foreach (BoxCollider box in FindObjectsOfType<BoxCollider>())
