@@ -83,7 +83,7 @@ namespace PathologicalGames
             }
             else
             {
-                GameObject made = (GameObject)Instantiate(prefab.gameObject, group);
+                GameObject made = Instantiate(prefab.gameObject, group);
                 made.name = prefab.name + (spawned.Count + Despawned() + 1).ToString("000");
                 instance = made.transform;
                 prefabOf[instance] = prefab;
