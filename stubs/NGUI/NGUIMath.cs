@@ -155,8 +155,7 @@ public static class NGUIMath
     // The world position for the widget that keeps all of it on the screen (the view of the camera drawing it).
     public static Vector3 GetTooltipPosition(this UIWidget widget)
     {
-        Transform t = widget.cachedTransform;
-        Vector3 position = t.position;
+        Vector3 position = widget.cachedTransform.position;
         Camera cam = NGUITools.FindCameraForLayer(widget.gameObject.layer);
         if (cam == null)
             return position;

@@ -65,8 +65,7 @@ public static class NGUIText
     // [sup], [c], [url=...], [/url], [aa] alpha), or 0 if none does.
     public static int SymbolLength(string text, int index)
     {
-        int length = text.Length;
-        if (index + 2 >= length || text[index] != '[')
+        if (index + 2 >= text.Length || text[index] != '[')
             return 0;
         if (text[index + 1] == '-')
             return text[index + 2] == ']' ? 3 : 0;

@@ -143,8 +143,7 @@ public class UIGrid : UIWidgetContainer
         if (Application.isPlaying && !mInitDone && NGUITools.GetActive(gameObject))
             Init();
         mReposition = false;
-        List<Transform> list = GetChildList();
-        ResetPosition(list);
+        ResetPosition(GetChildList());
         if (keepWithinPanel)
             ConstrainWithinPanel();
         if (onReposition != null)
