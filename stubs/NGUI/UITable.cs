@@ -107,11 +107,11 @@ public class UITable : UIWidgetContainer
     {
         float xOffset = 0;
         float yOffset = 0;
-        int cols = columns > 0 ? children.Count / columns + 1 : 1;
-        int rows = columns > 0 ? columns : children.Count;
-        Bounds[,] bounds = new Bounds[cols, rows];
-        Bounds[] boundsRows = new Bounds[rows];
-        Bounds[] boundsCols = new Bounds[cols];
+        int rowCount = columns > 0 ? children.Count / columns + 1 : 1;
+        int columnCount = columns > 0 ? columns : children.Count;
+        Bounds[,] bounds = new Bounds[rowCount, columnCount];
+        Bounds[] columnBounds = new Bounds[columnCount];
+        Bounds[] rowBounds = new Bounds[rowCount];
         int x = 0;
         int y = 0;
         for (int i = 0, imax = children.Count; i < imax; ++i)
@@ -122,8 +122,8 @@ public class UITable : UIWidgetContainer
             b.min = Vector3.Scale(b.min, scale);
             b.max = Vector3.Scale(b.max, scale);
             bounds[y, x] = b;
-            boundsRows[x].Encapsulate(b);
-            boundsCols[y].Encapsulate(b);
+            columnBounds[x].Encapsulate(b);
+            rowBounds[y].Encapsulate(b);
             if (++x >= columns && columns > 0)
             {
                 x = 0;
@@ -137,29 +137,29 @@ public class UITable : UIWidgetContainer
         {
             Transform t = children[i];
             Bounds b = bounds[y, x];
-            Bounds br = boundsRows[x];
-            Bounds bc = boundsCols[y];
+            Bounds column = columnBounds[x];
+            Bounds row = rowBounds[y];
             Vector3 pos = t.localPosition;
             pos.x = xOffset + b.extents.x - b.center.x;
-            pos.x -= Mathf.Lerp(0f, b.max.x - b.min.x - br.max.x + br.min.x, po.x) - padding.x;
+            pos.x -= Mathf.Lerp(0f, b.max.x - b.min.x - column.max.x + column.min.x, po.x) - padding.x;
             if (direction == Direction.Down)
             {
                 pos.y = -yOffset - b.extents.y - b.center.y;
-                pos.y += Mathf.Lerp(b.max.y - b.min.y - bc.max.y + bc.min.y, 0f, po.y) - padding.y;
+                pos.y += Mathf.Lerp(b.max.y - b.min.y - row.max.y + row.min.y, 0f, po.y) - padding.y;
             }
             else
             {
                 pos.y = yOffset + b.extents.y - b.center.y;
-                pos.y -= Mathf.Lerp(0f, b.max.y - b.min.y - bc.max.y + bc.min.y, po.y) - padding.y;
+                pos.y -= Mathf.Lerp(0f, b.max.y - b.min.y - row.max.y + row.min.y, po.y) - padding.y;
             }
-            xOffset += br.size.x + padding.x * 2f;
+            xOffset += column.size.x + padding.x * 2f;
             t.localPosition = pos;
             if (++x >= columns && columns > 0)
             {
                 x = 0;
                 ++y;
                 xOffset = 0f;
-                yOffset += bc.size.y + padding.y * 2f;
+                yOffset += row.size.y + padding.y * 2f;
             }
         }
         if (pivot != UIWidget.Pivot.TopLeft)
