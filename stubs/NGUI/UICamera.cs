@@ -100,8 +100,8 @@ public class UICamera : MonoBehaviour
     {
         get
         {
-            UICamera mouse = eventHandler;
-            return mouse != null ? mouse.cachedCamera : null;
+            UICamera handler = eventHandler;
+            return handler != null ? handler.cachedCamera : null;
         }
     }
 

@@ -116,12 +116,12 @@ public abstract class UITweener : MonoBehaviour
                 {
                     if (onFinished != null)
                     {
-                        List<EventDelegate> temp = onFinished;
+                        List<EventDelegate> callbacks = onFinished;
                         onFinished = new List<EventDelegate>();
-                        EventDelegate.Execute(temp);
-                        for (int i = 0; i < temp.Count; ++i)
+                        EventDelegate.Execute(callbacks);
+                        for (int i = 0; i < callbacks.Count; ++i)
                         {
-                            EventDelegate ed = temp[i];
+                            EventDelegate ed = callbacks[i];
                             if (ed != null && !ed.oneShot)
                                 EventDelegate.Add(onFinished, ed, ed.oneShot);
                         }
