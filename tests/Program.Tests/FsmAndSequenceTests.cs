@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // H1 and H2: the project's own PlayMaker action and uSequencer event, run from the graph and the timeline of a view.
+    // The project's own PlayMaker action and uSequencer event, run from the graph and the timeline of a view.
     public class FsmAndSequenceTests
     {
         public class SignalReceiver : MonoBehaviour

@@ -15,7 +15,7 @@ namespace Program.Tests
 {
     // A game as a player runs it (host/): a fresh game server stand-in from its seed on a free port of this machine,
     // a device of its own, the start from the Authenticate scene. Lobby() signs in as the seed's member "Ironfist"
-    // (its guest id on the device) and touches the loading screen: the tests of the jobs begin at the lobby.
+    // (its guest id on the device) and touches the loading screen: the tests begin at the lobby.
     public sealed class Game : IDisposable
     {
         public readonly Server Server;

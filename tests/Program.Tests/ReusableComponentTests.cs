@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // H3: reusable components, each where a view or a job's code puts it.
+    // Reusable components, each where a view or the game's code puts it.
     public class ReusableComponentTests
     {
         public class Receiver : MonoBehaviour
