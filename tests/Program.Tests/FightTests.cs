@@ -748,7 +748,6 @@ namespace Program.Tests
         }
 
         // The health the player's boxer loses to the opponent's left jab, met with the player's move.
-        // The health the player's boxer loses to the opponent's left jab, met with the player's move.
         private static float DamageOfAJab(System.Action move)
         {
             Player.Settle();

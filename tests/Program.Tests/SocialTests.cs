@@ -604,7 +604,6 @@ namespace Program.Tests
             game.WaitFor("[ClanManagementPanel]");
         }
 
-        // The lobby of the seed member, who belongs to a seed clan (its master for ClanService.Master).
         // The lobby of the seed member, its state set before the start.
         private static Game LobbyOf(System.Action<GameState> before)
         {
