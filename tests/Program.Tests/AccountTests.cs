@@ -130,7 +130,7 @@ namespace Program.Tests
                     SignInToFacebook("fb-ironfist");
                     game.WaitFor("\"Link Google Play too, to keep your account safe.\"");
                     game.Tap("CommonPopup/Cancel");
-                    Assert.Contains(Json.Objects(game.State.FindMember(1001).Platforms), link => (int)link["PLATFORM_TYPE"] == 2 && (string)link["PLATFORM_ID"] == "fb-ironfist");
+                    Assert.Contains(Json.Objects(game.State.FindMember(1001).Platforms), link => (int)link["PLATFORM_TYPE"] == (int)Marlboro.GameAuth.PlatformType.Facebook && (string)link["PLATFORM_ID"] == "fb-ironfist");
                     Assert.True(Game.Active("Facebook/Linked"));
 
                     game.Tap("Account/Logout");
@@ -163,7 +163,7 @@ namespace Program.Tests
                 other.User["MEMBER_IDX"] = other.Idx;
                 other.User["USER_NAME"] = "Southpaw";
                 other.User["LEVEL"] = 7;
-                other.Link(2, "fb-southpaw");
+                other.Link((int)Marlboro.GameAuth.PlatformType.Facebook, "fb-southpaw");
                 try
                 {
                     game.Tap("Menu");
@@ -195,7 +195,7 @@ namespace Program.Tests
         {
             using (Game game = new Game())
             {
-                game.State.FindMember(1001).Link(2, "fb-ironfist");
+                game.State.FindMember(1001).Link((int)Marlboro.GameAuth.PlatformType.Facebook, "fb-ironfist");
                 try
                 {
                     game.Start();

@@ -197,7 +197,7 @@ namespace Program.Tests
                 game.WaitFor("\"The skill coach is now Lv.2!\"");
                 game.Tap("OK");
                 Assert.Contains("Train [button]", game.WaitFor("\"Skill coach Lv.2, training 2\""));
-                Assert.Equal(2, Json.Long(Json.Find(Json.List(member.Data, "COACH_STATUS_LIST"), "TRAINING_TYPE", 0), "CURRENT_LEVEL"));
+                Assert.Equal(2, Json.Long(Json.Find(Json.List(member.Data, "COACH_STATUS_LIST"), "TRAINING_TYPE", TrainingManager.SkillTrainingType), "CURRENT_LEVEL"));
 
                 game.Restart();
                 game.TouchToStart();

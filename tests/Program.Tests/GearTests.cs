@@ -97,16 +97,16 @@ namespace Program.Tests
                 Assert.Contains("\"+10\"", detail);
                 Assert.Contains("\"+20\"", detail);
                 game.Tap("Equip");
-                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 6));
+                Assert.True(game.RunUntil(() => SlotGear(game, (int)Champion.UI.Gear.GearSlotType.MainGlove) == 6));
                 Assert.Contains("Equipped [toggle on]", Game.Screen());
                 TapGear(8);
                 game.Tap("Equip");
-                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
+                Assert.True(game.RunUntil(() => SlotGear(game, (int)Champion.UI.Gear.GearSlotType.MainGlove) == 8), Game.Screen());
 
                 RestartToMyGear(game);
                 TapGear(5);
                 game.Tap("Equip");
-                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 5), Game.Screen());
+                Assert.True(game.RunUntil(() => SlotGear(game, (int)Champion.UI.Gear.GearSlotType.MainGlove) == 5), Game.Screen());
                 Assert.Equal(5, MonoSingleton<GameItemManager>.instance.GetMainGlove().sn);
 
                 TapGear(6);
@@ -538,7 +538,7 @@ namespace Program.Tests
                 Assert.Contains("Quick mitts", rows[3]);
                 game.Tap("Item(Clone)#4");
                 game.Tap("Equip");
-                Assert.True(game.RunUntil(() => SlotGear(game, 2) == 8), Game.Screen());
+                Assert.True(game.RunUntil(() => SlotGear(game, (int)Champion.UI.Gear.GearSlotType.MainGlove) == 8), Game.Screen());
                 Assert.Empty(UnityEngine.StandIn.Player.Errors);
             }
         }
