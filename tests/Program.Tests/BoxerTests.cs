@@ -63,9 +63,9 @@ namespace Program.Tests
                 game.WaitFor("\"Skill Lv.3\"");
                 game.Tap("Skill_102");
                 Assert.DoesNotContain("Unlocks at", game.WaitFor("\"[Attack] Double Jab\""));
-                JsonObject member = game.State.FindMember(1001).Data;
-                Assert.Equal(2, Json.Long(Json.Find(Json.Array(member, "PURCHASED_SKILLS"), "SKILL_ID", 101), "ABILITY_LEVEL_1"));
-                Assert.Equal(0, Json.Long(Json.Object(member, "WEALTH_DATA"), "SKILL_POINT"));
+                JsonObject data = game.State.FindMember(1001).Data;
+                Assert.Equal(2, Json.Long(Json.Find(Json.Array(data, "PURCHASED_SKILLS"), "SKILL_ID", 101), "ABILITY_LEVEL_1"));
+                Assert.Equal(0, Json.Long(Json.Object(data, "WEALTH_DATA"), "SKILL_POINT"));
             }
         }
 
