@@ -47,9 +47,9 @@ public class AttackAttributeTable : MonoBehaviour, ISerializationCallbackReceive
 					var go = ResourceManager.LoadPrefab("Attacks", null);
 					if (go != null)
 						_instance = go.GetComponent<AttackAttributeTable>();
-					if (_instance != null)
-						_instance.Init();
 				}
+				if (_instance != null)
+					_instance.Init();
 			}
 			return _instance;
 		}
