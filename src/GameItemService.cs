@@ -745,7 +745,7 @@ public class GameItemService
         request["PRODUCT_ID"] = productId;
         // Uses the same consume route but identifies the item by product id instead of an item
         // serial.
-        request["CONSUME_COUNT"] = 1;
+        request["CONSUME_COUNT"] = consumeCount;
         request["MATCH_TYPE"] = MonoSingleton<GameManager>.instance == null
             ? (int) eMatchType.NONE
             : (int) MonoSingleton<GameManager>.instance.matchType;
