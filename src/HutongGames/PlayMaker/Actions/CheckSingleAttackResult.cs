@@ -42,7 +42,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public void OnChangeAttackResult(bool isPlayer)
         {
-            if (!Application.isPlaying)
+            if (!Application.isPlaying
+                || (characterType != CharacterType.Invalid && isPlayer != (characterType == CharacterType.Player)))
             {
                 return;
             }
