@@ -121,9 +121,13 @@ public abstract class MegaPunchHandler
         isPlaying = false;
         isAttacking = false;
         currentProductionIndex = 0;
-        isSuccess = false;
 
         ProcApplyResult();
+        if (isSuccess)
+        {
+            isProcessingHit = false;
+        }
+        isSuccess = false;
 
         bool dontCheck = GameTime.leftRoundTime == 0f;
 
