@@ -68,7 +68,7 @@ public class OpponentCompare : MonoBehaviour
         }
         if (_detailTitle_Target != null)
         {
-            _detailTitle_Target.text = MonoSingleton<PCDataManager>.instance.userName;
+            _detailTitle_Target.text = GameManager.enemy != null && GameManager.enemy.characterData != null ? GameManager.enemy.characterData.name : string.Empty;
         }
 
         if (MonoSingleton<GameManager>.instance.CheckGameMode(GameType.ReplayWaitMode))
