@@ -57,9 +57,9 @@ public class UIClanChatting : MonoBehaviour
     public void RefreshChatList(List<ClanChatInfo> chatList)
     {
         _listClanChat = chatList;
-        _listClanChat.Sort(CompareFunc);
         if (_listClanChat != null && _listClanChat.Count > 0)
         {
+            _listClanChat.Sort(CompareFunc);
             bool isScrollToBottom = _scrollView.IsAtEnd();
             _scrollView.Initialization(_listClanChat.Count, OnScrolling);
 
@@ -73,9 +73,9 @@ public class UIClanChatting : MonoBehaviour
     void InitChatList(List<ClanChatInfo> chatList)
     {
         _listClanChat = chatList;
-        _listClanChat.Sort(CompareFunc);
         if (_listClanChat != null && _listClanChat.Count > 0)
         {
+            _listClanChat.Sort(CompareFunc);
             _scrollView.Initialization(_listClanChat.Count, OnScrolling);
 
             // Fewer than four messages are shown from the top; longer lists open at the newest
