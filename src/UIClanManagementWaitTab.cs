@@ -1,9 +1,9 @@
 /*
  * Lists the clan's pending join requests in a recycling scroll view and keeps the member counter
  * and the parent panel's waiting count up to date. On entry it asks ClanManager for the received
- * requests; the callback stores them in _list and rebuilds the rows through OnRefresh, which fills
- * each visible row in OnScrolling. DeleteItem removes one request from ClanManager's shared list
- * and then points _list at that same list.
+ * requests; the callback stores them in _list, rebuilds the rows through OnRefresh, which fills
+ * each visible row in OnScrolling, and scrolls to the BEFORE_MEMBER's row. DeleteItem removes one
+ * request from ClanManager's shared list and then points _list at that same list.
  */
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ public class UIClanManagementWaitTab : UITabActivity
         _memberCountLabel.DoRefresh(MonoSingleton<ClanManager>.instance.clanInfo.MemberCount, MaxCount);
 
         // The reply replaces _list and redraws the counter, because the member count may have
-        // changed since entry.
+        // changed since entry, then scrolls to the BEFORE_MEMBER's request in the new rows.
         MonoSingleton<ClanManager>.instance.GetClanJoinRecvList((MaldivesUnity.MaldivesResult result, List<ClanJoinHistoryInfo> joinList) =>
             {
                 _list = joinList;
@@ -53,34 +53,33 @@ public class UIClanManagementWaitTab : UITabActivity
                 MaxCount = BaseTable<int, GameCustomData, GameCustomContainer, GameCustomTable>.Instance.GetClanMemberMaxCount();
                 _memberCountLabel.DoRefresh(MonoSingleton<ClanManager>.instance.clanInfo.MemberCount, MaxCount);
                 OnRefresh();
+                // Index stays 0 when no request matches, and 0 also means no scrolling below.
+                int index = 0;
+                for(int i = 0; _list != null && i < _list.Count; i++)
+                {
+                    if(_list[i].FromMemberIdx == _beforeMemberIdx)
+                    {
+                        index = i;
+                        break;
+                    }
+                }
+
+                // Visible rows are the panel's clip height divided by the cell height, both truncated to
+                // int, e.g. 400 / 100 gives 4; without a UIPanel the constant 4 is used.
+                int cnt = VisibleItemCount;
+                UIPanel panel = _scrollView.GetComponent<UIPanel>();
+                if (panel != null)
+                    cnt = (int)panel.clipRange.w / (int)_scrollView.cellHeight;
+                // Scrolls only when the list overflows the view and the target isn't already the first
+                // row.
+                if(_list != null && _list.Count > cnt)
+                {
+                    if(index != 0)
+                    {
+                        _scrollView.MoveTo(index);
+                    }
+                }
             });
-
-		// Index stays 0 when no request matches, and 0 also means no scrolling below.
-		int index = 0;
-        for(int i = 0; _list != null && i < _list.Count; i++)
-        {
-            if(_list[i].FromMemberIdx == _beforeMemberIdx)
-            {
-                index = i;
-                break;
-            }
-        }
-
-		// Visible rows are the panel's clip height divided by the cell height, both truncated to
-		// int, e.g. 400 / 100 gives 4; without a UIPanel the constant 4 is used.
-		int cnt = VisibleItemCount;
-		UIPanel panel = _scrollView.GetComponent<UIPanel>();
-		if (panel != null)
-			cnt = (int)panel.clipRange.w / (int)_scrollView.cellHeight;
-		// Scrolls only when the list overflows the view and the target isn't already the first
-		// row.
-		if(_list != null && _list.Count > cnt)
-        {
-            if(index != 0)
-            {
-                _scrollView.MoveTo(index);
-            }
-        }
     }
 
     public void DeleteItem(long memberIdx)
