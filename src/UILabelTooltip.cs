@@ -23,11 +23,10 @@ public class UILabelTooltip : MonoBehaviour {
 			desc = string.Empty;
 		}
 
-		// parentPanel is looked up only when the tooltip is created, so later calls base its depth
-		// on the first target's panel.
+		// parentPanel is looked up for each target, so the depth follows the target's own panel.
+		parentPanel = NGUITools.FindInParents<UIPanel>(Target);
 		if (_instance == null)
 		{
-			parentPanel = NGUITools.FindInParents<UIPanel>(Target);
 			_instance = GameObjectUtils.AttatchObject<UILabelTooltip>(Target.transform, (GameObject)Resources.Load("Prefabs/UI/UIItems/UILabelToolTip"));
 			_panelCache = _instance.GetComponent<UIPanel>();
 		}
@@ -36,8 +35,6 @@ public class UILabelTooltip : MonoBehaviour {
 		{
 			return;
 		}
-
-		AdjustPosition();
 
 		// Stored so that OnToolTipEnd fades out over the same time.
 		_duration = duration;
@@ -53,6 +50,7 @@ public class UILabelTooltip : MonoBehaviour {
 
 		_instance.transform.localPosition = Vector3.zero;
 		_instance.label.text = desc;
+		AdjustPosition();
 		TweenAlpha.Begin(_instance.gameObject, duration, 1.0f);
 	}
 
