@@ -1,9 +1,10 @@
 /*
  * On entering, it reads from Parcel whether this is the viewer's own profile, whether clan mode is
- * on and the list of sub gloves. It fills slots 1 and up with those sub gloves, then writes a
- * title that counts them. A slot click comes back through OnGloveSlotClick, which maps the slot
- * index to a glove and shows its name, level, main option and sub options, or a message for a
- * locked or empty slot. The shop button leaves the profile by switching the game mode.
+ * on, the main glove and the list of sub gloves. It fills slot 0 with the main glove and slots 1
+ * and up with those sub gloves, then writes a title that counts them. A slot click comes back
+ * through OnGloveSlotClick, which maps the slot index to a glove and shows its name, level, main
+ * option and sub options, or a message for a locked or empty slot. The shop button leaves the
+ * profile by switching the game mode.
  */
 using System.Collections.Generic;
 using Marlboro;
@@ -197,8 +198,15 @@ public class UIProfileGloveTabPanel : UITabActivity
 
     private void OnRefreshGloveSlot()
     {
-        // Only sub gloves are counted, and the count restarts on each refresh.
+        // The main glove and the sub gloves are counted, and the count restarts on each refresh.
         this.myEquipGloveCount = 0;
+
+        if (Parcel.Contains("MAIN_GLOVE"))
+        {
+            equipGlove = (GearItem) Parcel["MAIN_GLOVE"];
+            this.myEquipGloveCount += equipGlove != null ? 1 : 0;
+        }
+        this._gloveSlotItemList[0].Init(equipGlove, 0, this.OnGloveSlotClick);
 
         if (Parcel.Contains("SUB_GLOVES"))
         {
@@ -206,7 +214,7 @@ public class UIProfileGloveTabPanel : UITabActivity
             this.myEquipGloveCount += subGloves.Count;
         }
 
-        // Starts at 1 because slot 0 is the main glove, which this loop never touches.
+        // Starts at 1 because slot 0 is the main glove, set up above.
         for (int i = 1; i < this._gloveSlotItemList.Count; i++)
         {
             // Locked-slot popups are switched off for every sub slot in this profile view.
@@ -244,8 +252,8 @@ public class UIProfileGloveTabPanel : UITabActivity
         }
         else
         {
-            // Arguments are the sub glove count and defaultSubGloveSlotCount + 1, e.g. two sub
-            // gloves with a default of 2 pass 2 and 3.
+            // Arguments are the glove count (the main and the sub gloves) and defaultSubGloveSlotCount + 1,
+            // e.g. the main glove and two sub gloves with a default of 2 pass 3 and 3.
             this._gloveTitle.text =
                 BaseTable<LangId, Dictionary<string, string>, StringContainer, StringTable>.Instance.Format(
                     "Scene_Profile_GlovesTap_EquipGlovesGuide", this.myEquipGloveCount,

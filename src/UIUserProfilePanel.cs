@@ -97,8 +97,8 @@ public class UIUserProfilePanel : UITabPanelActivity
 	}
 
 	/// <summary>
-	/// The tabs' parcel from the profile: its stats, the gloves worn beside the main one, the costumes and the play
-	/// record; the first tab (stats) shown.
+	/// The tabs' parcel from the profile: its stats, the main glove and the gloves worn beside it, the costumes and
+	/// the play record; the first tab (stats) shown.
 	/// </summary>
 	private void ShowTabs(MatchUserProfile profile, List<PlayLog> playLog)
 	{
@@ -124,6 +124,7 @@ public class UIUserProfilePanel : UITabPanelActivity
 		parcel = new Intent();
 		parcel["IS_MY_PROFILE"] = isMine;
 		parcel["IS_CLAN_MODE"] = false;
+		parcel["MAIN_GLOVE"] = main;
 		parcel["SUB_GLOVES"] = (profile.GearItems ?? new List<GearItem>()).FindAll(gear => gear != main);
 		parcel["COSTUMES"] = profile.Costumes ?? new List<InventoryItem>();
 		parcel["STATS"] = stats;

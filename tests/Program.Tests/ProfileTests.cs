@@ -9,8 +9,9 @@ namespace Program.Tests
     public class ProfileTests
     {
         // Another player's profile: a row of the leaderboard opens that boxer's profile (its title, name, level and
-        // score) on its stats; the gloves tab counts the gloves worn beside the main one and a sub glove's slot names
-        // it; the costumes tab names the face worn; the play record counts the boxer's fights.
+        // score) on its stats; the gloves tab counts the gloves worn, the main one with them, opens on the main glove's
+        // slot and a sub glove's slot names it; the costumes tab names the face worn; the play record counts the boxer's
+        // fights.
         [Fact]
         public void The_player_opens_another_boxers_profile_from_the_leaderboard()
         {
@@ -29,7 +30,7 @@ namespace Program.Tests
                 Assert.False(Game.Active("Visible"));
 
                 game.Tap("Tabs/Gloves");
-                game.WaitFor("\"Gloves worn 1/3\"");
+                Assert.Contains("\"Training gloves\"\n  \"Lv.1/", game.WaitFor("\"Gloves worn 2/3\""));
                 game.Tap("Gloves/Slots/Sub1");
                 Assert.Contains("\"Iron knuckles\"\n  \"Lv.4/", Game.Screen());
 
