@@ -23,7 +23,7 @@ namespace Champion
 
 				public void Add (int priority, string animName)
 				{
-					animations.Add (priority, animName);
+					animations [priority] = animName;
 				}
 
 				public void Remove (string animName)
