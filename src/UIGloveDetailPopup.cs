@@ -134,7 +134,7 @@ public class UIGloveDetailPopup : UIPopupActivity
 
 		long exp = 0;
 		// The constant-table maximum is the upper bound of the experience gauge.
-		long maxExp = (long)ConstantTable.Instance.Get(ConstantsType.MAX_GLOVE_UPGRADE_LEVEL);
+		long maxExp = (long)ConstantTable.Instance.Get(ConstantsType.GLOVE_MAX_EXP);
 		if(null == gloveItem) {
 			gloveUI.init(gearData, gameObject, true);
 
